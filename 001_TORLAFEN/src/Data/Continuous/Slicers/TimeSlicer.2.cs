@@ -1,0 +1,5 @@
+using TORLAFEN.ContinuousContracts;
+
+namespace TORLAFEN.Data.Continuous.Slicers
+{
+}

@@ -1,0 +1,11 @@
+namespace TORLAFEN.Data {
+	/// <summary>
+	/// Implicit numbering from 0, so inserting a member would shift later values.
+	/// </summary>
+	public enum ContractType {
+		Electronic,
+		Pit,
+		Routed,
+		SideBySide,
+	}
+}

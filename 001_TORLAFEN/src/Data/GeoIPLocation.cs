@@ -1,0 +1,11 @@
+using TORLAFEN.Data;
+using TORLAFEN.Security;
+using TORLAFEN.Utils;
+using ProtoSharp.Core;
+
+namespace TORLAFEN.Data {
+	public class GeoIPLocation : NamedEntity {
+		[Tag(10)]
+		public string Location;
+	}
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel;
+
+namespace TORLAFEN.Data {
+	/// <summary>
+	/// ServerFailure is 0, so an unset reason reads as a server failure.
+	/// </summary>
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public enum ServerStrategyStopReason {
+		ServerFailure = 0,
+		InvalidParams = 1,
+		StrategyFailure = 2,
+		ExecutionCompleted = 3,
+		ClientRequest = 4,
+		ExecutionDelegated = 5,
+	}
+}

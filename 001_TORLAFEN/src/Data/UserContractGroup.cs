@@ -1,0 +1,18 @@
+using System.ComponentModel;
+using ProtoSharp.Core;
+using Tag = ProtoSharp.Core.TagAttribute;
+
+namespace TORLAFEN.Data
+{
+   /// <summary>
+   /// Serialized link between a user and a contract group.
+   /// </summary>
+   [EditorBrowsable(EditorBrowsableState.Never)]
+   public class UserContractGroup
+   {
+      [Tag(1)]
+      public int UserID;
+      [Tag(2)]
+      public int GroupID;
+   }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel;
+using ProtoSharp.Core;
+using Tag = ProtoSharp.Core.TagAttribute;
+
+namespace TORLAFEN.Data
+{
+   /// <summary>
+   /// Serialized link between a user and a pit group.
+   /// </summary>
+   [EditorBrowsable(EditorBrowsableState.Never)]
+   public class UserPitGroup
+   {
+      [Tag(1)] public int UserID;
+      [Tag(2)] public int PitGroupID;
+   }
+}

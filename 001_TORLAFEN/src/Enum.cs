@@ -1,0 +1,68 @@
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using System.Timers;
+
+namespace TORLAFEN {
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public static class Enum<T> {
+		/// <summary>
+		/// Static constructor is empty; it only stops the type being marked beforefieldinit.
+		/// </summary>
+		static Enum() {
+		}
+		public static T[] GetValues() {
+			return (T[])System.Enum.GetValues(typeof(T));
+		}
+
+		public static T Parse(string val) {
+			return (T)System.Enum.Parse(typeof(T), val);
+		}
+
+		public static T ParseNoCase(string val) {
+			return (T)System.Enum.Parse(typeof(T), val, true);
+		}
+
+
+		/// <summary>
+		/// Matches names only, by linear scan over the values; numeric strings and comma-separated
+		/// flag lists are never accepted, unlike Parse.
+		/// </summary>
+		public static bool TryParse(string val, bool ignorecase, out T result) {
+			foreach (T curr in GetValues()) {
+				if (string.Compare(val, curr.ToString(), ignorecase) == 0) {
+					result = curr;
+					return true;
+				}
+			}
+			result = default(T);
+			return false;
+		}
+        
+        /// <summary>
+        /// Any parse failure, including null or empty input, yields default(T), which is 0 even
+        /// when no member has that value.
+        /// </summary>
+        public static T ParseDefault(string val) {
+            try {
+                return (T)System.Enum.Parse(typeof(T), val, true);
+            }
+            catch {
+                return default(T);
+            }
+        }
+
+		/// <summary>
+		/// Unboxing to int throws for enums whose underlying type is not int.
+		/// </summary>
+		public static T GetMaxValue() {
+			var max = int.MinValue;
+			foreach (T curr in GetValues()) {
+				var candidate = (int)(object)curr;
+				if (max < candidate)
+					max = candidate;
+			}
+			return (T)(object)max;
+		}
+	}
+}

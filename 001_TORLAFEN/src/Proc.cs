@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+namespace TORLAFEN
+{
+    /// <summary>
+    /// Takes no arguments and returns nothing.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public delegate void MyProc();
+}

@@ -1,0 +1,19 @@
+using TORLAFEN.UI.View;
+
+namespace TORLAFEN.API.UI.Controls
+{
+	public class LookupBaseSymbolView : ExtView<BaseContract>
+	{
+		public LookupBaseSymbolView()
+			: base(ThisColumn,
+            new IColumn<BaseContract>[]
+            {
+                new Column<string>("Symbol"),
+                new Column<string>("Description", "Name"),
+                new Column<string>("Class", c=>c.ContractKind.ToString()),
+                new Column<string>("Exchange", c=>c.Exchange.Name)
+            }
+        )
+        { }
+	}
+}

@@ -1,0 +1,11 @@
+using TORLAFEN.API.UI.Views;
+using TORLAFEN.UI.Controls;
+using TORLAFEN.API.UI.Quotes;
+
+namespace TORLAFEN.API.UI.Controls {
+    /// <summary>
+    /// A bar that shows the columns of a TodaysActivityView for a Contract.
+    /// </summary>
+    public class PriceBarView : BarView<Contract, TodaysActivityView> {
+    }
+}

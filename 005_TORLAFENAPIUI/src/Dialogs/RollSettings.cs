@@ -1,0 +1,47 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using TORLAFEN.API.UI.Global;
+using TORLAFEN.UI;
+
+namespace TORLAFEN.API.UI.Dialogs
+{
+	public partial class RollSettings : OkCancelDialogBase
+	{
+		public RollSettings()
+		{
+			InitializeComponent();
+		}
+
+		public static bool Execute()
+		{
+			using (RollSettings form = new RollSettings())
+			{
+				return form.ShowDialog() == DialogResult.OK;
+			}
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+
+			// edDays accepts only 0..30, so a stored value outside that range makes this
+			// assignment throw.
+			edDays.Value = GlobalConfig.RollWarningDays;
+			// The checkbox is inverted: checked means do not offer, as its label says.
+			chbRollShortOptions.Checked = !GlobalConfig.OfferRollShortOptions;
+		}
+
+		protected override void OnClosing(CancelEventArgs e)
+		{
+			base.OnClosing(e);
+
+			// Only OK saves; Cancel leaves GlobalConfig unchanged.
+			if (DialogResult != DialogResult.OK)
+				return;
+
+			GlobalConfig.RollWarningDays = (int)edDays.Value;
+			GlobalConfig.OfferRollShortOptions = !chbRollShortOptions.Checked;
+		}
+	}
+}

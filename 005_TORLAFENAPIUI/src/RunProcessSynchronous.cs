@@ -1,0 +1,26 @@
+using System.Diagnostics;
+using System.Threading;
+
+namespace TORLAFEN.API.UI
+{
+    public class RunProcessSynchronous : IRunProcessSynchronous
+    {
+        public int Run(ProcessStartInfo processStartInfo)
+        {
+            int exitCode = int.MinValue;
+            var gate = new ManualResetEvent(false);
+            Process proc = Process.Start(processStartInfo);
+            proc.EnableRaisingEvents = true;
+            proc.Exited += (procSender, _) =>
+                {
+                    exitCode = ((Process)procSender).ExitCode; 
+                    gate.Set();
+                };
+            
+            gate.WaitOne();
+
+
+            return exitCode;
+        }
+    }
+}

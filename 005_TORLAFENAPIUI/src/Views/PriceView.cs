@@ -1,0 +1,79 @@
+using TORLAFEN.Data;
+using TORLAFEN.UI.View;
+
+namespace TORLAFEN.API.UI.Views
+{
+	public class PriceView : ExtView<Price>
+	{
+		/// <summary>
+		/// A column that only shows a value when the price carries every flag in exists.
+		/// </summary>
+		public class PriceFieldColumn< ColT > : ConditionalColumn< Price, ColT >
+		{
+			public PriceFieldColumn( string title, BRIRETO.Filtering.Fields.Field< Price, ColT > field, PriceFields exists )
+				: this( title, field, true, exists )
+			{
+			}
+
+			public PriceFieldColumn( string title, BRIRETO.Filtering.Fields.Field< Price, ColT > field, bool visibleByDefault, PriceFields exists )
+				: base( new ExtView< Price >.Column< ColT >( title, field, visibleByDefault ), p => ( p != null ) && ( p.Fields & exists ) == exists )
+			{
+			}
+
+			public PriceFieldColumn( string title, ColumnStyle< ColT > style, BRIRETO.Filtering.Fields.Field< Price, ColT > field, PriceFields exists )
+				: this( title, style, field, true, exists )
+			{
+			}
+
+			public PriceFieldColumn( string title, ColumnStyle< ColT > style, BRIRETO.Filtering.Fields.Field< Price, ColT > field, bool visibleByDefault, PriceFields exists )
+				: base( new ExtView< Price >.Column< ColT >( title, style, field, visibleByDefault ), p => ( p != null ) && ( p.Fields & exists ) == exists )
+			{
+			}
+
+			/// <summary>
+			/// This overload takes a read callback in place of a field and has no visibleByDefault
+			/// argument.
+			/// </summary>
+			public PriceFieldColumn( string title, ColumnStyle< ColT > style, BRIRETO.Filtering.Fields.Field< Price, ColT >.ReadCallback field, PriceFields exists )
+				: base( new ExtView< Price >.Column< ColT >( title, style, field ), p => ( p != null ) && ( p.Fields & exists ) == exists )
+			{
+			}
+		}
+
+		public class PercentStyle: ColumnStyle< double >
+		{
+			/// <summary>
+			/// Formats a fraction as a percentage, so 0.1234 shows as 12.34%. Cells are coloured by
+			/// the money colourer.
+			/// </summary>
+			public PercentStyle()
+				: base( "0.##%", DefaultAlign, Singleton< MoneyColorer< double > >.Instance, DefaultComparer )
+			{
+			}
+		}
+
+		public class VolumeFormatter: Formatter< int >
+		{
+			public override string Format( int item )
+			{
+				return item.ToString( "N0" );
+			}
+		}
+
+		public class KiloVolumeFormatter: VolumeFormatter
+		{
+			private const int TriggerLevel = 10000;
+			public override string Format( int item )
+			{
+				// Only positive exact multiples of 10000 are shortened, and only when the GTX
+				// entitlement flag is set. Everything else uses thousands separators.
+				if( item > 0 && item % TriggerLevel == 0 && Global.GlobalConfig.LastEntitledGTX )
+				{
+					return API.Strings.KiloNumberFormatter.Format( item );
+				}
+
+				return base.Format( item );
+			}
+		}
+	}
+}

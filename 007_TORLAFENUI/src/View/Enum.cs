@@ -1,0 +1,18 @@
+namespace TORLAFEN.UI.View
+{
+    /// <summary>
+    /// Operations that ArithmeticField turns into IL opcodes.
+    /// </summary>
+    public enum ArithmeticOperation
+    {
+        Add,
+        Sub,
+        Mult,
+        Div,
+    }
+    public enum LogicalOperation
+    {
+        And,
+        Or,
+    }
+}

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using TORLAFEN.Data;
+
+namespace TORLAFEN.Strategies
+{
+    #region ContractTypePolicy
+
+    /// <summary>
+    /// Contract kind rules for a leg: each nested class allows exactly one kind, both when listing
+    /// values and when validating.
+    /// </summary>
+    internal class ContractTypePolicy
+    {
+        #region Option
+
+        /// <summary>
+        /// Restricts a leg to option contracts; GetValues yields only ContractKind.Option.
+        /// </summary>
+        public class Option : IContractKindPolicy
+        {
+            #region IContractKindPolicy Members
+
+            public IEnumerable<ContractKind> GetValues
+            {
+                get
+                {
+                    yield return ContractKind.Option;
+                }
+            }
+
+            public bool IsValid(ContractKind kind)
+            {
+                return kind == ContractKind.Option;
+            }
+
+            #endregion
+        }
+
+        #endregion
+
+        #region Futures
+
+        /// <summary>
+        /// Restricts a leg to futures contracts; IsValid rejects any other kind.
+        /// </summary>
+        public class Futures : IContractKindPolicy
+        {
+            #region IContractKindPolicy Members
+
+            public IEnumerable<ContractKind> GetValues
+            {
+                get
+                {
+                    yield return ContractKind.Futures;
+                }
+            }
+
+            public bool IsValid(ContractKind kind)
+            {
+                return kind == ContractKind.Futures;
+            }
+
+            #endregion
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

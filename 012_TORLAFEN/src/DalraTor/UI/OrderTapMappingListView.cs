@@ -1,0 +1,25 @@
+using System;
+using TORLAFEN.UI.View;
+
+namespace TORLAFEN.DalraTor.UI
+{
+	/// <summary>
+	/// Maps each strategy signal to a named order-type mapping; unlike the other grids, the view
+	/// type comes in as a generic argument instead of through a constructor.
+	/// </summary>
+	public class OrderTapMappingListView : EditableListView<ExtendedMapLine.SignalOrderMapping, SignalOrderMappingExtList, SignalOrderMappingExtView>
+	{
+	}
+
+	public class SignalOrderMappingExtList : ExtList<ExtendedMapLine.SignalOrderMapping>
+	{
+	}
+
+	public class SignalOrderMappingExtView : ExtView<ExtendedMapLine.SignalOrderMapping>
+	{
+		public SignalOrderMappingExtView() : base(ThisColumn,
+			new Column<string>("Signal"),
+			new Column<string>("Order Type Mapping", "NamedMapping")
+		) { }
+	}
+}
