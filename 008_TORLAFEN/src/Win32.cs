@@ -894,6 +894,22 @@ namespace TORLAFEN
         [DllImport("Kernel32")]
         public static extern bool SetConsoleCtrlHandler(CtrlHandlerRoutine Handler, bool Add);
 
+        [StructLayout(LayoutKind.Sequential)]
+        public struct PROCESS_MEMORY_COUNTERS
+        {
+            public UInt32 cb;
+            public UInt32 PageFaultCount;
+            public UIntPtr PeakWorkingSetSize;
+            public UIntPtr WorkingSetSize;
+            public UIntPtr QuotaPeakPagedPoolUsage;
+            public UIntPtr QuotaPagedPoolUsage;
+            public UIntPtr QuotaPeakNonPagedPoolUsage;
+            public UIntPtr QuotaNonPagedPoolUsage;
+            public UIntPtr PagefileUsage;
+            public UIntPtr PeakPagefileUsage;
+            public UIntPtr PrivateUsage;
+        }
+
         [DllImport("Psapi.dll", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern bool GetProcessMemoryInfo(IntPtr Process, out PROCESS_MEMORY_COUNTERS ppsmemCounters,
                                                        UInt32 cb);

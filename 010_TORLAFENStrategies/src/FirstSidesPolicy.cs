@@ -4,7 +4,7 @@ using TORLAFEN.Data;
 namespace TORLAFEN.Strategies
 {
     /// <summary>
-    /// Sets of sides the first leg may take; Unspecified is in every set, so a leg with no side
+    /// Sets of sides the first leg may take; Undefined is in every set, so a leg with no side
     /// given always passes.
     /// </summary>
     internal abstract class FirstSidesPolicy
@@ -17,7 +17,7 @@ namespace TORLAFEN.Strategies
             {
                 get
                 {
-                    return new[] { OrderSide.Unspecified, OrderSide.Buy, OrderSide.Sell, OrderSide.OpenClose };
+                    return new[] { OrderSide.Undefined, OrderSide.Buy, OrderSide.Sell, OrderSide.OpenClose };
                 }
             }
 
@@ -35,7 +35,7 @@ namespace TORLAFEN.Strategies
             {
                 get
                 {
-                    return new[] { OrderSide.Unspecified, OrderSide.Buy };
+                    return new[] { OrderSide.Undefined, OrderSide.Buy };
                 }
             }
 
@@ -55,7 +55,7 @@ namespace TORLAFEN.Strategies
             {
                 get
                 {
-                    return new[] { OrderSide.Unspecified, OrderSide.OpenClose };
+                    return new[] { OrderSide.Undefined, OrderSide.OpenClose };
                 }
             }
 
@@ -73,7 +73,7 @@ namespace TORLAFEN.Strategies
             {
                 get
                 {
-                    return new[] { OrderSide.Unspecified };
+                    return new[] { OrderSide.Undefined };
                 }
             }
 

@@ -30,7 +30,7 @@ namespace TORLAFEN.Strategies
                     case OrderSide.SellShort:
                         return OrderSide.Buy;
                 }
-                return OrderSide.Unknown;
+                return OrderSide.Undefined;
             }
         }
 
@@ -49,7 +49,7 @@ namespace TORLAFEN.Strategies
                     case OrderSide.Sell:
                         return OrderSide.Buy;
                 }
-                return OrderSide.Unknown;
+                return OrderSide.Undefined;
             }
         }
 

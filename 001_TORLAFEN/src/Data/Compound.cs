@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using ProtoSharp.Core;
-using Tag = ProtoSharp.Core.TagAttribute;
 
 namespace TORLAFEN.Data
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using ProtoSharp.Core;
-using Tag = ProtoSharp.Core.TagAttribute;
 
 namespace TORLAFEN.Data
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using ProtoSharp.Core;
-using Tag = ProtoSharp.Core.TagAttribute;
 
 namespace TORLAFEN.Data
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using ProtoSharp.Core;
-using Tag = ProtoSharp.Core.TagAttribute;
 
 namespace TORLAFEN.Data
 {

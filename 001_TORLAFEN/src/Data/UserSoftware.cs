@@ -1,7 +1,6 @@
 using ProtoSharp.Core;
 using System;
 using System.ComponentModel;
-using Tag = ProtoSharp.Core.TagAttribute;
 namespace TORLAFEN.Data
 {
    /// <summary>

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using ProtoSharp.Core;
-using Tag = ProtoSharp.Core.TagAttribute;
 
 namespace TORLAFEN.Data
 {
