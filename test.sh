@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Installs what is missing (Mono, Xvfb), builds the solution and runs the tests under Mono.
+set -e
+cd "$(dirname "$0")"
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null; then
+  apt-get update && apt-get install -y mono-complete xvfb xauth
+fi
+export MONO_IOMAP=all
+dotnet build TORLAFEN.sln -c Release
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+set +e
+xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+  tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll -noshadow | tee /tmp/torlafen-tests.log
+rc=${PIPESTATUS[0]}
+sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/echo "$((\1-\2-\3-\4)) passed, $((\2+\3)) failed, \4 skipped"/p' /tmp/torlafen-tests.log | tail -1 | bash
+exit $rc
