@@ -24,6 +24,9 @@ namespace TORLAFEN.Data {
 		FutureCompound				= 0x101,
 		OptionsCompound				= 0x102,
 		CustomCompound				= 0x103,
+		CalendarSpread				= 0x104,
+		TimeSpread					= 0x105,
+		BoxSpread					= 0x106,
 	}
 
 }

@@ -4,8 +4,7 @@ using System.ComponentModel;
 using ProtoSharp.Core;
 using TORLAFEN.Data;
 using System.Data;
-using TORLAFEN.Risk;
-using TORLAFEN.EntitlementSystem.Data;
+using Continuous = TORLAFEN.Data.Continuous;
 
 namespace TORLAFEN.Protocol
 {

@@ -37,7 +37,7 @@ namespace TORLAFEN.Protocol
 				return RiskLimitsType.Locked;
 
 			if (IsLimitTypesOf(list, LiqOnlyLimitTypes, 0, isAccountCheck))
-				return RiskLimitsType.LiqOnly;
+				return RiskLimitsType.LiquidationOnly;
 
 			// Active but empty limits alone, or an empty list, give None.
 			if (!list.Any(datum => datum.Status == RiskLimitStatus.Active && !datum.IsEmpty))

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using TORLAFEN.Data;
 using Proto = ProtoSharp.Core;
+using Monitoring = TORLAFEN.Data.Monitoring;
 
 namespace TORLAFEN.Protocol
 {

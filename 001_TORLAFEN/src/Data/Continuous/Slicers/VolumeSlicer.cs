@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using TORLAFEN.ContinuousContracts;
-using Range = TORLAFEN.ContinuousContracts.Range;
+using Range = TORLAFEN.Range;
 
 namespace TORLAFEN.Data.Continuous.Slicers
 {

@@ -1,0 +1,9 @@
+using System.ComponentModel;
+
+namespace TORLAFEN.Data {
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public enum DataFeedEntitlementType {
+		NonProfessional,
+		Professional
+	}
+}
