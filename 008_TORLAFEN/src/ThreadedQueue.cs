@@ -121,11 +121,11 @@ namespace TORLAFEN
         public void Join()
         {
             string name = _thread.Name;
-            Log.WriteLine(Severity.Info, "Join: #{0}", name);
+            Log.WriteLine(Severity.Inf, "Join: #{0}", name);
             // Join on a thread that was never started throws, so it is skipped then.
             if ((_thread.ThreadState & ThreadState.Unstarted) != ThreadState.Unstarted)
                 _thread.Join();
-            Log.WriteLine(Severity.Info, "Joined: #{0}", name);
+            Log.WriteLine(Severity.Inf, "Joined: #{0}", name);
         }
 
         public void SignalStop()
@@ -201,7 +201,7 @@ namespace TORLAFEN
                 {
                     // An item that throws is logged and skipped, so one bad item does not end the
                     // worker thread.
-                    Log.WriteLine(Severity.Fatal, "{0}", ex);
+                    Log.WriteLine(Severity.Crt, "{0}", ex);
                 }
 
                 //Stop processing this queue
@@ -235,7 +235,7 @@ namespace TORLAFEN
                         }
                         catch (Exception ex)
                         {
-                            Log.WriteLine(Severity.Fatal, "{0}", ex);
+                            Log.WriteLine(Severity.Crt, "{0}", ex);
                         }
                     }
                     continue;
