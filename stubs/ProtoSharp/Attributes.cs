@@ -11,6 +11,13 @@ namespace ProtoSharp.Core
 		public int Number { get; private set; }
 	}
 
+	/// <summary>Field number of a member that is written even when it holds its default value.</summary>
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+	public class MandatoryTagAttribute : TagAttribute
+	{
+		public MandatoryTagAttribute(int number) : base(number) { }
+	}
+
 	/// <summary>Field number under which a subclass travels inside its base type.</summary>
 	[AttributeUsage(AttributeTargets.Class)]
 	public class SubtypeTagAttribute : Attribute

@@ -75,7 +75,7 @@ namespace ProtoSharp.Core
 			foreach (var member in TaggedMembers(type, subtypeOf))
 			{
 				var tag = (TagAttribute)member.GetCustomAttributes(typeof(TagAttribute), false)[0];
-				meta.AddField(tag.Number, member.Name);
+				meta.AddField(tag.Number, member.Name).IsRequired = tag is MandatoryTagAttribute;
 				Add(member is FieldInfo f ? f.FieldType : ((PropertyInfo)member).PropertyType);
 			}
 			foreach (var sub in type.Assembly.GetTypes().Where(s => s.BaseType == type))

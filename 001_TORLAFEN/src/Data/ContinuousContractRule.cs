@@ -1,5 +1,4 @@
 using TORLAFEN.Data;
-using TORLAFEN.Security;
 using TORLAFEN.Utils;
 using ProtoSharp.Core;
 

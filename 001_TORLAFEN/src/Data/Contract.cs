@@ -143,14 +143,14 @@ namespace TORLAFEN.Data
       public static string                 GetEquityOptionsExpiration(ExpirationType ExpirationType, int ExpirationMonth) {
          var month = CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedMonthNames[ExpirationMonth % 100 - 1].ToUpper();
          switch (ExpirationType) {
-            case ExpirationType.FirstWeek:
-            case ExpirationType.SecondWeek:
-            case ExpirationType.ThirdWeek:
-            case ExpirationType.FourthWeek:
-            case ExpirationType.FifthWeek:
-               // Week number is counted from FirstWeek, e.g. ThirdWeek gives "WK3".
-               return string.Format("{0}WK{1}", month, (int)ExpirationType - (int)ExpirationType.FirstWeek + 1);
-            case ExpirationType.Quarterly:
+            case ExpirationType.WEEKLY_1:
+            case ExpirationType.WEEKLY_2:
+            case ExpirationType.WEEKLY_3:
+            case ExpirationType.WEEKLY_4:
+            case ExpirationType.WEEKLY_5:
+               // Week number is counted from WEEKLY_1, e.g. WEEKLY_3 gives "WK3".
+               return string.Format("{0}WK{1}", month, (int)ExpirationType - (int)ExpirationType.WEEKLY_1 + 1);
+            case ExpirationType.QUARTERLY:
                return string.Format("{0}Q{1:d2}", (ExpirationMonth % 100 - 1) / 3 + 1, ExpirationMonth / 100);
             default:
                return string.Format("{0}{1:d2}", month, ExpirationMonth / 100);

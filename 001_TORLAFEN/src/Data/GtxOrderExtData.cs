@@ -3,7 +3,6 @@ using ProtoSharp.Core;
 using System.ComponentModel;
 using System.Reflection;
 using System.Data;
-using TORLAFEN.Security;
 using TORLAFEN.Utils;
 
 namespace TORLAFEN.Data {

@@ -1,6 +1,5 @@
 using System;
 using TORLAFEN.Data;
-using TORLAFEN.Security;
 using TORLAFEN.Utils;
 using ProtoSharp.Core;
 using System.Collections.Generic;

@@ -524,7 +524,7 @@ You can do it later from main menu ""File"" > ""Import Configuration from Other 
                     {
                         AutoReconnectingDialog.Hide();
                     }
-                    if (reason == FailReason.PasswordExpired)
+                    if (reason == FailReason.FR_PasswordExpired)
                     {
                         PasswordExpiration.ShowExpiredMessage();
                     }
@@ -532,7 +532,7 @@ You can do it later from main menu ""File"" > ""Import Configuration from Other 
                     {
                         APITools.DisplayLoginFailed(reason);
                     }
-                    if (reason == FailReason.UserAlreadyExists && _torlafenClient.LoggedUserClients.Count > 0)
+                    if (reason == FailReason.FR_UserAlreadyExists && _torlafenClient.LoggedUserClients.Count > 0)
                     {
                         LoggedUsersDialog.ShowLoggedUsers(true);
                     }

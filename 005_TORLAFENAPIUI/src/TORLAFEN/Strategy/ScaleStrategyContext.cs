@@ -22,7 +22,7 @@ namespace TORLAFEN.Strategy
                 return true;
 
             // A partial fill is not done until fully filled, even if its state is final.
-            if (!rootOrder.IsFinalState || (rootOrder.State == OrderState.PartialFilled && !rootOrder.IsFilled))
+            if (!rootOrder.IsFinalState || (rootOrder.State == OrderState.PartiallyFilled && !rootOrder.IsFilled))
                 return false;
 
             // Orders with a negative ID or pending commands are still unconfirmed at the server.
