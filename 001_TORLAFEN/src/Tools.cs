@@ -66,7 +66,7 @@ namespace TORLAFEN
 			return sb.ToString();
 		}
 
-		public static TAccumulate Aggregate<T, TAccumulate>(IEnumerable<T> src, TAccumulate seed, Func<TAccumulate, T, TAccumulate> func) {
+		public static TAccumulate Aggregate<T, TAccumulate>(IEnumerable<T> src, TAccumulate seed, System.Func<TAccumulate, T, TAccumulate> func) {
 			return src.Aggregate(seed, func);
 		}
 
@@ -82,7 +82,7 @@ namespace TORLAFEN
 			return src.ToArray();
 		}
 
-		public static T FirstOrNull<T>(IEnumerable<T> src, Func<T, bool> predicate) where T : class {
+		public static T FirstOrNull<T>(IEnumerable<T> src, System.Func<T, bool> predicate) where T : class {
 			return src.FirstOrDefault(predicate);
 		}
 
@@ -90,7 +90,7 @@ namespace TORLAFEN
 			return src.Skip(count);
 		}
 
-		public static bool All<T>(IEnumerable<T> src, Func<T, bool> predicate) {
+		public static bool All<T>(IEnumerable<T> src, System.Func<T, bool> predicate) {
 			return src.All(predicate);
 		}
 
@@ -98,16 +98,16 @@ namespace TORLAFEN
 			return src.Distinct();
 		}
 
-		public static IEnumerable<TResult> Select<T, TResult>(IEnumerable<T> src, Func<T, TResult> selector) {
+		public static IEnumerable<TResult> Select<T, TResult>(IEnumerable<T> src, System.Func<T, TResult> selector) {
 			return src.Select(selector);
 		}
 
 		/// <summary>The selected values of the items that pass the filter.</summary>
-		public static IEnumerable<TResult> Select<T, TResult>(IEnumerable<T> src, Func<T, bool> filter, Func<T, TResult> selector) {
+		public static IEnumerable<TResult> Select<T, TResult>(IEnumerable<T> src, System.Func<T, bool> filter, System.Func<T, TResult> selector) {
 			return src.Where(filter).Select(selector);
 		}
 
-		public static IEnumerable<TResult> SelectMany<T, TResult>(IEnumerable<T> src, Func<T, IEnumerable<TResult>> selector) {
+		public static IEnumerable<TResult> SelectMany<T, TResult>(IEnumerable<T> src, System.Func<T, IEnumerable<TResult>> selector) {
 			return src.SelectMany(selector);
 		}
 	}

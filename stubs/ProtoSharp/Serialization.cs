@@ -68,10 +68,10 @@ namespace ProtoSharp.Core
 			if (IsPlain(type) || !known.Add(type))
 				return;
 			var subtypeOf = type.BaseType != null && type.BaseType != typeof(object) && type.IsDefined(typeof(SubtypeTagAttribute), false);
-			if (subtypeOf)
-				Add(type.BaseType);
 			var meta = model.Add(type, false);
 			meta.UseConstructor = false;
+			if (subtypeOf)
+				Add(type.BaseType);
 			foreach (var member in TaggedMembers(type, subtypeOf))
 			{
 				var tag = (TagAttribute)member.GetCustomAttributes(typeof(TagAttribute), false)[0];
@@ -83,8 +83,8 @@ namespace ProtoSharp.Core
 				var st = (SubtypeTagAttribute)Attribute.GetCustomAttribute(sub, typeof(SubtypeTagAttribute), false);
 				if (st != null)
 				{
-					meta.AddSubType(st.Number, sub);
 					Add(sub);
+					meta.AddSubType(st.Number, sub);
 				}
 			}
 		}

@@ -37,7 +37,7 @@ namespace TORLAFEN.Tests
         {
             var reader = new Reader<Row>(new[] { new ImportResolver<Row>("Name", (r, v) => r.Name = v) });
 
-            Assert.Throws<System.Exception>(() => reader.Read(new[] { "Name,Note", "x" , "y,z,w" }, new[] { "Name", "Note", "More" }, 1).ToList());
+            Assert.Throws<System.Exception>(() => reader.Read(new[] { "Name,Note,More", "x,y,z", "y,z" }, new[] { "Name", "Note", "More" }, 1).ToList());
         }
 
         [Fact]
