@@ -51,13 +51,13 @@ namespace TORLAFEN.Strategies
             {
                 get
                 {
-                    yield return ContractKind.Futures;
+                    yield return ContractKind.Future;
                 }
             }
 
             public bool IsValid(ContractKind kind)
             {
-                return kind == ContractKind.Futures;
+                return kind == ContractKind.Future;
             }
 
             #endregion

@@ -281,7 +281,7 @@ namespace TORLAFEN.Strategies
             public CondorBase(CompoundType compoundType, StrategyType strategyType) : base(compoundType, strategyType) { }
 
             // Both condor variants share this external strategy name.
-            public override string QUAREVIAStrategyName => "condor";
+            public override string CQGStrategyName => "condor";
         }
 
         /// <summary>
@@ -398,7 +398,7 @@ namespace TORLAFEN.Strategies
             /// <summary>
             /// Call and put diagonals report the same external name.
             /// </summary>
-            public override string QUAREVIAStrategyName => "diagonalcalendarspread";
+            public override string CQGStrategyName => "diagonalcalendarspread";
         }
 
         [StrategyPolicyAttribute]

@@ -119,7 +119,7 @@ namespace TORLAFEN.Strategies
                                 if (sameType == null)
                                     strategyList.Add(policy);
                                 else
-                                    Log.WriteLine(Severity.Error, DeclarationIssue, sameType.Name, policy.Name);
+                                    Log.WriteLine(Severity.Err, DeclarationIssue, sameType.Name, policy.Name);
                             }
                         }
                     }

@@ -105,6 +105,19 @@ namespace TORLAFEN.Data {
 		PutDiagonal				= 64 << 10 | 0x0012,
 		Call_1X2				= 64 << 10 | 0x0013,
 		Put_1X2					= 64 << 10 | 0x0014,
+		ButterflySpreadCallLong	= 64 << 10 | 0x0015,
+		ButterflySpreadPutLong	= 64 << 10 | 0x0016,
+		IronButterflyLong		= 64 << 10 | 0x0017,
+		CalendarCallSpread		= 64 << 10 | 0x0018,
+		CalendarPutSpread		= 64 << 10 | 0x0019,
+		DiagonalCalendarCallSpread	= 64 << 10 | 0x001A,
+		DiagonalCalendarPutSpread	= 64 << 10 | 0x001B,
+		RatioCallSpread			= 64 << 10 | 0x001C,
+		RatioPutSpread			= 64 << 10 | 0x001D,
+		StraddleLong			= 64 << 10 | 0x001E,
+		StrangleLong			= 64 << 10 | 0x001F,
+		BearPutSpread			= 64 << 10 | 0x0020,
+		BullCallSpread			= 64 << 10 | 0x0021,
 
 
 	};

@@ -13,6 +13,7 @@ namespace TORLAFEN.Data {
 		/// Hidden from IntelliSense but still a valid value on the wire.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]Equity	= 4,
+		Stock						= Equity,
 		Forex						= 5,
 		[EditorBrowsable(EditorBrowsableState.Never)]EquityOption=6,
 		[EditorBrowsable(EditorBrowsableState.Never)]EquityIndex=7,

@@ -1,0 +1,7 @@
+namespace TORLAFEN.Strategies
+{
+	internal interface IFirstContractTypePolicy
+	{
+		bool IsValid(ContractType contractType);
+	}
+}

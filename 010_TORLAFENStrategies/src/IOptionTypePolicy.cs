@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace TORLAFEN.Strategies
+{
+	public interface IOptionTypePolicy
+	{
+		IEnumerable<bool?> GetValues { get; }
+		bool IsValid(bool isPut);
+	}
+}

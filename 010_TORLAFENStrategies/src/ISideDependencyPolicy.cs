@@ -1,0 +1,9 @@
+using TORLAFEN.Data;
+
+namespace TORLAFEN.Strategies
+{
+	public interface ISideDependencyPolicy
+	{
+		OrderSide ShouldBe(OrderSide firstLegSide);
+	}
+}

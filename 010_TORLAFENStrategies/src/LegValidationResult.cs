@@ -1,0 +1,18 @@
+namespace TORLAFEN.Strategies
+{
+	public enum LegValidationResult
+	{
+		Valid,
+		/// <summary>
+		/// The leg cannot stand in its slot at all (wrong leg count, or a leg where NoLeg is).
+		/// </summary>
+		Invalid,
+		InvalidContract,
+		InvalidQty,
+		InvalidSide,
+		/// <summary>
+		/// A leg the strategy needs was not given.
+		/// </summary>
+		Missed,
+	}
+}
