@@ -1,13 +1,91 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
 
 namespace TORLAFEN
 {
     /// <summary>
-    /// Sequence helpers taking the local Func shapes; each is lazy where it returns a sequence.
+    /// Sequence helpers taking the local Func shapes, each lazy where it returns a sequence, and
+    /// number and text helpers shared by the wire classes and the strategy policies.
     /// </summary>
-    public static partial class Tools
+    public static class Tools
     {
+        /// <summary>Relative tolerance of EqualDouble without a precision.</summary>
+        private const double Epsilon = 1e-9;
+
+        public static IEnumerable<T> NotNull<T>(IEnumerable<T> source)
+        {
+            return source ?? Enumerable.Empty<T>();
+        }
+
+        public static IEnumerable<T> OfType<T>(IEnumerable source)
+        {
+            return Enumerable.OfType<T>(source);
+        }
+
+        public static IEnumerable<T> Concat<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            return Enumerable.Concat(first, second);
+        }
+
+        public static void ForEachOrNull<T>(IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in NotNull(source))
+                action(item);
+        }
+
+        public static bool EqualDouble(double a, double b)
+        {
+            return Math.Abs(a - b) <= Epsilon * Math.Max(1d, Math.Max(Math.Abs(a), Math.Abs(b)));
+        }
+
+        /// <summary>
+        /// Equal when the values differ by less than half the precision (a tick size).
+        /// </summary>
+        public static bool EqualDouble(double a, double b, double precision)
+        {
+            return Math.Abs(a - b) < precision / 2;
+        }
+
+        public static bool CompareArrays<T>(T[] a, T[] b)
+        {
+            return a != null && b != null && Enumerable.SequenceEqual(a, b);
+        }
+
+        /// <summary>
+        /// The capital letters of a Pascal-cased name: FutureTimeSpread gives FTS.
+        /// </summary>
+        public static string MakeAbbrev(string name)
+        {
+            return new string(Enumerable.ToArray(Enumerable.Where(name, char.IsUpper)));
+        }
+
+        /// <summary>
+        /// The window of the given number of days that ends on date.
+        /// </summary>
+        public static Range GetLimitedRange(DateTime date, double days)
+        {
+            return new Range(date.AddDays(-days), date);
+        }
+
+        /// <summary>
+        /// The type name and the public fields that are set, as "Name: value;" pairs.
+        /// </summary>
+        public static string DumpFields(object item)
+        {
+            var sb = new StringBuilder(item.GetType().Name);
+            foreach (FieldInfo field in item.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object value = field.GetValue(item);
+                if (value != null)
+                    sb.AppendFormat(" {0}: {1};", field.Name, value);
+            }
+            return sb.ToString();
+        }
+
         public static TAccumulate Aggregate<TSource, TAccumulate>(IEnumerable<TSource> source, TAccumulate seed, Func<TAccumulate, TSource, TAccumulate> func)
         {
             var result = seed;
