@@ -69,6 +69,19 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void NegativeFrameLengthIsRejected()
+        {
+            Connected(out var clientSock, out var serverSock);
+            using (clientSock)
+            using (serverSock)
+            {
+                clientSock.Send(BitConverter.GetBytes(-5));
+
+                Assert.Throws<System.IO.IOException>(() => new PacketSocket(serverSock).Read());
+            }
+        }
+
+        [Fact]
         public void AsyncReadCompletesWithTheFrame()
         {
             Connected(out var clientSock, out var serverSock);
