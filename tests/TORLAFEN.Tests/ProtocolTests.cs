@@ -69,6 +69,25 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void EncryptedFrameReadsBackWithTheSharedKey()
+        {
+            Connected(out var clientSock, out var serverSock);
+            using (clientSock)
+            using (serverSock)
+            using (var aes = System.Security.Cryptography.Aes.Create())
+            {
+                var client = new ProtoSocket(new PacketSocket(clientSock));
+                var server = new ProtoSocket(new PacketSocket(serverSock));
+                client.SetCryptoProvider(aes);
+                server.SetCryptoProvider(aes);
+
+                client.Write(new ClientRequest { UUID = "after logon" });
+
+                Assert.Equal("after logon", server.Read<ClientRequest>().UUID);
+            }
+        }
+
+        [Fact]
         public void NegativeFrameLengthIsRejected()
         {
             Connected(out var clientSock, out var serverSock);

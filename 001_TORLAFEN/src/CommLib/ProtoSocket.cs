@@ -42,7 +42,11 @@ namespace TORLAFEN.CommLib {
 
 		private byte[] Decrypt(byte[] src) {
 			int len = src.Length;
-			return Decrypt(src, ref len);
+			byte[] data = Decrypt(src, ref len);
+			// The padding leaves the plain text shorter than the cipher text.
+			if (len < data.Length)
+				Array.Resize(ref data, len);
+			return data;
 		}
 
 		private byte[] Decrypt(byte[] src, ref int len) {
@@ -50,7 +54,10 @@ namespace TORLAFEN.CommLib {
 				return src;
 			CryptoStream cs = new CryptoStream(new MemoryStream(src), m_decryptor, CryptoStreamMode.Read);
 			byte[] data = new byte[src.Length];
-			cs.Read(data, 0, src.Length);
+			int read;
+			len = 0;
+			while ((read = cs.Read(data, len, src.Length - len)) > 0)
+				len += read;
 			return data;
 		}
 
