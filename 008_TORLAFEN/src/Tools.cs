@@ -43,11 +43,11 @@ namespace TORLAFEN
         }
 
         /// <summary>
-        /// Equal when the values differ by less than half the precision (a tick size).
+        /// Equal when the values differ by less than the precision.
         /// </summary>
         public static bool EqualDouble(double a, double b, double precision)
         {
-            return Math.Abs(a - b) < precision / 2;
+            return Math.Abs(a - b) < precision;
         }
 
         public static bool CompareArrays<T>(T[] a, T[] b)
