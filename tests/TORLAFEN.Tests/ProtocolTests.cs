@@ -39,6 +39,18 @@ namespace TORLAFEN.Tests
             Assert.Null(back.Routes);
         }
 
+        [Fact]
+        public void SubtypeMessageReadsBackAsItsSubtype()
+        {
+            var request = new ClientRequest { Risk = new RiskRequest { DetailsRequest = new RiskMessage.DetailRequest { Comment = "limits" } } };
+
+            var back = Serializer.Deserialize<ClientRequest>(Serializer.Serialize(request));
+
+            Assert.IsType<RiskMessage.DetailRequest>(back.Risk.DetailsRequest);
+            Assert.Equal("limits", back.Risk.DetailsRequest.Comment);
+            Assert.Null(back.Risk.AdminRequest);
+        }
+
         static void Connected(out Socket client, out Socket server)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
