@@ -9,14 +9,9 @@ namespace TORLAFEN
     {
         private int _value;
 
-        public int Value
-        {
-            get { return Volatile.Read(ref _value); }
-        }
-
         public bool Zero
         {
-            get { return Value == 0; }
+            get { return Volatile.Read(ref _value) == 0; }
         }
 
         public int Increment()
