@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Text;
+using BRIRETO.Filtering.Fields;
+using TORLAFEN;
+using TORLAFEN.UI;
+using TORLAFEN.UI.View;
 namespace TORLAFEN.UI.View
 {
 	/// <summary>
@@ -83,6 +87,10 @@ namespace TORLAFEN.UI.View
 			return item.ToString("$#,0.00");
 		}
 	}
+}
+
+namespace BRIRETO.Filtering.Filters
+{
     #region Filters
     public class NoFilter<T> : Filter<T>
     {
