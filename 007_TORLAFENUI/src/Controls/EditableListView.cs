@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Collections;
 using System.ComponentModel;
 
-namespace TORLAFEN.UI.Controls
+namespace TORLAFEN.UI.View
 {
     /// <summary>
     /// Data passed to column mouse handlers. Handlers set ItemChanged or NeedRedraw to ask the grid

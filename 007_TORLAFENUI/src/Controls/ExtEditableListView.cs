@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-namespace TORLAFEN.UI.Controls
+namespace TORLAFEN.UI.View
 {
     /// <summary>
     /// Owner-drawn editable list that lets columns paint cells, tracks the hovered cell, and routes

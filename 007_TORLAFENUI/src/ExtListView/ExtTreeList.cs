@@ -5,7 +5,7 @@ namespace TORLAFEN.UI.ExtListView
     using BRIRETO.CommLib;
     using BRIRETO.Filtering.Filters;
     using TORLAFEN.UI.View;
-    using TORLAFEN.UI.Tools;
+    using static TORLAFEN.UI.Tools;
 
 
     /// <summary>

@@ -11,6 +11,30 @@ using TORLAFEN.UI.Storage;
 namespace TORLAFEN.UI.View
 {
     /// <summary>
+    /// A column of a list view, whatever the type of its values.
+    /// </summary>
+    public interface IColumn<T> : IFieldWrapper<T>, IComparer<T>
+    {
+        string LocalizedTitle { get; }
+        int WidthPercent { get; }
+        bool VisibleByDefault { get; }
+        bool Accessible { get; }
+        bool IsSortable { get; }
+        HorizontalAlignment Align { get; }
+        ICondition<T> CreateCondition(FilterDescription<T> filterDescription);
+        IColumn<T> CreateConditional(System.Predicate<T> predicate);
+        string GetString(T item);
+        void SetString(T item, string value);
+        Color GetColor(T item);
+        Color GetBackColor(T item);
+        FontStyle GetFontSyle(T item);
+        IEnumerable<string> GetStrings(IEnumerable<T> items);
+        IEnumerable<Filter<T>> GetSampleFilters(T item, IEnumerable<T> items);
+        IColumn<OuterT> GetComposite<OuterT>(Column<OuterT, T> outer);
+        IColumn<T> Rename(string newTitle);
+    }
+
+    /// <summary>
     /// A field wrapped with display settings: style, width percent and default visibility.
     /// </summary>
     public class Column<T, ColT> : FieldWrapper<T, ColT>, IColumn<T>

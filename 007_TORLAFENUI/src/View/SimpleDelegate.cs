@@ -1,0 +1,4 @@
+namespace TORLAFEN.UI.View
+{
+    public delegate void SimpleDelegate();
+}
