@@ -5,7 +5,7 @@ namespace TORLAFEN.UI.View
     /// <summary>
     /// Contract shared by the filter edit panels. IsValid is checked before OK applies the edit.
     /// </summary>
-    public interface ConditionDesigner
+    public interface IConditionDesigner
     {
         Control Control { get; }
         bool IsValid();
