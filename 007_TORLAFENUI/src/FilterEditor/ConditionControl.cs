@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Conditions;
 
 namespace TORLAFEN.UI.FilterEditor
 {

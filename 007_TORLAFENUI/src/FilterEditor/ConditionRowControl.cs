@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI.Properties;
 using TORLAFEN.UI.FilterEditor;
+using BRIRETO.Filtering.Conditions;
 
 namespace TORLAFEN.UI.FilterEditor
 {

@@ -6,6 +6,7 @@ using TORLAFEN.UI.View;
 using TORLAFEN.UI.FilterEditor;
 using TORLAFEN.UI.Properties;
 using System.Windows.Forms.Design;
+using BRIRETO.Filtering.Conditions;
 
 namespace TORLAFEN.UI.FilterEditor
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using TORLAFEN.UI.Core;
 
 namespace TORLAFEN.UI.FilterEditor {
 	public partial class NumCondItemControl : UserControl {

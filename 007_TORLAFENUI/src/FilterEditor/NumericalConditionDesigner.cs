@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using TORLAFEN.UI.View;
 using BRIRETO.Filtering.Fields;
 using System.Drawing;
+using ArithmeticOperation = BRIRETO.Filtering.Fields.ArithmeticOperation;
 
 namespace TORLAFEN.UI.FilterEditor {
 	public partial class NumericalConditionDesigner : UserControl {

@@ -2,9 +2,7 @@ using System;
 using BRIRETO.Filtering.Conditions;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.Utility;
 using BRIRETO.Filtering.FilterDescriptions;
-using BRIRETO.Filtering.Serialization;
 
 namespace TORLAFEN.UI.View {
   /// <summary>

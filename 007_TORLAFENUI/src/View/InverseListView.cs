@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
-using BRIRETO.Filtering.Expressions.ItemsExpressions;
 
 using TORLAFEN.UI.Layout;
 using System.ComponentModel;
