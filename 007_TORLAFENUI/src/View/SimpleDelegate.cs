@@ -1,4 +1,4 @@
-namespace TORLAFEN.UI.View
+namespace TORLAFEN.UI
 {
     public delegate void SimpleDelegate();
 }
