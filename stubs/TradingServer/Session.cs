@@ -1,17 +1,175 @@
 // Stand-in for the trading server (it can't be had here): one client connection, the other end of
 // the client API's socket. The other partial files answer the orders and the market data.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using TORLAFEN.CommLib;
+using TORLAFEN.Data;
 using TORLAFEN.Protocol;
 
 namespace TradingServer
 {
 	partial class Session
 	{
+		readonly PacketSocket m_packets;
+		readonly ProtoSocket m_socket;
+		readonly object m_sendLock = new object();
+
+		/// <summary>The user logged on in this session.</summary>
+		internal ServerUser User { get; private set; }
+		internal ServerData Data { get { return ServerData.Current; } }
+
+		internal Session(Socket socket)
+		{
+			m_packets = new PacketSocket(socket);
+			m_socket = new ProtoSocket(m_packets);
+		}
+
 		/// <summary>Sends one response to this client.</summary>
 		internal void Send(ClientResponse response)
 		{
-			throw new NotImplementedException();
+			lock (m_sendLock)
+				m_socket.Write(response);
 		}
+
+		/// <summary>Serves the client until it goes: the handshake, then its requests.</summary>
+		internal void Run()
+		{
+			try
+			{
+				if (LogOn())
+					ReadLoop();
+			}
+			catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException)
+			{
+			}
+			finally
+			{
+				m_socket.Close();
+				Closed();
+			}
+		}
+
+		bool LogOn()
+		{
+			using (var rsa = new RSACryptoServiceProvider(1024))
+			{
+				RSAParameters key = rsa.ExportParameters(false);
+				var challenge = new AuthChallenge
+				{
+					ServerVersion = "TradingServer stand-in",
+					PublicKeyM = key.Modulus,
+					PublicKeyE = key.Exponent,
+					Timestamp = DateTime.UtcNow,
+					Token = new Random().Next(),
+				};
+				Send(new ClientResponse { Challenge = challenge });
+
+				AuthResponse auth = m_socket.Read<ClientRequest>().AuthResponse;
+				Aes aes = Aes.Create();
+				aes.Key = rsa.Decrypt(auth.EncryptedKey, false);
+				aes.IV = auth.IV;
+				var plain = new MemoryStream();
+				foreach (byte[] chunk in auth.EncryptedChunks)
+					using (ICryptoTransform decryptor = aes.CreateDecryptor())
+					{
+						byte[] part = decryptor.TransformFinalBlock(chunk, 0, chunk.Length);
+						plain.Write(part, 0, part.Length);
+					}
+				LogonRequest logon = Serializer.Deserialize<LogonRequest>(plain.ToArray());
+				if (logon.Token != challenge.Token || logon.Timestamp != challenge.Timestamp)
+					return false;
+				lock (m_sendLock)
+					m_socket.SetCryptoProvider(aes);
+
+				ServerUser user = Data.FindUser(logon.UserName);
+				if (user == null || user.Password != logon.Password)
+				{
+					Send(new ClientResponse
+					{
+						InitializationResponse = new APIData { LoginStatus = FailReason.FR_WrongLoginPassword },
+						Error = new Error { Message = "Wrong user name or password" },
+					});
+					return false;
+				}
+				User = user;
+				APIData snapshot = Data.Snapshot(user);
+				Snapshot(snapshot);
+				Send(new ClientResponse { InitializationResponse = snapshot });
+				return true;
+			}
+		}
+
+		void ReadLoop()
+		{
+			while (true)
+			{
+				ClientRequest request = m_socket.Read<ClientRequest>();
+				if (request == null)
+				{
+					lock (m_sendLock)
+						m_packets.Write(new byte[0]);
+					continue;
+				}
+				if (request.Contracts != null)
+					HandleContracts(request.Contracts);
+				if (request.Order != null)
+					HandleOrder(request.Order);
+				if (request.Price != null)
+					HandlePrice(request.Price);
+				if (request.Account != null)
+					HandleAccount(request.Account);
+			}
+		}
+
+		/// <summary>Contract requests: the contracts of a base contract, or a symbol lookup.</summary>
+		void HandleContracts(ContractRequest request)
+		{
+			if (request.SymbolLookup != null)
+			{
+				SymbolLookupCriteria criteria = request.SymbolLookup;
+				string text = criteria.SearchText ?? string.Empty;
+				List<Contract> found = Data.Contracts.Where(c =>
+					(text.Length == 0 || c.Symbol.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0 ||
+					Data.BaseContracts.First(b => b.ID == c.BaseContractID).Name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0) &&
+					(criteria.BaseContractID == 0 || c.BaseContractID == criteria.BaseContractID) &&
+					(criteria.ContractKinds == null || criteria.ContractKinds.Count == 0 || criteria.ContractKinds.Contains(c.ContractKind))).ToList();
+				if (criteria.MaxRecords > 0)
+					found = found.Take(criteria.MaxRecords).ToList();
+				List<int> bases = found.Select(c => c.BaseContractID).Distinct().ToList();
+				Send(new ClientResponse
+				{
+					Contracts = new ContractResponse
+					{
+						SymbolLookup = new ContractMessage.SymbolLookupResponse
+						{
+							Request = criteria,
+							Contracts = criteria.ByBaseContractsOnly ? new List<Contract>() : found,
+							BaseContracts = Data.BaseContracts.Where(b => bases.Contains(b.ID)).ToList(),
+						},
+					},
+				});
+			}
+			else
+			{
+				Send(new ClientResponse
+				{
+					Contracts = new ContractResponse
+					{
+						BaseContractID = request.BaseContractID,
+						BaseContract = Data.BaseContracts.FirstOrDefault(b => b.ID == request.BaseContractID),
+						Contracts = Data.Contracts.Where(c => c.BaseContractID == request.BaseContractID).ToList(),
+					},
+				});
+			}
+		}
+
+		// The other slices add their part of the log-on snapshot and clean up after the session.
+		partial void Snapshot(APIData snapshot);
+		partial void Closed();
 
 		// Each request part goes to the partial file that answers it.
 		partial void HandleOrder(OrderRequest request);

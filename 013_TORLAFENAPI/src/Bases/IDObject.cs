@@ -1,0 +1,8 @@
+namespace TORLAFEN.API.Bases
+{
+	/// <summary>An object of the session known by the server's ID.</summary>
+	public abstract class IDObject<T>
+	{
+		public T ID { get; internal set; }
+	}
+}

@@ -1,0 +1,161 @@
+// Stand-in for the trading server's database (it can't be had here): the users, accounts and
+// contracts read from the data file beside the program, held for every session and slice.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using TORLAFEN.Data;
+using TORLAFEN.Protocol;
+
+namespace TradingServer
+{
+	public class ServerUser
+	{
+		public int ID;
+		public string Name;
+		public string Password;
+		public List<int> AccountIDs;
+	}
+
+	public class ServerData
+	{
+		public static ServerData Current { get; private set; }
+
+		public readonly List<Currency> Currencies = new List<Currency>();
+		public readonly List<CurrencyRate> CurrencyRates = new List<CurrencyRate>();
+		public readonly List<Exchange> Exchanges = new List<Exchange>();
+		public readonly List<ContractGroup> ContractGroups = new List<ContractGroup>();
+		public readonly List<ClearingHouse> ClearingHouses = new List<ClearingHouse>();
+		public readonly List<BaseContract> BaseContracts = new List<BaseContract>();
+		public readonly List<Contract> Contracts = new List<Contract>();
+		public readonly List<Account> Accounts = new List<Account>();
+		/// <summary>Each account's starting cash.</summary>
+		public readonly Dictionary<int, double> StartBalances = new Dictionary<int, double>();
+		public readonly List<ServerUser> Users = new List<ServerUser>();
+		public readonly List<UserProperty> Properties = new List<UserProperty>();
+		readonly Dictionary<int, double> m_startPrices = new Dictionary<int, double>();
+
+		public static string DefaultPath
+		{
+			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml"); }
+		}
+
+		/// <summary>Reads the data file and makes it the current data.</summary>
+		public static ServerData Load(string path)
+		{
+			XElement root = XDocument.Load(path).Root;
+			var data = new ServerData();
+			foreach (XElement e in root.Elements("currency"))
+			{
+				data.Currencies.Add(new Currency { ID = Int(e, "id"), Name = Str(e, "name") });
+				data.CurrencyRates.Add(new CurrencyRate { CurrencyID = Int(e, "id"), Rate = Dbl(e, "rate"), Date = DateTime.UtcNow.Date });
+			}
+			foreach (XElement e in root.Elements("exchange"))
+				data.Exchanges.Add(new Exchange { ID = Int(e, "id"), Name = Str(e, "name") });
+			foreach (XElement e in root.Elements("group"))
+				data.ContractGroups.Add(new ContractGroup { ID = Int(e, "id"), Name = Str(e, "name") });
+			foreach (XElement e in root.Elements("clearingHouse"))
+				data.ClearingHouses.Add(new ClearingHouse { ID = Int(e, "id"), Name = Str(e, "name") });
+			foreach (XElement e in root.Elements("baseContract"))
+			{
+				var b = new BaseContract
+				{
+					ID = Int(e, "id"), Symbol = Str(e, "symbol"), ProviderName = Str(e, "symbol"), Name = Str(e, "name"),
+					Description = Str(e, "name"), ExchangeID = Int(e, "exchange"), CurrencyID = Int(e, "currency"),
+					GroupID = Int(e, "group"), TickSize = Dbl(e, "tickSize"), ContractSize = Dbl(e, "contractSize"),
+					PriceFormat = Int(e, "priceFormat"), PriceMultiplier = 1, Active = true, HasActiveContracts = true,
+					StartTime = TimeSpan.Zero, StopTime = new TimeSpan(23, 59, 0), DayClose = new TimeSpan(16, 0, 0),
+				};
+				b.ExchangeName = data.Exchanges.First(x => x.ID == b.ExchangeID).Name;
+				b.CurrencyName = data.Currencies.First(x => x.ID == b.CurrencyID).Name;
+				b.ContractKind = (ContractKind)Enum.Parse(typeof(ContractKind), Str(e, "kind"));
+				data.BaseContracts.Add(b);
+			}
+			foreach (XElement e in root.Elements("contract"))
+			{
+				BaseContract b = data.BaseContracts.First(x => x.ID == Int(e, "base"));
+				var c = new Contract
+				{
+					ID = Int(e, "id"), Symbol = Str(e, "symbol"), BaseSymbol = b.Symbol, BaseContractID = b.ID,
+					CurrencyID = b.CurrencyID, CurrencyName = b.CurrencyName, TickSize = b.TickSize,
+					ContractSize = b.ContractSize, ContractKind = b.ContractKind, ExpirationMonth = Int(e, "expirationMonth"),
+					ExpirationDate = DateTime.Parse(Str(e, "expiration"), CultureInfo.InvariantCulture), IsValid = true,
+				};
+				data.Contracts.Add(c);
+				data.m_startPrices[c.ID] = Dbl(e, "startPrice");
+			}
+			foreach (XElement e in root.Elements("account"))
+			{
+				data.Accounts.Add(new Account
+				{
+					ID = Int(e, "id"), Spec = Str(e, "spec"), UserID = Int(e, "user"), Active = true, Type = AccountType.Customer,
+					BaseCurrencyID = Int(e, "currency"), InitialCurrencyID = Int(e, "currency"), ClearingID = Int(e, "clearingHouse"),
+					InitialAmount = Dbl(e, "balance"),
+				});
+				data.StartBalances[Int(e, "id")] = Dbl(e, "balance");
+			}
+			foreach (XElement e in root.Elements("user"))
+				data.Users.Add(new ServerUser
+				{
+					ID = Int(e, "id"), Name = Str(e, "name"), Password = Str(e, "password"),
+					AccountIDs = Str(e, "accounts").Split(',').Select(int.Parse).ToList(),
+				});
+			foreach (XElement e in root.Elements("property"))
+				data.Properties.Add(new UserProperty { Name = Str(e, "name"), Value = Str(e, "value") });
+			Current = data;
+			return data;
+		}
+
+		/// <summary>The price the contract's market starts from.</summary>
+		public double StartPrice(int contractId)
+		{
+			return m_startPrices[contractId];
+		}
+
+		public Contract FindContract(int contractId)
+		{
+			return Contracts.FirstOrDefault(c => c.ID == contractId);
+		}
+
+		public ServerUser FindUser(string name)
+		{
+			return Users.FirstOrDefault(u => string.Equals(u.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		/// <summary>What the user sees at log-on; the other slices add their part to it.</summary>
+		internal APIData Snapshot(ServerUser user)
+		{
+			return new APIData
+			{
+				Currencies = Currencies,
+				CurrencyRates = CurrencyRates,
+				Exchanges = Exchanges,
+				ContractGroups = ContractGroups,
+				ClearingHouses = ClearingHouses,
+				BaseContracts = BaseContracts,
+				Contracts = Contracts,
+				Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList(),
+				Traders = new List<Trader> { new Trader { ID = user.ID, Name = user.Name, Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList() } },
+				UserProperties = Properties.Select(p => new UserProperty { UserID = user.ID, Name = p.Name, Value = p.Value }).ToList(),
+				LoginStatus = FailReason.FR_None,
+			};
+		}
+
+		static string Str(XElement e, string name)
+		{
+			return (string)e.Attribute(name);
+		}
+
+		static int Int(XElement e, string name)
+		{
+			return int.Parse(Str(e, name), CultureInfo.InvariantCulture);
+		}
+
+		static double Dbl(XElement e, string name)
+		{
+			return double.Parse(Str(e, name), CultureInfo.InvariantCulture);
+		}
+	}
+}
