@@ -3,12 +3,18 @@ using TORLAFEN.Data;
 
 namespace TORLAFEN.API
 {
-	/// <summary>Contracts by symbol, by ID or by key.</summary>
+	/// <summary>Contracts by symbol, by ID or by key (the session's, or a lookup's answer).</summary>
 	public class ContractList : NamedList<Contract>
 	{
 		public Contract this[ContractKey key]
 		{
 			get { return this[key.ContractID]; }
+		}
+
+		/// <summary>The first contract of the list, null when it is empty.</summary>
+		public Contract First
+		{
+			get { return Count > 0 ? Values[0] : null; }
 		}
 
 		public Contract GetContract(int id)

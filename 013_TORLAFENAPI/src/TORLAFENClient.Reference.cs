@@ -92,6 +92,8 @@ namespace TORLAFEN.API
 
 		void ProcessContracts(ContractResponse response)
 		{
+			if (response.SymbolLookup != null)
+				ProcessSymbolLookup(response.SymbolLookup);
 			if (response.BaseContract != null && BaseContracts[response.BaseContract.ID] == null)
 				BaseContracts.Add(new BaseContract(response.BaseContract));
 			if (response.Contracts != null)

@@ -131,12 +131,13 @@ namespace TradingServer
 			if (request.SymbolLookup != null)
 			{
 				SymbolLookupCriteria criteria = request.SymbolLookup;
-				string text = criteria.SearchText ?? string.Empty;
 				List<Contract> found = Data.Contracts.Where(c =>
-					(text.Length == 0 || c.Symbol.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0 ||
-					Data.BaseContracts.First(b => b.ID == c.BaseContractID).Name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0) &&
+					Matches(criteria, c.Symbol, Data.BaseContracts.First(b => b.ID == c.BaseContractID).Name) &&
 					(criteria.BaseContractID == 0 || c.BaseContractID == criteria.BaseContractID) &&
+					(criteria.ParentContractID == 0 || c.ParentID == criteria.ParentContractID) &&
 					(criteria.ContractKinds == null || criteria.ContractKinds.Count == 0 || criteria.ContractKinds.Contains(c.ContractKind))).ToList();
+				if (criteria.ByBaseContractsOnly)
+					found = found.GroupBy(c => c.BaseContractID).Select(g => g.First()).ToList();
 				if (criteria.MaxRecords > 0)
 					found = found.Take(criteria.MaxRecords).ToList();
 				List<int> bases = found.Select(c => c.BaseContractID).Distinct().ToList();
@@ -147,7 +148,7 @@ namespace TradingServer
 						SymbolLookup = new ContractMessage.SymbolLookupResponse
 						{
 							Request = criteria,
-							Contracts = criteria.ByBaseContractsOnly ? new List<Contract>() : found,
+							Contracts = found,
 							BaseContracts = Data.BaseContracts.Where(b => bases.Contains(b.ID)).ToList(),
 						},
 					},
@@ -164,6 +165,28 @@ namespace TradingServer
 						Contracts = Data.Contracts.Where(c => c.BaseContractID == request.BaseContractID).ToList(),
 					},
 				});
+			}
+		}
+
+		/// <summary>Whether the symbol or the description matches the text the way the lookup's mode says.</summary>
+		static bool Matches(SymbolLookupCriteria criteria, string symbol, string description)
+		{
+			string text = criteria.SearchText ?? string.Empty;
+			if (text.Length == 0 || text == "*")
+				return true;
+			var ic = StringComparison.OrdinalIgnoreCase;
+			switch (criteria.Mode)
+			{
+				case SymbolLookupMode.ExactMatch:
+					return string.Equals(symbol, text, ic);
+				case SymbolLookupMode.SymbolStartsWith:
+					return symbol.StartsWith(text, ic);
+				case SymbolLookupMode.DescriptionStartsWith:
+					return description.StartsWith(text, ic);
+				case SymbolLookupMode.AnyStartsWith:
+					return symbol.StartsWith(text, ic) || description.StartsWith(text, ic);
+				default:
+					return symbol.IndexOf(text, ic) >= 0 || description.IndexOf(text, ic) >= 0;
 			}
 		}
 
