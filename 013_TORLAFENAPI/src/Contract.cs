@@ -69,13 +69,13 @@ namespace TORLAFEN.API
 		public bool HasOptions { get { return Item.FirstChildOptionsID != 0 || Options.Count > 0; } }
 
 		/// <summary>The legs of a compound contract; none for a plain one.</summary>
-		public List<CompoundLeg> Legs
+		public List<Leg> Legs
 		{
 			get
 			{
 				if (!IsCompound || Item.Compound.Legs == null)
-					return new List<CompoundLeg>();
-				return Item.Compound.Legs.Select(l => new CompoundLeg(TORLAFENClient.Global.Contracts[l.ContractID], l.Quantity)).ToList();
+					return new List<Leg>();
+				return Item.Compound.Legs.Select(l => new Leg(TORLAFENClient.Global.Contracts[l.ContractID], l.Quantity)).ToList();
 			}
 		}
 

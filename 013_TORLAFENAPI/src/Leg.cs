@@ -1,9 +1,9 @@
 namespace TORLAFEN.API
 {
 	/// <summary>One leg of a compound contract: the contract and its signed quantity.</summary>
-	public class CompoundLeg
+	public class Leg
 	{
-		internal CompoundLeg(Contract contract, int quantity)
+		internal Leg(Contract contract, int quantity)
 		{
 			Contract = contract;
 			Quantity = quantity;
