@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using TORLAFEN.API.Bases;
 using TORLAFEN.Data;
 
@@ -30,6 +32,45 @@ namespace TORLAFEN.API
 		public Currency Currency { get { return TORLAFENClient.Global.Currencies[Item.CurrencyID]; } }
 		public ContractGroup ContractGroup { get { return TORLAFENClient.Global.ContractGroups[Item.GroupID]; } }
 		public NamedList<Contract> Contracts { get; } = new NamedList<Contract>();
+
+		public bool IsFuture { get { return ContractKind == ContractKind.Future; } }
+		public bool IsOption { get { return ContractKind == ContractKind.Option || ContractKind == ContractKind.EquityOption; } }
+		public bool IsCompound { get { return ContractKind >= ContractKind.GenericCompound; } }
+		public bool HasOptionLegs { get { return IsCompound && ContractKind != ContractKind.FutureCompound; } }
+		public bool HasOnlyFutureLegs { get { return ContractKind == ContractKind.FutureCompound || ContractKind == ContractKind.CalendarSpread; } }
+
+		/// <summary>The first contract of the product that has not expired.</summary>
+		public Contract First { get { return Live.FirstOrDefault(); } }
+
+		public Contract GetNearestContract()
+		{
+			return First;
+		}
+
+		/// <summary>
+		/// The product's contracts that have not expired, by expiration: the first count of them when
+		/// count is above 0, else those in the months and years given (all when they are null).
+		/// </summary>
+		public List<Contract> GetContracts(int count, List<int> months, List<int> years)
+		{
+			IEnumerable<Contract> live = Live;
+			if (count > 0)
+				return live.Take(count).ToList();
+			return live.Where(c => (months == null || months.Contains(c.Month)) &&
+				(years == null || years.Contains(c.Year) || years.Contains(c.ExpirationMonth / 100))).ToList();
+		}
+
+		IEnumerable<Contract> Live
+		{
+			get { return Contracts.Where(c => !c.HasExpiration || c.ExpirationDate >= DateTime.Today).OrderBy(c => c.ExpirationDate); }
+		}
+
+		/// <summary>The base symbol of a contract symbol the session knows; else the symbol itself.</summary>
+		public static string GetBaseNameBySymbol(string symbol)
+		{
+			Contract contract = symbol != null ? TORLAFENClient.Global.Contracts[symbol] : null;
+			return contract != null ? contract.BaseSymbol : symbol;
+		}
 
 		public override string Key
 		{

@@ -53,11 +53,8 @@ namespace TORLAFEN.API
 		public bool IsCompound { get { return Item.Compound != null; } }
 		public bool IsContinuous { get { return Item.ContractKind == ContractKind.Continuous; } }
 		public bool HasExpiration { get { return ExpirationMonth != 0; } }
-		/// <summary>The base contract's contract of this kind that expires first and is not expired.</summary>
-		public bool IsFrontMonth
-		{
-			get { return this == BaseContract.Contracts.Where(c => c.IsFuture == IsFuture && c.ExpirationDate >= DateTime.Today).OrderBy(c => c.ExpirationDate).FirstOrDefault(); }
-		}
+		/// <summary>The base contract's first contract that has not expired.</summary>
+		public bool IsFrontMonth { get { return this == BaseContract.First; } }
 
 		/// <summary>The contract an option is written on.</summary>
 		public Contract ParentContract { get { return TORLAFENClient.Global.Contracts[Item.ParentID]; } }

@@ -55,7 +55,9 @@ namespace TORLAFEN.API
 			Contracts.Clear();
 			AddContracts(data.Contracts);
 			Fill(Accounts, data.Accounts, x => new Account(x));
-			Fill(Traders, data.Traders, x => new Trader(x));
+			var categories = new NamedList<NamedObject>();
+			Fill(categories, data.UserCategories, x => new NamedObject { ID = x.ID, Name = x.Name });
+			Fill(Traders, data.Traders, x => new Trader(x, categories[x.CategoryID]));
 			foreach (Data.Trader trader in data.Traders ?? new List<Data.Trader>())
 				foreach (Data.Account account in trader.Accounts ?? new List<Data.Account>())
 					if (Accounts[account.ID] != null)
