@@ -20,6 +20,16 @@ namespace TORLAFEN.Data {
 		public DateTime Timestamp;
 		[Tag(8)]
 		public string Comments;
+		[Tag(9)]
+		public OrderFlags Flags;
+		[Tag(10)]
+		public DateTime Start;
+		[Tag(11)]
+		public DateTime End;
+		[Tag(12)]
+		public ExecInst ExecInst;
+		[Tag(13)]
+		public TradingSession TradingSession;
 
 		public override int ParentKey {
 			get { return OrderID; }

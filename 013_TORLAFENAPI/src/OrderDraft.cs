@@ -1,0 +1,117 @@
+using System;
+using Data = TORLAFEN.Data;
+
+namespace TORLAFEN.API
+{
+	/// <summary>The terms of an order being written: a new one or a change of a working one.</summary>
+	public abstract class OrderDraft
+	{
+		public Account Account { get; set; }
+		public Contract Contract { get; set; }
+		public Data.OrderSide Side { get; set; }
+		public Data.OrderType Type { get; set; }
+		public int Quantity { get; set; }
+		public double Price { get; set; }
+		public double Price2 { get; set; }
+		public Data.OrderFlags Flags { get; set; }
+		public string Comments { get; set; }
+		public DateTime Start { get; set; } = Version.MinimumStart;
+		public DateTime End { get; set; } = Version.MaximumEnd;
+		public Data.ExecInst ExecInst { get; set; }
+		public Data.TradingSession TradingSession { get; set; }
+		public Data.ExtendedData ExtData { get; set; }
+
+		public void ClearExtData()
+		{
+			ExtData = null;
+		}
+
+		public void SetIcebergData(int showVolume)
+		{
+			ExtData = new IcebergData { ShowVolume = showVolume };
+		}
+
+		public void SetTSData(double referencePrice, double delta)
+		{
+			ExtData = new TrailingStopData { ReferencePrice = referencePrice, Delta = delta };
+		}
+
+		public void SetEquityTSData(double amount, bool isPercentAmount, Data.TriggerType triggerType)
+		{
+			ExtData = new EquityTrailingStopData { Amount = amount, IsPercentAmount = isPercentAmount, TriggerType = triggerType };
+		}
+
+		public void SetGtxData(int minQty, int maxFloor, int matchIncrement, Data.PegScope pegScope, Data.TriggerPriceType triggerPriceType, bool rightHand, Data.AvgPxLimitType avgPxLimit)
+		{
+			ExtData = new Data.GtxOrderExtData { MinQty = minQty, MaxFloor = maxFloor, MatchIncrement = matchIncrement, PegScope = pegScope, TriggerPriceType = triggerPriceType, RightHand = rightHand, AvgPxLimit = avgPxLimit };
+		}
+
+		public void SetVBSData(int volume)
+		{
+			ExtData = new VolumeBasedStopData { Volume = volume };
+		}
+
+		public int GetPriceCount()
+		{
+			return GetPriceCount(Type);
+		}
+
+		/// <summary>How many prices an order of the type takes: Price, then Price2.</summary>
+		public static int GetPriceCount(Data.OrderType type)
+		{
+			switch (type)
+			{
+				case Data.OrderType.Limit:
+				case Data.OrderType.Stop:
+				case Data.OrderType.MarketIfTouched:
+				case Data.OrderType.TrailingStopLoss:
+				case Data.OrderType.Iceberg:
+					return 1;
+				case Data.OrderType.StopLimit:
+				case Data.OrderType.TrailingStopLimit:
+					return 2;
+				default:
+					return 0;
+			}
+		}
+
+		/// <summary>The parts the draft lacks before it can be sent; None when it is complete.</summary>
+		public OrderParts GetInvalidParts()
+		{
+			var parts = OrderParts.None;
+			if (Account == null)
+				parts |= OrderParts.Account;
+			if (Contract == null)
+				parts |= OrderParts.Contract;
+			if (Side == Data.OrderSide.Undefined)
+				parts |= OrderParts.Side;
+			if (Quantity <= 0)
+				parts |= OrderParts.Quantity;
+			int prices = GetPriceCount();
+			if (prices > 0 && (Price == 0 || double.IsNaN(Price)))
+				parts |= OrderParts.Price;
+			if (prices > 1 && (Price2 == 0 || double.IsNaN(Price2)))
+				parts |= OrderParts.Price2;
+			if (Type == Data.OrderType.Iceberg && !(ExtData is IcebergData)
+				|| (Type == Data.OrderType.TrailingStopLoss || Type == Data.OrderType.TrailingStopLimit) && !(ExtData is TrailingStopData || ExtData is EquityTrailingStopData))
+				parts |= OrderParts.ExtData;
+			return parts;
+		}
+
+		/// <summary>The draft's terms as a new version of an order (ID given by the caller).</summary>
+		internal Data.OrderVersion ToVersion(int id, int orderID)
+		{
+			return new Data.OrderVersion
+			{
+				ID = id, OrderID = orderID, Type = Type, Quantity = Quantity, Price = Price, Price2 = Price2,
+				Comments = Comments, Flags = Flags, Start = Start, End = End, ExecInst = ExecInst,
+				TradingSession = TradingSession, Timestamp = DateTime.UtcNow
+			};
+		}
+
+		public override string ToString()
+		{
+			return string.Format("{0} {1} {2} {3} {4} {5}", Side, Quantity, Contract != null ? Contract.Symbol : null, Type, Price, Price2);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace TORLAFEN.API
+{
+	public class OrderList : IDList<Order>
+	{
+		protected override int GetID(Order item)
+		{
+			return item.ID;
+		}
+	}
+}
