@@ -1,0 +1,252 @@
+// Stand-in for the trading server's order handling (the real one can't be had here): takes new
+// orders, modifies and cancels, answers each with the command's result and the order's state,
+// and fills working orders at the market's prices (Market) when they are marketable.
+using System;
+using System.Collections.Generic;
+using TORLAFEN.Protocol;
+using Data = TORLAFEN.Data;
+
+namespace TradingServer
+{
+	/// <summary>An order the server has taken, with the session it reports to.</summary>
+	class ServerOrder
+	{
+		public Data.Order Order;
+		public Data.OrderVersion Version;
+		public Data.OrderState State;
+		public Session Session;
+		/// <summary>Orders held until this one fills, then sent to work.</summary>
+		public readonly List<ServerOrder> Linked = new List<ServerOrder>();
+		/// <summary>Orders cancelled when this one fills.</summary>
+		public readonly HashSet<ServerOrder> OCO = new HashSet<ServerOrder>();
+
+		public bool IsWorking => State == Data.OrderState.Working;
+	}
+
+	/// <summary>The server's orders; one lock for all of them.</summary>
+	static class OrderBook
+	{
+		internal static readonly object Sync = new object();
+		internal static readonly Dictionary<int, ServerOrder> Orders = new Dictionary<int, ServerOrder>();
+		static int lastID;
+
+		static OrderBook()
+		{
+			Market.PriceMoved += contractID =>
+			{
+				lock (Sync)
+					foreach (var order in new List<ServerOrder>(Orders.Values))
+						if (order.IsWorking && order.Order.ContractID == contractID)
+							order.Session.TryFill(order);
+			};
+		}
+
+		internal static int NextID()
+		{
+			return ++lastID;
+		}
+
+		/// <summary>
+		/// The price an order fills at now, or null while the market doesn't reach it: buys at the
+		/// ask, sells at the bid; a stop or touched order first needs its trigger (Price) reached,
+		/// a stop limit then fills only within its limit (Price2).
+		/// </summary>
+		internal static double? FillPrice(ServerOrder order)
+		{
+			int contractID = order.Order.ContractID;
+			var side = order.Order.Side;
+			bool buy = side == Data.OrderSide.Buy || side == Data.OrderSide.Cover || side == Data.OrderSide.BuyToCover;
+			double price = buy ? Market.Ask(contractID) : Market.Bid(contractID);
+			var version = order.Version;
+			Func<double, bool> within = limit => buy ? price <= limit : price >= limit;
+			Func<double, bool> triggered = trigger => buy ? price >= trigger : price <= trigger;
+			switch (version.Type)
+			{
+				case Data.OrderType.Limit:
+				case Data.OrderType.Iceberg:
+					return within(version.Price) ? price : (double?)null;
+				case Data.OrderType.Stop:
+				case Data.OrderType.TrailingStopLoss:
+					return triggered(version.Price) ? price : (double?)null;
+				case Data.OrderType.StopLimit:
+				case Data.OrderType.TrailingStopLimit:
+					return triggered(version.Price) && within(version.Price2) ? price : (double?)null;
+				case Data.OrderType.MarketIfTouched:
+					return within(version.Price) ? price : (double?)null;
+				default:
+					return price;
+			}
+		}
+	}
+
+	partial class Session
+	{
+		/// <summary>Called on each fill; the position and the balance change by it.</summary>
+		partial void OnFill(Data.Fill fill, Data.Order order);
+
+		partial void HandleOrder(OrderRequest request)
+		{
+			lock (OrderBook.Sync)
+			{
+				var taken = new List<ServerOrder>();
+				var reply = new OrderRequest { OrderRequests = new List<OrderRequest>() };
+				// The orders linked to another one in the same request wait for it.
+				var held = new HashSet<int>();
+				var local = new Dictionary<int, ServerOrder>();
+				var requests = request.OrderRequests ?? new List<OrderRequest> { request };
+				foreach (var r in requests)
+					if (r.OrderLink != null)
+						held.Add(r.OrderLink.ChildOrderID);
+				foreach (var r in requests)
+				{
+					if (r.Order != null && r.Command != null && r.Command.Type == Data.CommandType.Create)
+					{
+						var order = Place(r, held.Contains(r.Order.ID), reply.OrderRequests);
+						local[r.Order.ID] = order;
+						taken.Add(order);
+					}
+					else if (r.Command != null)
+						Change(r, reply.OrderRequests);
+					if (r.OrderLink != null)
+						local[r.OrderLink.ParentOrderID].Linked.Add(local[r.OrderLink.ChildOrderID]);
+					if (r.OCOOrderLink != null)
+					{
+						ServerOrder order = local[r.OCOOrderLink.OrderID], oco = local[r.OCOOrderLink.OCOOrderID];
+						order.OCO.Add(oco);
+						oco.OCO.Add(order);
+					}
+				}
+				foreach (var r in requests)
+				{
+					if (r.OrderLink != null)
+						reply.OrderRequests.Add(new OrderRequest { OrderLink = new Data.OrderLink { ParentOrderID = local[r.OrderLink.ParentOrderID].Order.ID, ChildOrderID = local[r.OrderLink.ChildOrderID].Order.ID } });
+					if (r.OCOOrderLink != null)
+						reply.OrderRequests.Add(new OrderRequest { OCOOrderLink = new Data.OCOOrderLink { OrderID = local[r.OCOOrderLink.OrderID].Order.ID, OCOOrderID = local[r.OCOOrderLink.OCOOrderID].Order.ID } });
+				}
+				Send(new ClientResponse { Order = reply });
+				foreach (var order in taken)
+					TryFill(order);
+				if (request.Command != null && request.Command.Type == Data.CommandType.Modify)
+				{
+					ServerOrder order;
+					if (OrderBook.Orders.TryGetValue(request.Command.OrderID, out order))
+						TryFill(order);
+				}
+			}
+		}
+
+		/// <summary>Takes a new order under the server's IDs: its command is executed, it works (or is held).</summary>
+		ServerOrder Place(OrderRequest r, bool held, List<OrderRequest> reply)
+		{
+			var now = DateTime.UtcNow;
+			var order = r.Order;
+			int localID = order.ID;
+			order.ID = OrderBook.NextID();
+			order.TicketNumber = order.ID.ToString();
+			order.Timestamp = now;
+			var version = r.Version;
+			version.ID = OrderBook.NextID();
+			version.OrderID = order.ID;
+			version.Timestamp = now;
+			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = held ? Data.OrderState.Held : Data.OrderState.Working };
+			OrderBook.Orders[order.ID] = taken;
+			reply.Add(new OrderRequest
+			{
+				Order = order, ReplaceLocalID = localID, Version = version,
+				Command = Executed(r.Command, order.ID, version.ID),
+				State = NewState(order.ID, taken.State, null)
+			});
+			return taken;
+		}
+
+		/// <summary>A modify takes the new version; a cancel ends the order. Either fails on an order that no longer works.</summary>
+		void Change(OrderRequest r, List<OrderRequest> reply)
+		{
+			ServerOrder order;
+			OrderBook.Orders.TryGetValue(r.Command.OrderID, out order);
+			var command = r.Command;
+			command.ID = OrderBook.NextID();
+			command.ResultTimestamp = DateTime.UtcNow;
+			if (order == null || order.State >= Data.OrderState.Filled)
+			{
+				command.State = Data.CommandState.Failed;
+				command.ResultComments = "The order is not working";
+				reply.Add(new OrderRequest { Command = command });
+				return;
+			}
+			if (command.Type == Data.CommandType.Modify && r.Version != null)
+			{
+				var version = r.Version;
+				version.ID = OrderBook.NextID();
+				version.OrderID = order.Order.ID;
+				version.Timestamp = DateTime.UtcNow;
+				order.Version = version;
+				reply.Add(new OrderRequest { Version = version, Command = Executed(command, order.Order.ID, version.ID) });
+			}
+			else if (command.Type == Data.CommandType.Cancel)
+			{
+				reply.Add(new OrderRequest { Command = Executed(command, order.Order.ID, order.Version.ID) });
+				Cancel(order, null, reply);
+			}
+		}
+
+		/// <summary>Ends the order and the orders held for it.</summary>
+		static void Cancel(ServerOrder order, string comments, List<OrderRequest> reply)
+		{
+			order.State = Data.OrderState.Cancelled;
+			reply.Add(new OrderRequest { State = NewState(order.Order.ID, order.State, comments) });
+			foreach (var linked in order.Linked)
+				if (linked.State == Data.OrderState.Held)
+					Cancel(linked, "The main order is cancelled", reply);
+		}
+
+		/// <summary>
+		/// Fills the working order whole when the market reaches it; then its OCO orders are
+		/// cancelled and the orders linked to it start to work.
+		/// </summary>
+		internal void TryFill(ServerOrder order)
+		{
+			if (!order.IsWorking)
+				return;
+			var price = OrderBook.FillPrice(order);
+			if (price == null)
+				return;
+			var fill = new Data.Fill
+			{
+				ID = OrderBook.NextID(), OrderID = order.Order.ID, ContractID = order.Order.ContractID,
+				Quantity = order.Version.Quantity, Price = price.Value, Timestamp = DateTime.UtcNow, Active = true
+			};
+			order.State = Data.OrderState.Filled;
+			var reply = new List<OrderRequest> { new OrderRequest { Fill = fill, State = NewState(order.Order.ID, order.State, null) } };
+			foreach (var oco in order.OCO)
+				if (oco.IsWorking || oco.State == Data.OrderState.Held)
+					Cancel(oco, "OCO", reply);
+			foreach (var linked in order.Linked)
+				if (linked.State == Data.OrderState.Held)
+				{
+					linked.State = Data.OrderState.Working;
+					reply.Add(new OrderRequest { State = NewState(linked.Order.ID, linked.State, null) });
+				}
+			Send(new ClientResponse { Order = new OrderRequest { OrderRequests = reply } });
+			OnFill(fill, order.Order);
+			foreach (var linked in order.Linked)
+				TryFill(linked);
+		}
+
+		static Data.OrderCommand Executed(Data.OrderCommand command, int orderID, int versionID)
+		{
+			if (command.ID <= 0)
+				command.ID = OrderBook.NextID();
+			command.OrderID = orderID;
+			command.VersionID = versionID;
+			command.State = Data.CommandState.Executed;
+			command.ResultTimestamp = DateTime.UtcNow;
+			return command;
+		}
+
+		static Data.State NewState(int orderID, Data.OrderState state, string comments)
+		{
+			return new Data.State { ID = OrderBook.NextID(), OrderID = orderID, OrderState = state, Timestamp = DateTime.UtcNow, Comments = comments };
+		}
+	}
+}
