@@ -95,7 +95,7 @@ namespace TORLAFEN.API.UI {
         public Data.OrderState CurrentState => Order.CurrentState;
         public Strategies.ServerStrategy ServerStrategy => Order.ServerStrategy;
         public Order OsmRoot => Order.OsmRoot;
-        public ExtendedData ExtData => Order.ExtData;
+        public Data.ExtendedData ExtData => Order.ExtData;
         public bool IsOsmRoot => Order.IsOsmRoot;
         public bool IsOsmChild => Order.IsOsmChild;
         public bool IsIceberg => Order.IsIceberg;

@@ -169,7 +169,7 @@ namespace TORLAFEN.API.UI
         return;
       }
 
-      GtxExtendedData gTData = draft.ExtData as GtxExtendedData;
+      GtxOrderExtData gTData = draft.ExtData as GtxOrderExtData;
       if (gTData != null)
       {
         GtxMinQty = gTData.MinQty;

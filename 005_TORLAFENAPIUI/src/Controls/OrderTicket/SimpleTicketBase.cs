@@ -105,7 +105,7 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
             {
                 // Valid only when the draft reports no invalid parts; derived tickets must
                 // override GetDraft, because the base returns null.
-                return GetDraft().GetInvalidParts() == OrderParts.Nothing;
+                return GetDraft().GetInvalidParts() == OrderParts.None;
             }
         }
 
