@@ -43,10 +43,13 @@ namespace TradingServer
 		/// <summary>The last price at a step: the starting price plus a whole number of ticks.</summary>
 		public static double PriceAt(int id, long step)
 		{
-			double tick = TickSize(id);
+			return PriceAt(id, step, ServerData.Current.StartPrice(id), TickSize(id));
+		}
+
+		public static double PriceAt(int id, long step, double start, double tick)
+		{
 			double wander = 8 * Math.Sin(step / 29.0 + id) + 5 * Math.Sin(step / 7.3 + 2 * id) + 3 * Math.Sin(step / 131.0 + 3 * id);
-			double price = ServerData.Current.StartPrice(id) + Math.Round(wander) * tick;
-			return Math.Round(Math.Max(tick, price), 8);
+			return Math.Round(Math.Max(tick, start + Math.Round(wander) * tick), 8);
 		}
 
 		/// <summary>The volume traded at a step, 1 to 10 lots.</summary>

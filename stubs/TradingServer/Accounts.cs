@@ -1,0 +1,104 @@
+// Stand-in for the trading server's account keeping (it can't be had here): each account's cash and
+// realized P/L per currency and its net position per contract, changed by the fills and sent to the
+// client as AccountRequest updates.
+using System;
+using System.Collections.Generic;
+using TORLAFEN.Protocol;
+using Data = TORLAFEN.Data;
+
+namespace TradingServer
+{
+	partial class Session
+	{
+		/// <summary>
+		/// A request naming only an account asks for its balances and positions; the answer carries
+		/// them in AccountData.
+		/// </summary>
+		partial void HandleAccount(AccountRequest request)
+		{
+			if (request.Account == null) return;
+			Send(new ClientResponse { Account = new AccountRequest { Account = request.Account, AccountData = Ledger.Sheet(request.Account.ID) } });
+		}
+
+		partial void OnFill(Data.Fill fill, Data.Order order)
+		{
+			Send(new ClientResponse { Account = Ledger.Apply(fill, order) });
+		}
+	}
+
+	/// <summary>The balances and positions of every account, shared by all sessions.</summary>
+	static class Ledger
+	{
+		static readonly Dictionary<(int account, int currency), Data.Balance> balances = new Dictionary<(int, int), Data.Balance>();
+		static readonly Dictionary<(int account, int contract), Data.Position> positions = new Dictionary<(int, int), Data.Position>();
+		static int lastPositionId;
+
+		public static AccountData Sheet(int accountId)
+		{
+			lock (balances)
+			{
+				var data = new AccountData { Balances = new List<Data.Balance>(), Positions = new List<Data.Position>() };
+				var account = ServerData.Current.Accounts.Find(a => a.ID == accountId);
+				if (account == null) return data;
+				int currency = account.InitialCurrencyID != 0 ? account.InitialCurrencyID : account.BaseCurrencyID;
+				if (!balances.ContainsKey((accountId, currency)))
+					balances[(accountId, currency)] = new Data.Balance { AccountID = accountId, CurrencyID = currency, Date = DateTime.UtcNow, Cash = account.InitialAmount };
+				foreach (var balance in balances.Values) if (balance.AccountID == accountId) data.Balances.Add(Copy(balance));
+				foreach (var position in positions.Values) if (position.AccountID == accountId) data.Positions.Add(Copy(position));
+				return data;
+			}
+		}
+
+		/// <summary>
+		/// Moves the account's net position by the fill (average price kept while it only shrinks,
+		/// the fill's price once it turns) and its cash by the realized P/L less the commission.
+		/// </summary>
+		public static AccountRequest Apply(Data.Fill fill, Data.Order order)
+		{
+			var contract = Market.Contract(fill.ContractID);
+			bool buy = order.Side == Data.OrderSide.Buy || order.Side == Data.OrderSide.Cover || order.Side == Data.OrderSide.BuyToCover;
+			int qty = buy ? Math.Abs(fill.Quantity) : -Math.Abs(fill.Quantity);
+			double size = contract != null && contract.ContractSize > 0 ? contract.ContractSize : 1;
+			lock (balances)
+			{
+				Sheet(order.AccountID);
+				Data.Position position;
+				if (!positions.TryGetValue((order.AccountID, fill.ContractID), out position))
+					positions[(order.AccountID, fill.ContractID)] = position = new Data.Position { ID = ++lastPositionId, AccountID = order.AccountID, ContractID = fill.ContractID };
+				double realized = 0;
+				int old = position.Quantity, now = old + qty;
+				if (old == 0 || Math.Sign(old) == Math.Sign(qty))
+					position.Price = (position.Price * old + fill.Price * qty) / now;
+				else
+				{
+					realized = (fill.Price - position.Price) * Math.Min(Math.Abs(qty), Math.Abs(old)) * Math.Sign(old) * size;
+					if (now == 0) position.Price = 0;
+					else if (Math.Sign(now) != Math.Sign(old)) position.Price = fill.Price;
+				}
+				position.Quantity = now;
+				position.Date = fill.Timestamp;
+
+				int currency = contract != null ? contract.CurrencyID : 0;
+				Data.Balance balance;
+				if (!balances.TryGetValue((order.AccountID, currency), out balance))
+					balances[(order.AccountID, currency)] = balance = new Data.Balance { AccountID = order.AccountID, CurrencyID = currency, Cash = 0 };
+				balance.Amount += realized;
+				balance.Cash = (balance.Cash ?? 0) + realized - fill.Commission;
+				balance.Date = fill.Timestamp;
+				balance.RelatedFillID = fill.ID;
+				balance.RelatedContractID = fill.ContractID;
+				return new AccountRequest { Operation = AccountOperation.Change, Position = Copy(position), Balance = Copy(balance) };
+			}
+		}
+
+		static Data.Position Copy(Data.Position p)
+		{
+			return new Data.Position { ID = p.ID, AccountID = p.AccountID, ContractID = p.ContractID, Quantity = p.Quantity, Price = p.Price, Date = p.Date };
+		}
+
+		static Data.Balance Copy(Data.Balance b)
+		{
+			return new Data.Balance { AccountID = b.AccountID, CurrencyID = b.CurrencyID, Date = b.Date, Amount = b.Amount, Cash = b.Cash, RelatedFillID = b.RelatedFillID, RelatedContractID = b.RelatedContractID };
+		}
+	}
+}

@@ -1,0 +1,236 @@
+// Stand-in for the trading server's market data (it can't be had here): quotes, DOM levels, ticks,
+// bars and histograms of the subscriptions, all computed from the Market's walk; each step of the
+// walk is one trade.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TORLAFEN.Protocol;
+using Data = TORLAFEN.Data;
+
+namespace TradingServer
+{
+	partial class Session
+	{
+		const int DomLevels = 5;
+		readonly Dictionary<int, Feed> feeds = new Dictionary<int, Feed>();
+		bool watching;
+
+		partial void HandlePrice(PriceRequest request)
+		{
+			if (request.Subscribe == SubscribeType.Unsubscribe)
+			{
+				lock (feeds) feeds.Remove(request.SubscriptionID);
+				return;
+			}
+			var feed = new Feed(request);
+			var response = feed.Advance(Market.StepAt(DateTime.UtcNow), true);
+			if (request.Subscribe == SubscribeType.Subscribe)
+				lock (feeds)
+				{
+					feeds[request.SubscriptionID] = feed;
+					if (!watching) Market.PriceMoved += OnPriceMoved;
+					watching = true;
+				}
+			Send(new ClientResponse { Price = response });
+		}
+
+		void OnPriceMoved(int contractId)
+		{
+			long step = Market.StepAt(DateTime.UtcNow);
+			List<PriceResponse> updates;
+			lock (feeds) updates = feeds.Values.Where(f => f.Request.ContractID == contractId).Select(f => f.Advance(step, false)).ToList();
+			try
+			{
+				foreach (var update in updates) Send(new ClientResponse { Price = update });
+			}
+			catch (Exception)
+			{
+				// The client has gone: this session stops listening to the market.
+				Market.PriceMoved -= OnPriceMoved;
+			}
+		}
+
+		/// <summary>One subscription or request: what it asked for and how far the walk has been sent.</summary>
+		class Feed
+		{
+			public readonly PriceRequest Request;
+			readonly double start, tick;
+			long sent;
+			readonly BarBuilder bars;
+			readonly SortedDictionary<double, int> histogram = new SortedDictionary<double, int>();
+
+			public Feed(PriceRequest request)
+			{
+				Request = request;
+				start = ServerData.Current.StartPrice(request.ContractID);
+				tick = Market.TickSize(request.ContractID);
+				DateTime from = request.StartDate == default(DateTime) ? DateTime.UtcNow : request.StartDate.ToUniversalTime();
+				if (request.Type == Data.SubscriptionType.Histogram) from = DateTime.UtcNow.Date;
+				sent = Market.StepAt(from) - 1;
+				if (IsBars(request.Type)) bars = new BarBuilder(request.Type, Math.Max(1, request.Interval), tick);
+			}
+
+			static bool IsBars(Data.SubscriptionType type)
+			{
+				return type != Data.SubscriptionType.Price && type != Data.SubscriptionType.DOM && type != Data.SubscriptionType.Tick
+					&& type != Data.SubscriptionType.Histogram;
+			}
+
+			/// <summary>The answer for the steps not sent yet, up to the given step (or the request's end).</summary>
+			public PriceResponse Advance(long now, bool first)
+			{
+				int id = Request.ContractID;
+				long to = now;
+				if (Request.Subscribe != SubscribeType.Subscribe && Request.EndDate != default(DateTime))
+					to = Math.Min(now, Market.StepAt(Request.EndDate.ToUniversalTime()));
+				var response = new PriceResponse
+				{
+					Subscribe = Request.Subscribe, Type = Request.Type, SubscriptionID = Request.SubscriptionID, ContractID = id,
+					Interval = Request.Interval, StartDate = Request.StartDate, EndDate = Request.EndDate,
+				};
+				switch (Request.Type)
+				{
+					case Data.SubscriptionType.Price:
+						response.Quote = Quote(id, now);
+						break;
+					case Data.SubscriptionType.DOM:
+						response.DOM = Dom(id, now);
+						break;
+					case Data.SubscriptionType.Tick:
+						var ticks = new List<Data.Tick>();
+						for (long s = sent + 1; s <= to; s++)
+						{
+							int volume = Market.VolumeAt(id, s);
+							ticks.Add(new Data.Tick { Timestamp = Market.TimeOf(s), Price = (float)Market.PriceAt(id, s, start, tick), Volume = (ushort)volume, Volume32 = (uint)volume });
+						}
+						response.Ticks = new Data.Ticks { Items = ticks };
+						break;
+					case Data.SubscriptionType.Histogram:
+						for (long s = sent + 1; s <= to; s++)
+						{
+							double price = Market.PriceAt(id, s, start, tick);
+							int volume;
+							histogram.TryGetValue(price, out volume);
+							histogram[price] = volume + Market.VolumeAt(id, s);
+						}
+						response.Histogram = new Data.Histogram { Prices = histogram.Keys.ToList(), Volumes = histogram.Values.ToList() };
+						break;
+					default:
+						for (long s = sent + 1; s <= to; s++) bars.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
+						response.Bars = new Data.Bars { Items = bars.Take() };
+						break;
+				}
+				sent = Math.Max(sent, to);
+				return response;
+			}
+		}
+
+		static Data.Quote Quote(int id, long step)
+		{
+			var day = new BarBuilder(Data.SubscriptionType.DayBar, 1, Market.TickSize(id));
+			double start = ServerData.Current.StartPrice(id), tick = Market.TickSize(id);
+			long open = Market.StepAt(Market.TimeOf(step).Date);
+			for (long s = open; s <= step; s++) day.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
+			var bar = day.Take().Last();
+			double last = Market.PriceAt(id, step, start, tick), settlement = Market.PriceAt(id, open - 1, start, tick);
+			return new Data.Quote
+			{
+				ContractID = id, LastPrice = last, LastVol = Market.VolumeAt(id, step), LastDateTime = Market.TimeOf(step),
+				BidPrice = Math.Round(last - tick, 8), BidVol = 10 * Market.VolumeAt(id, step + 1),
+				AskPrice = Math.Round(last + tick, 8), AskVol = 10 * Market.VolumeAt(id, step + 2),
+				OpenPrice = bar.Open, HighPrice = bar.High, LowPrice = bar.Low, TotalVol = (int)bar.Volume,
+				Settlement = settlement, Change = Math.Round(last - settlement, 8), ChangePercent = 100 * (last - settlement) / settlement,
+			};
+		}
+
+		static Data.DOM Dom(int id, long step)
+		{
+			double last = Market.PriceAt(id, step), tick = Market.TickSize(id);
+			var dom = new Data.DOM { ContractID = id, Timestamp = Market.TimeOf(step) };
+			for (int level = 1; level <= DomLevels; level++)
+			{
+				dom.Bids.Add(new Data.PriceLevel { Price = (float)(last - level * tick), Size = (uint)(10 * Market.VolumeAt(id, step + 2 * level - 1)) });
+				dom.Asks.Add(new Data.PriceLevel { Price = (float)(last + level * tick), Size = (uint)(10 * Market.VolumeAt(id, step + 2 * level)) });
+			}
+			return dom;
+		}
+
+		/// <summary>Groups trades into the bars of a subscription type: by time, count, volume or range.</summary>
+		class BarBuilder
+		{
+			readonly Data.SubscriptionType type;
+			readonly int interval;
+			readonly double tick;
+			readonly List<Data.Bar> done = new List<Data.Bar>();
+			Data.Bar current;
+			DateTime currentKey;
+
+			public BarBuilder(Data.SubscriptionType type, int interval, double tick)
+			{
+				this.type = type;
+				this.interval = interval;
+				this.tick = tick;
+			}
+
+			DateTime Key(DateTime time)
+			{
+				switch (type)
+				{
+					case Data.SubscriptionType.SecondBar: return time.AddTicks(-(time.Ticks % TimeSpan.FromSeconds(interval).Ticks));
+					case Data.SubscriptionType.DayBar: return time.Date;
+					case Data.SubscriptionType.WeeklyBar: return time.Date.AddDays(-(int)time.DayOfWeek);
+					case Data.SubscriptionType.MonthlyBar: return new DateTime(time.Year, time.Month, 1, 0, 0, 0, DateTimeKind.Utc);
+					default: return time.AddTicks(-(time.Ticks % TimeSpan.FromMinutes(interval).Ticks));
+				}
+			}
+
+			bool Full()
+			{
+				switch (type)
+				{
+					case Data.SubscriptionType.TickBar: return current.Ticks >= interval;
+					case Data.SubscriptionType.VolumeBar: return current.Volume >= interval;
+					case Data.SubscriptionType.RangeBar: return current.High - current.Low >= interval * tick - 1e-9;
+					default: return false;
+				}
+			}
+
+			bool ByTime
+			{
+				get { return type != Data.SubscriptionType.TickBar && type != Data.SubscriptionType.VolumeBar && type != Data.SubscriptionType.RangeBar; }
+			}
+
+			public void Add(DateTime time, double price, int volume)
+			{
+				if (current != null && (ByTime ? Key(time) != currentKey : Full()))
+				{
+					done.Add(current);
+					current = null;
+				}
+				if (current == null)
+				{
+					currentKey = ByTime ? Key(time) : time;
+					current = new Data.Bar { Timestamp = currentKey, Open = price, High = price, Low = price };
+				}
+				current.High = Math.Max(current.High, price);
+				current.Low = Math.Min(current.Low, price);
+				if (price > current.Close && current.Ticks > 0) current.UpTicks++;
+				if (price < current.Close && current.Ticks > 0) current.DownTicks++;
+				current.Close = price;
+				current.Volume += (uint)volume;
+				current.Volume64 = current.Volume;
+				current.Ticks++;
+				current.CloseTimestamp = time;
+			}
+
+			/// <summary>The bars closed since the last call, then the bar still open.</summary>
+			public List<Data.Bar> Take()
+			{
+				var bars = new List<Data.Bar>(done);
+				done.Clear();
+				if (current != null) bars.Add(current.Clone());
+				return bars;
+			}
+		}
+	}
+}
