@@ -7,5 +7,8 @@ namespace TORLAFEN.API
 		public DOM DOM { get; } = new DOM();
 		/// <summary>The last histogram received for the contract.</summary>
 		public Histogram Histogram { get; internal set; }
+		/// <summary>The margins of one lot.</summary>
+		internal double InitialMargin => Item.Initial;
+		internal double MaintenanceMargin => Item.Maintenance;
 	}
 }

@@ -8,10 +8,10 @@ namespace TORLAFEN.API
 	{
 		readonly Data.DOM book = new Data.DOM();
 
-		public FloatList BidLevels { get; private set; } = new FloatList();
-		public UintList BidSizes { get; private set; } = new UintList();
-		public FloatList AskLevels { get; private set; } = new FloatList();
-		public UintList AskSizes { get; private set; } = new UintList();
+		public FloatList BidLevels { get; private set; } = new FloatList(new float[0]);
+		public UintList BidSizes { get; private set; } = new UintList(new uint[0]);
+		public FloatList AskLevels { get; private set; } = new FloatList(new float[0]);
+		public UintList AskSizes { get; private set; } = new UintList(new uint[0]);
 
 		/// <summary>Takes a whole book, or merges a delta (a size of 0 removes the level).</summary>
 		internal void Update(Data.DOM dom, double tickSize)
@@ -25,24 +25,10 @@ namespace TORLAFEN.API
 			}
 			book.Bids.Sort((x, y) => y.Price.CompareTo(x.Price));
 			book.Asks.Sort((x, y) => x.Price.CompareTo(y.Price));
-			var bidLevels = new FloatList();
-			var bidSizes = new UintList();
-			var askLevels = new FloatList();
-			var askSizes = new UintList();
-			foreach (var level in book.Bids)
-			{
-				bidLevels.Add(level.Price);
-				bidSizes.Add(level.Size);
-			}
-			foreach (var level in book.Asks)
-			{
-				askLevels.Add(level.Price);
-				askSizes.Add(level.Size);
-			}
-			BidLevels = bidLevels;
-			BidSizes = bidSizes;
-			AskLevels = askLevels;
-			AskSizes = askSizes;
+			BidLevels = new FloatList(book.Bids.ConvertAll(l => l.Price).ToArray());
+			BidSizes = new UintList(book.Bids.ConvertAll(l => l.Size).ToArray());
+			AskLevels = new FloatList(book.Asks.ConvertAll(l => l.Price).ToArray());
+			AskSizes = new UintList(book.Asks.ConvertAll(l => l.Size).ToArray());
 		}
 	}
 }

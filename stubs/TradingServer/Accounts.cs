@@ -4,7 +4,7 @@
 using System;
 using System.Collections.Generic;
 using TORLAFEN.Protocol;
-using Data = TORLAFEN.Data;
+using Wire = TORLAFEN.Data;
 
 namespace TradingServer
 {
@@ -20,7 +20,7 @@ namespace TradingServer
 			Send(new ClientResponse { Account = new AccountRequest { Account = request.Account, AccountData = Ledger.Sheet(request.Account.ID) } });
 		}
 
-		partial void OnFill(Data.Fill fill, Data.Order order)
+		partial void OnFill(Wire.Fill fill, Wire.Order order)
 		{
 			Send(new ClientResponse { Account = Ledger.Apply(fill, order) });
 		}
@@ -29,20 +29,20 @@ namespace TradingServer
 	/// <summary>The balances and positions of every account, shared by all sessions.</summary>
 	static class Ledger
 	{
-		static readonly Dictionary<(int account, int currency), Data.Balance> balances = new Dictionary<(int, int), Data.Balance>();
-		static readonly Dictionary<(int account, int contract), Data.Position> positions = new Dictionary<(int, int), Data.Position>();
+		static readonly Dictionary<(int account, int currency), Wire.Balance> balances = new Dictionary<(int, int), Wire.Balance>();
+		static readonly Dictionary<(int account, int contract), Wire.Position> positions = new Dictionary<(int, int), Wire.Position>();
 		static int lastPositionId;
 
 		public static AccountData Sheet(int accountId)
 		{
 			lock (balances)
 			{
-				var data = new AccountData { Balances = new List<Data.Balance>(), Positions = new List<Data.Position>() };
+				var data = new AccountData { Balances = new List<Wire.Balance>(), Positions = new List<Wire.Position>() };
 				var account = ServerData.Current.Accounts.Find(a => a.ID == accountId);
 				if (account == null) return data;
 				int currency = account.InitialCurrencyID != 0 ? account.InitialCurrencyID : account.BaseCurrencyID;
 				if (!balances.ContainsKey((accountId, currency)))
-					balances[(accountId, currency)] = new Data.Balance { AccountID = accountId, CurrencyID = currency, Date = DateTime.UtcNow, Cash = account.InitialAmount };
+					balances[(accountId, currency)] = new Wire.Balance { AccountID = accountId, CurrencyID = currency, Date = DateTime.UtcNow, Cash = account.InitialAmount };
 				foreach (var balance in balances.Values) if (balance.AccountID == accountId) data.Balances.Add(Copy(balance));
 				foreach (var position in positions.Values) if (position.AccountID == accountId) data.Positions.Add(Copy(position));
 				return data;
@@ -53,18 +53,18 @@ namespace TradingServer
 		/// Moves the account's net position by the fill (average price kept while it only shrinks,
 		/// the fill's price once it turns) and its cash by the realized P/L less the commission.
 		/// </summary>
-		public static AccountRequest Apply(Data.Fill fill, Data.Order order)
+		public static AccountRequest Apply(Wire.Fill fill, Wire.Order order)
 		{
 			var contract = Market.Contract(fill.ContractID);
-			bool buy = order.Side == Data.OrderSide.Buy || order.Side == Data.OrderSide.Cover || order.Side == Data.OrderSide.BuyToCover;
+			bool buy = order.Side == Wire.OrderSide.Buy || order.Side == Wire.OrderSide.Cover || order.Side == Wire.OrderSide.BuyToCover;
 			int qty = buy ? Math.Abs(fill.Quantity) : -Math.Abs(fill.Quantity);
 			double size = contract != null && contract.ContractSize > 0 ? contract.ContractSize : 1;
 			lock (balances)
 			{
 				Sheet(order.AccountID);
-				Data.Position position;
+				Wire.Position position;
 				if (!positions.TryGetValue((order.AccountID, fill.ContractID), out position))
-					positions[(order.AccountID, fill.ContractID)] = position = new Data.Position { ID = ++lastPositionId, AccountID = order.AccountID, ContractID = fill.ContractID };
+					positions[(order.AccountID, fill.ContractID)] = position = new Wire.Position { ID = ++lastPositionId, AccountID = order.AccountID, ContractID = fill.ContractID };
 				double realized = 0;
 				int old = position.Quantity, now = old + qty;
 				if (old == 0 || Math.Sign(old) == Math.Sign(qty))
@@ -79,9 +79,9 @@ namespace TradingServer
 				position.Date = fill.Timestamp;
 
 				int currency = contract != null ? contract.CurrencyID : 0;
-				Data.Balance balance;
+				Wire.Balance balance;
 				if (!balances.TryGetValue((order.AccountID, currency), out balance))
-					balances[(order.AccountID, currency)] = balance = new Data.Balance { AccountID = order.AccountID, CurrencyID = currency, Cash = 0 };
+					balances[(order.AccountID, currency)] = balance = new Wire.Balance { AccountID = order.AccountID, CurrencyID = currency, Cash = 0 };
 				balance.Amount += realized;
 				balance.Cash = (balance.Cash ?? 0) + realized - fill.Commission;
 				balance.Date = fill.Timestamp;
@@ -91,14 +91,14 @@ namespace TradingServer
 			}
 		}
 
-		static Data.Position Copy(Data.Position p)
+		static Wire.Position Copy(Wire.Position p)
 		{
-			return new Data.Position { ID = p.ID, AccountID = p.AccountID, ContractID = p.ContractID, Quantity = p.Quantity, Price = p.Price, Date = p.Date };
+			return new Wire.Position { ID = p.ID, AccountID = p.AccountID, ContractID = p.ContractID, Quantity = p.Quantity, Price = p.Price, Date = p.Date };
 		}
 
-		static Data.Balance Copy(Data.Balance b)
+		static Wire.Balance Copy(Wire.Balance b)
 		{
-			return new Data.Balance { AccountID = b.AccountID, CurrencyID = b.CurrencyID, Date = b.Date, Amount = b.Amount, Cash = b.Cash, RelatedFillID = b.RelatedFillID, RelatedContractID = b.RelatedContractID };
+			return new Wire.Balance { AccountID = b.AccountID, CurrencyID = b.CurrencyID, Date = b.Date, Amount = b.Amount, Cash = b.Cash, RelatedFillID = b.RelatedFillID, RelatedContractID = b.RelatedContractID };
 		}
 	}
 }

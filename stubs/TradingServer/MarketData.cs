@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORLAFEN.Protocol;
-using Data = TORLAFEN.Data;
+using Wire = TORLAFEN.Data;
 
 namespace TradingServer
 {
@@ -65,15 +65,15 @@ namespace TradingServer
 				start = ServerData.Current.StartPrice(request.ContractID);
 				tick = Market.TickSize(request.ContractID);
 				DateTime from = request.StartDate == default(DateTime) ? DateTime.UtcNow : request.StartDate.ToUniversalTime();
-				if (request.Type == Data.SubscriptionType.Histogram) from = DateTime.UtcNow.Date;
+				if (request.Type == Wire.SubscriptionType.Histogram) from = DateTime.UtcNow.Date;
 				sent = Market.StepAt(from) - 1;
 				if (IsBars(request.Type)) bars = new BarBuilder(request.Type, Math.Max(1, request.Interval), tick);
 			}
 
-			static bool IsBars(Data.SubscriptionType type)
+			static bool IsBars(Wire.SubscriptionType type)
 			{
-				return type != Data.SubscriptionType.Price && type != Data.SubscriptionType.DOM && type != Data.SubscriptionType.Tick
-					&& type != Data.SubscriptionType.Histogram;
+				return type != Wire.SubscriptionType.Price && type != Wire.SubscriptionType.DOM && type != Wire.SubscriptionType.Tick
+					&& type != Wire.SubscriptionType.Histogram;
 			}
 
 			/// <summary>The answer for the steps not sent yet, up to the given step (or the request's end).</summary>
@@ -90,22 +90,22 @@ namespace TradingServer
 				};
 				switch (Request.Type)
 				{
-					case Data.SubscriptionType.Price:
+					case Wire.SubscriptionType.Price:
 						response.Quote = Quote(id, now);
 						break;
-					case Data.SubscriptionType.DOM:
+					case Wire.SubscriptionType.DOM:
 						response.DOM = Dom(id, now);
 						break;
-					case Data.SubscriptionType.Tick:
-						var ticks = new List<Data.Tick>();
+					case Wire.SubscriptionType.Tick:
+						var ticks = new List<Wire.Tick>();
 						for (long s = sent + 1; s <= to; s++)
 						{
 							int volume = Market.VolumeAt(id, s);
-							ticks.Add(new Data.Tick { Timestamp = Market.TimeOf(s), Price = (float)Market.PriceAt(id, s, start, tick), Volume = (ushort)volume, Volume32 = (uint)volume });
+							ticks.Add(new Wire.Tick { Timestamp = Market.TimeOf(s), Price = (float)Market.PriceAt(id, s, start, tick), Volume = (ushort)volume, Volume32 = (uint)volume });
 						}
-						response.Ticks = new Data.Ticks { Items = ticks };
+						response.Ticks = new Wire.Ticks { Items = ticks };
 						break;
-					case Data.SubscriptionType.Histogram:
+					case Wire.SubscriptionType.Histogram:
 						for (long s = sent + 1; s <= to; s++)
 						{
 							double price = Market.PriceAt(id, s, start, tick);
@@ -113,11 +113,11 @@ namespace TradingServer
 							histogram.TryGetValue(price, out volume);
 							histogram[price] = volume + Market.VolumeAt(id, s);
 						}
-						response.Histogram = new Data.Histogram { Prices = histogram.Keys.ToList(), Volumes = histogram.Values.ToList() };
+						response.Histogram = new Wire.Histogram { Prices = histogram.Keys.ToList(), Volumes = histogram.Values.ToList() };
 						break;
 					default:
 						for (long s = sent + 1; s <= to; s++) bars.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
-						response.Bars = new Data.Bars { Items = bars.Take() };
+						response.Bars = new Wire.Bars { Items = bars.Take() };
 						break;
 				}
 				sent = Math.Max(sent, to);
@@ -125,15 +125,15 @@ namespace TradingServer
 			}
 		}
 
-		static Data.Quote Quote(int id, long step)
+		static Wire.Quote Quote(int id, long step)
 		{
-			var day = new BarBuilder(Data.SubscriptionType.DayBar, 1, Market.TickSize(id));
+			var day = new BarBuilder(Wire.SubscriptionType.DayBar, 1, Market.TickSize(id));
 			double start = ServerData.Current.StartPrice(id), tick = Market.TickSize(id);
 			long open = Market.StepAt(Market.TimeOf(step).Date);
 			for (long s = open; s <= step; s++) day.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
 			var bar = day.Take().Last();
 			double last = Market.PriceAt(id, step, start, tick), settlement = Market.PriceAt(id, open - 1, start, tick);
-			return new Data.Quote
+			return new Wire.Quote
 			{
 				ContractID = id, LastPrice = last, LastVol = Market.VolumeAt(id, step), LastDateTime = Market.TimeOf(step),
 				BidPrice = Math.Round(last - tick, 8), BidVol = 10 * Market.VolumeAt(id, step + 1),
@@ -143,14 +143,14 @@ namespace TradingServer
 			};
 		}
 
-		static Data.DOM Dom(int id, long step)
+		static Wire.DOM Dom(int id, long step)
 		{
 			double last = Market.PriceAt(id, step), tick = Market.TickSize(id);
-			var dom = new Data.DOM { ContractID = id, Timestamp = Market.TimeOf(step) };
+			var dom = new Wire.DOM { ContractID = id, Timestamp = Market.TimeOf(step) };
 			for (int level = 1; level <= DomLevels; level++)
 			{
-				dom.Bids.Add(new Data.PriceLevel { Price = (float)(last - level * tick), Size = (uint)(10 * Market.VolumeAt(id, step + 2 * level - 1)) });
-				dom.Asks.Add(new Data.PriceLevel { Price = (float)(last + level * tick), Size = (uint)(10 * Market.VolumeAt(id, step + 2 * level)) });
+				dom.Bids.Add(new Wire.PriceLevel { Price = (float)(last - level * tick), Size = (uint)(10 * Market.VolumeAt(id, step + 2 * level - 1)) });
+				dom.Asks.Add(new Wire.PriceLevel { Price = (float)(last + level * tick), Size = (uint)(10 * Market.VolumeAt(id, step + 2 * level)) });
 			}
 			return dom;
 		}
@@ -158,14 +158,14 @@ namespace TradingServer
 		/// <summary>Groups trades into the bars of a subscription type: by time, count, volume or range.</summary>
 		class BarBuilder
 		{
-			readonly Data.SubscriptionType type;
+			readonly Wire.SubscriptionType type;
 			readonly int interval;
 			readonly double tick;
-			readonly List<Data.Bar> done = new List<Data.Bar>();
-			Data.Bar current;
+			readonly List<Wire.Bar> done = new List<Wire.Bar>();
+			Wire.Bar current;
 			DateTime currentKey;
 
-			public BarBuilder(Data.SubscriptionType type, int interval, double tick)
+			public BarBuilder(Wire.SubscriptionType type, int interval, double tick)
 			{
 				this.type = type;
 				this.interval = interval;
@@ -176,10 +176,10 @@ namespace TradingServer
 			{
 				switch (type)
 				{
-					case Data.SubscriptionType.SecondBar: return time.AddTicks(-(time.Ticks % TimeSpan.FromSeconds(interval).Ticks));
-					case Data.SubscriptionType.DayBar: return time.Date;
-					case Data.SubscriptionType.WeeklyBar: return time.Date.AddDays(-(int)time.DayOfWeek);
-					case Data.SubscriptionType.MonthlyBar: return new DateTime(time.Year, time.Month, 1, 0, 0, 0, DateTimeKind.Utc);
+					case Wire.SubscriptionType.SecondBar: return time.AddTicks(-(time.Ticks % TimeSpan.FromSeconds(interval).Ticks));
+					case Wire.SubscriptionType.DayBar: return time.Date;
+					case Wire.SubscriptionType.WeeklyBar: return time.Date.AddDays(-(int)time.DayOfWeek);
+					case Wire.SubscriptionType.MonthlyBar: return new DateTime(time.Year, time.Month, 1, 0, 0, 0, DateTimeKind.Utc);
 					default: return time.AddTicks(-(time.Ticks % TimeSpan.FromMinutes(interval).Ticks));
 				}
 			}
@@ -188,16 +188,16 @@ namespace TradingServer
 			{
 				switch (type)
 				{
-					case Data.SubscriptionType.TickBar: return current.Ticks >= interval;
-					case Data.SubscriptionType.VolumeBar: return current.Volume >= interval;
-					case Data.SubscriptionType.RangeBar: return current.High - current.Low >= interval * tick - 1e-9;
+					case Wire.SubscriptionType.TickBar: return current.Ticks >= interval;
+					case Wire.SubscriptionType.VolumeBar: return current.Volume >= interval;
+					case Wire.SubscriptionType.RangeBar: return current.High - current.Low >= interval * tick - 1e-9;
 					default: return false;
 				}
 			}
 
 			bool ByTime
 			{
-				get { return type != Data.SubscriptionType.TickBar && type != Data.SubscriptionType.VolumeBar && type != Data.SubscriptionType.RangeBar; }
+				get { return type != Wire.SubscriptionType.TickBar && type != Wire.SubscriptionType.VolumeBar && type != Wire.SubscriptionType.RangeBar; }
 			}
 
 			public void Add(DateTime time, double price, int volume)
@@ -210,7 +210,7 @@ namespace TradingServer
 				if (current == null)
 				{
 					currentKey = ByTime ? Key(time) : time;
-					current = new Data.Bar { Timestamp = currentKey, Open = price, High = price, Low = price };
+					current = new Wire.Bar { Timestamp = currentKey, Open = price, High = price, Low = price };
 				}
 				current.High = Math.Max(current.High, price);
 				current.Low = Math.Min(current.Low, price);
@@ -224,9 +224,9 @@ namespace TradingServer
 			}
 
 			/// <summary>The bars closed since the last call, then the bar still open.</summary>
-			public List<Data.Bar> Take()
+			public List<Wire.Bar> Take()
 			{
-				var bars = new List<Data.Bar>(done);
+				var bars = new List<Wire.Bar>(done);
 				done.Clear();
 				if (current != null) bars.Add(current.Clone());
 				return bars;
