@@ -1,0 +1,78 @@
+using System;
+using TORLAFEN.API;
+using TORLAFEN.Data;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    public class MarketDataTests
+    {
+        [Fact]
+        public void SubscriptionDeliversAPrice()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var contract = client.Contracts["ESZ5"];
+                API.Price received = null;
+                client.OnPriceChanged += (c, price) => { if (c == contract) received = price; };
+                client.Subscribe(contract);
+
+                Assert.True(TestServer.WaitFor(() => received != null), "no price");
+                Assert.Same(received, contract.CurrentPrice);
+                Assert.True(received.LastPrice > 0);
+                Assert.True(received.BidPrice < received.AskPrice);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void FillsMoveThePositionAndTheBalance()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var account = client.Accounts["DEMO2"];
+                var contract = client.Contracts["CLZ5"];
+                Assert.True(TestServer.WaitFor(() => account.Balances[contract.Currency] != null), "no balance");
+                var balance = account.Balances[contract.Currency];
+                double cash = balance.Cash, realized = balance.RealizedPnL;
+                API.Fill fill = null;
+                client.OnOrderFilled += (order, f) => fill = f;
+
+                API.Fill buy = Trade(client, account, contract, OrderSide.Buy, () => fill);
+                var position = account.AvgPositions[contract];
+                Assert.True(TestServer.WaitFor(() => position.Net.Volume == 3), "no position after the buy");
+                Assert.Equal(buy.Price, position.Net.Price, 6);
+
+                fill = null;
+                API.Fill sell = Trade(client, account, contract, OrderSide.Sell, () => fill);
+                Assert.True(TestServer.WaitFor(() => position.Net.Volume == 0), "the sell left a position");
+                double gain = (sell.Price - buy.Price) * 3 * contract.ContractSize;
+                Assert.True(TestServer.WaitFor(() => Math.Abs(balance.Cash - (cash + gain)) < 1e-6), "the cash didn't move by the fills");
+                Assert.Equal(realized + gain, balance.RealizedPnL, 6);
+                Assert.Equal(gain, position.NetGain, 6);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        static API.Fill Trade(TORLAFENClient client, API.Account account, API.Contract contract, OrderSide side, Func<API.Fill> fill)
+        {
+            var draft = client.CreateDraft();
+            draft.Account = account;
+            draft.Contract = contract;
+            draft.Side = side;
+            draft.Type = OrderType.Market;
+            draft.Quantity = 3;
+            client.SendOrder(draft);
+            Assert.True(TestServer.WaitFor(() => fill() != null), "no fill");
+            return fill();
+        }
+    }
+}
