@@ -4,23 +4,23 @@
 using System;
 using System.Collections.Generic;
 using TORLAFEN.Protocol;
-using Data = TORLAFEN.Data;
+using Wire = TORLAFEN.Data;
 
 namespace TradingServer
 {
 	/// <summary>An order the server has taken, with the session it reports to.</summary>
 	class ServerOrder
 	{
-		public Data.Order Order;
-		public Data.OrderVersion Version;
-		public Data.OrderState State;
+		public Wire.Order Order;
+		public Wire.OrderVersion Version;
+		public Wire.OrderState State;
 		public Session Session;
 		/// <summary>Orders held until this one fills, then sent to work.</summary>
 		public readonly List<ServerOrder> Linked = new List<ServerOrder>();
 		/// <summary>Orders cancelled when this one fills.</summary>
 		public readonly HashSet<ServerOrder> OCO = new HashSet<ServerOrder>();
 
-		public bool IsWorking => State == Data.OrderState.Working;
+		public bool IsWorking => State == Wire.OrderState.Working;
 	}
 
 	/// <summary>The server's orders; one lock for all of them.</summary>
@@ -55,23 +55,23 @@ namespace TradingServer
 		{
 			int contractID = order.Order.ContractID;
 			var side = order.Order.Side;
-			bool buy = side == Data.OrderSide.Buy || side == Data.OrderSide.Cover || side == Data.OrderSide.BuyToCover;
+			bool buy = side == Wire.OrderSide.Buy || side == Wire.OrderSide.Cover || side == Wire.OrderSide.BuyToCover;
 			double price = buy ? Market.Ask(contractID) : Market.Bid(contractID);
 			var version = order.Version;
 			Func<double, bool> within = limit => buy ? price <= limit : price >= limit;
 			Func<double, bool> triggered = trigger => buy ? price >= trigger : price <= trigger;
 			switch (version.Type)
 			{
-				case Data.OrderType.Limit:
-				case Data.OrderType.Iceberg:
+				case Wire.OrderType.Limit:
+				case Wire.OrderType.Iceberg:
 					return within(version.Price) ? price : (double?)null;
-				case Data.OrderType.Stop:
-				case Data.OrderType.TrailingStopLoss:
+				case Wire.OrderType.Stop:
+				case Wire.OrderType.TrailingStopLoss:
 					return triggered(version.Price) ? price : (double?)null;
-				case Data.OrderType.StopLimit:
-				case Data.OrderType.TrailingStopLimit:
+				case Wire.OrderType.StopLimit:
+				case Wire.OrderType.TrailingStopLimit:
 					return triggered(version.Price) && within(version.Price2) ? price : (double?)null;
-				case Data.OrderType.MarketIfTouched:
+				case Wire.OrderType.MarketIfTouched:
 					return within(version.Price) ? price : (double?)null;
 				default:
 					return price;
@@ -82,7 +82,7 @@ namespace TradingServer
 	partial class Session
 	{
 		/// <summary>Called on each fill; the position and the balance change by it.</summary>
-		partial void OnFill(Data.Fill fill, Data.Order order);
+		partial void OnFill(Wire.Fill fill, Wire.Order order);
 
 		partial void HandleOrder(OrderRequest request)
 		{
@@ -99,7 +99,7 @@ namespace TradingServer
 						held.Add(r.OrderLink.ChildOrderID);
 				foreach (var r in requests)
 				{
-					if (r.Order != null && r.Command != null && r.Command.Type == Data.CommandType.Create)
+					if (r.Order != null && r.Command != null && r.Command.Type == Wire.CommandType.Create)
 					{
 						var order = Place(r, held.Contains(r.Order.ID), reply.OrderRequests);
 						local[r.Order.ID] = order;
@@ -119,14 +119,14 @@ namespace TradingServer
 				foreach (var r in requests)
 				{
 					if (r.OrderLink != null)
-						reply.OrderRequests.Add(new OrderRequest { OrderLink = new Data.OrderLink { ParentOrderID = local[r.OrderLink.ParentOrderID].Order.ID, ChildOrderID = local[r.OrderLink.ChildOrderID].Order.ID } });
+						reply.OrderRequests.Add(new OrderRequest { OrderLink = new Wire.OrderLink { ParentOrderID = local[r.OrderLink.ParentOrderID].Order.ID, ChildOrderID = local[r.OrderLink.ChildOrderID].Order.ID } });
 					if (r.OCOOrderLink != null)
-						reply.OrderRequests.Add(new OrderRequest { OCOOrderLink = new Data.OCOOrderLink { OrderID = local[r.OCOOrderLink.OrderID].Order.ID, OCOOrderID = local[r.OCOOrderLink.OCOOrderID].Order.ID } });
+						reply.OrderRequests.Add(new OrderRequest { OCOOrderLink = new Wire.OCOOrderLink { OrderID = local[r.OCOOrderLink.OrderID].Order.ID, OCOOrderID = local[r.OCOOrderLink.OCOOrderID].Order.ID } });
 				}
 				Send(new ClientResponse { Order = reply });
 				foreach (var order in taken)
 					TryFill(order);
-				if (request.Command != null && request.Command.Type == Data.CommandType.Modify)
+				if (request.Command != null && request.Command.Type == Wire.CommandType.Modify)
 				{
 					ServerOrder order;
 					if (OrderBook.Orders.TryGetValue(request.Command.OrderID, out order))
@@ -148,7 +148,7 @@ namespace TradingServer
 			version.ID = OrderBook.NextID();
 			version.OrderID = order.ID;
 			version.Timestamp = now;
-			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = held ? Data.OrderState.Held : Data.OrderState.Working };
+			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = held ? Wire.OrderState.Held : Wire.OrderState.Working };
 			OrderBook.Orders[order.ID] = taken;
 			reply.Add(new OrderRequest
 			{
@@ -167,14 +167,14 @@ namespace TradingServer
 			var command = r.Command;
 			command.ID = OrderBook.NextID();
 			command.ResultTimestamp = DateTime.UtcNow;
-			if (order == null || order.State >= Data.OrderState.Filled)
+			if (order == null || order.State >= Wire.OrderState.Filled)
 			{
-				command.State = Data.CommandState.Failed;
+				command.State = Wire.CommandState.Failed;
 				command.ResultComments = "The order is not working";
 				reply.Add(new OrderRequest { Command = command });
 				return;
 			}
-			if (command.Type == Data.CommandType.Modify && r.Version != null)
+			if (command.Type == Wire.CommandType.Modify && r.Version != null)
 			{
 				var version = r.Version;
 				version.ID = OrderBook.NextID();
@@ -183,7 +183,7 @@ namespace TradingServer
 				order.Version = version;
 				reply.Add(new OrderRequest { Version = version, Command = Executed(command, order.Order.ID, version.ID) });
 			}
-			else if (command.Type == Data.CommandType.Cancel)
+			else if (command.Type == Wire.CommandType.Cancel)
 			{
 				reply.Add(new OrderRequest { Command = Executed(command, order.Order.ID, order.Version.ID) });
 				Cancel(order, null, reply);
@@ -193,10 +193,10 @@ namespace TradingServer
 		/// <summary>Ends the order and the orders held for it.</summary>
 		static void Cancel(ServerOrder order, string comments, List<OrderRequest> reply)
 		{
-			order.State = Data.OrderState.Cancelled;
+			order.State = Wire.OrderState.Cancelled;
 			reply.Add(new OrderRequest { State = NewState(order.Order.ID, order.State, comments) });
 			foreach (var linked in order.Linked)
-				if (linked.State == Data.OrderState.Held)
+				if (linked.State == Wire.OrderState.Held)
 					Cancel(linked, "The main order is cancelled", reply);
 		}
 
@@ -211,20 +211,20 @@ namespace TradingServer
 			var price = OrderBook.FillPrice(order);
 			if (price == null)
 				return;
-			var fill = new Data.Fill
+			var fill = new Wire.Fill
 			{
 				ID = OrderBook.NextID(), OrderID = order.Order.ID, ContractID = order.Order.ContractID,
 				Quantity = order.Version.Quantity, Price = price.Value, Timestamp = DateTime.UtcNow, Active = true
 			};
-			order.State = Data.OrderState.Filled;
+			order.State = Wire.OrderState.Filled;
 			var reply = new List<OrderRequest> { new OrderRequest { Fill = fill, State = NewState(order.Order.ID, order.State, null) } };
 			foreach (var oco in order.OCO)
-				if (oco.IsWorking || oco.State == Data.OrderState.Held)
+				if (oco.IsWorking || oco.State == Wire.OrderState.Held)
 					Cancel(oco, "OCO", reply);
 			foreach (var linked in order.Linked)
-				if (linked.State == Data.OrderState.Held)
+				if (linked.State == Wire.OrderState.Held)
 				{
-					linked.State = Data.OrderState.Working;
+					linked.State = Wire.OrderState.Working;
 					reply.Add(new OrderRequest { State = NewState(linked.Order.ID, linked.State, null) });
 				}
 			Send(new ClientResponse { Order = new OrderRequest { OrderRequests = reply } });
@@ -233,20 +233,20 @@ namespace TradingServer
 				TryFill(linked);
 		}
 
-		static Data.OrderCommand Executed(Data.OrderCommand command, int orderID, int versionID)
+		static Wire.OrderCommand Executed(Wire.OrderCommand command, int orderID, int versionID)
 		{
 			if (command.ID <= 0)
 				command.ID = OrderBook.NextID();
 			command.OrderID = orderID;
 			command.VersionID = versionID;
-			command.State = Data.CommandState.Executed;
+			command.State = Wire.CommandState.Executed;
 			command.ResultTimestamp = DateTime.UtcNow;
 			return command;
 		}
 
-		static Data.State NewState(int orderID, Data.OrderState state, string comments)
+		static Wire.State NewState(int orderID, Wire.OrderState state, string comments)
 		{
-			return new Data.State { ID = OrderBook.NextID(), OrderID = orderID, OrderState = state, Timestamp = DateTime.UtcNow, Comments = comments };
+			return new Wire.State { ID = OrderBook.NextID(), OrderID = orderID, OrderState = state, Timestamp = DateTime.UtcNow, Comments = comments };
 		}
 	}
 }
