@@ -14,7 +14,7 @@ namespace TORLAFEN.API
 		{
 			return string.Join(";", new[]
 			{
-				draft.Account != null ? draft.Account.Name : "",
+				draft.Account != null ? draft.Account.Key : "",
 				draft.Side.ToString(),
 				draft.Quantity.ToString(CultureInfo.InvariantCulture),
 				draft.Contract != null ? draft.Contract.Symbol : "",
