@@ -19,6 +19,26 @@ namespace TradingServer
 		public readonly List<ServerOrder> Linked = new List<ServerOrder>();
 		/// <summary>Orders cancelled when this one fills.</summary>
 		public readonly HashSet<ServerOrder> OCO = new HashSet<ServerOrder>();
+		/// <summary>What the client has been told of the order, for the next log-on's snapshot.</summary>
+		public readonly APIData History = new APIData
+		{
+			Versions = new List<Wire.OrderVersion>(), Commands = new List<Wire.OrderCommand>(),
+			States = new List<Wire.State>(), Fills = new List<Wire.Fill>()
+		};
+
+		/// <summary>Adds the report to the reply and to the order's history.</summary>
+		public void Report(List<OrderRequest> reply, OrderRequest report)
+		{
+			reply.Add(report);
+			if (report.Version != null)
+				History.Versions.Add(report.Version);
+			if (report.Command != null)
+				History.Commands.Add(report.Command);
+			if (report.State != null)
+				History.States.Add(report.State);
+			if (report.Fill != null)
+				History.Fills.Add(report.Fill);
+		}
 
 		public bool IsWorking => State == Wire.OrderState.Working;
 	}
@@ -83,6 +103,35 @@ namespace TradingServer
 	{
 		/// <summary>Called on each fill; the position and the balance change by it.</summary>
 		partial void OnFill(Wire.Fill fill, Wire.Order order);
+
+		/// <summary>The user's orders with their history; from now on they report to this session.</summary>
+		partial void Snapshot(APIData snapshot)
+		{
+			lock (OrderBook.Sync)
+			{
+				snapshot.Orders = new List<Wire.Order>();
+				snapshot.Versions = new List<Wire.OrderVersion>();
+				snapshot.Commands = new List<Wire.OrderCommand>();
+				snapshot.States = new List<Wire.State>();
+				snapshot.Fills = new List<Wire.Fill>();
+				snapshot.OrderLinks = new List<Wire.OrderLink>();
+				snapshot.OCOOrderLinks = new List<Wire.OCOOrderLink>();
+				foreach (var order in OrderBook.Orders.Values)
+					if (User.AccountIDs.Contains(order.Order.AccountID))
+					{
+						order.Session = this;
+						snapshot.Orders.Add(order.Order);
+						snapshot.Versions.AddRange(order.History.Versions);
+						snapshot.Commands.AddRange(order.History.Commands);
+						snapshot.States.AddRange(order.History.States);
+						snapshot.Fills.AddRange(order.History.Fills);
+						foreach (var linked in order.Linked)
+							snapshot.OrderLinks.Add(new Wire.OrderLink { ParentOrderID = order.Order.ID, ChildOrderID = linked.Order.ID });
+						foreach (var oco in order.OCO)
+							snapshot.OCOOrderLinks.Add(new Wire.OCOOrderLink { OrderID = order.Order.ID, OCOOrderID = oco.Order.ID });
+					}
+			}
+		}
 
 		partial void HandleOrder(OrderRequest request)
 		{
@@ -150,7 +199,7 @@ namespace TradingServer
 			version.Timestamp = now;
 			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = held ? Wire.OrderState.Held : Wire.OrderState.Working };
 			OrderBook.Orders[order.ID] = taken;
-			reply.Add(new OrderRequest
+			taken.Report(reply, new OrderRequest
 			{
 				Order = order, ReplaceLocalID = localID, Version = version,
 				Command = Executed(r.Command, order.ID, version.ID),
@@ -181,11 +230,11 @@ namespace TradingServer
 				version.OrderID = order.Order.ID;
 				version.Timestamp = DateTime.UtcNow;
 				order.Version = version;
-				reply.Add(new OrderRequest { Version = version, Command = Executed(command, order.Order.ID, version.ID) });
+				order.Report(reply, new OrderRequest { Version = version, Command = Executed(command, order.Order.ID, version.ID) });
 			}
 			else if (command.Type == Wire.CommandType.Cancel)
 			{
-				reply.Add(new OrderRequest { Command = Executed(command, order.Order.ID, order.Version.ID) });
+				order.Report(reply, new OrderRequest { Command = Executed(command, order.Order.ID, order.Version.ID) });
 				Cancel(order, null, reply);
 			}
 		}
@@ -194,7 +243,7 @@ namespace TradingServer
 		static void Cancel(ServerOrder order, string comments, List<OrderRequest> reply)
 		{
 			order.State = Wire.OrderState.Cancelled;
-			reply.Add(new OrderRequest { State = NewState(order.Order.ID, order.State, comments) });
+			order.Report(reply, new OrderRequest { State = NewState(order.Order.ID, order.State, comments) });
 			foreach (var linked in order.Linked)
 				if (linked.State == Wire.OrderState.Held)
 					Cancel(linked, "The main order is cancelled", reply);
@@ -217,7 +266,8 @@ namespace TradingServer
 				Quantity = order.Version.Quantity, Price = price.Value, Timestamp = DateTime.UtcNow, Active = true
 			};
 			order.State = Wire.OrderState.Filled;
-			var reply = new List<OrderRequest> { new OrderRequest { Fill = fill, State = NewState(order.Order.ID, order.State, null) } };
+			var reply = new List<OrderRequest>();
+			order.Report(reply, new OrderRequest { Fill = fill, State = NewState(order.Order.ID, order.State, null) });
 			foreach (var oco in order.OCO)
 				if (oco.IsWorking || oco.State == Wire.OrderState.Held)
 					Cancel(oco, "OCO", reply);
@@ -225,7 +275,7 @@ namespace TradingServer
 				if (linked.State == Wire.OrderState.Held)
 				{
 					linked.State = Wire.OrderState.Working;
-					reply.Add(new OrderRequest { State = NewState(linked.Order.ID, linked.State, null) });
+					linked.Report(reply, new OrderRequest { State = NewState(linked.Order.ID, linked.State, null) });
 				}
 			Send(new ClientResponse { Order = new OrderRequest { OrderRequests = reply } });
 			OnFill(fill, order.Order);
