@@ -3,13 +3,12 @@ using System.Windows.Forms;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Properties;
 using TORLAFEN.UI.View;
+using TORLAFEN.UI.Layout;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Drawing;
-using TORLAFEN.UI.Platform;
-using TORLAFEN.IO;
 
 namespace TORLAFEN.UI
 {

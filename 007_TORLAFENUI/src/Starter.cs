@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using TORLAFEN.Threading;
 using System.Threading;
 using System.Configuration;
 

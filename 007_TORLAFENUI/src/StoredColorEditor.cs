@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using System.Drawing.Design;
-using TORLAFEN.UI.Dialogs;
 namespace TORLAFEN.UI
 {
     /// <summary>

@@ -1,10 +1,6 @@
 using System.Windows.Forms;
 using TORLAFEN.UI.Storage;
-using TORLAFEN.Reflection;
-using Filtering;
-using Filtering.Filters;
 using Microsoft.Win32;
-using TORLAFEN.Threading;
 
 namespace TORLAFEN.UI
 {

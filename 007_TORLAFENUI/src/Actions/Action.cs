@@ -372,7 +372,7 @@ namespace TORLAFEN.UI.Actions
             get { return ActionList?.Images; }
         }
 
-        [TypeConverter(typeof(ImageIndexConverter)), Editor(typeof(ImageMapEditor), typeof(UITypeEditor))]
+        [TypeConverter(typeof(ImageIndexConverter))]
         public int ImageIndex
         {
             // An index outside the current image list reads as -1. The stored index is kept in
@@ -429,7 +429,7 @@ namespace TORLAFEN.UI.Actions
             }
         }
 
-        [TypeConverter(typeof(ImageIndexConverter)), Editor(typeof(ImageMapEditor), typeof(UITypeEditor))]
+        [TypeConverter(typeof(ImageIndexConverter))]
         public int OverlayImageIndex
         {
             get

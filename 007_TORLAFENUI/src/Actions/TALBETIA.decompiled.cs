@@ -11,12 +11,8 @@ using System.Runtime.Versioning;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Windows.Forms.Design.Behavior;
-using TORLAFEN.Comm;
-using TORLAFEN.Filtering;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Actions.Properties;
-using TORLAFEN.UI.OptionTabs;
-using TORLAFEN.UI.UIUtils;
 using TORLAFEN.Utils;
 
 namespace TORLAFEN.UI.Actions
@@ -440,7 +436,6 @@ namespace TORLAFEN.UI.Actions
 
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Editor(typeof(ActionCollectionEditor), typeof(UITypeEditor))]
 		[Description("List of actions")]
 		public ActionCollection Actions => _actions;
 
@@ -511,7 +506,6 @@ namespace TORLAFEN.UI.Actions
 		public ImageList ImageList => ActionList?.Images;
 
 		[TypeConverter(typeof(ImageIndexConverter))]
-		[Editor(typeof(ImageMapEditor), typeof(UITypeEditor))]
 		public int ImageIndex
 		{
 			get
@@ -608,7 +602,6 @@ namespace TORLAFEN.UI.Actions
 namespace TORLAFEN.UI.Actions
 {
 	[ProvideProperty("Action", typeof(Component))]
-	[Designer(typeof(ActionListDesigner))]
 	[ProvideProperty("ApplyActionText", typeof(Component))]
 	public class ActionList : Component, IExtenderProvider, ISupportInitialize
 	{
@@ -909,7 +902,6 @@ namespace TORLAFEN.UI.Actions
 		}
 
 		[Category("Actions")]
-		[TypeConverter(typeof(ActionStringConverter))]
 		public string GetAction(Component control)
 		{
 			return m_Controls[control] as string;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Xml;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Storage;
-using TORLAFEN.UI.Storage.UI;
 
 namespace TORLAFEN.UI.Layout
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using TORLAFEN.UI.Container;
 using System.Xml;
-using Utilities = TORLAFEN.Utilities;
 
 namespace TORLAFEN.UI.Layout
 {

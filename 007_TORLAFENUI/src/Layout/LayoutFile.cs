@@ -68,7 +68,7 @@ namespace TORLAFEN.UI.Layout
                         value.Name = Name;
                         Serializer.Serialize(writer, value);
                     }
-                    TORLAFEN.Utilities.Tools.SafeFileSave(FileName, sb.ToString(), true);
+                    TORLAFEN.UI.Tools.SafeFileSave(FileName, sb.ToString(), true);
                 }
             }
         }

@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using TORLAFEN.UI.Actions;
 using System.Drawing.Design;
 using TORLAFEN.UI.View;
-using TORLAFEN.UI.Printing;
 using Microsoft.Win32;
 using System.Drawing.Printing;
-using Torlafen.Update;
-using TORLAFEN.IO;
 
 namespace TORLAFEN.UI.Layout
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Skyscrapers.Serialization;
-using Skyscrapers.Configuration;
 using TORLAFEN.UI.Actions;
 using System.Windows.Forms;
 using Action = TORLAFEN.UI.Actions.Action;

@@ -39,9 +39,9 @@ namespace TORLAFEN.UI.Layout {
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.Label label1;
-		private Layout.ListStyleCombo cmbStyle;
+		private ListStyleCombo cmbStyle;
 		private System.Windows.Forms.Label label5;
-		private Layout.ToolAppearanceCombo cmbAppearance;
+		private ToolAppearanceCombo cmbAppearance;
 		private System.Windows.Forms.Label label4;
 		private System.Windows.Forms.ToolStripButton tsbKeyboard;
 		private System.Windows.Forms.LinkLabel llApplyAppearance;

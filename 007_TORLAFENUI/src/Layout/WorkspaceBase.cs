@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using TORLAFEN.Serialization;
 using System.Xml;
 using System.Drawing.Design;
 

@@ -1,0 +1,19 @@
+using System.Drawing;
+using System.Xml.Serialization;
+
+namespace TORLAFEN.UI
+{
+	/// <summary>
+	/// Branding of the application: titles from the labeling XML, images set in code.
+	/// </summary>
+	public class LabelingConfig
+	{
+		public string AppTitle, ShortAppTitle;
+
+		[XmlIgnore]
+		public Icon Icon;
+
+		[XmlIgnore]
+		public Image Logo;
+	}
+}

@@ -1,0 +1,4 @@
+namespace TORLAFEN.UI
+{
+	public delegate void SimpleDelegate();
+}
