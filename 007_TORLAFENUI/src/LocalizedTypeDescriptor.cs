@@ -112,7 +112,7 @@ namespace TORLAFEN.UI
 				}
 				if (_CategoryAttribute == null)
 					_CategoryAttribute = new CategoryAttribute("Misc");
-				return Resources.Localize(_CategoryAttribute.GetCategory());
+				return Resources.Localize(CategoryAttributeExtensions.GetCategory(_CategoryAttribute));
 			}
 		}
 

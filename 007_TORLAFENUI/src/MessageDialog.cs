@@ -576,7 +576,7 @@ namespace TORLAFEN.UI
         /// The fallback takes the last open form. It throws if no forms are open, because Last is
         /// called on an empty sequence.
         /// </summary>
-        private static Form LastFocusedForm => Application.OpenForms.Convert(f => f as Form).Reverse().FirstOrDefault(f => !f.IsDisposed && f.Focused) ?? Application.OpenForms.Convert(f => f as Form).Last();
+        private static Form LastFocusedForm => Application.OpenForms.Cast<Form>().Reverse().FirstOrDefault(f => !f.IsDisposed && f.Focused) ?? Application.OpenForms.Cast<Form>().Last();
         /// <summary>
         /// The first entry in OpenForms is treated as the main form, which is whichever form was
         /// opened first and is still open.

@@ -1,13 +1,16 @@
+using System.ComponentModel;
+
 namespace TORLAFEN.UI
 {
 	/// <summary>
-	/// Plural forms of a number, as a language's plural rules name them.
+	/// Plural forms of a number, as a language's plural rules name them; the description is the
+	/// form's name in resource keys.
 	/// </summary>
 	public enum PluralCategories
 	{
-		One,
-		Few,
-		Many,
-		Other
+		[Description("one")] One,
+		[Description("few")] Few,
+		[Description("many")] Many,
+		[Description("other")] Other
 	}
 }

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using System.Globalization;
 using System.Xml;
+using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.UI
 {

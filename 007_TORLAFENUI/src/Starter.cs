@@ -77,7 +77,7 @@ namespace TORLAFEN.UI
                         string path = Assembly.GetEntryAssembly().FullName;
 
                         if (!MessageDialog.ConfirmLocalized(OwnerStyle.LastFocused,
-                                                            "Application is already running.\r\nDo you wish to open another instance?", null, convertText: true, covertBtnText: true, objToFormat: new string[]{path})) {
+                                                            "Application is already running.\r\nDo you wish to open another instance?", null, true, false, path)) {
                             limiter.ActivateLastWindow();
                             return;
                         }

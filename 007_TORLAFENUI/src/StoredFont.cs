@@ -340,9 +340,9 @@ namespace TORLAFEN.UI
             var famname = (string)propertyValues["Family"];
             // An unknown name is replaced by the first installed family whose name starts with it,
             // or by generic sans serif if none does.
-            if (!TORLAFEN.Tools.Any(FontFamily.Families, f => f.Name == famname))
+            if (!FontFamily.Families.Any(f => f.Name == famname))
             {
-                var fFamily = TORLAFEN.Tools.FirstOrDefault(FontFamily.Families, o => o.Name.StartsWith(famname)) ?? FontFamily.GenericSansSerif;
+                var fFamily = FontFamily.Families.FirstOrDefault(o => o.Name.StartsWith(famname)) ?? FontFamily.GenericSansSerif;
                 famname = fFamily.Name;
             }
             return famname;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 
 namespace TORLAFEN.UI.Actions
 {
@@ -17,6 +18,12 @@ namespace TORLAFEN.UI.Actions
 		public ActionGroup this[int index]
 		{
 			get { return (ActionGroup)List[index]; }
+		}
+
+		public new IEnumerator<ActionGroup> GetEnumerator()
+		{
+			foreach (ActionGroup group in List)
+				yield return group;
 		}
 
 		public int Add(ActionGroup group)

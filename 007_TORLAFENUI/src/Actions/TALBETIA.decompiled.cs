@@ -110,7 +110,7 @@ namespace TORLAFEN.UI.Actions
 					}
 					// Refresh the state without raising the Update event, so Visible and Enabled
 					// reflect the current moment rather than the last idle refresh.
-					action.OnUpdate(raise: false);
+					action.OnUpdate(true);
 					if (!action.Visible || !action.Enabled)
 					{
 						continue;
@@ -843,7 +843,7 @@ namespace TORLAFEN.UI.Actions
 			{
 				foreach (Action action in actionGroup.Actions)
 				{
-					action.OnUpdate(raise: true);
+					action.OnUpdate(false);
 				}
 			}
 		}

@@ -31,7 +31,7 @@ namespace TORLAFEN.UI.Layout
             HeaderText = Category;
             // Actions stay disabled until CheckShowStatus first sees the panel on screen.
             actionList.UpdateEnabled = false;
-            actionList.RegisterShortcutsInfoProvider(this);
+            actionList.RegisterShortcutsInfoProvider((IShortcutsInfo)this);
         }
 
         protected override void OnHandleCreated(EventArgs eventArgs)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using TORLAFEN.UI.Storage;
 
 namespace TORLAFEN.UI.Layout
 {

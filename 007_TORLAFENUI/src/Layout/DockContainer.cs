@@ -610,11 +610,19 @@ namespace TORLAFEN.UI.Layout
 
 		public void ReadState(XmlElement state)
 		{
+			ReadState(state, null);
+		}
+
+		/// <summary>
+		/// type, when given, is the panel type of the contained element.
+		/// </summary>
+		public void ReadState(XmlElement state, Type type)
+		{
 			if (state.Attributes["TopHeader"] != null)
 				TopHeader = bool.Parse(state.Attributes["TopHeader"].Value);
 			var panel = GetContainedControlConfig(state);
 			if (panel != state)
-				Contained = ViewManager.Manager.CreateControl(panel, ClientSize);
+				Contained = ViewManager.Manager.CreateControl(panel, ClientSize, type);
 			ReadToolStrips(state.SelectSingleNode("ToolStrips") as XmlElement);
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
@@ -85,7 +86,7 @@ namespace TORLAFEN.UI.Layout {
 			this.Invalidate();
 			// The timer keeps running only while some hosted panel is still Hot. Each tick
 			// repaints, so OnDrawItem can toggle the flash.
-			this.timerHot.Enabled = Tools.Any(this.TabPages, c => c is DockContainer && ((DockContainer)c).BasePanel.Hot);
+			this.timerHot.Enabled = this.TabPages.Any(c => c is DockContainer && ((DockContainer)c).BasePanel.Hot);
 		}
 
 		public void AddPage(Control control) {

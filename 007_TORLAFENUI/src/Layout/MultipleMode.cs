@@ -8,6 +8,7 @@ namespace TORLAFEN.UI.Layout
 		Single,
 		Multiple,
 		MultipleExtendedMenu,
-		MultipleMainInstances
+		MultipleMainInstances,
+		Exclusive
 	}
 }

@@ -248,7 +248,7 @@ namespace TORLAFEN.UI.Layout {
 				if (SelectedActionGroup != null) {
 					ImageList imageList = new ImageList();
 					imageList.ImageSize = ActionList.Images.ImageSize;
-					foreach (var act in SelectedActionGroup.Actions) {
+					foreach (TORLAFEN.UI.Actions.Action act in SelectedActionGroup.Actions) {
 						// Only visible, configurable actions are offered.
 						if (act.Visible && act.Configurable) {
 							ActionNode actNode = new ActionNode(act);

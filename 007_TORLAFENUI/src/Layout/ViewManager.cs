@@ -387,7 +387,7 @@ namespace TORLAFEN.UI.Layout
                 if (prototype != null)
                 {
                     ConfigureContainer(control, dc, prototype);
-                    var visibleToolStrip = dc.ToolStrips.FirstOrDefault(null);
+                    var visibleToolStrip = dc.ToolStrips.FirstOrDefault();
                     // A prototype without a tool strip, or with one that has no items, takes its
                     // tool strips from the default configuration instead.
                     if (visibleToolStrip == null || visibleToolStrip.Items.Count == 0)
@@ -632,7 +632,7 @@ namespace TORLAFEN.UI.Layout
 			// down to ctrl. It ends at a Form or at a null parent.
 			Activate(ctrl.Parent, separately);
 
-			ListView focus = ctrl.Controls.OfType<ListView>().FirstOrNull();
+			ListView focus = ctrl.Controls.OfType<ListView>().FirstOrDefault();
 			if (focus != null)
 				ctrl = focus;
 		}
