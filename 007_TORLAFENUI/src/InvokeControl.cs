@@ -21,7 +21,7 @@ namespace TORLAFEN.UI
 
 		public IAsyncResult BeginInvoke<T>(T method) where T : Delegate
 		{
-			return BeginInvoke((Delegate)method);
+			return base.BeginInvoke(method);
 		}
 	}
 }

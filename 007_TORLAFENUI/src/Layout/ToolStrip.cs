@@ -239,8 +239,8 @@ namespace TORLAFEN.UI.Layout
         {
             base.OnParentChanged(e);
             // Reads the internal ToolTip through reflection and clears its tips, so tips bound to
-            // the old parent do not stay after reparenting. Throws if that property is not found.
-            ToolTip toolTip = this.GetType().GetProperty("ToolTip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this, null) as ToolTip;
+            // the old parent do not stay after reparenting. Mono's ToolStrip has no such property.
+            ToolTip toolTip = this.GetType().GetProperty("ToolTip", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(this, null) as ToolTip;
             if (toolTip != null)
             {
                 toolTip.RemoveAll();
