@@ -548,7 +548,7 @@ namespace TORLAFEN.UI
             // 
             // actColumnSetup
             // 
-            this.actColumnSetup.Image = Resources.Window_Edit;
+            this.actColumnSetup.Image = Properties.Resources.Window_Edit;
             this.actColumnSetup.Name = "actColumnSetup";
             resources.ApplyResources(this.actColumnSetup, "actColumnSetup");
             this.actColumnSetup.Click += new System.EventHandler(this.actColumnSetup_Click);
@@ -556,7 +556,7 @@ namespace TORLAFEN.UI
             // actExportCSV
             // 
             this.actExportCSV.AutoUsing = false;
-            this.actExportCSV.Image = Resources.csv;
+            this.actExportCSV.Image = Properties.Resources.csv;
             this.actExportCSV.Name = "actExportCSV";
             resources.ApplyResources(this.actExportCSV, "actExportCSV");
             this.actExportCSV.Click += new System.EventHandler(this.actExportCSV_Click);
@@ -564,7 +564,7 @@ namespace TORLAFEN.UI
             // actExportToClipboard
             // 
             this.actExportToClipboard.AutoUsing = false;
-            this.actExportToClipboard.Image = Resources.Copy;
+            this.actExportToClipboard.Image = Properties.Resources.Copy;
             this.actExportToClipboard.IsLocal = true;
             this.actExportToClipboard.Name = "actExportToClipboard";
             this.actExportToClipboard.Shortcut = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.C)));
@@ -573,7 +573,7 @@ namespace TORLAFEN.UI
             // 
             // actFont
             // 
-            this.actFont.Image = Resources.FontDialogHS;
+            this.actFont.Image = Properties.Resources.FontDialogHS;
             this.actFont.Name = "actFont";
             resources.ApplyResources(this.actFont, "actFont");
             this.actFont.Click += new System.EventHandler(this.actFont_Click);
@@ -581,7 +581,7 @@ namespace TORLAFEN.UI
             // actExport
             // 
             this.actExport.HasCases = true;
-            this.actExport.Image = Resources.Save_As;
+            this.actExport.Image = Properties.Resources.Save_As;
             this.actExport.Name = "actExport";
             resources.ApplyResources(this.actExport, "actExport");
             // 
