@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using TORLAFEN.Threading;
 using System.Threading;
 using System.Configuration;
 
@@ -78,7 +77,7 @@ namespace TORLAFEN.UI
                         string path = Assembly.GetEntryAssembly().FullName;
 
                         if (!MessageDialog.ConfirmLocalized(OwnerStyle.LastFocused,
-                                                            "Application is already running.\r\nDo you wish to open another instance?", null, convertText: true, covertBtnText: true, objToFormat: new string[]{path})) {
+                                                            "Application is already running.\r\nDo you wish to open another instance?", null, true, false, path)) {
                             limiter.ActivateLastWindow();
                             return;
                         }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Xml;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Storage;
-using TORLAFEN.UI.Storage.UI;
 
 namespace TORLAFEN.UI.Layout
 {
@@ -32,7 +31,7 @@ namespace TORLAFEN.UI.Layout
             HeaderText = Category;
             // Actions stay disabled until CheckShowStatus first sees the panel on screen.
             actionList.UpdateEnabled = false;
-            actionList.RegisterShortcutsInfoProvider(this);
+            actionList.RegisterShortcutsInfoProvider((IShortcutsInfo)this);
         }
 
         protected override void OnHandleCreated(EventArgs eventArgs)

@@ -39,9 +39,9 @@ namespace TORLAFEN.UI.Layout {
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.Label label1;
-		private Layout.ListStyleCombo cmbStyle;
+		private ListStyleCombo cmbStyle;
 		private System.Windows.Forms.Label label5;
-		private Layout.ToolAppearanceCombo cmbAppearance;
+		private ToolAppearanceCombo cmbAppearance;
 		private System.Windows.Forms.Label label4;
 		private System.Windows.Forms.ToolStripButton tsbKeyboard;
 		private System.Windows.Forms.LinkLabel llApplyAppearance;
@@ -248,7 +248,7 @@ namespace TORLAFEN.UI.Layout {
 				if (SelectedActionGroup != null) {
 					ImageList imageList = new ImageList();
 					imageList.ImageSize = ActionList.Images.ImageSize;
-					foreach (var act in SelectedActionGroup.Actions) {
+					foreach (TORLAFEN.UI.Actions.Action act in SelectedActionGroup.Actions) {
 						// Only visible, configurable actions are offered.
 						if (act.Visible && act.Configurable) {
 							ActionNode actNode = new ActionNode(act);
