@@ -10,7 +10,7 @@ namespace TORLAFEN.UI.View
   /// List that tells its views of each change: an added, removed or changed item, or a reset of
   /// every row from an index on. Items keep the order they were added in.
   /// </summary>
-  public class BaseExtList<T> : IList<T>
+  public class BaseExtList<T> : IList<T>, IDisposable
   {
     protected readonly List<T> InnerList = new List<T>();
     private readonly ExtListEvents<T> _events;
@@ -43,6 +43,9 @@ namespace TORLAFEN.UI.View
 
     protected void RaiseItemChanged(int index, T item) {
       RaiseListChanged(ListActionType.Change, index, item);
+    }
+
+    public virtual void Dispose() {
     }
 
     public virtual bool IsSorted {

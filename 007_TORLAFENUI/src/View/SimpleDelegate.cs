@@ -1,4 +1,0 @@
-namespace TORLAFEN.UI
-{
-    public delegate void SimpleDelegate();
-}
