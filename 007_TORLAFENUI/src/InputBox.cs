@@ -15,7 +15,21 @@ namespace TORLAFEN.UI
 			return Execute(Resources.Localize(caption), Resources.Localize(prompt), value, values, selectOnly);
 		}
 
+		/// <summary>
+		/// With a check box under the input, named checkText, that starts as check and gives it back.
+		/// </summary>
+		public static string ExecuteLocalized(string caption, string prompt, string value, IEnumerable<string> values, bool selectOnly, string checkText, ref bool check)
+		{
+			return Execute(Resources.Localize(caption), Resources.Localize(prompt), value, values, selectOnly, Resources.Localize(checkText), ref check);
+		}
+
 		public static string Execute(string caption, string prompt, string value, IEnumerable<string> values = null, bool selectOnly = false)
+		{
+			bool check = false;
+			return Execute(caption, prompt, value, values, selectOnly, null, ref check);
+		}
+
+		public static string Execute(string caption, string prompt, string value, IEnumerable<string> values, bool selectOnly, string checkText, ref bool check)
 		{
 			using (var form = new DialogBase { StoreParameters = false })
 			{
@@ -39,9 +53,14 @@ namespace TORLAFEN.UI
 				var ok = new Button { Text = Resources.Localize("OK"), DialogResult = DialogResult.OK, Location = new Point(154, 66) };
 				var cancel = new Button { Text = Resources.Localize("Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(235, 66) };
 				form.Controls.AddRange(new Control[] { label, input, ok, cancel });
+				var checkBox = new CheckBox { Text = checkText, Checked = check, Location = new Point(10, 70), AutoSize = true, Visible = checkText != null };
+				form.Controls.Add(checkBox);
 				form.AcceptButton = ok;
 				form.CancelButton = cancel;
-				return form.ShowDialog(DialogBase.LastActiveForm) == DialogResult.OK ? input.Text : null;
+				if (form.ShowDialog(DialogBase.LastActiveForm) != DialogResult.OK)
+					return null;
+				check = checkBox.Checked;
+				return input.Text;
 			}
 		}
 	}

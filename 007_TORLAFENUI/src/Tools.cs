@@ -192,7 +192,7 @@ namespace TORLAFEN.UI
          return dt;
       }
 
-      public static IEnumerable<T> Minus<T>(IEnumerable<T> list, IEnumerable<T> exclude)
+      public static IEnumerable<T> Minus<T>(this IEnumerable<T> list, IEnumerable<T> exclude)
       {
          foreach (T rec in list)
          {
@@ -222,6 +222,13 @@ namespace TORLAFEN.UI
 
             yield return rec;
          }
+      }
+
+      public static T FirstOrDefault<T>(IEnumerable<T> list, T defaultValue)
+      {
+         foreach (T rec in list)
+            return rec;
+         return defaultValue;
       }
 
       public static IEnumerable<T> Unique<T>(IEnumerable<T> list)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;
+using TORLAFEN;
 
 namespace BRIRETO.Filtering.Conditions
 {

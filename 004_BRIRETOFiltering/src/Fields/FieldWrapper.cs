@@ -83,7 +83,7 @@ namespace BRIRETO.Filtering.Fields
         {
             // Builds a filter that accepts items whose value matches any value read from the given
             // items.
-            return new FieldFilter<T, TValue>(this, new ListFilter<TValue>(TORLAFEN.Tools.Convert(items, this.Get)));
+            return new FieldFilter<T, TValue>(this, new ListFilter<TValue>(TORLAFEN.Tools.Select(items, this.Get)));
         }
 
         #region Implicit Conversion

@@ -14,7 +14,7 @@ namespace TORLAFEN.UI.Classes
     /// <returns>
     /// <value>true</value> if the given component is running in live runtime mode; otherwise <value>false</value>.
     /// </returns>
-    public static bool IsInRuntimeMode(IComponent component)
+    public static bool IsInRuntimeMode(this IComponent component)
     {
       return !IsInDesignMode(component);
     }

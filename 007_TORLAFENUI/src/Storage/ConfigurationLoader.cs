@@ -76,7 +76,7 @@ namespace TORLAFEN.UI.Storage
                     throw new Exception("Could not load resource file: " + _settings.DefaultXml);
                 }
             }
-            Log.WriteLine(Severity.Info, "Successfully loaded configuration: " + loadedFile);
+            Log.WriteLine(Severity.Inf, "Successfully loaded configuration: " + loadedFile);
             // Runs even when nothing loaded, so saved copies newer than the current one are
             // removed in every case.
             DeleteHigherConfigs();
@@ -90,7 +90,7 @@ namespace TORLAFEN.UI.Storage
         {
             if (!Directory.Exists(_settings.VersionedConfigFolder)) return;
             List<string> filenames = new List<string>(Directory.GetFiles(_settings.VersionedConfigFolder, "*.xml"));
-            filenames = filenames.Filter(f => f.CompareTo(_settings.VersionedConfigFile) > 0);
+            filenames = filenames.FindAll(f => f.CompareTo(_settings.VersionedConfigFile) > 0);
             foreach (var file in filenames)
                 SafeDelete(file);
         }
@@ -103,7 +103,7 @@ namespace TORLAFEN.UI.Storage
             }
             catch
             {
-                Log.WriteLine(Severity.Info, "File could not be deleted: " + file);
+                Log.WriteLine(Severity.Inf, "File could not be deleted: " + file);
             }
         }
 

@@ -140,6 +140,10 @@ namespace TORLAFEN.UI.View
       ChangedAt(IndexOf(item), item);
     }
 
+    public void ChangedAt(int index) {
+      ChangedAt(index, this[index]);
+    }
+
     protected virtual void ChangedAt(int index, T item) {
       if (index >= 0) {
         RaiseItemChanged(index, item);

@@ -20,7 +20,7 @@ namespace TORLAFEN.UI.View
         protected bool _changed;
         protected ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
         private ListT _list;
-        private ColumnStatesT<T, ColumnState> _columnStates;
+        protected ColumnStatesT<T, ColumnState> _ColumnStates;
         private readonly Dictionary<int, ListViewItem> _cache = new Dictionary<int, ListViewItem>();
         private int _updating;
 
@@ -41,7 +41,7 @@ namespace TORLAFEN.UI.View
             FullRowSelect = true;
             HideSelection = false;
             _columnView = view;
-            _columnStates = new ColumnStatesT<T, ColumnState>(view);
+            _ColumnStates = new ColumnStatesT<T, ColumnState>(view);
             List = list;
             CreateColumns();
         }
@@ -76,7 +76,7 @@ namespace TORLAFEN.UI.View
             set
             {
                 _columnView = value;
-                _columnStates = new ColumnStatesT<T, ColumnState>(value);
+                _ColumnStates = new ColumnStatesT<T, ColumnState>(value);
                 ResetColumns();
             }
         }
@@ -84,17 +84,17 @@ namespace TORLAFEN.UI.View
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public ColumnStatesT<T, ColumnState> ColumnStates
         {
-            get { return _columnStates; }
+            get { return _ColumnStates; }
             set
             {
-                _columnStates = value;
+                _ColumnStates = value;
                 ResetColumns();
             }
         }
 
         public ColumnStates ColumnStatesBase
         {
-            get { return _columnStates; }
+            get { return _ColumnStates; }
         }
 
         [DefaultValue(typeof(CustomColor), "None")]
@@ -102,6 +102,12 @@ namespace TORLAFEN.UI.View
 
         [Browsable(false)]
         public bool AutoColumnWidth { get; set; }
+
+        /// <summary>
+        /// With AutoColumnWidth, a full refresh lets the columns shrink to the texts drawn after it.
+        /// </summary>
+        [Browsable(false)]
+        public bool AllowColumnAutoShrink { get; set; }
 
         public bool ChangeAutoColumnWidthSupported
         {
@@ -156,7 +162,7 @@ namespace TORLAFEN.UI.View
         protected virtual void CreateColumns()
         {
             Columns.Clear();
-            foreach (ColumnState state in _columnStates)
+            foreach (ColumnState state in _ColumnStates)
             {
                 IColumn<T> column = _columnView[state.Title];
                 if (column == null || !column.Accessible || !state.Visible)
@@ -200,6 +206,9 @@ namespace TORLAFEN.UI.View
         public virtual void RefreshList(int from)
         {
             ClearCache(from);
+            if (from <= 0 && AllowColumnAutoShrink && AutoColumnWidth)
+                foreach (ColumnHeader header in Columns)
+                    header.Width = 0;
             int count = ItemsCount;
             if (VirtualListSize != count)
                 VirtualListSize = count;
@@ -322,6 +331,22 @@ namespace TORLAFEN.UI.View
             }
         }
 
+        /// <summary>
+        /// Raised when the selected items change.
+        /// </summary>
+        public event EventHandler OnSelectedObjectsChanged;
+
+        protected internal void RaiseOnSelectedObjectsChanged()
+        {
+            OnSelectedObjectsChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            RaiseOnSelectedObjectsChanged();
+        }
+
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public ICollection<T> SelectedObjects
         {
@@ -370,7 +395,7 @@ namespace TORLAFEN.UI.View
 
         public bool Execute(string title, bool showSaveAll, out bool saveAll)
         {
-            if (ColumnSelectorExt.Execute(_columnStates, _columnView, title, showSaveAll, out saveAll))
+            if (ColumnSelectorExt.Execute(_ColumnStates, _columnView, title, showSaveAll, out saveAll))
             {
                 ResetView();
                 return true;

@@ -19,9 +19,9 @@ namespace TORLAFEN.UI.View
         {
             get
             {
-                foreach (var field in All)
-                    if (field is IColumn<T>)
-                        yield return (IColumn<T>)field;
+                foreach (var @field in All)
+                    if (@field is IColumn<T>)
+                        yield return (IColumn<T>)@field;
             }
         }
 

@@ -159,7 +159,7 @@ namespace BRIRETO.Filtering.Filters
         public ListFilter(IEnumerable<T> values)
         {
             // Values must be sorted and free of duplicates for the BinarySearch in Test to work.
-            _Values = new List<T>(Tools.Unique(values));
+            _Values = new List<T>(TORLAFEN.UI.Tools.Unique(values));
         }
         public ListFilter(params T[] values)
             : this((IEnumerable<T>)values)

@@ -892,7 +892,7 @@ namespace TORLAFEN.UI.View
                     {
                         // A failed lookup is logged with the index and count, and the cell is
                         // drawn empty.
-                        Log.WriteLine(Severity.Log_Error, $"{e}{Environment.NewLine}ArgEx: {nameof(colHeader)}.Index={colHeader.Index}; {nameof(List)}.Count={List.Count}");
+                        Log.WriteLine(Severity.Err, $"{e}{Environment.NewLine}ArgEx: {nameof(colHeader)}.Index={colHeader.Index}; {nameof(List)}.Count={List.Count}");
                     }
                     s = t != null ? column.GetString(t) : string.Empty;
                     sub = item.SubItems.Add(s);

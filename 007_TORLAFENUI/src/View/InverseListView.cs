@@ -283,7 +283,7 @@ namespace TORLAFEN.UI.View
     {
       ListViewItem item = new ListViewItem(state.LocalizedTitle);
       if (state.Visibility == "Bold")
-        item.Font = Tools.CreateNewFont(this.Font, FontStyle.Bold);
+        item.Font = Tools.CreateNewFont(this.Font, System.Drawing.FontStyle.Bold);
 
       IColumn<T> c = m_ColumnView[state.Title];
       // An attribute with no matching view column still gets one empty cell per item column, so
@@ -314,7 +314,7 @@ namespace TORLAFEN.UI.View
         
         ListViewItem.ListViewSubItem li = item.SubItems.Add(c.GetString(t));
         if (state.Visibility == "Bold")
-          li.Font = Tools.CreateNewFont(this.Font, FontStyle.Bold);
+          li.Font = Tools.CreateNewFont(this.Font, System.Drawing.FontStyle.Bold);
         CheckColumnWidth(Columns[i], li.Text);
 
         // CustomColor.None falls through both branches and leaves default cell colors.

@@ -27,6 +27,8 @@ namespace TORLAFEN.UI.View
         bool Execute(string title, bool showSaveAll, out bool saveAll);
         void ResetView();
         ColumnStates ColumnStatesBase { get; }
+        string SortColumn { get; set; }
+        bool SortReverse { get; set; }
     }
 
     public interface IColumnSetupListViewContainer
