@@ -39,7 +39,7 @@ namespace TradingServer
 
 		public static string DefaultPath
 		{
-			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml"); }
+			get { return Path.Combine(Path.GetDirectoryName(typeof(ServerData).Assembly.Location), "data.xml"); }
 		}
 
 		/// <summary>Reads the data file and makes it the current data.</summary>
