@@ -9,8 +9,9 @@ export MONO_IOMAP=all
 dotnet build TORLAFEN.sln -c Release
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 set +e
+log=$(mktemp)
 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll -noshadow | tee /tmp/torlafen-tests.log
+  tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll -noshadow | tee "$log"
 rc=${PIPESTATUS[0]}
-sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/echo "$((\1-\2-\3-\4)) passed, $((\2+\3)) failed, \4 skipped"/p' /tmp/torlafen-tests.log | tail -1 | bash
+sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/echo "$((\1-\2-\3-\4)) passed, $((\2+\3)) failed, \4 skipped"/p' "$log" | tail -1 | bash
 exit $rc
