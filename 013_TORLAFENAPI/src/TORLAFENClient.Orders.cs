@@ -186,6 +186,8 @@ namespace TORLAFEN.API
 				UpdateLink(response.OrderLink);
 			if (response.OCOOrderLink != null)
 				UpdateOCOLink(response.OCOOrderLink);
+			if (response.OsmOrderLink != null)
+				UpdateOsmLink(response.OsmOrderLink);
 		}
 
 		partial void ResetOrders()

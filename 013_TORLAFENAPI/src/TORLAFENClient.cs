@@ -202,6 +202,7 @@ namespace TORLAFEN.API
 			Load(data);
 			InitOrders(data);
 			InitMoney(data);
+			InitAlgo(data);
 			InAutoReconnect = false;
 			CompleteConnected = true;
 			m_keepAlive = new Timer(_ => KeepAlive(socket), null, KeepAliveInterval, KeepAliveInterval);
@@ -275,6 +276,12 @@ namespace TORLAFEN.API
 				ProcessAccount(response.Account);
 			if (response.Price != null)
 				ProcessPrice(response.Price);
+			if (response.OsmAlgoList != null)
+				ProcessOsmAlgoList(response.OsmAlgoList);
+			if (response.Account != null && response.Account.MarginCalculator != null)
+				ProcessMarginCalculator(response.Account.MarginCalculator);
+			if (response.Strategy != null)
+				ProcessStrategy(response.Strategy);
 		}
 
 		void Closed(bool unexpected)
@@ -286,6 +293,7 @@ namespace TORLAFEN.API
 			CompleteConnected = false;
 			ResetOrders();
 			ResetMoney();
+			ResetAlgo();
 			if (wasConnected)
 				Raise(() => OnDisconnected?.Invoke(unexpected));
 		}
@@ -298,5 +306,10 @@ namespace TORLAFEN.API
 		partial void ProcessPrice(PriceResponse response);
 		partial void ResetOrders();
 		partial void ResetMoney();
+		partial void InitAlgo(APIData data);
+		partial void ProcessOsmAlgoList(OsmAlgoList response);
+		partial void ProcessMarginCalculator(TORLAFEN.Data.MarginCalculator response);
+		partial void ProcessStrategy(ServerStrategyMessage.StrategyResponse response);
+		partial void ResetAlgo();
 	}
 }

@@ -4,13 +4,13 @@ namespace TORLAFEN.Data {
 	/// Numbered explicitly, so values stay stable if the members are reordered.
 	/// </summary>
 	public enum OsmParamDataType {
-		Integer = 0,
+		Int = 0,
 		Long = 1,
 		Double = 2,
 		Bool = 3,
-		String = 4,
+		ID = 4,
 		DateTime = 5,
-		Enum = 6,
+		Selection = 6,
 	}
 
 }

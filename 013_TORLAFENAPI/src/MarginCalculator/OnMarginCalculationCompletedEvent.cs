@@ -1,0 +1,4 @@
+namespace TORLAFEN.API.MarginCalculator
+{
+	public delegate void OnMarginCalculationCompletedEvent(MarginCalculatorResponse response);
+}
