@@ -36,6 +36,11 @@ namespace TradingServer
 		public readonly List<ServerUser> Users = new List<ServerUser>();
 		public readonly List<UserProperty> Properties = new List<UserProperty>();
 		readonly Dictionary<int, double> m_startPrices = new Dictionary<int, double>();
+		/// <summary>Each contract's initial and maintenance margin of one lot.</summary>
+		public readonly List<ContractMargin> ContractMargins = new List<ContractMargin>();
+		/// <summary>The algorithms offered for algo (OSM) orders, as the list's text.</summary>
+		public string OsmAlgoList;
+		public readonly List<ServerStrategyInfo> StrategyInfos = new List<ServerStrategyInfo>();
 
 		public static string DefaultPath
 		{
@@ -85,7 +90,20 @@ namespace TradingServer
 				};
 				data.Contracts.Add(c);
 				data.m_startPrices[c.ID] = Dbl(e, "startPrice");
+				data.ContractMargins.Add(new ContractMargin { ContractID = c.ID, Initial = Dbl(e, "initialMargin"), Maintenance = Dbl(e, "maintenanceMargin") });
 			}
+			XElement algos = root.Element("osmAlgoList");
+			data.OsmAlgoList = algos != null ? algos.Elements().First().ToString() : null;
+			foreach (XElement e in root.Elements("strategy"))
+				data.StrategyInfos.Add(new ServerStrategyInfo
+				{
+					Type = Str(e, "type"),
+					Params = e.Elements("param").Select(p => new ServerStrategyParamInfo
+					{
+						Name = Str(p, "name"), Description = Str(p, "description"), DefaultValue = Str(p, "default"),
+						Type = (ServerStrategyParamType)Enum.Parse(typeof(ServerStrategyParamType), Str(p, "type")),
+					}).ToList(),
+				});
 			foreach (XElement e in root.Elements("account"))
 			{
 				data.Accounts.Add(new Account

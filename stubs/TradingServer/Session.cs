@@ -98,6 +98,7 @@ namespace TradingServer
 				User = user;
 				APIData snapshot = Data.Snapshot(user);
 				Snapshot(snapshot);
+				SnapshotAlgo(snapshot);
 				Send(new ClientResponse { InitializationResponse = snapshot });
 				return true;
 			}
@@ -122,6 +123,12 @@ namespace TradingServer
 					HandlePrice(request.Price);
 				if (request.Account != null)
 					HandleAccount(request.Account);
+				if (request.LoadOsmAlgo != null)
+					HandleOsmAlgoList(request.LoadOsmAlgo);
+				if (request.Account != null && request.Account.MarginCalculator != null)
+					HandleMarginCalculator(request.Account.MarginCalculator);
+				if (request.Strategy != null)
+					HandleStrategy(request.Strategy);
 			}
 		}
 
@@ -192,11 +199,15 @@ namespace TradingServer
 
 		// The other slices add their part of the log-on snapshot and clean up after the session.
 		partial void Snapshot(APIData snapshot);
+		partial void SnapshotAlgo(APIData snapshot);
 		partial void Closed();
 
 		// Each request part goes to the partial file that answers it.
 		partial void HandleOrder(OrderRequest request);
 		partial void HandlePrice(PriceRequest request);
 		partial void HandleAccount(AccountRequest request);
+		partial void HandleOsmAlgoList(OsmAlgoListRequest request);
+		partial void HandleMarginCalculator(MarginCalculator request);
+		partial void HandleStrategy(ServerStrategyMessage.StrategyRequest request);
 	}
 }
