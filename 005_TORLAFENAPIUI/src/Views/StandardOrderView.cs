@@ -7,6 +7,7 @@ using TORLAFEN.UI;
 using TORLAFEN;
 using System.Globalization;
 using TORLAFEN.API.Strategies;
+using ServerStrategy = TORLAFEN.API.Strategies.ServerStrategy;
 
 namespace TORLAFEN.API.UI.Views
 {

@@ -4,6 +4,7 @@ using TORLAFEN.Core.Localization;
 using TORLAFEN.Data;
 using TORLAFEN.UI.View;
 using TORLAFEN.API.Strategies;
+using ServerStrategy = TORLAFEN.API.Strategies.ServerStrategy;
 using TORLAFEN.API;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;

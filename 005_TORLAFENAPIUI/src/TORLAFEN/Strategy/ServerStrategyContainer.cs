@@ -6,6 +6,8 @@ using TORLAFEN.API;
 using TORLAFEN.API.Strategies.Info;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
+using ServerStrategy = TORLAFEN.API.Strategies.Info.ServerStrategy;
+using ServerStrategyParam = TORLAFEN.API.Strategies.Info.ServerStrategyParam;
 
 namespace TORLAFEN.Strategy
 {

@@ -63,7 +63,7 @@ namespace TORLAFEN.Strategy
             {
                 case ServerStrategyParamType.Bool:
                     return typeof (bool);
-                case ServerStrategyParamType.Int:
+                case ServerStrategyParamType.Integer:
                     return typeof (int);
                 case ServerStrategyParamType.Long:
                     return typeof (long);
