@@ -19,7 +19,9 @@ namespace TORLAFEN.API
 		public Currency Currency { get; }
 		/// <summary>The key of the balance in the account's list: its currency.</summary>
 		public Currency ID => Currency;
-		public string Spec => Account.Spec;
+		/// <summary>The block whose balance this is (its Account is then null).</summary>
+		public AllocationBlock AllocationBlock { get; internal set; }
+		public string Spec => Account != null ? Account.Spec : AllocationBlock.Name;
 
 		public double Cash { get; internal set; }
 		public double RealizedPnL { get; internal set; }
@@ -59,7 +61,7 @@ namespace TORLAFEN.API
 
 		public override string ToString()
 		{
-			return Account.Spec + " " + MoneyToString(NetLiquidatingValue);
+			return Spec + " " + MoneyToString(NetLiquidatingValue);
 		}
 	}
 }

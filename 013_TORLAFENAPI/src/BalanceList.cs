@@ -19,13 +19,13 @@ namespace TORLAFEN.API
 
 		public int Count => balances.Count;
 
-		internal Balance Get(Account account, Currency currency)
+		internal Balance Get(Account account, Currency currency, System.Func<Balance> make = null)
 		{
 			lock (balances)
 			{
 				var balance = balances.Find(b => b.Currency == currency);
 				if (balance == null)
-					balances.Add(balance = new Balance(account, currency));
+					balances.Add(balance = make != null ? make() : new Balance(account, currency));
 				return balance;
 			}
 		}

@@ -46,6 +46,12 @@ namespace TORLAFEN.API
 		public Order Linked { get; internal set; }
 		/// <summary>The order cancelled when this one fills, and the other way round.</summary>
 		public Order OCO { get; internal set; }
+		/// <summary>The block the order is for (placed in the block's wash account), or null.</summary>
+		public AllocationBlock AllocationBlock { get; internal set; }
+		/// <summary>The block order this one takes an account's share of, or null.</summary>
+		public Order ABParent { get; internal set; }
+		/// <summary>The orders of the block's accounts (a block order's only), or null.</summary>
+		public OrderList ABChildren { get; internal set; }
 
 		public int Quantity => Versions.Current.Quantity;
 		public Data.OrderType Type => Versions.Current.Type;

@@ -7,6 +7,8 @@ namespace TORLAFEN.API
 	public abstract class OrderDraft
 	{
 		public Account Account { get; set; }
+		/// <summary>The block the order is for, instead of an account.</summary>
+		public AllocationBlock AllocationBlock { get; set; }
 		public Contract Contract { get; set; }
 		public Data.OrderSide Side { get; set; }
 		public Data.OrderType Type { get; set; }
@@ -79,7 +81,7 @@ namespace TORLAFEN.API
 		public OrderParts GetInvalidParts()
 		{
 			var parts = OrderParts.None;
-			if (Account == null)
+			if (Account == null && AllocationBlock == null)
 				parts |= OrderParts.Account;
 			if (Contract == null)
 				parts |= OrderParts.Contract;

@@ -119,18 +119,19 @@ namespace TORLAFEN.API
 
 		OrderRequest NewOrderRequest(OrderDraft draft, out Order order)
 		{
+			var account = draft.Account ?? WashAccount(draft.AllocationBlock);
 			var data = new Data.Order
 			{
-				ID = NextLocalID(), AccountID = draft.Account.ID, ContractID = draft.Contract.ID,
+				ID = NextLocalID(), AccountID = account.ID, ContractID = draft.Contract.ID,
 				Side = draft.Side, Timestamp = DateTime.UtcNow
 			};
-			order = new Order(data, draft.Account, draft.Contract) { ExtData = draft.ExtData };
+			order = new Order(data, account, draft.Contract) { ExtData = draft.ExtData, AllocationBlock = draft.AllocationBlock };
 			var version = new Version(order, draft.ToVersion(NextLocalID(), data.ID));
 			order.Versions.Add(version);
 			var command = AddCommand(order, Data.CommandType.Create);
 			command.Version = version;
 			Orders.Add(order);
-			return new OrderRequest { Order = data, Version = version.data, Command = command.data };
+			return new OrderRequest { Order = data, Version = version.data, Command = command.data, AllocBlock = draft.AllocationBlock?.ToOrderBlock(data.ID) };
 		}
 
 		Command AddCommand(Order order, Data.CommandType type)
@@ -186,6 +187,8 @@ namespace TORLAFEN.API
 				UpdateLink(response.OrderLink);
 			if (response.OCOOrderLink != null)
 				UpdateOCOLink(response.OCOOrderLink);
+			if (response.AllocBlock != null)
+				UpdateOrderBlock(response.AllocBlock);
 		}
 
 		partial void ResetOrders()

@@ -31,7 +31,7 @@ namespace TORLAFEN.API
 
 		internal Account FindAccount(int id)
 		{
-			return Accounts[id];
+			return Accounts[id] ?? WashAccounts[id];
 		}
 
 		/// <summary>Asks the server for the contracts of a base contract; OnContractsChanged tells when they came.</summary>
@@ -54,7 +54,8 @@ namespace TORLAFEN.API
 			Fill(BaseContracts, data.BaseContracts, x => new BaseContract(x));
 			Contracts.Clear();
 			AddContracts(data.Contracts);
-			Fill(Accounts, data.Accounts, x => new Account(x));
+			Fill(Accounts, data.Accounts?.FindAll(x => x.Type != AccountType.Wash), x => new Account(x));
+			Fill(WashAccounts, data.Accounts?.FindAll(x => x.Type == AccountType.Wash), x => new Account(x));
 			var categories = new NamedList<NamedObject>();
 			Fill(categories, data.UserCategories, x => new NamedObject { ID = x.ID, Name = x.Name });
 			Fill(Traders, data.Traders, x => new Trader(x, categories[x.CategoryID]));

@@ -202,6 +202,7 @@ namespace TORLAFEN.API
 			Load(data);
 			InitOrders(data);
 			InitMoney(data);
+			InitAllocationBlocks(data);
 			InAutoReconnect = false;
 			CompleteConnected = true;
 			m_keepAlive = new Timer(_ => KeepAlive(socket), null, KeepAliveInterval, KeepAliveInterval);
@@ -275,6 +276,8 @@ namespace TORLAFEN.API
 				ProcessAccount(response.Account);
 			if (response.Price != null)
 				ProcessPrice(response.Price);
+			if (response.AllocationBlocks != null)
+				ProcessAllocationBlocks(response.AllocationBlocks);
 		}
 
 		void Closed(bool unexpected)
@@ -293,9 +296,11 @@ namespace TORLAFEN.API
 		// Each response part goes to the partial file that keeps that part of the session.
 		partial void InitOrders(APIData data);
 		partial void InitMoney(APIData data);
+		partial void InitAllocationBlocks(APIData data);
 		partial void ProcessOrder(OrderRequest response);
 		partial void ProcessAccount(AccountRequest response);
 		partial void ProcessPrice(PriceResponse response);
+		partial void ProcessAllocationBlocks(UserAllocationBlockList response);
 		partial void ResetOrders();
 		partial void ResetMoney();
 	}
