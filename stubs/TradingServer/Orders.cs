@@ -205,6 +205,8 @@ namespace TradingServer
 				Command = Executed(r.Command, order.ID, version.ID),
 				State = NewState(order.ID, taken.State, null)
 			});
+			if (r.AllocBlock != null)
+				PlaceBlock(taken, r.AllocBlock, reply);
 			return taken;
 		}
 
@@ -278,7 +280,8 @@ namespace TradingServer
 					linked.Report(reply, new OrderRequest { State = NewState(linked.Order.ID, linked.State, null) });
 				}
 			Send(new ClientResponse { Order = new OrderRequest { OrderRequests = reply } });
-			OnFill(fill, order.Order);
+			if (!Allocate(order, fill))
+				OnFill(fill, order.Order);
 			foreach (var linked in order.Linked)
 				TryFill(linked);
 		}

@@ -90,7 +90,8 @@ namespace TradingServer
 			{
 				data.Accounts.Add(new Account
 				{
-					ID = Int(e, "id"), Spec = Str(e, "spec"), UserID = Int(e, "user"), Active = true, Type = AccountType.Customer,
+					ID = Int(e, "id"), Spec = Str(e, "spec"), UserID = Int(e, "user"), Active = true,
+					Type = e.Attribute("type") != null ? (AccountType)Enum.Parse(typeof(AccountType), Str(e, "type")) : AccountType.Customer,
 					BaseCurrencyID = Int(e, "currency"), InitialCurrencyID = Int(e, "currency"), ClearingID = Int(e, "clearingHouse"),
 					InitialAmount = Dbl(e, "balance"),
 				});

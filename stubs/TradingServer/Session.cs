@@ -98,6 +98,7 @@ namespace TradingServer
 				User = user;
 				APIData snapshot = Data.Snapshot(user);
 				Snapshot(snapshot);
+				SnapshotAllocationBlocks(snapshot);
 				Send(new ClientResponse { InitializationResponse = snapshot });
 				return true;
 			}
@@ -122,6 +123,8 @@ namespace TradingServer
 					HandlePrice(request.Price);
 				if (request.Account != null)
 					HandleAccount(request.Account);
+				if (request.AllocationBlocks != null)
+					HandleAllocationBlocks(request.AllocationBlocks);
 			}
 		}
 
@@ -192,11 +195,13 @@ namespace TradingServer
 
 		// The other slices add their part of the log-on snapshot and clean up after the session.
 		partial void Snapshot(APIData snapshot);
+		partial void SnapshotAllocationBlocks(APIData snapshot);
 		partial void Closed();
 
 		// Each request part goes to the partial file that answers it.
 		partial void HandleOrder(OrderRequest request);
 		partial void HandlePrice(PriceRequest request);
 		partial void HandleAccount(AccountRequest request);
+		partial void HandleAllocationBlocks(UserAllocationBlockList request);
 	}
 }

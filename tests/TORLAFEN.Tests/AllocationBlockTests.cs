@@ -1,0 +1,84 @@
+using System.Linq;
+using TORLAFEN.API;
+using TORLAFEN.Data;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    public class AllocationBlockTests
+    {
+        static API.AllocationBlock Block(TORLAFENClient client, string name)
+        {
+            var block = new API.AllocationBlock(name, API.AllocationRule.Block);
+            block.Add(client.Accounts["DEMO1"], 1);
+            block.Add(client.Accounts["DEMO2"], 2);
+            return block;
+        }
+
+        [Fact]
+        public void SubmittedBlockIsListedBackWithItsItems()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var blocks = new AllocationBlockList();
+                blocks.Add(Block(client, "Pair"));
+                AllocationBlockList changed = null;
+                client.OnAllocationBlocksChanged += list => changed = list;
+
+                client.SubmitAllocationBlocks(blocks);
+                Assert.True(TestServer.WaitFor(() => changed != null), "no blocks back");
+                Assert.Same(changed, client.AllocationBlocks);
+                var block = client.AllocationBlocks["Pair"];
+                Assert.NotNull(block);
+                Assert.Equal(API.AllocationRule.Block, block.Rule);
+                Assert.Equal(new[] { "DEMO1=1", "DEMO2=2" }, block.Items.Select(i => i.Name + "=" + i.Lots).ToArray());
+                Assert.Same(client.Accounts["DEMO2"], block.Items["DEMO2"].Account);
+                Assert.True(block.Valid);
+                Assert.Equal(3, block.TotalLots);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void BlockOrderFillIsAllocatedByTheRule()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var contract = client.Contracts["ESH6"];
+                API.Account demo1 = client.Accounts["DEMO1"], demo2 = client.Accounts["DEMO2"];
+                int Volume(API.Account account) => account.AvgPositions[contract]?.Net.Volume ?? 0;
+                int before1 = Volume(demo1), before2 = Volume(demo2);
+
+                var draft = client.CreateDraft();
+                draft.AllocationBlock = Block(client, "Pair");
+                draft.Contract = contract;
+                draft.Side = OrderSide.Buy;
+                draft.Quantity = 4;
+                draft.Type = OrderType.Market;
+                Assert.Equal(OrderParts.None, draft.GetInvalidParts());
+
+                API.Order order = client.SendOrder(draft);
+                Assert.True(TestServer.WaitFor(() => order.CurrentState == OrderState.Filled), "the block order didn't fill");
+                Assert.Same(client.WashAccounts["WASH1"], order.Account);
+                Assert.True(TestServer.WaitFor(() => order.ABChildren != null && order.ABChildren.All(c => c.IsFilled)), "the accounts' orders didn't fill");
+                // 4 lots by 1:2 is 1 and 2, and the odd lot goes to the first account.
+                var children = order.ABChildren.ToDictionary(c => c.Account.Spec);
+                Assert.Equal(2, children["DEMO1"].Fills.TotalQuantity);
+                Assert.Equal(2, children["DEMO2"].Fills.TotalQuantity);
+                Assert.Same(order, children["DEMO1"].ABParent);
+                Assert.True(TestServer.WaitFor(() => Volume(demo1) == before1 + 2 && Volume(demo2) == before2 + 2), "the positions didn't move by the shares");
+                Assert.Null(client.WashAccounts["WASH1"].AvgPositions[contract]);
+                Assert.Equal(4, order.AllocationBlock.AvgPositions[contract].Net.Volume - before1 - before2);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+    }
+}
