@@ -7,7 +7,7 @@ using TORLAFEN.API;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
-using Edit = TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.AllocBlockItemsList>;
+using Edit = TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.UI.AllocBlockItemsList>;
 
 namespace TORLAFEN.API.UI
 {
@@ -873,8 +873,8 @@ namespace TORLAFEN.API.UI
             this.lvItems.UseCompatibleStateImageBehavior = false;
             this.lvItems.View = System.Windows.Forms.View.Details;
             this.lvItems.VirtualMode = true;
-            this.lvItems.OnShowEditor += new TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.AllocBlockItemsList>.OnShowEditorEvent(this.lbItems_OnShowEditor);
-            this.lvItems.OnHideEditor += new TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.AllocBlockItemsList>.OnHideEditorEvent(this.lvItems_OnHideEditor);
+            this.lvItems.OnShowEditor += new TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.UI.AllocBlockItemsList>.OnShowEditorEvent(this.lbItems_OnShowEditor);
+            this.lvItems.OnHideEditor += new TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.UI.AllocBlockItemsList>.OnHideEditorEvent(this.lvItems_OnHideEditor);
             this.lvItems.OnSelectedObjectsChanged += new System.EventHandler(this.lvItems_OnSelectedObjectsChanged);
             this.lvItems.SelectedIndexChanged += new System.EventHandler(this.lvItems_SelectedIndexChanged);
             // 

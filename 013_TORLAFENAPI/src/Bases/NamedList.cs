@@ -18,6 +18,11 @@ namespace TORLAFEN.API.Bases
 			}
 		}
 
+		public bool ContainsKey(int id)
+		{
+			return this[id] != null;
+		}
+
 		internal void Add(T item)
 		{
 			lock (m_byID)
