@@ -203,6 +203,7 @@ namespace TORLAFEN.API
 			InitOrders(data);
 			InitMoney(data);
 			InitAlgo(data);
+			InitAllocationBlocks(data);
 			InAutoReconnect = false;
 			CompleteConnected = true;
 			m_keepAlive = new Timer(_ => KeepAlive(socket), null, KeepAliveInterval, KeepAliveInterval);
@@ -282,6 +283,8 @@ namespace TORLAFEN.API
 				ProcessMarginCalculator(response.Account.MarginCalculator);
 			if (response.Strategy != null)
 				ProcessStrategy(response.Strategy);
+			if (response.AllocationBlocks != null)
+				ProcessAllocationBlocks(response.AllocationBlocks);
 		}
 
 		void Closed(bool unexpected)
@@ -301,9 +304,11 @@ namespace TORLAFEN.API
 		// Each response part goes to the partial file that keeps that part of the session.
 		partial void InitOrders(APIData data);
 		partial void InitMoney(APIData data);
+		partial void InitAllocationBlocks(APIData data);
 		partial void ProcessOrder(OrderRequest response);
 		partial void ProcessAccount(AccountRequest response);
 		partial void ProcessPrice(PriceResponse response);
+		partial void ProcessAllocationBlocks(UserAllocationBlockList response);
 		partial void ResetOrders();
 		partial void ResetMoney();
 		partial void InitAlgo(APIData data);

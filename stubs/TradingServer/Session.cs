@@ -99,6 +99,7 @@ namespace TradingServer
 				APIData snapshot = Data.Snapshot(user);
 				Snapshot(snapshot);
 				SnapshotAlgo(snapshot);
+				SnapshotAllocationBlocks(snapshot);
 				Send(new ClientResponse { InitializationResponse = snapshot });
 				return true;
 			}
@@ -129,6 +130,8 @@ namespace TradingServer
 					HandleMarginCalculator(request.Account.MarginCalculator);
 				if (request.Strategy != null)
 					HandleStrategy(request.Strategy);
+				if (request.AllocationBlocks != null)
+					HandleAllocationBlocks(request.AllocationBlocks);
 			}
 		}
 
@@ -200,6 +203,7 @@ namespace TradingServer
 		// The other slices add their part of the log-on snapshot and clean up after the session.
 		partial void Snapshot(APIData snapshot);
 		partial void SnapshotAlgo(APIData snapshot);
+		partial void SnapshotAllocationBlocks(APIData snapshot);
 		partial void Closed();
 
 		// Each request part goes to the partial file that answers it.
@@ -209,5 +213,6 @@ namespace TradingServer
 		partial void HandleOsmAlgoList(OsmAlgoListRequest request);
 		partial void HandleMarginCalculator(MarginCalculator request);
 		partial void HandleStrategy(ServerStrategyMessage.StrategyRequest request);
+		partial void HandleAllocationBlocks(UserAllocationBlockList request);
 	}
 }

@@ -44,8 +44,8 @@ namespace TORLAFEN.Tests
                 client.OnOrderFilled += (order, f) => fill = f;
 
                 API.Fill buy = Trade(client, account, contract, OrderSide.Buy, () => fill);
+                Assert.True(TestServer.WaitFor(() => account.AvgPositions[contract]?.Net.Volume == 3), "no position after the buy");
                 var position = account.AvgPositions[contract];
-                Assert.True(TestServer.WaitFor(() => position.Net.Volume == 3), "no position after the buy");
                 Assert.Equal(buy.Price, position.Net.Price, 6);
 
                 fill = null;
