@@ -55,7 +55,7 @@ namespace TORLAFEN.API
 			Contracts.Clear();
 			AddContracts(data.Contracts);
 			Fill(Accounts, data.Accounts, x => new Account(x));
-			var categories = new NamedList<NamedObject>();
+			var categories = TraderCategories;
 			Fill(categories, data.UserCategories, x => new NamedObject { ID = x.ID, Name = x.Name });
 			Fill(Traders, data.Traders, x => new Trader(x, categories[x.CategoryID]));
 			foreach (Data.Trader trader in data.Traders ?? new List<Data.Trader>())

@@ -202,6 +202,8 @@ namespace TORLAFEN.API
 			Load(data);
 			InitOrders(data);
 			InitMoney(data);
+			InitChat(data);
+			InitAdmin(data);
 			InAutoReconnect = false;
 			CompleteConnected = true;
 			m_keepAlive = new Timer(_ => KeepAlive(socket), null, KeepAliveInterval, KeepAliveInterval);
@@ -275,6 +277,20 @@ namespace TORLAFEN.API
 				ProcessAccount(response.Account);
 			if (response.Price != null)
 				ProcessPrice(response.Price);
+			if (response.Message != null)
+				ProcessMessage(response.Message);
+			if (response.UserStatus != null)
+				ProcessUserStatus(response.UserStatus);
+			if (response.Relations != null)
+				ProcessRelations(response.Relations);
+			if (response.Traders != null)
+				ProcessTraders(response.Traders);
+			if (response.LoggedUserClients != null)
+				ProcessLoggedUserClients(response.LoggedUserClients);
+			if (response.Risk != null)
+				ProcessRisk(response.Risk);
+			if (response.UpdateContinuousContractRule != null)
+				ProcessContinuousContractRule(response.UpdateContinuousContractRule);
 		}
 
 		void Closed(bool unexpected)
@@ -293,9 +309,18 @@ namespace TORLAFEN.API
 		// Each response part goes to the partial file that keeps that part of the session.
 		partial void InitOrders(APIData data);
 		partial void InitMoney(APIData data);
+		partial void InitChat(APIData data);
+		partial void InitAdmin(APIData data);
 		partial void ProcessOrder(OrderRequest response);
 		partial void ProcessAccount(AccountRequest response);
 		partial void ProcessPrice(PriceResponse response);
+		partial void ProcessMessage(MessageRequest response);
+		partial void ProcessUserStatus(UserStatus status);
+		partial void ProcessRelations(System.Collections.Generic.List<UserStatus> relations);
+		partial void ProcessTraders(System.Collections.Generic.List<Data.Trader> traders);
+		partial void ProcessLoggedUserClients(System.Collections.Generic.List<LoggedUserSession> clients);
+		partial void ProcessRisk(RiskRequest response);
+		partial void ProcessContinuousContractRule(UpdateContinuousContractRuleResponse response);
 		partial void ResetOrders();
 		partial void ResetMoney();
 	}

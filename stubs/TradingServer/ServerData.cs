@@ -35,6 +35,7 @@ namespace TradingServer
 		public readonly Dictionary<int, double> StartBalances = new Dictionary<int, double>();
 		public readonly List<ServerUser> Users = new List<ServerUser>();
 		public readonly List<UserProperty> Properties = new List<UserProperty>();
+		public readonly List<Channel> Channels = new List<Channel>();
 		readonly Dictionary<int, double> m_startPrices = new Dictionary<int, double>();
 
 		public static string DefaultPath
@@ -104,6 +105,8 @@ namespace TradingServer
 				});
 			foreach (XElement e in root.Elements("property"))
 				data.Properties.Add(new UserProperty { Name = Str(e, "name"), Value = Str(e, "value") });
+			foreach (XElement e in root.Elements("channel"))
+				data.Channels.Add(new Channel { ID = Int(e, "id"), Name = Str(e, "name") });
 			Current = data;
 			return data;
 		}

@@ -50,6 +50,7 @@ namespace TradingServer
 			{
 				m_socket.Close();
 				Closed();
+				ClosedChat();
 			}
 		}
 
@@ -98,6 +99,8 @@ namespace TradingServer
 				User = user;
 				APIData snapshot = Data.Snapshot(user);
 				Snapshot(snapshot);
+				SnapshotChat(snapshot);
+				SnapshotAdmin(snapshot);
 				Send(new ClientResponse { InitializationResponse = snapshot });
 				return true;
 			}
@@ -122,12 +125,21 @@ namespace TradingServer
 					HandlePrice(request.Price);
 				if (request.Account != null)
 					HandleAccount(request.Account);
+				if (request.Message != null)
+					HandleMessage(request.Message);
+				if (request.LoggedUserSessionCommand != null)
+					HandleLoggedUserSessionCommand(request.LoggedUserSessionCommand);
+				if (request.Order != null)
+					HandleAdminOrder(request.Order);
 			}
 		}
 
 		/// <summary>Contract requests: the contracts of a base contract, or a symbol lookup.</summary>
 		void HandleContracts(ContractRequest request)
 		{
+			if (request.CreateContract != null || request.ContinuousContractRuleRequest != null)
+				HandleContractChange(request);
+			else
 			if (request.SymbolLookup != null)
 			{
 				SymbolLookupCriteria criteria = request.SymbolLookup;
@@ -193,10 +205,17 @@ namespace TradingServer
 		// The other slices add their part of the log-on snapshot and clean up after the session.
 		partial void Snapshot(APIData snapshot);
 		partial void Closed();
+		partial void SnapshotChat(APIData snapshot);
+		partial void SnapshotAdmin(APIData snapshot);
+		partial void ClosedChat();
 
 		// Each request part goes to the partial file that answers it.
 		partial void HandleOrder(OrderRequest request);
 		partial void HandlePrice(PriceRequest request);
 		partial void HandleAccount(AccountRequest request);
+		partial void HandleMessage(MessageRequest request);
+		partial void HandleLoggedUserSessionCommand(LoggedUserSessionCommand command);
+		partial void HandleAdminOrder(OrderRequest request);
+		partial void HandleContractChange(ContractRequest request);
 	}
 }
