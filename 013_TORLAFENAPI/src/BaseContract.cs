@@ -32,6 +32,7 @@ namespace TORLAFEN.API
 		public Currency Currency { get { return TORLAFENClient.Global.Currencies[Item.CurrencyID]; } }
 		public ContractGroup ContractGroup { get { return TORLAFENClient.Global.ContractGroups[Item.GroupID]; } }
 		public NamedList<Contract> Contracts { get; } = new NamedList<Contract>();
+		public KeyedList<CommissionType, Commission> Commissions { get; } = new KeyedList<CommissionType, Commission>();
 
 		public bool IsFuture { get { return ContractKind == ContractKind.Future; } }
 		public bool IsOption { get { return ContractKind == ContractKind.Option || ContractKind == ContractKind.EquityOption; } }

@@ -44,6 +44,8 @@ namespace TORLAFEN.API
 		public TimeSpan StopTime { get { return BaseContract.StopTime; } }
 		public Exchange Exchange { get { return BaseContract.Exchange; } }
 		public ContractGroup ContractGroup { get { return BaseContract.ContractGroup; } }
+		public RiskLimitsTypeList RiskLimitsTypes { get { return new RiskLimitsTypeList(this); } }
+		public KeyedList<CommissionType, Commission> Commissions { get { return BaseContract.Commissions; } }
 		public Currency Currency { get { return TORLAFENClient.Global.Currencies[Item.CurrencyID] ?? BaseContract.Currency; } }
 
 		public bool IsFuture { get { return Item.ContractKind == ContractKind.Future; } }

@@ -275,8 +275,13 @@ namespace TORLAFEN.API
 		void UpdateFill(Data.Fill data, bool raise)
 		{
 			var order = Orders[data.OrderID];
-			if (order == null || order.Fills[data.ID] != null)
+			if (order == null)
 				return;
+			if (order.Fills[data.ID] != null)
+			{
+				order.Fills[data.ID].data = data;
+				return;
+			}
 			var fill = new Fill(order, FindContract(data.ContractID), data);
 			order.Fills.Add(fill);
 			if (raise)

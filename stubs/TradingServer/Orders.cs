@@ -154,7 +154,7 @@ namespace TradingServer
 						local[r.Order.ID] = order;
 						taken.Add(order);
 					}
-					else if (r.Command != null)
+					else if (r.Command != null && r.Command.State == Wire.CommandState.Sent)
 						Change(r, reply.OrderRequests);
 					if (r.OrderLink != null)
 						local[r.OrderLink.ParentOrderID].Linked.Add(local[r.OrderLink.ChildOrderID]);

@@ -36,6 +36,8 @@ namespace TradingServer
 		public readonly List<ServerUser> Users = new List<ServerUser>();
 		public readonly List<UserProperty> Properties = new List<UserProperty>();
 		public readonly List<Channel> Channels = new List<Channel>();
+		/// <summary>The whole data file, for the slices that read their own part of it.</summary>
+		public XElement Root;
 		readonly Dictionary<int, double> m_startPrices = new Dictionary<int, double>();
 
 		public static string DefaultPath
@@ -107,6 +109,7 @@ namespace TradingServer
 				data.Properties.Add(new UserProperty { Name = Str(e, "name"), Value = Str(e, "value") });
 			foreach (XElement e in root.Elements("channel"))
 				data.Channels.Add(new Channel { ID = Int(e, "id"), Name = Str(e, "name") });
+			data.Root = root;
 			Current = data;
 			return data;
 		}

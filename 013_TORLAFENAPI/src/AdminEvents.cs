@@ -1,0 +1,5 @@
+namespace TORLAFEN.API
+{
+	public delegate void OnLoggedUserClientsChangedEvent(LoggedUserClientList clients);
+	public delegate void OnRiskLimitDetailsReceivedEvent(RiskLimitDataList details);
+}
