@@ -16,6 +16,7 @@ namespace TORLAFEN.API
 			Item = item;
 			ID = item.ID;
 			Name = item.Name;
+			ContinuousContractRule = new ContinuousContractRule(item.ContinuousContractRule, this);
 		}
 
 		public string Symbol { get { return Item.Symbol; } }
@@ -32,6 +33,7 @@ namespace TORLAFEN.API
 		public Currency Currency { get { return TORLAFENClient.Global.Currencies[Item.CurrencyID]; } }
 		public ContractGroup ContractGroup { get { return TORLAFENClient.Global.ContractGroups[Item.GroupID]; } }
 		public NamedList<Contract> Contracts { get; } = new NamedList<Contract>();
+		public ContinuousContractRule ContinuousContractRule { get; internal set; }
 		public KeyedList<CommissionType, Commission> Commissions { get; } = new KeyedList<CommissionType, Commission>();
 
 		public bool IsFuture { get { return ContractKind == ContractKind.Future; } }

@@ -204,6 +204,7 @@ namespace TORLAFEN.API
 			InitMoney(data);
 			InitChat(data);
 			InitAdmin(data);
+			InitCompounds(data);
 			InAutoReconnect = false;
 			CompleteConnected = true;
 			m_keepAlive = new Timer(_ => KeepAlive(socket), null, KeepAliveInterval, KeepAliveInterval);
@@ -311,6 +312,7 @@ namespace TORLAFEN.API
 		partial void InitMoney(APIData data);
 		partial void InitChat(APIData data);
 		partial void InitAdmin(APIData data);
+		partial void InitCompounds(APIData data);
 		partial void ProcessOrder(OrderRequest response);
 		partial void ProcessAccount(AccountRequest response);
 		partial void ProcessPrice(PriceResponse response);

@@ -14,7 +14,7 @@ namespace TradingServer
 {
 	partial class Session
 	{
-		/// <summary>The risk limits on the user's accounts and on contracts, and the user's entitlements and commissions.</summary>
+		/// <summary>The user's continuous contract rules, the risk limits on the user's accounts and on contracts, and the user's entitlements and commissions.</summary>
 		partial void SnapshotAdmin(APIData snapshot)
 		{
 			XElement root = Data.Root;
@@ -30,6 +30,7 @@ namespace TradingServer
 						Value = double.Parse((string)e.Attribute("value"), CultureInfo.InvariantCulture), Status = Wire.RiskLimitStatus.Active,
 					});
 			}
+			snapshot.UserContinuousContractRules = ContinuousRules.Of(User.ID);
 			snapshot.RiskLimits = new RiskRequest { Response = new RiskResponse { Values = limits } };
 			snapshot.DataFeedEntitlements = root.Elements("entitlement").Where(e => Number(e, "user") == User.ID)
 				.Select(e => new Wire.DataFeedEntitlement { UserID = User.ID, ExchangeID = (int)Number(e, "exchange") }).ToList();

@@ -1,0 +1,53 @@
+using TORLAFEN.Protocol;
+
+namespace TORLAFEN.API
+{
+	public delegate void OnContinuousContractRuleChangedEvent(int requestID, ContinuousContractRule rule);
+
+	/// <summary>The user's continuous contract rules.</summary>
+	public partial class TORLAFENClient
+	{
+		int lastRuleRequestID;
+
+		public event OnContinuousContractRuleChangedEvent OnContinuousContractRuleChanged;
+
+		/// <summary>Sends the user's rule for its base contract; returns the request's ID that the change event carries.</summary>
+		public int SubmitContinuousContractRule(ContinuousContractRule rule)
+		{
+			return SendRule(rule.ToData(false));
+		}
+
+		/// <summary>Drops the user's rule of the base contract, which goes back to the server's default.</summary>
+		public int RemoveContinuousContractRule(ContinuousContractRule rule)
+		{
+			return SendRule(rule.ToData(true));
+		}
+
+		int SendRule(Data.ContinuousContractRule rule)
+		{
+			int id = System.Threading.Interlocked.Increment(ref lastRuleRequestID);
+			Send(new ClientRequest { Contracts = new ContractRequest { ContinuousContractRuleRequest = new UpdateContinuousContractRuleRequest { RequestID = id, Rule = rule } } });
+			return id;
+		}
+
+		partial void InitCompounds(APIData data)
+		{
+			ForEach(data.UserContinuousContractRules, r => SetRule(r));
+		}
+
+		partial void ProcessContinuousContractRule(UpdateContinuousContractRuleResponse response)
+		{
+			ContinuousContractRule rule = SetRule(response.Rule);
+			if (rule != null)
+				Raise(() => OnContinuousContractRuleChanged?.Invoke(response.RequestID, rule));
+		}
+
+		ContinuousContractRule SetRule(Data.ContinuousContractRule item)
+		{
+			BaseContract baseContract = BaseContracts[item.ID];
+			if (baseContract == null)
+				return null;
+			return baseContract.ContinuousContractRule = new ContinuousContractRule(item.Rule != null ? item : baseContract.Item.ContinuousContractRule, baseContract);
+		}
+	}
+}
