@@ -3,7 +3,7 @@ using TORLAFEN.API.Bases;
 
 namespace TORLAFEN.DDE
 {
-	[TORLAFEN.API.Constant(false)]
+	[Constant(false)]
 	public class MktDepthHandler : DdeHandler
 	{
 		int Index;

@@ -355,7 +355,7 @@ namespace TORLAFEN.API.UI
 		public void Client_OnCommandUpdated(Order Order, TORLAFEN.API.Command Command)
 		{
 			// A pending command on the order being modified also resets the ticket to a new order.
-			if (m_Original != null && Order == m_Original && Command.State == CommandState.Pending)
+			if (m_Original != null && Order == m_Original && Command.State == CommandState.Sent)
 				actNewOrder.Execute();
 		}
 

@@ -332,7 +332,7 @@ namespace TORLAFEN.API.UI {
 		[CommonOption]
 		public bool HotQtyEntry;
 
-		[DefaultValue(OSOGroupingMethod.Nothing)]
+		[DefaultValue(OSOGroupingMethod.NoGrouping)]
 		public OSOGroupingMethod OSOGroupingMethod;
 
 		/// <summary>

@@ -60,7 +60,7 @@ namespace TORLAFEN.API.UI {
 			actComplete.Enabled = isAdmin && order != null && !order.IsFinalState && order.CurrentState != OrderState.Opening;
 			actModify.Enabled = actCancel.Enabled = order != null && !order.IsFinalState;
 			var cmd = detail != null ? detail.Command : null;
-			actAcceptCmd.Enabled = actRejectCmd.Enabled = isAdmin && cmd != null && cmd.State == CommandState.Pending;
+			actAcceptCmd.Enabled = actRejectCmd.Enabled = isAdmin && cmd != null && cmd.State == CommandState.Sent;
 			// order fill
 			actAddFill.Enabled = isAdmin && order != null;
 			actCancelFill.Enabled = isAdmin && detail != null && detail.Fill != null && detail.Fill.Active;

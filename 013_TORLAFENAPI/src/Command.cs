@@ -4,7 +4,7 @@ using Data = TORLAFEN.Data;
 namespace TORLAFEN.API
 {
 	/// <summary>A create, modify or cancel command sent for an order, with the server's answer.</summary>
-	public class Command
+	public partial class Command
 	{
 		internal Data.OrderCommand data;
 

@@ -7,7 +7,7 @@ namespace TORLAFEN.API
 	/// An order of the session: its identity from the server and its versions, commands, states and
 	/// fills. Its terms are those of the current version.
 	/// </summary>
-	public class Order : MarshalByRefObject
+	public partial class Order : MarshalByRefObject
 	{
 		internal Data.Order data;
 

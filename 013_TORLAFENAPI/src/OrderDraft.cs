@@ -4,7 +4,7 @@ using Data = TORLAFEN.Data;
 namespace TORLAFEN.API
 {
 	/// <summary>The terms of an order being written: a new one or a change of a working one.</summary>
-	public abstract class OrderDraft
+	public abstract partial class OrderDraft
 	{
 		public Account Account { get; set; }
 		public Contract Contract { get; set; }

@@ -4,10 +4,18 @@ namespace TORLAFEN.API
 {
 	public delegate void OnContinuousContractRuleChangedEvent(int requestID, ContinuousContractRule rule);
 
-	/// <summary>The user's continuous contract rules.</summary>
+	/// <summary>
+	/// The user's continuous contract rules, custom compounds, and what the server tells of orders
+	/// beside their terms: the routed orders, the session that sent a command, post-allocation.
+	/// </summary>
 	public partial class TORLAFENClient
 	{
 		int lastRuleRequestID;
+
+		public CustomCompound CreateCustomCompound(Data.CompoundType compoundType)
+		{
+			return new CustomCompound(compoundType);
+		}
 
 		public event OnContinuousContractRuleChangedEvent OnContinuousContractRuleChanged;
 
@@ -33,6 +41,35 @@ namespace TORLAFEN.API
 		partial void InitCompounds(APIData data)
 		{
 			ForEach(data.UserContinuousContractRules, r => SetRule(r));
+			ForEach(data.PostAllocationInstructions, p =>
+			{
+				Order order = Orders[p.OrderID];
+				if (order != null)
+					order.PostAllocationInstructions = p;
+			});
+		}
+
+		partial void ProcessOrderMisc(OrderRequest response)
+		{
+			if (response.RoutedChildOrderLink != null)
+			{
+				Order parent = Orders[response.RoutedChildOrderLink.ParentOrderID], child = Orders[response.RoutedChildOrderLink.ChildOrderID];
+				if (parent != null && child != null)
+				{
+					child.ParentOrder = parent;
+					if (parent.SubOrders == null)
+						parent.SubOrders = new OrderList();
+					parent.SubOrders.Add(child);
+				}
+			}
+			if (response.CommandSession != null)
+				foreach (Order order in Orders)
+				{
+					Command command = order.Commands[response.CommandSession.CommandID];
+					LoggedUserClient client = LoggedUserClients.Find(c => c.ID == response.CommandSession.SessionID);
+					if (command != null && client != null)
+						command.AppSoftware = client.ApplicationName;
+				}
 		}
 
 		partial void ProcessContinuousContractRule(UpdateContinuousContractRuleResponse response)

@@ -40,8 +40,16 @@ namespace TORLAFEN.API
 
 		public Order SendOrder(OrderDraft draft)
 		{
+			return SendOrder(draft, false);
+		}
+
+		/// <summary>Places the order; a fake one is marked so that the server keeps it from the market.</summary>
+		public Order SendOrder(OrderDraft draft, bool fake)
+		{
 			Order order;
 			var request = NewOrderRequest(draft, out order);
+			if (fake)
+				request.FakeOrder = new Data.FakeOrder { ID = order.ID };
 			Send(new ClientRequest { Order = request });
 			return order;
 		}
@@ -64,6 +72,12 @@ namespace TORLAFEN.API
 		/// </summary>
 		public Order[] SendLinkedOrders(OrderDraft main, params OrderDraft[] linked)
 		{
+			return SendLinkedOrders(main, Data.OSOGroupingMethod.OCO, linked);
+		}
+
+		/// <summary>The main order and the orders linked to it, grouped as OCO or each on its own.</summary>
+		public Order[] SendLinkedOrders(OrderDraft main, Data.OSOGroupingMethod grouping, params OrderDraft[] linked)
+		{
 			var batch = new OrderRequest { OrderRequests = new List<OrderRequest>() };
 			var orders = new Order[linked.Length + 1];
 			batch.OrderRequests.Add(NewOrderRequest(main, out orders[0]));
@@ -75,7 +89,7 @@ namespace TORLAFEN.API
 			}
 			if (linked.Length > 0)
 				orders[0].Linked = orders[1];
-			if (linked.Length > 1)
+			if (linked.Length > 1 && grouping == Data.OSOGroupingMethod.OCO)
 				LinkOCO(batch, orders, 1);
 			Send(new ClientRequest { Order = batch });
 			return orders;
@@ -125,6 +139,7 @@ namespace TORLAFEN.API
 				Side = draft.Side, Timestamp = DateTime.UtcNow
 			};
 			order = new Order(data, draft.Account, draft.Contract) { ExtData = draft.ExtData };
+			order.FromDraft(draft);
 			var version = new Version(order, draft.ToVersion(NextLocalID(), data.ID));
 			order.Versions.Add(version);
 			var command = AddCommand(order, Data.CommandType.Create);
@@ -186,7 +201,10 @@ namespace TORLAFEN.API
 				UpdateLink(response.OrderLink);
 			if (response.OCOOrderLink != null)
 				UpdateOCOLink(response.OCOOrderLink);
+			ProcessOrderMisc(response);
 		}
+
+		partial void ProcessOrderMisc(OrderRequest response);
 
 		partial void ResetOrders()
 		{

@@ -18,7 +18,6 @@ using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI.FilterEditor;
 using Action = TORLAFEN.UI.Actions.Action;
-using TickDetailEx = TORLAFEN.API.TickDetails.TickDetailEx;
 using OrderAnnotations = TORLAFEN.Chart.OrderAnnotations;
 using DrawingObjectLabel = TORLAFEN.Chart.Common.DrawingObjectLabel;
 using PriceLine = TORLAFEN.Chart.PriceLine;

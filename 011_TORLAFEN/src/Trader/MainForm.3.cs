@@ -58,7 +58,6 @@ using TORLAFEN.UI.Plugins.Shortcuts;
 using TORLAFEN.UI.Plugins.Workspaces;
 using TORLAFEN.UI.Workspaces395;
 using TORLAFEN.Trader.Properties;
-using Instrument = TORLAFEN.API.Instrument;
 using Point = System.Drawing.Point;
 using TORLAFEN.UI.Plugins.FileDownload;
 using TORLAFEN.Api.Order;

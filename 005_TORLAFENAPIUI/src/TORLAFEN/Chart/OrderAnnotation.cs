@@ -59,7 +59,7 @@ namespace TORLAFEN.Chart
                     {
                         foreach (Command command in Order.Commands)
                         {
-                            if (command.State == CommandState.Pending && command.Version != null && command.Version.Price != 0.0)
+                            if (command.State == CommandState.Sent && command.Version != null && command.Version.Price != 0.0)
                                 Price = command.Version.Price;
                         }
                     }
