@@ -120,6 +120,8 @@ namespace TradingServer
 				if (request.Contracts != null)
 					HandleContracts(request.Contracts);
 				if (request.Order != null)
+					HandleAdminOrder(request.Order);
+				if (request.Order != null)
 					HandleOrder(request.Order);
 				if (request.Price != null)
 					HandlePrice(request.Price);
@@ -129,8 +131,6 @@ namespace TradingServer
 					HandleMessage(request.Message);
 				if (request.LoggedUserSessionCommand != null)
 					HandleLoggedUserSessionCommand(request.LoggedUserSessionCommand);
-				if (request.Order != null)
-					HandleAdminOrder(request.Order);
 			}
 		}
 

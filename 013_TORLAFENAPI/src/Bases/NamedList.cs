@@ -18,6 +18,16 @@ namespace TORLAFEN.API.Bases
 			}
 		}
 
+		/// <summary>The IDs of the items.</summary>
+		public ICollection<int> Keys
+		{
+			get
+			{
+				lock (m_byID)
+					return new List<int>(m_byID.Keys);
+			}
+		}
+
 		internal void Add(T item)
 		{
 			lock (m_byID)
