@@ -26,7 +26,7 @@ namespace TradingServer
 		partial void HandleContractChange(ContractRequest request)
 		{
 			UpdateContinuousContractRuleRequest change = request.ContinuousContractRuleRequest;
-			if (change == null || change.Rule == null)
+			if (change.Rule == null)
 				return;
 			Wire.ContinuousContractRule rule = change.Rule;
 			rule.UserID = User.ID;

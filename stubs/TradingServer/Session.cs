@@ -137,7 +137,7 @@ namespace TradingServer
 		/// <summary>Contract requests: the contracts of a base contract, or a symbol lookup.</summary>
 		void HandleContracts(ContractRequest request)
 		{
-			if (request.CreateContract != null || request.ContinuousContractRuleRequest != null)
+			if (request.ContinuousContractRuleRequest != null)
 				HandleContractChange(request);
 			else
 			if (request.SymbolLookup != null)
