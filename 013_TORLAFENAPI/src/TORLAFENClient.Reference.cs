@@ -56,7 +56,7 @@ namespace TORLAFEN.API
 			AddContracts(data.Contracts);
 			Fill(Accounts, data.Accounts?.FindAll(x => x.Type != AccountType.Wash), x => new Account(x));
 			Fill(WashAccounts, data.Accounts?.FindAll(x => x.Type == AccountType.Wash), x => new Account(x));
-			var categories = new NamedList<NamedObject>();
+			var categories = TraderCategories;
 			Fill(categories, data.UserCategories, x => new NamedObject { ID = x.ID, Name = x.Name });
 			Fill(Traders, data.Traders, x => new Trader(x, categories[x.CategoryID]));
 			foreach (Data.Trader trader in data.Traders ?? new List<Data.Trader>())

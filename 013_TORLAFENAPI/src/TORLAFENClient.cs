@@ -204,6 +204,9 @@ namespace TORLAFEN.API
 			InitMoney(data);
 			InitAlgo(data);
 			InitAllocationBlocks(data);
+			InitChat(data);
+			InitAdmin(data);
+			InitCompounds(data);
 			InAutoReconnect = false;
 			CompleteConnected = true;
 			m_keepAlive = new Timer(_ => KeepAlive(socket), null, KeepAliveInterval, KeepAliveInterval);
@@ -285,6 +288,20 @@ namespace TORLAFEN.API
 				ProcessStrategy(response.Strategy);
 			if (response.AllocationBlocks != null)
 				ProcessAllocationBlocks(response.AllocationBlocks);
+			if (response.Message != null)
+				ProcessMessage(response.Message);
+			if (response.UserStatus != null)
+				ProcessUserStatus(response.UserStatus);
+			if (response.Relations != null)
+				ProcessRelations(response.Relations);
+			if (response.Traders != null)
+				ProcessTraders(response.Traders);
+			if (response.LoggedUserClients != null)
+				ProcessLoggedUserClients(response.LoggedUserClients);
+			if (response.Risk != null)
+				ProcessRisk(response.Risk);
+			if (response.UpdateContinuousContractRule != null)
+				ProcessContinuousContractRule(response.UpdateContinuousContractRule);
 		}
 
 		void Closed(bool unexpected)
@@ -309,6 +326,16 @@ namespace TORLAFEN.API
 		partial void ProcessAccount(AccountRequest response);
 		partial void ProcessPrice(PriceResponse response);
 		partial void ProcessAllocationBlocks(UserAllocationBlockList response);
+		partial void InitChat(APIData data);
+		partial void InitAdmin(APIData data);
+		partial void InitCompounds(APIData data);
+		partial void ProcessMessage(MessageRequest response);
+		partial void ProcessUserStatus(UserStatus status);
+		partial void ProcessRelations(System.Collections.Generic.List<UserStatus> relations);
+		partial void ProcessTraders(System.Collections.Generic.List<Data.Trader> traders);
+		partial void ProcessLoggedUserClients(System.Collections.Generic.List<LoggedUserSession> clients);
+		partial void ProcessRisk(RiskRequest response);
+		partial void ProcessContinuousContractRule(UpdateContinuousContractRuleResponse response);
 		partial void ResetOrders();
 		partial void ResetMoney();
 		partial void InitAlgo(APIData data);

@@ -35,6 +35,9 @@ namespace TradingServer
 		public readonly Dictionary<int, double> StartBalances = new Dictionary<int, double>();
 		public readonly List<ServerUser> Users = new List<ServerUser>();
 		public readonly List<UserProperty> Properties = new List<UserProperty>();
+		public readonly List<Channel> Channels = new List<Channel>();
+		/// <summary>The whole data file, for the slices that read their own part of it.</summary>
+		public XElement Root;
 		readonly Dictionary<int, double> m_startPrices = new Dictionary<int, double>();
 		/// <summary>Each contract's initial and maintenance margin of one lot.</summary>
 		public readonly List<ContractMargin> ContractMargins = new List<ContractMargin>();
@@ -123,6 +126,9 @@ namespace TradingServer
 				});
 			foreach (XElement e in root.Elements("property"))
 				data.Properties.Add(new UserProperty { Name = Str(e, "name"), Value = Str(e, "value") });
+			foreach (XElement e in root.Elements("channel"))
+				data.Channels.Add(new Channel { ID = Int(e, "id"), Name = Str(e, "name") });
+			data.Root = root;
 			Current = data;
 			return data;
 		}

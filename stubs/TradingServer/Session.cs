@@ -50,6 +50,7 @@ namespace TradingServer
 			{
 				m_socket.Close();
 				Closed();
+				ClosedChat();
 			}
 		}
 
@@ -100,6 +101,8 @@ namespace TradingServer
 				Snapshot(snapshot);
 				SnapshotAlgo(snapshot);
 				SnapshotAllocationBlocks(snapshot);
+				SnapshotChat(snapshot);
+				SnapshotAdmin(snapshot);
 				Send(new ClientResponse { InitializationResponse = snapshot });
 				return true;
 			}
@@ -119,6 +122,8 @@ namespace TradingServer
 				if (request.Contracts != null)
 					HandleContracts(request.Contracts);
 				if (request.Order != null)
+					HandleAdminOrder(request.Order);
+				if (request.Order != null)
 					HandleOrder(request.Order);
 				if (request.Price != null)
 					HandlePrice(request.Price);
@@ -132,12 +137,19 @@ namespace TradingServer
 					HandleStrategy(request.Strategy);
 				if (request.AllocationBlocks != null)
 					HandleAllocationBlocks(request.AllocationBlocks);
+				if (request.Message != null)
+					HandleMessage(request.Message);
+				if (request.LoggedUserSessionCommand != null)
+					HandleLoggedUserSessionCommand(request.LoggedUserSessionCommand);
 			}
 		}
 
 		/// <summary>Contract requests: the contracts of a base contract, or a symbol lookup.</summary>
 		void HandleContracts(ContractRequest request)
 		{
+			if (request.ContinuousContractRuleRequest != null)
+				HandleContractChange(request);
+			else
 			if (request.SymbolLookup != null)
 			{
 				SymbolLookupCriteria criteria = request.SymbolLookup;
@@ -205,6 +217,9 @@ namespace TradingServer
 		partial void SnapshotAlgo(APIData snapshot);
 		partial void SnapshotAllocationBlocks(APIData snapshot);
 		partial void Closed();
+		partial void SnapshotChat(APIData snapshot);
+		partial void SnapshotAdmin(APIData snapshot);
+		partial void ClosedChat();
 
 		// Each request part goes to the partial file that answers it.
 		partial void HandleOrder(OrderRequest request);
@@ -214,5 +229,9 @@ namespace TradingServer
 		partial void HandleMarginCalculator(MarginCalculator request);
 		partial void HandleStrategy(ServerStrategyMessage.StrategyRequest request);
 		partial void HandleAllocationBlocks(UserAllocationBlockList request);
+		partial void HandleMessage(MessageRequest request);
+		partial void HandleLoggedUserSessionCommand(LoggedUserSessionCommand command);
+		partial void HandleAdminOrder(OrderRequest request);
+		partial void HandleContractChange(ContractRequest request);
 	}
 }
