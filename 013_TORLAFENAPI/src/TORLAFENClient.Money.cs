@@ -68,13 +68,13 @@ namespace TORLAFEN.API
 			ResetMarketData();
 		}
 
-		/// <summary>Data.Balance carries the cash (Cash) and the day's realized P/L (Amount).</summary>
+		/// <summary>Data.Balance carries the cash (Cash), the day's realized P/L (Amount) and an equity account's figures (EquityBalance).</summary>
 		void ApplyBalance(Data.Balance data)
 		{
 			var account = FindAccount(data.AccountID);
 			var currency = Currencies[data.CurrencyID];
 			if (account == null) return;
-			var balance = account.Balances.Get(account, currency);
+			var balance = account.Balances.Get(account, currency, account.Type == Data.AccountType.Equity ? () => new EquityBalance(account, currency, false) : (System.Func<Balance>)null);
 			if (data.Cash != null) balance.Cash = data.Cash.Value;
 			balance.RealizedPnL = data.Amount;
 			if (data.EquityBalance != null) balance.Options = data.EquityBalance;

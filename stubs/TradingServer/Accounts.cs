@@ -1,6 +1,6 @@
 // Stand-in for the trading server's account keeping (it can't be had here): each account's cash and
 // realized P/L per currency and its net position per contract, changed by the fills and sent to the
-// client as AccountRequest updates.
+// client as AccountRequest updates; an equity account's balance carries its securities' values.
 using System;
 using System.Collections.Generic;
 using TORLAFEN.Protocol;
@@ -98,7 +98,36 @@ namespace TradingServer
 
 		static Wire.Balance Copy(Wire.Balance b)
 		{
-			return new Wire.Balance { AccountID = b.AccountID, CurrencyID = b.CurrencyID, Date = b.Date, Amount = b.Amount, Cash = b.Cash, RelatedFillID = b.RelatedFillID, RelatedContractID = b.RelatedContractID };
+			return new Wire.Balance { AccountID = b.AccountID, CurrencyID = b.CurrencyID, Date = b.Date, Amount = b.Amount, Cash = b.Cash, RelatedFillID = b.RelatedFillID, RelatedContractID = b.RelatedContractID, EquityBalance = Equity(b) };
+		}
+
+		/// <summary>
+		/// An equity account's figures in the balance's currency (null for other accounts): its
+		/// positions at the last price, options by kind, and the cash it can buy with (the stand-in
+		/// lends no margin and keeps no money market funds).
+		/// </summary>
+		static Wire.EquityBalance Equity(Wire.Balance b)
+		{
+			var account = ServerData.Current.Accounts.Find(a => a.ID == b.AccountID);
+			if (account == null || account.Type != Wire.AccountType.Equity) return null;
+			double cash = b.Cash ?? 0;
+			var figures = new Wire.EquityBalance { CashAvailable = cash, BuyingPower = cash };
+			foreach (var position in positions.Values)
+			{
+				var contract = Market.Contract(position.ContractID);
+				if (position.AccountID != b.AccountID || contract == null || contract.CurrencyID != b.CurrencyID) continue;
+				double value = position.Quantity * Market.Last(contract.ID) * (contract.ContractSize > 0 ? contract.ContractSize : 1);
+				if (contract.ContractKind != Wire.ContractKind.Option && contract.ContractKind != Wire.ContractKind.EquityOption)
+					figures.OtherSecurityBalance += value;
+				else if (position.Quantity > 0 && contract.Put) figures.LongPutOptionsValue += value;
+				else if (position.Quantity > 0) figures.LongCallOptionsValue += value;
+				else if (contract.Put) figures.ShortPutOptionsValue += value;
+				else figures.ShortCallOptionsValue += value;
+			}
+			double held = figures.OtherSecurityBalance + figures.LongCallOptionsValue + figures.LongPutOptionsValue;
+			double securities = figures.OtherSecurityBalance + figures.LongCallOptionsValue + figures.LongPutOptionsValue + figures.ShortCallOptionsValue + figures.ShortPutOptionsValue;
+			figures.MarginEquityPercentage = held != 0 ? (cash + securities) * 100 / held : 0;
+			return figures;
 		}
 	}
 }

@@ -2,7 +2,8 @@ using ProtoSharp.Core;
 
 namespace TORLAFEN.Data {
 	/// <summary>
-	/// Option market values carried with an equity balance.
+	/// An equity account's securities (the options' market values by kind, the other securities'),
+	/// requirements and buying power, carried with its balance.
 	/// </summary>
 	public class EquityBalance {
 		[Tag(1)]
@@ -13,5 +14,21 @@ namespace TORLAFEN.Data {
 		public double ShortCallOptionsValue;
 		[Tag(4)]
 		public double ShortPutOptionsValue;
+		[Tag(5)]
+		public double OtherSecurityBalance;
+		[Tag(6)]
+		public double MoneyMarketBalance;
+		[Tag(7)]
+		public double PendingPurchases;
+		[Tag(8)]
+		public double OptionsRequirements;
+		[Tag(9)]
+		public double CashAvailable;
+		[Tag(10)]
+		public double BuyingPower;
+		[Tag(11)]
+		public double MarginAvailable;
+		[Tag(12)]
+		public double MarginEquityPercentage;
 	}
 }
