@@ -37,6 +37,8 @@ namespace TORLAFEN.API
 		public virtual double SettlePnL => Sum(p => p.CurrencySettlePnL);
 		public virtual double InitialMargin => Sum(p => p.CurrencyInitialMargin);
 		public virtual double MaintenanceMargin => Sum(p => p.CurrencyMaintenanceMargin);
+		/// <summary>The portfolio margin of the balance's account (none for a block's).</summary>
+		public PortfolioMargin PortfolioMargin => Account != null ? Account.PortfolioMargin : new PortfolioMargin();
 		public double NetLiquidatingValue => Cash + OpenPnL;
 		public double NetLiq => NetLiquidatingValue;
 

@@ -36,6 +36,8 @@ namespace TORLAFEN.API
 				foreach (var position in data.Positions) ApplyPosition(position, 0);
 			if (data.PrevPositions != null)
 				foreach (var prev in data.PrevPositions) ApplyPrevPosition(prev);
+			if (data.PortfolioMargins != null)
+				foreach (var margin in data.PortfolioMargins) ApplyPortfolioMargin(margin);
 		}
 
 		partial void ProcessAccount(AccountRequest response)
@@ -46,7 +48,11 @@ namespace TORLAFEN.API
 					foreach (var balance in response.AccountData.Balances) ApplyBalance(balance);
 				if (response.AccountData.Positions != null)
 					foreach (var position in response.AccountData.Positions) ApplyPosition(position, 0);
+				if (response.AccountData.PortfolioMargins != null)
+					foreach (var margin in response.AccountData.PortfolioMargins) ApplyPortfolioMargin(margin);
 			}
+			if (response.SpanMargin != null)
+				ApplyPortfolioMargin(response.SpanMargin);
 			if (response.Position != null)
 				ApplyPosition(response.Position, response.Balance != null ? response.Balance.RelatedFillID : 0);
 			if (response.Balance != null)
@@ -81,6 +87,15 @@ namespace TORLAFEN.API
 			account.AddUpBalances();
 			Raise(() => OnBalanceChanged?.Invoke(account, currency));
 			Raise(() => OnAccountSummaryChanged?.Invoke(account, currency));
+		}
+
+		/// <summary>The account's portfolio margin now; a hypothetical one is not the account's.</summary>
+		void ApplyPortfolioMargin(Data.PortfolioMargin data)
+		{
+			var account = FindAccount(data.AccountID);
+			if (account == null || data.Hypothetical) return;
+			account.PortfolioMargin.Current = new PortfolioMarginValues(data);
+			Raise(() => OnAccountSummaryChanged?.Invoke(account, account.BaseCurrency));
 		}
 
 		void ApplyPrevPosition(Data.Position data)

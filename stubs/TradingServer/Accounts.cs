@@ -1,6 +1,7 @@
 // Stand-in for the trading server's account keeping (it can't be had here): each account's cash and
 // realized P/L per currency and its net position per contract, changed by the fills and sent to the
-// client as AccountRequest updates; an equity account's balance carries its securities' values.
+// client as AccountRequest updates with the account's margin; an equity account's balance carries its
+// securities' values.
 using System;
 using System.Collections.Generic;
 using TORLAFEN.Protocol;
@@ -45,6 +46,7 @@ namespace TradingServer
 					balances[(accountId, currency)] = new Wire.Balance { AccountID = accountId, CurrencyID = currency, Date = DateTime.UtcNow, Cash = account.InitialAmount };
 				foreach (var balance in balances.Values) if (balance.AccountID == accountId) data.Balances.Add(Copy(balance));
 				foreach (var position in positions.Values) if (position.AccountID == accountId) data.Positions.Add(Copy(position));
+				data.PortfolioMargins = new List<Wire.PortfolioMargin> { Margin(accountId) };
 				return data;
 			}
 		}
@@ -87,8 +89,31 @@ namespace TradingServer
 				balance.Date = fill.Timestamp;
 				balance.RelatedFillID = fill.ID;
 				balance.RelatedContractID = fill.ContractID;
-				return new AccountRequest { Operation = AccountOperation.Change, Position = Copy(position), Balance = Copy(balance) };
+				return new AccountRequest { Operation = AccountOperation.Change, Position = Copy(position), Balance = Copy(balance), SpanMargin = Margin(order.AccountID) };
 			}
+		}
+
+		/// <summary>
+		/// The account's margin over its positions: the contracts' margins by the lots held (no credit
+		/// for spreads); the options' net value at the last price.
+		/// </summary>
+		static Wire.PortfolioMargin Margin(int accountId)
+		{
+			var margin = new Wire.PortfolioMargin { AccountID = accountId };
+			foreach (var position in positions.Values)
+			{
+				var contract = Market.Contract(position.ContractID);
+				if (position.AccountID != accountId || contract == null) continue;
+				var rates = ServerData.Current.ContractMargins.Find(m => m.ContractID == contract.ID);
+				if (rates != null)
+				{
+					margin.Initial += Math.Abs(position.Quantity) * rates.Initial;
+					margin.Maintenance += Math.Abs(position.Quantity) * rates.Maintenance;
+				}
+				if (contract.ContractKind == Wire.ContractKind.Option || contract.ContractKind == Wire.ContractKind.EquityOption)
+					margin.NetOptionValue += position.Quantity * Market.Last(contract.ID) * (contract.ContractSize > 0 ? contract.ContractSize : 1);
+			}
+			return margin;
 		}
 
 		static Wire.Position Copy(Wire.Position p)
