@@ -12,7 +12,7 @@ namespace TORLAFEN.API
 		public Route Route { get; internal set; }
 		public CustomCompound CustomCompound { get; internal set; }
 		public Data.DealQuote DealQuote { get; internal set; }
-		public Data.PostAllocationInstructions PostAllocationInstructions { get; internal set; }
+		public PostAllocationInstructions PostAllocationInstructions { get; } = new PostAllocationInstructions();
 		/// <summary>An order of an account the session does not trade can be seen, not changed.</summary>
 		public bool ReadOnly => Account == null;
 		/// <summary>The order this one was routed from, or null.</summary>

@@ -44,8 +44,8 @@ namespace TORLAFEN.API
 			ForEach(data.PostAllocationInstructions, p =>
 			{
 				Order order = Orders[p.OrderID];
-				if (order != null)
-					order.PostAllocationInstructions = p;
+				if (order != null && p.Block != null)
+					order.PostAllocationInstructions.Set(FindContract(p.ContractID), PostAllocationBlock.FromData(p.Block, this), p.State);
 			});
 		}
 

@@ -207,9 +207,12 @@ namespace TORLAFEN.API
 			if (response.AllocBlock != null)
 				UpdateOrderBlock(response.AllocBlock);
 			ProcessOrderMisc(response);
+			if (response.PostAllocation != null)
+				ProcessPostAllocation(response.PostAllocation);
 		}
 
 		partial void ProcessOrderMisc(OrderRequest response);
+		partial void ProcessPostAllocation(Data.PostAllocationRequest response);
 
 		partial void ResetOrders()
 		{
