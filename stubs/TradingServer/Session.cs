@@ -103,6 +103,7 @@ namespace TradingServer
 				SnapshotAllocationBlocks(snapshot);
 				SnapshotChat(snapshot);
 				SnapshotAdmin(snapshot);
+				SnapshotPostAllocation(snapshot);
 				Send(new ClientResponse { InitializationResponse = snapshot });
 				return true;
 			}
@@ -125,6 +126,8 @@ namespace TradingServer
 					HandleAdminOrder(request.Order);
 				if (request.Order != null)
 					HandleOrder(request.Order);
+				if (request.Order != null && request.Order.PostAllocation != null)
+					HandlePostAllocation(request.Order.PostAllocation);
 				if (request.Price != null)
 					HandlePrice(request.Price);
 				if (request.Account != null)
@@ -233,5 +236,7 @@ namespace TradingServer
 		partial void HandleLoggedUserSessionCommand(LoggedUserSessionCommand command);
 		partial void HandleAdminOrder(OrderRequest request);
 		partial void HandleContractChange(ContractRequest request);
+		partial void HandlePostAllocation(PostAllocationRequest request);
+		partial void SnapshotPostAllocation(APIData snapshot);
 	}
 }

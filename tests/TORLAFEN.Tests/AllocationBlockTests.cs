@@ -80,5 +80,48 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+    
+
+        [Fact]
+        public void PostAllocatedFillMovesEachAccountsPositionByItsShare()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var contract = client.Contracts["FDAXZ5"];
+                API.Account demo1 = client.Accounts["DEMO1"], demo2 = client.Accounts["DEMO2"], wash = client.WashAccounts["WASH1"];
+                int Volume(API.Account account) => account.AvgPositions[contract]?.Net.Volume ?? 0;
+                int before1 = Volume(demo1), before2 = Volume(demo2), beforeWash = Volume(wash);
+
+                var draft = client.CreateDraft();
+                draft.Account = wash;
+                draft.Contract = contract;
+                draft.Side = OrderSide.Buy;
+                draft.Quantity = 3;
+                draft.Type = OrderType.Market;
+                API.Order order = client.SendOrder(draft);
+                Assert.True(TestServer.WaitFor(() => order.CurrentState == OrderState.Filled && Volume(wash) == beforeWash + 3), "the order didn't fill");
+
+                double price = order.Fills.First().Price;
+                var block = new API.PostAllocationBlock(false);
+                block.Add(demo1, 1, price);
+                block.Add(demo2, 2, price);
+                Assert.Equal(PostAllocationCheckResult.OK, block.CheckPostAllocationInstructions(order, contract));
+                PostAllocationCheckResult? result = null;
+                client.OnPostAllocation += (o, c, b, r) => result = r;
+
+                client.PostAllocate(order, contract, block);
+                Assert.True(TestServer.WaitFor(() => result != null), "no answer");
+                Assert.Equal(PostAllocationCheckResult.OK, result);
+                Assert.Equal(PostAllocationState.Complete, order.PostAllocationInstructions.State);
+                Assert.Equal(new[] { 1, 2 }, order.PostAllocationInstructions[contract].Items.Select(i => i.Lots).ToArray());
+                // The lots move out of the order's account into the accounts by their shares.
+                Assert.True(TestServer.WaitFor(() => Volume(demo1) == before1 + 1 && Volume(demo2) == before2 + 2 && Volume(wash) == beforeWash), "the positions didn't move by the shares");
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
     }
 }
