@@ -216,7 +216,7 @@ namespace TORLAFEN.Chart.Details
                     Mode = DataChangedMode.Insert;
                 }
 
-                if (Mode != DataChangedMode.NoChange)
+                if (Mode != DataChangedMode.None)
                 {
                     bool Processed = false;
                     OnHistoryChanged(Cached, Mode, Timeframe, ref Processed);

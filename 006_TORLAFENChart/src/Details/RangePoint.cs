@@ -1,0 +1,13 @@
+namespace TORLAFEN.Chart.Details
+{
+    /// <summary>
+    /// A point of a range series, holding the two Y values of the band.
+    /// </summary>
+    public class RangePoint : DataPoint
+    {
+        public RangePoint(DataSeries Series, IndexPoint X, int LocalX)
+            : base(Series, X, LocalX)
+        {
+        }
+    }
+}
