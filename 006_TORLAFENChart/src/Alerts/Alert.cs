@@ -175,7 +175,7 @@ namespace TORLAFEN.Chart.Alerts
 				if (_Iterations < value) LastSignal = DateTime.Now;
 				_Iterations = value;
 				// Setting Enabled false here raises Changed once more besides the call below.
-				if (_Iterations >= MaxIterations || (_Iterations > 0 && Lifetime == AlertLifetime.Single)) Enabled = false;
+				if (_Iterations >= MaxIterations || (_Iterations > 0 && Lifetime == AlertLifetime.Once)) Enabled = false;
 				RaiseChanged();
 			}
 		}

@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using System.Collections;
 using System.ComponentModel;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Drawing;
 using System.Drawing.Drawing2D;
 using TORLAFEN.UI.Expressions;
 using TORLAFEN.Chart;

@@ -118,7 +118,7 @@ namespace TORLAFEN.Chart.DrawingTools
 			PointF pt1 = One;
 			PointF pt2 = Two;
 
-			if(LineMode == LineMode.Line)
+			if(LineMode == LineMode.Finite)
 				Draw(g, LineStyle.Pen, pt1, new PointF(pt2.X, pt1.Y), LineMode);
 			else
 			{
@@ -128,14 +128,14 @@ namespace TORLAFEN.Chart.DrawingTools
 				Draw(g, LineStyle.Pen, pt1, new PointF(pt1.X + moveX, pt1.Y), LineMode);
 			}
 
-			if(TextMode != LineTextMode.None)
+			if(TextMode != LineTextMode.Hidden)
 			{
 				float ptStart = 0;
 				// By default the label may span the whole working area; a segment or ray narrows
 				// that span.
 				float ptEnd = Owner.Chart.WorkingArea.Width;
 
-				if(LineMode == LineMode.Line)
+				if(LineMode == LineMode.Finite)
 				{
 					ptStart = pt1.X + 2;
 					ptEnd = pt2.X - 2;
@@ -222,7 +222,7 @@ namespace TORLAFEN.Chart.DrawingTools
 
 		public override bool IsTouched(System.Drawing.Point Location)
 		{
-			if(LineMode == LineMode.Line)
+			if(LineMode == LineMode.Finite)
 				return base.IsTouched(Location);
 			else
 			{
@@ -236,7 +236,7 @@ namespace TORLAFEN.Chart.DrawingTools
 		/// </summary>
 		public override RectangleF GetLine(int indx)
 		{
-			return new RectangleF(Corner1.IndexX, Corner1.Y, 1, 0);
+			return new RectangleF(Corner1.IndexX, (float)Corner1.Y, 1, 0);
 		}
 	}
 }

@@ -149,7 +149,7 @@ namespace TORLAFEN.Chart.DrawingTools
 		{
 			get 
 			{
-				if (LineMode == LineMode.Segment)
+				if (LineMode == LineMode.Finite)
 				{
 					if (Owner != null)
 						return Owner.ClientBounds.IntersectsWith(Bounds);
@@ -220,13 +220,13 @@ namespace TORLAFEN.Chart.DrawingTools
 					valid = (LineMode == LineMode.Infinite ||
 							(left.X < bounds.Left && LineMode == LineMode.Ray) ||
 							(left.X <= bounds.Left && bounds.Left <= right.X &&
-								LineMode == LineMode.Segment));
+								LineMode == LineMode.Finite));
 				}
 			}
 
 			if (valid)
 			{
-				if (LineMode != LineMode.Segment)
+				if (LineMode != LineMode.Finite)
 				{
 					// Extension length at least covers the whole area plus any negative offset, so
 					// the extended end always leaves the screen.
@@ -256,7 +256,7 @@ namespace TORLAFEN.Chart.DrawingTools
 
 		public override bool IsTouched(Point Location)
 		{
-			if (LineMode == LineMode.Segment)
+			if (LineMode == LineMode.Finite)
 				return base.IsTouched(Location);
 			else
 				return IsLineTouched(Location, One, Two, LineMode);

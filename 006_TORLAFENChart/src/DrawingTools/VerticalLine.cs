@@ -21,7 +21,7 @@ namespace TORLAFEN.Chart.DrawingTools
 			PointF pt1 = One;
 			PointF pt2 = Two;
 
-			if(LineMode == LineMode.Line)
+			if(LineMode == LineMode.Finite)
 				Draw(g, LineStyle.Pen, pt1, new PointF(pt1.X, pt2.Y), LineMode);
 			else
 			{
@@ -36,7 +36,7 @@ namespace TORLAFEN.Chart.DrawingTools
 		
 		public override bool IsTouched(Point Location)
 		{
-			if(LineMode == LineMode.Line)
+			if(LineMode == LineMode.Finite)
 				return base.IsTouched(Location);
 			else
 			{
@@ -48,7 +48,7 @@ namespace TORLAFEN.Chart.DrawingTools
 		public override RectangleF GetLine(int indx)
 		{
 			// Zero width and unit height mark the line as vertical at the first corner's index.
-			return new RectangleF(Corner1.IndexX, Corner1.Y, 0, 1);
+			return new RectangleF(Corner1.IndexX, (float)Corner1.Y, 0, 1);
 		}
 	}
 }
