@@ -7,10 +7,8 @@ using System.Windows.Forms.Design;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using TORLAFEN.Chart.Details;
-using TORLAFEN.Chart.IndicatorResults;
 using TORLAFEN.Chart.Indicators;
 using TORLAFEN.Chart.BaseSeries;
-using TORLAFEN.Chart.Series;
 
 namespace TORLAFEN.Chart
 {

@@ -65,7 +65,7 @@ namespace TORLAFEN.Chart.Expressions
                     Writer.WriteLine("__Series_{0} = new {2}(root.FindReference(\"{1}\"));", i++, ser, typeof(SeriesReferenceWrapper).Name);
                 }
             }
-            else if (Scope == FlushScope.Header)
+            else if (Scope == FlushScope.Namespace)
             {
                 Writer.WriteLine("using TORLAFEN.Chart;");
                 Writer.WriteLine("using {0};", typeof(TORLAFEN.Chart.Expressions.SeriesReferenceWrapper).Namespace);

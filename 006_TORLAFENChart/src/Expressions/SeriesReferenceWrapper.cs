@@ -6,9 +6,9 @@ namespace TORLAFEN.Chart.Expressions
     /// </summary>
     public class SeriesReferenceWrapper
     {
-        private TORLAFEN.Chart.Details.SeriesReference sr;
+        private SeriesReference sr;
 
-        public SeriesReferenceWrapper(TORLAFEN.Chart.Details.SeriesReference sr)
+        public SeriesReferenceWrapper(SeriesReference sr)
         {
             this.sr = sr;
         }

@@ -31,7 +31,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// <summary>
 		/// Period of calculation
 		/// </summary>
-		[TORLAFEN.UI.XmlSerializable]
+		[XmlSerializable]
 		[Category("Periods")]
 		[Description("Period of calculation")]
 		public int Period

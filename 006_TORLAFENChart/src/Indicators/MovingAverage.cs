@@ -1,6 +1,5 @@
 using TORLAFEN.Chart.BaseSeries;
 using TORLAFEN.Chart.Indicators;
-using TORLAFEN.Chart.Series;
 using TORLAFEN.Chart.Details;
 using System.Drawing;
 using TORLAFEN.UI;
@@ -31,7 +30,7 @@ namespace TORLAFEN.Chart.Indicators
            }
        }
 
-       public override void Recalculate(TORLAFEN.Chart.BaseSeries.BaseSeries.RecalculateArg arg)
+       public override void Recalculate(RecalculateArg arg)
        {
            // Start may return an index earlier than arg.Start so the window can be refilled before
            // values are written.

@@ -1,5 +1,4 @@
 using TORLAFEN.Chart.BaseSeries;
-using TORLAFEN.Chart.Series;
 using TORLAFEN.Chart.Details;
 using System.Drawing;
 using TORLAFEN.UI;
@@ -17,7 +16,7 @@ namespace TORLAFEN.Chart.Indicators
             return Tools.ToArray(new DataSeries(this, "OBV", Color.DeepPink));
          }
       }         
-      public override void Recalculate(TORLAFEN.Chart.BaseSeries.BaseSeries.RecalculateArg arg)
+      public override void Recalculate(RecalculateArg arg)
       {
          // Each bar builds on the previous bar's result, so bars must be processed in ascending
          // order.

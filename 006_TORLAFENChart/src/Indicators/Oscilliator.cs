@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using TORLAFEN.Chart.BaseSeries;
-using TORLAFEN.Chart.Indicators.SeriesTools;
 using TORLAFEN.Chart.Details;
 using System.ComponentModel;
 using TORLAFEN.UI;

@@ -2,14 +2,15 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using TORLAFEN.Chart.Details;
+using TORLAFEN.Chart.BaseSeries;
 using TORLAFEN.UI;
 namespace TORLAFEN.Chart.Indicators
 {
     /// <summary>
     /// Output is on a percent scale while the source data uses the stock scale.
     /// </summary>
-    [TORLAFEN.Chart.Details.TimeSeries("Stochastic", "Stoch", "Oscillator", 
-        TORLAFEN.Chart.Details.AreaScale.Percent, SourceScale = TORLAFEN.Chart.Details.AreaScale.Stock)]
+    [TimeSeries("Stochastic", "Stoch", "Oscillator", 
+        AreaScale.Percent, SourceScale = AreaScale.Stock)]
     public class StochasticIndicator : Indicator
     {
         #region Members

@@ -34,7 +34,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// <summary>
 		/// Moving Average Period, used to calculate the Exponential Moving Average of high - low price difference
 		/// </summary>
-		[TORLAFEN.UI.XmlSerializable]
+		[XmlSerializable]
 		[Category("Periods")]
 		[Browsable(true)]
 		[Description("Moving Average Period, used to calculate the Exponential Moving Average of high - low price difference")]

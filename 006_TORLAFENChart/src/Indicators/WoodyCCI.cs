@@ -39,7 +39,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// <summary>
 		/// Slow period.
 		/// </summary>
-		[TORLAFEN.UI.XmlSerializable]
+		[XmlSerializable]
 		[Category("Periods")]
 		[Description("Slow")]
 		public int SlowPeriod
@@ -58,7 +58,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// <summary>
 		/// Fast period.
 		/// </summary>
-		[TORLAFEN.UI.XmlSerializable]
+		[XmlSerializable]
 		[Category("Periods")]
 		[Description("Fast")]
 		public int FastPeriod
