@@ -14,8 +14,8 @@ namespace TORLAFEN.Chart.Expressions
          : base(
          new SeriesNameSolver(Chart),
          new LinesNameSolver(Chart),
-         TORLAFEN.UI.Singleton<ContractPropertiesNameSolver>.Instance,
-         TORLAFEN.UI.Singleton<FunctionNameSolver >.Instance )
+         TORLAFEN.Singleton<ContractPropertiesNameSolver>.Instance,
+         TORLAFEN.Singleton<FunctionNameSolver >.Instance )
       {
          this.Chart = Chart;
       }

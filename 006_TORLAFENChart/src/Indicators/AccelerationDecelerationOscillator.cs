@@ -54,7 +54,7 @@ namespace TORLAFEN.Chart.Indicators
                         double PreviousValue = arg.RArray[Index - 1, 0];
                         // A bar equal to the previous one, by Tools.EqualDouble, counts as rising
                         // and takes UpColor; only a strictly lower value takes Color.
-                        arg.RArray[0].PointStyles[Index, BaseSeries.SeriesOrder.Direct].Color = (((newValue > PreviousValue) || Tools.EqualDouble(newValue, PreviousValue)) ? UpColor : Color);
+                        arg.RArray[0].PointStyles[Index, BaseSeries.SeriesOrder.Direct].Color = (((newValue > PreviousValue) || TORLAFEN.UI.Tools.EqualDouble(newValue, PreviousValue)) ? UpColor : Color);
                         PostCalculate(arg, Index);
                     }
                 }

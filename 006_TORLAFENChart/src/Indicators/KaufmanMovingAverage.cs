@@ -1,6 +1,7 @@
 // Kaufman's adaptive moving average
 namespace TORLAFEN.Chart.Indicators {
 	using TORLAFEN.Chart.Details;
+	using TORLAFEN.Chart.BaseSeries;
 	using TORLAFEN.UI;
 	using System;
 	using System.Drawing;
@@ -17,7 +18,7 @@ namespace TORLAFEN.Chart.Indicators {
 
 		protected override internal DataSeries[] DefaultSubseries {
 			get {
-				return Tools.ToArray<DataSeries>(
+				return TORLAFEN.Chart.Tools.ToArray<DataSeries>(
 					new DataSeries(this, "KAMA", new ChartStyle(SeriesChartType.Line, Color.Brown)));
 			}
 		}

@@ -161,7 +161,7 @@ namespace TORLAFEN.Chart.Indicators {
 			double l = data[KnownWindows - 1];
 			for(int i = 1, j = KnownWindows; j < data.Length; j ++, i ++) 
 			{
-				if(test_func == SensivityFunc.Slope)
+				if(test_func == SensivityFunc.Linear)
 					data[j] = l + i * sensitivity;
 				else
 					data[j] = l + sensitivity;
@@ -282,7 +282,7 @@ namespace TORLAFEN.Chart.Indicators {
 
 			int fin;
 
-			if(end == SensivityEnd.Beg ) {
+			if(end == SensivityEnd.PeakAtThis ) {
 				fin = -(m_nWindowSize + 1) / 2 + KnownWindow;
 			}
 			else {
@@ -317,7 +317,7 @@ namespace TORLAFEN.Chart.Indicators {
 			double weightsT = 0;
 			double lastYT = 0;
 			double weightsTT = 0;
-			if(func == SensivityFunc.Slope) {
+			if(func == SensivityFunc.Linear) {
 				int w = 1;
 				for(int i = 0; i < ForecastWindow; i ++) {
 					weights += w;

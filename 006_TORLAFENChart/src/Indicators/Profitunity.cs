@@ -59,10 +59,10 @@ namespace TORLAFEN.Chart.Indicators
 		/// <remarks> "Market Facilitation Index" is defined as "Bars range in points/Volume" </remarks>
 		public static double MFI(StockArray inputArray, int Index)
 		{
-			var value = inputArray[Index, SeriesOrder.Volume];
+			var value = inputArray[Index, StockArray.VolumeIndex];
 			// Zero volume yields 0 instead of a division by zero. For example, high 12, low 10 and
 			// volume 4 give 0.5.
-			return value != 0 ? (inputArray[Index, SeriesOrder.High] - inputArray[Index, SeriesOrder.Low]) / value : 0;
+			return value != 0 ? (inputArray[Index, StockArray.HighIndex] - inputArray[Index, StockArray.LowIndex]) / value : 0;
 		}
 
 
@@ -75,12 +75,12 @@ namespace TORLAFEN.Chart.Indicators
 				// The base colour comes from the indicator: UpColor when the value rises,
 				// otherwise Color.
 				stock.SetColor(curr, arg.RArray[curr, 0] > arg.RArray[curr - 1, 0] ? UpColor : Color);
-				var currVolume = stock[curr, SeriesOrder.Volume];
+				var currVolume = stock[curr, StockArray.VolumeIndex];
 				// A bar that rises in volume while its MFI falls overrides the base colour with
 				// SquadColor. This only applies when the current volume is positive.
 				if (currVolume > 0)
 				{
-					var preVolume = stock[curr - 1, SeriesOrder.Volume];
+					var preVolume = stock[curr - 1, StockArray.VolumeIndex];
 					var prevMFI = MFI(arg.Stock, curr - 1);
 					var currMFI = MFI(arg.Stock, curr);
 					if (preVolume < currVolume && prevMFI > currMFI) stock.SetColor(curr, SquadColor);

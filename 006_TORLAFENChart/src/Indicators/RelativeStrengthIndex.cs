@@ -1,5 +1,6 @@
 namespace TORLAFEN.Chart.Indicators {
 	using TORLAFEN.Chart.Details;
+	using TORLAFEN.Chart.BaseSeries;
 	using TORLAFEN.UI;
 	using System;
 	using System.Drawing;
@@ -19,7 +20,7 @@ namespace TORLAFEN.Chart.Indicators {
 
 		protected override internal DataSeries[] DefaultSubseries {
 			get {
-				return Tools.ToArray<DataSeries>(
+				return TORLAFEN.Chart.Tools.ToArray<DataSeries>(
 					new DataSeries(this, "RSI", new ChartStyle(SeriesChartType.Line, Color.DarkCyan)));
 			}
 		}

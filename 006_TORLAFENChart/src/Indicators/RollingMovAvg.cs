@@ -1,5 +1,6 @@
 namespace TORLAFEN.Chart.Indicators {
 	using TORLAFEN.Chart.Details;
+	using TORLAFEN.Chart.BaseSeries;
 	using TORLAFEN.UI;
 	using System.Drawing;
 	using System.ComponentModel;
@@ -27,7 +28,7 @@ namespace TORLAFEN.Chart.Indicators {
 
 		protected override internal DataSeries[] DefaultSubseries {
 			get {
-				return Tools.ToArray<DataSeries>(new DataSeries(this, "RMA",
+				return TORLAFEN.Chart.Tools.ToArray<DataSeries>(new DataSeries(this, "RMA",
 					Color.BlueViolet));
 			}
 		}
@@ -38,7 +39,7 @@ namespace TORLAFEN.Chart.Indicators {
 		/// </summary>
 		public override void Recalculate(RecalculateArg arg) {
 			double S = double.NaN;
-			BaseSeries source = this.SourceSeriesRef;
+			SeriesReference source = this.SourceSeriesRef;
 			int start = arg.Start;
 			if (start > 0) {
 				S = arg.RArray[start - 1, 0];

@@ -106,9 +106,9 @@ namespace TORLAFEN.Chart.Indicators
                     {
                         double H = arg.High[i - this.PeriodK];
                         double L = arg.Low[i - this.PeriodK];
-                        if (Tools.EqualDouble(H, oldHigh))
+                        if (TORLAFEN.UI.Tools.EqualDouble(H, oldHigh))
                             oldHigh = GetHighest(arg.Stock, i);
-                        if (Tools.EqualDouble(L, oldLow))
+                        if (TORLAFEN.UI.Tools.EqualDouble(L, oldLow))
                             oldLow = GetLowest(arg.Stock, i);
                     }
                     oldHigh = Math.Max(oldHigh, arg.High[i]);
