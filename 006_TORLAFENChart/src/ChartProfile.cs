@@ -87,7 +87,7 @@ namespace TORLAFEN.Chart
 				_DataBoxStyleChanged(this, EventArgs.Empty);
 		}
 
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[DisplayName("Show OHLC")]
 		[Category("Data Box")]
 		[Description("Indicates whether a Open, High, Low, Close are shown in Data Box")]
@@ -107,7 +107,7 @@ namespace TORLAFEN.Chart
 
 		[DefaultValue(true)]
 		[Category("Data Box")]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[Description("Indicates whether a Data Box is visble in the chart")]
 		[XmlSerializable]
 		[DisplayName("Visibility")]
@@ -256,7 +256,7 @@ namespace TORLAFEN.Chart
 
 		[DefaultValue(true)]
 		[Category("Grid")]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[Description("Indicates whether horizontal grid lines are visble")]
 		[DisplayName("Show Horizontal")]
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -276,7 +276,7 @@ namespace TORLAFEN.Chart
 
 		[DefaultValue(true)]
 		[Category("Grid")]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[Description("Indicates whether vertical grid lines are visble")]
 		[DisplayName("Show Vertical")]
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -352,7 +352,7 @@ namespace TORLAFEN.Chart
 
 		[DisplayName("Show Tickmarks")]
 		[Category("Grid")]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		public bool GridShowTickmarks
 		{
@@ -435,7 +435,7 @@ namespace TORLAFEN.Chart
 		[Description("Indicates whether X labels are aligned relatively session starting time")]
 		[DefaultValue(false)]
 		[XmlSerializable]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		public bool StartSessionAlinged
 		{
 			get { return _StartSessionAlinged; }
@@ -513,7 +513,7 @@ namespace TORLAFEN.Chart
 
 		ContextAxisY _ShowPrimaryAxis = ContextAxisY.Values;
 
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[DisplayName("Snap Lines")]
 		[Category("Y-axes")]
 		[Description("Indicates whether drawing tools snap to ticks during dragging")]
@@ -618,7 +618,7 @@ namespace TORLAFEN.Chart
         #region Bid/Ask/Last
 
 		[XmlSerializable]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[DefaultValue(true)]
 		[Category("Bid/Ask/Last")]
 		[DisplayName("Last Price Line")]
@@ -723,7 +723,7 @@ namespace TORLAFEN.Chart
 		[Category("Bid/Ask/Last")]
 		[DefaultValue(false)]
 		[XmlSerializable]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		public bool BidAskVisible
 		{
 			get { return _BidAskVisible; }
@@ -838,7 +838,7 @@ namespace TORLAFEN.Chart
 
 		[XmlSerializable]
 		[DisplayName("Show Numbers")]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[Description("Show volume numbers. Numbers will be hidden, if there is not enough space to fit text")]
 		[DefaultValue(true)]
 		[Category("Histogram")]
@@ -884,7 +884,7 @@ namespace TORLAFEN.Chart
 		[DisplayName("Show Tooltips")]
 		[Description("Indicates whether tooltips under mouse will be visible")]
 		[XmlSerializable]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[Category("Crosshair")]
 		public bool ShowTooltips
 		{
@@ -908,7 +908,7 @@ namespace TORLAFEN.Chart
 		[Category("High/Low")]
 		[Description("Indicates whether High price are shown as horizontal line")]
 		[XmlSerializable]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[DefaultValue(false)]
 		[DisplayName("High Line")]
 		public bool ShowHighLine
@@ -942,7 +942,7 @@ namespace TORLAFEN.Chart
 
 		LineProperties _HighLineProperties = new LineProperties(Color.Green, 1, DashStyle.Dash);
 
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[DefaultValue(false)]
 		[XmlSerializable]
 		[Description("Indicates whether Low price are shown as horizontal line")]
@@ -984,7 +984,7 @@ namespace TORLAFEN.Chart
 		#region Features
 
 		[XmlSerializable]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [Category(" General")]
 		[DisplayName("Show Open Times")]
 		[Description("Switch the chart to show CLOSE or OPEN timestamps")]
@@ -1338,7 +1338,7 @@ namespace TORLAFEN.Chart
 
 		[DefaultValue(true)]
 		[Description("Turns on/off countdown timer in caption of chart")]
-		[TypeConverter(typeof(Controls.BoolOnOffConverter))]
+		[TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
 		[XmlSerializable]
 		[DisplayName("Show timer")]
 		[Category("Countdown timer")]

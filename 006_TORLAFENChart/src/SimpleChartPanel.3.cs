@@ -9,21 +9,14 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using TORLAFEN.Api;
-using TORLAFEN.Api.Reports;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Alerts;
 using TORLAFEN.Chart.Controls;
-using TORLAFEN.Chart.Data;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.Chart.DrawingTools;
 using TORLAFEN.Chart.Expressions;
-using TORLAFEN.Chart.LocalStudies;
-using TORLAFEN.Chart.Studies;
-using TORLAFEN.Chart.TimeSeries;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.UI.Agents;
 using TORLAFEN.UI.Layout;
 using Action = TORLAFEN.UI.Actions.Action;
 namespace TORLAFEN.Chart {
@@ -510,18 +503,6 @@ namespace TORLAFEN.Chart {
 				series.AreaProfile.Remove( series, true );
 				areaProfile.Add( series );
 				actMoveToAnotherArea.SelectedCase = null;
-			}
-		}
-
-		private IEnumerable<AreaProfile> ProperMoveToAreas {
-			get {
-				// Area indices start at -2, so the two entries below zero are offered before the
-				// regular areas up to MaxAreas.
-				for(int i=-2; i<Profile.MaxAreas; i++) {
-
-					yield return Profile.GetAreaProfile(i);
-				}
-
 			}
 		}
 

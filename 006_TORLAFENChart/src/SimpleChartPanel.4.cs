@@ -11,14 +11,12 @@ namespace TORLAFEN.Chart {
     using System.Windows.Forms;
     using Chart.Alerts;
     using Details;
-    using Drawings;
     using Indicators;
     using UI.Layout;
     using UI;
     using UI.Actions;
     using Action=TORLAFEN.UI.Actions.Action;
     using Thread=System.Threading.Thread;
-    using Actions;
     using Chart.Controls;
     using ComboBox = System.Windows.Forms.ComboBox;
     using Label = System.Windows.Forms.Label;
@@ -130,7 +128,7 @@ namespace TORLAFEN.Chart {
             this.splitHistogramLeft = new System.Windows.Forms.SplitContainer();
             this.chart = new TORLAFEN.Chart.ChartControl();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.propertyGrid = new TORLAFEN.Chart.Controls.PropertyGrid(this.components);
+            this.propertyGrid = new TORLAFEN.UI.PropertyGrid(this.components);
             this.panel2 = new System.Windows.Forms.Panel();
             this.cmbObjects = new TORLAFEN.Chart.Controls.ComboBoxEditObjects();
             this.groupDrawing = new TORLAFEN.UI.Actions.ActionGroup();

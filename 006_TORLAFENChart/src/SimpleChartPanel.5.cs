@@ -5,12 +5,8 @@ using System.Resources;
 
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.UI.Dialogs;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.UI.Skins;
 
-using zpListControl=TORLAFEN.UI.Controls.ListControl;
-using zpListItem=TORLAFEN.UI.Controls.ListItem;
 using TORLAFEN.Chart.Controls;
 using TORLAFEN.Chart.Details;
 

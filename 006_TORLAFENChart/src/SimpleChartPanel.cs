@@ -170,7 +170,7 @@ namespace TORLAFEN.Chart
         private System.Windows.Forms.ToolStripMenuItem refreshToolStripMenuItem;
         private TORLAFEN.UI.Actions.Action actZoomPercents;
         private System.Windows.Forms.Panel panel1;
-        protected TORLAFEN.Chart.Controls.PropertyGrid propertyGrid;
+        protected TORLAFEN.UI.PropertyGrid propertyGrid;
         private System.Windows.Forms.Panel panel2;
         internal TORLAFEN.Chart.Controls.ComboBoxEditObjects cmbObjects;
         private TORLAFEN.UI.Actions.Action actApplyTemplate;
@@ -381,7 +381,7 @@ namespace TORLAFEN.Chart
         /// OnShow and OnHide must stay paired. Each subscribes or unsubscribes the same handlers,
         /// so showing the panel again does not stack duplicate handlers.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             DataHub.Instance.Loading += new LoadingEvent(chart_Loading);
@@ -395,7 +395,7 @@ namespace TORLAFEN.Chart
             countDownTimer.Tick += new EventHandler(countDownTimer_Tick);
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
             TimeSeriesFactory.Factory.IndicatorListChanged -= new EventHandler(Factory_NewIndicator);
@@ -494,14 +494,13 @@ namespace TORLAFEN.Chart
             {
                 if (chart != null)
                 {
-                    TimeSeriesBase ObjectInCurrentArea = (TimeSeriesBase)chart.CurrentProfile.ItemsTag;
-                    Area CurrentArea = chart.CurrentProfile.GetArea(ObjectInCurrentArea);
-                    AreaProfile FromArea = CurrentArea == null ? null : CurrentArea.AreaProfile;
+                    TimeSeriesBase ObjectInCurrentArea = chart.SelectedTimeSeries;
+                    AreaProfile FromArea = ObjectInCurrentArea == null ? null : ObjectInCurrentArea.AreaProfile;
                     foreach (Area A in chart.Areas)
                     {
-                        // An area is offered as a move target only when the selected series is
-                        // initialized, and never the area it is already in.
-                        if (chart.CurrentProfile.IsSeriesFunctionInitialized(ObjectInCurrentArea) && !(A.AreaProfile == FromArea)) yield return A.AreaProfile;
+                        // An area is offered as a move target only when a series is selected,
+                        // and never the area it is already in.
+                        if (ObjectInCurrentArea != null && !(A.AreaProfile == FromArea)) yield return A.AreaProfile;
                     }
 
                 }

@@ -100,7 +100,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Hides/shows series")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [UI.XmlSerializable]
         public virtual bool Visible
         {
@@ -128,7 +128,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Indicates whether last values should be displayed on the Y axis (in a runner)")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Show Runners")]
         [UI.XmlSerializable]
         public bool ShowRunners
@@ -149,7 +149,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Indicates whether values should be displayed in Data Box")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Show in Data Box")]
         [UI.XmlSerializable]
         public bool ShowDataBox
@@ -172,7 +172,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Indicates whether the chart should zooms corresponding Y-axis to show all points of series from visible range")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Auto-Zoom")]
         [UI.XmlSerializable]
         public bool AutoZoom

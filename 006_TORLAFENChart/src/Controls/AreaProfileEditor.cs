@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.UI.Forms;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.UI;

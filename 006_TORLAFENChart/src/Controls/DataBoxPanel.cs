@@ -5,11 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using TORLAFEN.Chart;
-using TORLAFEN.Chart.Drawings;
 using TORLAFEN.Chart.Details;
-using TORLAFEN.Chart.TimeSeries;
-using TORLAFEN.Core;
-using TORLAFEN.Core.Caching;
 
 #endregion
 

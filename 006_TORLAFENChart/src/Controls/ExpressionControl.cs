@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
-using TORLAFEN.Chart.Implementation;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Expressions;

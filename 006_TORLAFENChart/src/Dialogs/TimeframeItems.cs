@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TORLAFEN.UI.View;
 using TORLAFEN.Chart.Details;
-using TORLAFEN.Indicator.Details;
 
 namespace TORLAFEN.Chart.Dialogs
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.UI.View;
-using TORLAFEN.Indicator.Details;
 
 namespace TORLAFEN.Chart.Dialogs
 {

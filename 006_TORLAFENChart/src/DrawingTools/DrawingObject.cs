@@ -605,7 +605,7 @@ namespace TORLAFEN.Chart.DrawingTools
         }
 
         [DisplayName("Auto-Zoom"), Category("Appearance"), Description("Check visibility in auto-zoom mode"), XmlSerializable]
-        [TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         public bool AutoZoom
         {
             get
