@@ -11,14 +11,14 @@ namespace TORLAFEN.UI.Actions
     /// </summary>
     /// <param name="sender">The sender of the event.</param>
     /// <param name="obj">The data of the event.</param>
-    public delegate void CaseEventHandler(object sender, object obj);
+    public delegate void CaseEventHandler(Action sender, object obj);
 
     /// <summary>
     /// Determines events for getting details of an <see cref="Action"/>'s case.
     /// </summary>
     /// <param name="sender">The sender of the event.</param>
     /// <param name="details">The data of the event.</param>
-    public delegate void CaseDetailsEventHandler(object sender, ActionCaseDetails details);
+    public delegate void CaseDetailsEventHandler(Action sender, ActionCaseDetails details);
 
     /// <summary>
     /// Represents a high level component defining a particular user's action.
