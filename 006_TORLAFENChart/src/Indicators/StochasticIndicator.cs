@@ -2,14 +2,15 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using TORLAFEN.Chart.Details;
+using TORLAFEN.Chart.BaseSeries;
 using TORLAFEN.UI;
 namespace TORLAFEN.Chart.Indicators
 {
     /// <summary>
     /// Output is on a percent scale while the source data uses the stock scale.
     /// </summary>
-    [TORLAFEN.Chart.Details.TimeSeries("Stochastic", "Stoch", "Oscillator", 
-        TORLAFEN.Chart.Details.AreaScale.Percent, SourceScale = TORLAFEN.Chart.Details.AreaScale.Stock)]
+    [TimeSeries("Stochastic", "Stoch", "Oscillator", 
+        AreaScale.Percent, SourceScale = AreaScale.Stock)]
     public class StochasticIndicator : Indicator
     {
         #region Members
@@ -105,9 +106,9 @@ namespace TORLAFEN.Chart.Indicators
                     {
                         double H = arg.High[i - this.PeriodK];
                         double L = arg.Low[i - this.PeriodK];
-                        if (Tools.EqualDouble(H, oldHigh))
+                        if (TORLAFEN.UI.Tools.EqualDouble(H, oldHigh))
                             oldHigh = GetHighest(arg.Stock, i);
-                        if (Tools.EqualDouble(L, oldLow))
+                        if (TORLAFEN.UI.Tools.EqualDouble(L, oldLow))
                             oldLow = GetLowest(arg.Stock, i);
                     }
                     oldHigh = Math.Max(oldHigh, arg.High[i]);
