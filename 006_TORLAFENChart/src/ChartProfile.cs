@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Collections;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Alerts;
-using TORLAFEN.Chart.Design;
 using TORLAFEN.Chart.DrawingTools;
 using TORLAFEN.Chart.Controls;
 using TORLAFEN.Chart.Details;

@@ -12,6 +12,7 @@ using TORLAFEN.Chart.Details;
 using TORLAFEN.Chart.BaseSeries;
 using TORLAFEN.API;
 using StockPoint = TORLAFEN.Chart.Details.StockPoint;
+using Bar = TORLAFEN.Chart.Details.Bar;
 
 namespace TORLAFEN.Chart
 {

@@ -34,7 +34,7 @@ namespace TORLAFEN.Chart {
         /// <summary>
         /// Line settings
         /// </summary>
-        [UI.XmlSerializable]
+        [XmlSerializable]
         [System.ComponentModel.Category("Appearance")]
         [System.ComponentModel.DisplayName("Styles")]
         [System.ComponentModel.Description("Line settings")]
@@ -101,7 +101,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
         [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public virtual bool Visible
         {
             get { return _Visible; }
@@ -130,7 +130,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.DefaultValue(true)]
         [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Show Runners")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public bool ShowRunners
         {
             get { return _ShowRunners; }
@@ -151,7 +151,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.DefaultValue(true)]
         [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Show in Data Box")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public bool ShowDataBox
         {
             get { return _ShowDataBox; }
@@ -174,7 +174,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.DefaultValue(true)]
         [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Auto-Zoom")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public bool AutoZoom
         {
             get { return _AutoZoom; }
@@ -198,7 +198,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(AxisType.Right)]
         [System.ComponentModel.DisplayName("Axis Y")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public AxisType AxisType
         {
             get { return _AxisType; }
@@ -251,7 +251,7 @@ namespace TORLAFEN.Chart {
 		/// <summary>
 		/// ID of series in profile
 		/// </summary>
-		[UI.XmlSerializable]
+		[XmlSerializable]
         [System.ComponentModel.Browsable(false)]
         public int ID
         {

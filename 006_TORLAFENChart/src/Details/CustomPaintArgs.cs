@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using TORLAFEN.Indicator.Details;
 using TORLAFEN.Chart.Dialogs;
 
 namespace TORLAFEN.Chart.Details

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Xml;
 using TORLAFEN.UI;
 using TORLAFEN.Chart;
-using TORLAFEN.Attributes;
 using TORLAFEN.Chart.BaseSeries;
 using System.Collections;
 

@@ -20,7 +20,7 @@ namespace TORLAFEN.Chart.Details
         /// </summary>
         protected DataSeriesT(TimeSeriesBase TimeSeries, string Name, ChartStyle Style) : base(TimeSeries, Name, Style)
         {}
-        protected internal override DataPoint CreateEmptyPoint(TORLAFEN.Chart.IndexPoint X, int LocalX)
+        protected internal override DataPoint CreateEmptyPoint(IndexPoint X, int LocalX)
         {
             throw new Exception("CreateEmptyPoint is not implemented");
         }
@@ -52,7 +52,7 @@ namespace TORLAFEN.Chart.Details
             // Snapshot of the last visible point, compared after the append to decide whether the
             // chart needs an AddTrail notice.
             DataPoint last_visible = LastVisible;
-            TORLAFEN.Chart.IndexPoint last_x = Count > 0 ? LastX : null;
+            IndexPoint last_x = Count > 0 ? LastX : null;
             int changes = 0;
             // The sequence is walked once, and changes counts its items; an empty sequence on an
             // empty series still raises Insert with zero changes.

@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace TORLAFEN.Chart
+{
+    /// <summary>
+    /// The areas of a chart profile, top to bottom; the first holds the master series.
+    /// </summary>
+    public class AreaCollection : IEnumerable<AreaProfile>
+    {
+        private readonly ChartProfile Profile;
+        private readonly List<AreaProfile> List = new List<AreaProfile>();
+
+        public AreaCollection(ChartProfile Profile)
+        {
+            this.Profile = Profile;
+        }
+
+        public int Count
+        {
+            get { return List.Count; }
+        }
+
+        public AreaProfile this[int index]
+        {
+            get { return List[index]; }
+        }
+
+        public AreaProfile MasterArea
+        {
+            get { return List.Count > 0 ? List[0] : null; }
+        }
+
+        public void Add(AreaProfile AreaProfile)
+        {
+            AreaProfile.Profile = Profile;
+            List.Add(AreaProfile);
+            Profile.OnAreaAdded(AreaProfile);
+        }
+
+        public void Remove(AreaProfile AreaProfile)
+        {
+            if (List.Remove(AreaProfile))
+                Profile.OnAreaRemoved(AreaProfile);
+        }
+
+        /// <summary>
+        /// A new empty area of the scale, added at the bottom.
+        /// </summary>
+        public AreaProfile CreateNew(AreaScale Scale)
+        {
+            AreaProfile area = new AreaProfile();
+            area.Scale = Scale;
+            Add(area);
+            return area;
+        }
+
+        /// <summary>
+        /// The first area of the scale that belongs to the given master area, or null.
+        /// </summary>
+        public AreaProfile Find(AreaScale Scale, AreaProfile MasterArea)
+        {
+            return List.Find(delegate(AreaProfile a) { return a.Scale == Scale && a.MasterArea == MasterArea; });
+        }
+
+        public IEnumerator<AreaProfile> GetEnumerator()
+        {
+            return List.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}
