@@ -11,5 +11,15 @@ namespace TORLAFEN.Chart
 		public DefaultSeriesProperties DefaultSeriesProperties = new DefaultSeriesProperties();
 
 		public int AnnotationCounter = 1;
+
+		/// <summary>
+		/// Most bars a series keeps and asks for.
+		/// </summary>
+		public const int MaxPointCount = 10000;
+
+		/// <summary>
+		/// Name of the stored profile new charts open with; empty for a fresh one.
+		/// </summary>
+		public string DefaultProfile = string.Empty;
 	}
 }

@@ -288,7 +288,7 @@ namespace TORLAFEN.Chart
             // For intraday timeframes under 100 units, the view is not stored when the last bar is
             // more than 10 minutes old. This keeps a stale feed from overwriting the saved
             // position.
-            if (State.Timeframe.Unit == TimeframeUnit.Minute && State.Timeframe.Size < 100)
+            if (State.Timeframe.Unit == BarUnit.Minutes && State.Timeframe.Size < 100)
                 if ((DateTime.Now - mrs.GetIndex(mrs.Count-1).Timestamp).TotalMinutes > 10) return;
 
             // save attributes to access later
@@ -538,7 +538,7 @@ namespace TORLAFEN.Chart
                                 // the change since the previous move is applied, so rounding does
                                 // not build up.
                                 PointF draggedPoint = new PointF(AxisX.PixelsToPositionDelta(e.Location.X - _StartMouseOperation.X),
-                                    _TouchedObject.AxisY.PixelsToValueDelta(
+                                    (float)_TouchedObject.AxisY.PixelsToValueDelta(
                                     (CurrentProfile.SnapLines ?
                                     (float)_TouchedObject.AxisY.Snap(e.Location.Y) : e.Location.Y) - _StartMouseOperation.Y));
                                 _TouchedObject.Drag(draggedPoint.X - _priorDraggedDelta.X,
@@ -569,7 +569,7 @@ namespace TORLAFEN.Chart
             }
 
 
-            if (noproc && this.CrosshairOnMouse != CrosshairOnMouse.Free && this.CrosshairOnMouse != CrosshairOnMouse.None)
+            if (noproc && this.CrosshairOnMouse != CrosshairOnMouse.Free && this.CrosshairOnMouse != CrosshairOnMouse.Hidden)
                 UpdateCursors(e, false);
         }
 
@@ -1389,7 +1389,7 @@ namespace TORLAFEN.Chart
 
         private void DrawCursors(Graphics Graphics, bool background)
         {
-            if (this.CrosshairOnMouse != CrosshairOnMouse.None)
+            if (this.CrosshairOnMouse != CrosshairOnMouse.Hidden)
             {
                 if (background && this.CrosshairOnMouse == CrosshairOnMouse.Free ||
                     !background && this.CrosshairOnMouse != CrosshairOnMouse.Free)
@@ -1729,7 +1729,7 @@ namespace TORLAFEN.Chart
                 }
                 catch (Exception ex)
                 {
-                    MessageDialog.Alert("Cannot save image: " + ex.Message);
+                    MessageDialog.Alert(OwnerStyle.Default, "Cannot save image: " + ex.Message);
                 }
             }
         }

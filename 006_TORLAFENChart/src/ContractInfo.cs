@@ -253,18 +253,18 @@ namespace TORLAFEN.Chart
 
         private Subscription FindSubscription(Timeframe Timeframe)
         {
-            var Type = TORLAFEN.Data.SubscriptionType.Bars;
+            var Type = TORLAFEN.Data.SubscriptionType.Bar;
 
             if (Timeframe.Unit == BarUnit.Ticks)
             {
                 if (Timeframe.IsVolumeBased)
-                    Type = Data.SubscriptionType.VolumeBars;
+                    Type = Data.SubscriptionType.VolumeBar;
                 else
                 {
                     if (Timeframe.Size == 1)
-                        Type = TORLAFEN.Data.SubscriptionType.Ticks;
+                        Type = TORLAFEN.Data.SubscriptionType.Tick;
                     else
-                        Type = Data.SubscriptionType.TickBars;
+                        Type = Data.SubscriptionType.TickBar;
                 }
             }
 

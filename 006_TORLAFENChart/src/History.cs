@@ -26,8 +26,8 @@ namespace TORLAFEN.Chart
 		}
 
 		private SessionTime _Session = new SessionTime();
-		private StoredColor _BullishCandle = Color.Green;
-		private StoredColor _BearishCandle = Color.Red;
+		private StoredColor _BullishCandle = System.Drawing.Color.Green;
+		private StoredColor _BearishCandle = System.Drawing.Color.Red;
 
 		private TORLAFEN.Chart.Details.GeneralContractInfo _ContractInfo;
 		
@@ -565,8 +565,8 @@ namespace TORLAFEN.Chart
 		/// </summary>
 		private int _ConsumerID = _CounterConsumerID++;
 
-		private StoredColor _HistogramColor = Color.Blue;
-		private StoredColor _HistogramNumbersColor = Color.White;
+		private StoredColor _HistogramColor = System.Drawing.Color.Blue;
+		private StoredColor _HistogramNumbersColor = System.Drawing.Color.White;
 		private AxisType _HistogramAxis;
 
 		[Category("Related Histogram")]

@@ -34,21 +34,21 @@ namespace TORLAFEN.Chart
 
             switch (ApiSubs.Type)
             {
-                case SubscriptionType.Bars:
+                case SubscriptionType.Bar:
                     // For Bars, IntInterval holds minutes. For the other bar types it holds a
                     // count or size.
                     ApiSubs = DataHub.Instance.Client.SubscribeBars(ApiSubs.Contract, StartDateTime, TimeSpan.FromMinutes(ApiSubs.IntInterval));
                     break;
-                case SubscriptionType.TickBars:
+                case SubscriptionType.TickBar:
                     ApiSubs = DataHub.Instance.Client.SubscribeTickBars(ApiSubs.Contract, StartDateTime, ApiSubs.IntInterval);
                     break;
-                case SubscriptionType.VolumeBars:
+                case SubscriptionType.VolumeBar:
                     ApiSubs = DataHub.Instance.Client.SubscribeVolumeBars(ApiSubs.Contract, StartDateTime, ApiSubs.IntInterval);
                     break;
-                case SubscriptionType.Ticks:
+                case SubscriptionType.Tick:
                     ApiSubs = DataHub.Instance.Client.SubscribeTicks(ApiSubs.Contract, StartDateTime);
                     break;
-                case SubscriptionType.RangeBars:
+                case SubscriptionType.RangeBar:
                     ApiSubs = DataHub.Instance.Client.SubscribeRangeBars(ApiSubs.Contract, StartDateTime, ApiSubs.IntInterval);
                     break;
             }

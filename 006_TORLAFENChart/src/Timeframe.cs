@@ -33,16 +33,16 @@ namespace TORLAFEN.Chart
 			IsVolumeBased = false;
 			switch (SubscriptionType)
 			{
-				case SubscriptionType.StandardTickChart:
-				case SubscriptionType.StandardTickBarChart:
+				case SubscriptionType.Tick:
+				case SubscriptionType.TickBar:
 					Unit = BarUnit.Ticks;
 					IsVolumeBased = false;
 					break;
-				case SubscriptionType.VolumeTickBarChart:
+				case SubscriptionType.VolumeBar:
 					Unit = BarUnit.Ticks;
 					IsVolumeBased = true;
 					break;
-				case SubscriptionType.RangeBarChart:
+				case SubscriptionType.RangeBar:
 					Unit = BarUnit.Range;
 					break;
 			}

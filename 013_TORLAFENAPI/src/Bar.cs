@@ -2,7 +2,7 @@ using System;
 
 namespace TORLAFEN.API
 {
-	/// <summary>One bar of prices: open, high, low and close over [Timestamp, CloseTimestamp].</summary>
+	/// <summary>One bar of prices: open, high, low, close and volume over [Timestamp, CloseTimestamp].</summary>
 	public class Bar
 	{
 		internal Bar(Data.Bar bar)
@@ -13,6 +13,7 @@ namespace TORLAFEN.API
 			High = bar.High;
 			Low = bar.Low;
 			Close = bar.Close;
+			Volume = (int)bar.Volume;
 		}
 
 		public DateTime Timestamp { get; }
@@ -21,5 +22,6 @@ namespace TORLAFEN.API
 		public double High { get; }
 		public double Low { get; }
 		public double Close { get; }
+		public int Volume { get; }
 	}
 }

@@ -377,8 +377,8 @@ namespace TORLAFEN.Chart.BaseSeries
         #region Typecasts
         public static implicit operator bool(OffsetSeries x)
         {
-            // Any non-zero value counts as true, using the tolerance of Tools.EqualDouble.
-            return !Tools.EqualDouble(x.Value, 0);
+            // Any non-zero value counts as true, using the tolerance of TORLAFEN.UI.Tools.EqualDouble.
+            return !TORLAFEN.UI.Tools.EqualDouble(x.Value, 0);
         }
         #endregion
     }

@@ -123,7 +123,7 @@ namespace TORLAFEN.Chart.Details
             {
                 ChartControl.SetAntiAlias(g, false);
                 g.TranslateTransform(0, Chart.WorkingArea.Bottom);
-                if (Chart.CursorX.Visible && (Chart.CrosshairOnMouse != CrosshairBehaviour.Never))
+                if (Chart.CursorX.Visible && (Chart.CrosshairOnMouse != CrosshairOnMouse.Hidden))
                     DrawRunner(g, Chart.CursorX.Position, Chart.CursorX.Style.Brush);
             }
             finally
@@ -148,7 +148,7 @@ namespace TORLAFEN.Chart.Details
                     string f = "MMM, dd HH:mm";
                     if (Chart.State.Timeframe.IsDaily)
                         f = daily_format;
-                    else if (MasterSeries.Count > 0 && Chart.State.Timeframe.Unit == Timeframe.TimeframeUnit.Tick)
+                    else if (MasterSeries.Count > 0 && Chart.State.Timeframe.Unit == BarUnit.Ticks)
                         f += ":ss";
                     s = Chart.CurrentProfile.ApplyTimeZone(dt).ToString(f);
                 }

@@ -41,7 +41,7 @@ namespace TORLAFEN.Chart.Details
             }
             set
             {
-                if (!Tools.EqualDouble(Settings.LowerBound, value))
+                if (!TORLAFEN.UI.Tools.EqualDouble(Settings.LowerBound, value))
                 {
                     Settings.LowerBound = value;
                     // With synchronized axes, every bound change is mirrored onto the paired axis;
@@ -65,7 +65,7 @@ namespace TORLAFEN.Chart.Details
             }
             set
             {
-                if (!Tools.EqualDouble(Settings.UpperBound, value))
+                if (!TORLAFEN.UI.Tools.EqualDouble(Settings.UpperBound, value))
                 {
                     Settings.UpperBound = value;
                     if (Area.AreaProfile.SynchronizedAxes)
@@ -653,7 +653,7 @@ namespace TORLAFEN.Chart.Details
             // Relabel only on a full rescan or when the padded range moved past the EqualDouble
             // tolerance from the previous pass.
             if (_min < 1e9 && _min != _max)
-                if (limit_from < 0 || !Tools.EqualDouble(_min, l1) || !Tools.EqualDouble(_max, l2))
+                if (limit_from < 0 || !TORLAFEN.UI.Tools.EqualDouble(_min, l1) || !TORLAFEN.UI.Tools.EqualDouble(_max, l2))
                 {
 
                     Area.Chart.GetCustomMinMax(Area, any ? AxisType : PairedAxis.AxisType, ref _min, ref _max);
@@ -715,7 +715,7 @@ namespace TORLAFEN.Chart.Details
 
 
                     double yStep;
-                    if (!double.IsNaN(Settings.Interval) && !Tools.EqualDouble(Settings.Interval, 0))
+                    if (!double.IsNaN(Settings.Interval) && !TORLAFEN.UI.Tools.EqualDouble(Settings.Interval, 0))
                         yStep = Settings.Interval;
                     else
                     {
@@ -746,7 +746,7 @@ namespace TORLAFEN.Chart.Details
                     {
                         double tyStep = yStep;
                         yStep = Math.Round(yStep / roundTo) * roundTo;
-                        if (Tools.EqualDouble(yStep, 0))
+                        if (TORLAFEN.UI.Tools.EqualDouble(yStep, 0))
                             yStep = roundTo;
 
                         // When rounding yStep to roundTo made it more than 25% bigger, the label

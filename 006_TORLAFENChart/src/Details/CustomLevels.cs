@@ -21,7 +21,7 @@ namespace TORLAFEN.Chart.Details
 		private double _Value;
 
 		public CustomLevel()
-			: base(Color.Black)
+			: base(System.Drawing.Color.Black)
 		{
 		}
 

@@ -409,7 +409,7 @@ namespace TORLAFEN.Chart.Details
 						// The column runs from the zero line to the value. When the value is
 						// within one pixel of zero, the base is moved up by one pixel so a
 						// zero-height column still shows.
-						if ( Tools.EqualDouble(p2.Y, zero_y, 1) ) p2.Y = zero_y - 1; else p2.Y = zero_y;
+						if ( TORLAFEN.UI.Tools.EqualDouble(p2.Y, zero_y, 1) ) p2.Y = zero_y - 1; else p2.Y = zero_y;
 
 						if ( !Selected )
 						{

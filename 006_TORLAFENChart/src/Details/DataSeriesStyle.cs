@@ -88,8 +88,8 @@ namespace TORLAFEN.Chart.Details
     [XmlSerializable]
     public class StockSeriesStyle : ChartStyle
     {
-        private StoredColor _PriceDownColor = new StoredColor(Color.Transparent);
-		private StoredColor _PriceUpColor = new StoredColor(Color.Transparent);
+        private StoredColor _PriceDownColor = new StoredColor(System.Drawing.Color.Transparent);
+		private StoredColor _PriceUpColor = new StoredColor(System.Drawing.Color.Transparent);
 
         public StockSeriesStyle() : base() { }
         public StoredColor PriceDownColor

@@ -52,7 +52,7 @@ namespace TORLAFEN.Chart.Details
             // Snapshot of the last visible point, compared after the append to decide whether the
             // chart needs an AddTrail notice.
             DataPoint last_visible = LastVisible;
-            IndexPoint last_x = Count > 0 ? LastX : null;
+            IndexPoint last_x = Count > 0 ? this[Count - 1].IndexX : null;
             int changes = 0;
             // The sequence is walked once, and changes counts its items; an empty sequence on an
             // empty series still raises Insert with zero changes.

@@ -190,7 +190,7 @@ namespace TORLAFEN.Chart.Details
             }
             catch
             {
-                MessageDialog.Alert("It's a simple importing function. So, it expects a strong format: <Date>,<Time>,<Open>,<High>,<Low>,<Close>,<Volume>,something else. No header row.");
+                MessageDialog.Alert(OwnerStyle.Default, "It's a simple importing function. So, it expects a strong format: <Date>,<Time>,<Open>,<High>,<Low>,<Close>,<Volume>,something else. No header row.");
             }
         }
 

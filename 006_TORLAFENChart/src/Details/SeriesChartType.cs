@@ -5,6 +5,8 @@ namespace TORLAFEN.Chart.Details
     /// </summary>
     public enum SeriesChartType
     {
+        None,
+
         /// <summary>
         /// One point per bar, square-shaped marker
         /// </summary>

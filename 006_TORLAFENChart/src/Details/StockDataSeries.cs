@@ -326,7 +326,7 @@ namespace TORLAFEN.Chart.Details
 								g.DrawLine(p, pt, pt_close);
 							}
 							else
-								if (Tools.EqualDouble(pt_close.Y, pt.Y))
+								if (TORLAFEN.UI.Tools.EqualDouble(pt_close.Y, pt.Y))
 								{
 									g.DrawLine(pen, (float)Math.Round(pt.X - candleWidth / 2), pt.Y, (float)Math.Round(pt.X + candleWidth / 2), pt.Y);
 								}
