@@ -13,6 +13,10 @@ namespace TORLAFEN.Chart.Details
         public IndexPoint IndexX;
         public int LocalX;
         public bool Empty;
+        /// <summary>
+        /// The series' total offset when the point was calculated; the point is drawn shifted by it.
+        /// </summary>
+        internal int _Offset;
         public readonly DataPointStyle Style = new DataPointStyle();
         private readonly double[] Values;
 
@@ -52,12 +56,11 @@ namespace TORLAFEN.Chart.Details
         }
 
         /// <summary>
-        /// The point as (bar position, value of the Y); the series' offset shifts the position.
+        /// The point as (bar position, value of the Y), shifted by its offset.
         /// </summary>
         public PointF ToPointF(int subseries)
         {
-            int offset = Series == null ? 0 : Series.SummaryOffset;
-            return new PointF(X + offset, (float)this[subseries]);
+            return new PointF(X + _Offset, (float)this[subseries]);
         }
 
         public int CompareTo(DataPoint other)
