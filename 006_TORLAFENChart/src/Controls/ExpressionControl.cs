@@ -6,6 +6,7 @@ using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
 using TORLAFEN.Chart.Details;
+using TORLAFEN.Chart.Dialogs;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Expressions;
 
