@@ -1,8 +1,9 @@
 namespace TORLAFEN.Chart
 {
 	/// <summary>
-	/// Settings shared by all charts: the saved default properties of new series and drawings, and
-	/// the counter that numbers drawings from 1 (an ID of 0 means none).
+	/// Settings shared by all charts: the saved default properties of new series and drawings, the
+	/// counter that numbers drawings from 1 (an ID of 0 means none), the sessions chosen per base
+	/// symbol, the default timeframe and template of new charts, and whether expressions are colored.
 	/// </summary>
 	public class ChartConfig
 	{
@@ -11,5 +12,13 @@ namespace TORLAFEN.Chart
 		public DefaultSeriesProperties DefaultSeriesProperties = new DefaultSeriesProperties();
 
 		public int AnnotationCounter = 1;
+
+		public Details.SessionTimes SessionTimes = new Details.SessionTimes();
+
+		public Timeframe DefaultTimeframe;
+
+		public string DefaultProfile;
+
+		public bool ExpressionColoring = true;
 	}
 }

@@ -134,7 +134,7 @@ namespace TORLAFEN.Chart {
             if ((((base.ParentForm != null) && (this.actOnTop.Checked != base.ParentForm.TopMost)) || (this.actOnTop.Image == null)))
             {
                 this.actOnTop.Checked = (base.ParentForm != null) && base.ParentForm.TopMost;
-                this.actOnTop.Image = this.actOnTop.Checked ? ((Image) Resources.Push_Pin_and_Note) : ((Image) Resources.Push_Pin);
+                this.actOnTop.Image = this.actOnTop.Checked ? ((Image) Properties.Resources.Push_Pin_and_Note) : ((Image) Properties.Resources.Push_Pin);
             }
         }
 
@@ -170,7 +170,7 @@ namespace TORLAFEN.Chart {
             this.actSelection.Checked = this.chart.Selection.Allow;
             this.actSelection.Enabled = !this.chart.NoMouse;
             this.actSnapLines.Checked = this.Profile.SnapLines;
-            if ((this.chart.CurrentMouseOperation == MouseOperation.None) && !this.actPointer.Checked)
+            if ((this.chart.CurrentMouseOperation == MouseOperation.Standard) && !this.actPointer.Checked)
             {
                 this.SelectDrawingTool(this.actPointer);
             }
@@ -305,12 +305,12 @@ namespace TORLAFEN.Chart {
         private void actSeriesRemove_Click(object sender, EventArgs e) {
             if (!this.Profile.CanRemove(this.chart.SelectedTimeSeries))
             {
-                if (!MessageDialog.Confirm(string.Format("Do you want to delete {0} and dependent series?", this.chart.SelectedTimeSeries.Title), "Remove Series", true))
+                if (!MessageDialog.Confirm(FindForm(), string.Format("Do you want to delete {0} and dependent series?", this.chart.SelectedTimeSeries.Title), "Remove Series", true))
                 {
                     return;
                 }
             }
-            else if (!MessageDialog.Confirm(string.Format("Are you sure you want to delete {0}?", this.chart.SelectedTimeSeries.Title), "Remove Series", true))
+            else if (!MessageDialog.Confirm(FindForm(), string.Format("Are you sure you want to delete {0}?", this.chart.SelectedTimeSeries.Title), "Remove Series", true))
             {
                 return;
             }
@@ -320,12 +320,12 @@ namespace TORLAFEN.Chart {
         private void actAreaRemove_Click(object sender, EventArgs e) {
             if (!this.Profile.CanRemove(this.chart.SelectedArea.AreaProfile))
             {
-                if (!MessageDialog.Confirm(string.Format("Do you want to delete \"{0}\" and dependent series?", this.chart.SelectedArea.Name), "Remove Area", true))
+                if (!MessageDialog.Confirm(FindForm(), string.Format("Do you want to delete \"{0}\" and dependent series?", this.chart.SelectedArea.Name), "Remove Area", true))
                 {
                     return;
                 }
             }
-            else if (!MessageDialog.Confirm(string.Format("Do you want to delete {0}?", this.chart.SelectedArea.Name), "Remove Series", true))
+            else if (!MessageDialog.Confirm(FindForm(), string.Format("Do you want to delete {0}?", this.chart.SelectedArea.Name), "Remove Series", true))
             {
                 return;
             }
@@ -387,7 +387,7 @@ namespace TORLAFEN.Chart {
                     List<string> standardValues = DataFeedConverter.GetStandardValues(indicator);
                     if (standardValues.Count == 0)
                     {
-                        MessageDialog.Alert(string.Format("The indicator {0} cannot be used: there is not a proper source of data", name));
+                        MessageDialog.Alert(FindForm(), string.Format("The indicator {0} cannot be used: there is not a proper source of data", name));
                         return;
                     }
                     if (standardValues.IndexOf(inputValue) == -1)
@@ -544,7 +544,7 @@ namespace TORLAFEN.Chart {
             }
             catch
             {
-                MessageDialog.Alert("Cannot load file: " + Filename);
+                MessageDialog.Alert(FindForm(), "Cannot load file: " + Filename);
             }
         }
 
@@ -556,7 +556,7 @@ namespace TORLAFEN.Chart {
                 }
             }
             catch {
-                TORLAFEN.UI.MessageDialog.Alert("Cannot save current chart profile to file: " + Filename);
+                TORLAFEN.UI.MessageDialog.Alert(FindForm(), "Cannot save current chart profile to file: " + Filename);
             }
         }
 
@@ -704,7 +704,7 @@ namespace TORLAFEN.Chart {
             {
                 days = Math.Min(Math.Max(days, 15.0), 500.0);
             }
-            else if (this.State.Timeframe.Unit != TimeframeUnit.Tick)
+            else if (this.State.Timeframe.Unit != BarUnit.Ticks)
             {
                 days = Math.Min(Math.Max(days, 1.0), 3.0);
             }
@@ -782,9 +782,9 @@ namespace TORLAFEN.Chart {
                         {
                             num2 = 0;
                         }
-                        if ((this.chart.AxisX.MasterSeries.Count - num2) > this.ServerLimit)
+                        if ((this.chart.AxisX.MasterSeries.Count - num2) > ServerLimit)
                         {
-                            num2 = this.chart.AxisX.MasterSeries.Count - this.ServerLimit;
+                            num2 = this.chart.AxisX.MasterSeries.Count - ServerLimit;
                         }
                         lastSubscription = this.chart.AxisX.MasterSeries.GetIndex(num2).RawTimestamp.ToUniversalTime();
                     }

@@ -136,7 +136,7 @@ namespace TORLAFEN.Chart {
 				try {
 					pdChart.Print( );
 				} catch {
-					MessageDialog.Alert( "Cannot print chart. Please check your printer service" );
+					MessageDialog.Alert( FindForm( ), "Cannot print chart. Please check your printer service" );
 				}
 				break;
 			}
@@ -488,7 +488,7 @@ namespace TORLAFEN.Chart {
 						Profile.MasterSeries.ContractInfo.Import( sr, State.Timeframe.TimeSpan );
 					}
 				} catch( Exception ex ) {
-					MessageDialog.Alert( "Cannot import data: " + ex.Message );
+					MessageDialog.Alert( FindForm( ), "Cannot import data: " + ex.Message );
 				}
 			}
 		}
@@ -514,8 +514,7 @@ namespace TORLAFEN.Chart {
 			if( Profile.MasterSeries == null || !ShowStatus || !CanLoadData ) {
 				return;
 			}
-			for ( int i = 0; i < Profile.TimeSeries.Count; i++ ) {
-				TimeSeriesBase timeSeries = Profile.TimeSeries[i];
+			foreach ( TimeSeriesBase timeSeries in Profile.TimeSeries ) {
 				if( timeSeries is HistoryTimeSeries ) {
 					( timeSeries as HistoryTimeSeries ).Reload( );
 				}
@@ -637,7 +636,7 @@ namespace TORLAFEN.Chart {
 					return;
 				}
 
-				bool volumeBased = ( ( Profile.MasterSeries.CurrentTimeframe.Unit == DataPeriodicity.Minute ) 
+				bool volumeBased = ( ( Profile.MasterSeries.CurrentTimeframe.Unit == BarUnit.Ticks ) 
 					&& Profile.MasterSeries.CurrentTimeframe.IsVolumeBased );
 
 				if( volumeBased ) {

@@ -31,7 +31,7 @@ namespace TORLAFEN.Chart {
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SimpleChartPanel));
-            TORLAFEN.Chart.Details.ChartProfile chartProfile1 = new TORLAFEN.Chart.Details.ChartProfile();
+            TORLAFEN.Chart.ChartProfile chartProfile1 = new TORLAFEN.Chart.ChartProfile();
             TORLAFEN.Chart.Details.LineProperties lineProperties1 = new TORLAFEN.Chart.Details.LineProperties();
             TORLAFEN.UI.StoredColor storedColor1 = new TORLAFEN.UI.StoredColor();
             TORLAFEN.Chart.Details.LineProperties lineProperties2 = new TORLAFEN.Chart.Details.LineProperties();
@@ -350,7 +350,7 @@ namespace TORLAFEN.Chart {
             this.propertiesToolStripMenuItem1.ImageTransparentColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
             this.propertiesToolStripMenuItem1.Name = "propertiesToolStripMenuItem1";
             this.propertiesToolStripMenuItem1.Size = new System.Drawing.Size(146, 22);
-            this.propertiesToolStripMenuItem1.Text = global::TORLAFEN.Chart.Resource.PropertiesString;
+            this.propertiesToolStripMenuItem1.Text = PropertiesString;
             this.propertiesToolStripMenuItem1.ToolTipText = "Properties of selected object";
             // 
             // toolStripMenuItem7
@@ -737,7 +737,7 @@ namespace TORLAFEN.Chart {
             this.actProperties.ImageIndex = 6;
             this.actProperties.IntroductionDate = new System.DateTime(((long)(0)));
             this.actProperties.Name = "actProperties";
-            this.actProperties.Text = global::TORLAFEN.Chart.Resource.PropertiesString;
+            this.actProperties.Text = PropertiesString;
             this.actProperties.ToolTipText = "Properties of selected object";
             this.actProperties.Click += new System.EventHandler(this.actProperties_Click);
             // 
@@ -810,7 +810,7 @@ namespace TORLAFEN.Chart {
             this.actCrosshairProps.ImageIndex = 6;
             this.actCrosshairProps.IntroductionDate = new System.DateTime(((long)(0)));
             this.actCrosshairProps.Name = "actCrosshairProps";
-            this.actCrosshairProps.Text = global::TORLAFEN.Chart.Resource.PropertiesString;
+            this.actCrosshairProps.Text = PropertiesString;
             this.actCrosshairProps.ToolTipText = "Show Crosshair Properties";
             this.actCrosshairProps.Click += new System.EventHandler(this.actCrosshairProps_Click);
             // 

@@ -293,7 +293,7 @@ namespace TORLAFEN.Chart
                 base.OnLoad(e);
                 RefreshIndicators();
                 actPeriods.Cases = Timeframes;
-                actSelectProfile.Cases = ProfileSubmenu;
+                actSelectProfile.Cases = ProfileStorage.Instance.List;
                 actApplyTemplate.Cases = ProfileStorage.Instance.List;
                 actPredefinedZoom.Cases = new object[] {
                     new Timeframe(BarUnit.Days, 1), new Timeframe(BarUnit.Days, 2), new Timeframe(BarUnit.Days, 3),
@@ -332,7 +332,7 @@ namespace TORLAFEN.Chart
                 InitTypes();
                 actBarStyle.CaseDetails += new CaseDetailsEventHandler(actBarStyle_CaseDetails);
 
-                ArrayList CrosshairCases = new ArrayList(TORLAFEN.UI.Enum<CrosshairOnMouse>.GetValues());
+                ArrayList CrosshairCases = new ArrayList(TORLAFEN.Enum<CrosshairOnMouse>.GetValues());
                 CrosshairCases.AddRange(new object[] { "", actCrosshairProps });
                 actCrosshair.Cases = CrosshairCases;
                 // OneRow lets the data box lay out all values in one row instead of a fixed column
@@ -508,28 +508,31 @@ namespace TORLAFEN.Chart
         }
 
 
+        /// <summary>
+        /// What the object combo above the property grid offers: the profile, its series, its
+        /// areas and the chart's annotation providers.
+        /// </summary>
+        internal IEnumerable<EditableObject> Objects
+        {
+            get
+            {
+                yield return new EditableObject(Profile);
+                foreach (TimeSeriesBase series in Profile.TimeSeries)
+                    yield return new EditableObject(series);
+                foreach (AreaProfile area in Profile.Areas)
+                    yield return new EditableObject(area);
+                foreach (IAutoAnnotationProvider provider in chart.AutoAnnotationProviders)
+                    yield return new EditableObject(provider);
+            }
+        }
+
         #region Timeframes
 
         private IEnumerable Timeframes
         {
             get
             {
-                yield return new Timeframe(BarUnit.Ticks, 100);
-                yield return new Timeframe(BarUnit.Seconds, 10);
-                yield return new Timeframe(BarUnit.Seconds, 30);
-                yield return Timeframe.OneMinute;
-                yield return Timeframe.FiveMinute;
-                yield return Timeframe.FifteenMinute;
-                yield return Timeframe.ThirtyMinute;
-                yield return Timeframe.Hour;
-                yield return Timeframe.FourHour;
-                yield return Timeframe.Day;
-                yield return Timeframe.Week;
-                yield return new Timeframe(BarUnit.Months, 2);
-                yield return new Timeframe(BarUnit.Months, 3);
-                yield return Timeframe.Month;
-                yield return new Timeframe(BarUnit.Months, 6);
-                yield return new Timeframe(BarUnit.Years, 1);
+                foreach (Timeframe Frame in Timeframe.StandardValues) yield return Frame;
                 // Custom timeframes come after the standard ones, and the "Custom..." entry always
                 // comes last.
                 foreach (Timeframe Frame in CustomTimeframes) yield return Frame;

@@ -27,7 +27,7 @@ namespace TORLAFEN.Chart.Controls
                 if (value.ToString() == string.Empty)
                     return SeriesChartType.Line;
                 else
-                    return TORLAFEN.UI.Enum<SeriesChartType>.Parse(value.ToString());
+                    return TORLAFEN.Enum<SeriesChartType>.Parse(value.ToString());
             }
             return base.ConvertFrom(context, culture, value);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using TORLAFEN.Chart.Details;
 namespace TORLAFEN.Chart.Controls {
 	class DataFeedConverter: TypeConverter{
 		public static bool IsSourceAvailable(Indicator Indicator) {

@@ -85,7 +85,7 @@ namespace TORLAFEN.Chart.Dialogs
                     // NaN marks a missing point and is left out of the range.
                     for (int j = 0; j < Count; j++)
                     {
-                        double value = this.m_List[j].Indicators[i];
+                        double value = this.InnerList[j].Indicators[i];
                         if (!double.IsNaN(value))
                         {
                             min = Math.Min(min, value);

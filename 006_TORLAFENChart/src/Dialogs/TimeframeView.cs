@@ -68,6 +68,13 @@ namespace TORLAFEN.Chart.Dialogs
             public readonly int Index;
             public readonly TimeframeItems _TimeframeItems;
 
+            public IndicatorColumn(string Title, TimeframeItems TimeframeItems, int Index)
+                : base(Title, DefaultStyle, (BRIRETO.Filtering.Fields.Field<TimeframeItem, double>.ReadCallback)(item => item.Indicators[Index]))
+            {
+                this._TimeframeItems = TimeframeItems;
+                this.Index = Index;
+            }
+
             public FormatDelegate Formatter
             {
                 get
