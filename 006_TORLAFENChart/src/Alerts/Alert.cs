@@ -283,7 +283,7 @@ namespace TORLAFEN.Chart.Alerts
 			// Without a trade action or handler, the message is shown instead.
 			if (TradeAction == AlertTradeAction.None || execution == null)
 			{
-				MessageDialog.AlertModeless(msg);
+				MessageDialog.AlertModeless(OwnerStyle.Default, msg);
 			}
 			else
 				execution(msg, TradeAction);
