@@ -169,7 +169,7 @@ namespace TORLAFEN.Chart.DrawingTools
         {
             get
             {
-                string S = Tools.ExpandCamelCasing(GetType().Name);
+                string S = UI.Tools.ExpandCamelCasing(GetType().Name);
                 if (ID > 0)
                     S = S + " #" + ID.ToString();
                 return S;

@@ -18,7 +18,7 @@ namespace TORLAFEN.Chart.DrawingTools
 	public class Line : DrawingObject, ILineProvider
 	{
 		[XmlSerializable]
-		public Details.LineProperties LineStyle = new Details.LineProperties(Color.Gray);
+		public Details.LineProperties LineStyle = new Details.LineProperties(System.Drawing.Color.Gray);
 
 		private LineMode _LineMode = LineMode.Ray;
 
