@@ -9,5 +9,14 @@ namespace TORLAFEN.Chart.Details
             : base(Series, X, LocalX)
         {
         }
+
+        /// <summary>
+        /// The band's second value (Y is the first).
+        /// </summary>
+        public double Y2
+        {
+            get { return this[1]; }
+            set { this[1] = value; }
+        }
     }
 }
