@@ -13,6 +13,7 @@ namespace TORLAFEN.Chart.Details
         public IndexPoint IndexX;
         public int LocalX;
         public bool Empty;
+        internal int _Offset;
         public readonly DataPointStyle Style = new DataPointStyle();
         private readonly double[] Values;
 
