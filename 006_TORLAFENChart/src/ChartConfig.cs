@@ -13,11 +13,19 @@ namespace TORLAFEN.Chart
 
 		public int AnnotationCounter = 1;
 
+		/// <summary>
+		/// Most bars a series keeps and asks for.
+		/// </summary>
+		public const int MaxPointCount = 10000;
+
+		/// <summary>
+		/// Name of the stored profile new charts open with; empty for a fresh one.
+		/// </summary>
+		public string DefaultProfile = string.Empty;
+
 		public Details.SessionTimes SessionTimes = new Details.SessionTimes();
 
 		public Timeframe DefaultTimeframe;
-
-		public string DefaultProfile;
 
 		public bool ExpressionColoring = true;
 	}
