@@ -41,7 +41,7 @@ namespace TORLAFEN.Chart
 		{
 			get
 			{
-				ChartStyle cs = new ChartStyle(SeriesChartType.CandleStick, Color.Black);
+				ChartStyle cs = new ChartStyle(SeriesChartType.CandleStick, System.Drawing.Color.Black);
 				return new DataSeries[] {new StockDataSeries(this, "High,Low,Open,Close", cs)};
 			}
 		}

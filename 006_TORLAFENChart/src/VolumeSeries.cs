@@ -24,7 +24,7 @@ namespace TORLAFEN.Chart
             get
             {
                 return new DataSeries[] { new DataSeries(this, "Vol",
-					new ChartStyle(SeriesChartType.Column, Color.Green))
+					new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Green))
 				};
             }
         }

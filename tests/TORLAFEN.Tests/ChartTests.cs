@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using TORLAFEN.API;
+using TORLAFEN.Chart;
+using TORLAFEN.Chart.Details;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    public class ChartTests
+    {
+        [Fact]
+        public void AHistorySeriesTakesTheBarsOfItsContract()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var contract = client.Contracts["ESZ5"];
+                API.Bar[] first = null;
+                client.OnBarsReceived += (subscription, bars) => { if (first == null && bars.Length > 1) first = bars; };
+
+                var profile = new ChartProfile();
+                var series = new HistoryTimeSeries();
+                profile.Areas.CreateNew(AreaScale.Price).Add(series);
+                series.CurrentTimeframe = Timeframe.FromMinutes(1);
+                series.ContractInfo = ContractInfoOf(contract);
+                series.RequestData(DateTime.Now.AddHours(-1));
+
+                Assert.True(TestServer.WaitFor(() => first != null && series.MainSeries.Count >= first.Length), "no bars in the series");
+                // The first bars of the history are complete, so they stay as they came.
+                for (int i = 0; i < first.Length - 1; i++)
+                {
+                    var point = (StockPoint)series.MainSeries[i];
+                    Assert.Equal(first[i].Timestamp.ToLocalTime(), point.Timestamp);
+                    Assert.Equal(first[i].Open, point.Open);
+                    Assert.Equal(first[i].High, point.High);
+                    Assert.Equal(first[i].Low, point.Low);
+                    Assert.Equal(first[i].Close, point.Close);
+                    Assert.Equal(first[i].Volume, point.Volume);
+                    Assert.True(point.Low <= Math.Min(point.Open, point.Close) && Math.Max(point.Open, point.Close) <= point.High);
+                }
+                Assert.True(first.Take(first.Length - 1).Sum(b => b.Volume) > 0, "the bars carry no volume");
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        // The chart's data hub joins the client that is logged on when it is first asked.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static GeneralContractInfo ContractInfoOf(Contract contract)
+        {
+            return DataHub.Instance[contract];
+        }
+    }
+}
