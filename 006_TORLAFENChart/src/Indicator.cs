@@ -692,7 +692,7 @@ namespace TORLAFEN.Chart
                 {
                     DataPoint dp = SubSeries[j][i];
                     if (dp != null)
-                        dp.Style.Color = Color.Empty;
+                        dp.Style.Color = System.Drawing.Color.Empty;
                 }
 
             Recalculate(new RecalculateArg(inputData, new ResultArray(this), stockArray, Start, End));

@@ -22,9 +22,9 @@ namespace TORLAFEN.Chart.Indicators
 			{
 				return new DataSeries[]
 				{
-					new DataSeries(this, "ADX", new ChartStyle(SeriesChartType.Line, Color.Black)),
-					new DataSeries(this, "+DI", new ChartStyle(SeriesChartType.Line, Color.YellowGreen)),
-					new DataSeries(this, "-DI", new ChartStyle(SeriesChartType.Line, Color.Brown))
+					new DataSeries(this, "ADX", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Black)),
+					new DataSeries(this, "+DI", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.YellowGreen)),
+					new DataSeries(this, "-DI", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Brown))
 				};
 			}
 		}

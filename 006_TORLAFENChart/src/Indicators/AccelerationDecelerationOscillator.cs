@@ -18,7 +18,7 @@ namespace TORLAFEN.Chart.Indicators
             {
                 get
                 {
-                    return new DataSeries[] { new DataSeries(this, "AC", new ChartStyle(SeriesChartType.Column, Color.Red)) };
+                    return new DataSeries[] { new DataSeries(this, "AC", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Red)) };
                 }
             }
 

@@ -22,7 +22,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "A/D", Color.CornflowerBlue));
+				return Tools.ToArray(new DataSeries(this, "A/D", System.Drawing.Color.CornflowerBlue));
 			}
 		}
 

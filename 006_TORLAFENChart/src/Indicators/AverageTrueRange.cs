@@ -26,7 +26,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "ATR", new ChartStyle(SeriesChartType.Line, Color.Brown)));
+				return Tools.ToArray(new DataSeries(this, "ATR", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Brown)));
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace TORLAFEN.Chart.Indicators
             {
                 // One range series holds both curves; its second array backs the lower line
                 // written in Recalculate.
-                return Tools.ToArray<RangeSeries>(new RangeSeries(this, "Top,Bottom", new ChartStyle(SeriesChartType.Range, Color.LightBlue)));
+                return Tools.ToArray<RangeSeries>(new RangeSeries(this, "Top,Bottom", new ChartStyle(SeriesChartType.Range, System.Drawing.Color.LightBlue)));
             }
         }
 

@@ -19,7 +19,7 @@ namespace TORLAFEN.Chart.Indicators
 
 		protected internal override DataSeries[] DefaultSubseries
 		{
-			get { return new DataSeries[] { new DataSeries(this, "CCI", new ChartStyle(SeriesChartType.Line, Color.Red)) }; }
+			get { return new DataSeries[] { new DataSeries(this, "CCI", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)) }; }
 		}
 
 		private double Typical(StockArray stock, int i)

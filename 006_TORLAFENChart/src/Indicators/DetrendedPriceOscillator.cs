@@ -20,7 +20,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "DPO", (ChartStyle)Color.DarkSeaGreen));
+				return Tools.ToArray(new DataSeries(this, "DPO", (ChartStyle)System.Drawing.Color.DarkSeaGreen));
 			}
 		}
 

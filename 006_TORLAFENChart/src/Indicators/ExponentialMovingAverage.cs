@@ -21,7 +21,7 @@ namespace TORLAFEN.Chart.Indicators
         {
             get
             {
-                return Tools.ToArray<DataSeries>(new DataSeries(this, "EMA", new ChartStyle(SeriesChartType.Line, Color.Blue)));
+                return Tools.ToArray<DataSeries>(new DataSeries(this, "EMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue)));
             }
         }
         public override void Recalculate(RecalculateArg arg)

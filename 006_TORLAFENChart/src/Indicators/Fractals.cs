@@ -15,8 +15,8 @@ namespace TORLAFEN.Chart.Indicators {
 
 		protected internal override DataSeries[] DefaultSubseries {
 			get {
-				ChartStyle DefaultStyleUpperFractal = new ChartStyle(SeriesChartType.Point, Color.Blue);
-				ChartStyle DefaultStyleLowerFractal = new ChartStyle(SeriesChartType.Point, Color.Red);
+				ChartStyle DefaultStyleUpperFractal = new ChartStyle(SeriesChartType.Point, System.Drawing.Color.Blue);
+				ChartStyle DefaultStyleLowerFractal = new ChartStyle(SeriesChartType.Point, System.Drawing.Color.Red);
 				DefaultStyleUpperFractal.MarkerStyle = MarkerStyle.Diamond;
 				DefaultStyleLowerFractal.MarkerStyle = MarkerStyle.Diamond;
 

@@ -19,7 +19,7 @@ namespace TORLAFEN.Chart.Indicators {
 		protected override internal DataSeries[] DefaultSubseries {
 			get {
 				return TORLAFEN.Chart.Tools.ToArray<DataSeries>(
-					new DataSeries(this, "KAMA", new ChartStyle(SeriesChartType.Line, Color.Brown)));
+					new DataSeries(this, "KAMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Brown)));
 			}
 		}
 

@@ -82,9 +82,9 @@ namespace TORLAFEN.Chart.Indicators
 			{
 				return new DataSeries[]
 				{
-					new DataSeries(this, "Top", Color.DarkGray),
-					new DataSeries(this, "Middle", Color.Gray),
-					new DataSeries(this, "Bottom", Color.DarkGray)
+					new DataSeries(this, "Top", System.Drawing.Color.DarkGray),
+					new DataSeries(this, "Middle", System.Drawing.Color.Gray),
+					new DataSeries(this, "Bottom", System.Drawing.Color.DarkGray)
 				};
 			}
 		}

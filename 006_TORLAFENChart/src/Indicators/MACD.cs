@@ -73,9 +73,9 @@ namespace TORLAFEN.Chart.Indicators
 		/// </summary>
 		protected internal override DataSeries[] DefaultSubseries {
 			get { return new DataSeries[]{
-					new DataSeries(this, "Histogram", new ChartStyle(SeriesChartType.Column, Color.Red)),
-					new DataSeries(this, "MACD", new ChartStyle(SeriesChartType.Line, Color.Blue)),
-					new DataSeries(this, "Signal", new ChartStyle(SeriesChartType.Line, Color.Plum))
+					new DataSeries(this, "Histogram", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Red)),
+					new DataSeries(this, "MACD", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue)),
+					new DataSeries(this, "Signal", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Plum))
 				};
 			}
 		}

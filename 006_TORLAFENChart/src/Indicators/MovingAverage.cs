@@ -25,7 +25,7 @@ namespace TORLAFEN.Chart.Indicators
        {
            get { 
                DataSeries result = new DataSeries(this, "SMA",
-                   new ChartStyle(SeriesChartType.Line, Color.Red));
+                   new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red));
                return Tools.ToArray(result);
            }
        }

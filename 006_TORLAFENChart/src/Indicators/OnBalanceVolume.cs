@@ -13,7 +13,7 @@ namespace TORLAFEN.Chart.Indicators
       {
          get
          {
-            return Tools.ToArray(new DataSeries(this, "OBV", Color.DeepPink));
+            return Tools.ToArray(new DataSeries(this, "OBV", System.Drawing.Color.DeepPink));
          }
       }         
       public override void Recalculate(RecalculateArg arg)

@@ -26,7 +26,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// </summary>
 		protected internal override DataSeries[] DefaultSubseries
 		{
-			get { return new DataSeries[]{new DataSeries(this,"PO",Color.Red)}; }
+			get { return new DataSeries[]{new DataSeries(this,"PO",System.Drawing.Color.Red)}; }
 		}
         /// <summary>
 		/// Window size of fast  moving average. 

@@ -19,7 +19,7 @@ namespace TORLAFEN.Chart.Indicators
 			get
 			{
 				DataSeries[] result = new DataSeries[1];
-				result[0] = new DataSeries(this, "SAR", new ChartStyle(SeriesChartType.Point, Color.Lime));
+				result[0] = new DataSeries(this, "SAR", new ChartStyle(SeriesChartType.Point, System.Drawing.Color.Lime));
 				return result;
 			}
 		}

@@ -28,7 +28,7 @@ namespace TORLAFEN.Chart.Indicators
 		[Browsable(false)]
 		internal virtual Color DefaultColor
 		{
-			get{return Color.Chocolate;}
+			get{return System.Drawing.Color.Chocolate;}
 		}
 		public override void Recalculate(RecalculateArg arg)
 		{

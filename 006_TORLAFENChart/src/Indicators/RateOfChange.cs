@@ -24,7 +24,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "RoC", Color.IndianRed));
+				return Tools.ToArray(new DataSeries(this, "RoC", System.Drawing.Color.IndianRed));
 			}
 		}
 

@@ -21,7 +21,7 @@ namespace TORLAFEN.Chart.Indicators {
 		protected override internal DataSeries[] DefaultSubseries {
 			get {
 				return TORLAFEN.Chart.Tools.ToArray<DataSeries>(
-					new DataSeries(this, "RSI", new ChartStyle(SeriesChartType.Line, Color.DarkCyan)));
+					new DataSeries(this, "RSI", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.DarkCyan)));
 			}
 		}
 

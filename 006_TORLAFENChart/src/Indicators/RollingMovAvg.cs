@@ -29,7 +29,7 @@ namespace TORLAFEN.Chart.Indicators {
 		protected override internal DataSeries[] DefaultSubseries {
 			get {
 				return TORLAFEN.Chart.Tools.ToArray<DataSeries>(new DataSeries(this, "RMA",
-					Color.BlueViolet));
+					System.Drawing.Color.BlueViolet));
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace TORLAFEN.Chart.Indicators
             get
             {
                 return new TORLAFEN.Chart.Details.DataSeries[] { 
-                    new TORLAFEN.Chart.Details.DataSeries(this, "TRIX", new ChartStyle(TORLAFEN.Chart.Details.SeriesChartType.Column, Color.DarkRed))
+                    new TORLAFEN.Chart.Details.DataSeries(this, "TRIX", new ChartStyle(TORLAFEN.Chart.Details.SeriesChartType.Column, System.Drawing.Color.DarkRed))
                 };
             }
         }
@@ -79,7 +79,7 @@ namespace TORLAFEN.Chart.Indicators
             get
             {
                 return new TORLAFEN.Chart.Details.DataSeries[] { 
-                    new TORLAFEN.Chart.Details.DataSeries(this, "Perf", Color.Goldenrod)
+                    new TORLAFEN.Chart.Details.DataSeries(this, "Perf", System.Drawing.Color.Goldenrod)
                 };
             }
         }
@@ -124,7 +124,7 @@ namespace TORLAFEN.Chart.Indicators
             get
             {
                 return new TORLAFEN.Chart.Details.DataSeries[] { 
-                    new TORLAFEN.Chart.Details.DataSeries(this, "Momentum", new ChartStyle(TORLAFEN.Chart.Details.SeriesChartType.Line, Color.YellowGreen))
+                    new TORLAFEN.Chart.Details.DataSeries(this, "Momentum", new ChartStyle(TORLAFEN.Chart.Details.SeriesChartType.Line, System.Drawing.Color.YellowGreen))
                 };
             }
         }
@@ -168,7 +168,7 @@ namespace TORLAFEN.Chart.Indicators
             get
             {
                 return new TORLAFEN.Chart.Details.DataSeries[] { 
-                    new TORLAFEN.Chart.Details.DataSeries(this, "StdDev", Color.DarkOrange)
+                    new TORLAFEN.Chart.Details.DataSeries(this, "StdDev", System.Drawing.Color.DarkOrange)
                 };
             }
         }
@@ -266,7 +266,7 @@ namespace TORLAFEN.Chart.Indicators
             get
             {
                 return new TORLAFEN.Chart.Details.DataSeries[] { 
-                    new TORLAFEN.Chart.Details.DataSeries(this, "NVI", Color.DarkOrange)
+                    new TORLAFEN.Chart.Details.DataSeries(this, "NVI", System.Drawing.Color.DarkOrange)
                 };
             }
         }
@@ -285,7 +285,7 @@ namespace TORLAFEN.Chart.Indicators
             get
             {
                 return new TORLAFEN.Chart.Details.DataSeries[] { 
-                    new TORLAFEN.Chart.Details.DataSeries(this, "PVI", Color.DarkOrange)
+                    new TORLAFEN.Chart.Details.DataSeries(this, "PVI", System.Drawing.Color.DarkOrange)
                 };
             }
         }
@@ -313,7 +313,7 @@ namespace TORLAFEN.Chart.Indicators
             get
             {
                 return Tools.ToArray<TORLAFEN.Chart.Details.RangeSeries>(
-                    new TORLAFEN.Chart.Details.RangeSeries(this, "Top,Bottom", new ChartStyle(SeriesChartType.Range, Color.LightCoral)));
+                    new TORLAFEN.Chart.Details.RangeSeries(this, "Top,Bottom", new ChartStyle(SeriesChartType.Range, System.Drawing.Color.LightCoral)));
             }
         }
 

@@ -13,7 +13,7 @@ namespace TORLAFEN.Chart.Indicators
         {
             get
             {
-                return new DataSeries[] { new DataSeries(this, "TRIMA", new ChartStyle(SeriesChartType.Line, Color.Green)) };
+                return new DataSeries[] { new DataSeries(this, "TRIMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Green)) };
             }
         }
 

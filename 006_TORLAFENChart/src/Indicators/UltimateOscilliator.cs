@@ -14,7 +14,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return new DataSeries[] { new DataSeries(this, "UltOsc", Color.Red) };
+				return new DataSeries[] { new DataSeries(this, "UltOsc", System.Drawing.Color.Red) };
 			}
 		}
 		private int _FastWindow = 7;

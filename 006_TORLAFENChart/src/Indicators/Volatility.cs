@@ -18,7 +18,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return new DataSeries[] { new DataSeries(this, "Volatility", new ChartStyle(SeriesChartType.Line, Color.Red)) };
+				return new DataSeries[] { new DataSeries(this, "Volatility", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)) };
 			}
 		}
 		

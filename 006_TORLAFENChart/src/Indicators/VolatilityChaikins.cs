@@ -28,7 +28,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "CHV", Color.BurlyWood));
+				return Tools.ToArray(new DataSeries(this, "CHV", System.Drawing.Color.BurlyWood));
 			}
 		}
 		/// <summary>
@@ -85,7 +85,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "EMV", Color.DarkOliveGreen));
+				return Tools.ToArray(new DataSeries(this, "EMV", System.Drawing.Color.DarkOliveGreen));
 			}
 		}
 		public override void Recalculate(RecalculateArg arg)

@@ -24,7 +24,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return new TORLAFEN.Chart.Details.DataSeries[] { new DataSeries(this, "VR", new ChartStyle(SeriesChartType.Line, Color.Red)) };
+				return new TORLAFEN.Chart.Details.DataSeries[] { new DataSeries(this, "VR", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)) };
 			}
 		}
 

@@ -19,7 +19,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "VOSC", (ChartStyle)Color.ForestGreen));
+				return Tools.ToArray(new DataSeries(this, "VOSC", (ChartStyle)System.Drawing.Color.ForestGreen));
 			}
 		}
 

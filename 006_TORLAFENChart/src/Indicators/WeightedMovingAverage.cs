@@ -16,7 +16,7 @@ namespace TORLAFEN.Chart.Indicators
 
 		protected internal override DataSeries[] DefaultSubseries
 		{
-			get { return new DataSeries[] { new DataSeries(this, "WMA", new ChartStyle(SeriesChartType.Line, Color.Orange)) }; }
+			get { return new DataSeries[] { new DataSeries(this, "WMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Orange)) }; }
 		}
 
 		protected override double CalculateWindow(double[] data, int Window)

@@ -23,7 +23,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "%R", Color.Brown));
+				return Tools.ToArray(new DataSeries(this, "%R", System.Drawing.Color.Brown));
 			}
 		}
 

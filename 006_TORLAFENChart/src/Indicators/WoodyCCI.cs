@@ -31,8 +31,8 @@ namespace TORLAFEN.Chart.Indicators
 			{
 				return new DataSeries[]
 				{
-					new DataSeries(this, "Slow", new ChartStyle(SeriesChartType.Line, Color.Red)),
-					new DataSeries(this, "Fast", new ChartStyle(SeriesChartType.Line, Color.Blue))
+					new DataSeries(this, "Slow", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)),
+					new DataSeries(this, "Fast", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue))
 				};
 			}
 		}

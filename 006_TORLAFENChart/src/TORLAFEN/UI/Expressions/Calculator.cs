@@ -182,6 +182,8 @@ namespace TORLAFEN.UI.Expressions
              new CSharpCodeProvider();
          CompilerParameters cp = new CompilerParameters();
          cp.GenerateInMemory = true;
+         // Warnings, such as a contract property the formula does not use, are no errors of it.
+         cp.WarningLevel = 0;
          cp.ReferencedAssemblies.Add("System.dll");
          // Referenced assemblies found beside the executable are used by full path; others are
          // passed by name.
