@@ -11,6 +11,22 @@ namespace TORLAFEN.Tests
 {
 	public class DrawingToolTests
 	{
+		// A contract whose bars are made here: alert formulas read its tick size and point value.
+		class MadeContract : GeneralContractInfo
+		{
+			public override string Description => "Made bars";
+			public override string Exchange => "TEST";
+			public override DateTime ExpirationDate => DateTime.MaxValue;
+			public override string Symbol => "MADE";
+			public override string BaseSymbol => "MADE";
+			public override double AskPrice => double.NaN;
+			public override double BidPrice => double.NaN;
+			public override double LastPrice => double.NaN;
+			public override double PrevClose => double.NaN;
+			protected override void RequestTicks(DateTime dtStart) { }
+			public override void RequestHistory(DateTime dtStart, Timeframe Timeframe) { }
+		}
+
 		[Fact]
 		public void DrawingToolAndAlertSurviveProfileStorageRoundTrip()
 		{
@@ -52,6 +68,7 @@ namespace TORLAFEN.Tests
 			var profile = new ChartProfile();
 			var series = new HistoryTimeSeries();
 			profile.Areas.CreateNew(AreaScale.Price).Add(series);
+			series.ContractInfo = new MadeContract();
 			var start = new DateTime(2024, 3, 1);
 			var bars = new BarList();
 			foreach (var close in new[] { 98.0, 99.0, 99.5 })
@@ -60,7 +77,7 @@ namespace TORLAFEN.Tests
 			series.HistoryChanged(bars, DataChangedMode.Insert, ref processed);
 
 			var alert = new Alert(profile.Alerts) { Timeout = 0, TradeAction = AlertTradeAction.Cancel };
-			alert.Expression.Left = profile.MasterSeries.GetReference("Close").Title;
+			alert.Expression.Left = "Close";
 			alert.Expression.Sign = ">";
 			alert.Expression.Right = "100";
 			profile.Alerts.Add(alert);
