@@ -12,6 +12,7 @@ using TORLAFEN.Chart.Details;
 using TORLAFEN.Chart.BaseSeries;
 using TORLAFEN.API;
 using StockPoint = TORLAFEN.Chart.Details.StockPoint;
+using Bar = TORLAFEN.Chart.Details.Bar;
 
 namespace TORLAFEN.Chart
 {
@@ -25,8 +26,8 @@ namespace TORLAFEN.Chart
 		}
 
 		private SessionTime _Session = new SessionTime();
-		private StoredColor _BullishCandle = Color.Green;
-		private StoredColor _BearishCandle = Color.Red;
+		private StoredColor _BullishCandle = System.Drawing.Color.Green;
+		private StoredColor _BearishCandle = System.Drawing.Color.Red;
 
 		private TORLAFEN.Chart.Details.GeneralContractInfo _ContractInfo;
 		
@@ -40,7 +41,7 @@ namespace TORLAFEN.Chart
 		{
 			get
 			{
-				ChartStyle cs = new ChartStyle(SeriesChartType.CandleStick, Color.Black);
+				ChartStyle cs = new ChartStyle(SeriesChartType.CandleStick, System.Drawing.Color.Black);
 				return new DataSeries[] {new StockDataSeries(this, "High,Low,Open,Close", cs)};
 			}
 		}
@@ -564,8 +565,8 @@ namespace TORLAFEN.Chart
 		/// </summary>
 		private int _ConsumerID = _CounterConsumerID++;
 
-		private StoredColor _HistogramColor = Color.Blue;
-		private StoredColor _HistogramNumbersColor = Color.White;
+		private StoredColor _HistogramColor = System.Drawing.Color.Blue;
+		private StoredColor _HistogramNumbersColor = System.Drawing.Color.White;
 		private AxisType _HistogramAxis;
 
 		[Category("Related Histogram")]

@@ -9,21 +9,14 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using TORLAFEN.Api;
-using TORLAFEN.Api.Reports;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Alerts;
 using TORLAFEN.Chart.Controls;
-using TORLAFEN.Chart.Data;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.Chart.DrawingTools;
 using TORLAFEN.Chart.Expressions;
-using TORLAFEN.Chart.LocalStudies;
-using TORLAFEN.Chart.Studies;
-using TORLAFEN.Chart.TimeSeries;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.UI.Agents;
 using TORLAFEN.UI.Layout;
 using Action = TORLAFEN.UI.Actions.Action;
 namespace TORLAFEN.Chart {
@@ -143,7 +136,7 @@ namespace TORLAFEN.Chart {
 				try {
 					pdChart.Print( );
 				} catch {
-					MessageDialog.Alert( "Cannot print chart. Please check your printer service" );
+					MessageDialog.Alert( FindForm( ), "Cannot print chart. Please check your printer service" );
 				}
 				break;
 			}
@@ -495,7 +488,7 @@ namespace TORLAFEN.Chart {
 						Profile.MasterSeries.ContractInfo.Import( sr, State.Timeframe.TimeSpan );
 					}
 				} catch( Exception ex ) {
-					MessageDialog.Alert( "Cannot import data: " + ex.Message );
+					MessageDialog.Alert( FindForm( ), "Cannot import data: " + ex.Message );
 				}
 			}
 		}
@@ -513,18 +506,6 @@ namespace TORLAFEN.Chart {
 			}
 		}
 
-		private IEnumerable<AreaProfile> ProperMoveToAreas {
-			get {
-				// Area indices start at -2, so the two entries below zero are offered before the
-				// regular areas up to MaxAreas.
-				for(int i=-2; i<Profile.MaxAreas; i++) {
-
-					yield return Profile.GetAreaProfile(i);
-				}
-
-			}
-		}
-
 		private void propertyGrid_PropertyValueChanged( object s, PropertyValueChangedEventArgs e ) {
 			chart.InvalidateAll( );
 		}
@@ -533,8 +514,7 @@ namespace TORLAFEN.Chart {
 			if( Profile.MasterSeries == null || !ShowStatus || !CanLoadData ) {
 				return;
 			}
-			for ( int i = 0; i < Profile.TimeSeries.Count; i++ ) {
-				TimeSeriesBase timeSeries = Profile.TimeSeries[i];
+			foreach ( TimeSeriesBase timeSeries in Profile.TimeSeries ) {
 				if( timeSeries is HistoryTimeSeries ) {
 					( timeSeries as HistoryTimeSeries ).Reload( );
 				}
@@ -656,7 +636,7 @@ namespace TORLAFEN.Chart {
 					return;
 				}
 
-				bool volumeBased = ( ( Profile.MasterSeries.CurrentTimeframe.Unit == DataPeriodicity.Minute ) 
+				bool volumeBased = ( ( Profile.MasterSeries.CurrentTimeframe.Unit == BarUnit.Ticks ) 
 					&& Profile.MasterSeries.CurrentTimeframe.IsVolumeBased );
 
 				if( volumeBased ) {

@@ -170,7 +170,7 @@ namespace TORLAFEN.Chart
         private System.Windows.Forms.ToolStripMenuItem refreshToolStripMenuItem;
         private TORLAFEN.UI.Actions.Action actZoomPercents;
         private System.Windows.Forms.Panel panel1;
-        protected TORLAFEN.Chart.Controls.PropertyGrid propertyGrid;
+        protected TORLAFEN.UI.PropertyGrid propertyGrid;
         private System.Windows.Forms.Panel panel2;
         internal TORLAFEN.Chart.Controls.ComboBoxEditObjects cmbObjects;
         private TORLAFEN.UI.Actions.Action actApplyTemplate;
@@ -293,7 +293,7 @@ namespace TORLAFEN.Chart
                 base.OnLoad(e);
                 RefreshIndicators();
                 actPeriods.Cases = Timeframes;
-                actSelectProfile.Cases = ProfileSubmenu;
+                actSelectProfile.Cases = ProfileStorage.Instance.List;
                 actApplyTemplate.Cases = ProfileStorage.Instance.List;
                 actPredefinedZoom.Cases = new object[] {
                     new Timeframe(BarUnit.Days, 1), new Timeframe(BarUnit.Days, 2), new Timeframe(BarUnit.Days, 3),
@@ -332,7 +332,7 @@ namespace TORLAFEN.Chart
                 InitTypes();
                 actBarStyle.CaseDetails += new CaseDetailsEventHandler(actBarStyle_CaseDetails);
 
-                ArrayList CrosshairCases = new ArrayList(TORLAFEN.UI.Enum<CrosshairOnMouse>.GetValues());
+                ArrayList CrosshairCases = new ArrayList(TORLAFEN.Enum<CrosshairOnMouse>.GetValues());
                 CrosshairCases.AddRange(new object[] { "", actCrosshairProps });
                 actCrosshair.Cases = CrosshairCases;
                 // OneRow lets the data box lay out all values in one row instead of a fixed column
@@ -381,7 +381,7 @@ namespace TORLAFEN.Chart
         /// OnShow and OnHide must stay paired. Each subscribes or unsubscribes the same handlers,
         /// so showing the panel again does not stack duplicate handlers.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             DataHub.Instance.Loading += new LoadingEvent(chart_Loading);
@@ -395,7 +395,7 @@ namespace TORLAFEN.Chart
             countDownTimer.Tick += new EventHandler(countDownTimer_Tick);
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
             TimeSeriesFactory.Factory.IndicatorListChanged -= new EventHandler(Factory_NewIndicator);
@@ -494,14 +494,13 @@ namespace TORLAFEN.Chart
             {
                 if (chart != null)
                 {
-                    TimeSeriesBase ObjectInCurrentArea = (TimeSeriesBase)chart.CurrentProfile.ItemsTag;
-                    Area CurrentArea = chart.CurrentProfile.GetArea(ObjectInCurrentArea);
-                    AreaProfile FromArea = CurrentArea == null ? null : CurrentArea.AreaProfile;
+                    TimeSeriesBase ObjectInCurrentArea = chart.SelectedTimeSeries;
+                    AreaProfile FromArea = ObjectInCurrentArea == null ? null : ObjectInCurrentArea.AreaProfile;
                     foreach (Area A in chart.Areas)
                     {
-                        // An area is offered as a move target only when the selected series is
-                        // initialized, and never the area it is already in.
-                        if (chart.CurrentProfile.IsSeriesFunctionInitialized(ObjectInCurrentArea) && !(A.AreaProfile == FromArea)) yield return A.AreaProfile;
+                        // An area is offered as a move target only when a series is selected,
+                        // and never the area it is already in.
+                        if (ObjectInCurrentArea != null && !(A.AreaProfile == FromArea)) yield return A.AreaProfile;
                     }
 
                 }
@@ -509,28 +508,31 @@ namespace TORLAFEN.Chart
         }
 
 
+        /// <summary>
+        /// What the object combo above the property grid offers: the profile, its series, its
+        /// areas and the chart's annotation providers.
+        /// </summary>
+        internal IEnumerable<EditableObject> Objects
+        {
+            get
+            {
+                yield return new EditableObject(Profile);
+                foreach (TimeSeriesBase series in Profile.TimeSeries)
+                    yield return new EditableObject(series);
+                foreach (AreaProfile area in Profile.Areas)
+                    yield return new EditableObject(area);
+                foreach (IAutoAnnotationProvider provider in chart.AutoAnnotationProviders)
+                    yield return new EditableObject(provider);
+            }
+        }
+
         #region Timeframes
 
         private IEnumerable Timeframes
         {
             get
             {
-                yield return new Timeframe(BarUnit.Ticks, 100);
-                yield return new Timeframe(BarUnit.Seconds, 10);
-                yield return new Timeframe(BarUnit.Seconds, 30);
-                yield return Timeframe.OneMinute;
-                yield return Timeframe.FiveMinute;
-                yield return Timeframe.FifteenMinute;
-                yield return Timeframe.ThirtyMinute;
-                yield return Timeframe.Hour;
-                yield return Timeframe.FourHour;
-                yield return Timeframe.Day;
-                yield return Timeframe.Week;
-                yield return new Timeframe(BarUnit.Months, 2);
-                yield return new Timeframe(BarUnit.Months, 3);
-                yield return Timeframe.Month;
-                yield return new Timeframe(BarUnit.Months, 6);
-                yield return new Timeframe(BarUnit.Years, 1);
+                foreach (Timeframe Frame in Timeframe.StandardValues) yield return Frame;
                 // Custom timeframes come after the standard ones, and the "Custom..." entry always
                 // comes last.
                 foreach (Timeframe Frame in CustomTimeframes) yield return Frame;

@@ -34,7 +34,7 @@ namespace TORLAFEN.Chart {
         /// <summary>
         /// Line settings
         /// </summary>
-        [UI.XmlSerializable]
+        [XmlSerializable]
         [System.ComponentModel.Category("Appearance")]
         [System.ComponentModel.DisplayName("Styles")]
         [System.ComponentModel.Description("Line settings")]
@@ -100,8 +100,8 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Hides/shows series")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
-        [UI.XmlSerializable]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
+        [XmlSerializable]
         public virtual bool Visible
         {
             get { return _Visible; }
@@ -128,9 +128,9 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Indicates whether last values should be displayed on the Y axis (in a runner)")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Show Runners")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public bool ShowRunners
         {
             get { return _ShowRunners; }
@@ -149,9 +149,9 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Indicates whether values should be displayed in Data Box")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Show in Data Box")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public bool ShowDataBox
         {
             get { return _ShowDataBox; }
@@ -172,9 +172,9 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Description("Indicates whether the chart should zooms corresponding Y-axis to show all points of series from visible range")]
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(true)]
-        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [System.ComponentModel.TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         [System.ComponentModel.DisplayName("Auto-Zoom")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public bool AutoZoom
         {
             get { return _AutoZoom; }
@@ -198,7 +198,7 @@ namespace TORLAFEN.Chart {
         [System.ComponentModel.Category("General")]
         [System.ComponentModel.DefaultValue(AxisType.Right)]
         [System.ComponentModel.DisplayName("Axis Y")]
-        [UI.XmlSerializable]
+        [XmlSerializable]
         public AxisType AxisType
         {
             get { return _AxisType; }
@@ -251,7 +251,7 @@ namespace TORLAFEN.Chart {
 		/// <summary>
 		/// ID of series in profile
 		/// </summary>
-		[UI.XmlSerializable]
+		[XmlSerializable]
         [System.ComponentModel.Browsable(false)]
         public int ID
         {

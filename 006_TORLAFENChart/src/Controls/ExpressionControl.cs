@@ -5,8 +5,8 @@ using System.Drawing;
 using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
-using TORLAFEN.Chart.Implementation;
 using TORLAFEN.Chart.Details;
+using TORLAFEN.Chart.Dialogs;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Expressions;
 

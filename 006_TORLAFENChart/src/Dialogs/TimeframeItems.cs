@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TORLAFEN.UI.View;
 using TORLAFEN.Chart.Details;
-using TORLAFEN.Indicator.Details;
 
 namespace TORLAFEN.Chart.Dialogs
 {
@@ -86,7 +85,7 @@ namespace TORLAFEN.Chart.Dialogs
                     // NaN marks a missing point and is left out of the range.
                     for (int j = 0; j < Count; j++)
                     {
-                        double value = this.m_List[j].Indicators[i];
+                        double value = this.InnerList[j].Indicators[i];
                         if (!double.IsNaN(value))
                         {
                             min = Math.Min(min, value);

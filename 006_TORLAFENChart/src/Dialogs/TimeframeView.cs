@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.UI.View;
-using TORLAFEN.Indicator.Details;
 
 namespace TORLAFEN.Chart.Dialogs
 {
@@ -68,6 +67,13 @@ namespace TORLAFEN.Chart.Dialogs
         {
             public readonly int Index;
             public readonly TimeframeItems _TimeframeItems;
+
+            public IndicatorColumn(string Title, TimeframeItems TimeframeItems, int Index)
+                : base(Title, DefaultStyle, (BRIRETO.Filtering.Fields.Field<TimeframeItem, double>.ReadCallback)(item => item.Indicators[Index]))
+            {
+                this._TimeframeItems = TimeframeItems;
+                this.Index = Index;
+            }
 
             public FormatDelegate Formatter
             {

@@ -169,7 +169,7 @@ namespace TORLAFEN.Chart.DrawingTools
         {
             get
             {
-                string S = Tools.ExpandCamelCasing(GetType().Name);
+                string S = UI.Tools.ExpandCamelCasing(GetType().Name);
                 if (ID > 0)
                     S = S + " #" + ID.ToString();
                 return S;
@@ -605,7 +605,7 @@ namespace TORLAFEN.Chart.DrawingTools
         }
 
         [DisplayName("Auto-Zoom"), Category("Appearance"), Description("Check visibility in auto-zoom mode"), XmlSerializable]
-        [TypeConverter(typeof(TORLAFEN.Chart.Controls.BoolOnOffConverter))]
+        [TypeConverter(typeof(TORLAFEN.UI.BoolOnOffConverter))]
         public bool AutoZoom
         {
             get

@@ -1,6 +1,7 @@
 // Kaufman's adaptive moving average
 namespace TORLAFEN.Chart.Indicators {
 	using TORLAFEN.Chart.Details;
+	using TORLAFEN.Chart.BaseSeries;
 	using TORLAFEN.UI;
 	using System;
 	using System.Drawing;
@@ -17,8 +18,8 @@ namespace TORLAFEN.Chart.Indicators {
 
 		protected override internal DataSeries[] DefaultSubseries {
 			get {
-				return Tools.ToArray<DataSeries>(
-					new DataSeries(this, "KAMA", new ChartStyle(SeriesChartType.Line, Color.Brown)));
+				return TORLAFEN.Chart.Tools.ToArray<DataSeries>(
+					new DataSeries(this, "KAMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Brown)));
 			}
 		}
 

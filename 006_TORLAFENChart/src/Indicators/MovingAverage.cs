@@ -1,6 +1,5 @@
 using TORLAFEN.Chart.BaseSeries;
 using TORLAFEN.Chart.Indicators;
-using TORLAFEN.Chart.Series;
 using TORLAFEN.Chart.Details;
 using System.Drawing;
 using TORLAFEN.UI;
@@ -26,12 +25,12 @@ namespace TORLAFEN.Chart.Indicators
        {
            get { 
                DataSeries result = new DataSeries(this, "SMA",
-                   new ChartStyle(SeriesChartType.Line, Color.Red));
+                   new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red));
                return Tools.ToArray(result);
            }
        }
 
-       public override void Recalculate(TORLAFEN.Chart.BaseSeries.BaseSeries.RecalculateArg arg)
+       public override void Recalculate(RecalculateArg arg)
        {
            // Start may return an index earlier than arg.Start so the window can be refilled before
            // values are written.

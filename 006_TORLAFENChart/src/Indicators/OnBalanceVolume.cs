@@ -1,5 +1,4 @@
 using TORLAFEN.Chart.BaseSeries;
-using TORLAFEN.Chart.Series;
 using TORLAFEN.Chart.Details;
 using System.Drawing;
 using TORLAFEN.UI;
@@ -14,10 +13,10 @@ namespace TORLAFEN.Chart.Indicators
       {
          get
          {
-            return Tools.ToArray(new DataSeries(this, "OBV", Color.DeepPink));
+            return Tools.ToArray(new DataSeries(this, "OBV", System.Drawing.Color.DeepPink));
          }
       }         
-      public override void Recalculate(TORLAFEN.Chart.BaseSeries.BaseSeries.RecalculateArg arg)
+      public override void Recalculate(RecalculateArg arg)
       {
          // Each bar builds on the previous bar's result, so bars must be processed in ascending
          // order.

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using TORLAFEN.Chart.BaseSeries;
-using TORLAFEN.Chart.Indicators.SeriesTools;
 using TORLAFEN.Chart.Details;
 using System.ComponentModel;
 using TORLAFEN.UI;
@@ -27,7 +26,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// </summary>
 		protected internal override DataSeries[] DefaultSubseries
 		{
-			get { return new DataSeries[]{new DataSeries(this,"PO",Color.Red)}; }
+			get { return new DataSeries[]{new DataSeries(this,"PO",System.Drawing.Color.Red)}; }
 		}
         /// <summary>
 		/// Window size of fast  moving average. 

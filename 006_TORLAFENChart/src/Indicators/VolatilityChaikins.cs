@@ -28,13 +28,13 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "CHV", Color.BurlyWood));
+				return Tools.ToArray(new DataSeries(this, "CHV", System.Drawing.Color.BurlyWood));
 			}
 		}
 		/// <summary>
 		/// Moving Average Period, used to calculate the Exponential Moving Average of high - low price difference
 		/// </summary>
-		[TORLAFEN.UI.XmlSerializable]
+		[XmlSerializable]
 		[Category("Periods")]
 		[Browsable(true)]
 		[Description("Moving Average Period, used to calculate the Exponential Moving Average of high - low price difference")]
@@ -85,7 +85,7 @@ namespace TORLAFEN.Chart.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "EMV", Color.DarkOliveGreen));
+				return Tools.ToArray(new DataSeries(this, "EMV", System.Drawing.Color.DarkOliveGreen));
 			}
 		}
 		public override void Recalculate(RecalculateArg arg)

@@ -31,15 +31,15 @@ namespace TORLAFEN.Chart.Indicators
 			{
 				return new DataSeries[]
 				{
-					new DataSeries(this, "Slow", new ChartStyle(SeriesChartType.Line, Color.Red)),
-					new DataSeries(this, "Fast", new ChartStyle(SeriesChartType.Line, Color.Blue))
+					new DataSeries(this, "Slow", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)),
+					new DataSeries(this, "Fast", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue))
 				};
 			}
 		}
 		/// <summary>
 		/// Slow period.
 		/// </summary>
-		[TORLAFEN.UI.XmlSerializable]
+		[XmlSerializable]
 		[Category("Periods")]
 		[Description("Slow")]
 		public int SlowPeriod
@@ -58,7 +58,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// <summary>
 		/// Fast period.
 		/// </summary>
-		[TORLAFEN.UI.XmlSerializable]
+		[XmlSerializable]
 		[Category("Periods")]
 		[Description("Fast")]
 		public int FastPeriod
