@@ -1153,7 +1153,7 @@ namespace TORLAFEN.Chart
 
             CopyrightEnabled = DataHub.Instance.CopyrightEnabled;
 
-            imgLoading = TORLAFEN.Chart.Properties.Resources.loader.Clone() as Bitmap;
+            imgLoading = TORLAFEN.Chart.Properties.Resources.loader?.Clone() as Bitmap;
         }
 
         #endregion
@@ -1285,7 +1285,7 @@ namespace TORLAFEN.Chart
                         throw new ChartException("Unexpected exception", ex);
                 }
 
-                if (ShowLoadingImage)
+                if (ShowLoadingImage && imgLoading != null)
                 {
                     ImageAnimator.UpdateFrames();
                     Rectangle rect = ClientRectangle;

@@ -80,6 +80,10 @@ namespace TORLAFEN.UI
           System.Windows.Forms.Control c_ = c as System.Windows.Forms.Control;
           if (c_.Text == "PropertyGridView")
               return c_;
+          // Mono keeps the grid view one level down, inside a border control.
+          foreach (System.Windows.Forms.Control d in c_.Controls)
+              if (d.GetType().Name == "PropertyGridView")
+                  return d;
         }
         return null;
       }
