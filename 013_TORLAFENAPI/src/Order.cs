@@ -1,4 +1,5 @@
 using System;
+using TORLAFEN.API.Bases;
 using Data = TORLAFEN.Data;
 
 namespace TORLAFEN.API
@@ -7,7 +8,7 @@ namespace TORLAFEN.API
 	/// An order of the session: its identity from the server and its versions, commands, states and
 	/// fills. Its terms are those of the current version.
 	/// </summary>
-	public partial class Order : MarshalByRefObject
+	public partial class Order : IDObject<int>
 	{
 		internal Data.Order data;
 
@@ -19,7 +20,7 @@ namespace TORLAFEN.API
 		}
 
 		/// <summary>Negative (the client's own) until the server confirms the order.</summary>
-		public int ID => data.ID;
+		public override int ID => data.ID;
 		public Account Account { get; }
 		public Contract Contract { get; }
 		public Data.OrderSide Side => data.Side;
