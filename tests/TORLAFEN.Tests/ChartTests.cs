@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
@@ -41,6 +42,30 @@ namespace TORLAFEN.Tests
                     Assert.True(point.Low <= Math.Min(point.Open, point.Close) && Math.Max(point.Open, point.Close) <= point.High);
                 }
                 Assert.True(first.Take(first.Length - 1).Sum(b => b.Volume) > 0, "the bars carry no volume");
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheChartPanelOpensAndShowsTheBarsOfItsContract()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form())
+                {
+                    // As the program opens a chart of a contract: the default profile, a timeframe, the contract.
+                    var panel = new SimpleChartPanel { Dock = DockStyle.Fill };
+                    panel.Profile = ChartProfile.Default();
+                    panel.State = new ChartLoadState(Timeframe.FromMinutes(1));
+                    panel.Profile.MasterSeries.ContractInfo = ContractInfoOf(client.Contracts["ESZ5"]);
+                    form.Controls.Add(panel);
+                    form.Show();
+                    Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return panel.Profile.MasterSeries.MainSeries.Count > 0; }), "no bars in the panel");
+                }
             }
             finally
             {
