@@ -11,22 +11,6 @@ namespace TORLAFEN.Tests
 {
 	public class DrawingToolTests
 	{
-		// A contract whose bars are made here: alert formulas read its tick size and point value.
-		class MadeContract : GeneralContractInfo
-		{
-			public override string Description => "Made bars";
-			public override string Exchange => "TEST";
-			public override DateTime ExpirationDate => DateTime.MaxValue;
-			public override string Symbol => "MADE";
-			public override string BaseSymbol => "MADE";
-			public override double AskPrice => double.NaN;
-			public override double BidPrice => double.NaN;
-			public override double LastPrice => double.NaN;
-			public override double PrevClose => double.NaN;
-			protected override void RequestTicks(DateTime dtStart) { }
-			public override void RequestHistory(DateTime dtStart, Timeframe Timeframe) { }
-		}
-
 		[Fact]
 		public void DrawingToolAndAlertSurviveProfileStorageRoundTrip()
 		{

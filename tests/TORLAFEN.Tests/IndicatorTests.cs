@@ -13,22 +13,6 @@ namespace TORLAFEN.Tests
 	{
 		static readonly double[] Closes = { 10, 11, 12, 13, 14, 16 };
 
-		// A contract whose bars are made here: it names itself and asks nobody for history.
-		class MadeContract : GeneralContractInfo
-		{
-			public override string Description => "Made bars";
-			public override string Exchange => "TEST";
-			public override DateTime ExpirationDate => DateTime.MaxValue;
-			public override string Symbol => "MADE";
-			public override string BaseSymbol => "MADE";
-			public override double AskPrice => double.NaN;
-			public override double BidPrice => double.NaN;
-			public override double LastPrice => double.NaN;
-			public override double PrevClose => double.NaN;
-			protected override void RequestTicks(DateTime dtStart) { }
-			public override void RequestHistory(DateTime dtStart, Timeframe Timeframe) { }
-		}
-
 		// A chart whose master series holds daily bars of a made contract closing at Closes; each bar opens 1 below its
 		// close and ranges 2 either side of it.
 		static ChartProfile MadeBars()
