@@ -32,7 +32,10 @@ namespace TORLAFEN
 
         Err = 5,
 
-        Crt = 6
+        Crt = 6,
+
+        Error = Err,
+        error = Err
     };
 
     public interface ILogImpl

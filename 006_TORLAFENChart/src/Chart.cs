@@ -18,7 +18,8 @@ namespace TORLAFEN.Chart
         Any,
         Stock,
         Filtered,
-        None
+        None,
+        Financial = Price
     }
 
     /// <summary>
@@ -55,14 +56,24 @@ namespace TORLAFEN.Chart
         Free,
         Mouse,
         StickyClick,
-        Sticky
+        Sticky,
+        // Other spellings of the modes above.
+        NoCrosshair = Hidden,
+        ChartMouseDown = Mouse,
+        Drawing = Mouse,
+        StickyChatMouse = Sticky,
+        ChartMouseUp = Free,
+        StickyChartMouseUp = StickyClick
     }
 
     public enum HistogramNumberAlignment
     {
         Axis,
         Opposite,
-        Center
+        Center,
+        HistogramLeft = Axis,
+        HistogramRight = Opposite,
+        Centered = Center
     }
 
     /// <summary>

@@ -10,6 +10,15 @@ namespace TORLAFEN.UI
 		Main,
 		LastFocused,
 		Owner,
-		WindowManager
+		WindowManager,
+		// Other spellings: the main form, or the window the user works in.
+		MainForm = Main,
+		App = Main,
+		Application = Main,
+		TORLAFEN = Main,
+		ActiveWindow = LastFocused,
+		Window = LastFocused,
+		OwnerForm = LastFocused,
+		Alert = LastFocused
 	}
 }

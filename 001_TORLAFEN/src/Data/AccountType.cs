@@ -59,6 +59,29 @@ namespace TORLAFEN.Data
         /// <summary>
         /// Micro forex account.
         /// </summary>
-        MicroFX
+        MicroFX,
+
+        // Other spellings of the types above.
+        GiveUp = Giveup,
+        Forex = StandardFX,
+        FX = StandardFX,
+        Future = House,
+        PostAllocation = Wash,
+
+        // Further account types.
+        Inventory = MicroFX + 1,
+        FA,
+        Master,
+        ABMaster,
+        SiblingForex,
+        SpotCommodity,
+        FuturesCFT,
+        FuturesHREP,
+        FuturesCOM,
+        BD,
+        Castle,
+        SavingsAccount,
+        IB,
+        NonTransaction
     }
 }

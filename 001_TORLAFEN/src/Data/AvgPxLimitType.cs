@@ -11,6 +11,8 @@ namespace TORLAFEN.Data
         /// Standard is 0, the default value.
         /// </summary>
         Standard,
-        AveragePriceLimit
+        AveragePriceLimit,
+        None = Standard,
+        Limit = AveragePriceLimit
     }
 }

@@ -10,6 +10,8 @@ namespace TORLAFEN.Data
         /// </summary>
         Sent = 0,
         Executed,
-        Failed
+        Failed,
+        Accepted = Executed,
+        Complete = Executed
     }
 }

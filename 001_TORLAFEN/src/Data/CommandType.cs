@@ -7,6 +7,11 @@ namespace TORLAFEN.Data
         /// </summary>
         Create = 0,
         Modify,
-        Cancel
+        Cancel,
+        Place = Create,
+        New = Create,
+        ChangeOrder = Modify,
+        Order = Cancel + 1,
+        Fill
     }
 }

@@ -118,6 +118,8 @@ namespace TORLAFEN.Data {
 		StrangleLong			= 64 << 10 | 0x001F,
 		BearPutSpread			= 64 << 10 | 0x0020,
 		BullCallSpread			= 64 << 10 | 0x0021,
+		External,
+		None					= Unknown,
 
 
 	};

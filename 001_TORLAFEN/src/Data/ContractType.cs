@@ -7,5 +7,11 @@ namespace TORLAFEN.Data {
 		Pit,
 		Routed,
 		SideBySide,
+		E = Electronic,
+		Eth = Electronic,
+		Regular = Electronic,
+		None = Electronic,
+		Rth = Pit,
+		SBS = SideBySide,
 	}
 }

@@ -8,6 +8,7 @@ namespace TORLAFEN.Data {
 	public enum DealQuoteState {
 		OK,
 		Stale,
-		Invalid
+		Invalid,
+		Valid = OK
 	}
 }

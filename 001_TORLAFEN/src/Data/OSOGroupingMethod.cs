@@ -6,7 +6,8 @@ namespace TORLAFEN.Data {
 	/// </summary>
 	public enum OSOGroupingMethod {
 		NoGrouping,
-		OCO
+		OCO,
+		OSO
 	}
 
 }

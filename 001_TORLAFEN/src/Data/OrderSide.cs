@@ -14,6 +14,7 @@ namespace TORLAFEN.Data {
 		OpenClose		= 7,
 		IPO				= 8,
 		Swap			= 9,
+		Unknown			= Undefined,
 	}
 
 }

@@ -12,5 +12,6 @@ namespace TORLAFEN.Data {
 		ExecutionCompleted = 3,
 		ClientRequest = 4,
 		ExecutionDelegated = 5,
+		External = ClientRequest,
 	}
 }

@@ -5,6 +5,7 @@ namespace TORLAFEN.Data {
 	public enum SplicingRulePriceAdjustment {
 		None,
 		Backward,
-		Forward
+		Forward,
+		Additive
 	}
 }

@@ -20,7 +20,11 @@ namespace TORLAFEN.Data {
 		MonthlyBar,
 		MomentumBar,
 		[EditorBrowsable(EditorBrowsableState.Never)]DealQuote,
-		NLineBreakBar
+		NLineBreakBar,
+		Ticks = Tick,
+		TIC = Tick,
+		Day = DayBar,
+		Daily = DayBar
 	}
 
 }

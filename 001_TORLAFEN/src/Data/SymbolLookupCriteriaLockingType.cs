@@ -8,6 +8,7 @@ namespace TORLAFEN.Data {
 	public enum SymbolLookupCriteriaLockingType {
 		All,
 		LockedOnly,
-		UnlockedOnly
+		UnlockedOnly,
+		Off = All
 	}
 }

@@ -6,7 +6,12 @@ namespace TORLAFEN.Data {
 	public enum SymbolLookupCriteriaOptionType {
 		All,
 		Put,
-		Call
+		Call,
+		None = All,
+		NotSpecified = All,
+		NoOption = All,
+		PutOnly = Put,
+		CallOnly = Call
 	}
 
 }

@@ -8,7 +8,10 @@ namespace TORLAFEN.Data {
 		SymbolStartsWith,
 		DescriptionStartsWith,
 		AnyStartsWith,
-		ExactMatch
+		ExactMatch,
+		AllResults = AnyInclusion,
+		Symbol = SymbolStartsWith,
+		Expiration = ExactMatch + 1
 	}
 
 }

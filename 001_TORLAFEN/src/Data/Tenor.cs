@@ -37,7 +37,9 @@ namespace TORLAFEN.Data {
 		T2,
 		T3,
 		T4,
-		T5
+		T5,
+		Undefined = Unknown,
+		Day = T5 + 1
 	}
 
 }

@@ -10,7 +10,12 @@ namespace TORLAFEN.Data {
 		Unspecified		= 0,
 		Main			= 0x0001,
 		PreMarket		= 0x0002,
-		AfterHours		= 0x0004
+		AfterHours		= 0x0004,
+		None			= Unspecified,
+		ExtendedAM		= PreMarket,
+		PRE_OPEN		= PreMarket,
+		ExtendedPM		= AfterHours,
+		POST_CLOSE		= AfterHours
 	}
 
 }

@@ -8,7 +8,9 @@ namespace TORLAFEN.Data {
 	public enum TriggerPriceType {
 		Unspecified,
 		BestOffer,
-		BestBid
+		BestBid,
+		None = Unspecified,
+		Market = BestBid + 1
 	}
 
 }

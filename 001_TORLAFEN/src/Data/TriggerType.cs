@@ -8,7 +8,8 @@ namespace TORLAFEN.Data {
 	public enum TriggerType {
 		Last,
 		Bid,
-		Ask
+		Ask,
+		Default = Last
 	}
 
 }

@@ -3,7 +3,12 @@ namespace TORLAFEN.Chart.Details
     public enum AxisType
     {
         Right,
-        Left
+        Left,
+        // Right is the primary axis (AxisY), Left the secondary one (AxisY2).
+        Default = Right,
+        AxisYRight = Right,
+        Y2 = Left,
+        AxisYLeft = Left
     }
 
     /// <summary>

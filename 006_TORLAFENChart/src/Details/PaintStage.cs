@@ -29,6 +29,8 @@ namespace TORLAFEN.Chart.Details
         /// <summary>
         /// Represents the stage that occurs just after the mouse cursor, tooltip, and live prachige are drawn. 
         /// </summary>
-        PostQuick 
+        PostQuick,
+
+        OutOfModelRefresh = PostBuffer
     }
 }

@@ -20,6 +20,8 @@ namespace TORLAFEN.Chart.DrawingTools
         /// <summary>
         /// Has the arrowhead at the first end and simple line at the other. 
         /// </summary>
-        Tailed
+        Tailed,
+
+        Arrow = Simple
     }
 }

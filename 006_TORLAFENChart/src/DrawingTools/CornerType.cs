@@ -8,6 +8,7 @@ namespace TORLAFEN.Chart.DrawingTools
         None,
         Point,
         Line,
-        Rectangle
+        Rectangle,
+        One = Point
     }
 }

@@ -9,6 +9,24 @@ namespace TORLAFEN.UI.Layout
 		Multiple,
 		MultipleExtendedMenu,
 		MultipleMainInstances,
-		Exclusive
+		Exclusive,
+		// Other spellings of the modes above.
+		One = Single,
+		Signleton = Single,
+		ShowSingle = Single,
+		AlwaysSingle = Single,
+		Hide = Single,
+		Global = Single,
+		WorkspaceOnly = Single,
+		Allow = Multiple,
+		Yes = Multiple,
+		Always = Multiple,
+		AlwaysMultiple = Multiple,
+		SingleOrMulti = Multiple,
+		Custom = Multiple,
+		Group = Multiple,
+		Symbols = Multiple,
+		Freeform = Multiple,
+		ByXmlId_NewByParameter = MultipleExtendedMenu
 	}
 }

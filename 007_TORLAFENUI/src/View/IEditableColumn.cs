@@ -35,5 +35,7 @@ namespace TORLAFEN.UI.View
         DisabledChecked,
         Disabled,
         NotVisible,
+        UnChecked = Unchecked,
+        SemiChecked = DisabledChecked,
     }
 }

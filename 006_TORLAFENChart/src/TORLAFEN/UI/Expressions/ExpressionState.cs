@@ -30,6 +30,12 @@ namespace TORLAFEN.UI.Expressions
         /// <summary>
         /// The <see cref="IExpression2.Calculate"/> method has been successfully called after the last <see cref="IExpression2.Initialize"/>.
         /// </summary>
-        Calculated
+        Calculated,
+
+        NotReady = Invalid,
+
+        Changed = None,
+
+        Usable = Compiled
     }
 }
