@@ -180,6 +180,179 @@ namespace TORLAFEN
             return OrderThenBy(source, keySelector, true);
         }
 
+        public static bool Any<T>(IEnumerable<T> source)
+        {
+            foreach (T item in source)
+                return true;
+            return false;
+        }
+
+        public static bool Any<T>(IEnumerable<T> source, Predicate<T> predicate)
+        {
+            foreach (T item in source)
+                if (predicate(item))
+                    return true;
+            return false;
+        }
+
+        public static bool Contains<T>(IEnumerable<T> source, T value)
+        {
+            var comparer = System.Collections.Generic.EqualityComparer<T>.Default;
+            foreach (T item in source)
+                if (comparer.Equals(item, value))
+                    return true;
+            return false;
+        }
+
+        public static IEnumerable<T> Where<T>(IEnumerable<T> source, Func<T, bool> predicate)
+        {
+            foreach (T item in source)
+                if (predicate(item))
+                    yield return item;
+        }
+
+        public static IEnumerable<T> Filter<T>(IEnumerable<T> source, Predicate<T> predicate)
+        {
+            return TORLAFEN.UI.Tools.Filter(source, predicate);
+        }
+
+        public static IEnumerable<T> Head<T>(IEnumerable<T> source, int count)
+        {
+            return TORLAFEN.UI.Tools.Head(source, count);
+        }
+
+        /// <summary>
+        /// The items of an untyped collection, each converted.
+        /// </summary>
+        public static IEnumerable<TResult> Convert<TResult>(IEnumerable source, Converter<object, TResult> converter)
+        {
+            foreach (object item in source)
+                yield return converter(item);
+        }
+
+        public static IEnumerable<T> Empty<T>()
+        {
+            return new T[0];
+        }
+
+        /// <summary>
+        /// The items of the first sequence that every other sequence holds too, in the first one's order.
+        /// </summary>
+        public static IEnumerable<T> Intersect<T>(IEnumerable<T>[] sources)
+        {
+            if (sources.Length == 0)
+                return Empty<T>();
+            var others = new List<HashSet<T>>();
+            for (int i = 1; i < sources.Length; i++)
+                others.Add(new HashSet<T>(sources[i]));
+            return Where(sources[0], item => others.TrueForAll(set => set.Contains(item)));
+        }
+
+        public static void ForEach<T>(IEnumerable<T> source, Action<T> action)
+        {
+            foreach (T item in source)
+                action(item);
+        }
+
+        public static BRIRETO.CommLib.Maybe<T> MaybeFirst<T>(IEnumerable<T> source, Func<T, bool> predicate)
+        {
+            foreach (T item in source)
+                if (predicate(item))
+                    return new BRIRETO.CommLib.Maybe<T>(item);
+            return BRIRETO.CommLib.Maybe<T>.None;
+        }
+
+        /// <summary>
+        /// The sequence, followed by the maybe's value when there is one.
+        /// </summary>
+        public static IEnumerable<T> MaybeConcat<T>(IEnumerable<T> source, BRIRETO.CommLib.Maybe<T> maybe)
+        {
+            foreach (T item in source)
+                yield return item;
+            if (maybe.HasValue)
+                yield return maybe.Value;
+        }
+
+        /// <summary>
+        /// Zero reads as no value (a figure the server leaves unset).
+        /// </summary>
+        public static double? NullifyZero(double? value)
+        {
+            return value == 0.0 ? null : value;
+        }
+
+        /// <summary>
+        /// An order is working until it reaches a final state (filled, cancelled, rejected, ...).
+        /// </summary>
+        public static bool IsWorking(TORLAFEN.Data.OrderState state)
+        {
+            return state < TORLAFEN.Data.OrderState.Filled;
+        }
+
+        /// <summary>
+        /// The enum value's [Description], or its name spelled out when it has none.
+        /// </summary>
+        public static string GetEnumDescription(Enum value)
+        {
+            FieldInfo field = value.GetType().GetField(value.ToString());
+            var attribute = field == null ? null : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+            return attribute != null ? attribute.Description : ExpandCamelCasing(value.ToString());
+        }
+
+        public static string ExpandCamelCasing(string text)
+        {
+            return TORLAFEN.UI.Tools.ExpandCamelCasing(text);
+        }
+
+        public static System.Drawing.Color MixColor(System.Drawing.Color c1, System.Drawing.Color c2, int weight1)
+        {
+            return TORLAFEN.UI.Tools.MixColor(c1, c2, weight1);
+        }
+
+        public static System.Drawing.Font CreateNewFont(System.Drawing.Font prototype, System.Drawing.FontStyle newStyle)
+        {
+            return TORLAFEN.UI.Tools.CreateNewFont(prototype, newStyle);
+        }
+
+        public static void OpenLink(string url)
+        {
+            TORLAFEN.UI.Tools.OpenLink(url);
+        }
+
+        public static int WindowBorderPadding
+        {
+            get { return TORLAFEN.UI.Tools.WindowBorderPadding; }
+        }
+
+        /// <summary>
+        /// The Win32 MessageBeep sounds (MB_ICON* values).
+        /// </summary>
+        public enum MessageBeepType
+        {
+            Default = -1,
+            Ok = 0x00000000,
+            Error = 0x00000010,
+            Hand = Error,
+            Question = 0x00000020,
+            Warning = 0x00000030,
+            Information = 0x00000040,
+        }
+
+        /// <summary>
+        /// Plays the system sound of the beep type.
+        /// </summary>
+        public static void MessageBeep(MessageBeepType type)
+        {
+            switch (type)
+            {
+                case MessageBeepType.Error: System.Media.SystemSounds.Hand.Play(); break;
+                case MessageBeepType.Question: System.Media.SystemSounds.Question.Play(); break;
+                case MessageBeepType.Warning: System.Media.SystemSounds.Exclamation.Play(); break;
+                case MessageBeepType.Information: System.Media.SystemSounds.Asterisk.Play(); break;
+                default: System.Media.SystemSounds.Beep.Play(); break;
+            }
+        }
+
         private static IOrderedEnumerable<T> OrderThenBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> keySelector, bool descending)
         {
             var ordered = source as IOrderedEnumerable<T>;
