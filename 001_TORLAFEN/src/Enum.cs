@@ -11,8 +11,15 @@ namespace TORLAFEN {
 		/// </summary>
 		static Enum() {
 		}
+		/// <summary>
+		/// Each value once: a member that is another spelling of an earlier one adds no value.
+		/// </summary>
 		public static T[] GetValues() {
-			return (T[])System.Enum.GetValues(typeof(T));
+			var values = new System.Collections.Generic.List<T>();
+			foreach (T value in System.Enum.GetValues(typeof(T)))
+				if (!values.Contains(value))
+					values.Add(value);
+			return values.ToArray();
 		}
 
 		public static T Parse(string val) {

@@ -16,7 +16,7 @@ namespace TORLAFEN
         /// <summary>Relative tolerance of EqualDouble without a precision.</summary>
         private const double Epsilon = 1e-9;
 
-        public static IEnumerable<T> NotNull<T>(IEnumerable<T> source)
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> source)
         {
             return source ?? Enumerable.Empty<T>();
         }
@@ -37,7 +37,7 @@ namespace TORLAFEN
                 action(item);
         }
 
-        public static bool EqualDouble(double a, double b)
+        public static bool EqualDouble(this double a, double b)
         {
             return Math.Abs(a - b) <= Epsilon * Math.Max(1d, Math.Max(Math.Abs(a), Math.Abs(b)));
         }
@@ -45,9 +45,17 @@ namespace TORLAFEN
         /// <summary>
         /// Equal when the values differ by less than the precision.
         /// </summary>
-        public static bool EqualDouble(double a, double b, double precision)
+        public static bool EqualDouble(this double a, double b, double precision)
         {
             return Math.Abs(a - b) < precision;
+        }
+
+        /// <summary>
+        /// Less by more than the tolerance of EqualDouble.
+        /// </summary>
+        public static bool LessDouble(this double a, double b)
+        {
+            return a < b && !EqualDouble(a, b);
         }
 
         public static bool CompareArrays<T>(T[] a, T[] b)
@@ -118,12 +126,15 @@ namespace TORLAFEN
                     yield return item;
         }
 
-        public static T FirstOrNull<T>(IEnumerable<T> source, Func<T, bool> predicate) where T : class
+        /// <summary>
+        /// The first item that passes the predicate, or the type's default (null) when none does.
+        /// </summary>
+        public static T FirstOrNull<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             foreach (var item in source)
                 if (predicate(item))
                     return item;
-            return null;
+            return default(T);
         }
 
         public static IEnumerable<TResult> Select<T, TResult>(IEnumerable<T> source, Func<T, TResult> selector)
@@ -180,14 +191,14 @@ namespace TORLAFEN
             return OrderThenBy(source, keySelector, true);
         }
 
-        public static bool Any<T>(IEnumerable<T> source)
+        public static bool Any<T>(this IEnumerable<T> source)
         {
             foreach (T item in source)
                 return true;
             return false;
         }
 
-        public static bool Any<T>(IEnumerable<T> source, Predicate<T> predicate)
+        public static bool Any<T>(this IEnumerable<T> source, Predicate<T> predicate)
         {
             foreach (T item in source)
                 if (predicate(item))
@@ -228,6 +239,20 @@ namespace TORLAFEN
         {
             foreach (object item in source)
                 yield return converter(item);
+        }
+
+        public static IEnumerable<TResult> Convert<T, TResult>(IEnumerable<T> source, Func<T, TResult> converter)
+        {
+            foreach (T item in source)
+                yield return converter(item);
+        }
+
+        /// <summary>
+        /// The one item as a sequence.
+        /// </summary>
+        public static IEnumerable<T> ToEnumerable<T>(T item)
+        {
+            yield return item;
         }
 
         public static IEnumerable<T> Empty<T>()
@@ -299,7 +324,12 @@ namespace TORLAFEN
             return attribute != null ? attribute.Description : ExpandCamelCasing(value.ToString());
         }
 
-        public static string ExpandCamelCasing(string text)
+        public static string ToDescriptionString(this Enum value)
+        {
+            return GetEnumDescription(value);
+        }
+
+        public static string ExpandCamelCasing(this string text)
         {
             return TORLAFEN.UI.Tools.ExpandCamelCasing(text);
         }

@@ -14,5 +14,9 @@ namespace TORLAFEN.Strategies
 		/// A leg the strategy needs was not given.
 		/// </summary>
 		Missed,
+		/// <summary>
+		/// The leg's contract breaks the strategy's rules.
+		/// </summary>
+		LegFailsRules = InvalidContract,
 	}
 }

@@ -31,6 +31,20 @@ namespace TORLAFEN.API
 			Renumber();
 		}
 
+		/// <summary>
+		/// Moves the item at the index one place up (towards the start) or down; at either end it stays.
+		/// </summary>
+		public void Move(int index, bool up)
+		{
+			int other = up ? index - 1 : index + 1;
+			if (index < 0 || index >= items.Count || other < 0 || other >= items.Count)
+				return;
+			AllocationBlockItem item = items[index];
+			items[index] = items[other];
+			items[other] = item;
+			Renumber();
+		}
+
 		public void Clear()
 		{
 			items.Clear();

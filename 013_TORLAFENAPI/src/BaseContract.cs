@@ -45,6 +45,22 @@ namespace TORLAFEN.API
 		/// <summary>The first contract of the product that has not expired.</summary>
 		public Contract First { get { return Live.FirstOrDefault(); } }
 
+		/// <summary>Strike prices are shown multiplied by this factor; an unset factor (0) shows them as they are.</summary>
+		public double StrikeDisplayFactor { get { return Item.StrikeDisplayFactor == 0 ? 1 : Item.StrikeDisplayFactor; } }
+
+		/// <summary>The extended parameters by name (e.g. BaseContractExtendedParameter.FxMetal).</summary>
+		public PropertyList Properties
+		{
+			get
+			{
+				var properties = new PropertyList();
+				foreach (BaseContractExtendedParameter parameter in Item.ExtParams ?? new List<BaseContractExtendedParameter>())
+					if (parameter.Name != null)
+						properties.Add(parameter.Name, parameter.Value);
+				return properties;
+			}
+		}
+
 		public Contract GetNearestContract()
 		{
 			return First;

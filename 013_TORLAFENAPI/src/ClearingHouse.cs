@@ -9,5 +9,8 @@ namespace TORLAFEN.API
 			ID = item.ID;
 			Name = item.Name;
 		}
+
+		/// <summary>The GTX clearing house (an FX venue) by its name.</summary>
+		public bool IsGTX => string.Equals(Name, "GTX", System.StringComparison.OrdinalIgnoreCase);
 	}
 }

@@ -10,6 +10,18 @@ namespace TORLAFEN.API
 		}
 
 		/// <summary>The last command the server has not answered yet, or null.</summary>
+		/// <summary>The command that created the order.</summary>
+		public Command CreateCommand
+		{
+			get
+			{
+				foreach (var command in this)
+					if (command.Type == Data.CommandType.Create)
+						return command;
+				return null;
+			}
+		}
+
 		public Command Pending
 		{
 			get

@@ -6,6 +6,18 @@ namespace TORLAFEN.API
 	public partial class Contract
 	{
 		/// <summary>A trade-at-settlement contract: its product is paired with the one it settles on.</summary>
+		/// <summary>The pit side of a contract traded both in the pit and electronically.</summary>
+		public bool Pit
+		{
+			get { return Type == Data.ContractType.Pit; }
+		}
+
+		/// <summary>The rules (order types, flags, sides) of the contract's asset class.</summary>
+		public UI.AssetClassConditions.IAssetPolicy GetPolicy()
+		{
+			return UI.AssetClassConditions.GetPolicy(this);
+		}
+
 		public bool IsTAS
 		{
 			get { return BaseContract.Item.ExtParams != null && BaseContract.Item.ExtParams.Any(p => p.Name == Data.BaseContractExtendedParameter.TASPair); }

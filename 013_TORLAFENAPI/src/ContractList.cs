@@ -12,11 +12,6 @@ namespace TORLAFEN.API
 		}
 
 		/// <summary>The first contract of the list, null when it is empty.</summary>
-		public Contract First
-		{
-			get { return Count > 0 ? Values[0] : null; }
-		}
-
 		public Contract GetContract(int id)
 		{
 			return this[id];

@@ -8,6 +8,10 @@ namespace TORLAFEN.API
 		{
 			ID = item.ID;
 			Name = item.Name;
+			PaidData = item.PaidData;
 		}
+
+		/// <summary>The exchange's market data is paid for, by entitlement.</summary>
+		public bool PaidData { get; }
 	}
 }

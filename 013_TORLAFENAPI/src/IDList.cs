@@ -37,6 +37,11 @@ namespace TORLAFEN.API
 			get { return values.Count; }
 		}
 
+		public bool ContainsKey(int id)
+		{
+			return this[id] != null;
+		}
+
 		public T Last
 		{
 			get

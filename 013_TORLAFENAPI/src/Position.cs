@@ -65,6 +65,20 @@ namespace TORLAFEN.API
 		public double CurrencyMaintenanceMargin => Math.Abs(Net.Volume) * Contract.MaintenanceMargin;
 		public double MaintenanceMargin => CurrencyMaintenanceMargin;
 
+		/// <summary>
+		/// The size of one lot of the contract in the account's positions. The server sizes lots
+		/// by contract alone, so every account and block gets the contract's size.
+		/// </summary>
+		public static double GetContractSize(Contract contract, Account account)
+		{
+			return contract.ContractSize;
+		}
+
+		public static double GetContractSize(Contract contract, AllocationBlock block)
+		{
+			return contract.ContractSize;
+		}
+
 		public override string ToString()
 		{
 			return Account.Spec + " " + Contract.Symbol + " " + Net.Volume + " @ " + Contract.PriceToString(Net.Price);

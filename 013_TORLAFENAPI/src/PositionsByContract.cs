@@ -19,6 +19,15 @@ namespace TORLAFEN.API
 
 		public int Count => items.Count;
 
+		public IList<T> Values
+		{
+			get
+			{
+				lock (items)
+					return items.ConvertAll(i => i.Value);
+			}
+		}
+
 		internal void Set(Contract contract, T value)
 		{
 			lock (items)

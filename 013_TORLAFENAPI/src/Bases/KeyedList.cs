@@ -35,6 +35,22 @@ namespace TORLAFEN.API.Bases
 			}
 		}
 
+		/// <summary>The first item, or the default (null) when the list is empty.</summary>
+		public TValue First
+		{
+			get
+			{
+				lock (m_items)
+					return m_items.Count > 0 ? m_items[0] : default(TValue);
+			}
+		}
+
+		public bool Contains(System.Predicate<TValue> match)
+		{
+			lock (m_items)
+				return m_items.Exists(match);
+		}
+
 		internal virtual void Add(TKey key, TValue value)
 		{
 			lock (m_items)

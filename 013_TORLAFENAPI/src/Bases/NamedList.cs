@@ -18,6 +18,12 @@ namespace TORLAFEN.API.Bases
 			}
 		}
 
+		/// <summary>The item by its key: the symbol of a contract or base contract.</summary>
+		public T FindBySymbol(string symbol)
+		{
+			return this[symbol];
+		}
+
 		public bool ContainsKey(int id)
 		{
 			return this[id] != null;
