@@ -129,6 +129,13 @@ namespace TORLAFEN
         /// <summary>
         /// The first item that passes the predicate, or the type's default (null) when none does.
         /// </summary>
+        public static T FirstOrNull<T>(this IEnumerable<T> source)
+        {
+            foreach (var item in source)
+                return item;
+            return default(T);
+        }
+
         public static T FirstOrNull<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             foreach (var item in source)

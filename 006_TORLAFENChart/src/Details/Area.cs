@@ -297,5 +297,62 @@ namespace TORLAFEN.Chart.Details
                 xtw.WriteEndElement();
             }
         }
+
+        /// <summary>
+        /// The pane in the control's pixels: the working area's width, from PhisicalY down.
+        /// </summary>
+        public RectangleF Bounds
+        {
+            get { return new RectangleF(Chart.WorkingArea.Left, PhisicalY, Chart.WorkingArea.Width, PhisicalHeight); }
+        }
+
+        /// <summary>
+        /// The horizontal grid lines at the primary axis' labels, across the given width (in the
+        /// pane's own pixels, as Refresh draws them).
+        /// </summary>
+        public void DrawGridY(Graphics g, float width)
+        {
+            foreach (LabelY label in AxisY.Labels)
+            {
+                float y = AxisY.ValueToPixels(label.Position);
+                g.DrawLine(Chart.CurrentProfile.Grid.Grid.Pen, 0, y, width, y);
+            }
+        }
+
+        /// <summary>
+        /// A line at the value across the working area's width, with a box of the texts (each in
+        /// its own color) at its right end, or at its left one when atRight is false.
+        /// </summary>
+        public void DrawRunner(Graphics g, double value, Color color, DashStyle style, ColoredText[] texts, Font font, bool atRight)
+        {
+            if (!AxisY.Inside(value))
+                return;
+            float y = AxisY.ValueToPixels(value);
+            float width = Chart.WorkingArea.Width;
+            using (var pen = new Pen(color) { DashStyle = style })
+                g.DrawLine(pen, 0, y, width, y);
+            if (texts == null || texts.Length == 0)
+                return;
+
+            float textWidth = 0, height = 0;
+            foreach (ColoredText text in texts)
+            {
+                SizeF size = g.MeasureString(text.Text, font);
+                textWidth += size.Width;
+                height = Math.Max(height, size.Height);
+            }
+            var box = new RectangleF(atRight ? width - textWidth - 2 : 0, y - height / 2, textWidth + 2, height);
+            using (var background = new SolidBrush(Chart.BackColor))
+                g.FillRectangle(background, box);
+            using (var pen = new Pen(color))
+                g.DrawRectangle(pen, box.X, box.Y, box.Width, box.Height);
+            float x = box.X + 1;
+            foreach (ColoredText text in texts)
+            {
+                using (var brush = new SolidBrush(text.Color))
+                    g.DrawString(text.Text, font, brush, x, box.Y);
+                x += g.MeasureString(text.Text, font).Width;
+            }
+        }
     }
 }

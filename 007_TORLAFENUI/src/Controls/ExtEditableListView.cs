@@ -186,11 +186,22 @@ namespace TORLAFEN.UI.View
         {
             // Clicks go only to the column of the cell that was last entered via OnMouseMove.
             base.OnMouseClick(e);
+            ListViewItem clicked = HitTest(e.X, e.Y).Item;
+            if (clicked != null && clicked.Tag is T)
+                OnItemClicked((T)clicked.Tag);
             if (_lastHoveredItem != null && _lastHoveredCol != null)
             {
                 this.OnMouseEvent(GetCellInfo(e, _lastHoveredItem),
                     new Action<CellActivityInfo<T>>(_lastHoveredCol.MouseClick));
             }
+        }
+
+        /// <summary>Raised when a row is clicked, with the row's item.</summary>
+        public event System.Action<T> ItemClicked;
+
+        protected virtual void OnItemClicked(T item)
+        {
+            ItemClicked?.Invoke(item);
         }
 
         private CellActivityInfo<T> GetCellInfo(MouseEventArgs args, T item)

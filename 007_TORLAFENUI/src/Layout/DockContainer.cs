@@ -37,12 +37,16 @@ namespace TORLAFEN.UI.Layout
 
 		public event EventHandler Configured;
 
+		/// <summary>Raised after the header is painted, so a panel can draw on it (e.g. flags).</summary>
+		public event PaintEventHandler PaintHeader;
+
 		public DockContainer()
 		{
 			actionList = new ActionList();
 			lblHeader.Dock = DockStyle.Fill;
 			lblHeader.TextAlign = ContentAlignment.MiddleLeft;
 			lblHeader.MouseDown += Header_MouseDown;
+			lblHeader.Paint += (s, e) => PaintHeader?.Invoke(this, e);
 			btnClose.Text = "x";
 			btnClose.Dock = DockStyle.Right;
 			btnClose.Width = 20;

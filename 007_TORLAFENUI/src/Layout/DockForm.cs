@@ -15,6 +15,12 @@ namespace TORLAFEN.UI.Layout
 	{
 		public static readonly List<DockForm> OpenedForms = new List<DockForm>();
 
+		/// <summary>The connection to the trading server; each floating window shows it in its caption.</summary>
+		public static readonly TrackedProperty<ConnectionState> ConnectionState = new TrackedProperty<ConnectionState>();
+
+		/// <summary>The server's disclaimer for the session's data, shown in the captions too.</summary>
+		public static readonly TrackedProperty<string> Disclaimer = new TrackedProperty<string>();
+
 		private readonly MenuStrip _menuStrip = new MenuStrip();
 		private Rectangle _normalBounds;
 
@@ -27,6 +33,37 @@ namespace TORLAFEN.UI.Layout
 			_menuStrip.Visible = false;
 			Controls.Add(_menuStrip);
 			OpenedForms.Add(this);
+			ConnectionState.OnPropertyChanged += ConnectionState_OnPropertyChanged;
+			Disclaimer.OnPropertyChanged += Disclaimer_OnPropertyChanged;
+		}
+
+		private void ConnectionState_OnPropertyChanged(ConnectionState value)
+		{
+			UpdateCaption();
+		}
+
+		private void Disclaimer_OnPropertyChanged(string value)
+		{
+			UpdateCaption();
+		}
+
+		/// <summary>
+		/// The contained panel's text, then the disclaimer and, while disconnected, the state.
+		/// </summary>
+		private void UpdateCaption()
+		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new MethodInvoker(UpdateCaption));
+				return;
+			}
+			var contained = Contained;
+			string text = contained != null ? contained.Text : string.Empty;
+			if (!string.IsNullOrEmpty(Disclaimer.Value))
+				text += " - " + Disclaimer.Value;
+			if (ConnectionState.Value == TORLAFEN.UI.Layout.ConnectionState.Disconnected)
+				text += " - " + Resources.Localize("Disconnected");
+			Text = text;
 		}
 
 		public Control Contained
@@ -46,13 +83,13 @@ namespace TORLAFEN.UI.Layout
 				Controls.Add(value);
 				value.BringToFront();
 				value.TextChanged += Contained_TextChanged;
-				Text = value.Text;
+				UpdateCaption();
 			}
 		}
 
 		private void Contained_TextChanged(object sender, EventArgs e)
 		{
-			Text = ((Control)sender).Text;
+			UpdateCaption();
 		}
 
 		public bool MenuBar
@@ -87,6 +124,8 @@ namespace TORLAFEN.UI.Layout
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			OpenedForms.Remove(this);
+			ConnectionState.OnPropertyChanged -= ConnectionState_OnPropertyChanged;
+			Disclaimer.OnPropertyChanged -= Disclaimer_OnPropertyChanged;
 			base.OnFormClosed(e);
 		}
 
@@ -152,5 +191,14 @@ namespace TORLAFEN.UI.Layout
 					break;
 				}
 		}
+	}
+
+	/// <summary>
+	/// Whether the program is logged on to the trading server.
+	/// </summary>
+	public enum ConnectionState
+	{
+		Disconnected,
+		Connected
 	}
 }

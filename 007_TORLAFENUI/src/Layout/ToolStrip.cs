@@ -731,5 +731,13 @@ namespace TORLAFEN.UI.Layout
         }
 
         internal Rectangle FloatingBounds;
+
+        /// <summary>
+        /// The toolbar's name as the menus show it: its text (its group's name), else its control name.
+        /// </summary>
+        public string DisplayText
+        {
+            get { return !string.IsNullOrEmpty(Text) ? Text : Name ?? string.Empty; }
+        }
     }
 }

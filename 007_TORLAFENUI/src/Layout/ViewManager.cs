@@ -1461,9 +1461,18 @@ namespace TORLAFEN.UI.Layout
             second.Focus();
         }
 
-        public IEnumerable<BasePanel> GetPanels<T>()
+        /// <summary>
+        /// The open panels of type T (or derived from it).
+        /// </summary>
+        public List<T> GetPanels<T>()
         {
-            return GetPanels(typeof(T));
+            var panels = new List<T>();
+            IEnumerable<BasePanel> all = GetPanels(typeof(T));
+            if (all != null)
+                foreach (BasePanel panel in all)
+                    if (panel is T typed)
+                        panels.Add(typed);
+            return panels;
         }
 
         public IEnumerable<BasePanel> GetPanels(Type T)

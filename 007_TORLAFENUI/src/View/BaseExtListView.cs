@@ -41,7 +41,7 @@ namespace TORLAFEN.UI.View
             FullRowSelect = true;
             HideSelection = false;
             _columnView = view;
-            _ColumnStates = new ColumnStatesT<T, ColumnState>(view);
+            _ColumnStates = new ColumnStatesT<T, ColumnState>(view, MigrateColumnState);
             List = list;
             CreateColumns();
         }
@@ -76,7 +76,7 @@ namespace TORLAFEN.UI.View
             set
             {
                 _columnView = value;
-                _ColumnStates = new ColumnStatesT<T, ColumnState>(value);
+                _ColumnStates = new ColumnStatesT<T, ColumnState>(value, MigrateColumnState);
                 ResetColumns();
             }
         }
@@ -99,6 +99,27 @@ namespace TORLAFEN.UI.View
 
         [DefaultValue(typeof(CustomColor), "None")]
         public CustomColor CustomColor { get; set; }
+
+        /// <summary>The colouring as the derived lists set it in their constructors.</summary>
+        protected CustomColor m_CustomColor
+        {
+            get { return CustomColor; }
+            set { CustomColor = value; }
+        }
+
+        /// <summary>The column set as the derived lists read it.</summary>
+        protected ExtView<T> m_ColumnView
+        {
+            get { return ColumnView; }
+        }
+
+        /// <summary>
+        /// Mends a column state read from a saved layout before it is used (e.g. a renamed
+        /// column's old title); states of the current columns need none.
+        /// </summary>
+        protected virtual void MigrateColumnState(ColumnState state)
+        {
+        }
 
         [Browsable(false)]
         public bool AutoColumnWidth { get; set; }

@@ -67,6 +67,20 @@ namespace TORLAFEN.UI.View {
       }
     }
 
+    /// <summary>
+    /// A column showing the named property (or field) of the items.
+    /// </summary>
+    public static IColumn<T> NewColumn(string title, string fieldName) {
+      return new TORLAFEN.UI.View.Column<T, object>(title, TORLAFEN.UI.View.Column<T, object>.DefaultStyle, (BRIRETO.Filtering.Fields.Field<T, object>)fieldName);
+    }
+
+    /// <summary>
+    /// A column showing what the callback reads from each item.
+    /// </summary>
+    public static IColumn<T> NewColumn<ColT>(string title, Field<T, ColT>.ReadCallback read) {
+      return new TORLAFEN.UI.View.Column<T, ColT>(title, TORLAFEN.UI.View.Column<T, ColT>.DefaultStyle, read);
+    }
+
     public IColumn<T> this[string title] {
       // Leading spaces are ignored, but trailing ones are kept, so a renamed duplicate such as
       // "Price " does not match "Price".
