@@ -11,6 +11,7 @@ namespace TORLAFEN.Chart {
     using TORLAFEN.Chart.Controls;
     using TORLAFEN.Chart.Details;
     using TORLAFEN.Chart.Dialogs;
+    using PropertyDialog = TORLAFEN.Chart.Dialogs.PropertyDialog;
     using TORLAFEN.Chart.Properties;
     using TORLAFEN.UI;
     using TORLAFEN.UI.Actions;

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.Chart.Dialogs;
+using PropertyDialog = TORLAFEN.Chart.Dialogs.PropertyDialog;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Expressions;
 
