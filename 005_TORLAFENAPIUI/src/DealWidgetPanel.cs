@@ -11,6 +11,7 @@ namespace TORLAFEN.API.UI
 	using TORLAFEN;
 	using TORLAFEN.API;
 	using TORLAFEN.UI;
+	using XmlSerializableAttribute = TORLAFEN.XmlSerializableAttribute;
 	using TORLAFEN.UI.Forex;
 	using TORLAFEN.UI.Layout;
 	using TORLAFEN.UI.Controls.Charts;

@@ -113,7 +113,7 @@ namespace TORLAFEN.UI.Storage
             {
                 // Only the root type's own members are inspected here; any other type is handed to
                 // a fresh child instance below.
-                bool isSerializable = current.GetCustomAttributes(typeof(XmlSerializableAttribute), true).Length == 1;
+                bool isSerializable = current.GetCustomAttributes(typeof(TORLAFEN.XmlSerializableAttribute), true).Length == 1;
 
                 // For value types this replaces the attribute check with a comparison of the
                 // type's assembly against the calling and executing assemblies.
@@ -155,7 +155,7 @@ namespace TORLAFEN.UI.Storage
 
         private void ScanMember(MemberInfo mi, Type memberType, bool defaultSerializable)
         {
-            bool explicitSerializable = mi.GetCustomAttributes(typeof(XmlSerializableAttribute), true).Length == 1;
+            bool explicitSerializable = mi.GetCustomAttributes(typeof(TORLAFEN.XmlSerializableAttribute), true).Length == 1;
             bool explicitUnserializable = mi.GetCustomAttributes(typeof(XmlIgnoreAttribute), true).Length == 1;
             // An explicit XmlIgnore wins over both the default and an explicit serializable mark.
             if ((defaultSerializable || explicitSerializable) && !explicitUnserializable)

@@ -97,7 +97,7 @@ namespace BRIRETO.Filtering.Filters
         /// <summary>
         /// Shared instance, since a filter that passes everything needs no state.
         /// </summary>
-        public static readonly NoFilter<T> Instance = Singleton<NoFilter<T>>.Instance;
+        public static readonly NoFilter<T> Instance = TORLAFEN.Singleton<NoFilter<T>>.Instance;
         public override bool Test(T item)
         {
             return true;
