@@ -9,32 +9,22 @@ using TORLAFEN.UI;
 using TORLAFEN.Utils;
 using TORLAFEN.CommLib;
 using TORLAFEN.UI.View;
-using TORLAFEN.Utils.Configuration;
-using TORLAFEN.API.UI.Controls.OneClickSubmit;
-using TORLAFEN.UI.View.Rules.Formats;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI.Controls;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Web.Services;
 using System.IO.Compression;
-using TORLAFEN.UI.Event;
-using TORLAFEN.UI.Strings;
 using TORLAFEN.Security;
-using TORLAFEN.UI.View.Advanced;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Pkcs;
 using System.Runtime.InteropServices;
 using System.Resources;
-using TORLAFEN.UI.Design;
-using TORLAFEN.API.UI.Views.Reports;
 using TORLAFEN.API.UI.Dialogs;
-using TORLAFEN.UI.Dialogs;
 using System.Diagnostics.CodeAnalysis;
 using System.Web;
 using BRIRETO.OrderStrategies;
-using BRIRETO.Plugins;
 
 namespace TORLAFEN.API.UI
 {

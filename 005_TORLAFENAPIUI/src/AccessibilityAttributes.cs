@@ -1,4 +1,3 @@
-using TORLAFEN.API.UI.Filters;
 using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.API.UI

@@ -6,7 +6,6 @@ using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 using BRIRETO.Filtering.Filters;
 using BRIRETO.Filtering;
-using BRIRETO.Filtering.Editors;
 using TORLAFEN.API;
 
 namespace TORLAFEN.API.UI

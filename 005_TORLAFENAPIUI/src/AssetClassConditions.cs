@@ -6,7 +6,6 @@ using TORLAFEN.UI.View;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI;
-using TORLAFEN.Ticket.Models;
 
 namespace TORLAFEN.API.UI {
 	public static class AssetClassConditions {

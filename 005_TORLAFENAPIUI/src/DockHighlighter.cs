@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using TORLAFEN.Native;
 
 namespace TORLAFEN.API.UI
 {

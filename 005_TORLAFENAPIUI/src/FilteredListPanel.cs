@@ -8,7 +8,6 @@ using TORLAFEN.UI.View;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.FilterEditor;
 using BRIRETO.Filtering.Filters;
-using TORLAFEN.UI.Commands;
 using System.Collections.Generic;
 
 namespace TORLAFEN.API.UI {

@@ -11,7 +11,6 @@ using System.Xml;
 using BRIRETO.Filtering.Fields;
 using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.API.UI.Controls.Plugins;
 using TORLAFEN.API.UI.Plugins;
 using TORLAFEN.API.UI.Properties;
 using TORLAFEN.API.UI.Views;

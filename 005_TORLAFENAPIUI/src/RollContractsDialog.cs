@@ -5,10 +5,6 @@ using System.Drawing;
 
 using TORLAFEN.API;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.Command;
-using TORLAFEN.Config;
-using TORLAFEN.Config.Setting;
-using TORLAFEN.Parameters;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;

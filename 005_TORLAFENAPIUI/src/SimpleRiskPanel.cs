@@ -11,12 +11,8 @@ using TORLAFEN.API;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
-using TORLAFEN.UI.Toolkit;
 using TORLAFEN.Data;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.Tools;
-using TORLAFEN.Notice;
-using TORLAFEN.UI.Layout.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API;
 

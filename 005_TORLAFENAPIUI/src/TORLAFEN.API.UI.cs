@@ -5,24 +5,10 @@ namespace TORLAFEN.API.UI {
     using System.Windows.Forms;
     using BRIRETO;
     using BRIRETO.Filtering;
-    using BRIRETO.Providers;
-    using BRIRETO.Strategies;
-    using BRIRETO.TradingLib;
-    using BRIRETO.TradingLib.API;
-    using BRIRETO.TradingLib.Config;
-    using BRIRETO.TradingLib.Datafeed;
-    using BRIRETO.Utils;
     using TORLAFEN.API;
-    using TORLAFEN.Config;
-    using TORLAFEN.Filtering;
-    using TORLAFEN.Quotes;
     using TORLAFEN.Strategies;
-    using TORLAFEN.Strategies.OrderStrategies;
-    using TORLAFEN.TL;
-    using TORLAFEN.Trading;
     using TORLAFEN.UI;
     using TORLAFEN.UI.Layout;
-    using TORLAFEN.UI.Panels;
     using TORLAFEN.UI.View;
     
     

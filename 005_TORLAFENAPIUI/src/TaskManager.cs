@@ -4,13 +4,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
-using TORLAFEN.API.TORLAFENClient;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;
-using TORLAFEN.API.UI.View;
-using TORLAFEN.API.ExtensionMethods;
 using TORLAFEN.API.UI.Controls;
 
 namespace TORLAFEN.API.UI

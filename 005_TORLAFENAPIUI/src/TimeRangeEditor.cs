@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using TORLAFEN.API.TimeZones;
 using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI

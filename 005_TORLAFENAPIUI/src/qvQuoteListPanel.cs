@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.API.UtilityUI;
-using CommLib;
-using TORLAFEN.UI.Utility;
 using TORLAFEN.API.UI.Views;
 
 namespace TORLAFEN.API.UI

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using System;
-using TORLAFEN.API.UI.Tools;
 using System.Drawing;
-using TORLAFEN.Filtering;
 
 namespace TORLAFEN.API.UI.Controls
 {

@@ -6,7 +6,6 @@ using BRIRETO.OrderStrategies;
 using TORLAFEN.API;
 using TORLAFEN.API.UI.MarginCalculator;
 using TORLAFEN.Data;
-using TORLAFEN.Plugin;
 using TORLAFEN.Strategy;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using System.Net.Mail;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI;
-using TORLAFEN.Api.Core;
 using System.ComponentModel;
-using TORLAFEN.API.TORLAFENClient;
 
 namespace TORLAFEN.API.UI.DailyLossLimit
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using TORLAFEN.API.UI.Global;
 using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI.Dialogs

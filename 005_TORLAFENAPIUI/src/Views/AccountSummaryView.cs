@@ -2,7 +2,6 @@ using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
 using TORLAFEN.UI.View;
 using TORLAFEN.API.Bases;
-using TORLAFEN.API.Reference;
 using TORLAFEN.API.UI;
 using TORLAFEN.UI;
 

@@ -1,17 +1,10 @@
 using System.Text;
 using System.Windows.Forms;
 
-using TORLAFEN.UI.Elements;
-using TORLAFEN.UI.Data;
 using TORLAFEN.UI.View;
 
-using Colorer = TORLAFEN.UI.View.Colorer<TORLAFEN.API.IPositionWrapper>;
-using Tracers = TORLAFEN.UI.ViewHost.ITracerList;
 
-using TORLAFEN.API.Data;
-using TORLAFEN.API.Interface;
 
-using Intfs = TORLAFEN.API.Interface;
 
 namespace TORLAFEN.API.UI.Views
 {

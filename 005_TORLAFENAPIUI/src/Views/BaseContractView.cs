@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
 using TORLAFEN.UI.View;
-using TORLAFEN.API.Reference;
 using TORLAFEN.API.UI.Classes;
 using TORLAFEN.Data;
 

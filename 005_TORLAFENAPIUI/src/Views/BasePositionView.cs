@@ -3,7 +3,6 @@ using System.Text;
 using TORLAFEN.UI.View;
 using TORLAFEN.Data;
 using TORLAFEN.API;
-using TORLAFEN.UI.WinForms;
 using TORLAFEN.UI;
 using TORLAFEN;
 using BRIRETO.Filtering.Fields;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TORLAFEN.UI.View;
 using TORLAFEN.Data;
 using TORLAFEN.API;
-using TORLAFEN.UI.WinForms;
 using TORLAFEN;
 using TORLAFEN.UI;
 

@@ -7,13 +7,8 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Designer=System.ComponentModel.Design;
-using Serialization=System.Windows.Forms.Design.Serialization;
 
-using TORLAFEN.DisplayConfig;
 using TORLAFEN.API;
-using TORLAFEN.OUI;
-using TORLAFEN.Filtering;
-using TORLAFEN.Filtering.Filters;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI.Layout;
 

@@ -2,7 +2,6 @@ using System;
 using TORLAFEN.UI.View;
 using TORLAFEN.Data;
 using TORLAFEN.API;
-using TORLAFEN.UI.WinForms;
 using TORLAFEN.UI;
 using TORLAFEN;
 using System.Globalization;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using TORLAFEN.UI.View;
 using TORLAFEN.Data;
-using TORLAFEN.API.UI.Quotes;
 using TORLAFEN.UI;
-using TORLAFEN.API.Events;
 
 namespace TORLAFEN.API.UI.Views
 {

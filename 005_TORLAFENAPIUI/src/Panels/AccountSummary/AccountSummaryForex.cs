@@ -6,7 +6,6 @@ using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.UI.Formatting;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI.Panels.AccountSummary

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using BRIRETO.Filtering.Filters;
-using TORLAFEN.API.Filtering;
 
 namespace TORLAFEN.API.UI.Panels.Positions
 {

@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.API.UI.Panels.OrderTicket;
 using TORLAFEN.Data;
 using TORLAFEN.UI.Layout;
 using System.Drawing;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.UI.XmlConfig;
 using BRIRETO.Filtering.Fields;
 using Action=TORLAFEN.UI.Actions.Action;
 using TORLAFEN.UI;
-using TORLAFEN.MathStuff;
-using TORLAFEN.Setting.Constants;
 using TORLAFEN.Strategy;
-using TORLAFEN.Trading.Controls.OrderTicket;
 
 
 
