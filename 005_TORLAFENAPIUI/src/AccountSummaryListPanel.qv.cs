@@ -1,4 +1,5 @@
 using TORLAFEN.API.UI.Views;
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.API.UI

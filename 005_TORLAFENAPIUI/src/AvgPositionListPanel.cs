@@ -196,7 +196,7 @@ namespace TORLAFEN.API.UI
 
     }
 
-    public partial class qvAvgPositionListPanel : TORLAFEN.UI.Layout.QuickViewPanel<AvgPositionListView>
+    public partial class qvAvgPositionListPanel : TORLAFEN.UI.QuickViewPanel<AvgPositionListView>
     {
     }
 

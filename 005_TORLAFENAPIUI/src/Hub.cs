@@ -1,17 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Windows.Forms;
+using BRIRETO.CommLib;
+using BRIRETO.OrderStrategies;
+using TORLAFEN.API.UI.Alerts;
+using TORLAFEN.Data;
+using TORLAFEN.Strategy;
+using TORLAFEN.UI;
+using TORLAFEN.UI.Layout;
+
 namespace TORLAFEN.API.UI
 {
-	using System;
-	using System.Collections.Generic;
-	using System.Configuration;
-	using System.Windows.Forms;
-	using BRIRETO.CommLib;
-	using BRIRETO.OrderStrategies;
-	using TORLAFEN.API.UI.Alerts;
-	using TORLAFEN.Data;
-	using TORLAFEN.Strategy;
-	using TORLAFEN.UI;
-	using TORLAFEN.UI.Layout;
-
 	/// <summary>
 	/// The Hub is for sharing things between the panels and the main form.
 	/// </summary>

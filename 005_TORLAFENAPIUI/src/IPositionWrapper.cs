@@ -2,15 +2,17 @@ using System;
 using TORLAFEN.API.Bases;
 using System.Collections.Generic;
 
-namespace TORLAFEN.API.UI
+namespace TORLAFEN.API
 {
+	using TORLAFEN.API.UI;
+
 	/// <summary>
 	/// Read-only view of one position row. Each Currency-prefixed member has a matching counterpart
 	/// without the prefix.
 	/// </summary>
-	public interface IPositionWrapper
+	public interface IPositionWrapper : IComparable, IComparable<IPositionWrapper>
 	{
-		AccountOrBlock Account { get; }
+		IAccountOrBlock Account { get; }
 		Contract Contract { get; }
 		double RealizedCommissions { get; }
 		double OpenCommissions { get; }
@@ -40,8 +42,33 @@ namespace TORLAFEN.API.UI
 		double CurrencyInitialMargin { get; }
 		double CurrencyMaintenanceMargin { get; }
 		PositionFillList Fills { get; }
+		double CurrencyCostBasis { get; }
+		double CostBasis { get; }
+		double CurrencyMarketValue { get; }
+		double MarketValue { get; }
+		double CurrencyHypoPnL { get; }
+		double HypoPnL { get; }
+		double MarketPrice { get; }
+		double ContractSize { get; }
+		PositionTime Time { get; }
+		/// <summary>The block position a member account's position stands under, or null.</summary>
+		IPositionWrapper Parent { get; }
+		void Reset();
 	}
-	
+
+	/// <summary>
+	/// Positions can be looked up either by contract or by position.
+	/// </summary>
+	public interface IPositionWrapperList: IEnumerable<IPositionWrapper>
+	{
+		IPositionWrapper this[Contract Contract]{ get; }
+		IPositionWrapper this[Position Position]{ get; }
+	}
+}
+
+namespace TORLAFEN.API.UI
+{
+
 	public enum OrderByType
 	{
 		Symbol=0,
@@ -55,14 +82,5 @@ namespace TORLAFEN.API.UI
 		Exchange,
 		Type,
 		Strategy
-	}
-
-	/// <summary>
-	/// Positions can be looked up either by contract or by position.
-	/// </summary>
-	public interface IPositionWrapperList: IEnumerable<IPositionWrapper>
-	{
-		IPositionWrapper this[Contract Contract]{ get; }
-		IPositionWrapper this[Position Position]{ get; }
 	}
 }

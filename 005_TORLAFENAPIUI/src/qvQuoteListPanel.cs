@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.API.UI.Views;
 

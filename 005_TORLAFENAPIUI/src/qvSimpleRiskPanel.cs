@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using TORLAFEN.API;
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using BRIRETO.Filtering.Fields;

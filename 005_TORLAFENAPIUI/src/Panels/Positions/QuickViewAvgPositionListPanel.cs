@@ -1,3 +1,4 @@
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.API.UI.Panels.Positions;
 
