@@ -75,7 +75,7 @@ namespace TORLAFEN.API.UI
         #region IDropDragDdeLinkView Members
 
         void IDropDragDdeLinkView.Initialize(IDropDragDdeLinkSupport support) {
-            support.RegisterInverse<Balance, BalanceList, AccountSummaryView>(ListView, balance => {
+            support.RegisterInverse<Balance, Views.BalanceList, AccountSummaryView>(ListView, balance => {
                 // Dereferences SelectedAccount.Value without a check, so it relies on an account
                 // being selected when a link key is requested.
                 foreach (IAccountOrBlock block in Hub.SelectedAccount.Value.AccountOrBlocks) {

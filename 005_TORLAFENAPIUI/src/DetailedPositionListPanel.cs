@@ -176,7 +176,7 @@ namespace TORLAFEN.API.UI
         private void actAvgPriceFormat_Click(object sender, EventArgs e)
         {
             // The list is redrawn only when the selector reports that a format was chosen.
-            if (PriceFormatSelector.SelectCustomPriceFormat(TORLAFEN.API.Global.GlobalConfig.AvgCustomPriceFormat, ListView.SelectedObjects))
+            if (PriceFormatSelector.SelectCustomPriceFormat(TORLAFEN.API.UI.Global.GlobalConfig.AvgCustomPriceFormat, ListView.SelectedObjects))
                 ListView.RefreshList();
         }
 
