@@ -8,7 +8,7 @@ namespace TORLAFEN.API.UI
     /// </summary>
     public class CompoundOrderTemplates
     {
-        [TORLAFEN.UI.XmlSerializable]
+        [XmlSerializable]
         public List<CompoundOrderTemplate> List = new List<CompoundOrderTemplate>();
 
         public CompoundOrderTemplate GetTemplate(string name)

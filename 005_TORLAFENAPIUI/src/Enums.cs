@@ -107,7 +107,7 @@ namespace TORLAFEN.API.UI
 
 	public enum ScheduleKind
 	{
-		Hourly = 0,
+		Period = 0,
 		Daily = 1,
 		Weekly = 2,
 		Monthly = 3

@@ -9,7 +9,7 @@ namespace TORLAFEN.API.UI
     /// </summary>
     public class MessageTemplateFolders
     {
-        [TORLAFEN.UI.XmlSerializable]
+        [XmlSerializable]
         public List<MessageTemplateFolder> Folders = new List<MessageTemplateFolder>();
 
         public static event EventHandler Changed;

@@ -340,7 +340,7 @@ namespace TORLAFEN.API.UI
                     draft.ClearExtData();
                 }
 
-                if (Schedule.UseStopTime && Schedule.ScheduleKind != ScheduleKind.Once)
+                if (Schedule.UseStopTime && !Schedule.IsOnceRunSchedule)
                 {
                     // The stop time takes today's date; once it is a second or more past, it moves
                     // to tomorrow. Example: at 15:00 with a 14:00 stop, the end is tomorrow at
