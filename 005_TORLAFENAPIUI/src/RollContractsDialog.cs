@@ -20,7 +20,7 @@ namespace TORLAFEN.API.UI
         public RollContractsDialog()
         {
             InitializeComponent();
-            _StoreParameters = false;
+            StoreParameters = false;
         }
 
         protected void Global_OnContractsChanged(BaseContract bc)
