@@ -29,13 +29,13 @@ namespace TORLAFEN.API.UI
             actColumnSetup.Text = "Row setup...";
         }
 
-        protected override void OnShow() {
+        protected internal override void OnShow() {
             base.OnShow();
             
             this.Subscribe();
         }
 
-        protected override void OnHide() {
+        protected internal override void OnHide() {
             this.Unsubscribe();
             
             base.OnHide();

@@ -27,7 +27,7 @@ namespace TORLAFEN.API.UI
         /// Subscribes to account changes and loads the current account at once, since a change that
         /// happened before showing raises no event here.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -38,7 +38,7 @@ namespace TORLAFEN.API.UI
                 ListView.List.Load(this.Hub.SelectedAccount.Value);
             }
         }
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             // Unsubscribes symmetrically with OnShow, so a panel that is shown again never gets a
             // second handler.

@@ -57,7 +57,7 @@ namespace TORLAFEN.API.UI
         /// <summary>
         /// Called when panel is shown.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -76,7 +76,7 @@ namespace TORLAFEN.API.UI
         /// <summary>
         /// Called when a panel is hidden.
         /// </summary>
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             // Removing a handler that was never added is harmless, so this check only skips the
             // call when nothing is subscribed.

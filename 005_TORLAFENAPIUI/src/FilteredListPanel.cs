@@ -100,7 +100,7 @@ namespace TORLAFEN.API.UI {
             UpdateTitle();
         }
 
-        protected override void OnShow() {
+        protected internal override void OnShow() {
             base.OnShow();
             // These subscriptions are removed in OnHide; the two must stay paired or a hidden
             // panel keeps reacting to changes.
@@ -109,7 +109,7 @@ namespace TORLAFEN.API.UI {
             FillFilters();
         }
 
-        protected override void OnHide() {
+        protected internal override void OnHide() {
             // Going through the property unsubscribes and disposes the current EventOnFilter.
             this.EventOnFilter = null;
             ListView.List.ListChanged -= List_ListChanged;

@@ -305,7 +305,7 @@ namespace TORLAFEN.API.UI
         /// FillContracts is called only when already connected. Otherwise the OnLoginComplete
         /// handler fills the list after login.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -331,7 +331,7 @@ namespace TORLAFEN.API.UI
         /// Every contract subscription is released while the panel is hidden, and OnShow subscribes
         /// again through FillContracts.
         /// </summary>
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             for (int i = 0; i < ListView.List.Count; ++i)
             {

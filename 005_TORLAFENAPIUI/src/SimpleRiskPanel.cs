@@ -37,7 +37,7 @@ namespace TORLAFEN.API.UI
 			InitializeComponent();
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			TORLAFENClient.Global.OnRiskLimitDetailsReceived += Administrator_OnRiskLimitDetailsReceived;
 
@@ -53,7 +53,7 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			TORLAFENClient.Global.OnRiskLimitDetailsReceived -= Administrator_OnRiskLimitDetailsReceived;
 

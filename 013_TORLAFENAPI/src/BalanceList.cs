@@ -46,5 +46,15 @@ namespace TORLAFEN.API
 		{
 			return GetEnumerator();
 		}
+
+		/// <summary>The balances as they are now.</summary>
+		public ICollection<Balance> Values
+		{
+			get
+			{
+				lock (balances)
+					return new List<Balance>(balances);
+			}
+		}
 	}
 }

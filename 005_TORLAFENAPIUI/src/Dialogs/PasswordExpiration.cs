@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using TORLAFEN.UI;
+using static TORLAFEN.API.UI.Global;
 
 namespace TORLAFEN.API.UI.Dialogs
 {

@@ -26,9 +26,9 @@ namespace TORLAFEN.API.UI.Dialogs
 
 			// edDays accepts only 0..30, so a stored value outside that range makes this
 			// assignment throw.
-			edDays.Value = GlobalConfig.RollWarningDays;
+			edDays.Value = Global.GlobalConfig.RollWarningDays;
 			// The checkbox is inverted: checked means do not offer, as its label says.
-			chbRollShortOptions.Checked = !GlobalConfig.OfferRollShortOptions;
+			chbRollShortOptions.Checked = !Global.GlobalConfig.OfferRollShortOptions;
 		}
 
 		protected override void OnClosing(CancelEventArgs e)
@@ -39,8 +39,8 @@ namespace TORLAFEN.API.UI.Dialogs
 			if (DialogResult != DialogResult.OK)
 				return;
 
-			GlobalConfig.RollWarningDays = (int)edDays.Value;
-			GlobalConfig.OfferRollShortOptions = !chbRollShortOptions.Checked;
+			Global.GlobalConfig.RollWarningDays = (int)edDays.Value;
+			Global.GlobalConfig.OfferRollShortOptions = !chbRollShortOptions.Checked;
 		}
 	}
 }

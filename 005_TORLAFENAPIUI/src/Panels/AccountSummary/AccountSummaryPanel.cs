@@ -70,7 +70,7 @@ namespace TORLAFEN.API.UI.Panels.AccountSummary
 
         #region Initialization
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -100,7 +100,7 @@ namespace TORLAFEN.API.UI.Panels.AccountSummary
             OnResize(EventArgs.Empty);
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
 

@@ -54,7 +54,7 @@ namespace TORLAFEN.API.UI.Panels.Positions
 		/// Positions for the currently selected account are loaded before subscribing, and OnHide
 		/// removes the same four handlers, so a hidden panel gets no updates.
 		/// </summary>
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			if (Hub.Instance.SelectedAccount.Value != null)
@@ -68,7 +68,7 @@ namespace TORLAFEN.API.UI.Panels.Positions
 			Hub.Instance.AllocationBlocks.OnPropertyChanged += AllocationBlocks_OnPropertyChanged;
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			TORLAFENClient.Global.OnAvgPositionChanged -= GlobalOnAvgPositionChanged;
 			TORLAFENClient.Global.OnDetailedPositionChanged -= GlobalOnDetailedPositionChanged;
