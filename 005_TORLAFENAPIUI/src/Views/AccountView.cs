@@ -13,7 +13,7 @@ namespace TORLAFEN.API.UI.Views {
 				Singleton<NamedStyle<Account>>.Instance,
 				new Column<ClearingHouse>("CH", Singleton<NamedStyle<ClearingHouse>>.Instance),
 				new Column<Account>("Account", Singleton<NamedStyle<Account>>.Instance, Singleton<ThisField<Account>>.Instance),
-				new Column<TraderCategory>("Category", Singleton<NamedStyle<TraderCategory>>.Instance, new CompositeField<Account, Trader, TraderCategory>("Trader", "Category")),
+				new Column<TORLAFEN.API.Bases.NamedObject>("Category", Singleton<NamedStyle<TORLAFEN.API.Bases.NamedObject>>.Instance, new CompositeField<Account, Trader, TORLAFEN.API.Bases.NamedObject>("Trader", "Category")),
 				new Column<Trader>(Singleton<NamedStyle<Trader>>.Instance)
 			) { }
 	}
