@@ -11,7 +11,7 @@ namespace TORLAFEN.API.UI.Views
         public PrefContractView()
             : base(ThisColumn,
                 new Column<string>("Base Symbol", pc => pc.BaseSymbol),
-                new Column<string>("Description", pc => pc.BaseContract != null ? pc.BaseContract.Description : string.Empty),
+                new Column<string>("Description", pc => pc.BaseContract != null ? pc.BaseContract.Name : string.Empty),
                 new Column<string>("Contracts", pc => pc.Type == PrefContract.PrefType.Nearest
                     ? PrefContract.TypeNames[(int)pc.Type] + " " + pc.NearestNumber
                     : PrefContract.TypeNames[(int)pc.Type]),
