@@ -5,6 +5,7 @@ using System.Text;
 using TORLAFEN.API;
 using Timer = System.Windows.Forms.Timer;
 using TORLAFEN.UI;
+using System.Xml.Serialization;
 
 namespace TORLAFEN.API.UI
 {
