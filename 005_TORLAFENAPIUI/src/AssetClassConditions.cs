@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Collections.ObjectModel;
 using TORLAFEN.API;
 using TORLAFEN.UI.View;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI;
-using TORLAFEN.Ticket.Models;
 
 namespace TORLAFEN.API.UI {
 	public static class AssetClassConditions {

@@ -57,7 +57,7 @@ namespace TORLAFEN.API.UI
         /// <summary>
         /// Called when panel is shown.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -76,7 +76,7 @@ namespace TORLAFEN.API.UI
         /// <summary>
         /// Called when a panel is hidden.
         /// </summary>
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             // Removing a handler that was never added is harmless, so this check only skips the
             // call when nothing is subscribed.
@@ -176,7 +176,7 @@ namespace TORLAFEN.API.UI
         private void actAvgPriceFormat_Click(object sender, EventArgs e)
         {
             // The list is redrawn only when the selector reports that a format was chosen.
-            if (PriceFormatSelector.SelectCustomPriceFormat(TORLAFEN.API.Global.GlobalConfig.AvgCustomPriceFormat, ListView.SelectedObjects))
+            if (PriceFormatSelector.SelectCustomPriceFormat(TORLAFEN.API.UI.Global.GlobalConfig.AvgCustomPriceFormat, ListView.SelectedObjects))
                 ListView.RefreshList();
         }
 

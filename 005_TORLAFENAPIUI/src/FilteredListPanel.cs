@@ -8,7 +8,6 @@ using TORLAFEN.UI.View;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.FilterEditor;
 using BRIRETO.Filtering.Filters;
-using TORLAFEN.UI.Commands;
 using System.Collections.Generic;
 
 namespace TORLAFEN.API.UI {
@@ -101,7 +100,7 @@ namespace TORLAFEN.API.UI {
             UpdateTitle();
         }
 
-        protected override void OnShow() {
+        protected internal override void OnShow() {
             base.OnShow();
             // These subscriptions are removed in OnHide; the two must stay paired or a hidden
             // panel keeps reacting to changes.
@@ -110,7 +109,7 @@ namespace TORLAFEN.API.UI {
             FillFilters();
         }
 
-        protected override void OnHide() {
+        protected internal override void OnHide() {
             // Going through the property unsubscribes and disposes the current EventOnFilter.
             this.EventOnFilter = null;
             ListView.List.ListChanged -= List_ListChanged;

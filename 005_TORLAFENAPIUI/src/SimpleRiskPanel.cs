@@ -11,12 +11,8 @@ using TORLAFEN.API;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
-using TORLAFEN.UI.Toolkit;
 using TORLAFEN.Data;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.Tools;
-using TORLAFEN.Notice;
-using TORLAFEN.UI.Layout.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API;
 
@@ -41,7 +37,7 @@ namespace TORLAFEN.API.UI
 			InitializeComponent();
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			TORLAFENClient.Global.OnRiskLimitDetailsReceived += Administrator_OnRiskLimitDetailsReceived;
 
@@ -57,7 +53,7 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			TORLAFENClient.Global.OnRiskLimitDetailsReceived -= Administrator_OnRiskLimitDetailsReceived;
 

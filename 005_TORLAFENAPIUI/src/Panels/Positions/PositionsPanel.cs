@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.API.UI.Panels.OrderTicket;
 using TORLAFEN.Data;
 using TORLAFEN.UI.Layout;
 using System.Drawing;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.UI.XmlConfig;
 using BRIRETO.Filtering.Fields;
 using Action=TORLAFEN.UI.Actions.Action;
 using TORLAFEN.UI;
-using TORLAFEN.MathStuff;
-using TORLAFEN.Setting.Constants;
 using TORLAFEN.Strategy;
-using TORLAFEN.Trading.Controls.OrderTicket;
 
 
 
@@ -59,7 +54,7 @@ namespace TORLAFEN.API.UI.Panels.Positions
 		/// Positions for the currently selected account are loaded before subscribing, and OnHide
 		/// removes the same four handlers, so a hidden panel gets no updates.
 		/// </summary>
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			if (Hub.Instance.SelectedAccount.Value != null)
@@ -73,7 +68,7 @@ namespace TORLAFEN.API.UI.Panels.Positions
 			Hub.Instance.AllocationBlocks.OnPropertyChanged += AllocationBlocks_OnPropertyChanged;
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			TORLAFENClient.Global.OnAvgPositionChanged -= GlobalOnAvgPositionChanged;
 			TORLAFENClient.Global.OnDetailedPositionChanged -= GlobalOnDetailedPositionChanged;
