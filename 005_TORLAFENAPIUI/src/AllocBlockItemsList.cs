@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.FieldSorting;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI

@@ -1,7 +1,5 @@
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.FieldSorting;
 using TORLAFEN.API;
-using TORLAFEN.UI.Controller;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI

@@ -1,5 +1,4 @@
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.FieldSorting;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI

@@ -7,6 +7,7 @@ using TORLAFEN.API;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
+using SplitContainer = System.Windows.Forms.SplitContainer;
 using Edit = TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.UI.AllocBlockItemsList>;
 
 namespace TORLAFEN.API.UI

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.Strategies;
-using OrderDraftSerializable.CustomCompoundSerializable;
+using static TORLAFEN.API.UI.OrderDraftSerializable.CustomCompoundSerializable;
 
 namespace TORLAFEN.API.UI {
 

@@ -10,7 +10,7 @@ using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.UI.Panels;
 using TORLAFEN.Data;
 using TORLAFEN.Strategies;
-using OrderDraftSerializable.CustomCompoundSerializable;
+using static TORLAFEN.API.UI.OrderDraftSerializable.CustomCompoundSerializable;
 
 namespace TORLAFEN.API.UI
 {

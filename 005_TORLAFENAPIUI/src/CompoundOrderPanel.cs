@@ -17,6 +17,8 @@ namespace TORLAFEN.API.UI
 	using TORLAFEN.UI.Actions;
 	using Action = TORLAFEN.UI.Actions.Action;
 	using TORLAFEN.API.UI.Classes;
+	using Order = TORLAFEN.API.Order;
+	using Contract = TORLAFEN.API.Contract;
 
 	#endregion
 

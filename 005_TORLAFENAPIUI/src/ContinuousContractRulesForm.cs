@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BRIRETO.Filtering.Filters;
-using BRIRETO.Filtering.Relations;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.ContinuousContracts;
@@ -13,7 +12,6 @@ using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;
-using TORLAFEN.UI.View.Filters;
 using Resources=TORLAFEN.UI.Resources;
 using Tools=TORLAFEN.Tools;
 

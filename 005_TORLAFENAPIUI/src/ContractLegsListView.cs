@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using BRIRETO.Filtering;
-using BRIRETO.Filtering.Expressions;
 using BRIRETO.Filtering.Fields;
 using TORLAFEN.UI.View;
 

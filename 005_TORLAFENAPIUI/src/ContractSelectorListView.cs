@@ -1,5 +1,5 @@
 using TORLAFEN.UI.View;
-using TORLAFEN.API.UI.Global;
+using static TORLAFEN.API.UI.Global;
 
 namespace TORLAFEN.API.UI
 {

@@ -16,6 +16,7 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Classes;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.Layout;
+using IContainer = System.ComponentModel.IContainer;
 
 namespace TORLAFEN.API.UI
 {

@@ -1,5 +1,5 @@
 using TORLAFEN.API.Bases;
-using TORLAFEN.API.TORLAFENClient;
+using static TORLAFEN.API.TORLAFENClient;
 using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.API.UI

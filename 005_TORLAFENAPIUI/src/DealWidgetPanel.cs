@@ -11,9 +11,7 @@ namespace TORLAFEN.API.UI
 	using TORLAFEN;
 	using TORLAFEN.API;
 	using TORLAFEN.UI;
-	using TORLAFEN.UI.Forex;
 	using TORLAFEN.UI.Layout;
-	using TORLAFEN.UI.Controls.Charts;
 	using TORLAFEN.API.UI.Controls.DealWidget;
 
 	[ForexPanel]

@@ -8,7 +8,6 @@ using System.Threading;
 
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.UI.Docking;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI.Controls.DealWidget;
 

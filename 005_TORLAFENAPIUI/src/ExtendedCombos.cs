@@ -1,6 +1,5 @@
 using TORLAFEN.API;
 using TORLAFEN.Strategies;
-using TORLAFEN.TradingMonitor;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;

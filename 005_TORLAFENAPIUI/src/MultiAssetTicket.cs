@@ -7,13 +7,11 @@ using TORLAFEN.Strategies;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.UI.Docking;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.Utils;
 using TORLAFEN.API.UI.Controls.OrderTicket;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.Plugins;
 
 namespace TORLAFEN.API.UI
 {
@@ -418,7 +416,7 @@ namespace TORLAFEN.API.UI
             {
                 Console.WriteLine("Price available for: " + contract.Symbol);
                 StopResolvePrice(contract);
-                BeginInvoke(new Action<Contract>(OnPriceAvailable), contract);
+                BeginInvoke(new System.Action<Contract>(OnPriceAvailable), contract);
             }
         }
 

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Xml;
 
 using TORLAFEN.UI.Layout;
-using Garlano.GUI.ContractSelector;
-using API.Book;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.API.UI.Dialogs;
 using TORLAFEN.UI;

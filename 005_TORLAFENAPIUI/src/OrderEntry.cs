@@ -12,20 +12,16 @@ using System.Xml;
 using BRIRETO.CommLib;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.Data;
-using TORLAFEN.Data.Messages;
 using TORLAFEN.Strategies;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.UI.Grids;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.UI.ToolStrips;
 using TORLAFEN.UI.View;
 using TORLAFEN.Utils;
 using Tools = TORLAFEN.Tools;
-using CompoundLeg = TORLAFEN.API.CompoundLeg;
 using Contract = TORLAFEN.API.Contract;
 using OrderDraft = TORLAFEN.API.OrderDraft;
 using OrderType = TORLAFEN.Data.OrderType;
-using TORLAFEN.MessageLog;
+using IContainer = System.ComponentModel.IContainer;
 
 #endregion
 

@@ -3,7 +3,6 @@ namespace TORLAFEN.API.UI
 	using System;
 	using System.Windows.Forms;
 	using TORLAFEN.API.Bases;
-	using TORLAFEN.API.Orders;
 	using TORLAFEN.Data;
 	using TORLAFEN.UI;
 

@@ -5,7 +5,6 @@ namespace TORLAFEN.API.UI
   using BRIRETO.Filtering.Filters;
   using TORLAFEN.API.UI.Views;
   using TORLAFEN.Data;
-  using TORLAFEN.Threading;
   using TORLAFEN.UI;
   using TORLAFEN.UI.View;
 

@@ -11,8 +11,6 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.View;
 using Action=TORLAFEN.UI.Actions.Action;
 using EventArgs=TORLAFEN.UI.EventArgs;
-using Global=TORLAFEN.UI.Global;
-using Point=TORLAFEN.Data.Point;
 
 namespace TORLAFEN.API.UI
 {

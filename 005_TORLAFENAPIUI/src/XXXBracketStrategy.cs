@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using BRIRETO.OrderStrategies;
-using BRIRETO.OrderStrategies.OrderActions;
 using TORLAFEN.Strategy;
 using TORLAFEN.UI;
 

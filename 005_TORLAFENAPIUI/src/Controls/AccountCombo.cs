@@ -1,6 +1,5 @@
 using BRIRETO.Filtering.Filters;
 using TORLAFEN.API.UI.Views;
-using TORLAFEN.Singleton_Classes;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;
 

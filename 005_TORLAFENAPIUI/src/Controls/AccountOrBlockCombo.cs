@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TORLAFEN;
-using TORLAFEN.Math.Fractions;
-using TORLAFEN.Collections;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;

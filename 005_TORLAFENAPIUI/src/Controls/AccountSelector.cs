@@ -5,8 +5,6 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI;
 using BRIRETO.CommLib;
 using System.Linq;
-using TORLAFEN.API.Filtering;
-using TORLAFEN.UI.ViewTools;
 
 namespace TORLAFEN.API.UI.Controls
 {

@@ -1,5 +1,4 @@
 using BRIRETO.Filtering.Filters;
-using TORLAFEN.Singleton_Classes;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;
 

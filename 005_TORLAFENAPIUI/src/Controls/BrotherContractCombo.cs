@@ -3,10 +3,7 @@ using System.Windows.Forms;
 using TORLAFEN;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.Math.Fractions;
 using BRIRETO.Filtering.Filters;
-using TORLAFEN.Math;
-using TORLAFEN.Math.Sets;
 using TORLAFEN.UI.View;
 using TORLAFEN.API;
 

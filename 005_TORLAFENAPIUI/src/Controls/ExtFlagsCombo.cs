@@ -1,4 +1,3 @@
-using BRIRETO.Extensions;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using TORLAFEN.API.UI.Tools;
 
 namespace TORLAFEN.API.UI.Controls
 {

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using TORLAFEN.API.Strings;
+using static TORLAFEN.API.Strings;
 namespace TORLAFEN.API.UI.Controls
 {
 	public class KiloNumberEditor: UserControl

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
-using TORLAFEN.API.UI.Tools;
 using System.Drawing;
 using TORLAFEN.Data;
-using TORLAFEN.API.UI.Properties;
 
 namespace TORLAFEN.API.UI.Controls
 {

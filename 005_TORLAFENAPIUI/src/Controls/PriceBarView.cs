@@ -1,6 +1,5 @@
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.API.UI.Quotes;
 
 namespace TORLAFEN.API.UI.Controls {
     /// <summary>

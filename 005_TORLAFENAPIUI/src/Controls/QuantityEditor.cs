@@ -4,11 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using BRIRETO.Filtering.Model.Policies;
 using TORLAFEN.API;
-using TORLAFEN.API.Strings;
-using TORLAFEN.Filtering.Model;
-using TORLAFEN.Singleton_Classes;
+using static TORLAFEN.API.Strings;
 using TORLAFEN.UI.Classes;
 using TORLAFEN.UI.Controls;
 

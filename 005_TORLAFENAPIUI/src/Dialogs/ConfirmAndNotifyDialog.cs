@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using TORLAFEN.API.UI.Alerts;
-using TORLAFEN.API.UI.Global;
+using static TORLAFEN.API.UI.Global;
 using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI.Dialogs

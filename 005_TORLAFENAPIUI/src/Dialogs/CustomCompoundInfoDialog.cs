@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using TORLAFEN.API.UI.Properties;
 using TORLAFEN.Strategies;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;

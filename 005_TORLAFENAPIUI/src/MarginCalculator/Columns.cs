@@ -1,14 +1,12 @@
 using System;
 using TORLAFEN.UI.View;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.UI.View.Cells;
 using System.Drawing;
 using System.Windows.Forms;
 using Drawing = System.Drawing;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.Plugins;
-using Cells = TORLAFEN.UI.View.Cells;
 using TORLAFEN.API.UI.Panels;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace TORLAFEN.API.UI.MarginCalculator
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 
-using TORLAFEN.Config;
 using TORLAFEN.UI;
 using AData = TORLAFEN.Data;
 

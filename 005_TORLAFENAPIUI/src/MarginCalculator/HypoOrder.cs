@@ -4,7 +4,6 @@ using BRIRETO.Filtering.Fields;
 using TORLAFEN.API.MarginCalculator;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
-using TORLAFEN.UI.FilterModel;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI.MarginCalculator

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 
-using TORLAFEN.Config;
 using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI.MarginCalculator

@@ -1,5 +1,3 @@
-using TORLAFEN.UI.FilterModel;
-using TORLAFEN.UI.Entitlements;
 using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.API.UI.MarginCalculator

@@ -13,6 +13,7 @@ using TORLAFEN.API.UI.Controls;
 using Action = TORLAFEN.UI.Actions.Action;
 using TORLAFEN.API;
 using ListView = System.Windows.Forms.ListView;
+using MoneyFormatter = TORLAFEN.API.UI.Views.MoneyFormatter;
 
 namespace TORLAFEN.API.UI.MarginCalculator
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using TORLAFEN.API.UI.ExtLists;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
@@ -10,6 +9,8 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using Action = TORLAFEN.UI.Actions.Action;
+using SplitContainer = System.Windows.Forms.SplitContainer;
+using MoneyFormatter = TORLAFEN.API.UI.Views.MoneyFormatter;
 
 namespace TORLAFEN.API.UI.MarginCalculator
 {

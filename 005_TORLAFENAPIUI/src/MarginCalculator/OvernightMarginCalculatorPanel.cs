@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using TORLAFEN.Data;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Data;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.API.MarginCalculator;
 using API = TORLAFEN.API;

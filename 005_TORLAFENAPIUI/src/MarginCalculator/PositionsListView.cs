@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using TORLAFEN.UI.View;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.Plugins;
-using BRIRETO.Sorting;
 
 namespace TORLAFEN.API.UI.MarginCalculator
 {

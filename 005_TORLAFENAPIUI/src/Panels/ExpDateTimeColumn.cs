@@ -1,7 +1,5 @@
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.Sorters;
 using TORLAFEN.API.UI.Controls.OptionsChain;
-using TORLAFEN.MathStuff;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI.Panels

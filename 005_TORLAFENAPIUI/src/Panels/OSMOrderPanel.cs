@@ -5,7 +5,6 @@ using TORLAFEN;
 using TORLAFEN.API.Bases;
 using TORLAFEN.API.OSM;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.API.UI.Controls.OrderEditParams;
 using TORLAFEN.API.UI.Controls.OrderTicket;
 using TORLAFEN.API.UI.Dialogs;
 using TORLAFEN.UI;

@@ -15,6 +15,8 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using TORLAFEN.API;
+using FontStyle = System.Drawing.FontStyle;
+using OptionsChainListView = TORLAFEN.API.UI.Controls.OptionsChain.OptionsChainListView;
 
 namespace TORLAFEN.API.UI.Panels
 {

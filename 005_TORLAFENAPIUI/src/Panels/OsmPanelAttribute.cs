@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using TORLAFEN.API;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.Config;
 
 namespace TORLAFEN.API.UI.Panels
 {

@@ -1,7 +1,4 @@
 using System.Windows.Forms;
-using TORLAFEN.API.VenueDepth;
-using TORLAFEN.Setting.Constants;
-using TORLAFEN.MathStuff;
 using TORLAFEN.Data;
 
 namespace TORLAFEN.API.UI.Panels

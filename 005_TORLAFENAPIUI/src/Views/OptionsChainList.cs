@@ -1,8 +1,7 @@
 using TORLAFEN.API.UI.Classes;
 using TORLAFEN.UI.View;
-using TORLAFEN.API.UI.Global;
+using static TORLAFEN.API.UI.Global;
 
-using Ts = TORLAFEN.API.UI.Strings;
 
 namespace TORLAFEN.API.UI.Views
 {

@@ -1,8 +1,3 @@
-using TORLAFEN.API.OptionsChain;
-using TORLAFEN.UI.Columns.WinForms;
-using TORLAFEN.UI.Configuration;
-using TORLAFEN.UI.Constant;
-using TORLAFEN.UI.Delegates;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI.View.Column;
 using System;

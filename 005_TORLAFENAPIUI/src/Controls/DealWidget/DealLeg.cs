@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using TORLAFEN.UI;
-using TORLAFEN.UI.Chart;
 using TORLAFEN.Data;
 using TORLAFEN.API;
 

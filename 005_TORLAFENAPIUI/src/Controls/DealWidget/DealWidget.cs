@@ -6,11 +6,12 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using TORLAFEN.API.Bases;
-using TORLAFEN.API.TORLAFENClient;
-using TORLAFEN.API.Strings;
+using static TORLAFEN.API.TORLAFENClient;
+using static TORLAFEN.API.Strings;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace TORLAFEN.API.UI.Controls.DealWidget
 {

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;
-using TORLAFEN.UI.Interfaces;
 using TORLAFEN.UI;
 using Contract = TORLAFEN.API.Contract;
 

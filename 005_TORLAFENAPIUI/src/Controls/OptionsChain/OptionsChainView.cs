@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BRIRETO.Filtering.Fields;
 using TORLAFEN.UI.View;
-using TORLAFEN.UI.View.Interfaces;
 
 namespace TORLAFEN.API.UI.Controls.OptionsChain
 {

@@ -1,12 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using TORLAFEN.BL;
 using TORLAFEN.Data;
-using TORLAFEN.Communication;
 using TORLAFEN.UI.Classes;
-using TORLAFEN.Structures;
-using TORLAFEN.API.Interfaces;
 #region CSHARP_SAMPLE_USING
 using TORLAFEN.API;
 #endregion

@@ -1,4 +1,3 @@
-using TORLAFEN.Coordinates;
 using TORLAFEN.Data;
 using System;
 using System.ComponentModel;

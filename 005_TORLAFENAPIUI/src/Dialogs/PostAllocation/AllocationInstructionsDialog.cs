@@ -11,9 +11,9 @@ using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Drawing;
 using TORLAFEN.UI.View;
 using System.Drawing;
+using SplitContainer = System.Windows.Forms.SplitContainer;
 
 #endregion
 

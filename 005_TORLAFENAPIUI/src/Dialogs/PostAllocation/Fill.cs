@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using TORLAFEN.API.UI.Global;
+using static TORLAFEN.API.UI.Global;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;

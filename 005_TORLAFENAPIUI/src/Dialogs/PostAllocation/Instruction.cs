@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using BRIRETO.Filtering.Fields;
-using TORLAFEN.API.UI.Global;
+using static TORLAFEN.API.UI.Global;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
+using MoneyFormatter = TORLAFEN.API.UI.Views.MoneyFormatter;
 
 namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 {

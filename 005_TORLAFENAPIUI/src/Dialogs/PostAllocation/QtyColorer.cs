@@ -4,10 +4,7 @@ using TORLAFEN.API.UI.Controls;
 using System.Collections.Generic;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Reports;
 using BRIRETO.CommLib;
-using TORLAFEN.UI.ViewTools;
-using TORLAFEN.API.Filtering;
 using System.Drawing;
 
 namespace TORLAFEN.API.UI.Dialogs.PostAllocation

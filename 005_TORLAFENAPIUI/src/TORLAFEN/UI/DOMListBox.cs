@@ -10,6 +10,7 @@ using System.Runtime.InteropServices ;
 using BRIRETO.CommLib ;
 using TORLAFEN.UI ;
 using TORLAFEN.API ;
+using IContainer = System.ComponentModel.IContainer;
 
 namespace TORLAFEN.UI
 {
