@@ -60,8 +60,8 @@ namespace TORLAFEN.API.UI
               TORLAFEN.API.SymbolLookupCriteria slc = CreateServerCriteria(Criteria.Or);
               // The Or branch reuses the main search text so both branches search the same string.
               slc.SearchText = this._lastRequest.SearchText;
-              this._lastRequest.AdditionalExpression = new SymbolLookupExpression(
-                  SymbolLookupOperator.Or, (SimpleSymbolLookupCriteria) slc);
+              this._lastRequest.AdditionalExpression = new SymbolLookupExpression
+                  { Operator = SymbolLookupOperator.Or, Operand = slc.ToData() };
           }
           // Cached server results are dropped so a new search does not merge with the last one.
           _lastList.Clear();

@@ -285,7 +285,7 @@ namespace TORLAFEN.UI
 				switch( lastCol )
 				{
 					case DOMColumn.None:
-                        info.Column = ShowVolumeHistogram && HistogramPosition == HistogramPosition.LeftOfAll && !histRight ? DOMColumn.Histogram : DOMColumn.BuyOrder ;
+                        info.Column = ShowVolumeHistogram && HistogramPosition == HistogramPosition.Left && !histRight ? DOMColumn.Histogram : DOMColumn.BuyOrder ;
 						break ;
 
 					case DOMColumn.BuyOrder:
