@@ -721,7 +721,7 @@ namespace TORLAFEN.API.UI
         private Button btnAddAll;
         private SplitContainer splitContainer1;
         private Button btnRemoveAll;
-        private TORLAFEN.UI.View.AccountListView lvAccounts;
+        private TORLAFEN.API.UI.AccountListView lvAccounts;
 
         private void InitializeComponent()
         {
@@ -733,7 +733,7 @@ namespace TORLAFEN.API.UI
             this.btnCancel = new System.Windows.Forms.Button();
             this.panel2 = new System.Windows.Forms.Panel();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-            this.lvAccounts = new TORLAFEN.UI.View.AccountListView();
+            this.lvAccounts = new TORLAFEN.API.UI.AccountListView();
             this.btnRemoveAll = new System.Windows.Forms.Button();
             this.btnAddAll = new System.Windows.Forms.Button();
             this.btnDeleteItem = new System.Windows.Forms.Button();

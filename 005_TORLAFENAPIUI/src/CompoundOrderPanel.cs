@@ -19,6 +19,7 @@ namespace TORLAFEN.API.UI
 	using TORLAFEN.API.UI.Classes;
 	using Order = TORLAFEN.API.Order;
 	using Contract = TORLAFEN.API.Contract;
+	using TORLAFEN.API.UI.Controls;
 
 	#endregion
 
@@ -985,7 +986,7 @@ namespace TORLAFEN.API.UI
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.Resources.ComponentResourceManager resources = new System.Resources.ComponentResourceManager(typeof(CompoundOrderPanel));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompoundOrderPanel));
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.label5 = new System.Windows.Forms.Label();
 			this.qtyCombo = new TORLAFEN.API.UI.Controls.QuantityEditor();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Filters;
 
 namespace TORLAFEN.API.UI.Controls
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Filters;
 
 namespace TORLAFEN.API.UI.Controls
 {
@@ -20,7 +21,7 @@ namespace TORLAFEN.API.UI.Controls
         public ContractExtList(Filter<Contract> filter)
             : base(filter)
         {
-            m_Comparer = TORLAFEN.UI.Singleton<KeyComparer<Contract, ContractSortKey>>.Instance;
+            m_Comparer = TORLAFEN.Singleton<KeyComparer<Contract, ContractSortKey>>.Instance;
             if (TORLAFENClient.Global != null)
             {
                 // Unhooked in Dispose; otherwise the client keeps this list alive and reloads it

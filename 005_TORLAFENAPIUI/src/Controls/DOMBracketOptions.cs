@@ -296,7 +296,7 @@ namespace TORLAFEN.API.UI.Controls
             this.peDown = new TORLAFEN.API.UI.Controls.PriceEditBox();
             this.lbFactor2 = new System.Windows.Forms.Label();
             this.peUp = new TORLAFEN.API.UI.Controls.PriceEditBox();
-            this._typeSelector = new TORLAFEN.API.UI.Controls.PriceEditorTypeSelector(this.components);
+            this._typeSelector = new TORLAFEN.API.UI.PriceEditorTypeSelector(this.components);
             this.gbMain.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -1,4 +1,5 @@
 using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Filters;
 
 namespace TORLAFEN.API.UI.Panels
 {

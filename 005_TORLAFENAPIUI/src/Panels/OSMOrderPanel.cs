@@ -716,7 +716,7 @@ namespace TORLAFEN.API.UI.Panels
 			this.templatesComboBox = new System.Windows.Forms.ComboBox();
 			this.label1 = new System.Windows.Forms.Label();
 			this.ticketContainer = new System.Windows.Forms.Panel();
-			this.assetTypeCombo = new TORLAFEN.UI.Controls.AssetClassCombo();
+			this.assetTypeCombo = new TORLAFEN.API.UI.AssetClassCombo();
 			this.orderTimeEditor = new TORLAFEN.API.UI.Controls.OrderTimeEditor();
 			this.osmParamsEditor = new TORLAFEN.API.UI.Controls.OSMParamsEditor();
 			((System.ComponentModel.ISupportInitialize)(this.actionList)).BeginInit();
@@ -887,7 +887,7 @@ namespace TORLAFEN.API.UI.Panels
 			this.assetTypeCombo.FormattingEnabled = true;
 			resources.ApplyResources(this.assetTypeCombo, "assetTypeCombo");
 			this.assetTypeCombo.Name = "assetTypeCombo";
-			this.assetTypeCombo.SelectedValue = TORLAFEN.API.AssetPolicyType.Futures;
+			this.assetTypeCombo.SelectedValue = TORLAFEN.API.UI.AssetPolicyType.Futures;
 			this.assetTypeCombo.SelectedIndexChanged += new System.EventHandler(this.assetTypeCombo_SelectedIndexChanged);
 			// 
 			// orderTimeEditor

@@ -105,8 +105,8 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 			this.contractCombo.Enabled = true;
 			this.UpdatePriceControlsVisibility((Data.OrderType)(-1));
 			this.orderTypeCombo.Enabled = this.orderFlagsCombo.Enabled = true;
-			this.orderTypeCombo.ExcludeItems = TORLAFEN.UI.Enum<Data.OrderType>.GetValues();
-			this.orderFlagsCombo.ExcludeItems = TORLAFEN.UI.Enum<Data.OrderFlags>.GetValues();
+			this.orderTypeCombo.ExcludeItems = TORLAFEN.Enum<Data.OrderType>.GetValues();
+			this.orderFlagsCombo.ExcludeItems = TORLAFEN.Enum<Data.OrderFlags>.GetValues();
 		}
 
 		public override void SetModifyOrderMode(Order modifyingOrder)
@@ -137,7 +137,7 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 		public override void SetOsmAlgo(IAlgo algo)
 		{
 			// init order types combo
-			List<Data.OrderType> orderTypes = new List<Data.OrderType>(TORLAFEN.UI.Enum<Data.OrderType>.GetValues());
+			List<Data.OrderType> orderTypes = new List<Data.OrderType>(TORLAFEN.Enum<Data.OrderType>.GetValues());
 			if (algo != null && algo.OrderTypes != null)
 			{
 				orderTypes.Clear();
@@ -147,19 +147,19 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 			// Excluded items are all values minus the allowed ones. When algo or its list is null,
 			// nothing is excluded. If the algo allows only Market and Limit, every other type is
 			// excluded.
-			this.orderTypeCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.UI.Enum<Data.OrderType>.GetValues(), orderTypes);
+			this.orderTypeCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.Enum<Data.OrderType>.GetValues(), orderTypes);
 			// Picks the first remaining item, guarded for an empty list.
 			if (this.orderTypeCombo.Items.Count > 0) this.orderTypeCombo.SelectedIndex = 0;
 
 			// init order flags combo
-			List<Data.OrderFlags> orderFlags = new List<Data.OrderFlags>(TORLAFEN.UI.Enum<Data.OrderFlags>.GetValues());
+			List<Data.OrderFlags> orderFlags = new List<Data.OrderFlags>(TORLAFEN.Enum<Data.OrderFlags>.GetValues());
 			if (algo != null && algo.OrderFlags != null)
 			{
 				orderFlags.Clear();
 				orderFlags.AddRange(algo.OrderFlags);
 			}
 
-			this.orderFlagsCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.UI.Enum<Data.OrderFlags>.GetValues(), orderFlags);
+			this.orderFlagsCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.Enum<Data.OrderFlags>.GetValues(), orderFlags);
 			if (this.orderFlagsCombo.Items.Count > 0) this.orderFlagsCombo.SelectedIndex = 0;
 		}
 

@@ -718,7 +718,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 			this.chbAPS = new System.Windows.Forms.CheckBox();
 			this.lbAllocStatus = new System.Windows.Forms.Label();
 			this.lbOrderStatus = new System.Windows.Forms.Label();
-			this.lvFills = new TORLAFEN.API.UI.Dialogs.FillListView();
+			this.lvFills = new TORLAFEN.API.UI.Dialogs.PostAllocation.FillListView();
 			this.splitContainer1 = new System.Windows.Forms.SplitContainer();
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.sbtnLoadDefault = new TORLAFEN.UI.SplitButton();
@@ -729,7 +729,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 			this.lowAcctLowPriceToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
 			this.btSplit = new System.Windows.Forms.Button();
 			this.btnReset = new System.Windows.Forms.Button();
-			this.lvAllocations = new TORLAFEN.API.UI.Dialogs.InstructionListView();
+			this.lvAllocations = new TORLAFEN.API.UI.Dialogs.PostAllocation.InstructionListView();
 			this.btDeleteTemplate = new System.Windows.Forms.Button();
 			this.btSaveTemplate = new System.Windows.Forms.Button();
 			this.label3 = new System.Windows.Forms.Label();
