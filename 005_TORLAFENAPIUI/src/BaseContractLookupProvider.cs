@@ -12,7 +12,7 @@ namespace TORLAFEN.API.UI
     /// </summary>
     class BaseContractLookupProvider : ILookupProvider<BaseContract>
     {
-        SymbolLookupCriteria _lastRequest;
+        TORLAFEN.API.SymbolLookupCriteria _lastRequest;
         private List<BaseContract> _lastList = new List<BaseContract>();
         private Action<IEnumerable<BaseContract>> _lookupResultAvailableCallback;
         private List<BaseContract> _favContracts;
@@ -65,7 +65,7 @@ namespace TORLAFEN.API.UI
 
             // Keeping this object lets replies be matched by ID; replies to older requests are
             // ignored.
-            _lastRequest = new SymbolLookupCriteria() { Mode = Data.SymbolLookupMode.AllResults, ByBaseContractsOnly = true, SearchText = Criteria.SearchText, DesiredResultCount = _maxRecords, ContractGroup = Criteria.ContractGroup, Exchange = Criteria.Exchange, ContractType = Criteria.ContractType };
+            _lastRequest = new TORLAFEN.API.SymbolLookupCriteria() { Mode = Data.SymbolLookupMode.AllResults, ByBaseContractsOnly = true, SearchText = Criteria.SearchText, DesiredResultCount = _maxRecords, ContractGroup = Criteria.ContractGroup, Exchange = Criteria.Exchange, ContractType = Criteria.ContractType };
             if (Criteria.ContractKinds != null)
             {
                 _lastRequest.ContractKinds.AddRange(Criteria.ContractKinds);
@@ -100,7 +100,7 @@ namespace TORLAFEN.API.UI
             DoRequest();
         }
 
-        private void Global_OnSymbolLookupReceived(SymbolLookupCriteria symbolLookup, ContractList contracts)
+        private void Global_OnSymbolLookupReceived(TORLAFEN.API.SymbolLookupCriteria symbolLookup, ContractList contracts)
         {
             // Drops replies to superseded requests, replies after StopRequireLookup, and replies
             // with no callback set.

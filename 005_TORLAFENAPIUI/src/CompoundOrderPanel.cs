@@ -222,7 +222,7 @@ namespace TORLAFEN.API.UI
 		    _ticketUpdateMonitor = new TicketUpdateMonitor(this, ticketChanged);
 		}
 
-		protected override void OnToolBarVisibleChanged(bool visible)
+		protected internal override void OnToolBarVisibleChanged(bool visible)
 		{
 			RefreshButtons();
 		}
@@ -291,7 +291,7 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			// Every subscription made here is undone in OnHide, so a hidden panel does not react
@@ -313,7 +313,7 @@ namespace TORLAFEN.API.UI
 			rbBuy.Focus();
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			ExtSendOrder -= this.Hub.SendOrder;
 			this.Hub.SelectedOrder.OnPropertyChanged -= ShowOrder;

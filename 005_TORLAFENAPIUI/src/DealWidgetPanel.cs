@@ -103,13 +103,13 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnShow() {
+		protected internal override void OnShow() {
 			base.OnShow();
 			// Registration is tied to visibility and undone in OnHide before the base call.
 			DealWidgetsManager.Instance.RegisterWidget(Widget);
 		}
 
-		protected override void OnHide() {
+		protected internal override void OnHide() {
 			DealWidgetsManager.Instance.UnregisterWidget(Widget);
 			base.OnHide();
 		}

@@ -72,7 +72,7 @@ namespace TORLAFEN.API.UI
                     AttachWidget(widget);
             }
         }
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             // An empty panel has nothing to register, so any pending contract is turned into a
@@ -87,7 +87,7 @@ namespace TORLAFEN.API.UI
         /// <summary>
         /// Tiles stop receiving updates while the panel is hidden; OnShow registers them again.
         /// </summary>
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
             DealWidgetsManager.Instance.UnregisterWidgets(Widgets);

@@ -244,7 +244,7 @@ namespace TORLAFEN.API.UI
         /// OnFirstShown runs once per instance, before the base show and before subscriptions
         /// start. AssertShowStatus throws if show runs twice without a hide between them.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             if (!_isFirstShown)
             {
@@ -282,7 +282,7 @@ namespace TORLAFEN.API.UI
         /// The unsubscribe order mirrors OnShow. AssertHideStatus throws if the ticket is hidden
         /// without being shown.
         /// </summary>
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             if (_orderEntry != null)
             {

@@ -170,12 +170,12 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnToolBarVisibleChanged(bool visible)
+		protected internal override void OnToolBarVisibleChanged(bool visible)
 		{
 			pnlBottomButtons.Visible = !visible;
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
             base.OnShow();
             Hub.SelectedContract.OnPropertyChanged += SelectedHubContractChanged;
@@ -186,7 +186,7 @@ namespace TORLAFEN.API.UI
                 entry.IsAccountOrBlockReadOnly = false;
 		}
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             Hub.SelectedContract.OnPropertyChanged -= SelectedHubContractChanged;
             ExtSendOrder -= Hub.SendOrder;

@@ -148,11 +148,11 @@ namespace TORLAFEN.API.UI
                 Ticket.UpdateMaxQty(i);
             }
         }
-        protected override void OnToolBarVisibleChanged(bool visible)
+        protected internal override void OnToolBarVisibleChanged(bool visible)
         {
             pnlBottomButtons.Visible = !visible;
         }
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             Hub.SelectedContract.OnPropertyChanged += SelectedHubContractChanged;
@@ -174,7 +174,7 @@ namespace TORLAFEN.API.UI
                 }
             }
         }
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             Hub.SelectedContract.OnPropertyChanged -= SelectedHubContractChanged;
             ExtSendOrder -= this.Hub.SendOrder;

@@ -28,13 +28,13 @@ namespace TORLAFEN.API.UI {
 			if (_LastActivePanel == null || _LastActivePanel.IsDisposed)
 				_LastActivePanel = this;
 		}
-		protected override void OnShow() {
+		protected internal override void OnShow() {
 			base.OnShow();
 			Hub.Instance.SelectedOrder.OnPropertyChanged += SelectedOrder_OnPropertyChanged;
 			if (_LastActivePanel == this)
 				ListView.List.Load(Hub.Instance.SelectedOrder.Value);
 		}
-		protected override void OnHide() {
+		protected internal override void OnHide() {
 			Hub.Instance.SelectedOrder.OnPropertyChanged -= SelectedOrder_OnPropertyChanged;
 			base.OnHide();
 		}

@@ -148,7 +148,7 @@ namespace TORLAFEN.API.UI
                 cbType.SelectedIndex = 0;
         }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             if (_disposing) return;
@@ -167,7 +167,7 @@ namespace TORLAFEN.API.UI
             UpdateSelectors(true);
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
             if (_disposing) return;
@@ -217,7 +217,7 @@ namespace TORLAFEN.API.UI
             }
         }
 
-        protected override void OnToolBarVisibleChanged(bool visible)
+        protected internal override void OnToolBarVisibleChanged(bool visible)
         {
             base.OnToolBarVisibleChanged(visible);
             if (Ticket != null)

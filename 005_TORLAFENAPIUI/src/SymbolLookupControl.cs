@@ -7,6 +7,10 @@ namespace TORLAFEN.API.UI
   using TORLAFEN.Data;
   using TORLAFEN.UI;
   using TORLAFEN.UI.View;
+  using Contract = TORLAFEN.API.Contract;
+  using BaseContract = TORLAFEN.API.BaseContract;
+  using Exchange = TORLAFEN.API.Exchange;
+  using ContractGroup = TORLAFEN.API.ContractGroup;
 
   /// <summary>
   /// Lookup source that merges favourite contracts with server search results, trimmed to a maximum

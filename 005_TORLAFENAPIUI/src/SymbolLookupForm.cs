@@ -10,7 +10,6 @@ using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.View;
 using Action=TORLAFEN.UI.Actions.Action;
-using EventArgs=TORLAFEN.UI.EventArgs;
 
 namespace TORLAFEN.API.UI
 {

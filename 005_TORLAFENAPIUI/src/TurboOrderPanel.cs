@@ -163,7 +163,7 @@ namespace TORLAFEN.API.UI
             orderTypeCombo.ExcludeItems = _excludeOrderTypes;
         }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             Hub.SelectedContract.OnPropertyChanged += new TrackedProperty<TORLAFEN.API.Contract>.OnPropertyChangedEvent(SelectedContract_Changed);
@@ -211,7 +211,7 @@ namespace TORLAFEN.API.UI
             }));
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             // A new delegate over the same method and target removes the handler added in OnShow.
             Hub.SelectedContract.OnPropertyChanged -= new TrackedProperty<TORLAFEN.API.Contract>.OnPropertyChangedEvent(SelectedContract_Changed);

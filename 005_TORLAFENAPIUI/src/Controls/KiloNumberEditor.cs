@@ -76,7 +76,7 @@ namespace TORLAFEN.API.UI.Controls
 		{
 			// Text that does not parse leaves the value unchanged, and UpdateText then overwrites
 			// it with the last valid value.
-			long? val = KiloNumberFormatter.Parse(nudValue.Text);
+			long? val = Strings.KiloNumberFormatter.Parse(nudValue.Text);
 			if (val.HasValue)
 				SetValue(val.Value);
 			UpdateText();
@@ -100,7 +100,7 @@ namespace TORLAFEN.API.UI.Controls
 		}
 		void UpdateText()
 		{
-			nudValue.Text = KiloNumberFormatter.Format(value);
+			nudValue.Text = Strings.KiloNumberFormatter.Format(value);
 		}
 		void nudValue_Leave(object sender, EventArgs e)
 		{

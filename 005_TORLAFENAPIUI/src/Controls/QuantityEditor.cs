@@ -202,7 +202,7 @@ namespace TORLAFEN.API.UI.Controls
             {
                 int value = (int)e.ListItem;
                 if (value != 0)
-                    e.Value = KiloNumberFormatter.Format(value);
+                    e.Value = Strings.KiloNumberFormatter.Format(value);
                 else
                     e.Value = ZeroItemName;
                 return;
@@ -223,13 +223,13 @@ namespace TORLAFEN.API.UI.Controls
 
         private void ApplyValue(int value)
         {
-            var s = KiloNumberFormatter.Format(value);
+            var s = Strings.KiloNumberFormatter.Format(value);
 
             if (this.Text != s)
             {
                 // Clamping runs after the text is updated, so an out-of-range value is written and
                 // then replaced by MaxValue.
-                this.Text = value == 0 && ZeroItem ? ZeroItemName : KiloNumberFormatter.Format(value);
+                this.Text = value == 0 && ZeroItem ? ZeroItemName : Strings.KiloNumberFormatter.Format(value);
                 this.SelectionStart = this.Text.Length;
                 this.SelectionLength = 0;                
             }

@@ -7,7 +7,7 @@ using TORLAFEN.UI;
 namespace TORLAFEN.API.UI.Dialogs
 {
     /// <summary>
-    /// Edits the confirmation and pop-up settings held in GlobalConfig.
+    /// Edits the confirmation and pop-up settings held in Global.GlobalConfig.
     /// </summary>
     public class ConfirmAndNotifyDialog : DialogBase
     {
@@ -51,21 +51,21 @@ namespace TORLAFEN.API.UI.Dialogs
             // When hidden, the box still loads and saves its value, so the stored setting passes
             // through unchanged.
             cbcNewCompoundOrder.Visible = CustomCompoundOrderPanelAttribute.IsAccessible();
-            cbcNewOrder.Checked = GlobalConfig.Alerts.ConfirmationOrder;
-            cbcNewCompoundOrder.Checked = GlobalConfig.Alerts.ConfirmationCustomCompoundOrder;
-            cbcModifyOrder.Checked = GlobalConfig.Alerts.ConfirmationModify;
-            cbcCancelOrder.Checked = GlobalConfig.Alerts.CancelOrder;
-            cbcExitAtMarket.Checked = GlobalConfig.Alerts.ExitAtMkt;
-            cbcClearTurboOrders.Checked = GlobalConfig.Alerts.ConfirmationClearTurbo;
+            cbcNewOrder.Checked = Global.GlobalConfig.Alerts.ConfirmationOrder;
+            cbcNewCompoundOrder.Checked = Global.GlobalConfig.Alerts.ConfirmationCustomCompoundOrder;
+            cbcModifyOrder.Checked = Global.GlobalConfig.Alerts.ConfirmationModify;
+            cbcCancelOrder.Checked = Global.GlobalConfig.Alerts.CancelOrder;
+            cbcExitAtMarket.Checked = Global.GlobalConfig.Alerts.ExitAtMkt;
+            cbcClearTurboOrders.Checked = Global.GlobalConfig.Alerts.ConfirmationClearTurbo;
 
-            cbnNewFill.Checked = GlobalConfig.AlertPresentations[EventType.FillReceived].Level == PresentationLevel.PopupMessage;
+            cbnNewFill.Checked = Global.GlobalConfig.AlertPresentations[EventType.FillReceived].Level == PresentationLevel.PopupMessage;
             // One box covers two events. It shows as checked if either event pops up, and OK
             // writes the same level to both. For example, ModifyFailed set to popup and
             // CancelFailed set to none become popup for both.
-            cbnModifyOrCancelFailed.Checked = GlobalConfig.AlertPresentations[EventType.ModifyFailed].Level == PresentationLevel.PopupMessage ||
-                                              GlobalConfig.AlertPresentations[EventType.CancelFailed].Level == PresentationLevel.PopupMessage; 
-            cbnOrderRejected.Checked = GlobalConfig.AlertPresentations[EventType.OrderRejected].Level == PresentationLevel.PopupMessage;
-            cbnVisibleOrdersOnly.Checked = GlobalConfig.Alerts.VisibleOrdersOnlyNotification;
+            cbnModifyOrCancelFailed.Checked = Global.GlobalConfig.AlertPresentations[EventType.ModifyFailed].Level == PresentationLevel.PopupMessage ||
+                                              Global.GlobalConfig.AlertPresentations[EventType.CancelFailed].Level == PresentationLevel.PopupMessage; 
+            cbnOrderRejected.Checked = Global.GlobalConfig.AlertPresentations[EventType.OrderRejected].Level == PresentationLevel.PopupMessage;
+            cbnVisibleOrdersOnly.Checked = Global.GlobalConfig.Alerts.VisibleOrdersOnlyNotification;
         }
 
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
@@ -75,23 +75,23 @@ namespace TORLAFEN.API.UI.Dialogs
             // title-bar close leave GlobalConfig untouched.
             if (DialogResult == DialogResult.OK)
             {
-                GlobalConfig.Alerts.ConfirmationOrder = cbcNewOrder.Checked;
-                GlobalConfig.Alerts.ConfirmationCustomCompoundOrder = cbcNewCompoundOrder.Checked;
-                GlobalConfig.Alerts.ConfirmationModify = cbcModifyOrder.Checked;
-                GlobalConfig.Alerts.CancelOrder = cbcCancelOrder.Checked;
-                GlobalConfig.Alerts.ExitAtMkt = cbcExitAtMarket.Checked;
-                GlobalConfig.Alerts.ConfirmationClearTurbo = cbcClearTurboOrders.Checked;
+                Global.GlobalConfig.Alerts.ConfirmationOrder = cbcNewOrder.Checked;
+                Global.GlobalConfig.Alerts.ConfirmationCustomCompoundOrder = cbcNewCompoundOrder.Checked;
+                Global.GlobalConfig.Alerts.ConfirmationModify = cbcModifyOrder.Checked;
+                Global.GlobalConfig.Alerts.CancelOrder = cbcCancelOrder.Checked;
+                Global.GlobalConfig.Alerts.ExitAtMkt = cbcExitAtMarket.Checked;
+                Global.GlobalConfig.Alerts.ConfirmationClearTurbo = cbcClearTurboOrders.Checked;
                 
                 // An unchecked box writes None. Any level other than PopupMessage shows as
                 // unchecked, so after OK it becomes None.
-                GlobalConfig.AlertPresentations[EventType.FillReceived].Level = cbnNewFill.Checked ? 
+                Global.GlobalConfig.AlertPresentations[EventType.FillReceived].Level = cbnNewFill.Checked ? 
                     PresentationLevel.PopupMessage : PresentationLevel.None;
-                GlobalConfig.AlertPresentations[EventType.CancelFailed].Level =
-                GlobalConfig.AlertPresentations[EventType.ModifyFailed].Level = cbnModifyOrCancelFailed.Checked ?
+                Global.GlobalConfig.AlertPresentations[EventType.CancelFailed].Level =
+                Global.GlobalConfig.AlertPresentations[EventType.ModifyFailed].Level = cbnModifyOrCancelFailed.Checked ?
                     PresentationLevel.PopupMessage : PresentationLevel.None;
-                GlobalConfig.AlertPresentations[EventType.OrderRejected].Level = cbnOrderRejected.Checked ?
+                Global.GlobalConfig.AlertPresentations[EventType.OrderRejected].Level = cbnOrderRejected.Checked ?
                     PresentationLevel.PopupMessage : PresentationLevel.None;
-                GlobalConfig.Alerts.VisibleOrdersOnlyNotification = cbnVisibleOrdersOnly.Checked;
+                Global.GlobalConfig.Alerts.VisibleOrdersOnlyNotification = cbnVisibleOrdersOnly.Checked;
             }
         }
 

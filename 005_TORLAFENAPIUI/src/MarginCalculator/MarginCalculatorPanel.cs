@@ -80,7 +80,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
         private HypoPositionExtList List { get { return lvPositions.List; } }
         private HypoOrderExtList OrderList { get { return lvOrders.List; } }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             TORLAFENClient.Global.OnMarginCalculationCompleted += Global_OnMarginCalculationCompleted;
@@ -182,7 +182,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
                 OrderList.Add(new HypoOrder(c) { Enabled = enabled, Qty = qty, Side = side });
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             // The lists are written back into Current before hiding, because Current is the field
             // that gets serialized with the panel.

@@ -39,7 +39,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
 			SwitchPortfolioCompare( false );
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			// Subscribed on show and removed on hide, so only a visible panel reacts to results
@@ -51,7 +51,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
 			this.mcpCalculator.Apply( Current );
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			this.mcpCalculator.Store( Current );
 			API.TORLAFENClient.Global.OnLoginComplete -= new OnLoginCompleteEvent( Global_OnLoginComplete );

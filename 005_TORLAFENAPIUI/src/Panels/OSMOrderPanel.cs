@@ -202,7 +202,7 @@ namespace TORLAFEN.API.UI.Panels
         /// and order reach the panel. ClearPanel and RefreshAlgoList then start the view with no
         /// modifying order.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -218,7 +218,7 @@ namespace TORLAFEN.API.UI.Panels
             assetTypeCombo.Select();
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
 

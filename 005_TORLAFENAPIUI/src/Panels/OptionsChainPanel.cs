@@ -227,7 +227,7 @@ namespace TORLAFEN.API.UI.Panels
 
         const string EmptyTag = "Empty";
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             if (!DesignMode)
@@ -249,7 +249,7 @@ namespace TORLAFEN.API.UI.Panels
             }
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             timer.Stop();
             UnSubscribePrices();

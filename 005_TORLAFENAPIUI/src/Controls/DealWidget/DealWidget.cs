@@ -311,7 +311,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             {
                 strings = MetalQties;
             }
-            return TORLAFEN.Tools.ToArray(TORLAFEN.Tools.Convert<string, int>(strings, bq => (int)KiloNumberFormatter.Parse(bq).Value));
+            return TORLAFEN.Tools.ToArray(TORLAFEN.Tools.Convert<string, int>(strings, bq => (int)Strings.KiloNumberFormatter.Parse(bq).Value));
         }
 
         private void UpdateQtyEditor()
@@ -489,7 +489,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             var avgPrice = position.Net.Price;
             lbPos.Text = volume != 0
                              ? string.Format("{0}@{1}",
-                                             KiloNumberFormatter.Format(volume),
+                                             Strings.KiloNumberFormatter.Format(volume),
                                              Global.GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, avgPrice))
                              : "";
             // A flat position leaves the text empty and still colors it black.

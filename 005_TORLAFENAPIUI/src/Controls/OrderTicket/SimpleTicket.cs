@@ -11,6 +11,7 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
   using TORLAFEN.UI.Classes;
   using TORLAFEN.Data;
   using TORLAFEN.API.Bases;
+  using Contract = TORLAFEN.API.Contract;
   
 
   public class SimpleTicket : SimpleTicketBase

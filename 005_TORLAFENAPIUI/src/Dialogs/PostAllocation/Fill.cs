@@ -7,7 +7,6 @@ using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
-using GlobalConfig = TORLAFEN.API.UI.Global.GlobalConfig;
 
 namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 {
@@ -127,7 +126,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 
     public override String ToString()
     {
-      return Contract == null ? Price.ToString() : GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, Price);
+      return Contract == null ? Price.ToString() : Global.GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, Price);
     }
 
     public override bool Equals(Object obj)
