@@ -192,7 +192,7 @@ namespace TORLAFEN.API.UI
 
             if (Global.GlobalConfig.ShowAllocBlockExternalTradesWarning)
                 MessageDialog.Alert(FindForm(), Resources.Localize("If trading into a block account and using Trading Strategy Manager or AutoX, the order quantity must match the block's total quantity, otherwise unexpected allocation may occur."),
-                    "Information", () => Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false, "Don't show this again");
+                    "Information", () => Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false, "Don't show this again", null, false, false);
 
             if (invalidBlock == null)
                 TORLAFENClient.Global.SubmitAllocationBlocks(abList);                    

@@ -11,6 +11,7 @@ using TORLAFEN.API.UI.Panels;
 using TORLAFEN.Data;
 using TORLAFEN.Strategies;
 using static TORLAFEN.API.UI.OrderDraftSerializable.CustomCompoundSerializable;
+using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI
 {

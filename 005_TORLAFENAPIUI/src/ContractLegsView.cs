@@ -10,7 +10,7 @@ namespace TORLAFEN.API.UI
 		{
 			// Two columns per leg: the quantity and the symbol of the leg's contract.
 			AddColumns(
-				new Column<int>("Qty", LegField<int>.Quantity),
+				new Column<int>("Qty", delegate (Leg leg){return leg.Quantity;}),
 				new Column<string>("Symbol", delegate (Leg leg){return leg.Contract.Symbol;})
 			);
 		}

@@ -265,7 +265,7 @@ namespace TORLAFEN.API.UI
 			InitializeControls();
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			Hub.Instance.SelectedOrder.OnPropertyChanged += ShowOrder;
@@ -315,7 +315,7 @@ namespace TORLAFEN.API.UI
 			accountSelector.AssetPolicyType = _uiAssetClass;
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			Hub.Instance.SelectedOrder.OnPropertyChanged -= ShowOrder;
 			TORLAFENClient.Global.OnPriceChanged -= GlobalOnPriceChanged;

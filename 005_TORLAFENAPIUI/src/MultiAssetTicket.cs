@@ -472,6 +472,14 @@ namespace TORLAFEN.API.UI
         /// </summary>
         internal virtual int LegCount { get { return -1; } }
 
+        /// <summary>
+        /// Puts the contract into the given 1-based leg. OrderEntry.SetLeg calls it only for legs up
+        /// to LegCount, so a ticket without legs (LegCount -1) is never asked.
+        /// </summary>
+        internal virtual void SetLegContract(int leg, Contract contract)
+        {
+        }
+
         protected int GetExtQty(QuantityExtEditor quantityExtEditor, OrderDraftSerializable draft)
         {
             return GetExtQty(quantityExtEditor, draft.ResolvedContract, draft.Type, draft.Price, draft.Price2);
@@ -510,7 +518,7 @@ namespace TORLAFEN.API.UI
             }
             // Option prices are scaled by 100 before dividing, so amount 1000 at an option price
             // of 2.5 gives floor(1000 / 250) = 4.
-            if (AssetClassConditions.GetPolicy(contract).Type == AssetPolicyType.Option)
+            if (AssetClassConditions.GetPolicy(contract).Type == AssetPolicyType.EquityOptions)
                 priceForOrder *= 100;
             // A zero or negative price returns 0 instead of dividing, so a missing price never
             // yields an infinite or negative quantity.

@@ -57,5 +57,17 @@ namespace TORLAFEN.API
 		{
 			return GetEnumerator();
 		}
+
+		/// <summary>Moves the item at this index one place up or down; at either end nothing moves.</summary>
+		public void Move(int index, bool up)
+		{
+			int target = up ? index - 1 : index + 1;
+			if (index < 0 || index >= items.Count || target < 0 || target >= items.Count)
+				return;
+			AllocationBlockItem item = items[index];
+			items[index] = items[target];
+			items[target] = item;
+			Renumber();
+		}
 	}
 }

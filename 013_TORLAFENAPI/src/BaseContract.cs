@@ -79,5 +79,20 @@ namespace TORLAFEN.API
 		{
 			get { return Symbol; }
 		}
+
+		/// <summary>The factor an option's strike is multiplied by to be shown.</summary>
+		public double StrikeDisplayFactor { get { return Item.StrikeDisplayFactor; } }
+
+		/// <summary>Named properties of the product beyond its fields; one not given reads as null.</summary>
+		public PropertyTable Properties { get; } = new PropertyTable();
+
+		public class PropertyTable : Dictionary<string, string>
+		{
+			public new string this[string name]
+			{
+				get { string value; return TryGetValue(name, out value) ? value : null; }
+				set { base[name] = value; }
+			}
+		}
 	}
 }

@@ -9,19 +9,12 @@ namespace TORLAFEN.API.UI.Controls
     /// </summary>
     public class ContractExtList : ExtList<Contract>
     {
-        /// <summary>
-        /// Cache shared by all instances: the last unfiltered source and the list built from it.
-        /// </summary>
-        static IEnumerable<Contract> m_LoadedSource = null;
-        static List<Contract> m_LoadedList = null;
-
         public ContractExtList(): this(ExtList<Contract>.NoFilter)
         {
         }
         public ContractExtList(Filter<Contract> filter)
-            : base(filter)
+            : base(filter, TORLAFEN.Singleton<KeyComparer<Contract, ContractSortKey>>.Instance)
         {
-            m_Comparer = TORLAFEN.Singleton<KeyComparer<Contract, ContractSortKey>>.Instance;
             if (TORLAFENClient.Global != null)
             {
                 // Unhooked in Dispose; otherwise the client keeps this list alive and reloads it
@@ -37,7 +30,7 @@ namespace TORLAFEN.API.UI.Controls
             base.Dispose();
         }
 
-        public override void Reload()
+        public new void Reload()
         {
             if (TORLAFENClient.Global != null)
             {
@@ -49,30 +42,12 @@ namespace TORLAFEN.API.UI.Controls
                     // all contracts.
                     List<Contract> contracts = PrefContracts.Instance != null ? PrefContracts.Instance.GetContracts() : null;
                     if (contracts != null && contracts.Count > 0)
-                        m_Source = contracts;
+                        Load(contracts);
                     else
-                        m_Source = TORLAFENClient.Global.Contracts;
+                        Load(TORLAFENClient.Global.Contracts);
+                    return;
                 }
                 base.Reload();
-            }
-        }
-
-        public override void Load(IEnumerable<Contract> list)
-        {
-            // Unfiltered lists over the same source share one cached list instead of rebuilding
-            // it.
-            if (m_LoadedSource == list && Filter == ExtList<Contract>.NoFilter)
-            {
-                m_List = m_LoadedList;
-                return;
-            }
-            m_List = new List<Contract>();
-            base.Load(list);
-            // Filtered results depend on the filter, so only unfiltered loads are cached.
-            if (Filter == ExtList<Contract>.NoFilter)
-            {
-                m_LoadedSource = list;
-                m_LoadedList = m_List;
             }
         }
         void Global_OnLoginComplete()

@@ -24,7 +24,7 @@ namespace TORLAFEN.API.UI.Controls
 			this.UpdateAssetClass(AssetClassConditions.GetPolicy(contract), excludeItems);
 		}
 
-		public void UpdateAssetClass(AssetClassConditions.IAssetPolicy assetPolicy, OrderType[] excludeItems)
+		public void UpdateAssetClass(AssetClassConditions.IAssetPolicy assetPolicy, params OrderType[] excludeItems)
 		{
 			if (excludeItems == null)
 				throw new System.ArgumentNullException("excludeItems");

@@ -445,5 +445,25 @@ namespace TORLAFEN.UI.View
                     File.WriteAllText(dialog.FileName, writer.ToString());
             }
         }
+
+        /// <summary>
+        /// Raised when the left mouse button clicks an item, with the item's object.
+        /// </summary>
+        public event Action<T> ItemClicked;
+
+        protected virtual void OnItemClicked(T item)
+        {
+            ItemClicked?.Invoke(item);
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            if (e.Button != MouseButtons.Left)
+                return;
+            ListViewItem hit = GetItemAt(e.X, e.Y);
+            if (hit != null && hit.Index >= 0 && hit.Index < _list.Count)
+                OnItemClicked(_list[hit.Index]);
+        }
     }
 }

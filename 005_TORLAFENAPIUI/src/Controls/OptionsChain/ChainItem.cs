@@ -34,9 +34,9 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 			get
 			{
 				if (this.CallContract != null)
-					return this.CallContract.Strike;
+					return (float)this.CallContract.Strike;
 				if (this.PutContract != null)
-					return this.PutContract.Strike;
+					return (float)this.PutContract.Strike;
 				return 0f;
 			}
 		}
