@@ -13,9 +13,9 @@ namespace TORLAFEN.API.UI
       // The panel is accessible only when all three account properties are exactly "1"; any other
       // value or absent setting hides it.
       return
-        Global.Properties["CustomCompounds"] == "1" &&
-        Global.Properties["Options"] == "1" &&
-        Global.Properties["Compounds"] == "1";
+        TORLAFENClient.Global.Properties["CustomCompounds"] == "1" &&
+        TORLAFENClient.Global.Properties["Options"] == "1" &&
+        TORLAFENClient.Global.Properties["Compounds"] == "1";
     }
   }
 }

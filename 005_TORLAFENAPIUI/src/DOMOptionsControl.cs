@@ -9,6 +9,7 @@ namespace TORLAFEN.API.UI {
 	using TORLAFEN.API.UI.Controls;
 	using TORLAFEN.UI;
 	using Action = TORLAFEN.UI.Actions.Action;
+	using System.Linq;
 
 	/// <summary>
 	/// Summary description for DOMOptionsControl.

@@ -247,7 +247,7 @@ namespace TORLAFEN.API.UI
             TORLAFEN.API.Contract torlafenContract;
             SymbolLookupCriteria criteria = new SymbolLookupCriteria();
             criteria.ContractKinds = new List<ContractKind> { ContractKind.Base, ContractKind.Currency };
-            torlafenContract = MarketSelectionDialog.SelectContract(criteria);
+            torlafenContract = SymbolLookupForm.LookupSymbol(string.Empty, null, criteria);
 
             if (torlafenContract != null)
                 CreateWidget(torlafenContract);

@@ -141,7 +141,7 @@ namespace TORLAFEN.API.UI {
 			if(Changed != null) Changed(control, EventArgs.Empty);
 		}
 
-		public void SetContextMenuHolders(Control[] contextMenuHolders) {
+		public void SetContextMenuHolders(params Control[] contextMenuHolders) {
 			foreach(var holder in contextMenuHolders) {
 				holder.ContextMenuStrip = contextMenu;
 			}

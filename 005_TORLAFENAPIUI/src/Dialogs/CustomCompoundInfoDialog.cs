@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using TORLAFEN.Strategies;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
+using TORLAFEN.Strategies.Properties;
 
 namespace TORLAFEN.API.UI.Dialogs
 {

@@ -15,11 +15,6 @@ using FontStyle = System.Drawing.FontStyle;
 
 namespace TORLAFEN.API.UI.Controls.DealWidget
 {
-    /// <summary>
-    /// Carries the wanted size and the minimum size to the host.
-    /// </summary>
-    public delegate void RequireNewSizeHandler(Size size, Size minSize);
-    
     public class DealWidget : UserControl
     {
         private const int MinBracketWidth = 70;
@@ -469,7 +464,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             if (lvDOM.Visible)
             {
                 var oldWidth = GetDomWidth();
-                lvDOM.List.Reload(Contract, ShowVWAP ? FxDomEntryExtList.DomMode.VWAP : FxDomEntryExtList.DomMode.FIFO);
+                lvDOM.List.Reload(Contract, ShowVWAP ? FxDomEntryExtList.DomMode.VWAP : FxDomEntryExtList.DomMode.Basic);
                 var newWidth = GetDomWidth();
                 if (oldWidth < newWidth)
                 {
@@ -1194,7 +1189,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             {
                 ContractKinds = kinds,
             };
-            var newContract = MarketSelectionDialog.SelectContract(criteria);
+            var newContract = SymbolLookupForm.LookupSymbol(string.Empty, null, criteria);
             ChangeContractTo(newContract);
         }
 
