@@ -10,7 +10,8 @@ using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.UI.Panels;
 using TORLAFEN.Data;
 using TORLAFEN.Strategies;
-using OrderDraftSerializable.CustomCompoundSerializable;
+using static TORLAFEN.API.UI.OrderDraftSerializable.CustomCompoundSerializable;
+using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI
 {

@@ -8,7 +8,6 @@ using System.Threading;
 
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.UI.Docking;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI.Controls.DealWidget;
 
@@ -73,7 +72,7 @@ namespace TORLAFEN.API.UI
                     AttachWidget(widget);
             }
         }
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             // An empty panel has nothing to register, so any pending contract is turned into a
@@ -88,7 +87,7 @@ namespace TORLAFEN.API.UI
         /// <summary>
         /// Tiles stop receiving updates while the panel is hidden; OnShow registers them again.
         /// </summary>
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
             DealWidgetsManager.Instance.UnregisterWidgets(Widgets);
@@ -248,7 +247,7 @@ namespace TORLAFEN.API.UI
             TORLAFEN.API.Contract torlafenContract;
             SymbolLookupCriteria criteria = new SymbolLookupCriteria();
             criteria.ContractKinds = new List<ContractKind> { ContractKind.Base, ContractKind.Currency };
-            torlafenContract = MarketSelectionDialog.SelectContract(criteria);
+            torlafenContract = SymbolLookupForm.LookupSymbol(string.Empty, null, criteria);
 
             if (torlafenContract != null)
                 CreateWidget(torlafenContract);

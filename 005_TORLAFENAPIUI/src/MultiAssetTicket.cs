@@ -7,13 +7,11 @@ using TORLAFEN.Strategies;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.UI.Docking;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.Utils;
 using TORLAFEN.API.UI.Controls.OrderTicket;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.Plugins;
 
 namespace TORLAFEN.API.UI
 {
@@ -246,7 +244,7 @@ namespace TORLAFEN.API.UI
         /// OnFirstShown runs once per instance, before the base show and before subscriptions
         /// start. AssertShowStatus throws if show runs twice without a hide between them.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             if (!_isFirstShown)
             {
@@ -284,7 +282,7 @@ namespace TORLAFEN.API.UI
         /// The unsubscribe order mirrors OnShow. AssertHideStatus throws if the ticket is hidden
         /// without being shown.
         /// </summary>
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             if (_orderEntry != null)
             {
@@ -418,7 +416,7 @@ namespace TORLAFEN.API.UI
             {
                 Console.WriteLine("Price available for: " + contract.Symbol);
                 StopResolvePrice(contract);
-                BeginInvoke(new Action<Contract>(OnPriceAvailable), contract);
+                BeginInvoke(new System.Action<Contract>(OnPriceAvailable), contract);
             }
         }
 
@@ -474,6 +472,14 @@ namespace TORLAFEN.API.UI
         /// </summary>
         internal virtual int LegCount { get { return -1; } }
 
+        /// <summary>
+        /// Puts the contract into the given 1-based leg. OrderEntry.SetLeg calls it only for legs up
+        /// to LegCount, so a ticket without legs (LegCount -1) is never asked.
+        /// </summary>
+        internal virtual void SetLegContract(int leg, Contract contract)
+        {
+        }
+
         protected int GetExtQty(QuantityExtEditor quantityExtEditor, OrderDraftSerializable draft)
         {
             return GetExtQty(quantityExtEditor, draft.ResolvedContract, draft.Type, draft.Price, draft.Price2);
@@ -512,7 +518,7 @@ namespace TORLAFEN.API.UI
             }
             // Option prices are scaled by 100 before dividing, so amount 1000 at an option price
             // of 2.5 gives floor(1000 / 250) = 4.
-            if (AssetClassConditions.GetPolicy(contract).Type == AssetPolicyType.Option)
+            if (AssetClassConditions.GetPolicy(contract).Type == AssetPolicyType.EquityOptions)
                 priceForOrder *= 100;
             // A zero or negative price returns 0 instead of dividing, so a missing price never
             // yields an infinite or negative quantity.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using TORLAFEN.API.UI.ExtLists;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
@@ -10,6 +9,8 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using Action = TORLAFEN.UI.Actions.Action;
+using SplitContainer = System.Windows.Forms.SplitContainer;
+using MoneyFormatter = TORLAFEN.API.UI.Views.MoneyFormatter;
 
 namespace TORLAFEN.API.UI.MarginCalculator
 {
@@ -79,7 +80,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
         private HypoPositionExtList List { get { return lvPositions.List; } }
         private HypoOrderExtList OrderList { get { return lvOrders.List; } }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             TORLAFENClient.Global.OnMarginCalculationCompleted += Global_OnMarginCalculationCompleted;
@@ -181,7 +182,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
                 OrderList.Add(new HypoOrder(c) { Enabled = enabled, Qty = qty, Side = side });
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             // The lists are written back into Current before hiding, because Current is the field
             // that gets serialized with the panel.

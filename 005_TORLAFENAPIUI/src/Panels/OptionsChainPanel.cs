@@ -15,6 +15,8 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using TORLAFEN.API;
+using FontStyle = System.Drawing.FontStyle;
+using OptionsChainListView = TORLAFEN.API.UI.Controls.OptionsChain.OptionsChainListView;
 
 namespace TORLAFEN.API.UI.Panels
 {
@@ -225,7 +227,7 @@ namespace TORLAFEN.API.UI.Panels
 
         const string EmptyTag = "Empty";
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             if (!DesignMode)
@@ -247,7 +249,7 @@ namespace TORLAFEN.API.UI.Panels
             }
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             timer.Stop();
             UnSubscribePrices();
