@@ -1,5 +1,4 @@
 using TORLAFEN;
-using CommLib;
 using TORLAFEN.Strategies;
 using TORLAFEN.Data;
 

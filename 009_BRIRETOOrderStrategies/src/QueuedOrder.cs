@@ -1,7 +1,6 @@
 using TORLAFEN;
 using TORLAFEN.Strategies;
 using TORLAFEN.Data;
-using CommLib;
 
 namespace BRIRETO.OrderStrategies
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using BRIRETO.Commlib.v86;
 using BRIRETO.OrderStrategies;
 using BRIRETO.OrderStrategies.OrderActions;
 using TORLAFEN.API;

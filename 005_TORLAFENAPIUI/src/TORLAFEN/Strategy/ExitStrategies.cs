@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using BRIRETO.OrderStrategies;
+using OrderActions = BRIRETO.OrderStrategies.OrderActions;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;

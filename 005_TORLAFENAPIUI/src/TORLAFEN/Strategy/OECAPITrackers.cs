@@ -1,8 +1,6 @@
 using TORLAFEN.Data;
-using TORLAFEN.API.Bases;
-using TORLAFEN.API;
 
-namespace TORLAFEN.Strategy
+namespace BRIRETO.OrderStrategies
 {
 	/// <summary>
 	/// Base class for objects that watch client events until their condition completes, then call
@@ -10,34 +8,63 @@ namespace TORLAFEN.Strategy
 	/// </summary>
 	public abstract class ConditionTracker
 	{
-		protected readonly StrategyContext Context;
-		protected abstract void Stop();
-		
-		public ConditionTracker (StrategyContext context)
+		private IStrategyContext _context;
+
+		/// <summary>
+		/// The context whose events are watched; a new context moves the subscriptions to it.
+		/// </summary>
+		public IStrategyContext Context
 		{
-			Context=context;
+			get { return _context; }
+			set
+			{
+				if (_context == value) return;
+				if (_context != null && !IsStopped) Unhook(_context);
+				_context = value;
+				if (_context != null && !IsStopped) Hook(_context);
+			}
+		}
+
+		protected bool IsStopped { get; private set; }
+
+		protected abstract void Hook(IStrategyContext context);
+		protected abstract void Unhook(IStrategyContext context);
+
+		/// <summary>
+		/// Ends tracking; a second call does nothing.
+		/// </summary>
+		public virtual void Stop()
+		{
+			if (IsStopped) return;
+			IsStopped = true;
+			if (_context != null) Unhook(_context);
+		}
+
+		public ConditionTracker (IStrategyContext context)
+		{
+			_context=context;
 		}
 	}
 	
 	public class OrderTracker: ConditionTracker
 	{
 		protected readonly string OrderName;
-		public delegate bool OrderEvent(StrategyContext context, Order order);
+		public delegate bool OrderEvent(IStrategyContext context, IStrategyOrder order);
 		
 		/// <summary>
 		/// Each handler returns true to end tracking.
 		/// </summary>
 		public event OrderEvent Changed, Filled, Stopped;
 		
-		protected Order Order
+		protected IStrategyOrder Order
 		{
 			get
 			{
-				return Context[OrderName];
+				return Context == null ? null : Context[OrderName];
 			}
 		}
 		
-		public OrderTracker (StrategyContext context, string orderName, 
+		public OrderTracker (IStrategyContext context, string orderName, 
 		 OrderEvent changed, OrderEvent filled, OrderEvent stopped): base(context)
 		{
 			OrderName=orderName;
@@ -45,59 +72,81 @@ namespace TORLAFEN.Strategy
 			Filled=filled;
 			Stopped=stopped;
 			
-			// These subscriptions keep the tracker alive through the global client until Stop
-			// removes them.
-			TORLAFENClient.Global.OnOrderStateChanged+=new OnOrderStateChangedEvent(Global_OnOrderStateChanged);
-			TORLAFENClient.Global.OnCommandUpdated+=new OnCommandUpdatedEvent(Global_OnCommandUpdated);
-			TORLAFENClient.Global.OnOrderFilled+=new OnOrderFilledEvent(Global_OnOrderFilled);
-			TORLAFENClient.Global.OnLoginComplete+=new OnLoginCompleteEvent(Global_OnLoginComplete);
+			// These subscriptions keep the tracker alive through the context until Stop removes
+			// them.
+			if (context != null)
+				Hook(context);
 			
 			// The current state is checked at once, so an order that is already final stops
 			// immediately.
-			if ((Changed!=null)&&(Changed(Context, Order)))
+			var order = Order;
+			if ((order!=null)&&(Changed!=null)&&(Changed(Context, order)))
 				Stop();
 		}
 
-		private void Global_OnLoginComplete()
+		protected override void Hook(IStrategyContext context)
+		{
+			context.OnOrderStateChanged+=Context_OnOrderStateChanged;
+			context.OnOrderCommandUpdated+=Context_OnOrderCommandUpdated;
+			context.OnOrderFilled+=Context_OnOrderFilled;
+			context.OnOrderReloaded+=Context_OnOrderReloaded;
+		}
+
+		protected override void Unhook(IStrategyContext context)
+		{
+			context.OnOrderFilled-=Context_OnOrderFilled;
+			context.OnOrderCommandUpdated-=Context_OnOrderCommandUpdated;
+			context.OnOrderStateChanged-=Context_OnOrderStateChanged;
+			context.OnOrderReloaded-=Context_OnOrderReloaded;
+		}
+
+		/// <summary>
+		/// The tracked order, when the event is about it.
+		/// </summary>
+		private IStrategyOrder Tracked(IStrategyOrder order)
+		{
+			var tracked = Order;
+			return (IsStopped || order == null || tracked == null || tracked.ID != order.ID) ? null : tracked;
+		}
+
+		private void Context_OnOrderReloaded(IStrategyOrder order)
 		{
 			// After a reconnect the order is reloaded, and both the state and the fills are
 			// re-evaluated.
-			Context.Reload(OrderName);
-			bool fire = (Changed!=null) && Changed(Context, Order);
-			if ((Order!=null)&&(Order.Fills.Count>0))
-			 fire &= (Filled!=null)&&Filled(Context, Order);
+			var tracked = Tracked(order);
+			if (tracked == null) return;
+			bool fire = (Changed!=null) && Changed(Context, tracked);
+			if (tracked.FilledQuantity>0)
+			 fire &= (Filled!=null)&&Filled(Context, tracked);
 			if (fire)
 			 Stop();
 		}
 
-		private void Global_OnCommandUpdated(Order order, Command command)
+		private void Context_OnOrderCommandUpdated(IStrategyOrder order, IOrderCommand command, IOrderVersion version)
 		{
-			if ((order==Order)&&(Changed!=null)&&(Changed(Context, order)))
+			var tracked = Tracked(order);
+			if ((tracked!=null)&&(Changed!=null)&&(Changed(Context, tracked)))
 				Stop();
 		}
 
-		private void Global_OnOrderFilled(Order order, Fill fill)
+		private void Context_OnOrderFilled(IStrategyOrder order, IFill fill)
 		{
-			if ((order==Order)&&(Filled!=null)&&(Filled(Context, order)))
+			var tracked = Tracked(order);
+			if ((tracked!=null)&&(Filled!=null)&&(Filled(Context, tracked)))
 				Stop();
 		}
 
-		private void Global_OnOrderStateChanged(Order order, OrderState osOld)
+		private void Context_OnOrderStateChanged(IStrategyOrder order)
 		{
-			if ((order==Order)&&(Changed!=null)&&(Changed(Context, order)))
+			var tracked = Tracked(order);
+			if ((tracked!=null)&&(Changed!=null)&&(Changed(Context, tracked)))
 				Stop();
 		}
 		
-		/// <summary>
-		/// Unsubscribing with new delegates works because delegate equality compares the target and
-		/// the method.
-		/// </summary>
-		protected override void Stop()
+		public override void Stop()
 		{
-			TORLAFENClient.Global.OnOrderFilled-=new OnOrderFilledEvent(Global_OnOrderFilled);
-			TORLAFENClient.Global.OnCommandUpdated-=new OnCommandUpdatedEvent(Global_OnCommandUpdated);
-			TORLAFENClient.Global.OnOrderStateChanged-=new OnOrderStateChangedEvent(Global_OnOrderStateChanged);
-			TORLAFENClient.Global.OnLoginComplete-=new OnLoginCompleteEvent(Global_OnLoginComplete);
+			if (IsStopped) return;
+			base.Stop();
 			
 			if (Stopped!=null)
 				Stopped(Context, Order);
@@ -106,33 +155,43 @@ namespace TORLAFEN.Strategy
 	
 	public class PriceTracker: OrderTracker
 	{
-		public delegate bool PriceEvent(StrategyContext context, Price price);
+		public delegate bool PriceEvent(IStrategyContext context, IQuote price);
 		public event PriceEvent PriceChanged;
+		private SubscriptionKey _subscription;
 		
-		public PriceTracker (StrategyContext context, string orderName, 
+		public PriceTracker (IStrategyContext context, string orderName, 
 		 OrderEvent changed, OrderEvent filled, OrderEvent stopped, PriceEvent priceChanged): 
 		 base(context, orderName, changed, filled, stopped)
 		{
-			// With no order, price ticks are never subscribed, although the order events from the
+			// With no order, prices are never subscribed, although the order events from the
 			// base class remain attached.
-			if (Order==null) return;
+			if (Order==null || IsStopped) return;
 			PriceChanged=priceChanged;
-			TORLAFENClient.Global.OnPriceTick+=new OnPriceChangedEvent(Global_OnPriceTick);
+			_subscription=context.SubscribePrice(Order.ContractKey);
+			context.OnPriceReceived+=Context_OnPriceReceived;
 		}
 
-		private void Global_OnPriceTick(Contract Contract, Price Price)
+		private void Context_OnPriceReceived(SubscriptionKey key, IQuote price)
 		{
-			// Only ticks for this order's contract are considered.
-			if ((Contract==Order.Contract)&&(PriceChanged!=null)&&(PriceChanged(Context, Price)))
+			// Only prices for this order's contract are considered.
+			var order = Order;
+			if (IsStopped || order==null || !Equals(key.ContractKey, order.ContractKey)) return;
+			if ((PriceChanged!=null)&&(PriceChanged(Context, price)))
 				Stop();
 		}
 		
-		protected override void Stop()
+		public override void Stop()
 		{
+			if (IsStopped) return;
 			// The base Stop runs first, so the Stopped callback is invoked before the price
 			// subscription is removed.
 			base.Stop();
-			TORLAFENClient.Global.OnPriceTick-=new OnPriceChangedEvent(Global_OnPriceTick);
+			if (_subscription != null && Context != null)
+			{
+				Context.OnPriceReceived-=Context_OnPriceReceived;
+				Context.Unsubscribe(_subscription);
+				_subscription = null;
+			}
 		}
 	}
 }

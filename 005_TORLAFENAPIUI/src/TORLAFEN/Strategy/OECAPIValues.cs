@@ -1,9 +1,6 @@
 using System;
-using TORLAFEN.Data;
-using TORLAFEN.API.Bases;
-using TORLAFEN.API;
 
-namespace TORLAFEN.Strategy
+namespace BRIRETO.OrderStrategies
 {
 	public delegate T Operation<T>(T left, T right);
 
@@ -13,8 +10,8 @@ namespace TORLAFEN.Strategy
 	/// </summary>
 	public abstract class StrategyValue<T>
 	{
-		public abstract T Get(StrategyContext context);
-		public virtual T GetSpecial(StrategyContext context) { return Get(context); }
+		public abstract T Get(IStrategyContext context);
+		public virtual T GetSpecial(IStrategyContext context) { return Get(context); }
 		
 		/// <summary>
 		/// This lets plain constants stand in wherever a StrategyValue is expected.
@@ -102,7 +99,7 @@ namespace TORLAFEN.Strategy
 			Op=op;
 		}
 		
-		public override T Get(StrategyContext context)
+		public override T Get(IStrategyContext context)
 		{
 			return Op(Left.Get(context), Right.Get(context));
 		}
@@ -117,7 +114,7 @@ namespace TORLAFEN.Strategy
 			Value=value;
 		}
 		
-		public override T Get(StrategyContext context)
+		public override T Get(IStrategyContext context)
 		{
 			return Value;
 		}
@@ -134,19 +131,19 @@ namespace TORLAFEN.Strategy
 			OrderName=order;
 		}
 		
-		public override T Get(StrategyContext context)
+		public override T Get(IStrategyContext context)
 		{
 			return Get(context[OrderName]);
 		}
 		
-		public abstract T Get(Order order);
+		public abstract T Get(IStrategyOrder order);
 	}
 	
 	public class OrderPrice: OrderValue<double>
 	{
 		public OrderPrice(string order): base(order) { }
 		
-		public override double Get(Order order)
+		public override double Get(IStrategyOrder order)
 		{
 			return order.Price;
 		}
@@ -155,12 +152,12 @@ namespace TORLAFEN.Strategy
 	{
 		public FilledPrice(string order): base(order) { }
 		
-		public override double Get(Order order)
+		public override double Get(IStrategyOrder order)
 		{
 			// With nothing filled, the current version's price is used instead of the fill
 			// average.
-			if (order.Fills.TotalQuantity<=0) return order.Versions.Current.Price;
-			return order.Fills.AvgPrice;
+			if (order.FilledQuantity<=0) return order.GetActiveVersion().Price;
+			return order.AvgFillPrice;
 		}
 	}
 	
@@ -182,7 +179,7 @@ namespace TORLAFEN.Strategy
 	{
 		public TotalQty(string order): base(order) { }
 		
-		public override int Get(Order order)
+		public override int Get(IStrategyOrder order)
 		{
 			return order.Quantity;
 		}
@@ -192,10 +189,10 @@ namespace TORLAFEN.Strategy
 	{
 		public WorkingQty(string order): base(order) { }
 		
-		public override int Get(Order order)
+		public override int Get(IStrategyOrder order)
 		{
 			// This is the quantity still unfilled.
-			return order.Quantity-order.Fills.TotalQuantity;
+			return order.Quantity-order.FilledQuantity;
 		}
 	}
 
@@ -208,15 +205,16 @@ namespace TORLAFEN.Strategy
 		/// </summary>
 		private readonly double k;
 		public FilledQty(string order): this(order, 1, false) { }
+		public FilledQty(string order, double multiplier): this(order, multiplier, false) { }
 		public FilledQty(string order, double multiplier, bool negative): base(order) 
 		{
 			k=multiplier;
 			Negative=negative;
 		}
 		
-		public override int Get(Order order)
+		public override int Get(IStrategyOrder order)
 		{
-			int qty=order.Fills.TotalQuantity;
+			int qty=order.FilledQuantity;
 			int result=(int)(qty*k);
 			if (Negative)
 				result=qty-result;
@@ -227,9 +225,9 @@ namespace TORLAFEN.Strategy
 		/// This uses the remaining unfilled quantity instead of the filled quantity, with the same
 		/// multiplier and negation rules.
 		/// </summary>
-		public override int GetSpecial (StrategyContext context)
+		public override int GetSpecial (IStrategyContext context)
 		{
-			int qty=context[OrderName].Quantity-context[OrderName].Fills.TotalQuantity;
+			int qty=context[OrderName].Quantity-context[OrderName].FilledQuantity;
 			if (!Negative)
 				return (int)(qty*k);
 			else

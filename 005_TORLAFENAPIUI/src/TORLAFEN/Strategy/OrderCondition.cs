@@ -1,7 +1,6 @@
-using TORLAFEN.API;
 using System.Xml.Serialization;
 
-namespace TORLAFEN.Strategy
+namespace BRIRETO.OrderStrategies
 {
     /// <summary>
     /// Base class to manage order state change
@@ -10,28 +9,46 @@ namespace TORLAFEN.Strategy
     {
         protected readonly string OrderName;
 
+        /// <summary>
+        /// Watches the named order while this condition waits; null once it stopped.
+        /// </summary>
+        protected OrderTracker Tracker;
+
         public OrderCondition(string name, params StrategyAction[] actions)
             : base(actions)
         {
             this.OrderName = name;
         }
 
-        public override void Execute(StrategyContext Context)
+        public override void Execute(IStrategyContext Context)
         {
-            // The tracker is not kept here; it reacts through the three callbacks below, each
-            // returning whether to drop tracking.
-            var tracker = new OrderTracker(Context, OrderName, OrderChanged, OrderFilled, Stopped);
+            // The tracker reacts through the three callbacks below, each returning whether to
+            // drop tracking.
+            Tracker = new OrderTracker(Context, OrderName, OrderChanged, OrderFilled, Stopped);
+        }
+
+        /// <summary>
+        /// The strategy stops: tracking ends and the actions not yet run are aborted.
+        /// </summary>
+        public override void Aborted(IStrategyContext context)
+        {
+            if (Tracker != null)
+            {
+                Tracker.Stop();
+                Tracker = null;
+            }
+            base.Aborted(context);
         }
 
         /// <summary>
         /// Return true if you want to remove the tracker
         /// </summary>
-        protected virtual bool OrderChanged(StrategyContext context, Order order)
+        protected virtual bool OrderChanged(IStrategyContext context, IStrategyOrder order)
         {
             return false;
         }
 
-        protected virtual bool OrderFilled(StrategyContext context, Order order)
+        protected virtual bool OrderFilled(IStrategyContext context, IStrategyOrder order)
         {
             return false;
         }
@@ -40,7 +57,7 @@ namespace TORLAFEN.Strategy
         /// Stopped returns true by default, so tracking ends when the order stops unless this is
         /// overridden.
         /// </summary>
-        protected virtual bool Stopped(StrategyContext context, Order order)
+        protected virtual bool Stopped(IStrategyContext context, IStrategyOrder order)
         {
             return true;
         }

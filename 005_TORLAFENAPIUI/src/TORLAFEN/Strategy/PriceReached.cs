@@ -1,9 +1,7 @@
 using TORLAFEN.Data;
-using TORLAFEN.API.Bases;
-using TORLAFEN.API;
 
 
-namespace TORLAFEN.Strategy
+namespace BRIRETO.OrderStrategies
 {
 	/// <summary>
 	/// Fires its actions once when the last price reaches the target, either from below or from
@@ -24,15 +22,15 @@ namespace TORLAFEN.Strategy
 			Greater=greater;
 		}
 		
-		public override void Execute(StrategyContext context)
+		public override void Execute(IStrategyContext context)
 		{
-			// The tracker subscribes itself to client events, so no reference needs to be kept
-			// here.
-			new PriceTracker(context, OrderName, OrderChanged, OrderFilled, Stopped, 
+			// The tracker subscribes itself to the context's events; it is kept so that an abort
+			// can stop it.
+			Tracker = new PriceTracker(context, OrderName, OrderChanged, OrderFilled, Stopped, 
 			 new PriceTracker.PriceEvent(CheckPrice));
 		}
 		
-		private bool CheckPrice(StrategyContext context, Price price)
+		private bool CheckPrice(IStrategyContext context, IQuote price)
 		{
 			double Target=StPrice.Get(context);
 			// With Greater set, it fires when last is at or above the target minus eps. Otherwise
@@ -46,7 +44,7 @@ namespace TORLAFEN.Strategy
 			 return false;
 		}
 		
-		protected override bool OrderChanged(StrategyContext context, Order order)
+		protected override bool OrderChanged(IStrategyContext context, IStrategyOrder order)
 		{
 			// Tracking stops once the order is final, whether filled, cancelled or rejected.
 			return order.IsFinalState;

@@ -1,7 +1,6 @@
-using TORLAFEN.API;
 using System.Collections.Generic;
 
-namespace TORLAFEN.Strategy
+namespace BRIRETO.OrderStrategies
 {
     /// <summary>
     /// A single action that can be part of the strategy actions
@@ -12,7 +11,7 @@ namespace TORLAFEN.Strategy
         /// Execute this action in the given context.
         /// </summary>
         /// <param name="Context">Strategy context</param>
-        public abstract void Execute(StrategyContext Context);
+        public abstract void Execute(IStrategyContext Context);
 
         /// <summary>
         /// Return all the orders that would have been executed by this action.
@@ -23,7 +22,7 @@ namespace TORLAFEN.Strategy
         /// </summary>
         /// <param name="Context">The context is local to the action, it is not the
         /// actual context for this action.</param>      
-        public virtual IEnumerable<OrderItem> GetOrders(StrategyContext Context)
+        public virtual IEnumerable<OrderItem> GetOrders(IStrategyContext Context)
         {
             // The default gives no orders, so actions that add nothing to PnL need not override
             // it.
@@ -33,10 +32,38 @@ namespace TORLAFEN.Strategy
         /// <summary>
         /// Internal function to return the strategy context (used in lambda expressions)
         /// </summary>
-        public StrategyContext _Execute(StrategyContext Context)
+        public IStrategyContext _Execute(IStrategyContext Context)
         {
             Execute(Context);
             return Context;
+        }
+
+        /// <summary>
+        /// The actions this one runs in turn; none by default.
+        /// </summary>
+        public virtual IEnumerable<StrategyAction> Actions
+        {
+            get { yield break; }
+        }
+
+        /// <summary>
+        /// Called when the strategy stops this action before it completed, so that it can stop
+        /// tracking; the actions it would have run are aborted with it.
+        /// </summary>
+        public virtual void Aborted(IStrategyContext Context)
+        {
+            foreach (var action in Actions)
+                action.Aborted(Context);
+        }
+
+        /// <summary>
+        /// Sends the orders this action places at the start of the strategy; by default those of
+        /// the actions it runs.
+        /// </summary>
+        public virtual void SendInitialOrders(IStrategyContext Context)
+        {
+            foreach (var action in Actions)
+                action.SendInitialOrders(Context);
         }
     }
 }

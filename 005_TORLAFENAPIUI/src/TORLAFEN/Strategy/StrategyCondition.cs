@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using TORLAFEN.API;
 
-
-namespace TORLAFEN.Strategy
+namespace BRIRETO.OrderStrategies
 {
     /// <summary>
     /// A condition, can have multiple actions to execute when conditions are met.
@@ -13,34 +11,48 @@ namespace TORLAFEN.Strategy
         /// <summary>
         /// Actions to execute when the conditions are met
         /// </summary>
-        readonly List<StrategyAction> Actions;
+        readonly List<StrategyAction> _actions;
 
 
         public StrategyCondition(params StrategyAction[] actions)
         {
             // The actions are copied, so changing the passed array later does not change this
             // condition.
-            this.Actions = new List<StrategyAction>(actions);
+            this._actions = new List<StrategyAction>(actions);
         }
 
         /// <summary>
         /// Runs every action in list order, all against the same context.
         /// </summary>
-        protected void Fire(StrategyContext context)
+        protected void Fire(IStrategyContext context)
         {
-            foreach (var action in Actions)
+            foreach (var action in _actions)
             {
                 action.Execute(context);
             }
+        }
+
+        public override IEnumerable<StrategyAction> Actions
+        {
+            get { return _actions; }
+        }
+
+        /// <summary>
+        /// The condition will not be met any more: its actions are aborted.
+        /// </summary>
+        protected void AbortActions(IStrategyContext context)
+        {
+            foreach (var action in _actions)
+                action.Aborted(context);
         }
 
         /// <summary>
         /// Orders from all actions come back in action order, run lazily as the result is
         /// enumerated.
         /// </summary>
-        public override IEnumerable<OrderItem> GetOrders(StrategyContext Context)
+        public override IEnumerable<OrderItem> GetOrders(IStrategyContext Context)
         {
-            foreach (var action in Actions)
+            foreach (var action in _actions)
             {
                 foreach (var order in action.GetOrders(Context))
                 {
