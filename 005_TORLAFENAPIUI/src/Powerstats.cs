@@ -8,11 +8,11 @@ namespace TORLAFEN.API.UI
 	}
     public class PowerstatsResult : PartialComparable<PowerstatsResult>
     {
-        public Priceangeforecast Priceangeforecast;
+        public PowerstatsMovement Priceangeforecast;
 
-        public Movementperhour Movementperhour;
+        public PowerstatsMovement Movementperhour;
 
-        public Movementperday Movementperday;
+        public PowerstatsMovement Movementperday;
     }
     /// <summary>
     /// Low and High bounds of a movement range in a Powerstats reply.
