@@ -19,6 +19,7 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
+using SplitContainer = System.Windows.Forms.SplitContainer;
 
 namespace TORLAFEN.API.UI
 {
@@ -412,7 +413,7 @@ namespace TORLAFEN.API.UI
 			return 1;
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			// Whenever the panel is shown, the spinner is raised to at least 30 even if MaxHits
@@ -428,7 +429,7 @@ namespace TORLAFEN.API.UI
 		/// Unsubscribes what OnShow subscribed, so a hidden panel neither reacts to logins nor
 		/// updates action state.
 		/// </summary>
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			actionList.Update -= actionList_Update;
 			Global.OnLoginComplete -= LoginComplete;

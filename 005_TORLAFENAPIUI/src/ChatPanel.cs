@@ -7,10 +7,8 @@ using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using System.Media;
 using System.Runtime.InteropServices;
-using TORLAFEN.Tools.Naming;
-using TORLAFEN.API.UI.Properties;
-using TORLAFEN.API.UI.Snapshots;
 using TORLAFEN.UI.Controls;
+using SplitContainer = System.Windows.Forms.SplitContainer;
 
 
 namespace TORLAFEN.API.UI
@@ -74,7 +72,7 @@ namespace TORLAFEN.API.UI
 
 
 		#region BasePanel implementation
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			if (!DesignMode && !string.IsNullOrEmpty(MessagesFont))
 			{
@@ -112,7 +110,7 @@ namespace TORLAFEN.API.UI
 			this.ActiveControl = tbMessage;
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			// Removing a freshly created delegate works because delegates compare by target and
 			// method, which pairs it with the one added in OnShow.

@@ -10,6 +10,7 @@ using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace TORLAFEN.API.UI
 {

@@ -144,7 +144,7 @@ namespace TORLAFEN.API.UI
             tabControl.SelectedIndex = 0;
         }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             TORLAFENClient.Global.OnLoginComplete += Global_OnLoginComplete;
@@ -154,7 +154,7 @@ namespace TORLAFEN.API.UI
             TrySelectFirstAvailableAccount();
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             lvOpenPositions.List.AllPricesRecived -= ReloadChart;
             TORLAFENClient.Global.OnLoginComplete -= Global_OnLoginComplete;

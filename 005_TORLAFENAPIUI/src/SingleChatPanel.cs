@@ -79,7 +79,7 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			if (!DesignMode)
 			{
@@ -110,7 +110,7 @@ namespace TORLAFEN.API.UI
 
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			TORLAFENClient.Global.OnLoginComplete -= torlafenClient_OnLoginComplete;
             if (UseMessageTemplates)

@@ -3,20 +3,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using TORLAFEN.API;
-using TORLAFEN.Notice;
-using TORLAFEN.Notice.Entries;
-using TORLAFEN.Notice.Targets;
-using TORLAFEN.API.Specifications;
-using TORLAFEN.Strategies.UI;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.UI.Layout.Forms;
 using TORLAFEN.UI.View;
 using Action = TORLAFEN.UI.Actions.Action;
 using TORLAFEN.API.Strategies;
 using TORLAFEN.API.UI.Views;
-using TORLAFEN.API.Strategies.Endeavor;
 
 namespace TORLAFEN.API.UI
 {

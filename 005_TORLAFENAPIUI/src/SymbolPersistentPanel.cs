@@ -2,25 +2,13 @@ using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using TORLAFEN.API;
-using TORLAFEN.API.Specifications;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
-using TORLAFEN.Notice;
-using TORLAFEN.OrderStrategies.UI;
-using TORLAFEN.OrderStrategies.UI.Views;
-using TORLAFEN.Strategies.UI;
-using TORLAFEN.Plugins.UI;
-using TORLAFEN.Share.Strategies.UI;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.UI.Layout.Forms;
-using TORLAFEN.UI.Toolkit;
 using Screen = TORLAFEN.UI.Layout.Screen;
 using Control = System.Windows.Forms.Control;
 using System.Windows.Forms;
-using TORLAFEN.UI.Configs.Settings;
-using TORLAFEN.UI.Configs.Settings.Application.Synchronization;
-using TORLAFEN.Tools;
-using TORLAFEN.Filtering;
+using static TORLAFEN.Tools;
 
 namespace TORLAFEN.API.UI
 {
@@ -93,7 +81,7 @@ namespace TORLAFEN.API.UI
 			get { return !string.IsNullOrEmpty(StoredSymbol) ? StoredSymbol : EmptyTag; }
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 
@@ -103,7 +91,7 @@ namespace TORLAFEN.API.UI
 			ResolveSymbol();
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			TORLAFENClient.Global.OnLoginComplete -= ResolveSymbol;
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using TORLAFEN.UI.Binding;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI;
 

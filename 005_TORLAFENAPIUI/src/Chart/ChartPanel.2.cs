@@ -4,10 +4,9 @@ using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI;
-using TORLAFEN.Charts;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
-using TORLAFEN.Chart.Tools;
+using static TORLAFEN.Chart.Tools;
 using TORLAFEN.Chart.Indicators;
 using TORLAFEN.Chart.Controls;
 using TORLAFEN.Data;
@@ -201,7 +200,7 @@ namespace TORLAFEN.API.UI.Chart
             }
         }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -412,7 +411,7 @@ namespace TORLAFEN.API.UI.Chart
             actAccount.SelectedCase = Account;
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             ViewManager.Manager.ViewAdded -= new ViewManager.ViewEvent(Manager_ViewAdded);
             ViewManager.Manager.ViewRemoved -= new ViewManager.ViewEvent(Manager_ViewRemoved);

@@ -10,15 +10,14 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI;
 using TORLAFEN.Chart.Details;
-using TORLAFEN.Chart.Drawings;
 
 using TORLAFEN.Strategy;
-using TORLAFEN.Plugins;
 
 using TORLAFEN.UI.View;
 using TORLAFEN.API.UI.Plugins;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.Strategies;
+using ContractInfo = TORLAFEN.Chart.ContractInfo;
 
 
 

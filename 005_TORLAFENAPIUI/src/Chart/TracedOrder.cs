@@ -11,6 +11,7 @@ using TORLAFEN.Chart.Expressions;
 using TORLAFEN.UI.Expressions;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.Data;
+using ContractInfo = TORLAFEN.Chart.ContractInfo;
 
 namespace TORLAFEN.API.UI.Chart
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using System.Drawing.Drawing2D;
-using System.Web.Services;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.UI;

@@ -1,5 +1,5 @@
 using System;
-using TORLAFEN.API.TORLAFENClient;
+using static TORLAFEN.API.TORLAFENClient;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI.Dialogs

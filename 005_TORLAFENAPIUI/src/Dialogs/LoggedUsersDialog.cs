@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TORLAFEN.API.TORLAFENClient;
-using TORLAFEN.API.UI.Global;
+using static TORLAFEN.API.TORLAFENClient;
+using static TORLAFEN.API.UI.Global;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 

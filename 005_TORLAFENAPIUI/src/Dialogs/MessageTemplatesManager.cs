@@ -9,7 +9,7 @@ using System.IO;
 using TORLAFEN.UI;
 
 using TORLAFEN.API.UI;
-using TORLAFEN.API.UI.Global;
+using static TORLAFEN.API.UI.Global;
 
 namespace TORLAFEN.API.UI.Dialogs
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TORLAFEN.Core.Localization;
 using TORLAFEN.Data;
 using TORLAFEN.UI.View;
 using TORLAFEN.API.Strategies;

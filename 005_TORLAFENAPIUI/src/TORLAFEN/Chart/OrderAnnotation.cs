@@ -3,6 +3,7 @@ using TORLAFEN.Chart.DrawingTools;
 using TORLAFEN.Data;
 using System;
 using System.Drawing;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Chart
 {

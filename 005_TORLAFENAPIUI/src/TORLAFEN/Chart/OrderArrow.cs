@@ -51,7 +51,7 @@ namespace TORLAFEN.Chart
             }
         }
 
-        protected override void Draw(Graphics g)
+        protected internal override void Draw(Graphics g)
         {
             var point = One;
             var size = new SizeF(12, 4);

@@ -59,7 +59,7 @@ namespace TORLAFEN.Chart
             }
         }
         
-        protected override void Draw(Graphics g)
+        protected internal override void Draw(Graphics g)
         {
             var point = One;
             // Alpha is forced to 255, so the triangle is always fully opaque whatever alpha

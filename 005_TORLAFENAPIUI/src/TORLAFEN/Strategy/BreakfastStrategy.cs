@@ -10,6 +10,10 @@ using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using TORLAFEN.Utils;
+using Contract = TORLAFEN.API.Contract;
+using Fill = TORLAFEN.API.Fill;
+using Order = TORLAFEN.API.Order;
+using Version = TORLAFEN.API.Version;
 
 
 namespace TORLAFEN.Strategy

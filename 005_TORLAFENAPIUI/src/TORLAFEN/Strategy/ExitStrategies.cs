@@ -6,6 +6,10 @@ using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
+using AllocationBlock = TORLAFEN.API.AllocationBlock;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
+using Position = TORLAFEN.API.Position;
 
 namespace TORLAFEN.Strategy
 {

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using TORLAFEN.API;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
+using Contract = TORLAFEN.API.Contract;
 
 namespace TORLAFEN.Strategy
 {

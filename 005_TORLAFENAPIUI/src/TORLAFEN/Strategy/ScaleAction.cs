@@ -5,6 +5,7 @@ using BRIRETO.OrderStrategies.OrderActions;
 using TORLAFEN.API;
 using TORLAFEN.Data;
 using P = TORLAFEN.Data;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Strategy
 {

@@ -5,6 +5,8 @@ using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using BRIRETO.OrderStrategies;
 using OrderState = TORLAFEN.Data.OrderState;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Strategy
 {

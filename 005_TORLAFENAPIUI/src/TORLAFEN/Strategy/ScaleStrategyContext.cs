@@ -1,6 +1,7 @@
 using System.Xml.Serialization;
 using TORLAFEN.API;
 using TORLAFEN.Data;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Strategy
 {

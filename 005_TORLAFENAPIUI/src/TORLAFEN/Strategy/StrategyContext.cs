@@ -4,6 +4,10 @@ using System.Linq;
 using BRIRETO.OrderStrategies;
 using TORLAFEN.API;
 using TORLAFEN.Data;
+using Contract = TORLAFEN.API.Contract;
+using Fill = TORLAFEN.API.Fill;
+using Order = TORLAFEN.API.Order;
+using Ticks = TORLAFEN.API.Ticks;
 
 namespace TORLAFEN.Strategy
 {

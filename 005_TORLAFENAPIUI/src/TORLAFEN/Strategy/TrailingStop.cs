@@ -6,6 +6,8 @@ using TORLAFEN.Strategy;
 using BRIRETO.OrderStrategies;
 using BRIRETO.OrderStrategies.OrderActions;
 using OrderState = TORLAFEN.Data.OrderState;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Strategy
 {
