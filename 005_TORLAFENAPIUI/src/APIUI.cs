@@ -728,7 +728,8 @@ namespace TORLAFEN.Strategy
 	public enum StopType
 	{
 		STP = 2,
-		TRSTP = 10
+		TRSTP = 10,
+		TRSTPLMT = 11
 	}
 
 	public enum TrailingStopMode
