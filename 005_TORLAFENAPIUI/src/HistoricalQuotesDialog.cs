@@ -64,7 +64,7 @@ namespace TORLAFEN.API.UI
 		/// Handlers are attached before Resubscribe so bars returned for the new request are not
 		/// missed.
 		/// </summary>
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			TORLAFENClient.Global.OnPriceChanged += GlobalOnPriceChanged;
@@ -76,7 +76,7 @@ namespace TORLAFEN.API.UI
 		/// Mirrors OnShow: the contract is released before handlers are detached, so a hidden panel
 		/// holds no subscription.
 		/// </summary>
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			Unsubscribe();
 			TORLAFENClient.Global.OnPriceChanged -= GlobalOnPriceChanged;

@@ -5,7 +5,6 @@ using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using TORLAFEN.UI.Layout;
-using Screen = TORLAFEN.UI.Layout.Screen;
 using Control = System.Windows.Forms.Control;
 using System.Windows.Forms;
 using static TORLAFEN.Tools;

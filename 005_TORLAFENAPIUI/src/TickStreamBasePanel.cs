@@ -72,7 +72,7 @@ namespace TORLAFEN.API.UI
 
 		#region Overrides
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 
@@ -90,7 +90,7 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			Unsubscribe();
 

@@ -512,7 +512,7 @@ namespace TORLAFEN.Chart
         /// What the object combo above the property grid offers: the profile, its series, its
         /// areas and the chart's annotation providers.
         /// </summary>
-        internal IEnumerable<EditableObject> Objects
+        protected internal virtual IEnumerable<EditableObject> Objects
         {
             get
             {

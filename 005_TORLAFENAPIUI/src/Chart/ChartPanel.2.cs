@@ -18,7 +18,6 @@ using TORLAFEN.UI.View;
 using TORLAFEN.UI.FilterEditor;
 using Action = TORLAFEN.UI.Actions.Action;
 using OrderAnnotations = TORLAFEN.Chart.OrderAnnotations;
-using DrawingObjectLabel = TORLAFEN.Chart.Common.DrawingObjectLabel;
 using PriceLine = TORLAFEN.Chart.PriceLine;
 
 namespace TORLAFEN.API.UI.Chart
@@ -115,7 +114,7 @@ namespace TORLAFEN.API.UI.Chart
         public override System.Windows.Forms.MenuStrip MenuStrip { get { return menuStrip; } }
 
         IEnumerable<EditableObject> baseObjects { get { return base.Objects; } }
-        protected override IEnumerable<EditableObject> Objects
+        protected internal override IEnumerable<EditableObject> Objects
         {
             get
             {

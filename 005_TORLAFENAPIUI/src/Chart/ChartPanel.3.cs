@@ -379,7 +379,7 @@ namespace TORLAFEN.API.UI.Chart
             {
                 if (Contract != null)
                 {
-                    PrefContract pc = TORLAFEN.Global.GlobalConfig.PrefContracts[Contract.BaseSymbol];
+                    PrefContract pc = TORLAFEN.API.UI.Global.GlobalConfig.PrefContracts[Contract.BaseSymbol];
                     if ((pc != null) && (pc.DefQuantity > 0)) return pc.DefQuantity;
                 }
                 return 1;
@@ -578,7 +578,7 @@ namespace TORLAFEN.API.UI.Chart
 
        
             tstbPos.Text = net != 0 ?
-                string.Format("{0} @ {1}", net, TORLAFEN.Global.GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, net_price)) : "0";
+                string.Format("{0} @ {1}", net, TORLAFEN.API.UI.Global.GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, net_price)) : "0";
             tstbPos.ForeColor = net >= 0 ? Color.Black : Color.Red;
             UpdateTTTextBox(tstbPos);
 

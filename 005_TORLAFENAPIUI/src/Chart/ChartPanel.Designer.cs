@@ -1649,6 +1649,7 @@ namespace TORLAFEN.API.UI.Chart
 
         #endregion
 
+        private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
         private TORLAFEN.UI.Actions.Action actAccount;
         private TORLAFEN.UI.Actions.Action actAddContract;

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using TORLAFEN.Strategy;
+using BRIRETO.OrderStrategies;
 using TORLAFEN.Chart.Details;
 using System.Drawing.Drawing2D;
 using TORLAFEN.Chart;

@@ -424,16 +424,16 @@ namespace TORLAFEN.Strategy
 
   public class ContractKey : IContractKey
   {
-    public readonly Contract.ContractKey Key;
+    public readonly TORLAFEN.Data.ContractKey Key;
 
-    public ContractKey(Contract.ContractKey key)
+    public ContractKey(TORLAFEN.Data.ContractKey key)
     {
       Key = key;
     }
 
     public ContractKey(int id, bool pit)
     {
-      Key = new Contract.ContractKey() { ContractID = id, Pit = pit };
+      Key = new TORLAFEN.Data.ContractKey(id, pit);
     }
 
     /// <summary>
@@ -450,7 +450,7 @@ namespace TORLAFEN.Strategy
       return Key.GetHashCode();
     }
 
-    public static implicit operator Contract.ContractKey(ContractKey c)
+    public static implicit operator TORLAFEN.Data.ContractKey(ContractKey c)
     {
       return c.Key;
     }

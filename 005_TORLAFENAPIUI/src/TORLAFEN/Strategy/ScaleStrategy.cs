@@ -4,6 +4,7 @@ using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using BRIRETO.OrderStrategies;
+using BRIRETO.OrderStrategies.OrderActions;
 using OrderState = TORLAFEN.Data.OrderState;
 using Contract = TORLAFEN.API.Contract;
 using Order = TORLAFEN.API.Order;
