@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.UI.Actions;
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.API.UI.Plugins

@@ -15,12 +15,12 @@ namespace TORLAFEN.API.UI
 		/// Returns null instead of throwing for any string that cannot be converted or parsed as a
 		/// Version.
 		/// </summary>
-		public Version Create(string stringVersion)
+		public System.Version Create(string stringVersion)
 		{
 			try
 			{
 				string convertedVersion = _convertVersion.Convert(stringVersion);
-				return new Version(convertedVersion);
+				return new System.Version(convertedVersion);
 			}
 			catch (Exception)
 			{

@@ -91,7 +91,7 @@ namespace TORLAFEN.API.UI
 
 	public interface ICreateVersion
 	{
-		Version Create( string stringVersion );
+		System.Version Create( string stringVersion );
 	}
 
 	public interface ICustomColorColorer<T>

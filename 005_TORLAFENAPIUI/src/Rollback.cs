@@ -1,5 +1,4 @@
 using System;
-using TORLAFEN.API.TORLAFENClient;
 using TORLAFEN.UI;
 
 

@@ -24,7 +24,7 @@ namespace TORLAFEN.API.UI
         private readonly Maybe<UpdateJob> _mainUpdateJob;
         private readonly IList<UpdateJob> _currentVersionPluginUpdateJobs;
         private readonly IList<UpdateJob> _newVersionPluginUpdateJobs;
-        private IContainer components;
+        private System.ComponentModel.IContainer components;
         private Button btnCancel;
         private Button btnInstall;
         private UpdateJobListView lvUpdateJobs;

@@ -45,7 +45,7 @@ namespace TORLAFEN.UI
 
 		protected override void OnShown(EventArgs e)
 		{
-			if (EnsureTopMost)
+			if (EnsureTopMost && SmartTopMost)
 				TopMost = true;
 			base.OnShown(e);
 		}
@@ -63,6 +63,15 @@ namespace TORLAFEN.UI
 			if (LastActiveForm == this)
 				LastActiveForm = null;
 			base.OnFormClosed(e);
+		}
+
+		/// <summary>
+		/// Whether EnsureTopMost may put the dialog on top; a dialog that opens a browser or another
+		/// window of its own turns it off.
+		/// </summary>
+		public virtual bool SmartTopMost
+		{
+			get { return true; }
 		}
 	}
 }

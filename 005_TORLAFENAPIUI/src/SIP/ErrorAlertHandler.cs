@@ -19,8 +19,7 @@ namespace TORLAFEN.API.UI.SIP
 
         public DialogResult ShowError(Exception e)
         {
-            ErrorAlertDialog dlg = new ErrorAlertDialog();
-            return dlg.ShowError(e);
+            return ErrorAlertDialog.ShowError(e);
         }
 
         DateTime dtLastReport = DateTime.MinValue;
