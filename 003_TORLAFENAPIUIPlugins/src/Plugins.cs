@@ -167,7 +167,7 @@ namespace TORLAFEN.API.UI.Plugins
 
                         if (!string.IsNullOrEmpty(path))
                         {
-                            string filePath = path + "\\" + fileName;
+                            string filePath = Path.Combine(path, fileName);
                             if (File.Exists(filePath))
                             {
                                 //Getting the version from file
