@@ -18,7 +18,8 @@ namespace TORLAFEN.API.UI.Plugins
         DOM = 2,
         Chart = 4,
         General = 8,
-        API = 16
+        API = 16,
+        Layer = 32
     }
 
     public interface IPlugin
