@@ -16,6 +16,7 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Classes;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.Layout;
+using IContainer = System.ComponentModel.IContainer;
 
 namespace TORLAFEN.API.UI
 {
@@ -264,7 +265,7 @@ namespace TORLAFEN.API.UI
 			InitializeControls();
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			Hub.Instance.SelectedOrder.OnPropertyChanged += ShowOrder;
@@ -314,7 +315,7 @@ namespace TORLAFEN.API.UI
 			accountSelector.AssetPolicyType = _uiAssetClass;
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			Hub.Instance.SelectedOrder.OnPropertyChanged -= ShowOrder;
 			TORLAFENClient.Global.OnPriceChanged -= GlobalOnPriceChanged;

@@ -12,20 +12,16 @@ using System.Xml;
 using BRIRETO.CommLib;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.Data;
-using TORLAFEN.Data.Messages;
 using TORLAFEN.Strategies;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.UI.Grids;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.UI.ToolStrips;
 using TORLAFEN.UI.View;
 using TORLAFEN.Utils;
 using Tools = TORLAFEN.Tools;
-using CompoundLeg = TORLAFEN.API.CompoundLeg;
 using Contract = TORLAFEN.API.Contract;
 using OrderDraft = TORLAFEN.API.OrderDraft;
 using OrderType = TORLAFEN.Data.OrderType;
-using TORLAFEN.MessageLog;
+using IContainer = System.ComponentModel.IContainer;
 
 #endregion
 
@@ -152,7 +148,7 @@ namespace TORLAFEN.API.UI
                 cbType.SelectedIndex = 0;
         }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
             if (_disposing) return;
@@ -171,7 +167,7 @@ namespace TORLAFEN.API.UI
             UpdateSelectors(true);
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
             if (_disposing) return;
@@ -221,7 +217,7 @@ namespace TORLAFEN.API.UI
             }
         }
 
-        protected override void OnToolBarVisibleChanged(bool visible)
+        protected internal override void OnToolBarVisibleChanged(bool visible)
         {
             base.OnToolBarVisibleChanged(visible);
             if (Ticket != null)

@@ -4,10 +4,9 @@ using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI;
-using TORLAFEN.Charts;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
-using TORLAFEN.Chart.Tools;
+using static TORLAFEN.Chart.Tools;
 using TORLAFEN.Chart.Indicators;
 using TORLAFEN.Chart.Controls;
 using TORLAFEN.Data;
@@ -19,7 +18,6 @@ using TORLAFEN.UI.View;
 using TORLAFEN.UI.FilterEditor;
 using Action = TORLAFEN.UI.Actions.Action;
 using OrderAnnotations = TORLAFEN.Chart.OrderAnnotations;
-using DrawingObjectLabel = TORLAFEN.Chart.Common.DrawingObjectLabel;
 using PriceLine = TORLAFEN.Chart.PriceLine;
 
 namespace TORLAFEN.API.UI.Chart
@@ -116,7 +114,7 @@ namespace TORLAFEN.API.UI.Chart
         public override System.Windows.Forms.MenuStrip MenuStrip { get { return menuStrip; } }
 
         IEnumerable<EditableObject> baseObjects { get { return base.Objects; } }
-        protected override IEnumerable<EditableObject> Objects
+        protected internal override IEnumerable<EditableObject> Objects
         {
             get
             {
@@ -201,7 +199,7 @@ namespace TORLAFEN.API.UI.Chart
             }
         }
 
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -412,7 +410,7 @@ namespace TORLAFEN.API.UI.Chart
             actAccount.SelectedCase = Account;
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             ViewManager.Manager.ViewAdded -= new ViewManager.ViewEvent(Manager_ViewAdded);
             ViewManager.Manager.ViewRemoved -= new ViewManager.ViewEvent(Manager_ViewRemoved);

@@ -1,10 +1,10 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using TORLAFEN.API.UI.Properties;
 using TORLAFEN.Strategies;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
+using TORLAFEN.Strategies.Properties;
 
 namespace TORLAFEN.API.UI.Dialogs
 {

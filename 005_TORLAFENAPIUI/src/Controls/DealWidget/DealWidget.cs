@@ -6,19 +6,15 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using TORLAFEN.API.Bases;
-using TORLAFEN.API.TORLAFENClient;
-using TORLAFEN.API.Strings;
+using static TORLAFEN.API.TORLAFENClient;
+using static TORLAFEN.API.Strings;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace TORLAFEN.API.UI.Controls.DealWidget
 {
-    /// <summary>
-    /// Carries the wanted size and the minimum size to the host.
-    /// </summary>
-    public delegate void RequireNewSizeHandler(Size size, Size minSize);
-    
     public class DealWidget : UserControl
     {
         private const int MinBracketWidth = 70;
@@ -310,7 +306,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             {
                 strings = MetalQties;
             }
-            return TORLAFEN.Tools.ToArray(TORLAFEN.Tools.Convert<string, int>(strings, bq => (int)KiloNumberFormatter.Parse(bq).Value));
+            return TORLAFEN.Tools.ToArray(TORLAFEN.Tools.Convert<string, int>(strings, bq => (int)Strings.KiloNumberFormatter.Parse(bq).Value));
         }
 
         private void UpdateQtyEditor()
@@ -468,7 +464,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             if (lvDOM.Visible)
             {
                 var oldWidth = GetDomWidth();
-                lvDOM.List.Reload(Contract, ShowVWAP ? FxDomEntryExtList.DomMode.VWAP : FxDomEntryExtList.DomMode.FIFO);
+                lvDOM.List.Reload(Contract, ShowVWAP ? FxDomEntryExtList.DomMode.VWAP : FxDomEntryExtList.DomMode.Basic);
                 var newWidth = GetDomWidth();
                 if (oldWidth < newWidth)
                 {
@@ -488,7 +484,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             var avgPrice = position.Net.Price;
             lbPos.Text = volume != 0
                              ? string.Format("{0}@{1}",
-                                             KiloNumberFormatter.Format(volume),
+                                             Strings.KiloNumberFormatter.Format(volume),
                                              Global.GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, avgPrice))
                              : "";
             // A flat position leaves the text empty and still colors it black.
@@ -1193,7 +1189,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             {
                 ContractKinds = kinds,
             };
-            var newContract = MarketSelectionDialog.SelectContract(criteria);
+            var newContract = SymbolLookupForm.LookupSymbol(string.Empty, null, criteria);
             ChangeContractTo(newContract);
         }
 

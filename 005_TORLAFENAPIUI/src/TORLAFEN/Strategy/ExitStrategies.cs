@@ -1,10 +1,15 @@
 using System;
 using System.Text;
 using BRIRETO.OrderStrategies;
+using OrderActions = BRIRETO.OrderStrategies.OrderActions;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
+using AllocationBlock = TORLAFEN.API.AllocationBlock;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
+using Position = TORLAFEN.API.Position;
 
 namespace TORLAFEN.Strategy
 {
