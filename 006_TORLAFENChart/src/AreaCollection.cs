@@ -58,9 +58,17 @@ namespace TORLAFEN.Chart
         /// <summary>
         /// The first area of the scale that belongs to the given master area, or null.
         /// </summary>
-        public AreaProfile Find(AreaScale Scale, AreaProfile MasterArea)
+        public AreaProfile Find(AreaScale Scale, AreaProfile MasterArea = null)
         {
             return List.Find(delegate(AreaProfile a) { return a.Scale == Scale && a.MasterArea == MasterArea; });
+        }
+
+        /// <summary>
+        /// The first area that matches, or null.
+        /// </summary>
+        public AreaProfile Find(System.Predicate<AreaProfile> match)
+        {
+            return List.Find(match);
         }
 
         public IEnumerator<AreaProfile> GetEnumerator()

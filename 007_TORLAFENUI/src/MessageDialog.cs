@@ -40,6 +40,14 @@ namespace TORLAFEN.UI
             Alert(owner, alerttext, null, null, null, null, false, false, null);
         }
 
+        /// <summary>
+        /// An alert owned by the window the user works in.
+        /// </summary>
+        public static void Alert(string alerttext)
+        {
+            Alert(OwnerStyle.LastFocused, alerttext);
+        }
+
         public static void Alert(OwnerStyle owner, string alerttext)
         {
             Alert(GetOwnerForStyle(owner), alerttext, null, null, null, null, false, false, null);
@@ -213,6 +221,14 @@ namespace TORLAFEN.UI
             dlg._YesNo = hasYesNoButtons;
             dlg.ShowInTaskbar = showInTaskbar;
             return dlg.ShowDialog() == DialogResult.OK;
+        }
+
+        /// <summary>
+        /// A question owned by the window the user works in.
+        /// </summary>
+        public static bool Confirm(string conftext, string formheader, bool buttonsYesno)
+        {
+            return Confirm(OwnerStyle.LastFocused, conftext, formheader, buttonsYesno);
         }
 
         public static bool Confirm(OwnerStyle owner, string conftext, string formheader, bool buttonsYesno)

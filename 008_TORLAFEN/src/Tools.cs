@@ -390,6 +390,91 @@ namespace TORLAFEN
             }
         }
 
+        public static bool IsBuySide(TORLAFEN.Data.OrderSide side)
+        {
+            return TORLAFEN.API.OrderSideExtensions.IsBuySide(side);
+        }
+
+        public static IEnumerable<T> Minus<T>(IEnumerable<T> source, IEnumerable<T> exclude)
+        {
+            return TORLAFEN.UI.Tools.Minus(source, exclude);
+        }
+
+        /// <summary>
+        /// The items from the last to the first.
+        /// </summary>
+        public static IEnumerable<T> Reverse<T>(IEnumerable<T> source)
+        {
+            var items = new List<T>(source);
+            for (int i = items.Count - 1; i >= 0; i--)
+                yield return items[i];
+        }
+
+        public static int Sum<T>(IEnumerable<T> source, Func<T, int> selector)
+        {
+            int sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
+        /// <summary>
+        /// The items grouped by key, each group with its key, in the order the keys first appear.
+        /// </summary>
+        public static IEnumerable<Pair<TKey, IEnumerable<T>>> GroupBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            var keys = new List<TKey>();
+            var groups = new Dictionary<TKey, List<T>>();
+            foreach (T item in source)
+            {
+                TKey key = keySelector(item);
+                List<T> group;
+                if (!groups.TryGetValue(key, out group))
+                {
+                    groups.Add(key, group = new List<T>());
+                    keys.Add(key);
+                }
+                group.Add(item);
+            }
+            foreach (TKey key in keys)
+                yield return new Pair<TKey, IEnumerable<T>>(key, groups[key]);
+        }
+
+        public static T FirstOrDefault<T>(IEnumerable<T> source)
+        {
+            foreach (T item in source)
+                return item;
+            return default(T);
+        }
+
+        /// <summary>
+        /// Count items of a list from an index on (fewer where the list ends first).
+        /// </summary>
+        public class ListSegment<T> : IEnumerable<T>
+        {
+            private readonly IList<T> _list;
+            private readonly int _offset;
+            private readonly int _count;
+
+            public ListSegment(IList<T> list, int offset, int count)
+            {
+                _list = list;
+                _offset = offset;
+                _count = count;
+            }
+
+            public IEnumerator<T> GetEnumerator()
+            {
+                for (int i = _offset; i < _offset + _count && i < _list.Count; i++)
+                    yield return _list[i];
+            }
+
+            IEnumerator IEnumerable.GetEnumerator()
+            {
+                return GetEnumerator();
+            }
+        }
+
         private static IOrderedEnumerable<T> OrderThenBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> keySelector, bool descending)
         {
             var ordered = source as IOrderedEnumerable<T>;

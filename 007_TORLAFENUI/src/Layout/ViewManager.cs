@@ -1432,6 +1432,14 @@ namespace TORLAFEN.UI.Layout
                 cat.UpdateShortcuts();
         }
 
+        /// <summary>
+        /// Splits the control's place in two, the panel below it.
+        /// </summary>
+        public void ActivateIn(Control main, BasePanel second)
+        {
+            ActivateIn(main, second, true, true, 0.5);
+        }
+
         public void ActivateIn(Control main, BasePanel second, bool horizontal, bool asSecond, double ratio)
         {
             Control parent = main.Parent;

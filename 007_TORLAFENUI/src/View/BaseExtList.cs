@@ -33,6 +33,16 @@ namespace TORLAFEN.UI.View
       _events.RaiseListChanged(new ListEventAction<T>(action, index, item));
     }
 
+    /// <summary>
+    /// Raises the change; immediately skips the queue that merges changes raised one after another.
+    /// </summary>
+    protected void RaiseListChanged(ListEventAction<T> args, bool immediately) {
+      if (immediately)
+        DoRaiseListChanged(args);
+      else
+        _events.RaiseListChanged(args);
+    }
+
     protected void RaiseListChanged(int from) {
       _events.RaiseListChanged(new ListEventAction<T>(from));
     }

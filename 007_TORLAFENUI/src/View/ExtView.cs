@@ -48,6 +48,14 @@ namespace TORLAFEN.UI.View {
       Columns.AddRange(Filter(columns));
     }
 
+    /// <summary>
+    /// Adds columns of one column class.
+    /// </summary>
+    public void AddColumns<ColumnT>(params ColumnT[] columns) where ColumnT : IColumn<T> {
+      foreach (ColumnT column in columns)
+        AddColumns(column);
+    }
+
     public void AddColumns(IEnumerable<IColumn<T>> columns) {
       Columns.AddRange(Filter(columns));
     }

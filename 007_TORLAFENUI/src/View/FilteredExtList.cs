@@ -61,7 +61,7 @@ namespace TORLAFEN.UI.View
     /// <summary>
     /// Filters and orders every held item again.
     /// </summary>
-    public void Reload() {
+    public virtual void Reload() {
       List<T> visible = _all.FindAll(Test);
       if (_comparer != null) {
         visible.Sort(_comparer);
@@ -115,6 +115,13 @@ namespace TORLAFEN.UI.View
     public override void Clear() {
       _all.Clear();
       base.Clear();
+    }
+
+    /// <summary>
+    /// Orders the items again by the last comparer given, or by their own order.
+    /// </summary>
+    public void Sort() {
+      Sort(_comparer ?? Comparer<T>.Default);
     }
 
     public override void Sort(IComparer<T> comparer) {
