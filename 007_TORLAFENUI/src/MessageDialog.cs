@@ -137,6 +137,14 @@ namespace TORLAFEN.UI
             return Alert(GetOwnerForStyle(owner), alerttext, null, action, actiontext, sound, soundLoop, true);
         }
 
+        /// <summary>
+        /// A modal alert with its own caption.
+        /// </summary>
+        public static void Alert(Form owner, string alerttext, string formheader)
+        {
+            Alert(owner, alerttext, formheader, false);
+        }
+
         public static MessageDialog Alert(Form owner, string alerttext, string formheader, bool modeless)
         {
             return Alert(owner, alerttext, formheader, null, null, null, false, modeless);
@@ -274,6 +282,25 @@ namespace TORLAFEN.UI
             dlg.btnOK.Text = okText;
             dlg.btnCancel.Text = cancelText;
             return dlg.ShowDialog() == DialogResult.OK;
+        }
+
+        /// <summary>
+        /// A Yes/No question the user can suppress: confirm is false afterwards when the user
+        /// asked not to be asked again.
+        /// </summary>
+        public static bool Confirm(Form owner, ref bool confirm, string conftext)
+        {
+            return Confirm(owner, ref confirm, conftext, null, true);
+        }
+
+        public static bool Confirm(Form owner, ref bool confirm, string conftext, string formheader)
+        {
+            return Confirm(owner, ref confirm, conftext, formheader, true);
+        }
+
+        public static bool Confirm(OwnerStyle owner, ref bool confirm, string conftext, string formheader)
+        {
+            return Confirm(owner, ref confirm, conftext, formheader, true);
         }
 
         public static bool Confirm(Form owner, ref bool confirm, string conftext, string formheader, bool buttonsYesno)

@@ -577,6 +577,14 @@ namespace TORLAFEN.UI.Layout
 		/// screen is tabbed next to a view of the same type, floated, or made the only workspace
 		/// content when the workspace is empty.
 		/// </summary>
+		/// <summary>
+		/// Brings the control to the front, beside a view of its type when it is not yet shown.
+		/// </summary>
+		public void Activate(Control ctrl)
+		{
+			Activate(ctrl, false);
+		}
+
 		public void Activate(Control ctrl, bool separately)
 		{
 			if (ctrl == null) return;

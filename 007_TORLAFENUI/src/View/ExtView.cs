@@ -117,6 +117,11 @@ namespace TORLAFEN.UI.View {
       public Column(string title, ColumnStyle<ColT> style, Field<T, ColT> field) 
         : base(title, style, field) { }
 
+      public Column(string title, Formatter<ColT> formatter, Field<T, ColT> field)
+        : base(title, new ColumnStyle<ColT>(formatter), field) { }
+      public Column(string title, Formatter<ColT> formatter, Field<T, ColT>.ReadCallback field)
+        : base(title, new ColumnStyle<ColT>(formatter), field) { }
+
       public Column(string title, 
                     ColumnStyle<ColT> style, 
                     Field<T, ColT>.ReadCallback field) 

@@ -93,6 +93,10 @@ namespace TORLAFEN.UI.View
             : this(title, DefaultStyle, title)
         {
         }
+        public Column(string title, Field<T, ColT> field)
+            : this(title, DefaultStyle, field)
+        {
+        }
         public Column(string title, bool visibleByDefault)
             : this(title, DefaultStyle, title, visibleByDefault) 
         {

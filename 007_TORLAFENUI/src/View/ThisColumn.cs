@@ -13,6 +13,9 @@ namespace TORLAFEN.UI.View
         public ThisColumn()
             : base(ThisField) { }
 
+        public ThisColumn(System.Windows.Forms.HorizontalAlignment align)
+            : base(DefaultTitle, new ColumnStyle<T>(align), ThisField) { }
+
         public ThisColumn(IComparer<T> comparer)
             : base(DefaultTitle, new ColumnStyle<T>(comparer), ThisField) { }
         public ThisColumn(ColumnStyle<T> style)
