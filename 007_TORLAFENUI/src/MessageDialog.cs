@@ -288,6 +288,11 @@ namespace TORLAFEN.UI
         /// A Yes/No question the user can suppress: confirm is false afterwards when the user
         /// asked not to be asked again.
         /// </summary>
+        public static bool Confirm(ref bool confirm, string conftext, string formheader, bool buttonsYesno)
+        {
+            return Confirm(OwnerStyle.LastFocused, ref confirm, conftext, formheader, buttonsYesno);
+        }
+
         public static bool Confirm(Form owner, ref bool confirm, string conftext)
         {
             return Confirm(owner, ref confirm, conftext, null, true);

@@ -248,7 +248,7 @@ namespace TORLAFEN
                 yield return converter(item);
         }
 
-        public static IEnumerable<TResult> Convert<T, TResult>(IEnumerable<T> source, Func<T, TResult> converter)
+        public static IEnumerable<TResult> Convert<T, TResult>(IEnumerable<T> source, MyFunc<T, TResult> converter)
         {
             foreach (T item in source)
                 yield return converter(item);

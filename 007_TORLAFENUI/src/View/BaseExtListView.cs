@@ -362,10 +362,26 @@ namespace TORLAFEN.UI.View
             OnSelectedObjectsChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        public delegate void OnSelectedObjectChangedEvent(T value);
+
+        /// <summary>
+        /// Raised when the (first) selected object becomes another one, with the new one (null
+        /// when nothing is selected).
+        /// </summary>
+        public event OnSelectedObjectChangedEvent OnSelectedObjectChanged;
+
+        private T _lastSelectedObject;
+
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);
             RaiseOnSelectedObjectsChanged();
+            T selected = SelectedObject;
+            if (!ReferenceEquals(selected, _lastSelectedObject))
+            {
+                _lastSelectedObject = selected;
+                OnSelectedObjectChanged?.Invoke(selected);
+            }
         }
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
