@@ -229,7 +229,7 @@ namespace TORLAFEN
                     yield return item;
         }
 
-        public static IEnumerable<T> Filter<T>(IEnumerable<T> source, Predicate<T> predicate)
+        public static IEnumerable<T> Filter<T>(this IEnumerable<T> source, Predicate<T> predicate)
         {
             return TORLAFEN.UI.Tools.Filter(source, predicate);
         }
