@@ -52,6 +52,23 @@ namespace TORLAFEN.UI.View
         public static readonly FilterConfig Instance = new FilterConfig();
 
         private readonly Dictionary<Type, object> _providers = new Dictionary<Type, object>();
+        private readonly Dictionary<Type, object> _filters = new Dictionary<Type, object>();
+
+        /// <summary>
+        /// The saved filters of the item type, kept in the settings storage; the filters read
+        /// back take the columns registered for the type.
+        /// </summary>
+        public BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T> GetFilters<T>()
+        {
+            object list;
+            if (!_filters.TryGetValue(typeof(T), out list))
+            {
+                BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T>.Factory = () => new FilterDescription<T>();
+                list = UIGlobal.Storage.Get<BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T>>("Filters." + typeof(T).FullName);
+                _filters[typeof(T)] = list;
+            }
+            return (BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T>)list;
+        }
 
         public void RegisterColumnProvider<T>(ExtView<T> view)
         {
