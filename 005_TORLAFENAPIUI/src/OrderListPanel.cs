@@ -11,7 +11,7 @@ namespace TORLAFEN.API.UI
     /// The orders of the client as a tree (an order's children under it), in the standard order
     /// columns.
     /// </summary>
-    public class OrderListView : TreeListView<AbstractOrderListItem, OrderList, StandardOrderView>
+    public class OrderListView : TreeListView<AbstractOrderListItem, Views.OrderList, StandardOrderView>
     {
     }
 
@@ -20,7 +20,7 @@ namespace TORLAFEN.API.UI
     /// the orders it shows through GetOrderFilter; the panel shows those of them that belong to
     /// the account selected in the Hub and pass the user's filter.
     /// </summary>
-    public class OrderListPanel : FilteredListPanel<AbstractOrderListItem, OrderList, OrderListView>
+    public class OrderListPanel : FilteredListPanel<AbstractOrderListItem, Views.OrderList, OrderListView>
     {
         /// <summary>
         /// Passes the accounts of the account or block that the tracked property holds now; none
