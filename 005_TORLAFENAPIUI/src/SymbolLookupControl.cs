@@ -5,9 +5,12 @@ namespace TORLAFEN.API.UI
   using BRIRETO.Filtering.Filters;
   using TORLAFEN.API.UI.Views;
   using TORLAFEN.Data;
-  using TORLAFEN.Threading;
   using TORLAFEN.UI;
   using TORLAFEN.UI.View;
+  using Contract = TORLAFEN.API.Contract;
+  using BaseContract = TORLAFEN.API.BaseContract;
+  using Exchange = TORLAFEN.API.Exchange;
+  using ContractGroup = TORLAFEN.API.ContractGroup;
 
   /// <summary>
   /// Lookup source that merges favourite contracts with server search results, trimmed to a maximum
@@ -61,8 +64,8 @@ namespace TORLAFEN.API.UI
               TORLAFEN.API.SymbolLookupCriteria slc = CreateServerCriteria(Criteria.Or);
               // The Or branch reuses the main search text so both branches search the same string.
               slc.SearchText = this._lastRequest.SearchText;
-              this._lastRequest.AdditionalExpression = new SymbolLookupExpression(
-                  SymbolLookupOperator.Or, (SimpleSymbolLookupCriteria) slc);
+              this._lastRequest.AdditionalExpression = new SymbolLookupExpression
+                  { Operator = SymbolLookupOperator.Or, Operand = slc.ToData() };
           }
           // Cached server results are dropped so a new search does not merge with the last one.
           _lastList.Clear();

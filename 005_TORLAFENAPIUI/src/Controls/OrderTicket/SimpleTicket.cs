@@ -11,6 +11,7 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
   using TORLAFEN.UI.Classes;
   using TORLAFEN.Data;
   using TORLAFEN.API.Bases;
+  using Contract = TORLAFEN.API.Contract;
   
 
   public class SimpleTicket : SimpleTicketBase
@@ -456,29 +457,29 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
       this.rbBuy = new System.Windows.Forms.RadioButton();
       this.rbSell = new System.Windows.Forms.RadioButton();
       this.groupBox2 = new System.Windows.Forms.GroupBox();
-      this.contractCombo = new TORLAFEN.API.UI.Controls.OrderTicket.ContractLookup();
+      this.contractCombo = new TORLAFEN.API.UI.Controls.ContractLookup();
       this.llAddToQuotes = new System.Windows.Forms.LinkLabel();
       this.lbContract = new System.Windows.Forms.Label();
-      this.qtyCombo = new TORLAFEN.API.UI.Controls.OrderTicket.QuantityEditor();
+      this.qtyCombo = new TORLAFEN.API.UI.Controls.QuantityEditor();
       this.label2 = new System.Windows.Forms.Label();
       this.groupBox3 = new System.Windows.Forms.GroupBox();
       this.lbVolume = new System.Windows.Forms.Label();
-      this.qeDripQty = new TORLAFEN.API.UI.Controls.OrderTicket.QuantityEditor();
-      this.qeVolume = new TORLAFEN.API.UI.Controls.OrderTicket.QuantityEditor();
+      this.qeDripQty = new TORLAFEN.API.UI.Controls.QuantityEditor();
+      this.qeVolume = new TORLAFEN.API.UI.Controls.QuantityEditor();
       this.lPriceFormat = new System.Windows.Forms.Label();
-      this.pedLimit = new TORLAFEN.API.UI.Controls.OrderTicket.PriceEditBox();
+      this.pedLimit = new TORLAFEN.API.UI.Controls.PriceEditBox();
       this.lblPrice = new System.Windows.Forms.Label();
-      this.orderFlagsCombo = new TORLAFEN.API.UI.Controls.OrderTicket.OrderFlagsCombo();
+      this.orderFlagsCombo = new TORLAFEN.API.UI.Controls.OrderFlagsCombo();
       this.label1 = new System.Windows.Forms.Label();
-      this.orderTypeCombo = new TORLAFEN.API.UI.Controls.OrderTicket.OrderTypeCombo();
+      this.orderTypeCombo = new TORLAFEN.API.UI.Controls.OrderTypeCombo();
       this.label4 = new System.Windows.Forms.Label();
       this.lPriceFormatLabel = new System.Windows.Forms.Label();
       this.lDripQty = new System.Windows.Forms.Label();
-      this.pedDelta = new TORLAFEN.API.UI.Controls.OrderTicket.PriceEditBox();
-      this.pedAux = new TORLAFEN.API.UI.Controls.OrderTicket.PriceEditBox();
+      this.pedDelta = new TORLAFEN.API.UI.Controls.PriceEditBox();
+      this.pedAux = new TORLAFEN.API.UI.Controls.PriceEditBox();
       this.lblPrice2 = new System.Windows.Forms.Label();
       this.lbDelta = new System.Windows.Forms.Label();
-      this.orderTimeEditor = new TORLAFEN.API.UI.Controls.OrderTicket.OrderTimeEditor();
+      this.orderTimeEditor = new TORLAFEN.API.UI.Controls.OrderTimeEditor();
       this.commentsPanel = new System.Windows.Forms.Panel();
       this.commentsTextBox = new System.Windows.Forms.TextBox();
       this.commentsLabel = new System.Windows.Forms.Label();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using BRIRETO.Commlib.v86;
 using BRIRETO.OrderStrategies;
 using BRIRETO.OrderStrategies.OrderActions;
 using TORLAFEN.API;
@@ -11,6 +10,10 @@ using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using TORLAFEN.Utils;
+using Contract = TORLAFEN.API.Contract;
+using Fill = TORLAFEN.API.Fill;
+using Order = TORLAFEN.API.Order;
+using Version = TORLAFEN.API.Version;
 
 
 namespace TORLAFEN.Strategy
@@ -421,16 +424,16 @@ namespace TORLAFEN.Strategy
 
   public class ContractKey : IContractKey
   {
-    public readonly Contract.ContractKey Key;
+    public readonly TORLAFEN.Data.ContractKey Key;
 
-    public ContractKey(Contract.ContractKey key)
+    public ContractKey(TORLAFEN.Data.ContractKey key)
     {
       Key = key;
     }
 
     public ContractKey(int id, bool pit)
     {
-      Key = new Contract.ContractKey() { ContractID = id, Pit = pit };
+      Key = new TORLAFEN.Data.ContractKey(id, pit);
     }
 
     /// <summary>
@@ -447,7 +450,7 @@ namespace TORLAFEN.Strategy
       return Key.GetHashCode();
     }
 
-    public static implicit operator Contract.ContractKey(ContractKey c)
+    public static implicit operator TORLAFEN.Data.ContractKey(ContractKey c)
     {
       return c.Key;
     }

@@ -10,6 +10,7 @@ using System.Runtime.InteropServices ;
 using BRIRETO.CommLib ;
 using TORLAFEN.UI ;
 using TORLAFEN.API ;
+using IContainer = System.ComponentModel.IContainer;
 
 namespace TORLAFEN.UI
 {
@@ -284,7 +285,7 @@ namespace TORLAFEN.UI
 				switch( lastCol )
 				{
 					case DOMColumn.None:
-                        info.Column = ShowVolumeHistogram && HistogramPosition == HistogramPosition.LeftOfAll && !histRight ? DOMColumn.Histogram : DOMColumn.BuyOrder ;
+                        info.Column = ShowVolumeHistogram && HistogramPosition == HistogramPosition.Left && !histRight ? DOMColumn.Histogram : DOMColumn.BuyOrder ;
 						break ;
 
 					case DOMColumn.BuyOrder:
