@@ -194,11 +194,11 @@ namespace TORLAFEN.API.UI
         public bool ClearOrder = true;
         public OrderDefaults OrderDefaults = new OrderDefaults();
 
-        public OrderTemplates Templates = new OrderTemplates();
-        public OrderTemplates CompoundEquityTemplates = new OrderTemplates();
+        public OrderTemplates<OrderTemplate> Templates = new OrderTemplates<OrderTemplate>();
+        public OrderTemplates<OrderTemplate> CompoundEquityTemplates = new OrderTemplates<OrderTemplate>();
         
-		public OSOOrderTemplates OSOTemplates = new OSOOrderTemplates();
-		public OCOOrderTemplates OCOTemplates = new OCOOrderTemplates();
+		public OrderTemplates<OSOOrderTemplate> OSOTemplates = new OrderTemplates<OSOOrderTemplate>();
+		public OrderTemplates<OCOOrderTemplate> OCOTemplates = new OrderTemplates<OCOOrderTemplate>();
 
         #region Strategies
 
