@@ -76,6 +76,9 @@ namespace TORLAFEN.API.UI.Alerts
 	public enum EventType
 	{
 		None = 0,
+		// No event: a keyword-based alert, or a row that stands for none.
+		NoEvent = None,
+		UnDef = None,
 		OrderAccepted = 1,
 		OrderRejected = 2,
 		OrderCancelled = 3,
@@ -119,7 +122,10 @@ namespace TORLAFEN.API.UI.Alerts
 		EventList = 1,
 		[XmlEnum("AlertBox")]
 		PopupMessage = 2,
-		StandaloneAlertBox = 3
+		StandaloneAlertBox = 3,
+		// The event is not presented at all.
+		NoPresentation = 4,
+		None = NoPresentation
 	}
 
 }
