@@ -906,8 +906,14 @@ namespace TORLAFEN.API.UI
 
 		private Maybe<API.SymbolLookupCriteria> InitiateSymbolLookup(ResolveContractTask task)
 		{
-			var criteria = Client.SymbolLookup(task.Symbol);
+			var criteria = new API.SymbolLookupCriteria
+			{
+				SearchText = task.Symbol,
+				Mode = SymbolLookupMode.ExactMatch,
+				DesiredResultCount = 1
+			};
 			_resolveContracts[criteria.ID] = task;
+			Client.SymbolLookup(criteria);
 			return criteria.ToMaybe();
 		}
 
@@ -1050,7 +1056,7 @@ namespace TORLAFEN.API.UI
 					_exitAllRestrictedAccounts.Add(owner.ToLower());
 			}
 
-			return accounts.Contains(
+			return accounts.Any(
 				acc => _exitAllRestrictedAccounts.Contains(acc.Spec.ToLower())
 				);
 		}

@@ -1,5 +1,6 @@
 using System;
 using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Fields;
 using TORLAFEN.API.UI.Views;
 
 namespace TORLAFEN.API.UI

@@ -17,11 +17,11 @@ namespace TORLAFEN.API.UI.Views
 		protected AccountSummaryBaseView(bool excludeFutures)
 		{
 			this.DefaultColumn = Singleton<HeaderColumn>.Instance;
-			this.AddColumns<EmptyColumn>(new EmptyColumn("Profit/Loss"));
+			this.AddColumns(new EmptyColumn("Profit/Loss"));
             // The cast gives both branches of the conditional the same type.
             AddView(ThisColumn, excludeFutures ? (ExtView<Balance>)Singleton<PLViewFX>.Instance : Singleton<PLView>.Instance);
-			this.AddColumns<EmptyColumn>(new EmptyColumn(""));
-            this.AddColumns<EmptyColumn>(new EmptyColumn("Balance"));
+			this.AddColumns(new EmptyColumn(""));
+            this.AddColumns(new EmptyColumn("Balance"));
             AddView(ThisColumn, excludeFutures ? (ExtView<Balance>)Singleton<BalanceSummaryViewFX>.Instance : Singleton<BalanceSummaryView>.Instance);
             this.Columns.Add(new Column<double>("Rate", new StringFormatter<double>("#.####"), new Field<Balance, double>.ReadCallback(delegate(Balance bal)
             {
@@ -53,7 +53,7 @@ namespace TORLAFEN.API.UI.Views
 		/// </summary>
 		public class EmptyColumn : Column<Balance, string>
 		{
-			public EmptyColumn(string Title) : base(Title, new ConstantField<Balance, string>("")) { }
+			public EmptyColumn(string Title) : base(Title, new ColumnStyle<string>(), new ConstantField<Balance, string>("")) { }
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace TORLAFEN.UI.Layout
 	/// its own; otherwise it is owned by the main form. MenuBar shows a menu strip into which
 	/// the panels' menus are merged.
 	/// </summary>
-	public class DockForm : Form, IViewState
+	public partial class DockForm : Form, IViewState
 	{
 		public static readonly List<DockForm> OpenedForms = new List<DockForm>();
 
