@@ -1,6 +1,7 @@
 using System.Text;
 using System.Windows.Forms;
 
+using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 
 

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 
+using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 
 
