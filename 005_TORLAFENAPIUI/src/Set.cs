@@ -7,5 +7,12 @@ namespace TORLAFEN.API.UI
 	/// </summary>
 	public class Set<T> : HashSet<T>
 	{
+		public Set()
+		{
+		}
+
+		public Set(IEnumerable<T> items) : base(items)
+		{
+		}
 	}
 }

@@ -11,7 +11,7 @@ namespace TORLAFEN.API.UI.Classes
     public class ContractResolver
     {
         public void ResolveContract(OrderDraftSerializable orderDraft, bool orNearest,
-            Action<OrderDraftSerializable> handler)
+            System.Action<OrderDraftSerializable> handler)
         {
             orderDraft.ResolveContracts(orNearest,
                     new TORLAFEN.Utils.Action<OrderDraftSerializable, Hub.ResolveContractTask>((od, task) =>

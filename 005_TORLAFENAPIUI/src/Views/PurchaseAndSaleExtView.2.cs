@@ -4,7 +4,7 @@ using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI.Views 
 {
-	internal class PurchaseAndSaleExtView : ExtView<PurchaseAndSale>
+	internal partial class PurchaseAndSaleExtView : ExtView<PurchaseAndSale>
 	{
 		private class PriceColumn: Column<double>
 		{

@@ -9,7 +9,7 @@ namespace TORLAFEN.API.UI.Views
 	/// <summary>
 	/// Product columns for a purchase-and-sale record, followed by the P/L columns.
 	/// </summary>
-	internal class PurchaseAndSaleExtView : APIProductExtView<PurchaseAndSale> 
+	internal partial class PurchaseAndSaleExtView
 	{
 		public PurchaseAndSaleExtView()  
 		{

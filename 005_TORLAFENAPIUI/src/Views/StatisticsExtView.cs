@@ -97,7 +97,7 @@ namespace TORLAFEN.API.UI.Views
             else
             {
                 result = base.GetListViewItem(state);
-                result.Font = TORLAFEN.UI.Tools.CreateNewFont(Font, FontStyle.Bold);
+                result.Font = TORLAFEN.UI.Tools.CreateNewFont(Font, System.Drawing.FontStyle.Bold);
             }
             return result;
         }

@@ -34,6 +34,15 @@ namespace TORLAFEN.UI.View
             Comparer = comparer;
         }
 
+        /// <summary>The alignment a column has unless it asks for another.</summary>
+        public const HorizontalAlignment DefaultAlign = HorizontalAlignment.Left;
+
+        /// <summary>Values shown through a .NET format string, e.g. "0.##%".</summary>
+        public ColumnStyle(string format, HorizontalAlignment align, Colorer<T> colorer, IComparer<T> comparer)
+            : this(new StringFormatter<T>(format), align, colorer, comparer)
+        {
+        }
+
         public static implicit operator ColumnStyle<T>(Formatter<T> formatter)
         {
             return new ColumnStyle<T>(formatter);

@@ -30,7 +30,7 @@ namespace TORLAFEN.API.UI.Panels.AccountSummary
                 res = base.GetListViewItem(state);
                 try
                 {
-                    res.Font = new Font(Font, FontStyle.Bold);
+                    res.Font = new Font(Font, System.Drawing.FontStyle.Bold);
                     // Any failure while styling the row is ignored and the row is shown with the
                     // base text.
                     res.Text = col == null ? TORLAFEN.UI.Resources.Localize(res.Text) : col.LocalizedTitle;
