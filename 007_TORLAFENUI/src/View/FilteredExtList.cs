@@ -38,7 +38,7 @@ namespace TORLAFEN.UI.View
         }
         _filter = value ?? NoFilter;
         _filter.FilterChanged += OnFilterChanged;
-        Reload();
+        Refilter();
       }
     }
 
@@ -51,7 +51,7 @@ namespace TORLAFEN.UI.View
     }
 
     private void OnFilterChanged(Filter<T> filter) {
-      Reload();
+      Refilter();
     }
 
     protected virtual bool Test(T item) {
@@ -59,9 +59,17 @@ namespace TORLAFEN.UI.View
     }
 
     /// <summary>
+    /// Loads the list again; a list that reads its items from a source overrides it to read
+    /// them anew. By default the held items are filtered and ordered again.
+    /// </summary>
+    public virtual void Reload() {
+      Refilter();
+    }
+
+    /// <summary>
     /// Filters and orders every held item again.
     /// </summary>
-    public void Reload() {
+    private void Refilter() {
       List<T> visible = _all.FindAll(Test);
       if (_comparer != null) {
         visible.Sort(_comparer);
@@ -104,7 +112,7 @@ namespace TORLAFEN.UI.View
 
     public override void AddRange(IEnumerable<T> col) {
       _all.AddRange(col);
-      Reload();
+      Refilter();
     }
 
     public override void Load(IEnumerable<T> list) {
