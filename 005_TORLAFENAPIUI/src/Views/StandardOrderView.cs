@@ -196,7 +196,7 @@ namespace TORLAFEN.API.UI.Views
         // cancelled sub-orders are ignored.
         if ( subOrders != null )
         {
-          var activeSubOrders = TORLAFEN.Tools.Select<Order, Order>(subOrders, o => o.CurrentState != OrderState.Filled && o.CurrentState != OrderState.Cancelled, o => o);
+          var activeSubOrders = TORLAFEN.Tools.ToArray(TORLAFEN.Tools.Select<Order, Order>(subOrders, o => o.CurrentState != OrderState.Filled && o.CurrentState != OrderState.Cancelled, o => o));
           if ( activeSubOrders.Length > 0 )
           {
             Order firstOrder = activeSubOrders[0];
