@@ -164,7 +164,7 @@ namespace TORLAFEN.API.UI.Views
             AddRange(list_out);
             list_in.Sort(comparer);
             AddRange(list_in);
-            RaiseListChanged(true);
+            RaiseListChanged();
         }
     }
 }

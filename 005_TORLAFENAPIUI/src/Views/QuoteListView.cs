@@ -158,7 +158,7 @@ namespace TORLAFEN.API.UI.Views
             if (c != System.Drawing.Color.Transparent &&
             hlm != HighlightMethod.None)
             {
-                if (hlm == HighlightMethod.Border)
+                if (hlm == HighlightMethod.Outlining)
                     using (Pen border = new Pen(c, 2))
                     {
                         // Moving the frame in by 2 keeps the 2-pixel pen inside the cell. The

@@ -88,8 +88,19 @@ namespace TORLAFEN.UI.View
             set
             {
                 _ColumnStates = value;
+                // Saved states may name columns by an older title; a list view maps them here.
+                if (_ColumnStates != null)
+                    foreach (ColumnState state in _ColumnStates)
+                        MigrateColumnState(state);
                 ResetColumns();
             }
+        }
+
+        /// <summary>
+        /// Brings a column state read from a saved layout up to date (e.g. a renamed column).
+        /// </summary>
+        protected virtual void MigrateColumnState(ColumnState state)
+        {
         }
 
         public ColumnStates ColumnStatesBase
