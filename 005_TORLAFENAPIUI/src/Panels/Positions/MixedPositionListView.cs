@@ -13,7 +13,7 @@ namespace TORLAFEN.API.UI.Panels.Positions
         public MixedPositionListView()
         {
             // always show custom selected color
-            _CustomColor = CustomColor.Always; 
+            CustomColor = CustomColor.Always;
         }
     }
 }

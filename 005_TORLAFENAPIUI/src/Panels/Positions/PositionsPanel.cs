@@ -10,6 +10,7 @@ using TORLAFEN.UI.Actions;
 using BRIRETO.Filtering.Fields;
 using Action=TORLAFEN.UI.Actions.Action;
 using TORLAFEN.UI;
+using TORLAFEN.UI.View;
 using TORLAFEN.Strategy;
 
 
@@ -435,7 +436,7 @@ namespace TORLAFEN.API.UI.Panels.Positions
             this.actExitLmt = new TORLAFEN.UI.Actions.Action();
             this.actAddToQuotes = new TORLAFEN.UI.Actions.Action();
             this.groupOperations = new TORLAFEN.UI.Actions.ActionGroup();
-            this.symbolContext = new TORLAFEN.API.UI.Panels.SymbolContext(this.components);
+            this.symbolContext = new TORLAFEN.API.UI.SymbolContext(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.actionList)).BeginInit();
             this.SuspendLayout();
             // 
