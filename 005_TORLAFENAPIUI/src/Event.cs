@@ -76,7 +76,7 @@ namespace TORLAFEN.API.UI
 				var panelImp = (TPanel)panel;
 				if (panelImp.FilterDescription.Equals(filterDescription))
 				{
-					ViewManager.Manager.Activate(panelImp);
+					ViewManager.Manager.Activate(panelImp, false);
 					return panelImp;
 				}
 			}

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace TORLAFEN.API.UI
 {
-    [TORLAFEN.UI.XmlSerializable]
+    [TORLAFEN.XmlSerializable]
     public class FormStorage: TORLAFEN.UI.DialogStorage
     {
         /// <summary>
