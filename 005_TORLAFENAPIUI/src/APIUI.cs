@@ -423,6 +423,8 @@ namespace TORLAFEN.API.UI.DailyLossLimit
 	public enum DailyLossAction
 	{
 		AlertOnly,
+		// No action: the rule only alerts.
+		None = AlertOnly,
 		LiquidationOnly,
 		Exit
 	}
