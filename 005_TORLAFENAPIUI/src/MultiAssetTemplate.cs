@@ -89,5 +89,14 @@ namespace TORLAFEN.API.UI
 		{
 			List.RemoveAll(t => t.Name == name && t.UIAssetClass == assetClass);
 		}
+
+		/// <summary>
+		/// After loading: drops the templates that cannot make their ticket's orders (no name, or
+		/// fewer stored orders than the ticket sends).
+		/// </summary>
+		public void Validate()
+		{
+			List.RemoveAll(t => t == null || string.IsNullOrEmpty(t.Name) || t.OrderSpecs == null || t.OrderSpecs.Length < t.OrdersCount);
+		}
 	}
 }
