@@ -692,7 +692,7 @@ namespace TORLAFEN.API.UI
 		{
 			if (!CheckCB())
 			{
-				FindForm().AlertLocalized("File {0} does not exist", cbSound.Text);
+				MessageDialog.AlertLocalized(FindForm(), "File {0} does not exist", cbSound.Text);
 				return;
 			}
 
@@ -712,7 +712,7 @@ namespace TORLAFEN.API.UI
 		{
 			if (!CheckCB())
 			{
-				FindForm().AlertLocalized("File {0} does not exist", cbSound.Text);
+				MessageDialog.AlertLocalized(FindForm(), "File {0} does not exist", cbSound.Text);
 				return;
 			}
 
