@@ -58,7 +58,10 @@ namespace TORLAFEN.API.UI
 	{
 		None = 0x00,
 		Config = 0x01,
-		Symbols = 0x02
+		Symbols = 0x02,
+		// The names the watch list copy uses: the panel's settings and its markets.
+		Settings = Config,
+		Markets = Symbols
 	}
 
 	#region UpdaterConsts class

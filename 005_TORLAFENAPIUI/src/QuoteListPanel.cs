@@ -252,7 +252,7 @@ namespace TORLAFEN.API.UI
                 ContractOrHeader contractOrHeader = ListItem.Tag as ContractOrHeader;
                 if (contractOrHeader == null)
                 {
-                    contractOrHeader = new ContractOrHeader(null);
+                    contractOrHeader = new ContractOrHeader((Contract)null);
                 }
 
                 if (contractOrHeader.IsContract || contractOrHeader.IsEmpty)

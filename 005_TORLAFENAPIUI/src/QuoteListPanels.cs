@@ -70,13 +70,13 @@ namespace TORLAFEN.API.UI {
 				// active panel is used, or else any panel of the type is activated.
 				if(frm != null) {
 					activePanel = new T();
-					ViewManager.Manager.ActivateIn(frm.Contained, activePanel);
+					ViewManager.Manager.ActivateIn(frm.Contained, activePanel, true, true, 0.5);
 					activePanel.DockContainer.ForcelyShowCloseBox = true;
 				}
 				else {
 					var temp = LastActivePanel as T;
 					if(temp != null) {
-						ViewManager.Manager.Activate(temp);
+						ViewManager.Manager.Activate(temp, false);
 						activePanel = temp;
 					}
 					else {
@@ -85,10 +85,10 @@ namespace TORLAFEN.API.UI {
 				}
 			}
 			else {
-				ViewManager.Manager.Activate(activePanel);
+				ViewManager.Manager.Activate(activePanel, false);
 			}
 
-			activePanel.InsertContract(contract);
+			activePanel.InsertContract(contract, true);
 		}
 	}
 }
