@@ -22,6 +22,12 @@ namespace TORLAFEN.API
 			return accountOrBlock != null ? new MultiAssetAccountOrBlock(accountOrBlock) : null;
 		}
 
+		/// <summary>The account as the choice for its asset classes; null for null.</summary>
+		public static IMultiAssetAccountOrBlock Get(Account account)
+		{
+			return account != null ? Get(new AccountOrBlock(account)) : null;
+		}
+
 		public IAccountOrBlock this[AssetClass assetClass] => (this.assetClass & assetClass) != 0 ? accountOrBlock : null;
 		public IAccountOrBlock this[Contract contract] => this[AssetClassConditions.GetAssetClass(contract)];
 		public IEnumerable<IAccountOrBlock> AccountOrBlocks => new[] { accountOrBlock };

@@ -13,7 +13,19 @@ namespace TORLAFEN.API.UI.Views
 	{
 		public PurchaseAndSaleExtView()  
 		{
-			this.AddView(ThisColumn,Singleton<PLView>.Instance);
+			// The product columns, then the round trip and its P/L (the product base the
+			// record's view once had is gone; the columns are its own).
+			this.AddColumns(
+				new Column<string>("Market", x => x.BaseContract.Exchange.Name),
+				new Column<string>("Symbol", x => x.Symbol),
+				new Column<string>("Contract Description", x => x.BaseContract.Name),
+				new Column<System.DateTime>("Entry Time", x => x.EntryTime),
+				new Column<System.DateTime>("Exit Time", x => x.ExitTime),
+				new Column<System.TimeSpan>("Duration", x => x.Duration),
+				new Column<int>("Quantity", x => x.Quantity),
+				new PriceColumn("Entry Price", new Field<PurchaseAndSale, double>.ReadCallback(x => x.EntryPrice)),
+				new PriceColumn("Exit Price", new Field<PurchaseAndSale, double>.ReadCallback(x => x.ExitPrice)),
+				new DollarColumn<PurchaseAndSale>("P/L", x => x.PnS));
 		}
     }
 }
