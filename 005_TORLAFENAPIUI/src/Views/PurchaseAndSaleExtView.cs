@@ -23,8 +23,8 @@ namespace TORLAFEN.API.UI.Views
 				new Column<System.DateTime>("Exit Time", x => x.ExitTime),
 				new Column<System.TimeSpan>("Duration", x => x.Duration),
 				new Column<int>("Quantity", x => x.Quantity),
-				new PriceColumn("Entry Price", new Field<PurchaseAndSale, double>.ReadCallback(x => x.EntryPrice)),
-				new PriceColumn("Exit Price", new Field<PurchaseAndSale, double>.ReadCallback(x => x.ExitPrice)),
+				new PriceColumn("Entry Price", new DelegateField<PurchaseAndSale, double>(x => x.EntryPrice)),
+				new PriceColumn("Exit Price", new DelegateField<PurchaseAndSale, double>(x => x.ExitPrice)),
 				new DollarColumn<PurchaseAndSale>("P/L", x => x.PnS));
 		}
     }

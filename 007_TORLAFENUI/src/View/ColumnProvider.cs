@@ -72,5 +72,18 @@ namespace TORLAFEN.UI.View
         {
             return null;
         }
+
+        private readonly Dictionary<Type, object> _filters = new Dictionary<Type, object>();
+
+        /// <summary>
+        /// The saved filters of the item type, shared by every list of it.
+        /// </summary>
+        public BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T> GetFilters<T>()
+        {
+            object filters;
+            if (!_filters.TryGetValue(typeof(T), out filters))
+                _filters[typeof(T)] = filters = new BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T>();
+            return (BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T>)filters;
+        }
     }
 }
