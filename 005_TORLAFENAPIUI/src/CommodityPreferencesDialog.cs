@@ -12,6 +12,7 @@ using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.UI.Views;
+using BRIRETO.Filtering.Filters;
 using Action = TORLAFEN.UI.Actions.Action;
 
 namespace TORLAFEN.API.UI
@@ -603,7 +604,7 @@ namespace TORLAFEN.API.UI
       this.panel9 = new System.Windows.Forms.Panel();
       this.btnSet1 = new System.Windows.Forms.Button();
       this.btnSet = new System.Windows.Forms.Button();
-      this.cbQuantity = new TORLAFEN.API.UI.Controls.QuantityEditor(this.components);
+      this.cbQuantity = new TORLAFEN.API.UI.Controls.QuantityEditor();
       this.label4 = new System.Windows.Forms.Label();
       this.panel11 = new System.Windows.Forms.Panel();
       this.label3 = new System.Windows.Forms.Label();
@@ -2018,7 +2019,7 @@ namespace TORLAFEN.API.UI
         {
           // Declining keeps the dialog open. DialogResult is reset to None so the OK result does
           // not stick.
-          if (!MessageDialog.Confirm("You have no contracts selected. Do you want to reset to default settings?", "Confirmation", true))
+          if (!MessageDialog.Confirm(this, "You have no contracts selected. Do you want to reset to default settings?", "Confirmation", true))
           {
             DialogResult = DialogResult.None;
             e.Cancel = true;
