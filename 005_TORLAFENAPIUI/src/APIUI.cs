@@ -58,7 +58,10 @@ namespace TORLAFEN.API.UI
 	{
 		None = 0x00,
 		Config = 0x01,
-		Symbols = 0x02
+		Symbols = 0x02,
+		// The names the watch list copy uses: the panel's settings and its markets.
+		Settings = Config,
+		Markets = Symbols
 	}
 
 	#region UpdaterConsts class
@@ -76,6 +79,9 @@ namespace TORLAFEN.API.UI.Alerts
 	public enum EventType
 	{
 		None = 0,
+		// No event: a keyword-based alert, or a row that stands for none.
+		NoEvent = None,
+		UnDef = None,
 		OrderAccepted = 1,
 		OrderRejected = 2,
 		OrderCancelled = 3,
@@ -119,7 +125,10 @@ namespace TORLAFEN.API.UI.Alerts
 		EventList = 1,
 		[XmlEnum("AlertBox")]
 		PopupMessage = 2,
-		StandaloneAlertBox = 3
+		StandaloneAlertBox = 3,
+		// The event is not presented at all.
+		NoPresentation = 4,
+		None = NoPresentation
 	}
 
 }
@@ -417,6 +426,8 @@ namespace TORLAFEN.API.UI.DailyLossLimit
 	public enum DailyLossAction
 	{
 		AlertOnly,
+		// No action: the rule only alerts.
+		None = AlertOnly,
 		LiquidationOnly,
 		Exit
 	}

@@ -9,11 +9,23 @@ namespace TORLAFEN.API.UI.Views
 	/// <summary>
 	/// Product columns for a purchase-and-sale record, followed by the P/L columns.
 	/// </summary>
-	internal class PurchaseAndSaleExtView : APIProductExtView<PurchaseAndSale> 
+	internal partial class PurchaseAndSaleExtView
 	{
 		public PurchaseAndSaleExtView()  
 		{
-			this.AddView(ThisColumn,Singleton<PLView>.Instance);
+			// The product columns, then the round trip and its P/L (the product base the
+			// record's view once had is gone; the columns are its own).
+			this.AddColumns(
+				new Column<string>("Market", x => x.BaseContract.Exchange.Name),
+				new Column<string>("Symbol", x => x.Symbol),
+				new Column<string>("Contract Description", x => x.BaseContract.Name),
+				new Column<System.DateTime>("Entry Time", x => x.EntryTime),
+				new Column<System.DateTime>("Exit Time", x => x.ExitTime),
+				new Column<System.TimeSpan>("Duration", x => x.Duration),
+				new Column<int>("Quantity", x => x.Quantity),
+				new PriceColumn("Entry Price", new DelegateField<PurchaseAndSale, double>(x => x.EntryPrice)),
+				new PriceColumn("Exit Price", new DelegateField<PurchaseAndSale, double>(x => x.ExitPrice)),
+				new DollarColumn<PurchaseAndSale>("P/L", x => x.PnS));
 		}
     }
 }
