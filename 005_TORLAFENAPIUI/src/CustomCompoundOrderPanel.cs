@@ -371,7 +371,7 @@ namespace TORLAFEN.API.UI
 			serializable.ResolvedContract = contract;
 			// The close side is the opposite of the net position; quantity is its absolute size,
 			// e.g. net -3 gives a buy-side close of 3.
-			serializable.Side = AssetPolicy.Type.GetCloseSide(net <= 0);
+			serializable.Side = APITools.GetCloseSide(AssetPolicy.Type, net <= 0);
 			serializable.Quantity = Math.Abs(net);
 			serializable.Type = OrderType.Market;
 			InitializeFromSerializableDraft(serializable, false);
@@ -1010,7 +1010,7 @@ namespace TORLAFEN.API.UI
 		private static void rtbRules_LinkToolTipRequest(object sender, ToolTipRequestEventArgs e)
 		{
 			e.Handled = true;
-			e.ToolTip = Properties.StrategyInfoResources.ResourceManager.GetString(e.LinkText);
+			e.ToolTip = TORLAFEN.Strategies.Properties.StrategyInfoResources.ResourceManager.GetString(e.LinkText);
 		}
 
 		private void llMoreInfo_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

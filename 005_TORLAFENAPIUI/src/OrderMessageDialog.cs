@@ -9,6 +9,32 @@ namespace TORLAFEN.API.UI
 	public class OrderMessageDialog: MessageDialog
 	{
 		protected OrderDraft order;
+		protected Label lAccount;
+		protected Label lSend;
+		protected Label lModify;
+		protected Label lBuy;
+		protected Label lSell;
+		protected Label lOrder;
+		private readonly FlowLayoutPanel pnlOrder;
+
+		/// <summary>
+		/// The order is told in one line under its account: "Send"/"Modify", "Buy"/"Sell" and the
+		/// order's text, beside the question icon; it stands where the plain message text would.
+		/// </summary>
+		public OrderMessageDialog() {
+			var bold = new System.Drawing.Font(Font, System.Drawing.FontStyle.Bold);
+			lAccount = new Label { AutoSize = true };
+			lSend = new Label { AutoSize = true, Font = bold, Text = Resources.Localize("Send") };
+			lModify = new Label { AutoSize = true, Font = bold, Text = Resources.Localize("Modify") };
+			lBuy = new Label { AutoSize = true, Font = bold, ForeColor = System.Drawing.Color.Blue, Text = Resources.Localize("Buy") };
+			lSell = new Label { AutoSize = true, Font = bold, ForeColor = System.Drawing.Color.Red, Text = Resources.Localize("Sell") };
+			lOrder = new Label { AutoSize = true };
+			pnlOrder = new FlowLayoutPanel { Dock = DockStyle.Fill, Visible = false, Padding = new Padding(0, 8, 0, 0) };
+			pnlOrder.Controls.AddRange(new Control[] { lAccount, lSend, lModify, lBuy, lSell, lOrder });
+			pnlOrder.SetFlowBreak(lAccount, true);
+			pnlText.Parent.Controls.Add(pnlOrder);
+			pnlOrder.BringToFront();
+		}
 
 		/// <summary>
 		/// When confirm is false no dialog is shown and true is returned; confirm is changed only
@@ -48,8 +74,9 @@ namespace TORLAFEN.API.UI
 				this.lOrder.Text += "?";
 				// Widens the dialog to fit the order text plus the image and right panels, with 10
 				// pixels to spare.
-				this.Width = this.pImage.Width + this.lOrder.Right + this.pRight.Width + 10;
+				this.Width = this.mdIcon.Width + this.lOrder.Right + this.pRight.Width + 10;
 				this.pnlText.Visible = false;
+				this.pnlOrder.Visible = true;
 			} else
 				base.Init();
 		}

@@ -15,6 +15,9 @@ namespace TORLAFEN.UI
 		[DefaultValue(null)]
 		public ContextMenuStrip DropDownMenu { get; set; }
 
+		/// <summary>Raised before DropDownMenu opens, so its items can be filled.</summary>
+		public event System.EventHandler DropDownOpening;
+
 		public SplitButton()
 		{
 			Padding = new Padding(0, 0, ArrowWidth, 0);
@@ -29,6 +32,7 @@ namespace TORLAFEN.UI
 		{
 			if (e.Button == MouseButtons.Left && DropDownMenu != null && OnArrow(e.Location))
 			{
+				DropDownOpening?.Invoke(this, System.EventArgs.Empty);
 				DropDownMenu.Show(this, new Point(0, Height));
 				return;
 			}

@@ -76,7 +76,7 @@ namespace TORLAFEN.API.UI.Controls
 		{
 			// Text that does not parse leaves the value unchanged, and UpdateText then overwrites
 			// it with the last valid value.
-			long? val = Strings.KiloNumberFormatter.Parse(nudValue.Text);
+			long? val = (long?)Strings.KiloNumberFormatter.Parse(nudValue.Text);
 			if (val.HasValue)
 				SetValue(val.Value);
 			UpdateText();

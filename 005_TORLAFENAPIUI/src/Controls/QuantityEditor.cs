@@ -91,6 +91,12 @@ namespace TORLAFEN.API.UI.Controls
             MaxLength = 2;
         }
 
+        public QuantityEditor(IContainer container)
+            : this()
+        {
+            container.Add(this);
+        }
+
         void Init2()
         {
             if (ControlHelper.IsInRuntimeMode(this))

@@ -242,7 +242,7 @@ namespace TORLAFEN.API.UI.Controls
             qtyCombo.Size = new System.Drawing.Size(49, 21);
             qtyCombo.TabIndex = 1;
             qtyCombo.Text = "0";
-            qtyCombo.Value = ((uint)(0u));
+            qtyCombo.Value = 0;
             // 
             // flowLayoutPanel4
             // 

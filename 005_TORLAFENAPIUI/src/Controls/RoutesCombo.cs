@@ -35,7 +35,7 @@ namespace TORLAFEN.API.UI.Controls
             var kind = contract.BaseContract.ContractKind;
             var list = new List<Route>();
             foreach (Route r in TORLAFENClient.Global.Routes)
-                if (r.ContractKinds.Has(kind))
+                if (r.ContractKinds.Contains(kind))
                     list.Add(r);
 
             // The splitter is added only when at least one route matches.

@@ -403,7 +403,7 @@ namespace TORLAFEN.API.UI.Controls
 		
 		private void llAddToQuotes_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			QuoteListPanel.AddQuote(null, contractCombo.SelectedValue);
+			QuoteListPanels.AddQuote(null, contractCombo.SelectedValue);
 		}
 
 		private void orderFlagsCombo_SelectedIndexChanged(object sender, EventArgs e)

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using TORLAFEN.UI;
 using TORLAFEN.API.UI.Panels;
+using System.Linq;
 
 namespace TORLAFEN.API.UI.Dialogs
 {

@@ -238,7 +238,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
 
         private static string FormatPrice(double price)
         {
-            return MoneyFormatter.Instance.Format(price);
+            return Singleton<MoneyFormatter>.Instance.Format(price);
         }
 
         private void actCalculate_Click(object sender, EventArgs e)

@@ -180,7 +180,7 @@ namespace TORLAFEN.API.UI.Panels
         {
             OptionsChainPanel p = null;
 
-            List<OptionsChainPanel> panels = ViewManager.Manager.GetPanels<OptionsChainPanel>();
+            List<OptionsChainPanel> panels = ViewManager.Manager.GetPanels<OptionsChainPanel>().Cast<OptionsChainPanel>().ToList();
             foreach (OptionsChainPanel view in panels)
             {
                 // Reuses an open panel already showing this symbol. A null contract matches a
@@ -459,7 +459,7 @@ namespace TORLAFEN.API.UI.Panels
         {
             // Options that carry different base symbols make the dates ambiguous, so ExpDateTime
             // has to tell them apart.
-            var firstBaseSymbol = Underlying.Options.Count > 0 ? Underlying.Options.First.BaseSymbol : null;
+            var firstBaseSymbol = Underlying.Options.Count > 0 ? Underlying.Options[0].BaseSymbol : null;
             foreach (var option in Underlying.Options)
                 if (option.BaseSymbol != firstBaseSymbol)
                     return true;
@@ -696,7 +696,7 @@ namespace TORLAFEN.API.UI.Panels
                 string name = control.Tag as string;
                 if (name != null)
                 {
-                    TORLAFEN.UI.View.IColumn<TORLAFEN.API.Contract> col = BaseQuotesView.Instance[name];
+                    TORLAFEN.UI.View.IColumn<TORLAFEN.API.Contract> col = Singleton<BaseQuotesView>.Instance[name];
 
                     // Every control in the price panel that carries a tag must name an existing
                     // quote column. Any other tag throws.

@@ -20,5 +20,10 @@ namespace TORLAFEN.Strategies.Properties {
 				return resourceMan;
 			}
 		}
+
+		/// <summary>The note shown above a strategy's rules in the strategy information dialog.</summary>
+		internal static string RulesDisclaimer {
+			get { return ResourceManager.GetString("RulesDisclaimer"); }
+		}
 	}
 }

@@ -84,7 +84,7 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 				Add(null);
 				AddRange(group.Value);
 			}
-			RaiseListChanged(new ListEventAction<ChainItem>(-1), true);
+			RaiseListChanged();
 		}
 	}
 }

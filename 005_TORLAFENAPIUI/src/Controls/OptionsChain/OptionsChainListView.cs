@@ -23,9 +23,9 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
         public Contract SelectedOptionContract { get; private set; }
         public Contract ClickedOptionContract { get; private set; }
 
-        private readonly ColumnStatesT<Contract, ColumnState> _columnStatesNormal = new ColumnStatesT<Contract, ColumnState>(new OptionsContractView(withGreeks: false, withShortGreeks: true));
-        private readonly ColumnStatesT<Contract, ColumnState> _columnStatesGreeks = new ColumnStatesT<Contract, ColumnState>(new OptionsContractView(withGreeks: true, withShortGreeks: true));
-        private readonly ColumnStatesT<Contract, ColumnState> _columnStatesPuts = new ColumnStatesT<Contract, ColumnState>(new OptionsContractView(withGreeks: true, withShortGreeks: true));
+        private readonly ColumnStatesT<Contract, ColumnState> _columnStatesNormal = new ColumnStatesT<Contract, ColumnState>(new OptionsContractView(false, true));
+        private readonly ColumnStatesT<Contract, ColumnState> _columnStatesGreeks = new ColumnStatesT<Contract, ColumnState>(new OptionsContractView(true, true));
+        private readonly ColumnStatesT<Contract, ColumnState> _columnStatesPuts = new ColumnStatesT<Contract, ColumnState>(new OptionsContractView(true, true));
 
         private readonly TextFormatFlags _textFormatFlags;
         private int _selectedOptionIndex = -1;
@@ -438,7 +438,7 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 
         public void SetupColumns()
         {
-            if (OptionsChainColumnSelector.Execute(this, OptionChainColumnType.Call))
+            if (ColumnSelectorExt.Execute(ColumnStatesCurrent, new OptionsContractView(ColumnView.Greeks, true), Resources.Localize("Options Chain")))
             {
                 UpdateColumns();
                 OnColumnWidthChanged(new ColumnWidthChangedEventArgs(0));
@@ -513,5 +513,42 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
             return new List<ColumnState>(TORLAFEN.Tools.Filter(from, cs => availableColumnViewTitles.Contains(cs.Title)));
         }
         #endregion
+
+        /// <summary>
+        /// The rows the list shows now: from the top row down to the last one the client area
+        /// holds.
+        /// </summary>
+        public IEnumerable<ChainItem> VisibleItems
+        {
+            get
+            {
+                int first, last;
+                GetVisibleRange(out first, out last);
+                for (int i = first; i <= last; i++)
+                    yield return List[i];
+            }
+        }
+
+        /// <summary>Redraws the rows on screen, as their prices change.</summary>
+        public void RedrawVisibleItems(bool invalidateOnly)
+        {
+            int first, last;
+            GetVisibleRange(out first, out last);
+            if (last >= first)
+                RedrawItems(first, last, invalidateOnly);
+        }
+
+        private void GetVisibleRange(out int first, out int last)
+        {
+            first = 0;
+            last = List.Count - 1;
+            if (List.Count == 0 || VirtualListSize == 0)
+                return;
+            ListViewItem top = TopItem;
+            first = top != null ? Math.Max(0, top.Index) : 0;
+            int rowHeight = GetItemRect(first).Height;
+            if (rowHeight > 0)
+                last = Math.Min(List.Count - 1, first + ClientSize.Height / rowHeight);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BRIRETO.Filtering.Fields;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI.View;
+using PriceFields = TORLAFEN.Data.PriceFields;
 namespace TORLAFEN.API.UI.Controls.OptionsChain
 {
 	public class OptionsContractView : BaseQuotesView
