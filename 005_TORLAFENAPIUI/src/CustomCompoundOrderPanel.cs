@@ -357,7 +357,7 @@ namespace TORLAFEN.API.UI
 
 		private void SelectedPositionOnPropertyChanged(IPositionWrapper value)
 		{
-			if (value.IsFlat() || IsInModify) return;
+			if (APITools.IsFlat(value) || IsInModify) return;
 			if (value.Contract != null && IsContractSupported(value.Contract))
 			{
 				PopulateSimpleExitOrder(value.Contract, value.Net.Volume);

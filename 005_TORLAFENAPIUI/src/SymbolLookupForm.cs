@@ -306,7 +306,7 @@ namespace TORLAFEN.API.UI
 			}
 
 			// The list search and the dropdown search exclude the same contracts.
-			_provider.ExcludeContracts = edSearchText.Provider.ExcludeContracts = excludeContracts;
+			_provider.ExcludeContracts = ((ContractLookupProvider)edSearchText.Provider).ExcludeContracts = excludeContracts;
 
 			if (excludeContracts != null && excludeContracts.Count > 0)
 			{
@@ -502,7 +502,7 @@ namespace TORLAFEN.API.UI
 				return;
 
 			SymbolLookupCriteria criteria = GetCriteria();
-			edSearchText.Provider.Criteria = criteria;
+			((ContractLookupProvider)edSearchText.Provider).Criteria = criteria;
 
 			// Cleared even when the criteria are invalid, so old results do not stay on screen.
 			lvContracts.List.Clear();
@@ -579,7 +579,8 @@ namespace TORLAFEN.API.UI
 
 		private void actSelectAll_Click(object sender, System.EventArgs e)
 		{
-			lvContracts.SelectAll();
+			for (int i = 0; i < lvContracts.List.Count; i++)
+				lvContracts.SelectedIndices.Add(i);
 		}
 	}
 }

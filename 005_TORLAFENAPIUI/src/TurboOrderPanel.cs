@@ -226,7 +226,7 @@ namespace TORLAFEN.API.UI
         {
             base.HideUnaccessible();
             // Allocation-block actions are shown only when stocks are an entitled asset class.
-            bool b = (AssetClassConditions.EntitledAssetClasses & AssetClassFlag.Stock) != 0;
+            bool b = (AssetClassConditions.EntitledAssetClasses & AssetClass.Equity) != 0;
             foreach (Action a in groupAB.Actions)
                 a.Visible = b;
         }
@@ -687,7 +687,7 @@ namespace TORLAFEN.API.UI
                                     // minimum is one tick.
                                     var delta = to.OrderDraft.ExtData is TrailingStopData ? (to.OrderDraft.ExtData as TrailingStopData).Delta : 0;
                                     delta += to.OrderDraft.Contract.TickSize;
-                                    priceEditBox3.setParameters(to.OrderDraft.Contract.PriceFormat, (double)to.OrderDraft.Contract.PriceMultiplier, to.OrderDraft.Contract.TickSize, delta);
+                                    priceEditBox3.setParameters(to.OrderDraft.Contract.PriceFormat, to.OrderDraft.Contract.PriceMultiplier, to.OrderDraft.Contract.TickSize, delta);
                                     priceEditBox3.MinValue = to.OrderDraft.Contract.TickSize;
                                 }
                                 break;
@@ -716,14 +716,14 @@ namespace TORLAFEN.API.UI
                     break;
                 case Price1ColumnIndex:
                     if (to.OrderDraft.Contract != null && OrderDraft.GetPriceCount(to.OrderDraft.Type) > 0)
-                        priceEditBox1.setParameters(to.OrderDraft.Contract.PriceFormat, (double)to.OrderDraft.Contract.PriceMultiplier,
+                        priceEditBox1.setParameters(to.OrderDraft.Contract.PriceFormat, to.OrderDraft.Contract.PriceMultiplier,
                             to.OrderDraft.Contract.TickSize,
                             to.OrderDraft.Price);
                     else showEditor = false;
                     break;
                 case Price2ColumnIndex:
                     if (to.OrderDraft.Contract != null && OrderDraft.GetPriceCount(to.OrderDraft.Type) > 1)
-                        priceEditBox2.setParameters(to.OrderDraft.Contract.PriceFormat, (double)to.OrderDraft.Contract.PriceMultiplier,
+                        priceEditBox2.setParameters(to.OrderDraft.Contract.PriceFormat, to.OrderDraft.Contract.PriceMultiplier,
                             to.OrderDraft.Contract.TickSize,
                             to.OrderDraft.Price2);
                     else showEditor = false;

@@ -88,6 +88,21 @@ namespace TORLAFEN.API.UI
 			List[ice.Index].Checked = (ice.NewValue == System.Windows.Forms.CheckState.Checked);
 			base.OnItemCheck(ice);
 		}
+
+		/// <summary>
+		/// Fits each column to the wider of its header and its rows, as rows are added.
+		/// </summary>
+		public void UpdateWidths()
+		{
+			for (int i = 0; i < Columns.Count; i++)
+			{
+				AutoResizeColumn(i, System.Windows.Forms.ColumnHeaderAutoResizeStyle.HeaderSize);
+				int header = Columns[i].Width;
+				AutoResizeColumn(i, System.Windows.Forms.ColumnHeaderAutoResizeStyle.ColumnContent);
+				if (Columns[i].Width < header)
+					Columns[i].Width = header;
+			}
+		}
 	}
 
 	public class QvTurboOrderListPanel : QuickViewPanel<TurboOrderListView>
