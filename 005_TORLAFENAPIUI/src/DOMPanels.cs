@@ -8,7 +8,7 @@ namespace TORLAFEN.API.UI {
     public class DOMPanels {
 
         public static IEnumerable<DOMPanel> GetDOMPanels() {
-            foreach (var panel in ViewManager.Manager.GetPanels<DOMPanel>())
+            foreach (DOMPanel panel in ViewManager.Manager.GetPanels<DOMPanel>())
                 yield return panel;
         }
 
