@@ -17,6 +17,9 @@ namespace TORLAFEN.API
 			ID = item.ID;
 			Name = item.Name;
 			ContinuousContractRule = new ContinuousContractRule(item.ContinuousContractRule, this);
+			foreach (BaseContractExtendedParameter parameter in item.ExtParams ?? new List<BaseContractExtendedParameter>())
+				if (parameter.Name != null)
+					Properties[parameter.Name] = parameter.Value;
 		}
 
 		public string Symbol { get { return Item.Symbol; } }
@@ -80,8 +83,8 @@ namespace TORLAFEN.API
 			get { return Symbol; }
 		}
 
-		/// <summary>The factor an option's strike is multiplied by to be shown.</summary>
-		public double StrikeDisplayFactor { get { return Item.StrikeDisplayFactor; } }
+		/// <summary>The factor an option's strike is multiplied by to be shown; an unset factor (0) shows it as it is.</summary>
+		public double StrikeDisplayFactor { get { return Item.StrikeDisplayFactor == 0 ? 1 : Item.StrikeDisplayFactor; } }
 
 		/// <summary>Named properties of the product beyond its fields; one not given reads as null.</summary>
 		public PropertyTable Properties { get; } = new PropertyTable();

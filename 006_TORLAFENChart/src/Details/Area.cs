@@ -12,7 +12,7 @@ namespace TORLAFEN.Chart.Details
     /// drawings and automatic annotations, and its place in the working area (PhisicalY is from the
     /// control's top, PhisicalHeight in pixels; Height is its share of the panes' height).
     /// </summary>
-    public class Area
+    public partial class Area
     {
         public readonly ChartControl Chart;
         public readonly AreaProfile AreaProfile;
@@ -297,5 +297,27 @@ namespace TORLAFEN.Chart.Details
                 xtw.WriteEndElement();
             }
         }
+
+        /// <summary>
+        /// The pane in the control's pixels: the working area's width, from PhisicalY down.
+        /// </summary>
+        public RectangleF Bounds
+        {
+            get { return new RectangleF(Chart.WorkingArea.Left, PhisicalY, Chart.WorkingArea.Width, PhisicalHeight); }
+        }
+
+        /// <summary>
+        /// The horizontal grid lines at the primary axis' labels, across the given width (in the
+        /// pane's own pixels, as Refresh draws them).
+        /// </summary>
+        public void DrawGridY(Graphics g, float width)
+        {
+            foreach (LabelY label in AxisY.Labels)
+            {
+                float y = AxisY.ValueToPixels(label.Position);
+                g.DrawLine(Chart.CurrentProfile.Grid.Grid.Pen, 0, y, width, y);
+            }
+        }
+
     }
 }
