@@ -31,23 +31,4 @@ namespace TORLAFEN.API.UI
 			return Name;
 		}
 	}
-
-	/// <summary>
-	/// The strategy ticket's templates, known by name.
-	/// </summary>
-	public class CompoundOrderTemplates
-	{
-		[XmlSerializable]
-		public List<CompoundOrderTemplate> List = new List<CompoundOrderTemplate>();
-
-		public void Add(CompoundOrderTemplate template)
-		{
-			List.Add(template);
-		}
-
-		public void RemoveTemplate(string name)
-		{
-			List.RemoveAll(t => t.Name == name);
-		}
-	}
 }

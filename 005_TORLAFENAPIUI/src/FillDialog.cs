@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.API.UI.Dialogs;
 using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI

@@ -641,14 +641,5 @@ namespace TORLAFEN.UI.Layout
 			}
 			base.Dispose(disposing);
 		}
-
-		/// <summary>
-		/// Raised when the header paints, after its own drawing; the sender is the header's caption.
-		/// </summary>
-		public event PaintEventHandler PaintHeader
-		{
-			add { lblHeader.Paint += value; }
-			remove { lblHeader.Paint -= value; }
-		}
 	}
 }
