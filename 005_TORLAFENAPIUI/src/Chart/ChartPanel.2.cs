@@ -104,10 +104,10 @@ namespace TORLAFEN.API.UI.Chart
                 // selector starts with an empty entry. OnLoad sets SelectedCase to null to match
                 // it.
                 yield return null;
-                yield return toolStrip;
-                yield return toolStripIndicators;
-                yield return toolStripTools;
-                yield return toolStripDrawings;
+                if (DockContainer == null)
+                    yield break;
+                foreach (TORLAFEN.UI.Layout.ToolStrip strip in GetSortedToolStrips())
+                    yield return strip;
             }
         }
 
@@ -127,7 +127,7 @@ namespace TORLAFEN.API.UI.Chart
                 // A new position line is built every time the sequence is enumerated. It is also
                 // stored in _PositionLine, so the last one yielded is the one kept.
                 if (AvgPos != null)
-                    yield return _PositionLine = new PriceLine(AvgPos.Clean.Price, Global.clOpenPositionLine, "Position");
+                    yield return _PositionLine = new PriceLine(AvgPos.Price, Global.clOpenPositionLine, "Position");
             }
         }
 
@@ -677,7 +677,7 @@ namespace TORLAFEN.API.UI.Chart
                     // Two orders where the second is unlinked, with oso false, is treated as OCO.
                     // Three orders is a bracket. Any other pair is OSO. The send logic below has
                     // to use the same classification.
-                    if (Drafts.Length == 2 && Orders[1].LinkedType == TracedOrder.Linking.Default && !oso)
+                    if (Drafts.Length == 2 && Orders[1].LinkedType == OrderLinkedType.Main && !oso)
                         OrderType = "OCO";
                     else
                         if (Drafts.Length == 3)
@@ -705,7 +705,7 @@ namespace TORLAFEN.API.UI.Chart
                 if (TORLAFENClient.Global.CompleteConnected)
                 {
                     foreach (TracedOrder Order in Orders)
-                        if (Order.LinkedType == TracedOrder.Linking.Default)
+                        if (Order.LinkedType == OrderLinkedType.Main)
                         {
                             if (Order.OrderDraft.Type == OrderType.Ice)
                             {
@@ -729,7 +729,7 @@ namespace TORLAFEN.API.UI.Chart
 
                     Order[] Orig = new Order[Orders.Count];
 
-                    if (Orders.Count == 2 && Orders[1].LinkedType == TracedOrder.Linking.Default && !oso)
+                    if (Orders.Count == 2 && Orders[1].LinkedType == OrderLinkedType.Main && !oso)
                         Orig = TORLAFENClient.Global.SendOCOOrders(Drafts);
                     else
                         if (Drafts.Length == 3)

@@ -212,6 +212,14 @@ namespace TORLAFEN.UI.Storage
             return Get<T>(name, DateTime.MaxValue);
         }
 
+        /// <summary>
+        /// The one unnamed object of type T.
+        /// </summary>
+        public T Get<T>() where T: new()
+        {
+            return Get<T>(null);
+        }
+
         public T Get<T>(string name, DateTime expirationTag) where T: new()
         {
             name = SecurityElement.Escape(name);
