@@ -6,6 +6,7 @@ using TORLAFEN.API.UI.Controls;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.Actions;
+using TORLAFEN.UI.View;
 using TORLAFEN.Data;
 
 namespace TORLAFEN.API.UI

@@ -461,7 +461,7 @@ namespace TORLAFEN.Chart {
 			Dialogs.ProfileListForm.Execute( this );
 		}
 
-		private void chart_ProfileChanged( object sender, EventArgs e ) {
+		protected void chart_ProfileChanged( object sender, EventArgs e ) {
 			CheckDataBoxVisibility( );
 		}
 

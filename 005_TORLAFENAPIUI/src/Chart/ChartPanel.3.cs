@@ -72,12 +72,12 @@ namespace TORLAFEN.API.UI.Chart
                 {
                     // Once confirmed, the strategy builds its own orders. The method then returns,
                     // so the manual bracket and SendChain are skipped.
-                    StrategyContext ctx = StrategyHost.CustomStrategy.Execute(mainDraft);
-                    if (ctx.HasPendingOrders)
+                    StrategyContext ctx = StrategyHost.CustomStrategy.Execute(mainDraft) as StrategyContext;
+                    if (ctx != null && ctx.HasPendingOrders)
                     {
                         // The chain is traced under the strategy's "root" order only when that
                         // entry is an Order. Previews are cleared either way.
-                        order.Order = ctx["root"] as Order;
+                        order.Order = ctx["root"] is StrategyOrder root ? root.Order : null;
                         if (order.Order != null) TracingService.Add(chain);
                         ClearPreviewOrders();
                     }
@@ -152,7 +152,7 @@ namespace TORLAFEN.API.UI.Chart
         /// </summary>
         private bool needCancel(bool Buy, bool Sell)
         {
-            foreach (TracedOrder order in TracingService.OrderList.List)
+            foreach (TracedOrder order in TracingService.OrderList)
                 if (order.Order != null)
                     if (!order.Order.ReadOnly)
                     {
@@ -167,7 +167,7 @@ namespace TORLAFEN.API.UI.Chart
         private void CancelAll(bool Buy, bool Sell)
         {
             List<Order> orders = new List<Order>();
-            foreach (TracedOrder order in TracingService.OrderList.List)
+            foreach (TracedOrder order in TracingService.OrderList)
                 if (order.Order != null)
                     if (!order.Order.ReadOnly)
                     {
@@ -258,7 +258,7 @@ namespace TORLAFEN.API.UI.Chart
             {
                 // The account loads lazily from the saved startup account, through the setter, so
                 // the label and position update too.
-                if (_Account == null) Account = Hub.Instance.FindAccount(DomOptions.StartupAccount);
+                if (_Account == null) Account = Hub.Instance.FindAccount(DomOptions.StartupAccount) as AccountOrBlock;
                 return _Account;
             }
             set

@@ -725,7 +725,7 @@ namespace TORLAFEN.API.UI.Chart
 		void Global_OnOrderConfirmed(Order Order, int OldOrderID)
 		{
 			// Keeps the list ordered by ID after confirmation.
-			OrderList.Sort();
+			OrderList.Sort(Comparer<TracedOrder>.Default);
 		}
 
 		void Global_OnCommandUpdated(Order Order, Command Command)

@@ -39,7 +39,7 @@ namespace TORLAFEN.API.UI.Dialogs
 		{
 			base.OnLoad(e);
 
-			chbShowOnStart.Checked = GlobalConfig.ShowLoggedSessionsOnStartup;
+			chbShowOnStart.Checked = Global.GlobalConfig.ShowLoggedSessionsOnStartup;
 			// These are events on a global object, so they must be unsubscribed in OnClosed.
 			// Otherwise they keep calling into this dialog after it closes.
 			TORLAFENClient.Global.OnLoggedUserClientsChanged += Global_OnLoggedUserClientsChanged;
@@ -95,7 +95,7 @@ namespace TORLAFEN.API.UI.Dialogs
 		private void chbShowOnStart_CheckedChanged(object sender, EventArgs e)
 		{
 			// Saved on every toggle, not only when OK is pressed.
-			GlobalConfig.ShowLoggedSessionsOnStartup = chbShowOnStart.Checked;
+			Global.GlobalConfig.ShowLoggedSessionsOnStartup = chbShowOnStart.Checked;
 		}
 
 		private void listView_OnSelectedObjectsChanged(object sender, EventArgs e)

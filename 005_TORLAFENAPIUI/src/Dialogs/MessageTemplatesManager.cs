@@ -58,17 +58,17 @@ namespace TORLAFEN.API.UI.Dialogs
 
 			// This keeps at least one root folder, so Nodes[0] exists for UpdateButtonState and a
 			// folder is selected after every Populate.
-			if ( GlobalConfig.MessageTemplates.Folders.Count == 0 )
+			if ( Global.GlobalConfig.MessageTemplates.Folders.Count == 0 )
 			{
 				MessageTemplateFolder folder = new MessageTemplateFolder(  );
 				folder.Caption = Resources.Localize( "My message templates" );
 				folder.Folders = new List<MessageTemplateFolder>(  );
 				folder.Templates = new List<MessageTemplate>(  );
 
-				GlobalConfig.MessageTemplates.Folders.Add( folder );
+				Global.GlobalConfig.MessageTemplates.Folders.Add( folder );
 			}
 
-			PopulateTreeFolders( treeView.Nodes, GlobalConfig.MessageTemplates.Folders );
+			PopulateTreeFolders( treeView.Nodes, Global.GlobalConfig.MessageTemplates.Folders );
 
 			if ( treeView.Nodes.Count > 0 )
 				treeView.SelectedNode = treeView.Nodes[0];
@@ -180,7 +180,7 @@ namespace TORLAFEN.API.UI.Dialogs
 			MessageTemplateFolder folder = SelectedObject as MessageTemplateFolder;
 			if ( parentFolder == null )
 			{
-				GlobalConfig.MessageTemplates.Folders.Remove( folder );
+				Global.GlobalConfig.MessageTemplates.Folders.Remove( folder );
 				return;
 			}
 
@@ -346,7 +346,7 @@ namespace TORLAFEN.API.UI.Dialogs
 				MessageTemplateFolders folders = ser.Deserialize( XmlReader.Create( aFile, settings ) ) as MessageTemplateFolders;
 				// An import replaces the whole folder collection rather than merging with it. If
 				// the file has no folders, Populate recreates the default root folder.
-				GlobalConfig.MessageTemplates.Folders = folders.Folders;
+				Global.GlobalConfig.MessageTemplates.Folders = folders.Folders;
 				Populate(  );           
 				MessageTemplateFolders.FireChanged();
 			}

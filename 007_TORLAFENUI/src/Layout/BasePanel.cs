@@ -162,7 +162,7 @@ namespace TORLAFEN.UI.Layout
         }
 
         [Browsable(false)]
-        public virtual ToolStrip HardCodedToolStrip
+        public virtual System.Windows.Forms.ToolStrip HardCodedToolStrip
         {
             get { return null; }
         }

@@ -463,6 +463,14 @@ namespace TORLAFEN.Strategy
             SendOrder = sendOrder;
         }
 
+        /// <summary>
+        /// Sends the closing order straight through the client.
+        /// </summary>
+        public BasicExitPosition(IPositionWrapper position, string comment, params StrategyAction[] resultActions) :
+            this(draft => TORLAFENClient.Global.SendOrder(draft), position, comment, resultActions)
+        {
+        }
+
         protected virtual OrderDraft CreateDraft()
         {
             OrderDraft draft = TORLAFENClient.Global.CreateDraft();

@@ -172,10 +172,10 @@ namespace TORLAFEN.Strategy
                     var target = string.Format("{1}Limit {0}", i + 1, ocoStr);
                     var stop = string.Format("{1}Stop {0}", i + 1, ocoStr);
 
-                    var limitType = cfg.Limit.Type;
-                    var stopType = cfg.Stop.Type;
+                    var limitType = (OrderType)cfg.Limit.Type;
+                    var stopType = (OrderType)cfg.Stop.Type;
                     // The "(TR)" suffix marks trailing variants in the order name for display.
-                    if (stopType == StopType.TRSTP || stopType == StopType.TRSTPLMT)
+                    if (cfg.Stop.Type == StopType.TRSTP || cfg.Stop.Type == StopType.TRSTPLMT)
                         stop += " (TR)";
 
                     // Each leg's share of the entry fill is its own quantity over the total across
@@ -210,7 +210,7 @@ namespace TORLAFEN.Strategy
                         if (cfg.Limit.Enabled)
                             actions.Add(new SendOrder(target, "root", orderSide, new BRIRETO.OrderStrategies.FilledQty("root", limitQty, freeToken), limitType, new BRIRETO.OrderStrategies.OffsetPrice("root", cfg.Limit.Factor * tickFactor), 0, 0.0, 0));
                         if (cfg.Stop.Enabled)
-                            if (stopType == StopType.TRSTP || stopType == StopType.TRSTPLMT)
+                            if (cfg.Stop.Type == StopType.TRSTP || cfg.Stop.Type == StopType.TRSTPLMT)
                             {
                                 actions.Add(new TrailingStop(initialOrder.Contract,
                                     stop,

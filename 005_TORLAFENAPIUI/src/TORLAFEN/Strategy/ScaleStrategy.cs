@@ -17,7 +17,9 @@ namespace TORLAFEN.Strategy
         {
             None,
             Nearest,
-            Furthest
+            Furthest,
+            // No scaling: the name the scale action reads.
+            Incorrect = None
         }
 
         public ScaleStrategyContext Execute(IAccountOrBlock account,

@@ -38,6 +38,22 @@ namespace BRIRETO.OrderStrategies
         }
 
         /// <summary>
+        /// Puts an action before the others the condition runs.
+        /// </summary>
+        public void AddFirst(StrategyAction action)
+        {
+            _actions.Insert(0, action);
+        }
+
+        /// <summary>
+        /// Puts an action after the others the condition runs.
+        /// </summary>
+        public void AddLast(StrategyAction action)
+        {
+            _actions.Add(action);
+        }
+
+        /// <summary>
         /// The condition will not be met any more: its actions are aborted.
         /// </summary>
         protected void AbortActions(IStrategyContext context)

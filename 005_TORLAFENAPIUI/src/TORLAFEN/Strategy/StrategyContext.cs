@@ -37,6 +37,11 @@ namespace TORLAFEN.Strategy
         /// </summary>
         public IEnumerable<IStrategyOrder> Orders => _orders.Values.Select(o => (IStrategyOrder) new StrategyOrder(o, null));
 
+        /// <summary>
+        /// Some order of the strategy is still working (not in a final state).
+        /// </summary>
+        public bool HasPendingOrders => _orders.Values.Any(o => o != null && !o.IsFinalState);
+
         public void StopStrategy(ServerStrategyStopReason reason = ServerStrategyStopReason.External, string comments = null)
         {
             throw new NotSupportedException();
