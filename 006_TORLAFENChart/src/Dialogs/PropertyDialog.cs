@@ -84,13 +84,5 @@ namespace TORLAFEN.Chart.Dialogs
 		{
 			return Edit(obj, obj.Title);
 		}
-
-		/// <summary>
-		/// Edits the object under a title localized and formatted with the arguments.
-		/// </summary>
-		public static bool EditLocalized(object obj, string title, params object[] args)
-		{
-			return Edit(obj, Resources.Localize(title, args));
-		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TORLAFEN.API;
-using TORLAFEN.Chart.Dialogs;
 using TORLAFEN.API.Strategies;
 using TORLAFEN.Data;
 using TORLAFEN.UI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using BRIRETO.OrderStrategies;
 using TORLAFEN.API;
-using TORLAFEN.Chart.Dialogs;
 using TORLAFEN.API.Strategies.Info;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
