@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.UI.Actions;
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.API.UI.Plugins
@@ -17,7 +18,8 @@ namespace TORLAFEN.API.UI.Plugins
         DOM = 2,
         Chart = 4,
         General = 8,
-        API = 16
+        API = 16,
+        Layer = 32
     }
 
     public interface IPlugin

@@ -7,6 +7,7 @@ using TORLAFEN.API;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
+using SplitContainer = System.Windows.Forms.SplitContainer;
 using Edit = TORLAFEN.UI.View.EditableListView<TORLAFEN.API.AllocationBlockItem, TORLAFEN.API.UI.AllocBlockItemsList>;
 
 namespace TORLAFEN.API.UI
@@ -191,7 +192,7 @@ namespace TORLAFEN.API.UI
 
             if (Global.GlobalConfig.ShowAllocBlockExternalTradesWarning)
                 MessageDialog.Alert(FindForm(), Resources.Localize("If trading into a block account and using Trading Strategy Manager or AutoX, the order quantity must match the block's total quantity, otherwise unexpected allocation may occur."),
-                    "Information", () => Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false, "Don't show this again");
+                    "Information", () => Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false, "Don't show this again", null, false, false);
 
             if (invalidBlock == null)
                 TORLAFENClient.Global.SubmitAllocationBlocks(abList);                    
@@ -720,7 +721,7 @@ namespace TORLAFEN.API.UI
         private Button btnAddAll;
         private SplitContainer splitContainer1;
         private Button btnRemoveAll;
-        private TORLAFEN.UI.View.AccountListView lvAccounts;
+        private TORLAFEN.API.UI.AccountListView lvAccounts;
 
         private void InitializeComponent()
         {
@@ -732,7 +733,7 @@ namespace TORLAFEN.API.UI
             this.btnCancel = new System.Windows.Forms.Button();
             this.panel2 = new System.Windows.Forms.Panel();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-            this.lvAccounts = new TORLAFEN.UI.View.AccountListView();
+            this.lvAccounts = new TORLAFEN.API.UI.AccountListView();
             this.btnRemoveAll = new System.Windows.Forms.Button();
             this.btnAddAll = new System.Windows.Forms.Button();
             this.btnDeleteItem = new System.Windows.Forms.Button();

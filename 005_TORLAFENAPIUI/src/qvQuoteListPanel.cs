@@ -1,8 +1,6 @@
 using System.Windows.Forms;
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.API.UtilityUI;
-using CommLib;
-using TORLAFEN.UI.Utility;
 using TORLAFEN.API.UI.Views;
 
 namespace TORLAFEN.API.UI

@@ -45,6 +45,22 @@ namespace TORLAFEN.API
 		/// <summary>The first contract of the product that has not expired.</summary>
 		public Contract First { get { return Live.FirstOrDefault(); } }
 
+		/// <summary>Strike prices are shown multiplied by this factor; an unset factor (0) shows them as they are.</summary>
+		public double StrikeDisplayFactor { get { return Item.StrikeDisplayFactor == 0 ? 1 : Item.StrikeDisplayFactor; } }
+
+		/// <summary>The extended parameters by name (e.g. BaseContractExtendedParameter.FxMetal).</summary>
+		public PropertyList Properties
+		{
+			get
+			{
+				var properties = new PropertyList();
+				foreach (BaseContractExtendedParameter parameter in Item.ExtParams ?? new List<BaseContractExtendedParameter>())
+					if (parameter.Name != null)
+						properties.Add(parameter.Name, parameter.Value);
+				return properties;
+			}
+		}
+
 		public Contract GetNearestContract()
 		{
 			return First;
@@ -78,6 +94,21 @@ namespace TORLAFEN.API
 		public override string Key
 		{
 			get { return Symbol; }
+		}
+
+		/// <summary>The factor an option's strike is multiplied by to be shown.</summary>
+		public double StrikeDisplayFactor { get { return Item.StrikeDisplayFactor; } }
+
+		/// <summary>Named properties of the product beyond its fields; one not given reads as null.</summary>
+		public PropertyTable Properties { get; } = new PropertyTable();
+
+		public class PropertyTable : Dictionary<string, string>
+		{
+			public new string this[string name]
+			{
+				get { string value; return TryGetValue(name, out value) ? value : null; }
+				set { base[name] = value; }
+			}
 		}
 	}
 }

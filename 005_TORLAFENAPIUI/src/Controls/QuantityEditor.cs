@@ -4,11 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using BRIRETO.Filtering.Model.Policies;
 using TORLAFEN.API;
-using TORLAFEN.API.Strings;
-using TORLAFEN.Filtering.Model;
-using TORLAFEN.Singleton_Classes;
+using static TORLAFEN.API.Strings;
 using TORLAFEN.UI.Classes;
 using TORLAFEN.UI.Controls;
 
@@ -205,7 +202,7 @@ namespace TORLAFEN.API.UI.Controls
             {
                 int value = (int)e.ListItem;
                 if (value != 0)
-                    e.Value = KiloNumberFormatter.Format(value);
+                    e.Value = Strings.KiloNumberFormatter.Format(value);
                 else
                     e.Value = ZeroItemName;
                 return;
@@ -226,13 +223,13 @@ namespace TORLAFEN.API.UI.Controls
 
         private void ApplyValue(int value)
         {
-            var s = KiloNumberFormatter.Format(value);
+            var s = Strings.KiloNumberFormatter.Format(value);
 
             if (this.Text != s)
             {
                 // Clamping runs after the text is updated, so an out-of-range value is written and
                 // then replaced by MaxValue.
-                this.Text = value == 0 && ZeroItem ? ZeroItemName : KiloNumberFormatter.Format(value);
+                this.Text = value == 0 && ZeroItem ? ZeroItemName : Strings.KiloNumberFormatter.Format(value);
                 this.SelectionStart = this.Text.Length;
                 this.SelectionLength = 0;                
             }
