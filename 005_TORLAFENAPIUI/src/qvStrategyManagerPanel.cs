@@ -1,3 +1,4 @@
+using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.View;

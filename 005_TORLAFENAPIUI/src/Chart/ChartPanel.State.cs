@@ -30,7 +30,7 @@ namespace TORLAFEN.API.UI.Chart
 
         AccountOrBlock _Account;
         NumberPad _NumberPad;
-        PluginContext _ChartPluginContext;
+        ChartPluginContext _ChartPluginContext;
         PriceLine _PositionLine;
         TracingService _TracingService;
 
@@ -102,11 +102,11 @@ namespace TORLAFEN.API.UI.Chart
                 {
                     if (value)
                     {
-                        _ReservedCrosshair = chart.CrosshairOnMouse;
-                        chart.CrosshairOnMouse = CrosshairOnMouse.Hidden;
+                        _ReservedCrosshair = Profile.CrosshairOnMouse;
+                        Profile.CrosshairOnMouse = CrosshairOnMouse.Hidden;
                     }
                     else
-                        chart.CrosshairOnMouse = _ReservedCrosshair;
+                        Profile.CrosshairOnMouse = _ReservedCrosshair;
                 }
                 if (!value)
                 {

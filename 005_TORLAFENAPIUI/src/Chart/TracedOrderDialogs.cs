@@ -119,7 +119,7 @@ namespace TORLAFEN.API.UI.Chart
             Text = Resources.Localize("Order options") + (contract != null ? ": " + contract.Symbol : string.Empty);
             ClientSize = new Size(380, 460);
             StartPosition = FormStartPosition.CenterParent;
-            Controls.Add(new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = options, ToolbarVisible = false });
+            Controls.Add(new System.Windows.Forms.PropertyGrid { Dock = DockStyle.Fill, SelectedObject = options, ToolbarVisible = false });
             TracedOrderForm.AddButtons(this);
         }
 

@@ -164,6 +164,16 @@ namespace TORLAFEN.API.UI.Chart
         }
 
 		/// <summary>
+		/// Lists the chart's traced orders.
+		/// </summary>
+		public TracingOrdersForm(TracingService TracingService)
+		{
+			this.TracingService = TracingService;
+			InitializeComponent();
+			listView.List = TracingService.OrderList;
+		}
+
+		/// <summary>
 		/// Shows the tracing window modally and disposes it when the window closes.
 		/// </summary>
 		public static void Execute(TracingService TracingService)

@@ -295,7 +295,7 @@ namespace TORLAFEN.API.UI.Controls
                 {
                     for (int i = 0; i < Hist.Count; i++)
                     {
-                        float pr = Hist.GetPriceAt(i);
+                        float pr = (float)Hist.GetPriceAt(i);
                         // Stops at the axis maximum, and the loop relies on Hist being ordered by
                         // ascending price; prices on the maximum or minimum edge are not drawn.
                         if (pr > axisY.Maximum || Tools.EqualDouble(pr, axisY.Maximum))

@@ -36,38 +36,4 @@ namespace TORLAFEN.API.UI
 			Templates.Add(template);
 		}
 	}
-
-	public class MessageTemplateSelectedEventArgs : EventArgs
-	{
-		public readonly MessageTemplate Template;
-
-		public MessageTemplateSelectedEventArgs(MessageTemplate template)
-		{
-			Template = template;
-		}
-	}
-
-	/// <summary>
-	/// The user's message templates, kept in the global configuration. Chat panels listen to
-	/// Changed to rebuild their template menus and to Selected to take a chosen template.
-	/// </summary>
-	[XmlRoot("MessageTemplates")]
-	public class MessageTemplateFolders
-	{
-		public List<MessageTemplateFolder> Folders = new List<MessageTemplateFolder>();
-
-		public static event EventHandler Changed;
-		public static event EventHandler<MessageTemplateSelectedEventArgs> Selected;
-
-		public static void FireChanged()
-		{
-			Changed?.Invoke(null, EventArgs.Empty);
-		}
-
-		public static void FireSelected(MessageTemplate template)
-		{
-			if (template != null)
-				Selected?.Invoke(null, new MessageTemplateSelectedEventArgs(template));
-		}
-	}
 }

@@ -363,7 +363,7 @@ namespace TORLAFEN.Chart
         internal void AddCommand(Command Command)
         {
             // Cancelled order => ignored
-            if (Command.Type == CommandType.Cancel)
+            if (Command.Type == TORLAFEN.Data.CommandType.Cancel)
                 return;
             
             // Remove duplicate order Commands

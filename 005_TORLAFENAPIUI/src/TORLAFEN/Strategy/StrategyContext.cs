@@ -142,7 +142,7 @@ namespace TORLAFEN.Strategy
             // this tick subscription.
             return new SubscriptionKey(contractKey, SubscriptionType.Ticks)
             {
-                MetaData = TORLAFENClient.Global.SubscribeTicks(TORLAFENClient.Global.Contracts[(ContractKey) contractKey], 0)
+                MetaData = TORLAFENClient.Global.SubscribeTicks(TORLAFENClient.Global.Contracts[(ContractKey) contractKey], DateTime.UtcNow)
             };
         }
 
