@@ -93,7 +93,7 @@ namespace TORLAFEN.API.UI
 
 		public static bool IsProPlusUser
 		{
-			get { return Global.Channels["Pro Plus"] != null || Global.Channels["Premier"] != null || Global.Properties["Autochartist"] == "1"; }
+			get { return TORLAFENClient.Global.Channels["Pro Plus"] != null || TORLAFENClient.Global.Channels["Premier"] != null || TORLAFENClient.Global.Properties["Autochartist"] == "1"; }
 		}
 
 		[XmlSerializable]
@@ -247,7 +247,7 @@ namespace TORLAFEN.API.UI
 		{
 			if (resetAttempts)
 				_Attempts = 0;
-			if (!Global.CompleteConnected || ++_Attempts > _MaxAttempts || !IsProPlusUser)
+			if (!TORLAFENClient.Global.CompleteConnected || ++_Attempts > _MaxAttempts || !IsProPlusUser)
 			{
 				UpdateList();
 				return;
@@ -406,7 +406,7 @@ namespace TORLAFEN.API.UI
 			var field = typeof(ChartPatternResult).GetField(valueName);
 			if(field != null)
 			{
-				var constraint = Attribute.GetCustomAttribute(field, typeof(ValueConstraintsAttribute)) as ValueConstraintsAttribute;
+				var constraint = System.Attribute.GetCustomAttribute(field, typeof(ValueConstraintsAttribute)) as ValueConstraintsAttribute;
 				if(constraint != null)
 					return constraint.MaxValue;
 			}
@@ -420,7 +420,7 @@ namespace TORLAFEN.API.UI
 			// was set lower. The change flows back through nudMaxHits_ValueChanged.
 			nudMaxHits.Value = Math.Max(_DefaultMaxHits, MaxHits);
 			actionList.Update += actionList_Update;
-			Global.OnLoginComplete += LoginComplete;
+			TORLAFENClient.Global.OnLoginComplete += LoginComplete;
 			UpdateHeader();
 			SendRequest(resetAttempts: true);
 		}
@@ -432,7 +432,7 @@ namespace TORLAFEN.API.UI
 		protected internal override void OnHide()
 		{
 			actionList.Update -= actionList_Update;
-			Global.OnLoginComplete -= LoginComplete;
+			TORLAFENClient.Global.OnLoginComplete -= LoginComplete;
 			base.OnHide();
 		}
 
@@ -597,11 +597,11 @@ namespace TORLAFEN.API.UI
 
 		private void actionList_Update(object sender, EventArgs e)
 		{
-			bool enabled = TabControl.Tag == null && Global.CompleteConnected;
+			bool enabled = TabControl.Tag == null && TORLAFENClient.Global.CompleteConnected;
 			btnUpdate.Enabled = nudMaxHits.Enabled = actUpdate.Enabled = enabled;
 			actNewOrder.Enabled = enabled && SelectedChartPatterns != null;
 			// New order is visible only for users entitled to the Fx asset class.
-			actNewOrder.Visible = (AssetClassConditions.EntitledAssetClasses & EntitledAssetClasses.Fx) == EntitledAssetClasses.Fx;
+			actNewOrder.Visible = (AssetClassConditions.EntitledAssetClasses & AssetClass.FX) == AssetClass.FX;
 		}
 
 		private void actColumnSetup_Click(object sender, EventArgs e)
