@@ -5,7 +5,6 @@ using TORLAFEN;
 using TORLAFEN.Data;
 using TORLAFEN.API;
 using TORLAFEN.UI.Actions;
-using UserProps = TORLAFEN.API.UI.Properties.Settings;
 using TORLAFEN.API.UI.Panels;
 
 namespace TORLAFEN.API.UI
@@ -57,7 +56,7 @@ public partial class SymbolContext : Component
 
 		// Visibility follows entitlement even when no contract is selected, because it is set
 		// before the early return.
-		actDealWidget.Visible = (AssetClassConditions.EntitledAssetClasses & AssetClasses.ForeignExchange) != 0;
+		actDealWidget.Visible = (AssetClassConditions.EntitledAssetClasses & AssetClass.FX) != 0;
 
 		// The array order matches noContractActSideText, so index 0 and 1 pick "Buy" and "Sell";
 		// the other two labels are never reached with two actions.

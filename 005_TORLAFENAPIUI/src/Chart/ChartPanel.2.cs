@@ -127,7 +127,7 @@ namespace TORLAFEN.API.UI.Chart
                 // A new position line is built every time the sequence is enumerated. It is also
                 // stored in _PositionLine, so the last one yielded is the one kept.
                 if (AvgPos != null)
-                    yield return _PositionLine = new PriceLine(AvgPos.Price, Global.clOpenPositionLine, "Position");
+                    yield return _PositionLine = new PriceLine(AvgPos.Price, TradingChartConfig.TradeLineColor, "Position");
             }
         }
 

@@ -561,7 +561,7 @@ namespace TORLAFEN.API.UI.Chart
             {
                 // Points and Ticks modes are computed from the currency gain, so they use it even
                 // when CurrencyPnL is off.
-                if (DomOptions.CurrencyPnL || DomOptions.PnLShowMode != PnLShowMode.Price)
+                if (DomOptions.CurrencyPnL || DomOptions.PnLShowMode != PnLShowMode.Currency)
                 {
                     gain = DomOptions.OpenPnL ? wrapper.CurrencyOTE : wrapper.CurrencyGain;
                 }
