@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using TORLAFEN.API.UI.PerformanceAnalyzeService;
 using TORLAFEN.UI.Actions;

@@ -217,7 +217,7 @@ namespace TORLAFEN.API.UI.Chart
             this.label2 = new System.Windows.Forms.Label();
             this.cmbType = new TORLAFEN.API.UI.Controls.OrderTypeCombo();
             this.label3 = new System.Windows.Forms.Label();
-            this.cmbQty = new TORLAFEN.API.UI.Controls.QuantityEditor(this.components);
+            this.cmbQty = new TORLAFEN.API.UI.Controls.QuantityEditor();
             this.rbSimplePrice = new System.Windows.Forms.RadioButton();
             this.tbPrice = new TORLAFEN.API.UI.Controls.PriceEditBox();
             this.rbExpr = new System.Windows.Forms.RadioButton();
