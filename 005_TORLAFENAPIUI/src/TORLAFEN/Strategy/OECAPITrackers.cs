@@ -78,9 +78,14 @@ namespace BRIRETO.OrderStrategies
 				Hook(context);
 			
 			// The current state is checked at once, so an order that is already final stops
-			// immediately.
+			// immediately. Fills it already has count first, as their events come before the
+			// final state's.
 			var order = Order;
-			if ((order!=null)&&(Changed!=null)&&(Changed(Context, order)))
+			if (order==null)
+				return;
+			if ((order.FilledQuantity>0)&&(Filled!=null)&&(Filled(Context, order)))
+				Stop();
+			else if ((Changed!=null)&&(Changed(Context, order)))
 				Stop();
 		}
 
