@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -62,19 +61,6 @@ namespace TORLAFEN.Chart
         public AreaProfile Find(AreaScale Scale, AreaProfile MasterArea)
         {
             return List.Find(delegate(AreaProfile a) { return a.Scale == Scale && a.MasterArea == MasterArea; });
-        }
-
-        /// <summary>
-        /// The area of that scale that is no other area's overlay.
-        /// </summary>
-        public AreaProfile Find(AreaScale Scale)
-        {
-            return Find(Scale, null);
-        }
-
-        public AreaProfile Find(Predicate<AreaProfile> match)
-        {
-            return List.Find(match);
         }
 
         public IEnumerator<AreaProfile> GetEnumerator()
