@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using IO = System.IO;
 using BRIRETO.CommLib;
 
@@ -27,7 +28,7 @@ namespace TORLAFEN.API.UI
         {
             IList<UpdateManager.UpdateInfo> pluginUpdateInfos = GetPluginUpdateInfos(updateManager, oldVersion,version, showOnlyNewPlugins);
             return GetNewPluginUpdateJobs(pluginUpdateInfos).Concat(
-                GetOutdatedPluginJobs(pluginUpdateInfos)).AsList();
+                GetOutdatedPluginJobs(pluginUpdateInfos)).ToList();
         }
 
         private IList<UpdateManager.UpdateInfo> GetPluginUpdateInfos(
@@ -40,7 +41,7 @@ namespace TORLAFEN.API.UI
                          0, Global.Labeling.ClientTypeID, "3.5", version);
             if (!updateInfoResult.OK)
                 throw new Exception(updateInfoResult.ErrorText);
-            var updateInfos = updateInfoResult.PluginUdateList.AsList();
+            var updateInfos = updateInfoResult.PluginUdateList.ToList();
 
             foreach (var info in updateInfos)
             {
@@ -101,7 +102,7 @@ namespace TORLAFEN.API.UI
         private IEnumerable<Plugins.PluginInfo> GetOutdatedPluginUpdateInfos(IList<Plugins.PluginInfo> installedPluginInfoList, IEnumerable<UpdateManager.UpdateInfo> pluginUpdateInfos)
         {
             return installedPluginInfoList.Where(installedInfo => 
-                !pluginUpdateInfos.Contains(updateInfo => updateInfo.ClientTypeID == installedInfo.ClientId));
+                !pluginUpdateInfos.Any(updateInfo => updateInfo.ClientTypeID == installedInfo.ClientId));
         }
 
         private UpdateJob CreatePluginUpdateJob(

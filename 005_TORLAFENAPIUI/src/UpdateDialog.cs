@@ -50,7 +50,7 @@ namespace TORLAFEN.API.UI
             if (runParallel == null) throw new ArgumentNullException("runParallel");
             if (runPluginUpdateJob == null) throw new ArgumentNullException("runPluginUpdateJob");
             if (downloadUpdate == null) throw new ArgumentNullException("downloadUpdate");
-            if (mainUpdateJob == null) throw new ArgumentNullException("mainUpdateJob");
+            if ((object)mainUpdateJob == null) throw new ArgumentNullException("mainUpdateJob");
             if (currentVersionPluginUpdateJobs == null) throw new ArgumentNullException("currentVersionPluginUpdateJobs");
             if (newVersionPluginUpdateJobs == null) throw new ArgumentNullException("newVersionPluginUpdateJobs");
 

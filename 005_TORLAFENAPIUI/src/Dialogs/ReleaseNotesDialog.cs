@@ -43,7 +43,7 @@ namespace TORLAFEN.API.UI.Dialogs
 
 			foreach (var job in UpdateJobs)
 			{
-				if (job.UpdateInfo != null)
+				if (job.UpdateInfo.HasValue)
 				{
 					CallGetReleaseNotesCnt++;
 				}

@@ -119,5 +119,8 @@ namespace TORLAFEN.UI.View
       // In that case there is no need to do update. It will be done in other place
       info.ItemChanged = true;      
     }
+
+    public CheckBoxColumn(string title, Field<T, ColT>.ReadCallback field, CheckedStateResolver resolver, CheckBoxClick clickHandler)
+      : this(title, (Field<T, ColT>)field, resolver, clickHandler) { }
   }
 }
