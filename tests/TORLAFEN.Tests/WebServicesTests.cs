@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BRIRETO.CommLib;
+using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.AutochartistService;
+using TORLAFEN.API.UI.Dialogs;
+using TORLAFEN.UI;
+using WebServices;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    /// <summary>
+    /// The updater, the rollback, the error report and Autochartist against the web services'
+    /// stand-in, through the classes the program composes (CompositionRoot).
+    /// </summary>
+    public class WebServicesTests
+    {
+        class FixedVersion : IGetCurrentVersion
+        {
+            readonly string _version;
+
+            public FixedVersion(string version)
+            {
+                _version = version;
+            }
+
+            public string Get()
+            {
+                return _version;
+            }
+        }
+
+        /// <summary>The program's update dialogs, closed as soon as they are shown; keeps the main update offered.</summary>
+        class ClosingUpdateDialogs : ICreateUpdateDialog
+        {
+            readonly ICreateUpdateDialog _createUpdateDialog;
+            public Maybe<UpdateJob> MainUpdate = Maybe<UpdateJob>.None;
+
+            public ClosingUpdateDialogs(ICreateUpdateDialog createUpdateDialog)
+            {
+                _createUpdateDialog = createUpdateDialog;
+            }
+
+            public UpdateDialog Create(Maybe<UpdateJob> mainUpdate, IList<UpdateJob> currentVersionPluginUpdateJobs, IList<UpdateJob> newVersionPluginUpdateJobs)
+            {
+                MainUpdate = mainUpdate;
+                UpdateDialog dialog = _createUpdateDialog.Create(mainUpdate, currentVersionPluginUpdateJobs, newVersionPluginUpdateJobs);
+                dialog.StoreParameters = false;
+                dialog.Shown += (s, e) => dialog.Close();
+                return dialog;
+            }
+        }
+
+        static readonly ConvertVersion s_convertVersion = new ConvertVersion();
+        static readonly CreateUpdateJob s_createUpdateJob = new CreateUpdateJob(s_convertVersion);
+        static readonly DownloadUpdate s_downloadUpdate = new DownloadUpdate(new WriteFileBytes(), new GetWebClientUpdateFilePath());
+
+        static CreateUpdateDialog NewCreateUpdateDialog()
+        {
+            var launchThread = new LaunchThread();
+            return new CreateUpdateDialog(launchThread, new GetLocalization(), new InstallMainUpdate(new StartProcess()),
+                new RunParallel(launchThread),
+                new RunPluginUpdateJob(s_downloadUpdate, new InstallPluginUpdate(new VerifySignature(), new RunProcessSynchronous()), new RemovePlugin(), new GetLocalization()),
+                s_downloadUpdate);
+        }
+
+        static CheckUpdates NewCheckUpdates(string currentVersion, ICreateUpdateDialog createUpdateDialog)
+        {
+            return new CheckUpdates(new FixedVersion(currentVersion), new CreateUpdateManager(), s_createUpdateJob,
+                createUpdateDialog, new GetPluginUpdateJobs(s_convertVersion, s_createUpdateJob));
+        }
+
+        [Fact]
+        public void UpdateCheckOffersTheNewerVersionAndNotTheCurrentOne()
+        {
+            Assert.NotNull(TestWebServer.Url);
+
+            var older = new ClosingUpdateDialogs(NewCreateUpdateDialog());
+            CheckUpdates.UpdateResult found = NewCheckUpdates("3.5.1.0", older).Check(false, false);
+            Assert.False(found.Error.HasValue, found.Error.HasValue ? found.Error.Value.ToString() : null);
+            Assert.True(found.UpdatesFound);
+            Assert.Equal("3.5.2.0", older.MainUpdate.Value.NewVersion);
+            Assert.EndsWith("/files/TraderSetup-3.5.2.0.exe", older.MainUpdate.Value.UpdateInfo.Value.Link);
+
+            var newest = new ClosingUpdateDialogs(NewCreateUpdateDialog());
+            CheckUpdates.UpdateResult none = NewCheckUpdates("3.5.2.0", newest).Check(false, false);
+            Assert.False(none.Error.HasValue);
+            Assert.False(none.UpdatesFound);
+            Assert.False(newest.MainUpdate.HasValue);
+        }
+
+        [Fact]
+        public void RollbackListsThePreviousVersionsFromTheService()
+        {
+            Assert.NotNull(TestWebServer.Url);
+            var createRollbackDialog = new CreateRollbackDialog(new CreateUpdateManager(), new FixedVersion("3.5.2.0"),
+                new GetPluginsForRollback(new CreateVersion(s_convertVersion)), new ShowRollbackPluginsAlert(),
+                s_createUpdateJob, s_downloadUpdate, new InstallMainUpdate(new StartProcess()), new LaunchThread());
+
+            using (RollBackDialog dialog = createRollbackDialog.Create())
+            {
+                IList<UpdateJob> jobs = dialog.GetRollbackJobs();
+
+                Assert.Equal(new[] { "3.5.1.0", "3.5.0.0" }, jobs.Select(j => j.NewVersion).ToArray());
+                Assert.All(jobs, j => Assert.EndsWith("/files/TraderSetup-" + j.NewVersion + ".exe", j.UpdateInfo.Value.Link));
+            }
+        }
+
+        [Fact]
+        public void ErrorReportReachesTheSipService()
+        {
+            Assert.NotNull(TestWebServer.Url);
+            string text = "Test failure " + Guid.NewGuid();
+
+            using (var dialog = new ErrorReportSendingDialog("demo", text))
+            {
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            }
+
+            Assert.Contains(ServiceData.Current.ErrorReports, r => r.Sender == "demo" && r.Description == text);
+        }
+
+        [Fact]
+        public void AutochartistReturnsTheServicesPatterns()
+        {
+            Assert.NotNull(TestWebServer.Url);
+            var service = new AutochartistService { Url = UIGlobal.AutochartistServiceUrl };
+
+            AutochartistResponse response = service.GetAutochartistResponse(new AutochartistRequest
+            {
+                UserName = "demo",
+                Password = "demo",
+                RequestType = AutochartistRequestType.CompletedPatterns,
+                Parameters = new PatternsParameters { MaxHits = 30, MaxHitsSpecified = true }
+            });
+
+            Assert.Equal(AutochartistRequestStatus.Done, response.Status);
+            ChartPatterns patterns = Autochartist<ChartPatterns>.GetResult(response.Response);
+            Assert.Equal(3, patterns.Count);
+            Assert.Equal("Triangle", patterns[0].Pattern);
+            Assert.Equal("ESZ5", patterns[0].Symbol);
+            Assert.Equal(1, patterns[0].Completed);
+        }
+    }
+}
