@@ -6,7 +6,6 @@ using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 using BRIRETO.Filtering.Filters;
 using BRIRETO.Filtering;
-using BRIRETO.Filtering.Editors;
 using TORLAFEN.API;
 
 namespace TORLAFEN.API.UI
@@ -30,13 +29,13 @@ namespace TORLAFEN.API.UI
             actColumnSetup.Text = "Row setup...";
         }
 
-        protected override void OnShow() {
+        protected internal override void OnShow() {
             base.OnShow();
             
             this.Subscribe();
         }
 
-        protected override void OnHide() {
+        protected internal override void OnHide() {
             this.Unsubscribe();
             
             base.OnHide();
@@ -76,7 +75,7 @@ namespace TORLAFEN.API.UI
         #region IDropDragDdeLinkView Members
 
         void IDropDragDdeLinkView.Initialize(IDropDragDdeLinkSupport support) {
-            support.RegisterInverse<Balance, BalanceList, AccountSummaryView>(ListView, balance => {
+            support.RegisterInverse<Balance, Views.BalanceList, AccountSummaryView>(ListView, balance => {
                 // Dereferences SelectedAccount.Value without a check, so it relies on an account
                 // being selected when a link key is requested.
                 foreach (IAccountOrBlock block in Hub.SelectedAccount.Value.AccountOrBlocks) {

@@ -17,6 +17,9 @@ namespace TORLAFEN.API.UI
 	using TORLAFEN.UI.Actions;
 	using Action = TORLAFEN.UI.Actions.Action;
 	using TORLAFEN.API.UI.Classes;
+	using Order = TORLAFEN.API.Order;
+	using Contract = TORLAFEN.API.Contract;
+	using TORLAFEN.API.UI.Controls;
 
 	#endregion
 
@@ -219,7 +222,7 @@ namespace TORLAFEN.API.UI
 		    _ticketUpdateMonitor = new TicketUpdateMonitor(this, ticketChanged);
 		}
 
-		protected override void OnToolBarVisibleChanged(bool visible)
+		protected internal override void OnToolBarVisibleChanged(bool visible)
 		{
 			RefreshButtons();
 		}
@@ -288,7 +291,7 @@ namespace TORLAFEN.API.UI
 			}
 		}
 
-		protected override void OnShow()
+		protected internal override void OnShow()
 		{
 			base.OnShow();
 			// Every subscription made here is undone in OnHide, so a hidden panel does not react
@@ -310,7 +313,7 @@ namespace TORLAFEN.API.UI
 			rbBuy.Focus();
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			ExtSendOrder -= this.Hub.SendOrder;
 			this.Hub.SelectedOrder.OnPropertyChanged -= ShowOrder;
@@ -983,7 +986,7 @@ namespace TORLAFEN.API.UI
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.Resources.ComponentResourceManager resources = new System.Resources.ComponentResourceManager(typeof(CompoundOrderPanel));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompoundOrderPanel));
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.label5 = new System.Windows.Forms.Label();
 			this.qtyCombo = new TORLAFEN.API.UI.Controls.QuantityEditor();

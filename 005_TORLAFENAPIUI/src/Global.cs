@@ -3,12 +3,10 @@ using System.ComponentModel;
 using System.Drawing;
 using BRIRETO.Filtering.Filters;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Alerts;
 using TORLAFEN.UI.Storage;
 using Account = TORLAFEN.API.Account;
 using TORLAFEN.API.UI.DailyLossLimit;
 using TORLAFEN.UI.Layout;
-using TORLAFEN.API.UI.NewsView;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using TORLAFEN.API.UI.Alerts;
@@ -196,11 +194,11 @@ namespace TORLAFEN.API.UI
         public bool ClearOrder = true;
         public OrderDefaults OrderDefaults = new OrderDefaults();
 
-        public OrderTemplates<OrderTemplate> Templates = new OrderTemplates<OrderTemplate>();
-        public OrderTemplates<OrderTemplate> CompoundEquityTemplates = new OrderTemplates<OrderTemplate>();
+        public OrderTemplates Templates = new OrderTemplates();
+        public OrderTemplates CompoundEquityTemplates = new OrderTemplates();
         
-		public OrderTemplates<OSOOrderTemplate> OSOTemplates = new OrderTemplates<OSOOrderTemplate>();
-		public OrderTemplates<OCOOrderTemplate> OCOTemplates = new OrderTemplates<OCOOrderTemplate>();
+		public OSOOrderTemplates OSOTemplates = new OSOOrderTemplates();
+		public OCOOrderTemplates OCOTemplates = new OCOOrderTemplates();
 
         #region Strategies
 

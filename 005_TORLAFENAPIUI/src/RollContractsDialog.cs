@@ -5,10 +5,6 @@ using System.Drawing;
 
 using TORLAFEN.API;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.Command;
-using TORLAFEN.Config;
-using TORLAFEN.Config.Setting;
-using TORLAFEN.Parameters;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.View;
@@ -24,7 +20,7 @@ namespace TORLAFEN.API.UI
         public RollContractsDialog()
         {
             InitializeComponent();
-            _StoreParameters = false;
+            StoreParameters = false;
         }
 
         protected void Global_OnContractsChanged(BaseContract bc)

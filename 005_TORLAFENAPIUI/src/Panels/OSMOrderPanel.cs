@@ -5,7 +5,6 @@ using TORLAFEN;
 using TORLAFEN.API.Bases;
 using TORLAFEN.API.OSM;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.API.UI.Controls.OrderEditParams;
 using TORLAFEN.API.UI.Controls.OrderTicket;
 using TORLAFEN.API.UI.Dialogs;
 using TORLAFEN.UI;
@@ -203,7 +202,7 @@ namespace TORLAFEN.API.UI.Panels
         /// and order reach the panel. ClearPanel and RefreshAlgoList then start the view with no
         /// modifying order.
         /// </summary>
-        protected override void OnShow()
+        protected internal override void OnShow()
         {
             base.OnShow();
 
@@ -219,7 +218,7 @@ namespace TORLAFEN.API.UI.Panels
             assetTypeCombo.Select();
         }
 
-        protected override void OnHide()
+        protected internal override void OnHide()
         {
             base.OnHide();
 
@@ -717,7 +716,7 @@ namespace TORLAFEN.API.UI.Panels
 			this.templatesComboBox = new System.Windows.Forms.ComboBox();
 			this.label1 = new System.Windows.Forms.Label();
 			this.ticketContainer = new System.Windows.Forms.Panel();
-			this.assetTypeCombo = new TORLAFEN.UI.Controls.AssetClassCombo();
+			this.assetTypeCombo = new TORLAFEN.API.UI.AssetClassCombo();
 			this.orderTimeEditor = new TORLAFEN.API.UI.Controls.OrderTimeEditor();
 			this.osmParamsEditor = new TORLAFEN.API.UI.Controls.OSMParamsEditor();
 			((System.ComponentModel.ISupportInitialize)(this.actionList)).BeginInit();
@@ -888,7 +887,7 @@ namespace TORLAFEN.API.UI.Panels
 			this.assetTypeCombo.FormattingEnabled = true;
 			resources.ApplyResources(this.assetTypeCombo, "assetTypeCombo");
 			this.assetTypeCombo.Name = "assetTypeCombo";
-			this.assetTypeCombo.SelectedValue = TORLAFEN.API.AssetPolicyType.Futures;
+			this.assetTypeCombo.SelectedValue = TORLAFEN.API.UI.AssetPolicyType.Futures;
 			this.assetTypeCombo.SelectedIndexChanged += new System.EventHandler(this.assetTypeCombo_SelectedIndexChanged);
 			// 
 			// orderTimeEditor

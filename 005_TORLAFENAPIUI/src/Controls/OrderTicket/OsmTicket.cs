@@ -105,8 +105,8 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 			this.contractCombo.Enabled = true;
 			this.UpdatePriceControlsVisibility((Data.OrderType)(-1));
 			this.orderTypeCombo.Enabled = this.orderFlagsCombo.Enabled = true;
-			this.orderTypeCombo.ExcludeItems = TORLAFEN.UI.Enum<Data.OrderType>.GetValues();
-			this.orderFlagsCombo.ExcludeItems = TORLAFEN.UI.Enum<Data.OrderFlags>.GetValues();
+			this.orderTypeCombo.ExcludeItems = TORLAFEN.Enum<Data.OrderType>.GetValues();
+			this.orderFlagsCombo.ExcludeItems = TORLAFEN.Enum<Data.OrderFlags>.GetValues();
 		}
 
 		public override void SetModifyOrderMode(Order modifyingOrder)
@@ -137,7 +137,7 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 		public override void SetOsmAlgo(IAlgo algo)
 		{
 			// init order types combo
-			List<Data.OrderType> orderTypes = new List<Data.OrderType>(TORLAFEN.UI.Enum<Data.OrderType>.GetValues());
+			List<Data.OrderType> orderTypes = new List<Data.OrderType>(TORLAFEN.Enum<Data.OrderType>.GetValues());
 			if (algo != null && algo.OrderTypes != null)
 			{
 				orderTypes.Clear();
@@ -147,19 +147,19 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 			// Excluded items are all values minus the allowed ones. When algo or its list is null,
 			// nothing is excluded. If the algo allows only Market and Limit, every other type is
 			// excluded.
-			this.orderTypeCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.UI.Enum<Data.OrderType>.GetValues(), orderTypes);
+			this.orderTypeCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.Enum<Data.OrderType>.GetValues(), orderTypes);
 			// Picks the first remaining item, guarded for an empty list.
 			if (this.orderTypeCombo.Items.Count > 0) this.orderTypeCombo.SelectedIndex = 0;
 
 			// init order flags combo
-			List<Data.OrderFlags> orderFlags = new List<Data.OrderFlags>(TORLAFEN.UI.Enum<Data.OrderFlags>.GetValues());
+			List<Data.OrderFlags> orderFlags = new List<Data.OrderFlags>(TORLAFEN.Enum<Data.OrderFlags>.GetValues());
 			if (algo != null && algo.OrderFlags != null)
 			{
 				orderFlags.Clear();
 				orderFlags.AddRange(algo.OrderFlags);
 			}
 
-			this.orderFlagsCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.UI.Enum<Data.OrderFlags>.GetValues(), orderFlags);
+			this.orderFlagsCombo.ExcludeItems = TORLAFEN.UI.Tools.Minus(TORLAFEN.Enum<Data.OrderFlags>.GetValues(), orderFlags);
 			if (this.orderFlagsCombo.Items.Count > 0) this.orderFlagsCombo.SelectedIndex = 0;
 		}
 
@@ -272,20 +272,20 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 			this.rbBuy = new System.Windows.Forms.RadioButton();
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.label5 = new System.Windows.Forms.Label();
-			this.qtyCombo = new TORLAFEN.API.UI.Controls.OrderTicket.QuantityEditor();
+			this.qtyCombo = new TORLAFEN.API.UI.Controls.QuantityEditor();
 			this.label2 = new System.Windows.Forms.Label();
-			this.contractCombo = new TORLAFEN.API.UI.Controls.OrderTicket.ContractLookup();
+			this.contractCombo = new TORLAFEN.API.UI.Controls.ContractLookup();
 			this.groupBox3 = new System.Windows.Forms.GroupBox();
 			this.priceFormatMaskLabel = new System.Windows.Forms.Label();
 			this.priceFormatLabel = new System.Windows.Forms.Label();
 			this.price2Label = new System.Windows.Forms.Label();
 			this.priceLabel = new System.Windows.Forms.Label();
-			this.price2EditBox = new TORLAFEN.API.UI.Controls.OrderTicket.PriceEditBox();
-			this.priceEditBox = new TORLAFEN.API.UI.Controls.OrderTicket.PriceEditBox();
+			this.price2EditBox = new TORLAFEN.API.UI.Controls.PriceEditBox();
+			this.priceEditBox = new TORLAFEN.API.UI.Controls.PriceEditBox();
 			this.label3 = new System.Windows.Forms.Label();
 			this.label1 = new System.Windows.Forms.Label();
-			this.orderFlagsCombo = new TORLAFEN.API.UI.Controls.OrderTicket.OrderFlagsCombo();
-			this.orderTypeCombo = new TORLAFEN.API.UI.Controls.OrderTicket.OrderTypeCombo();
+			this.orderFlagsCombo = new TORLAFEN.API.UI.Controls.OrderFlagsCombo();
+			this.orderTypeCombo = new TORLAFEN.API.UI.Controls.OrderTypeCombo();
 			this.groupBox1.SuspendLayout();
 			this.groupBox2.SuspendLayout();
 			this.groupBox3.SuspendLayout();
@@ -480,15 +480,15 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 		private System.Windows.Forms.RadioButton rbSell;
 		private System.Windows.Forms.RadioButton rbBuy;
 		private System.Windows.Forms.Label label5;
-		private global::TORLAFEN.API.UI.Controls.OrderTicket.QuantityEditor qtyCombo;
+		private global::TORLAFEN.API.UI.Controls.QuantityEditor qtyCombo;
 		private System.Windows.Forms.Label label2;
-		private TORLAFEN.API.UI.Controls.OrderTicket.ContractLookup contractCombo;
+		private TORLAFEN.API.UI.Controls.ContractLookup contractCombo;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.Label label1;
-		private global::TORLAFEN.API.UI.Controls.OrderTicket.OrderFlagsCombo orderFlagsCombo;
-		private global::TORLAFEN.API.UI.Controls.OrderTicket.OrderTypeCombo orderTypeCombo;
-		private global::TORLAFEN.API.UI.Controls.OrderTicket.PriceEditBox priceEditBox;
-		private global::TORLAFEN.API.UI.Controls.OrderTicket.PriceEditBox price2EditBox;
+		private global::TORLAFEN.API.UI.Controls.OrderFlagsCombo orderFlagsCombo;
+		private global::TORLAFEN.API.UI.Controls.OrderTypeCombo orderTypeCombo;
+		private global::TORLAFEN.API.UI.Controls.PriceEditBox priceEditBox;
+		private global::TORLAFEN.API.UI.Controls.PriceEditBox price2EditBox;
 		private Label price2Label;
 		private Label priceLabel;
 		private Label priceFormatMaskLabel;

@@ -4,7 +4,10 @@ using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using BRIRETO.OrderStrategies;
+using BRIRETO.OrderStrategies.OrderActions;
 using OrderState = TORLAFEN.Data.OrderState;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Strategy
 {
