@@ -16,7 +16,7 @@ namespace TORLAFEN.API.UI.Plugins
     {
         Quotes = 1,
         DOM = 2,
-        Chart = 4,
+        Charts = 4,
         General = 8,
         API = 16,
         Layer = 32
