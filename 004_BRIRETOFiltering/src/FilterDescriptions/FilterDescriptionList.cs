@@ -1,103 +1,48 @@
 using System;
 using System.Collections.Generic;
-using System.Xml;
-using System.Xml.Schema;
-using System.Xml.Serialization;
 
 namespace BRIRETO.Filtering.FilterDescriptions
 {
 	/// <summary>
-	/// The saved filters of one item type, each by its name. Saved as one Filter element a filter;
-	/// Factory makes the filters that are read back (with the field provider the conditions need).
+	/// The saved filters of one item type, each known by its name; Changed tells the lists that
+	/// offer them that one was added, replaced or removed.
 	/// </summary>
-	public class FilterDescriptionList<T> : IXmlSerializable
+	public class FilterDescriptionList<T>
 	{
-		public static Func<FilterDescription<T>> Factory = () => new FilterDescription<T>();
+		public List<FilterDescription<T>> Filters = new List<FilterDescription<T>>();
 
-		public List<FilterDescription<T>> Filters { get; } = new List<FilterDescription<T>>();
-
-		/// <summary>Raised when a filter is added, replaced or removed.</summary>
 		public event EventHandler Changed;
 
 		/// <summary>The filter of that name, or null.</summary>
 		public FilterDescription<T> this[string name]
 		{
-			get { return name == null ? null : Filters.Find(f => f.Name == name); }
+			get { return Filters.Find(f => f.Name == name); }
 		}
 
 		/// <summary>
-		/// Adds the filter; one saved before under the same name is replaced by it.
+		/// Saves the filter under its name, in place of one saved under the same name.
 		/// </summary>
 		public void Add(FilterDescription<T> filter)
 		{
-			if (!string.IsNullOrEmpty(filter.Name))
-				Filters.RemoveAll(f => f.Name == filter.Name && f != filter);
-			if (!Filters.Contains(filter))
+			if (filter == null)
+				throw new ArgumentNullException("filter");
+			int index = Filters.FindIndex(f => f.Name == filter.Name);
+			if (index >= 0)
+				Filters[index] = filter;
+			else
 				Filters.Add(filter);
-			RaiseChanged();
+			OnChanged();
 		}
 
-		public bool Remove(FilterDescription<T> filter)
+		public void Remove(FilterDescription<T> filter)
 		{
-			if (!Filters.Remove(filter))
-				return false;
-			RaiseChanged();
-			return true;
+			if (Filters.Remove(filter))
+				OnChanged();
 		}
 
-		public void RaiseChanged()
+		public void OnChanged()
 		{
 			Changed?.Invoke(this, EventArgs.Empty);
 		}
-
-		#region IXmlSerializable
-
-		public XmlSchema GetSchema()
-		{
-			return null;
-		}
-
-		/// <summary>
-		/// A filter whose conditions no longer fit the fields (a column gone) is left out.
-		/// </summary>
-		public void ReadXml(XmlReader reader)
-		{
-			Filters.Clear();
-			bool empty = reader.IsEmptyElement;
-			reader.ReadStartElement();
-			if (empty)
-				return;
-			while (reader.MoveToContent() == XmlNodeType.Element)
-			{
-				string xml = reader.ReadOuterXml();
-				try
-				{
-					FilterDescription<T> filter = Factory();
-					using (XmlReader filterReader = XmlReader.Create(new System.IO.StringReader(xml)))
-					{
-						filterReader.MoveToContent();
-						filter.ReadXml(filterReader);
-					}
-					Filters.Add(filter);
-				}
-				catch (Exception x)
-				{
-					TORLAFEN.Log.WriteLine(TORLAFEN.Severity.Wrn, "Saved filter of {0} left out: {1}", typeof(T).Name, x.Message);
-				}
-			}
-			reader.ReadEndElement();
-		}
-
-		public void WriteXml(XmlWriter writer)
-		{
-			foreach (var filter in Filters)
-			{
-				writer.WriteStartElement("Filter");
-				filter.WriteXml(writer);
-				writer.WriteEndElement();
-			}
-		}
-
-		#endregion
 	}
 }
