@@ -26,6 +26,12 @@ namespace TORLAFEN
             get { return _items.Count; }
         }
 
+        /// <summary>True when the set holds no item.</summary>
+        public bool Empty
+        {
+            get { return _items.Count == 0; }
+        }
+
         public bool IsReadOnly
         {
             get { return false; }

@@ -31,7 +31,7 @@ namespace TORLAFEN
             return Enumerable.Concat(first, second);
         }
 
-        public static void ForEachOrNull<T>(IEnumerable<T> source, Action<T> action)
+        public static void ForEachOrNull<T>(this IEnumerable<T> source, Action<T> action)
         {
             foreach (var item in NotNull(source))
                 action(item);
@@ -102,7 +102,7 @@ namespace TORLAFEN
             return result;
         }
 
-        public static bool All<T>(IEnumerable<T> source, Func<T, bool> predicate)
+        public static bool All<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             foreach (var item in source)
                 if (!predicate(item))
@@ -113,12 +113,12 @@ namespace TORLAFEN
         /// <summary>
         /// Returns source itself when it already is a list.
         /// </summary>
-        public static IList<T> AsList<T>(IEnumerable<T> source)
+        public static IList<T> AsList<T>(this IEnumerable<T> source)
         {
             return source as IList<T> ?? new List<T>(source);
         }
 
-        public static IEnumerable<T> Distinct<T>(IEnumerable<T> source)
+        public static IEnumerable<T> Distinct<T>(this IEnumerable<T> source)
         {
             var seen = new HashSet<T>();
             foreach (var item in source)
@@ -144,7 +144,7 @@ namespace TORLAFEN
             return default(T);
         }
 
-        public static IEnumerable<TResult> Select<T, TResult>(IEnumerable<T> source, Func<T, TResult> selector)
+        public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
         {
             foreach (var item in source)
                 yield return selector(item);
@@ -153,7 +153,7 @@ namespace TORLAFEN
         /// <summary>
         /// Selects only the items that pass the filter.
         /// </summary>
-        public static IEnumerable<TResult> Select<T, TResult>(IEnumerable<T> source, Func<T, bool> filter, Func<T, TResult> selector)
+        public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> source, Func<T, bool> filter, Func<T, TResult> selector)
         {
             foreach (var item in source)
                 if (filter(item))
@@ -222,7 +222,7 @@ namespace TORLAFEN
             return false;
         }
 
-        public static IEnumerable<T> Where<T>(IEnumerable<T> source, Func<T, bool> predicate)
+        public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             foreach (T item in source)
                 if (predicate(item))
@@ -280,7 +280,7 @@ namespace TORLAFEN
             return Where(sources[0], item => others.TrueForAll(set => set.Contains(item)));
         }
 
-        public static void ForEach<T>(IEnumerable<T> source, Action<T> action)
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {
             foreach (T item in source)
                 action(item);
@@ -410,9 +410,17 @@ namespace TORLAFEN
                 yield return items[i];
         }
 
-        public static int Sum<T>(IEnumerable<T> source, Func<T, int> selector)
+        public static int Sum<T>(this IEnumerable<T> source, Func<T, int> selector)
         {
             int sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
+        public static double Sum<T>(this IEnumerable<T> source, Func<T, double> selector)
+        {
+            double sum = 0;
             foreach (T item in source)
                 sum += selector(item);
             return sum;
@@ -421,7 +429,7 @@ namespace TORLAFEN
         /// <summary>
         /// The items grouped by key, each group with its key, in the order the keys first appear.
         /// </summary>
-        public static IEnumerable<Pair<TKey, IEnumerable<T>>> GroupBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> keySelector)
+        public static IEnumerable<Pair<TKey, IEnumerable<T>>> GroupBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {
             var keys = new List<TKey>();
             var groups = new Dictionary<TKey, List<T>>();

@@ -49,7 +49,7 @@ namespace TORLAFEN.API
 				return CheckResult.QuantityNotMatched;
 			if (Items.Any(i => i.Lots <= 0 || i.Account == null && i.ExternalAccount == null))
 				return CheckResult.InvalidDistribution;
-			if (Items.Where(i => i.Account != null).GroupBy(i => i.Account).Any(g => g.Count() > 1))
+			if (Items.Where(i => i.Account != null).GroupBy(i => i.Account).Any(g => g.Right.Count() > 1))
 				return CheckResult.InvalidDistribution;
 			double eps = contract.TickSize / 100;
 			if (aps)
