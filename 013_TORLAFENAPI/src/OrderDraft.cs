@@ -4,7 +4,7 @@ using Data = TORLAFEN.Data;
 namespace TORLAFEN.API
 {
 	/// <summary>The terms of an order being written: a new one or a change of a working one.</summary>
-	public abstract partial class OrderDraft
+	public abstract partial class OrderDraft : IFormattable
 	{
 		public Account Account { get; set; }
 		/// <summary>The block the order is for, instead of an account.</summary>
@@ -68,9 +68,25 @@ namespace TORLAFEN.API
 				case Data.OrderType.MarketIfTouched:
 				case Data.OrderType.TrailingStopLoss:
 				case Data.OrderType.Iceberg:
+				case Data.OrderType.FOK:
+				case Data.OrderType.IOC:
+				case Data.OrderType.G_C:
+				case Data.OrderType.SpreadStop:
+				case Data.OrderType.CashMarkerLimit:
+				case Data.OrderType.StopOnTrade:
+				case Data.OrderType.StopLit:
+				case Data.OrderType.StopOrderM:
+				case Data.OrderType.StopOrdConM:
+				case Data.OrderType.QuickDrip:
+				case Data.OrderType.NQX_QuoteImprovement:
+				case Data.OrderType.TheStreetLimitCross:
 					return 1;
 				case Data.OrderType.StopLimit:
 				case Data.OrderType.TrailingStopLimit:
+				case Data.OrderType.LMT_MARKET:
+				case Data.OrderType.LMT_MKT_TIMED:
+				case Data.OrderType.SpreadStopLimit:
+				case Data.OrderType.MarketDeal:
 					return 2;
 				default:
 					return 0;
@@ -109,6 +125,45 @@ namespace TORLAFEN.API
 				Comments = Comments, Flags = Flags, Start = Start, End = End, ExecInst = ExecInst,
 				TradingSession = TradingSession, Timestamp = DateTime.UtcNow
 			};
+		}
+
+		/// <summary>
+		/// Parts of the draft by format code: ST side and type, L the lots still to place with
+		/// the contract and prices, Q the whole quantity, F the lots filled (of the order a change
+		/// is for), EU how long it works (flags and the end time); other codes give ToString().
+		/// </summary>
+		public string ToString(string format)
+		{
+			return ToString(format, null);
+		}
+
+		public string ToString(string format, IFormatProvider formatProvider)
+		{
+			var modify = this as ModifyOrderDraft;
+			int filled = modify != null && modify.Order != null ? modify.Order.Fills.TotalQuantity : 0;
+			switch (format)
+			{
+				case "ST":
+					return Side + " " + Strings.OrderTypeNames[(int)Type];
+				case "L":
+				{
+					string text = (Quantity - filled) + " " + (Contract != null ? Contract.Symbol : string.Empty);
+					int prices = GetPriceCount();
+					if (prices > 0 && Contract != null)
+						text += " @ " + Contract.PriceToString(Price);
+					if (prices > 1 && Contract != null)
+						text += " " + Contract.PriceToString(Price2);
+					return text;
+				}
+				case "Q":
+					return Quantity.ToString(formatProvider);
+				case "F":
+					return filled.ToString(formatProvider);
+				case "EU":
+					return End == Version.MaximumEnd ? Flags.ToString() : Flags + " " + End.ToLocalTime().ToString("g", formatProvider);
+				default:
+					return ToString();
+			}
 		}
 
 		public override string ToString()

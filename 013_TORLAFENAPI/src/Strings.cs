@@ -10,19 +10,47 @@ namespace TORLAFEN.API
 		const string DefaultTimeText = "default";
 
 		/// <summary>Patterns of each order type (by its value) around the price and the second price.</summary>
-		public static readonly string[] OrderTypeFmts =
+		public static readonly string[] OrderTypeFmts = WithOtherOrderTypes(new[]
 		{
 			"MKT", "LMT {0}", "STP {0}", "STL {0} {1}", "MIT {0}", "MTL", "MOO", "MOC", "MOPO", "MOPC",
 			"TSTP {0}", "TSTL {0} {1}", "ICE {0}",
-		};
+		}, true);
 
 		/// <summary>Names of the order types, by value.</summary>
-		public static readonly string[] OrderTypeNames =
+		public static readonly string[] OrderTypeNames = WithOtherOrderTypes(new[]
 		{
 			"Market", "Limit", "Stop", "Stop Limit", "Market If Touched", "Market To Limit", "Market On Open",
 			"Market On Close", "Market On Pit Open", "Market On Pit Close", "Trailing Stop", "Trailing Stop Limit",
 			"Iceberg",
-		};
+		}, false);
+
+		/// <summary>
+		/// The texts of the basic order types followed by those of the further types (by value):
+		/// the type's name spelled out, with the places of its prices for a pattern.
+		/// </summary>
+		static string[] WithOtherOrderTypes(string[] basic, bool pattern)
+		{
+			int max = 0;
+			foreach (OrderType type in Enum<OrderType>.GetValues())
+				max = Math.Max(max, (int)type);
+			var texts = new string[max + 1];
+			basic.CopyTo(texts, 0);
+			for (int value = basic.Length; value <= max; value++)
+			{
+				string name = System.Enum.GetName(typeof(OrderType), value);
+				if (name == null)
+					continue;
+				string text = Tools.ExpandCamelCasing(name.Replace('_', ' '));
+				if (pattern)
+				{
+					int prices = OrderDraft.GetPriceCount((OrderType)value);
+					if (prices > 0) text += " {0}";
+					if (prices > 1) text += " {1}";
+				}
+				texts[value] = text;
+			}
+			return texts;
+		}
 
 		/// <summary>Names of the contract types, by value.</summary>
 		public static readonly string[] ContractTypeName = { "Electronic", "Pit", "Routed", "Side by Side" };
