@@ -10,6 +10,18 @@ namespace TORLAFEN.API
 
 		/// <summary>The route the order was sent on (known for the orders this session sent).</summary>
 		public Route Route { get; internal set; }
+
+		/// <summary>The pit group the order's route leads to, or null (no route, or a route to no pit).</summary>
+		public PitGroup Group
+		{
+			get
+			{
+				if (Route == null)
+					return null;
+				Data.PitRoute pitRoute = TORLAFENClient.Global.PitRoutes.Find(r => r.RouteID == Route.ID);
+				return pitRoute != null ? TORLAFENClient.Global.PitGroups[pitRoute.PitGroupID] : null;
+			}
+		}
 		public CustomCompound CustomCompound { get; internal set; }
 		public Data.DealQuote DealQuote { get; internal set; }
 		public PostAllocationInstructions PostAllocationInstructions { get; } = new PostAllocationInstructions();

@@ -21,6 +21,8 @@ namespace TORLAFEN.API
 		public NamedList<ClearingHouse> ClearingHouses { get; } = new NamedList<ClearingHouse>();
 		public NamedList<Route> Routes { get; } = new NamedList<Route>();
 		public NamedList<PitGroup> PitGroups { get; } = new NamedList<PitGroup>();
+		/// <summary>Which pit group each route leads to.</summary>
+		internal List<Data.PitRoute> PitRoutes { get; private set; } = new List<Data.PitRoute>();
 
 		public event OnContractsChangedEvent OnContractsChanged;
 
@@ -51,6 +53,7 @@ namespace TORLAFEN.API
 			Fill(ClearingHouses, data.ClearingHouses, x => new ClearingHouse(x));
 			Fill(Routes, data.Routes, x => new Route(x));
 			Fill(PitGroups, data.PitGroups, x => new PitGroup(x));
+			PitRoutes = data.PitRoutes ?? new List<Data.PitRoute>();
 			Fill(BaseContracts, data.BaseContracts, x => new BaseContract(x));
 			Contracts.Clear();
 			AddContracts(data.Contracts);

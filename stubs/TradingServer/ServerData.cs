@@ -28,6 +28,9 @@ namespace TradingServer
 		public readonly List<Exchange> Exchanges = new List<Exchange>();
 		public readonly List<ContractGroup> ContractGroups = new List<ContractGroup>();
 		public readonly List<ClearingHouse> ClearingHouses = new List<ClearingHouse>();
+		public readonly List<Route> Routes = new List<Route>();
+		public readonly List<PitGroup> PitGroups = new List<PitGroup>();
+		public readonly List<PitRoute> PitRoutes = new List<PitRoute>();
 		public readonly List<BaseContract> BaseContracts = new List<BaseContract>();
 		public readonly List<Contract> Contracts = new List<Contract>();
 		public readonly List<Account> Accounts = new List<Account>();
@@ -66,6 +69,12 @@ namespace TradingServer
 				data.ContractGroups.Add(new ContractGroup { ID = Int(e, "id"), Name = Str(e, "name") });
 			foreach (XElement e in root.Elements("clearingHouse"))
 				data.ClearingHouses.Add(new ClearingHouse { ID = Int(e, "id"), Name = Str(e, "name") });
+			foreach (XElement e in root.Elements("route"))
+				data.Routes.Add(new Route { ID = Int(e, "id"), Name = Str(e, "name"), ContractKinds = (Str(e, "kinds") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(k => (ContractKind)Enum.Parse(typeof(ContractKind), k.Trim())).ToList() });
+			foreach (XElement e in root.Elements("pitGroup"))
+				data.PitGroups.Add(new PitGroup { ID = Int(e, "id"), Name = Str(e, "name") });
+			foreach (XElement e in root.Elements("pitRoute"))
+				data.PitRoutes.Add(new PitRoute { RouteID = Int(e, "route"), PitGroupID = Int(e, "pitGroup") });
 			foreach (XElement e in root.Elements("baseContract"))
 			{
 				var b = new BaseContract
@@ -159,6 +168,9 @@ namespace TradingServer
 				Exchanges = Exchanges,
 				ContractGroups = ContractGroups,
 				ClearingHouses = ClearingHouses,
+				Routes = Routes,
+				PitGroups = PitGroups,
+				PitRoutes = PitRoutes,
 				BaseContracts = BaseContracts,
 				Contracts = Contracts,
 				Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList(),

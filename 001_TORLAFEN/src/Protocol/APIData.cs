@@ -11,7 +11,7 @@ namespace TORLAFEN.Protocol
     /// <summary>
     /// Each public field carries a Tag number that identifies it in the binary encoding. Tag
     /// numbers must stay unique within a class and must not be reused, or peers running older code
-    /// will decode fields into the wrong members. Tags 33, 46-49 and 51-59 are unused here.
+    /// will decode fields into the wrong members. Tags 46-49 and 51-59 are unused here.
     /// </summary>
     [EditorBrowsableAttribute(EditorBrowsableState.Never)]
     public class APIData
@@ -48,6 +48,7 @@ namespace TORLAFEN.Protocol
         [Tag(30)] public List<CurrencyRate> CurrencyRates;
         [Tag(31)] public List<Route> Routes;
         [Tag(32)] public List<CompoundPositionGroup> CompoundPositionGroups;
+        [Tag(33)] public List<PitRoute> PitRoutes;
         [Tag(34)] public List<OrderLink> OrderLinks;
         [Tag(35)] public List<OCOOrderLink> OCOOrderLinks;
         [Tag(36)] public RiskRequest RiskLimits;
