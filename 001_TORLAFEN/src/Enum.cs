@@ -22,6 +22,14 @@ namespace TORLAFEN {
 			return values.ToArray();
 		}
 
+		/// <summary>
+		/// The value's own name: the first member declared with it, not one of its other
+		/// spellings (ToString may give any of them).
+		/// </summary>
+		public static string GetName(T value) {
+			return EnumNames.Get(typeof(T), value);
+		}
+
 		public static T Parse(string val) {
 			return (T)System.Enum.Parse(typeof(T), val);
 		}
@@ -36,9 +44,9 @@ namespace TORLAFEN {
 		/// flag lists are never accepted, unlike Parse.
 		/// </summary>
 		public static bool TryParse(string val, bool ignorecase, out T result) {
-			foreach (T curr in GetValues()) {
-				if (string.Compare(val, curr.ToString(), ignorecase) == 0) {
-					result = curr;
+			foreach (string name in System.Enum.GetNames(typeof(T))) {
+				if (string.Compare(val, name, ignorecase) == 0) {
+					result = (T)System.Enum.Parse(typeof(T), name);
 					return true;
 				}
 			}
@@ -70,6 +78,19 @@ namespace TORLAFEN {
 					max = candidate;
 			}
 			return (T)(object)max;
+		}
+	}
+
+	/// <summary>
+	/// The first declared name of an enum value, for showing it: members that are other
+	/// spellings of a value come after it.
+	/// </summary>
+	public static class EnumNames {
+		public static string Get(Type type, object value) {
+			foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+				if (field.GetValue(null).Equals(value))
+					return field.Name;
+			return value.ToString();
 		}
 	}
 }

@@ -93,8 +93,12 @@ namespace TORLAFEN.UI
 			// language.
 			if (!this._lookupTables.TryGetValue(currentUiCulture, out dic)) {
 				dic = new Dictionary<String, Object>();
-				foreach (var value in Enum.GetValues(EnumType))
-					dic.Add(GetLocalizedValueText(value), value);
+				// Other spellings of a value give its text again and are passed over.
+				foreach (var value in Enum.GetValues(EnumType)) {
+					var text = GetLocalizedValueText(value);
+					if (!dic.ContainsKey(text))
+						dic.Add(text, value);
+				}
 				this._lookupTables.Add(currentUiCulture, dic);
 			}
 			return dic;
@@ -153,14 +157,14 @@ namespace TORLAFEN.UI
 			if (checkDescription) {
 				// A DescriptionAttribute on the member overrides the camel-case expansion of its
 				// name.
-				var memberInfo = type.GetMember(value.ToString());
+				var memberInfo = type.GetMember(EnumNames.Get(type, value));
 				if (memberInfo.Length != 0) {
 					var customAttributes = memberInfo[0].GetCustomAttributes(typeof(DescriptionAttribute), false);
 					if (customAttributes.Length != 0)
 						return Resources.Localize(type, ((DescriptionAttribute)customAttributes[0]).Description);
 				}
 			}
-			return Resources.Localize(type, Tools.ExpandCamelCasing(value.ToString()));
+			return Resources.Localize(type, Tools.ExpandCamelCasing(EnumNames.Get(type, value)));
 		}
 
 		private String GetCachedLocalizedValueText(Object value, Boolean checkDescription = true)

@@ -144,7 +144,7 @@ namespace TORLAFEN.API
 			switch (format)
 			{
 				case "ST":
-					return Side + " " + Strings.OrderTypeNames[(int)Type];
+					return Enum<Data.OrderSide>.GetName(Side) + " " + Strings.OrderTypeNames[(int)Type];
 				case "L":
 				{
 					string text = (Quantity - filled) + " " + (Contract != null ? Contract.Symbol : string.Empty);
@@ -160,7 +160,7 @@ namespace TORLAFEN.API
 				case "F":
 					return filled.ToString(formatProvider);
 				case "EU":
-					return End == Version.MaximumEnd ? Flags.ToString() : Flags + " " + End.ToLocalTime().ToString("g", formatProvider);
+					return End == Version.MaximumEnd ? Enum<Data.OrderFlags>.GetName(Flags) : Enum<Data.OrderFlags>.GetName(Flags) + " " + End.ToLocalTime().ToString("g", formatProvider);
 				default:
 					return ToString();
 			}
@@ -168,7 +168,7 @@ namespace TORLAFEN.API
 
 		public override string ToString()
 		{
-			return string.Format("{0} {1} {2} {3} {4} {5}", Side, Quantity, Contract != null ? Contract.Symbol : null, Type, Price, Price2);
+			return string.Format("{0} {1} {2} {3} {4} {5}", Enum<Data.OrderSide>.GetName(Side), Quantity, Contract != null ? Contract.Symbol : null, Enum<Data.OrderType>.GetName(Type), Price, Price2);
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace TORLAFEN.API
 		/// <summary>The type and the prices it takes, e.g. "Limit 101.25".</summary>
 		public string GetTypePriceString()
 		{
-			string text = Type.ToString();
+			string text = Enum<Data.OrderType>.GetName(Type);
 			int count = OrderDraft.GetPriceCount(Type);
 			if (count > 0)
 				text += " " + Order.Contract.PriceToString(Price);
