@@ -426,6 +426,30 @@ namespace TORLAFEN
             return sum;
         }
 
+        public static long Sum<T>(this IEnumerable<T> source, Func<T, long> selector)
+        {
+            long sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
+        public static float Sum<T>(this IEnumerable<T> source, Func<T, float> selector)
+        {
+            float sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
+        public static decimal Sum<T>(this IEnumerable<T> source, Func<T, decimal> selector)
+        {
+            decimal sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
         /// <summary>
         /// The items grouped by key, each group with its key, in the order the keys first appear.
         /// </summary>
