@@ -360,7 +360,6 @@ namespace TORLAFEN.UI.View
         protected internal void RaiseOnSelectedObjectsChanged()
         {
             OnSelectedObjectsChanged?.Invoke(this, EventArgs.Empty);
-            OnSelectedObjectChanged?.Invoke(SelectedObject);
         }
 
         public delegate void OnSelectedObjectChangedEvent(T value);
@@ -503,12 +502,5 @@ namespace TORLAFEN.UI.View
             if (hit != null && hit.Index >= 0 && hit.Index < _list.Count)
                 OnItemClicked(_list[hit.Index]);
         }
-
-        public delegate void OnSelectedObjectChangedEvent(T value);
-
-        /// <summary>
-        /// Raised when the selection changes, with the selected object (null when none is).
-        /// </summary>
-        public event OnSelectedObjectChangedEvent OnSelectedObjectChanged;
     }
 }

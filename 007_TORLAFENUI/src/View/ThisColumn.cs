@@ -22,8 +22,6 @@ namespace TORLAFEN.UI.View
             : base(DefaultTitle, style, ThisField) { }
         public ThisColumn(string title, ColumnStyle<T> style)
             : base(title, style, ThisField) { }
-        public ThisColumn(System.Windows.Forms.HorizontalAlignment align)
-            : base(DefaultTitle, new ColumnStyle<T>(align), ThisField) { }
                 
         /// <summary>
         /// Unlike Column.Compare, empty values (default(T)) sort last. For value types zero counts

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace TORLAFEN.API.UI
+{
+	/// <summary>
+	/// A set of distinct items: Add keeps one of each, Contains tells whether an item is in.
+	/// </summary>
+	public class Set<T> : HashSet<T>
+	{
+		public Set()
+		{
+		}
+
+		public Set(IEnumerable<T> items) : base(items)
+		{
+		}
+	}
+}
