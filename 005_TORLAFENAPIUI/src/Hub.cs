@@ -721,6 +721,14 @@ namespace TORLAFEN.API.UI
 			SetAccount(orderDraft, MultiAssetAccountOrBlock.Get(accountOrBlock));
 		}
 
+		/// <summary>
+		/// An AccountOrBlock also converts to its block; it is set as the account or block it is.
+		/// </summary>
+		public void SetAccount(API.OrderDraft orderDraft, AccountOrBlock accountOrBlock)
+		{
+			SetAccount(orderDraft, (IAccountOrBlock)accountOrBlock);
+		}
+
 		public void SetAccount(API.OrderDraft orderDraft, API.AllocationBlock allocationBlock)
 		{
 			SetAccount(orderDraft, (IAccountOrBlock)new AccountOrBlock(allocationBlock));

@@ -1,4 +1,5 @@
 using System;
+using TORLAFEN.Data;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI.Views
