@@ -88,7 +88,7 @@ namespace TORLAFEN.API.UI {
         public Order ABParent => Order.ABParent;
         public Route Route => Order.Route;
         public CustomCompound CustomCompound => Order.CustomCompound;
-        public DealQuote DealQuote => Order.DealQuote;
+        public Data.DealQuote DealQuote => Order.DealQuote;
         public Data.TradingSession TradingSession => Order.TradingSession;
         public AllocationBlock AllocationBlock => Order.AllocationBlock;
         public bool ReadOnly => Order.ReadOnly;

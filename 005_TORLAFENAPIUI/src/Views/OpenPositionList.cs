@@ -61,7 +61,7 @@ namespace TORLAFEN.API.UI.Views
             if (waitList.TryGetValue(contract.ID, out val) && val == false)
             {
                 waitList[contract.ID] = true;
-                if (waitList.All(pair => pair.Value))
+                if (TORLAFEN.Tools.All(waitList, pair => pair.Value))
                 {
                     OnAllPricesRecived();
                     waitList.Clear();

@@ -69,11 +69,11 @@ namespace TORLAFEN.API.UI.Views
         {
             if (TORLAFENClient.Global == null) { return; }
             var orders = TORLAFENClient.Global.Orders;
-            foreach (var order in orders.Where(order => !orderListItemDictionary.ContainsKey(order.ID)))
+            foreach (var order in TORLAFEN.Tools.AsList(TORLAFEN.Tools.Where(orders, order => !orderListItemDictionary.ContainsKey(order.ID))))
                 orderListItemDictionary.Add(order.ID, new OrderListItem(order));
 
             // Iterates over a snapshot list because the loop body adds and removes map entries.
-            foreach (var orderItem in orderListItemDictionary.Select(o => o.Value is OrderListItem, o => o.Value).AsList())
+            foreach (var orderItem in TORLAFEN.Tools.AsList(TORLAFEN.Tools.Select(orderListItemDictionary, o => o.Value is OrderListItem, o => o.Value)))
             {
                 if (!orders.ContainsKey(orderItem.ID))
                 {
