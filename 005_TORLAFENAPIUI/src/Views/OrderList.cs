@@ -69,7 +69,7 @@ namespace TORLAFEN.API.UI.Views
         {
             if (TORLAFENClient.Global == null) { return; }
             var orders = TORLAFENClient.Global.Orders;
-            foreach (var order in TORLAFEN.Tools.AsList(TORLAFEN.Tools.Where(orders, order => !orderListItemDictionary.ContainsKey(order.ID))))
+            foreach (var order in TORLAFEN.Tools.Where(orders, order => !orderListItemDictionary.ContainsKey(order.ID)))
                 orderListItemDictionary.Add(order.ID, new OrderListItem(order));
 
             // Iterates over a snapshot list because the loop body adds and removes map entries.
