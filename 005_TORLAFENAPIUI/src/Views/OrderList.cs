@@ -80,7 +80,7 @@ namespace TORLAFEN.API.UI.Views
                     orderListItemDictionary.Remove(orderItem.ID);
                     // Children of a removed order are dropped from the map too, so they don't
                     // linger without a parent.
-                    orderItem.ChildItems.ForEach(o => orderListItemDictionary.Remove(o.Key));
+                    TORLAFEN.Tools.ForEach(orderItem.ChildItems, o => orderListItemDictionary.Remove(o.Key));
                     continue;
                 }
                 // An AB parent takes precedence over the ordinary parent order.
