@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using TORLAFEN.UI;
 
-namespace TORLAFEN.API.UI.Dialogs
+namespace TORLAFEN.API.UI
 {
     /// <summary>
     /// A dialog with OK and Cancel buttons at its bottom right: OK closes it with DialogResult.OK
