@@ -87,6 +87,14 @@ namespace TORLAFEN.API.UI
 		public static int DefaultGTXQuantity = 100000;
 
         private static readonly SIP.SIPListener SIPListener = new SIP.SIPListener();
+
+        /// <summary>
+        /// Where the value stands in the list, or -1 when it is not in it (as Array.IndexOf).
+        /// </summary>
+        public static int IndexOf<T>(T value, T[] list)
+        {
+            return Array.IndexOf(list, value);
+        }
 	}
 
     [XmlSerializable]

@@ -14,5 +14,11 @@ namespace TORLAFEN.API.UI
 		public Set(IEnumerable<T> items) : base(items)
 		{
 		}
+
+		/// <summary>True while the set holds nothing.</summary>
+		public bool Empty
+		{
+			get { return Count == 0; }
+		}
 	}
 }
