@@ -83,7 +83,7 @@ namespace TORLAFEN.API.UI
 
 		/// <summary>
 		/// Sends the ticket's order through the hub (with its confirmation when that is on). An order
-		/// that lacks a part (a price, a quantity, ...) is refused with a message and not sent.
+		/// that lacks a part (a price, a quantity, ...) is refused by the hub with a message.
 		/// </summary>
 		public Order Send()
 		{
@@ -92,12 +92,7 @@ namespace TORLAFEN.API.UI
 				return null;
 			if (draft is NewOrderDraft)
 				Hub.Instance.SetAccount(draft);
-			OrderParts invalidParts = draft.GetInvalidParts();
-			if (invalidParts != OrderParts.None)
-			{
-				MessageDialog.AlertLocalized(FindForm(), "The order is not complete: {0}", invalidParts);
-				return null;
-			}
+			// The hub checks the draft's parts before it sends and tells what is missing.
 			Order order = Hub.Instance.SendOrder(draft);
 			if (order != null && Global.GlobalConfig.ClearOrder)
 				Clear();

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.MarginCalculator;
+using TORLAFEN.Data;
+using TORLAFEN.UI;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    /// <summary>
+    /// Order entry as the program joins it: the tickets, the DOM and the lookups send through the
+    /// hub and the client to the trading server's stand-in.
+    /// </summary>
+    public class OrderEntryTests
+    {
+        /// <summary>Logs on, selects DEMO1 in the hub and turns the confirmations off, as a user would.</summary>
+        static TORLAFENClient LogOn()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+            Global.GlobalConfig.Alerts.ConfirmationModify = false;
+            Global.GlobalConfig.Alerts.CancelOrder = false;
+            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
+            return client;
+        }
+
+        static bool WaitWithEvents(Func<bool> condition)
+        {
+            return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
+        }
+
+        /// <summary>Closes the next message box the code opens (a modal alert would stop the test).</summary>
+        static Timer CloseAlerts()
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    if (form is MessageDialog)
+                        form.Close();
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static NewOrderDraft LimitDraft(TORLAFENClient client, double price)
+        {
+            var draft = client.CreateDraft();
+            draft.Account = client.Accounts["DEMO1"];
+            draft.Contract = client.Contracts["ESZ5"];
+            draft.Side = OrderSide.Buy;
+            draft.Quantity = 1;
+            draft.Type = OrderType.Limit;
+            draft.Price = price;
+            return draft;
+        }
+
+        [Fact]
+        public void TheTicketSendsALimitOrderThatWorksAndRefusesOneWithoutPrice()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                using (var form = new Form())
+                {
+                    var panel = new AbbreviatedOrderPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.SetUIAssetClass(AssetPolicyType.Futures);
+                    double tick = client.Contracts["ESZ5"].TickSize;
+
+                    // A buy one tick above zero stays working.
+                    panel.ShowOrderDraft(LimitDraft(client, tick));
+                    Order order = panel.Send();
+                    Assert.NotNull(order);
+                    Assert.True(WaitWithEvents(() => order.CurrentState == OrderState.Working), "not working");
+                    Assert.Equal(tick, order.Price);
+                    Assert.Same(client.Contracts["ESZ5"], order.Contract);
+
+                    int orders = client.Orders.Count;
+                    panel.ShowOrderDraft(LimitDraft(client, 0));
+                    using (CloseAlerts())
+                        Assert.Null(panel.Send());
+                    Assert.Equal(orders, client.Orders.Count);
+                    client.CancelOrder(order);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ADomClickAtALevelPlacesAnOrderAtThatPrice()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                using (var form = new Form { Width = 320, Height = 600 })
+                {
+                    Contract contract = client.Contracts["ESZ5"];
+                    var options = new DomOptions { StartupContract = contract.Symbol, StartupAccount = "DEMO1" };
+                    var panel = new DOMPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.Options = options;
+                    Assert.Same(contract, panel.Contract);
+                    var ladder = panel.Controls.OfType<DOMListBox>().Single();
+                    Assert.True(WaitWithEvents(() => ladder.TopPrice != 0.0 && ladder.Bids.Count > 0), "no book on the ladder");
+
+                    // A left click in the buy column, on the row of the lowest price shown (below the market).
+                    DOMColumnInfo buyColumn = ladder.Columns.Single(c => c.Column == DOMColumn.BuyOrder);
+                    int row = ladder.ItemCount - 1;
+                    int y = (int)((row + 0.5) * ladder.ClientSize.Height / (double)ladder.ItemCount);
+                    double price = ladder.BottomPrice;
+                    var before = new HashSet<Order>(client.Orders);
+                    var click = new MouseEventArgs(MouseButtons.Left, 1, buyColumn.X + buyColumn.Width / 2, y, 0);
+                    typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ladder, new object[] { click });
+
+                    Assert.True(WaitWithEvents(() => client.Orders.Any(o => !before.Contains(o))), "no order placed");
+                    Order order = client.Orders.First(o => !before.Contains(o));
+                    Assert.Equal(OrderSide.Buy, order.Side);
+                    Assert.Equal(OrderType.Limit, order.Type);
+                    Assert.Equal(price, order.Price, 6);
+                    Assert.True(WaitWithEvents(() => order.CurrentState == OrderState.Working), "not working");
+                    // The working order stands in the buy column at its level.
+                    Assert.True(WaitWithEvents(() => ladder.LeftOrders.ContainsKey(ladder.GetPriceIndex(price))), "the order is not on the ladder");
+                    client.CancelOrder(order);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AnOcoFillCancelsItsPair()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                // A limit far below the market and a market order, sent as an OCO pair as the OCO ticket does.
+                var far = LimitDraft(client, client.Contracts["ESZ5"].TickSize);
+                var market = LimitDraft(client, 0);
+                market.Type = OrderType.Market;
+                Order[] orders = Hub.Instance.SendOCOOrders(true, far, market);
+                Assert.NotNull(orders);
+                Assert.True(TestServer.WaitFor(() => orders[1].CurrentState == OrderState.Filled), "the market order did not fill");
+                Assert.True(TestServer.WaitFor(() => orders[0].CurrentState == OrderState.Cancelled), "its pair was not cancelled");
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void SymbolLookupFindsAContractByPartOfItsName()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                var lookup = new SymbolLookupControl();
+                List<Contract> found = null;
+                lookup.Provider.SetLookupCallback(contracts => found = contracts.ToList());
+                lookup.Provider.RequireLookup("Crude");
+                Assert.True(WaitWithEvents(() => found != null && found.Count > 0), "nothing found");
+                Assert.Contains(client.Contracts["CLZ5"], found);
+                Assert.DoesNotContain(client.Contracts["ESZ5"], found);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheMarginCalculatorGivesAFigureForAPosition()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                using (var form = new Form())
+                {
+                    var panel = new MarginCalculatorPanel { Dock = DockStyle.Fill };
+                    panel.Current = new PortfolioDescription();
+                    panel.Current.Positions.Add(new HypoPosition(client.Contracts["ESZ5"]) { Qty = 2, Enabled = true });
+                    form.Controls.Add(panel);
+                    form.Show();
+                    typeof(MarginCalculatorPanel).GetMethod("OnShow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, null);
+
+                    var calculate = (TORLAFEN.UI.Actions.Action)typeof(MarginCalculatorPanel)
+                        .GetField("actRequestCalculations", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                    calculate.Execute();
+
+                    var initial = (TextBox)panel.Controls.Find("tbInitial", true).Single();
+                    // Two lots of ESZ5 at its initial margin of 12,000 each.
+                    Assert.True(WaitWithEvents(() => initial.Text == "$24,000.00"), "no margin figure: " + initial.Text);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+    }
+}
