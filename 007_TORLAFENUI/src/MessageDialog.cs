@@ -40,6 +40,14 @@ namespace TORLAFEN.UI
             Alert(owner, alerttext, null, null, null, null, false, false, null);
         }
 
+        /// <summary>
+        /// An alert owned by the window the user works in.
+        /// </summary>
+        public static void Alert(string alerttext)
+        {
+            Alert(OwnerStyle.LastFocused, alerttext);
+        }
+
         public static void Alert(OwnerStyle owner, string alerttext)
         {
             Alert(GetOwnerForStyle(owner), alerttext, null, null, null, null, false, false, null);
@@ -129,6 +137,14 @@ namespace TORLAFEN.UI
             return Alert(GetOwnerForStyle(owner), alerttext, null, action, actiontext, sound, soundLoop, true);
         }
 
+        /// <summary>
+        /// A modal alert with its own caption.
+        /// </summary>
+        public static void Alert(Form owner, string alerttext, string formheader)
+        {
+            Alert(owner, alerttext, formheader, false);
+        }
+
         public static MessageDialog Alert(Form owner, string alerttext, string formheader, bool modeless)
         {
             return Alert(owner, alerttext, formheader, null, null, null, false, modeless);
@@ -215,6 +231,14 @@ namespace TORLAFEN.UI
             return dlg.ShowDialog() == DialogResult.OK;
         }
 
+        /// <summary>
+        /// A question owned by the window the user works in.
+        /// </summary>
+        public static bool Confirm(string conftext, string formheader, bool buttonsYesno)
+        {
+            return Confirm(OwnerStyle.LastFocused, conftext, formheader, buttonsYesno);
+        }
+
         public static bool Confirm(OwnerStyle owner, string conftext, string formheader, bool buttonsYesno)
         {
             return Confirm(GetOwnerForStyle(owner), conftext, formheader, buttonsYesno);
@@ -258,6 +282,30 @@ namespace TORLAFEN.UI
             dlg.btnOK.Text = okText;
             dlg.btnCancel.Text = cancelText;
             return dlg.ShowDialog() == DialogResult.OK;
+        }
+
+        /// <summary>
+        /// A Yes/No question the user can suppress: confirm is false afterwards when the user
+        /// asked not to be asked again.
+        /// </summary>
+        public static bool Confirm(ref bool confirm, string conftext, string formheader, bool buttonsYesno)
+        {
+            return Confirm(OwnerStyle.LastFocused, ref confirm, conftext, formheader, buttonsYesno);
+        }
+
+        public static bool Confirm(Form owner, ref bool confirm, string conftext)
+        {
+            return Confirm(owner, ref confirm, conftext, null, true);
+        }
+
+        public static bool Confirm(Form owner, ref bool confirm, string conftext, string formheader)
+        {
+            return Confirm(owner, ref confirm, conftext, formheader, true);
+        }
+
+        public static bool Confirm(OwnerStyle owner, ref bool confirm, string conftext, string formheader)
+        {
+            return Confirm(owner, ref confirm, conftext, formheader, true);
         }
 
         public static bool Confirm(Form owner, ref bool confirm, string conftext, string formheader, bool buttonsYesno)

@@ -577,6 +577,14 @@ namespace TORLAFEN.UI.Layout
 		/// screen is tabbed next to a view of the same type, floated, or made the only workspace
 		/// content when the workspace is empty.
 		/// </summary>
+		/// <summary>
+		/// Brings the control to the front, beside a view of its type when it is not yet shown.
+		/// </summary>
+		public void Activate(Control ctrl)
+		{
+			Activate(ctrl, false);
+		}
+
 		public void Activate(Control ctrl, bool separately)
 		{
 			if (ctrl == null) return;
@@ -1430,6 +1438,14 @@ namespace TORLAFEN.UI.Layout
             /* Eliminate conflicted shortcuts */
             foreach (ViewRegistry.Category cat in ViewRegistry)
                 cat.UpdateShortcuts();
+        }
+
+        /// <summary>
+        /// Splits the control's place in two, the panel below it.
+        /// </summary>
+        public void ActivateIn(Control main, BasePanel second)
+        {
+            ActivateIn(main, second, true, true, 0.5);
         }
 
         public void ActivateIn(Control main, BasePanel second, bool horizontal, bool asSecond, double ratio)

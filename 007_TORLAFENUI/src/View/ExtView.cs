@@ -48,6 +48,14 @@ namespace TORLAFEN.UI.View {
       Columns.AddRange(Filter(columns));
     }
 
+    /// <summary>
+    /// Adds columns of one column class.
+    /// </summary>
+    public void AddColumns<ColumnT>(params ColumnT[] columns) where ColumnT : IColumn<T> {
+      foreach (ColumnT column in columns)
+        AddColumns(column);
+    }
+
     public void AddColumns(IEnumerable<IColumn<T>> columns) {
       Columns.AddRange(Filter(columns));
     }
@@ -108,6 +116,11 @@ namespace TORLAFEN.UI.View {
         : base(title, DefaultStyle, field, visibleByDefault) { }
       public Column(string title, ColumnStyle<ColT> style, Field<T, ColT> field) 
         : base(title, style, field) { }
+
+      public Column(string title, Formatter<ColT> formatter, Field<T, ColT> field)
+        : base(title, new ColumnStyle<ColT>(formatter), field) { }
+      public Column(string title, Formatter<ColT> formatter, Field<T, ColT>.ReadCallback field)
+        : base(title, new ColumnStyle<ColT>(formatter), field) { }
 
       public Column(string title, 
                     ColumnStyle<ColT> style, 
