@@ -261,8 +261,8 @@ namespace TORLAFEN.API.UI.Chart
             {
                 Color color = config.TradeLineColor;
                 StockArea.DrawRunner(g, position.Price, color, config.AvgPriceStyle,
-                    new[] { new ColoredText(string.Format("{0} @ {1}", position.Volume, Contract.PriceToString(position.Price)), color) },
-                    config.OrderHintFont, true);
+                    ColoredText.SimpleText(string.Format("{0} @ {1}", position.Volume, Contract.PriceToString(position.Price)), color),
+                    config.OrderHintFont);
             }
 
             if (ShowTracedOrders)

@@ -270,7 +270,7 @@ namespace TORLAFEN.API.UI.Chart
             {
                 Color clr = o.GetForeColor(TradingChartConfig);
                 // Linked orders are drawn dotted and standalone ones solid.
-                StockArea.DrawRunner(g, o.OrderDraft.Price, clr, (o.LinkedType == OrderLinkedType.Main) ? DashStyle.Solid : DashStyle.Dot, new[] { new TORLAFEN.Chart.Details.ColoredText(o.ToString(), clr) }, TradingChartConfig.OrderHintFont, false);
+                StockArea.DrawRunner(g, o.OrderDraft.Price, clr, (o.LinkedType == OrderLinkedType.Main) ? DashStyle.Solid : DashStyle.Dot, TORLAFEN.Chart.Details.ColoredText.SimpleText(o.ToString(), clr), TradingChartConfig.OrderHintFont);
             }
         }
         protected override void Dispose(bool disposing)

@@ -36,4 +36,41 @@ namespace TORLAFEN.API.UI
 			Templates.Add(template);
 		}
 	}
+
+	public class MessageTemplateSelectedEventArgs : EventArgs
+	{
+		public readonly MessageTemplate Template;
+
+		public MessageTemplateSelectedEventArgs(MessageTemplate template)
+		{
+			Template = template;
+		}
+	}
+
+	/// <summary>
+	/// The user's message templates, kept in the global configuration. Chat panels listen to
+	/// Changed to rebuild their template menus and to Selected to take a chosen template.
+	/// </summary>
+	public class MessageTemplateFolders
+	{
+		[XmlSerializable]
+		public List<MessageTemplateFolder> Folders = new List<MessageTemplateFolder>();
+
+		public static event EventHandler Changed;
+		public static event EventHandler<MessageTemplateSelectedEventArgs> Selected;
+
+		public static void FireChanged()
+		{
+			Changed?.Invoke(null, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// A null template (a menu item that holds none) is not announced.
+		/// </summary>
+		public static void FireSelected(MessageTemplate template)
+		{
+			if (template != null)
+				Selected?.Invoke(null, new MessageTemplateSelectedEventArgs(template));
+		}
+	}
 }

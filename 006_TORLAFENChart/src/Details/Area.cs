@@ -12,7 +12,7 @@ namespace TORLAFEN.Chart.Details
     /// drawings and automatic annotations, and its place in the working area (PhisicalY is from the
     /// control's top, PhisicalHeight in pixels; Height is its share of the panes' height).
     /// </summary>
-    public class Area
+    public partial class Area
     {
         public readonly ChartControl Chart;
         public readonly AreaProfile AreaProfile;
