@@ -491,7 +491,7 @@ namespace TORLAFEN.API.UI.Chart
 
         public static void CreatePopup(Contract Contract)
         {
-            CreatePopup(Contract, DomOptions.Get(Contract.Symbol));            
+            CreatePopup(Contract, DomOptions.Get(Contract.Symbol, true));            
         }
 
         public static void CreatePopup(Contract Contract, DomOptions DomOptions)
@@ -565,15 +565,15 @@ namespace TORLAFEN.API.UI.Chart
                 return null;
             }
 
-            Contract smb = MarketSelectionDialog.SelectContract(Singleton<ContractUpdatableFilter>.Instance);
+            Contract smb = SelectChartContract();
             if (smb != null)
-                return CreatePanel(smb, DomOptions.Get(smb.Symbol));
+                return CreatePanel(smb, DomOptions.Get(smb.Symbol, true));
             return null;
         }
 
         private void actChangeContract_Click(object sender, EventArgs e)
         {
-            Contract smb = MarketSelectionDialog.SelectContract(Singleton<ContractUpdatableFilter>.Instance);
+            Contract smb = SelectChartContract();
             if (smb != null)
                 Contract = smb;
         }
@@ -631,7 +631,7 @@ namespace TORLAFEN.API.UI.Chart
             SetOptions(DomOptions);
             // These are the stored options for the symbol, fetched with create set to false. The
             // startup account and contract are written into that object.
-            DomOptions DO = DomOptions.Get(Contract.Symbol, create : false);
+            DomOptions DO = DomOptions.Get(Contract.Symbol, false);
             if (Account != null)
                 DO.StartupAccount = Account.Spec;
             if (Contract != null)
@@ -655,7 +655,7 @@ namespace TORLAFEN.API.UI.Chart
                     Drafts[i] = Draft;
 
                     Draft.Contract = TracingService.Contract;
-                    Hub.Instance.SetAccount(Draft, Account);
+                    Hub.Instance.SetAccount(Draft, (IAccountOrBlock)Account);
                     // A quantity below 1 is replaced with the default quantity from the chart
                     // config.
                     if (Draft.Quantity < 1)
@@ -860,7 +860,7 @@ namespace TORLAFEN.API.UI.Chart
         NewOrderDraft CreateDraft(bool Buy, int Qty, OrderType type)
         {
             NewOrderDraft Draft = TORLAFENClient.Global.CreateDraft();
-            Hub.Instance.SetAccount(Draft, Account);
+            Hub.Instance.SetAccount(Draft, (IAccountOrBlock)Account);
             Draft.Side = Buy ? OrderSide.Buy : OrderSide.Sell;
             Draft.Contract = Draft.Contract = TracingService.Contract;
             Draft.Flags = DomOptions.Flags;

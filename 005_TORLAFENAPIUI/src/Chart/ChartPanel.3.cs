@@ -738,8 +738,8 @@ namespace TORLAFEN.API.UI.Chart
         private void actNewQuotes_Click(object sender, EventArgs e)
         {
             DockForm df = FindForm() as DockForm;
-            Contract contract = MarketSelectionDialog.SelectContract();
-            if (contract != null) QuoteListPanel.AddQuote(df, contract);
+            Contract contract = SymbolLookupForm.LookupSymbol();
+            if (contract != null) AddQuote(df, contract);
         }
 
 

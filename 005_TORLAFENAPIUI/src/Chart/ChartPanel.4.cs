@@ -22,8 +22,8 @@ namespace TORLAFEN.API.UI.Chart
             // order by display text.
             toolStrips.Sort((l, r) =>
                 {
-                    int el = Global.IndexOf(l.DisplayText, sorting);
-                    int er = Global.IndexOf(r.DisplayText, sorting);
+                    int el = Array.IndexOf(sorting, l.DisplayText);
+                    int er = Array.IndexOf(sorting, r.DisplayText);
                     if (el == er)
                         return l.DisplayText.CompareTo(r.DisplayText);
                     else

@@ -7,6 +7,7 @@ using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
+using TORLAFEN.UI.Layout;
 using Contract = TORLAFEN.API.Contract;
 
 namespace TORLAFEN.API.UI.Chart
@@ -208,6 +209,35 @@ namespace TORLAFEN.API.UI.Chart
         static bool IsLimit(OrderType type)
         {
             return type == OrderType.Limit || type == OrderType.MarketIfTouched;
+        }
+
+        /// <summary>
+        /// The user picks a contract for a chart; only contracts with chart data qualify.
+        /// </summary>
+        static Contract SelectChartContract()
+        {
+            Contract contract = SymbolLookupForm.LookupSymbol();
+            if (contract != null && !Singleton<ContractUpdatableFilter>.Instance.Test(contract))
+            {
+                MessageDialog.AlertLocalized(OwnerStyle.Default, "No chart data for {0}", contract.Symbol);
+                return null;
+            }
+            return contract;
+        }
+
+        /// <summary>
+        /// A new quote list with the contract, beside the chart in its window, or in a window of
+        /// its own.
+        /// </summary>
+        void AddQuote(DockForm form, Contract contract)
+        {
+            QuoteListPanel quotes = QuoteListPanel.CreatePanel(Resources.Localize("Quotes"), WatchListCopyMode.None, null);
+            quotes.UpdateContract(contract, 0);
+            ViewManager.Manager.CreateContainer(quotes);
+            if (form != null && DockContainer != null)
+                ViewManager.Manager.AddNewView(quotes.DockContainer, DockContainer);
+            else
+                quotes.DockContainer.Popup();
         }
 
         void TradingChartConfig_Changed(object sender, EventArgs e)

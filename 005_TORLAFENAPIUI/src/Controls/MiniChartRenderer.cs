@@ -132,7 +132,7 @@ namespace TORLAFEN.API.UI.Controls
 
             _minY = float.MaxValue;
             _maxY = float.MinValue;
-            _data.ForEachOrNull(b =>
+            TORLAFEN.Tools.ForEachOrNull(_data, b =>
             {
                 _maxY = Math.Max(_maxY, b.Y);
                 _minY = Math.Min(_minY, b.Y);
