@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.UI;
+using TORLAFEN.API.UI.Dialogs;
 
 namespace TORLAFEN.API.UI
 {
