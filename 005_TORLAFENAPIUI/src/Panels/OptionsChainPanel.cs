@@ -438,7 +438,7 @@ namespace TORLAFEN.API.UI.Panels
                     _strikes[test].Add(option.Strike, 0);
             }
 
-            if (!dateCollection.Empty)
+            if (dateCollection.Count > 0)
             {
                 cbExpiration.LoadDates(dateCollection);
                 // Detaches the handler while the combo is being reloaded. Otherwise setting

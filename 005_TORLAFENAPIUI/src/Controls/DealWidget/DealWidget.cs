@@ -493,7 +493,7 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             double pnl;
             // Currency values are used unless the mode is local currency without CurrencyPnL.
             // OpenPnL picks between open (OTE) and realised gain.
-            if (Options.CurrencyPnL || Options.PnLShowMode != PnLShowMode.LocalCurrency)
+            if (Options.CurrencyPnL || Options.PnLShowMode != PnLShowMode.Currency)
             {
                 pnl = Options.OpenPnL ? position.CurrencyOTE : position.CurrencyGain;
             }

@@ -7,6 +7,7 @@ using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
+using System.Linq;
 
 namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 {
@@ -48,9 +49,9 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 
   public class SummaryFill : Fill
   {
-    public override Int32 Allocated { get { return Fills.Sum(f => f.Allocated); } set {} }
-    public override Int32 Qty { get { return Fills.Sum(f => f.Qty); } set {} }
-    public override Int32 ToBeAllocated { get { return Fills.Sum(f => f.ToBeAllocated); } }
+    public override Int32 Allocated { get { return Tools.Sum(Fills, f => f.Allocated); } set {} }
+    public override Int32 Qty { get { return Tools.Sum(Fills, f => f.Qty); } set {} }
+    public override Int32 ToBeAllocated { get { return Tools.Sum(Fills, f => f.ToBeAllocated); } }
 
     public List<Fill> Fills = new List<Fill>();
 
@@ -92,7 +93,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
     {
       // ContractPrice's Equals and GetHashCode drive this grouping. With aps set, every price
       // becomes 0, so fills are grouped by contract alone.
-      foreach (var grp in order.Fills.GroupBy(f => new ContractPrice { Contract = f.Contract, Price = aps ? 0 : f.Price }))
+      foreach (var grp in Tools.GroupBy(order.Fills, f => new ContractPrice { Contract = f.Contract, Price = aps ? 0 : f.Price }))
       {
         var contr = order.Contract.Legs.FirstOrNull(l => l.Contract == grp.Left.Contract);
         var isbuy = order.IsBuySide;

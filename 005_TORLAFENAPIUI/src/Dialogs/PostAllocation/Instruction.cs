@@ -283,7 +283,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
       combo.Items.Clear();
       // Distinct depends on ContractPrice.Equals, so repeated contract and price pairs appear
       // once.
-      var contractPrices = GetFills().Filter(f => f.Contract == value.Contract).Convert(f => f.GetContractPrice()).Distinct();
+      var contractPrices = Tools.Distinct(GetFills().Filter(f => f.Contract == value.Contract).Convert(f => f.GetContractPrice()));
       combo.Items.AddRange(contractPrices.Convert<ContractPrice, Object>(c => c).ToArray());
       combo.SelectedItem = value;
     }
@@ -313,7 +313,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
     {
       var combo = (System.Windows.Forms.ComboBox)editor;
       combo.Items.Clear();
-      combo.Items.AddRange(GetFills().Convert(f => f.Contract).Distinct().Convert<Contract, Object>(c => c).ToArray());
+      combo.Items.AddRange(Tools.Distinct(GetFills().Convert(f => f.Contract)).Convert<Contract, Object>(c => c).ToArray());
       combo.SelectedItem = value;
     }
   }
