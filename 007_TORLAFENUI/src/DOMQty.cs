@@ -90,8 +90,7 @@ namespace TORLAFEN.UI
             if (_finished)
                 return;
             _finished = true;
-            // Typed text is taken in before the value is read.
-            _editor.ValidateEditText();
+            // Reading Value takes in the typed text first.
             OnFinished?.Invoke(keep ? Value : -1, _originalQty, Tag);
             Close();
         }
