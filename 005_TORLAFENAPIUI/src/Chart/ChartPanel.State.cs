@@ -71,11 +71,7 @@ namespace TORLAFEN.API.UI.Chart
         public DomOptions DomOptions
         {
             get { return _DomOptions; }
-            set
-            {
-                _DomOptions = value ?? new DomOptions();
-                UpdateQty();
-            }
+            set { _DomOptions = value ?? new DomOptions(); }
         }
 
         /// <summary>
