@@ -773,7 +773,7 @@ namespace TORLAFEN.API.UI
 				var ab = ContextHub.AllocationBlocks.Value[spec];
 				if (ab != null) return new AccountOrBlock(ab);
 			}
-			return SelectedAccount.Value.Any;
+			return SelectedAccount.Value?.Any;
 		}
 
 		/// <summary>
