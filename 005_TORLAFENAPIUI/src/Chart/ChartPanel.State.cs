@@ -7,6 +7,7 @@ using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
+using TORLAFEN.UI.Layout;
 using Contract = TORLAFEN.API.Contract;
 
 namespace TORLAFEN.API.UI.Chart
@@ -70,11 +71,7 @@ namespace TORLAFEN.API.UI.Chart
         public DomOptions DomOptions
         {
             get { return _DomOptions; }
-            set
-            {
-                _DomOptions = value ?? new DomOptions();
-                UpdateQty();
-            }
+            set { _DomOptions = value ?? new DomOptions(); }
         }
 
         /// <summary>
@@ -210,6 +207,35 @@ namespace TORLAFEN.API.UI.Chart
             return type == OrderType.Limit || type == OrderType.MarketIfTouched;
         }
 
+        /// <summary>
+        /// The user picks a contract for a chart; only contracts with chart data qualify.
+        /// </summary>
+        static Contract SelectChartContract()
+        {
+            Contract contract = SymbolLookupForm.LookupSymbol();
+            if (contract != null && !Singleton<ContractUpdatableFilter>.Instance.Test(contract))
+            {
+                MessageDialog.AlertLocalized(OwnerStyle.Default, "No chart data for {0}", contract.Symbol);
+                return null;
+            }
+            return contract;
+        }
+
+        /// <summary>
+        /// A new quote list with the contract, beside the chart in its window, or in a window of
+        /// its own.
+        /// </summary>
+        void AddQuote(DockForm form, Contract contract)
+        {
+            QuoteListPanel quotes = QuoteListPanel.CreatePanel(Resources.Localize("Quotes"), WatchListCopyMode.None, null);
+            quotes.UpdateContract(contract, 0);
+            ViewManager.Manager.CreateContainer(quotes);
+            if (form != null && DockContainer != null)
+                ViewManager.Manager.AddNewView(quotes.DockContainer, DockContainer);
+            else
+                quotes.DockContainer.Popup();
+        }
+
         void TradingChartConfig_Changed(object sender, EventArgs e)
         {
             if (tsQtyEditor.Value != TradingChartConfig.DefaultQuantity)
@@ -261,8 +287,8 @@ namespace TORLAFEN.API.UI.Chart
             {
                 Color color = config.TradeLineColor;
                 StockArea.DrawRunner(g, position.Price, color, config.AvgPriceStyle,
-                    new[] { new ColoredText(string.Format("{0} @ {1}", position.Volume, Contract.PriceToString(position.Price)), color) },
-                    config.OrderHintFont, true);
+                    ColoredText.SimpleText(string.Format("{0} @ {1}", position.Volume, Contract.PriceToString(position.Price)), color),
+                    config.OrderHintFont);
             }
 
             if (ShowTracedOrders)
