@@ -12,6 +12,9 @@ namespace TORLAFEN.Data {
 		ExecutionCompleted = 3,
 		ClientRequest = 4,
 		ExecutionDelegated = 5,
-		External = ClientRequest,
+		/// <summary>
+		/// Stopped from outside the strategy, by the program that runs it.
+		/// </summary>
+		External = 6,
 	}
 }

@@ -19,6 +19,9 @@ namespace TORLAFEN.UI.View
         {
             if (item == null)
                 return string.Empty;
+            // An enum value shows by its own name, not one of its other spellings.
+            if (item is Enum)
+                return EnumNames.Get(item.GetType(), item);
             return item.ToString();
         }
 
