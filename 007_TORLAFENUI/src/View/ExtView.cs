@@ -53,7 +53,7 @@ namespace TORLAFEN.UI.View {
     /// </summary>
     public void AddColumns<ColumnT>(params ColumnT[] columns) where ColumnT : IColumn<T> {
       foreach (ColumnT column in columns)
-        AddColumns(column);
+        AddColumns((IColumn<T>)column);
     }
 
     public void AddColumns(IEnumerable<IColumn<T>> columns) {
