@@ -150,8 +150,9 @@ namespace TradingServer
 				{
 					if (r.Order != null && r.Command != null && r.Command.Type == Wire.CommandType.Create)
 					{
-						var order = Place(r, held.Contains(r.Order.ID), reply.OrderRequests);
-						local[r.Order.ID] = order;
+						int localID = r.Order.ID;
+						var order = Place(r, held.Contains(localID), reply.OrderRequests);
+						local[localID] = order;
 						taken.Add(order);
 					}
 					else if (r.Command != null && r.Command.State == Wire.CommandState.Sent)

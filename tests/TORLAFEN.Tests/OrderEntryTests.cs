@@ -9,6 +9,8 @@ using TORLAFEN.API.UI.MarginCalculator;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using Xunit;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Tests
 {
@@ -22,6 +24,9 @@ namespace TORLAFEN.Tests
         static TORLAFENClient LogOn()
         {
             TORLAFENClient client = TestServer.LogOn();
+            // The message boxes' caption is the program's title.
+            if (Global.Labeling == null)
+                Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader" };
             Global.GlobalConfig.Alerts.ConfirmationOrder = false;
             Global.GlobalConfig.Alerts.ConfirmationModify = false;
             Global.GlobalConfig.Alerts.CancelOrder = false;
