@@ -79,7 +79,8 @@ namespace TORLAFEN.Chart.Controls {
 		}
 		protected override void FillItems()
 		{
-			this.Load(Panel.Objects, DefaultFormatter);
+			// A panel's objects can hold null entries (nothing to edit), which a combo cannot list.
+			this.Load(System.Linq.Enumerable.Where(Panel.Objects, o => o != null), DefaultFormatter);
 			base.FillItems();
 		}
 	}
