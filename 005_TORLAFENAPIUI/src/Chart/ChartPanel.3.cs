@@ -768,9 +768,10 @@ namespace TORLAFEN.API.UI.Chart
 
         private void actToolbars_CaseDetails(TORLAFEN.UI.Actions.Action sender, ActionCaseDetails Details)
         {
-            Details.Enabled = DockContainer.ShowToolBars;
-            // The case is expected to be a WinForms ToolStrip; the cast fails for anything else.
-            Details.Checked = (Details.Case as System.Windows.Forms.ToolStrip).Visible;
+            Details.Enabled = DockContainer != null && DockContainer.ShowToolBars;
+            // The leading empty case (null) is never checked.
+            var toolStrip = Details.Case as System.Windows.Forms.ToolStrip;
+            Details.Checked = toolStrip != null && toolStrip.Visible;
 
         }
 
