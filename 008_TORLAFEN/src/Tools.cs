@@ -127,7 +127,7 @@ namespace TORLAFEN
         }
 
         /// <summary>
-        /// The first item that passes the predicate, or the type's default (null) when none does.
+        /// The first item, or the type's default (null) when there is none.
         /// </summary>
         public static T FirstOrNull<T>(this IEnumerable<T> source)
         {
@@ -136,6 +136,9 @@ namespace TORLAFEN
             return default(T);
         }
 
+        /// <summary>
+        /// The first item that passes the predicate, or the type's default (null) when none does.
+        /// </summary>
         public static T FirstOrNull<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             foreach (var item in source)
