@@ -32,7 +32,7 @@ namespace TORLAFEN.API.UI
 			pnTop = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, WrapContents = true };
 			accountCombo = new AccountOrBlockCombo { Width = 120 };
 			contractLookup = new ContractLookup { Width = 110 };
-			qtyEditor = new QuantityEditor { Width = 50, Value = 1 };
+			qtyEditor = new QuantityEditor { Width = 50, MaxValue = Hub.Instance.MaxOrderQty, Value = 1 };
 			ladder = new DOMListBox { Dock = DockStyle.Fill, ShowPnLColumn = false };
 			ladder.FormatPrice += FormatPrice;
 			ladder.OnCellClicked += Ladder_OnCellClicked;

@@ -121,8 +121,8 @@ namespace TORLAFEN.Tests
 
                     // A left click in the buy column, on the row of the lowest price shown (below the market).
                     DOMColumnInfo buyColumn = ladder.Columns.Single(c => c.Column == DOMColumn.BuyOrder);
-                    int row = ladder.ItemCount - 1;
-                    int y = (int)((row + 0.5) * ladder.ClientSize.Height / (double)ladder.ItemCount);
+                    int rowHeight = (int)typeof(DOMListBox).GetField("_itemHeight", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ladder);
+                    int y = (ladder.ItemCount - 1) * rowHeight + rowHeight / 2;
                     double price = ladder.BottomPrice;
                     var before = new HashSet<Order>(client.Orders);
                     var click = new MouseEventArgs(MouseButtons.Left, 1, buyColumn.X + buyColumn.Width / 2, y, 0);
