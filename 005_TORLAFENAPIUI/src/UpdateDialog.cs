@@ -75,6 +75,27 @@ namespace TORLAFEN.API.UI
         }
 
         public override bool SmartTopMost { get { return false; } }
+
+        /// <summary>
+        /// The update check of the starters that take a static check (Starter&lt;MainForm&gt;): the
+        /// updater is composed as CompositionRoot composes it. False when the program has to exit
+        /// for the update.
+        /// </summary>
+        public static bool CheckUpdate()
+        {
+            var convertVersion = new ConvertVersion();
+            var createUpdateJob = new CreateUpdateJob(convertVersion);
+            var downloadUpdate = new DownloadUpdate(new WriteFileBytes(), new GetWebClientUpdateFilePath());
+            var launchThread = new LaunchThread();
+            var getLocalization = new GetLocalization();
+            var runPluginUpdateJob = new RunPluginUpdateJob(downloadUpdate,
+                new InstallPluginUpdate(new VerifySignature(), new RunProcessSynchronous()), new RemovePlugin(), getLocalization);
+            var createUpdateDialog = new CreateUpdateDialog(launchThread, getLocalization, new InstallMainUpdate(new StartProcess()),
+                new RunParallel(launchThread), runPluginUpdateJob, downloadUpdate);
+            var checkUpdates = new CheckUpdates(new GetCurrentVersion(), new CreateUpdateManager(), createUpdateJob,
+                createUpdateDialog, new GetPluginUpdateJobs(convertVersion, createUpdateJob));
+            return !checkUpdates.Check(false, true).ShouldExit;
+        }
         public bool AnySuccess { get; private set; }
 
         public void SetCancelButtonText(string text)
