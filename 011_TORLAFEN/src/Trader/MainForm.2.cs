@@ -11,43 +11,26 @@ using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.UI.DailyLossLimit;
 using TORLAFEN.API.UI.Dialogs;
-using TORLAFEN.API.UI.Global;
 using TORLAFEN.API.UI.MarginCalculator;
-using TORLAFEN.API.UI.News;
 using TORLAFEN.API.UI.Panels;
 using TORLAFEN.API.UI.Panels.Positions;
 using TORLAFEN.API.UI.Panels.AccountSummary;
 using TORLAFEN.API.UI.Plugins;
-using TORLAFEN.API.UI.UnusualVolume;
 using TORLAFEN.API.Layers;
 using TORLAFEN.Data;
 using TORLAFEN.DDE;
-using TORLAFEN.DDE.UI;
-using TORLAFEN.Layout.WorkspaceTab;
 using TORLAFEN.Strategy;
 
 using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.UI.Dialogs;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.Storage;
-using TORLAFEN.UI.Status;
-using TORLAFEN.UI.Tutorial;
-using TORLAFEN.UI.Wizard;
-using TORLAFEN.UI.Compiler;
-using TORLAFEN.UI.Personalization;
-using TORLAFEN.UI.Printing;
-using TORLAFEN.UI.Mail;
-using TORLAFEN.UI.View.Filtering;
 using TORLAFEN.UI.View;
 using System.Linq;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using TORLAFEN.UI.Controls;
-using TORLAFEN.Help;
-using TORLAFEN.MarketReplay;
-using TORLAFEN.UI.Forms;
 using System.Xml.Serialization;
 
 namespace TORLAFEN.Trader
@@ -333,8 +316,6 @@ namespace TORLAFEN.Trader
             }
         }
 
-        private object _marketReplayConfig;
-        private PropertyInfo _marketReplayEnabledProp;
         private bool MarketReplayEnabled
         {
             get
@@ -453,7 +434,6 @@ namespace TORLAFEN.Trader
             MessageDialog.AlertLocalized(this.FindForm(), message);
         }
 
-        List<string> _ErrorsList = new List<string>();
         private void TORLAFENClient_OnError(System.Exception ex)
         {
             string message = ex.Message;
