@@ -630,5 +630,13 @@ namespace TORLAFEN.UI
         /// opened first and is still open.
         /// </summary>
         private static Form MainForm => Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+
+        /// <summary>
+        /// A yes/no question to the user.
+        /// </summary>
+        public static bool Confirm(Form owner, string conftext, string formheader)
+        {
+            return Confirm(owner, conftext, formheader, true);
+        }
      }
 }

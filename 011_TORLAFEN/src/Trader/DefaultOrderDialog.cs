@@ -9,6 +9,8 @@ using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.Data;
+using Account = TORLAFEN.API.Account;
+using AllocationBlock = TORLAFEN.API.AllocationBlock;
 
 
 namespace TORLAFEN.Trader

@@ -32,6 +32,10 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using TORLAFEN.UI.Controls;
 using System.Xml.Serialization;
+using Account = TORLAFEN.API.Account;
+using AllocationBlock = TORLAFEN.API.AllocationBlock;
+using Contract = TORLAFEN.API.Contract;
+using Position = TORLAFEN.API.Position;
 
 namespace TORLAFEN.Trader
 {
@@ -86,10 +90,10 @@ namespace TORLAFEN.Trader
                 ViewManager.Manager.AssignCategories(chartsQuotesToolStripMenuItem, new[] { "Custom Indicators" });
                 ViewManager.Manager.Register(this.workspaceContainer, DefaultXMLResource, TraderLabeling.Instance.ShowDownloadLayoutItem, recentlyClosedToolStripMenuItem, openWindowsToolStripMenuItem, toolsToolStripMenuItem);
 
-                Storage.Register(ViewManager.Manager);
-                Storage.Register(new StorageImpl<Config>(Config.Instance));
-                Storage.Register(new StorageImpl<TORLAFEN.UI.Layout.ShortcutManager>(TORLAFEN.UI.Layout.ShortcutManager.Instance));
-                Storage.Register(new StorageImpl<MarginCalculatorConfig>(MarginCalculatorConfig.Instance));
+                UIGlobal.Storage.Register(ViewManager.Manager);
+                UIGlobal.Storage.Register(new StorageImpl<Config>(Config.Instance));
+                UIGlobal.Storage.Register(new StorageImpl<TORLAFEN.UI.Layout.ShortcutManager>(TORLAFEN.UI.Layout.ShortcutManager.Instance));
+                UIGlobal.Storage.Register(new StorageImpl<MarginCalculatorConfig>(MarginCalculatorConfig.Instance));
 
                 // global
                 TypedStorage.RegisterExpirator<DomOptions>(DomOptions.CheckExpired);
@@ -410,10 +414,10 @@ namespace TORLAFEN.Trader
                 actRepeatingOrder.Visible = GlobalConfig.LastEntitledRepeatingOrders;
                 actSaveAtClose.Checked = GlobalConfig.WorkspacesSaveAtClose;
             }
-            actContactUs.Visible = !string.IsNullOrEmpty(Labeling.ContactUsUrl);
+            actContactUs.Visible = !string.IsNullOrEmpty(Global.Labeling.ContactUsUrl);
             actReleaseNotes.Visible = !string.IsNullOrEmpty(TraderLabeling.Instance.ReleaseNotesUrl);
             actNewFeatures.Visible = !string.IsNullOrEmpty(TraderLabeling.Instance.NewFeaturesUrl);
-            actQuickStart.Visible = !String.IsNullOrEmpty(Labeling.QuickStartUrl);
+            actQuickStart.Visible = !String.IsNullOrEmpty(Global.Labeling.QuickStartUrl);
             menuStrip1.CanOverflow = true;
             if (!DesignMode)
             {
@@ -674,7 +678,7 @@ You can do it later from main menu ""File"" > ""Import Configuration from Other 
 
             if (GlobalConfig.OpenQuickStart_3_5_12)
             {
-                if (!String.IsNullOrEmpty(Labeling.QuickStartUrl))
+                if (!String.IsNullOrEmpty(Global.Labeling.QuickStartUrl))
                 {
                     this.Focus();
                     this.actQuickStart.Execute();

@@ -19,6 +19,8 @@ using TORLAFEN.Data;
 using TORLAFEN.API.UI.Views;
 
 using Action = TORLAFEN.UI.Actions.Action;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Trader
 {

@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using TORLAFEN.API;
 using TORLAFEN.Data;
+using AllocationBlock = TORLAFEN.API.AllocationBlock;
 using TORLAFEN.UI;
 
 namespace TORLAFEN.Trader

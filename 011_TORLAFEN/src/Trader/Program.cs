@@ -1,0 +1,42 @@
+using System;
+using System.Configuration;
+using System.Windows.Forms;
+using BRIRETO.CommLib;
+using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.Plugins;
+using TORLAFEN.UI;
+
+namespace TORLAFEN.Trader
+{
+    static class Program
+    {
+        /// <summary>
+        /// The start in the order the program's classes need it: the labeling first (the starter
+        /// and MainForm read it), then the folders and the plugin registry names, then the
+        /// composed services (MainForm reads StaticAccess), and last the starter that checks
+        /// updates and runs MainForm.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            TraderLabeling labeling = Config.Instance.Labeling;
+            Global.Labeling = labeling;
+            FolderInfo.InitializeProfileFolders(labeling.ShortAppTitle, TraderLabeling.ApplicationShortType, labeling.CompanyName);
+            Plugins.ApplicationShortType = TraderLabeling.ApplicationShortType;
+            Plugins.ApplicationName = labeling.ShortAppTitle;
+            Plugins.ClientTypeId = labeling.ClientTypeID;
+
+            // The trading server and the web services are found where the application's
+            // configuration file says.
+            LoginSettings._ServerHost = ConfigurationManager.AppSettings["serverHost"] ?? LoginSettings._ServerHost;
+            LoginSettings._WebServerUrl = ConfigurationManager.AppSettings["webServerUrl"] ?? LoginSettings._WebServerUrl;
+
+            IContainer container = new CompositionRoot().Compose();
+            container.Get<IUpdateLastGoodVersion>().Update();
+            container.Get<Starter>().Run<MainForm, ErrorAlertHandler>(true);
+        }
+    }
+}
