@@ -12,6 +12,7 @@ using TORLAFEN.API.UI.Controls;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.API.UI;
+using TORLAFEN.UI;
 using TORLAFEN.API.UI.Plugins;
 using TORLAFEN.Trader.Properties;
 using Point = System.Drawing.Point;

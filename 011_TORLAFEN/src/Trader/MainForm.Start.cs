@@ -120,6 +120,25 @@ namespace TORLAFEN.Trader
         }
 
         /// <summary>
+        /// The status bar shows whether the TradeStation link captures the strategies' messages.
+        /// </summary>
+        private void TS_ActivationChanged(bool active)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<bool>(TS_ActivationChanged), active);
+                return;
+            }
+            lbAutoX.Image = imgTrafficLights.Images.Count > 2 ? imgTrafficLights.Images[active ? "green" : "red"] : lbAutoX.Image;
+            lbAutoX.ToolTipText = Resources.Localize(active ? "TradeStation link is active" : "TradeStation link is not active");
+        }
+
+        private void StrategyManager_OnExecutionSideConfirmed(object sender, EventArgs e)
+        {
+            RefreshStrategiesDisclaimer();
+        }
+
+        /// <summary>
         /// The form is at least as large as the workspace's panels need.
         /// </summary>
         public void UpdateMinSize()

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
+using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.UI.Layout;
