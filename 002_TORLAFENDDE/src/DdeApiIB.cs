@@ -8,7 +8,12 @@ using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI;
 using TORLAFEN.Data;
 using TORLAFEN.DDE.Tables;
-using TORLAFEN.Levels2;
+using Account = TORLAFEN.API.Account;
+using Contract = TORLAFEN.API.Contract;
+using Currency = TORLAFEN.API.Currency;
+using Fill = TORLAFEN.API.Fill;
+using Order = TORLAFEN.API.Order;
+using User = TORLAFEN.API.User;
 
 namespace TORLAFEN.DDE
 {

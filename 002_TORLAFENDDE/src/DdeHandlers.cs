@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Collections;
 using TORLAFEN.UI.View;
 using TORLAFEN.API;
-using TORLAFEN.API.UI.Filtering;
 
 namespace TORLAFEN.DDE
 {

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using TORLAFEN.Filtering;
 using TORLAFEN.API;
 using TORLAFEN.CommLib;
 

@@ -1,6 +1,6 @@
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
-using TORLAFEN.Helpers;
+using TORLAFEN.DDE.Tables;
 
 namespace TORLAFEN.DDE
 {

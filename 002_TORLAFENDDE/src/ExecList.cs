@@ -4,6 +4,8 @@ using System;
 using System.Collections;
 using TORLAFEN.API;
 using TORLAFEN.Data;
+using Fill = TORLAFEN.API.Fill;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.DDE
 {

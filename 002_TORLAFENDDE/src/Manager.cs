@@ -4,12 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Ipc;
-
-using NDde.Server;
-using NDde;
 
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
@@ -19,10 +13,10 @@ using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using TORLAFEN.DDE.Tables;
 using TORLAFEN.UI.Controls;
-using BRIRETO.TT.Settings;
 using BRIRETO.Filtering.Filters;
 using TORLAFEN.Data;
-using DDEHelper;
+using Contract = TORLAFEN.API.Contract;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.DDE
 {
@@ -383,7 +377,7 @@ namespace TORLAFEN.DDE
       // створюємо фільтр для відбору активних ордерів
       Filter<AbstractOrderListItem> filter = new NoFilter<AbstractOrderListItem>();
       if (!string.IsNullOrEmpty(value.Item) && value.Item.ToLower() != "all")
-        filter = new FilterDescription<AbstractOrderListItem>(value.Item, Singleton<StandardOrderView>.Instance, TableOrders.SmartFilter).CreateFilter();
+        filter = new FilterDescription<AbstractOrderListItem>(value.Item, Singleton<StandardOrderView>.Instance, TableOrders.SmartFilter, null).CreateFilter();
 
       int count=0;
       foreach (Order order in TORLAFENClient.Global.Orders)
@@ -622,12 +616,12 @@ namespace TORLAFEN.DDE
     /// <summary>
     /// Регистрирует обработчик события drag для listview, который поддерживает DDE
     /// </summary>
-    public void Register<T, TExtList>(BaseExtListView<T, TExtList> listView, BRIRETO.Filtering.Fields.Field<T, string>.ReadCallback idField, string handler, params string[] constantFields) where T : class where TExtList : BaseExtList<T>, new()
+    public void Register<T, TExtList>(BaseExtListView<T, TExtList> listView, BRIRETO.Filtering.Fields.Field<T, string>.ReadCallback idField, string handler, params string[] constantFields) where T : class where TExtList : TORLAFEN.UI.View.BaseExtList<T>, new()
     {
       Register<T, T, TExtList>(listView, idField, handler, null, constantFields);
     }
 
-    public void Register<T, TData, TExtList>(BaseExtListView<T, TExtList> listView, BRIRETO.Filtering.Fields.Field<T, string>.ReadCallback idField, string handler, Converter<T, IEnumerable<TData>> dataConverter, params string[] constantFields) where T : class where TExtList : BaseExtList<T>, new()
+    public void Register<T, TData, TExtList>(BaseExtListView<T, TExtList> listView, BRIRETO.Filtering.Fields.Field<T, string>.ReadCallback idField, string handler, Converter<T, IEnumerable<TData>> dataConverter, params string[] constantFields) where T : class where TExtList : TORLAFEN.UI.View.BaseExtList<T>, new()
     {
       listView.ItemDrag += new System.Windows.Forms.ItemDragEventHandler(
       (c, e)=>
@@ -723,7 +717,7 @@ namespace TORLAFEN.DDE
     /// <summary>
     /// Создаёт обработчик события drag для InverseListView
     /// </summary>
-    public void RegisterInverse<T, TExtList, TView>(InverseListView<T, TExtList, TView> listView, BRIRETO.Filtering.Fields.Field<T, string>.ReadCallback idField, string handler, params string[] constantFields) where T : class where TExtList : BaseExtList<T>, new() where TView : ExtView<T>, new()
+    public void RegisterInverse<T, TExtList, TView>(InverseListView<T, TExtList, TView> listView, BRIRETO.Filtering.Fields.Field<T, string>.ReadCallback idField, string handler, params string[] constantFields) where T : class where TExtList : TORLAFEN.UI.View.BaseExtList<T>, new() where TView : ExtView<T>, new()
     {
       listView.ItemDrag += new System.Windows.Forms.ItemDragEventHandler(
       (c, e)=>

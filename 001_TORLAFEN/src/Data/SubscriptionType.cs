@@ -24,7 +24,8 @@ namespace TORLAFEN.Data {
 		Ticks = Tick,
 		TIC = Tick,
 		Day = DayBar,
-		Daily = DayBar
+		Daily = DayBar,
+		TradeAndBidAsk = Bar
 	}
 
 }

@@ -1,6 +1,4 @@
 using System;
-using TORLAFEN.Levels2;
-using TORLAFEN.Levels2.UI.Book;
 using TORLAFEN.API;
 using TORLAFEN.DDE.Tables;
 

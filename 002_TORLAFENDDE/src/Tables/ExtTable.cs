@@ -11,7 +11,7 @@ namespace TORLAFEN.DDE.Tables
     /// </summary>
     internal class ExtTable<T, ListT, ViewT>
         : IDisposable, IExtTable
-        where ListT : BaseExtList<T>, new()
+        where ListT : UI.View.BaseExtList<T>, new()
         where ViewT : ExtView<T>, new()
     {
         protected readonly ListT List;
@@ -44,9 +44,9 @@ namespace TORLAFEN.DDE.Tables
             this.CreatedList = false;
             this.Name = Name;
         }
-        private void OnListChanged(BaseExtList<T> sender, ListEventAction<T> action)
+        private void OnListChanged(UI.View.BaseExtList<T> sender, ListEventAction<T> action)
         {
-            if (action.Type == ListActionType.Changed)
+            if (action.Type == ListActionType.Change)
             {
                 // A repeat change to an item already flagged, or any change after a full reset is
                 // pending, adds nothing and posts no second flush.

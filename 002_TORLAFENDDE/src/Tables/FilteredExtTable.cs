@@ -1,4 +1,3 @@
-using BRIRETO.Filtering.FilterDescriptions;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.DDE.Tables

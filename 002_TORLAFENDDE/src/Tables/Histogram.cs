@@ -1,6 +1,5 @@
 using System;
 using TORLAFEN.API;
-using TORLAFEN.DDE.Converters;
 
 namespace TORLAFEN.DDE.Tables
 {

@@ -9,7 +9,7 @@ namespace TORLAFEN.DDE.Tables
     /// </summary>
     internal abstract class NamedExtTable<T, ListT, ViewT> : ExtTable<T, ListT, ViewT>
         where T : class
-        where ListT : BaseExtList<T>, new()
+        where ListT : UI.View.BaseExtList<T>, new()
         where ViewT : ExtView<T>, new()
     {
         private readonly IOnLoginCompleteEvent _onLoginCompleteEvent;

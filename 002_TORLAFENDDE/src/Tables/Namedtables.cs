@@ -23,7 +23,7 @@ namespace TORLAFEN.DDE.Tables
         }
     }
 
-    internal class TableOrders : FilteredExtTable<AbstractOrderListItem, OrderList, OrderView>
+    internal class TableOrders : FilteredExtTable<AbstractOrderListItem, API.UI.Views.OrderList, OrderView>
     {
         public TableOrders(string name, string filter)
             : base(name, filter, SmartFilter)

@@ -1,6 +1,5 @@
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
-using TORLAFEN.API.UI.Global;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.DDE.Tables
@@ -79,7 +78,7 @@ namespace TORLAFEN.DDE.Tables
             if (TORLAFENClient.Global != null)
             {
                 TORLAFENClient.Global.OnPriceChanged += Global_OnPriceChanged;
-                GlobalConfig.QuoteCustomPriceFormat.Changed += QuoteCustomPriceFormat_Changed;
+                Global.GlobalConfig.QuoteCustomPriceFormat.Changed += QuoteCustomPriceFormat_Changed;
                 Load(TORLAFENClient.Global.Contracts);
             }
         }
@@ -98,7 +97,7 @@ namespace TORLAFEN.DDE.Tables
             if (TORLAFENClient.Global != null)
             {
                 TORLAFENClient.Global.OnPriceChanged -= Global_OnPriceChanged;
-                GlobalConfig.QuoteCustomPriceFormat.Changed -= QuoteCustomPriceFormat_Changed;
+                Global.GlobalConfig.QuoteCustomPriceFormat.Changed -= QuoteCustomPriceFormat_Changed;
             }
             base.Dispose();
         }

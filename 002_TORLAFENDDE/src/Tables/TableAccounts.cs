@@ -1,4 +1,5 @@
 using TORLAFEN.API;
+using TORLAFEN.API.UI.Controls;
 using TORLAFEN.API.UI.Views;
 
 namespace TORLAFEN.DDE.Tables

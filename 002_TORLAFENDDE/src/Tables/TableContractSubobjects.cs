@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using TORLAFEN.Levels2;
+using TORLAFEN.API;
 using TORLAFEN.UI;
 
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TORLAFEN.API;
 using TORLAFEN.Data;
+using Contract = TORLAFEN.API.Contract;
 
 namespace TORLAFEN.DDE.Tables
 {

@@ -41,7 +41,7 @@ namespace TORLAFEN.DDE.Tables
                     else if (Field == "LOW") { value = b.Low; }
                     else if (Field == "CLOSE") { value = b.Close; }
 
-                    result = Parent.Contract.PriceToString(value, Manager.DDECulture);
+                    result = Manager.CultureConvert(Parent.Contract.PriceToString(value));
                 }
             }
             AdvisedValue.Data = result;
