@@ -630,5 +630,16 @@ namespace TORLAFEN.UI
         /// opened first and is still open.
         /// </summary>
         private static Form MainForm => Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+
+        /// <summary>An alert with a header, owned by the window the user works in; modeless when asked.</summary>
+        public static MessageDialog Alert(string alerttext, string formheader, bool modeless)
+        {
+            return Alert(OwnerStyle.LastFocused, alerttext, formheader, modeless);
+        }
+
+        public static MessageDialog AlertModeless(string alerttext)
+        {
+            return AlertModeless(OwnerStyle.LastFocused, alerttext);
+        }
      }
 }

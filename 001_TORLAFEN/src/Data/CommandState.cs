@@ -12,6 +12,7 @@ namespace TORLAFEN.Data
         Executed,
         Failed,
         Accepted = Executed,
-        Complete = Executed
+        Complete = Executed,
+        Confirmed = Executed
     }
 }

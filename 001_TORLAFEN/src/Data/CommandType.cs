@@ -12,6 +12,7 @@ namespace TORLAFEN.Data
         New = Create,
         ChangeOrder = Modify,
         Order = Cancel + 1,
-        Fill
+        Fill,
+        Other = Order
     }
 }
