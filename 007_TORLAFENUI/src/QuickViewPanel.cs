@@ -31,7 +31,7 @@ namespace TORLAFEN.UI
         {
             get { return _ListView; }
         }
-        readonly ListViewT _ListView;
+        protected readonly ListViewT _ListView;
 		public QuickViewPanel() : base()
 		{
             SuspendLayout();

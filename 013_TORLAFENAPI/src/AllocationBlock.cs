@@ -168,5 +168,15 @@ namespace TORLAFEN.API
 				data.AllocationMap.Add(new Data.AllocationPair { AccountID = item.ID, Weight = item.Lots });
 			return data;
 		}
+
+		/// <summary>The block's number (from 1) among the logged client's blocks, which are keyed by name; 0 if not there.</summary>
+		public int ID
+		{
+			get
+			{
+				var client = TORLAFENClient.Global;
+				return client != null ? client.AllocationBlocks.Values.IndexOf(this) + 1 : 0;
+			}
+		}
 	}
 }

@@ -27,6 +27,7 @@ namespace TORLAFEN.UI.Layout
 		Group = Multiple,
 		Symbols = Multiple,
 		Freeform = Multiple,
-		ByXmlId_NewByParameter = MultipleExtendedMenu
+		ByXmlId_NewByParameter = MultipleExtendedMenu,
+		AllowMultiple = Multiple
 	}
 }

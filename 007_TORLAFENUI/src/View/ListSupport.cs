@@ -45,6 +45,7 @@ namespace TORLAFEN.UI.View
         OnNonFocusedWindows = Back,
         One = Back,
         Value1 = Back,
+        MultilineRows = Back,
     }
 
     /// <summary>

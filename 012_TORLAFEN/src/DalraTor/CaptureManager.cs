@@ -13,6 +13,10 @@ using TORLAFEN.Chart.Details;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.DalraTor.UI;
+using Order = TORLAFEN.API.Order;
+using Contract = TORLAFEN.API.Contract;
+using Fill = TORLAFEN.API.Fill;
+using LabelingConfig = TORLAFEN.API.UI.LabelingConfig;
 
 namespace TORLAFEN.DalraTor
 {
@@ -763,7 +767,7 @@ namespace TORLAFEN.DalraTor
                 if (mapLine == null)
                     return null;
 
-                AccountOrBlock account = Hub.Instance.FindAccount(mapLine.Account);
+                IAccountOrBlock account = Hub.Instance.FindAccount(mapLine.Account);
                 if (account == null || account.Spec != mapLine.Account)
                 {
                     if (!string.IsNullOrEmpty(mapLine.Account))
@@ -852,7 +856,7 @@ namespace TORLAFEN.DalraTor
                 OrderFlag = sOrderFields[5 + iPricesOffset];
                 try
                 {
-                    draft.Flags = TORLAFEN.UI.Enum<OrderFlags>.Parse(OrderFlag);
+                    draft.Flags = Enum<OrderFlags>.Parse(OrderFlag);
                 }
                 catch { throw new TSEmailException("Unsupported order flag: " + OrderFlag); }
 
@@ -958,7 +962,7 @@ namespace TORLAFEN.DalraTor
             AccountMapping account = Config.FindAccount(sWorkspace);
             if (account != null)
             {
-                AccountOrBlock actb = Hub.Instance.FindAccount(account.Account);
+                IAccountOrBlock actb = Hub.Instance.FindAccount(account.Account);
                 if (actb != null && actb.Spec == account.Account)
                     Hub.Instance.SetAccount(draft, actb);
             }

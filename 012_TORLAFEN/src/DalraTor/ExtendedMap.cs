@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using TORLAFEN.Data;
 using TORLAFEN.API;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Config;
 using TORLAFEN.API.UI.Controls;
 
 namespace TORLAFEN.DalraTor

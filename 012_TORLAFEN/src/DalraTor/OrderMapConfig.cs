@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Config;
 
 
 

@@ -225,9 +225,9 @@ namespace TORLAFEN.DalraTor
 				// Minute intervals are expected as "<n> min.", with the number before the first
 				// space; anything else gives the default Timeframe.
 				if (Interval.EndsWith("min."))
-					return new Timeframe(BarUnit.Minute, int.Parse(Interval.Substring(0, Interval.IndexOf(' '))));
+					return new Timeframe(BarUnit.Minutes, int.Parse(Interval.Substring(0, Interval.IndexOf(' '))));
 				else if (Interval.EndsWith("Daily"))
-					return new Timeframe(BarUnit.Day, 1);
+					return new Timeframe(BarUnit.Days, 1);
 				else
 					return new Timeframe();
 			}

@@ -81,5 +81,15 @@ namespace TORLAFEN.API.Bases
 		{
 			return GetEnumerator();
 		}
+
+		/// <summary>The last item, or the default (null) when the list is empty.</summary>
+		public TValue Last
+		{
+			get
+			{
+				lock (m_items)
+					return m_items.Count > 0 ? m_items[m_items.Count - 1] : default(TValue);
+			}
+		}
 	}
 }

@@ -7,7 +7,6 @@ namespace TORLAFEN.API.Remoting {
 
 	using TORLAFEN.API;
 	using TORLAFEN.API.Bases;
-	using TORLAFEN.API.WinForms.Charts;
 
 	public partial class Functions:MarshalByRefObject {
         #region 自动内容适应

@@ -9,7 +9,6 @@ namespace TORLAFEN.API.Remoting
     using System.Windows.Forms;
     using TORLAFEN.API;
     using TORLAFEN.API.Bases;
-    using TORLAFEN.API.RemoteForms;
     using Version = TORLAFEN.API.Version;
 
     public partial class Functions : MarshalByRefObject

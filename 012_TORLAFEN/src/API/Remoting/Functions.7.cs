@@ -6,16 +6,8 @@ using TORLAFEN;
 using TORLAFEN.API;
 using TORLAFEN.API.Bases;
 using TORLAFEN.API.Remoting;
-using TORLAFEN.FIX;
-using TORLAFEN.FIX.Bases;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
-using TORLAFEN.UI.API;
-using TORLAFEN.UI.Bases;
-using TORLAFEN.Charts;
-using TORLAFEN.Charts.Bases;
-using TORLAFEN.Charts.Chart;
-using TWS;
 
 namespace TORLAFEN.API.Remoting
 {

@@ -89,7 +89,7 @@ namespace TORLAFEN.API.Remoting
 				if (!string.IsNullOrEmpty(Type))
 					draft.Type	= EnumParse<OrderType> (Type);
 				else
-					draft.Type	= OrderType.Market;
+					draft.Type	= TORLAFEN.Data.OrderType.Market;
 				draft.Quantity	= Qty;
 				draft.Price		= Price;
 				draft.Price2	= Price2;

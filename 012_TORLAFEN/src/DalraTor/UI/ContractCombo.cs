@@ -4,7 +4,8 @@ using TORLAFEN.API;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.UI.Controls.TreeStructure;
+using Contract = TORLAFEN.API.Contract;
+using BaseContract = TORLAFEN.API.BaseContract;
 
 namespace TORLAFEN.DalraTor.UI
 {

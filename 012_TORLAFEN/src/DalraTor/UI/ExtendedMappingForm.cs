@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
-using TORLAFEN.Gateway.DataModel;
-using TORLAFEN.Gateway.UI;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Controls;

@@ -7,6 +7,7 @@ using TORLAFEN.UI.Actions;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.FilterEditor;
 using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Fields;
 
 namespace TORLAFEN.DalraTor.UI
 {
@@ -109,7 +110,7 @@ namespace TORLAFEN.DalraTor.UI
         }
         #endregion
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			// Saved to the shared config on every hide; with several panels open, the one hidden
 			// last decides the filter that the next panel restores.

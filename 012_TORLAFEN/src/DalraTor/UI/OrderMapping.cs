@@ -4,7 +4,6 @@ using TORLAFEN.UI.Controls;
 using TORLAFEN.Data;
 using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.Controls;
-using TORLAFEN.UI.Controls.TreeStructure;
 
 namespace TORLAFEN.DalraTor.UI
 {

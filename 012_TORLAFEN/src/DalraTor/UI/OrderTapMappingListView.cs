@@ -13,6 +13,12 @@ namespace TORLAFEN.DalraTor.UI
 
 	public class SignalOrderMappingExtList : ExtList<ExtendedMapLine.SignalOrderMapping>
 	{
+		/// <summary>The grid's columns in order, as the editors are assigned to them.</summary>
+		public enum Column
+		{
+			Signal,
+			NamedMapping
+		}
 	}
 
 	public class SignalOrderMappingExtView : ExtView<ExtendedMapLine.SignalOrderMapping>

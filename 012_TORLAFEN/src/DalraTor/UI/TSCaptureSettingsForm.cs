@@ -5,14 +5,12 @@ using System.Windows.Forms;
 using System.IO;
 
 using TORLAFEN.API;
-using TORLAFEN.MarketData;
 using TORLAFEN.UI;
-using TORLAFEN.UI.Forms;
 using TORLAFEN.UI.Storage;
 using TORLAFEN.UI.View;
 using TORLAFEN.UI.Controls;
 using TORLAFEN.API.UI;
-using TORLAFEN.UI.Storage.Formatters;
+using SplitContainer = System.Windows.Forms.SplitContainer;
 
 namespace TORLAFEN.DalraTor.UI {
 
@@ -324,7 +322,7 @@ public class TSCaptureSettingsForm : TORLAFEN.UI.DialogBase {
         lvAccounts.SelectedObjects.Add(amap);
         MessageDialog.Alert("This workspace has been already assigned to account " + amap.Account);
       } else {
-        AccountOrBlock account = AccountOrBlockSelectionDialog.SelectAccount();
+        IAccountOrBlock account = AccountOrBlockSelectionDialog.SelectAccount();
         if (account != null) {
           amap = new AccountMapping(sWorkspace, account.Spec);
           lvAccounts.List.Add(amap);
