@@ -638,5 +638,16 @@ namespace TORLAFEN.UI
         {
             return Confirm(owner, conftext, formheader, true);
         }
+
+        /// <summary>An alert with a header, owned by the window the user works in; modeless when asked.</summary>
+        public static MessageDialog Alert(string alerttext, string formheader, bool modeless)
+        {
+            return Alert(OwnerStyle.LastFocused, alerttext, formheader, modeless);
+        }
+
+        public static MessageDialog AlertModeless(string alerttext)
+        {
+            return AlertModeless(OwnerStyle.LastFocused, alerttext);
+        }
      }
 }
