@@ -16,13 +16,31 @@ namespace TORLAFEN.UI.Layout
 
         #region Registering/Reading Actions
 
+        /// <summary>
+        /// A form's own actions (not a panel's) get their stored shortcuts now and after every load
+        /// of the settings.
+        /// </summary>
         public void RegisterActionList(string name, ActionList actionList)
         {
+            _actionLists[name] = actionList;
+            ReadShortcuts(name, actionList);
 		}
+
+		private readonly Dictionary<string, ActionList> _actionLists = new Dictionary<string, ActionList>();
 
 		private void AfterLoad()
 		{
+			foreach (KeyValuePair<string, ActionList> pair in _actionLists)
+				ReadShortcuts(pair.Key, pair.Value);
 			ViewManager.Manager.UpdateShortcuts();
+		}
+
+		/// <summary>
+		/// Lets the user edit the shortcuts of a registered form's actions.
+		/// </summary>
+		public void EditShortcuts(string name, ActionList actionList, IWin32Window owner)
+		{
+			ShortcutManagerForm.Execute(name, actionList, owner);
 		}
 
         private readonly Dictionary<string, ActionData> _defaults = new Dictionary<string, ActionData>();

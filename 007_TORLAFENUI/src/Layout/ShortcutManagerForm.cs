@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using TORLAFEN.UI.Actions;
 using Action = TORLAFEN.UI.Actions.Action;
 
 namespace TORLAFEN.UI.Layout
@@ -19,20 +20,34 @@ namespace TORLAFEN.UI.Layout
 		private readonly ListView _list = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true, HideSelection = false, MultiSelect = false };
 
 		private ShortcutManagerForm(BasePanel panel)
+			: this(panel.GetType().Name, panel.actionList)
+		{
+		}
+
+		/// <summary>
+		/// Edits the shortcuts of a form's own actions (the main window's menus), kept under name.
+		/// </summary>
+		public static void Execute(string name, ActionList actionList, IWin32Window owner)
+		{
+			using (var form = new ShortcutManagerForm(name, actionList))
+				form.ShowDialog(owner);
+		}
+
+		private ShortcutManagerForm(string name, ActionList actionList)
 		{
 			Text = Resources.Localize("Keyboard shortcuts");
 			ClientSize = new Size(420, 360);
 			KeyPreview = true;
 			_list.Columns.Add(Resources.Localize("Action"), 250);
 			_list.Columns.Add(Resources.Localize("Shortcut"), 150);
-			foreach (Action action in panel.actionList.Actions)
+			foreach (Action action in actionList.Actions)
 				if (action.Configurable)
 					_list.Items.Add(new ListViewItem(new[] { action.LocalizedText, KeysText(action.Shortcut) }) { Tag = action });
 			Controls.Add(_list);
 			var ok = new Button { Text = Resources.Localize("OK"), DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
 			Controls.Add(ok);
 			AcceptButton = ok;
-			FormClosed += (s, e) => { if (DialogResult == DialogResult.OK) Store(panel); };
+			FormClosed += (s, e) => { if (DialogResult == DialogResult.OK) Store(name); };
 		}
 
 		private static string KeysText(Keys keys)
@@ -55,9 +70,8 @@ namespace TORLAFEN.UI.Layout
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
 
-		private void Store(BasePanel panel)
+		private void Store(string name)
 		{
-			string name = panel.GetType().Name;
 			var manager = ShortcutManager.Instance;
 			var ps = manager.Find(name);
 			if (ps == null) manager.List.Add(ps = new PanelShortcuts { Panel = name });

@@ -100,8 +100,8 @@ namespace TORLAFEN.Trader
 
                 // initial data
                 Hub.Instance.Initialize();
-                ((CaseAction)this.actSelectAccount).Cases = Hub.Instance.AvailableAccounts;
-                ((CaseAction)this.actSelectAccount2).Cases = Hub.Instance.AvailableAccounts;
+                this.actSelectAccount.Cases = Hub.Instance.AvailableAccounts;
+                this.actSelectAccount2.Cases = Hub.Instance.AvailableAccounts;
 
                 LoadConfiguration();
 
@@ -161,6 +161,7 @@ namespace TORLAFEN.Trader
                 PrepareToolboxLinks();
 
                 actionList.RegisterShortcutsInfoProvider(this);
+                TORLAFEN.UI.Layout.ShortcutManager.Instance.RegisterActionList(Name, actionList);
 
                 _torlafenClient.OnAllocationBlocksChanged += LoadAllocationBlocks;
 
