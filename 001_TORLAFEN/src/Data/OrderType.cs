@@ -83,7 +83,10 @@ namespace TORLAFEN.Data {
 		StopOrdConM,
 		CharHalt,
 		Regular,
-		MarketDeal
+		MarketDeal,
+		// Types of the server that the user does not enter (filters leave them out).
+		HiddenOption,
+		HiddenContingency
 	}
 
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.Filtering.Conditions;
@@ -47,7 +48,35 @@ namespace TORLAFEN.UI.FilterEditor
 				designer.Initialize(condition.GetOneTypeFieldHolders(false).OfType<IColumn<T>>(), NumericalCondition<T, double>.ParseExpression(condition.RightExpression), 2);
 				return new ExpressionDesigner<T>(condition, designer, true);
 			}
+			// Values of a type with a registered editor are edited with it; enum values are chosen
+			// from the values the filter configuration offers.
+			Type valueType = ValueType(type);
+			Control custom = valueType != null ? FilterConfig.Instance.CreateStringDesigner(valueType) : null;
+			if (custom != null)
+			{
+				custom.Text = condition.RightExpression;
+				return new ExpressionDesigner<T>(condition, custom, false);
+			}
+			if (valueType != null && valueType.IsEnum)
+			{
+				var combo = new ComboBox();
+				foreach (object value in FilterConfig.Instance.GetEnumValues(valueType))
+					combo.Items.Add(value.ToString());
+				combo.Text = condition.RightExpression;
+				return new ExpressionDesigner<T>(condition, combo, false);
+			}
 			return new ExpressionDesigner<T>(condition, new TextBox { Text = condition.RightExpression }, false);
+		}
+
+		/// <summary>
+		/// The value type of a Condition&lt;T, TValue&gt;, or null.
+		/// </summary>
+		private static Type ValueType(Type conditionType)
+		{
+			for (Type t = conditionType; t != null; t = t.BaseType)
+				if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Condition<,>))
+					return t.GetGenericArguments()[1];
+			return null;
 		}
 	}
 }

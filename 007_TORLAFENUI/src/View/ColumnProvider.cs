@@ -85,5 +85,61 @@ namespace TORLAFEN.UI.View
                 _filters[typeof(T)] = filters = new BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T>();
             return (BRIRETO.Filtering.FilterDescriptions.FilterDescriptionList<T>)filters;
         }
+
+        private readonly Dictionary<Type, Func<System.Windows.Forms.Control>> _stringDesigners = new Dictionary<Type, Func<System.Windows.Forms.Control>>();
+        private readonly Dictionary<Type, List<object>> _excludedEnums = new Dictionary<Type, List<object>>();
+
+        /// <summary>
+        /// A condition on values of TValue is edited with a TDesigner control (its text is the
+        /// expression) in place of a plain text box; a combo box of its own gets the values to
+        /// choose from.
+        /// </summary>
+        public void RegisterStringDesigner<TValue, TDesigner>(IEnumerable<TValue> values = null) where TDesigner : System.Windows.Forms.Control, new()
+        {
+            _stringDesigners[typeof(TValue)] = () =>
+            {
+                var designer = new TDesigner();
+                var combo = designer as System.Windows.Forms.ComboBox;
+                if (values != null && combo != null && combo.Items.Count == 0)
+                    foreach (TValue value in values)
+                        combo.Items.Add(value.ToString());
+                return designer;
+            };
+        }
+
+        /// <summary>
+        /// The control that edits conditions on values of the type, or null for plain text.
+        /// </summary>
+        public System.Windows.Forms.Control CreateStringDesigner(Type valueType)
+        {
+            Func<System.Windows.Forms.Control> create;
+            return _stringDesigners.TryGetValue(valueType, out create) ? create() : null;
+        }
+
+        /// <summary>
+        /// Values of the enum that conditions do not offer.
+        /// </summary>
+        public void RegisterExcludedEnum<TEnum>(IEnumerable<TEnum> values)
+        {
+            List<object> excluded;
+            if (!_excludedEnums.TryGetValue(typeof(TEnum), out excluded))
+                _excludedEnums[typeof(TEnum)] = excluded = new List<object>();
+            foreach (TEnum value in values)
+                excluded.Add(value);
+        }
+
+        /// <summary>
+        /// The values of the enum a condition offers: each value once, the excluded ones left out.
+        /// </summary>
+        public IEnumerable<object> GetEnumValues(Type enumType)
+        {
+            List<object> excluded;
+            _excludedEnums.TryGetValue(enumType, out excluded);
+            var values = new List<object>();
+            foreach (object value in Enum.GetValues(enumType))
+                if (!values.Contains(value) && (excluded == null || !excluded.Contains(value)))
+                    values.Add(value);
+            return values;
+        }
     }
 }
