@@ -94,7 +94,9 @@ namespace TORLAFEN.API.UI
 	{
 		Ticks = 0,
 		Points = 1,
-		Currency = 2
+		Currency = 2,
+		// The price itself (a limit or stop level), not an offset.
+		Limit = 3
 	}
 
 	public enum ResponseContentType

@@ -606,6 +606,12 @@ namespace TORLAFEN.API.UI
             // A per-symbol favourite quantity takes precedence over Qty.
             return Global.GlobalConfig.Favorites.GetDefaultQty(Symbol, Qty);
         }
+
+        /// <summary>
+        /// The account (or allocation block) the order defaults dialog set this default for;
+        /// "All" for every account.
+        /// </summary>
+        public string AccountSpec;
     }
 
     [XmlSerializable]

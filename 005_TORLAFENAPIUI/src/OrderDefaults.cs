@@ -16,6 +16,14 @@ namespace TORLAFEN.API.UI
             get { return Find(o => (o.UIAssetClass == assetClass)); }
         }
 
+        /// <summary>
+        /// The default the order defaults dialog set for the account, or null.
+        /// </summary>
+        public OrderDefault this[string accountSpec]
+        {
+            get { return Find(o => o.AccountSpec == accountSpec); }
+        }
+
         public NewOrderDraft CreateDraft(AssetPolicyType assetClass)
         {
             return CreateDraft(assetClass, null);
