@@ -1,0 +1,319 @@
+using System;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.DailyLossLimit;
+using TORLAFEN.API.UI.Views;
+using TORLAFEN.Data;
+using Xunit;
+using Account = TORLAFEN.API.Account;
+using Contract = TORLAFEN.API.Contract;
+using Position = TORLAFEN.API.Position;
+
+namespace TORLAFEN.Tests
+{
+    /// <summary>
+    /// The jobs of part 005's hub, account and alert panels, through their own lists, views and
+    /// managers against the trading server's stand-in.
+    /// </summary>
+    public class HubPanelsTests
+    {
+        static HubPanelsTests()
+        {
+            // The program sets its labeling at the start; the dialogs' captions read it.
+            if (Global.Labeling == null)
+                Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader" };
+        }
+
+        static NewOrderDraft MarketDraft(TORLAFENClient client, string account, string symbol, OrderSide side, int quantity)
+        {
+            var draft = client.CreateDraft();
+            draft.Account = client.Accounts[account];
+            draft.Contract = client.Contracts[symbol];
+            draft.Side = side;
+            draft.Quantity = quantity;
+            draft.Type = OrderType.Market;
+            return draft;
+        }
+
+        /// <summary>Trades the account's position in the contract back to what it was.</summary>
+        static void Restore(TORLAFENClient client, string account, string symbol, int net)
+        {
+            Position position = client.Accounts[account].AvgPositions[client.Contracts[symbol]];
+            int now = position != null ? position.Net.Volume : 0;
+            if (now == net)
+                return;
+            client.SendOrder(MarketDraft(client, account, symbol, now > net ? OrderSide.Sell : OrderSide.Buy, Math.Abs(now - net)));
+            Assert.True(TestServer.WaitFor(() => client.Accounts[account].AvgPositions[client.Contracts[symbol]].Net.Volume == net), "the position was not restored");
+        }
+
+        static int NetOf(TORLAFENClient client, string account, string symbol)
+        {
+            Position position = client.Accounts[account].AvgPositions[client.Contracts[symbol]];
+            return position != null ? position.Net.Volume : 0;
+        }
+
+        static IPositionWrapper Row(AccountPositionList list, Contract contract)
+        {
+            foreach (IPositionWrapper position in list)
+                if (position.Contract == contract)
+                    return position;
+            return null;
+        }
+
+        static int Net(AccountPositionList list, Contract contract)
+        {
+            IPositionWrapper row = Row(list, contract);
+            return row != null ? row.Net.Volume : 0;
+        }
+
+        /// <summary>Waits for the condition while the UI thread's messages (timers) run.</summary>
+        static bool PumpUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.UtcNow + TestServer.Timeout;
+            while (!condition())
+            {
+                if (DateTime.UtcNow > end)
+                    return false;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Closes the program's message dialogs as they open and keeps the texts they showed.
+        /// </summary>
+        static System.Windows.Forms.Timer CloseMessages(System.Text.StringBuilder shown)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                    if (form is TORLAFEN.UI.MessageDialog)
+                    {
+                        AppendTexts(form, shown);
+                        form.Close();
+                        break;
+                    }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static void AppendTexts(Control control, System.Text.StringBuilder texts)
+        {
+            foreach (Control child in control.Controls)
+            {
+                texts.AppendLine(child.Text);
+                AppendTexts(child, texts);
+            }
+        }
+
+        [Fact]
+        public void FillShowsInThePositionsViewAndExitFlattensIt()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                Contract contract = client.Contracts["ESH6"];
+                var view = new AvgPositionListView();
+                view.List.Load(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO2"]));
+                int before = Net(view.List, contract);
+
+                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO2", "ESH6", OrderSide.Buy, 3), false));
+                Assert.True(TestServer.WaitFor(() => Net(view.List, contract) == before + 3), "the fill shows no position");
+
+                Assert.NotNull(Hub.Instance.ExitPosition(Row(view.List, contract), false));
+                Assert.True(TestServer.WaitFor(() => Net(view.List, contract) == 0), "exit left a position");
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void BalanceViewShowsTheCashAfterAFill()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            int held = 0;
+            try
+            {
+                Account account = client.Accounts["DEMO1"];
+                held = NetOf(client, "DEMO1", "ESZ5");
+                // The balance list view's list and rows, as the account summary list panel shows them.
+                var list = new TORLAFEN.API.UI.Views.BalanceList();
+                list.Load(MultiAssetAccountOrBlock.Get(account));
+                Assert.Contains(account.TotalBalance, list);
+                bool changed = false;
+                list.ListChanged += (sender, action) => changed = true;
+
+                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false));
+                Assert.True(TestServer.WaitFor(() => changed), "the balances did not change with the fill");
+                Assert.Contains(account.TotalBalance, list);
+                var cash = new AccountSummaryView()["Cash"];
+                Assert.Equal(Singleton<MoneyStyle>.Instance.Formatter.Format(account.TotalBalance.Cash), cash.GetString(account.TotalBalance));
+            }
+            finally
+            {
+                Restore(client, "DEMO1", "ESZ5", held);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void PriceAlertFiresOnACrossAndNotBefore()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                Contract contract = client.Contracts["ESZ5"];
+                var alerts = Global.GlobalConfig.PriceAlerts;
+                alerts.Clear();
+                alerts.Initialize(client);
+                client.Subscribe(contract);
+                Assert.True(TestServer.WaitFor(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice > 0), "no price");
+
+                string fired = null;
+                AlertProvider onFired = (text, type) => fired = text;
+                alerts.AlertFired += onFired;
+                try
+                {
+                    double far = contract.CurrentPrice.LastPrice + 1000 * contract.TickSize;
+                    // Rising to a level far above the market: not crossed.
+                    alerts.Add(new PriceAlert { Contract = contract, Price = far, Sign = 1, Text = "above" });
+                    long ticks = 0;
+                    client.OnPriceTick += (c, p) => { if (c == contract) Interlocked.Increment(ref ticks); };
+                    Assert.True(TestServer.WaitFor(() => Interlocked.Read(ref ticks) >= 2), "no ticks");
+                    Assert.Null(fired);
+                    Assert.Single(alerts.Alerts);
+
+                    // Falling to the same level: the price is already below it, so it is crossed.
+                    alerts.Add(new PriceAlert { Contract = contract, Price = far, Sign = -1, Text = "below" });
+                    Assert.True(TestServer.WaitFor(() => fired != null), "the crossed alert did not fire");
+                    Assert.Equal("below", fired);
+                    Assert.Single(alerts.Alerts);
+                    Assert.Equal(1, alerts.Alerts[0].Sign);
+                }
+                finally
+                {
+                    alerts.AlertFired -= onFired;
+                    alerts.Clear();
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void DailyLossLimitActsPastItsLimitAndNotUnder()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            var config = new DailyLossConfig("DEMO1") { IsMonitoring = true, IsAllwaysActive = true };
+            int held = NetOf(client, "DEMO1", "ESZ5");
+            try
+            {
+                DailyLossManager.Instance.Initialize(client, new DailyLossConfigList { config }, new TORLAFEN.UI.MailSettings { SendMail = false });
+                Account account = client.Accounts["DEMO1"];
+                double netLiq = account.TotalBalance.NetLiq;
+                var rule = new DailyLossRule { Action = DailyLossAction.LiquidationOnly };
+                rule.Alert.Enabled = false;
+                config.Rules.Add(rule);
+
+                // Net liq under a floor far below it: the limit is not reached, orders go.
+                rule.Condition = new TORLAFEN.UI.View.FilterDescription<TotalBalance>(null, "Net Liq", "Less", (netLiq - 1000000).ToString(CultureInfo.CurrentCulture));
+                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false));
+
+                // A floor above the net liq: past the limit, liquidation only rejects an order that
+                // opens a position on a contract the account holds none of, and says why.
+                rule.Condition = new TORLAFEN.UI.View.FilterDescription<TotalBalance>(null, "Net Liq", "Less", (netLiq + 1000000).ToString(CultureInfo.CurrentCulture));
+                var shown = new System.Text.StringBuilder();
+                using (CloseMessages(shown))
+                    Assert.Null(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "FDAXZ5", OrderSide.Buy, 1), false));
+                Assert.Contains("liquidation only", shown.ToString());
+            }
+            finally
+            {
+                config.IsMonitoring = false;
+                Restore(client, "DEMO1", "ESZ5", held);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TaskSendsItsOrderWhenDue()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            int held = NetOf(client, "DEMO2", "CLZ5");
+            try
+            {
+                DateTime due = DateTime.Now.AddSeconds(3);
+                var task = new Task
+                {
+                    AccountName = "DEMO2",
+                    Symbol = "CLZ5",
+                    IsAbsolutePos = true,
+                    OrderSide = OrderSide.Sell,
+                    Qty = 1,
+                    OrderType = OrderType.Market,
+                    IsConfirm = false,
+                    Schedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due }
+                };
+                bool fired = false;
+                task.TaskFired += t => fired = true;
+                int ordersBefore = client.Orders.Count;
+                task.StartTimer();
+
+                Assert.True(PumpUntil(() => fired), "the task did not run");
+                Assert.True(DateTime.Now >= due.AddSeconds(-1), "the task ran early");
+                Assert.True(TestServer.WaitFor(() => client.Orders.Count > ordersBefore), "the task sent no order");
+                Assert.True(TestServer.WaitFor(() => NetOf(client, "DEMO2", "CLZ5") == held - 1), "the task's order did not fill");
+            }
+            finally
+            {
+                Restore(client, "DEMO2", "CLZ5", held);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ReportDefinitionsFillTheReportsMenu()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var reports = new Reports();
+                reports.LoadResource();
+                var menu = new ToolStripMenuItem("Reports");
+                menu.DropDownItems.Add("Fixed");
+                reports.Assign(menu, 1);
+                using (var form = new Form())
+                {
+                    var strip = new MenuStrip();
+                    strip.Items.Add(menu);
+                    form.Controls.Add(strip);
+                    form.MainMenuStrip = strip;
+                    form.Show();
+                    Application.DoEvents();
+                    menu.ShowDropDown();
+                    menu.HideDropDown();
+                }
+
+                var group = (ToolStripMenuItem)menu.DropDownItems.Find("miGroupReport_Account", false)[0];
+                Assert.Equal("Account Reports", group.Text);
+                Assert.Equal(new[] { "Daily Statement", "Monthly Statement" }, new[] { group.DropDownItems[0].Text, group.DropDownItems[1].Text });
+                Assert.Equal("Fixed", menu.DropDownItems[0].Text);
+                Assert.True(group.DropDownItems[0].Enabled);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+    }
+}
