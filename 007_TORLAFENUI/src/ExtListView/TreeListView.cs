@@ -37,8 +37,9 @@ namespace TORLAFEN.UI.ExtListView
             _imageList = new ImageList();
             // CreateItem relies on these indices: 0 means expanded (minus) and 1 means collapsed
             // (plus).
-            _imageList.Images.Add(Resources.tree_minus16x16); //minus always in index 0
-            _imageList.Images.Add(Resources.tree_plus16x16); //plus always in index 1
+            // A missing image leaves a blank one in its place, so the indices hold.
+            _imageList.Images.Add(Resources.tree_minus16x16 ?? new System.Drawing.Bitmap(16, 16)); //minus always in index 0
+            _imageList.Images.Add(Resources.tree_plus16x16 ?? new System.Drawing.Bitmap(16, 16)); //plus always in index 1
             SmallImageList = _imageList;
 
             ShowAsSimpleList = false;
