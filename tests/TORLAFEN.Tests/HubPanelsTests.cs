@@ -113,6 +113,38 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void AvailableAccountsListTheUsersAccountsAndTheChosenOneIsFollowed()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                var specs = new System.Collections.Generic.List<string>();
+                IAccountOrBlock demo2 = null;
+                foreach (IAccountOrBlock accountOrBlock in Hub.Instance.AvailableAccounts)
+                    if (accountOrBlock != null)
+                    {
+                        specs.Add(accountOrBlock.Spec);
+                        if (accountOrBlock.Spec == "DEMO2")
+                            demo2 = accountOrBlock;
+                    }
+                specs.Sort();
+                // The user's trading accounts; the wash account is not one to trade in.
+                Assert.Equal(new[] { "DEMO1", "DEMO2" }, specs.ToArray());
+
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(demo2);
+                var draft = client.CreateDraft();
+                draft.Contract = client.Contracts["ESZ5"];
+                Hub.Instance.SetAccount(draft);
+                Assert.Same(client.Accounts["DEMO2"], draft.Account);
+            }
+            finally
+            {
+                Hub.Instance.SelectedAccount.Value = null;
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void FillShowsInThePositionsViewAndExitFlattensIt()
         {
             TORLAFENClient client = TestServer.LogOn();
