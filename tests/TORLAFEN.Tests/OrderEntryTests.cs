@@ -192,18 +192,16 @@ namespace TORLAFEN.Tests
             TORLAFENClient client = LogOn();
             try
             {
+                // As the program starts the hub on its client: the panel resolves its rows' contracts through it.
+                Hub.Instance.Initialize();
                 using (var form = new Form())
                 {
                     var panel = new MarginCalculatorPanel { Dock = DockStyle.Fill };
                     panel.Current = new PortfolioDescription();
                     panel.Current.Positions.Add(new HypoPosition(client.Contracts["ESZ5"]) { Qty = 2, Enabled = true });
                     form.Controls.Add(panel);
+                    // Shown, the panel resolves the portfolio's contracts and then asks for the calculation.
                     form.Show();
-                    typeof(MarginCalculatorPanel).GetMethod("OnShow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, null);
-
-                    var calculate = (TORLAFEN.UI.Actions.Action)typeof(MarginCalculatorPanel)
-                        .GetField("actRequestCalculations", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
-                    calculate.Execute();
 
                     var initial = (TextBox)panel.Controls.Find("tbInitial", true).Single();
                     // Two lots of ESZ5 at its initial margin of 12,000 each.
