@@ -150,6 +150,8 @@ namespace TradingServer
 				{
 					if (r.Order != null && r.Command != null && r.Command.Type == Wire.CommandType.Create)
 					{
+						// Place gives the order the server's ID; the links of the request name its
+						// local one.
 						int localID = r.Order.ID;
 						var order = Place(r, held.Contains(localID), reply.OrderRequests);
 						local[localID] = order;
