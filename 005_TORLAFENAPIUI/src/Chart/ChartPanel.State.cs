@@ -95,7 +95,8 @@ namespace TORLAFEN.API.UI.Chart
                     return;
                 _TradingMode = value;
                 actSwitchMode.Checked = value;
-                if (TradingChartConfig.HideCrosshair)
+                // A panel whose chart has no profile (being torn down) has no crosshair to hide.
+                if (Profile != null && TradingChartConfig.HideCrosshair)
                 {
                     if (value)
                     {
