@@ -167,6 +167,28 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void AnOsoChildGoesOutWhenItsParentFills()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                // A market order with a limit far below the market linked to it, as the OSO ticket sends them.
+                var parent = LimitDraft(client, 0);
+                parent.Type = OrderType.Market;
+                var child = LimitDraft(client, client.Contracts["ESZ5"].TickSize);
+                Order[] orders = Hub.Instance.SendLinkedOrders(parent, child);
+                Assert.NotNull(orders);
+                Assert.True(TestServer.WaitFor(() => orders[0].CurrentState == OrderState.Filled), "the parent did not fill");
+                Assert.True(TestServer.WaitFor(() => orders[1].CurrentState == OrderState.Working), "the child did not go out");
+                client.CancelOrder(orders[1]);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SymbolLookupFindsAContractByPartOfItsName()
         {
             TORLAFENClient client = LogOn();
