@@ -167,6 +167,28 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void AnOsoChildGoesOutWhenItsParentFills()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                // A market order with a limit far below the market linked to it, as the OSO ticket sends them.
+                var parent = LimitDraft(client, 0);
+                parent.Type = OrderType.Market;
+                var child = LimitDraft(client, client.Contracts["ESZ5"].TickSize);
+                Order[] orders = Hub.Instance.SendLinkedOrders(parent, child);
+                Assert.NotNull(orders);
+                Assert.True(TestServer.WaitFor(() => orders[0].CurrentState == OrderState.Filled), "the parent did not fill");
+                Assert.True(TestServer.WaitFor(() => orders[1].CurrentState == OrderState.Working), "the child did not go out");
+                client.CancelOrder(orders[1]);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SymbolLookupFindsAContractByPartOfItsName()
         {
             TORLAFENClient client = LogOn();
@@ -192,18 +214,16 @@ namespace TORLAFEN.Tests
             TORLAFENClient client = LogOn();
             try
             {
+                // As the program starts the hub on its client: the panel resolves its rows' contracts through it.
+                Hub.Instance.Initialize();
                 using (var form = new Form())
                 {
                     var panel = new MarginCalculatorPanel { Dock = DockStyle.Fill };
                     panel.Current = new PortfolioDescription();
                     panel.Current.Positions.Add(new HypoPosition(client.Contracts["ESZ5"]) { Qty = 2, Enabled = true });
                     form.Controls.Add(panel);
+                    // Shown, the panel resolves the portfolio's contracts and then asks for the calculation.
                     form.Show();
-                    typeof(MarginCalculatorPanel).GetMethod("OnShow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, null);
-
-                    var calculate = (TORLAFEN.UI.Actions.Action)typeof(MarginCalculatorPanel)
-                        .GetField("actRequestCalculations", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
-                    calculate.Execute();
 
                     var initial = (TextBox)panel.Controls.Find("tbInitial", true).Single();
                     // Two lots of ESZ5 at its initial margin of 12,000 each.
