@@ -1,0 +1,60 @@
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.Chart;
+using TORLAFEN.Chart;
+using TORLAFEN.Chart.Details;
+using TORLAFEN.Data;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    public class ChartPanelTests
+    {
+        [Fact]
+        public void TheTradingChartShowsItsContractsBarsAndSendsAnOrderToTheServer()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
+            var form = new Form();
+            try
+            {
+                Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+                var contract = client.Contracts["ESZ5"];
+                ChartConfig.Instance.DefaultTimeframe = Timeframe.FromMinutes(1);
+                // As the program makes a contract's chart.
+                ChartPanel panel = ChartPanel.CreatePanel(contract, new DomOptions());
+                panel.Dock = DockStyle.Fill;
+                form.Controls.Add(panel);
+                form.Show();
+                panel.CheckShowStatus();
+                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return panel.Profile.MasterSeries.MainSeries.Count > 0; }), "no bars in the chart");
+                var point = (StockPoint)panel.Profile.MasterSeries.MainSeries[0];
+                Assert.True(point.Low > 0 && point.Low <= point.High);
+
+                // A buy at the market from the trade toolbar, in trade mode, for the chart's account.
+                panel.Account = (AccountOrBlock)Hub.Instance.FindAccount("DEMO1");
+                panel.TradingMode = true;
+                API.Order order = null;
+                client.OnOrderStateChanged += (o, old) => { if (order == null) order = o; };
+                // The toolbar's actions follow the trade mode on the next update.
+                panel.actionList.ForceUpdate();
+                ToolStripItem buy = panel.HardCodedToolStrip.Items["tsbBuyMKT"];
+                Assert.True(buy.Enabled, "buying is not enabled in trade mode");
+                buy.PerformClick();
+
+                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return order != null; }), "no order from the chart");
+                Assert.Same(contract, order.Contract);
+                Assert.Equal(OrderSide.Buy, order.Side);
+                Assert.Equal("DEMO1", order.Account.Spec);
+                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return order.IsFilled; }), "the chart's order did not fill");
+            }
+            finally
+            {
+                Global.GlobalConfig.Alerts.ConfirmationOrder = confirm;
+                client.Disconnect();
+                form.Dispose();
+            }
+        }
+    }
+}
