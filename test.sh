@@ -2,8 +2,8 @@
 # Installs what is missing (Mono, Xvfb), builds the solution and runs the tests under Mono.
 set -e
 cd "$(dirname "$0")"
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null; then
-  apt-get update && apt-get install -y mono-complete xvfb xauth
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null || ! command -v gcc >/dev/null; then
+  apt-get update && apt-get install -y mono-complete xvfb xauth gcc
 fi
 export MONO_IOMAP=all
 dotnet build TORLAFEN.sln -c Release

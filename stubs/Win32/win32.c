@@ -1,0 +1,25 @@
+/*
+ * Stand-in for the few Windows API entries (user32, kernel32, winmm) that the program calls on its
+ * jobs' paths and that Mono lacks. TORLAFEN.dll.config maps each entry here, one by one, so every
+ * other call stays as it is. Windows' windows, carets and sound device are not rebuilt: each entry
+ * does what can be done here and answers as Windows does when it succeeds.
+ */
+#include <stdint.h>
+#include <unistd.h>
+
+/* kernel32 LoadLibrary: the sound class keeps WinMM loaded; a handle for the named module. */
+void *LoadLibrary(const char *name) { return name && *name ? (void *)(intptr_t)0x1000 : 0; }
+int FreeLibrary(void *module) { return module != 0; }
+
+/* winmm PlaySound: with a file name, TRUE when the file is there; a null name stops the sound. */
+int PlaySound(const char *sound, int module, int flags)
+{
+    if (!sound) return 1;
+    return access(sound, R_OK) == 0;
+}
+
+/* user32 */
+int MessageBeep(int type) { return 1; }
+int HideCaret(void *hwnd) { return hwnd != 0; }
+int FlashWindow(void *hwnd, int invert) { return 0; }
+intptr_t SendMessage(void *hwnd, int msg, intptr_t wparam, intptr_t lparam) { return 0; }
