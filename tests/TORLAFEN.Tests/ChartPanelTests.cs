@@ -36,7 +36,9 @@ namespace TORLAFEN.Tests
                 panel.Account = (AccountOrBlock)Hub.Instance.FindAccount("DEMO1");
                 panel.TradingMode = true;
                 API.Order order = null;
-                client.OnOrderStateChanged += (o, old) => { if (order == null) order = o; };
+                // The session also reports the orders other tests left; the chart's is the new one.
+                var before = new System.Collections.Generic.List<API.Order>(client.Orders);
+                client.OnOrderStateChanged += (o, old) => { if (order == null && !before.Contains(o)) order = o; };
                 // The toolbar's actions follow the trade mode on the next update.
                 panel.actionList.ForceUpdate();
                 ToolStripItem buy = panel.HardCodedToolStrip.Items["tsbBuyMKT"];
