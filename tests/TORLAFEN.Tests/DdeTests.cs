@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.Data;
+using TORLAFEN.UI;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    /// <summary>
+    /// The DDE server as the program joins it: the program's DDE manager, enabled as the main window
+    /// enables it after the log-on, serves a spreadsheet (the DDEML stand-in's client, ddeclient) from
+    /// the client logged on to the trading server's stand-in.
+    /// </summary>
+    public class DdeTests
+    {
+        /// <summary>
+        /// Logs on as the program does: the client's events come on this (the UI) thread, which the
+        /// test pumps; then the DDE manager is enabled.
+        /// </summary>
+        static TORLAFENClient LogOn(out DDE.Manager dde)
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var client = new TORLAFENClient();
+            bool done = false;
+            client.OnLoginComplete += () => done = true;
+            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+            Assert.True(WaitWithEvents(() => done), "no log-on");
+            Global.LoggedUserName = "demo";
+            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
+            dde = new DDE.Manager();
+            Assert.Equal("1", client.Properties["DDE"]);
+            dde.Enabled = UIGlobal.Storage.Get<DDE.DDEConfig>().AllowDDE;
+            Assert.True(dde.Enabled);
+            return client;
+        }
+
+        static void LogOff(TORLAFENClient client, DDE.Manager dde)
+        {
+            dde.Enabled = false;
+            client.Disconnect();
+            SynchronizationContext.SetSynchronizationContext(null);
+        }
+
+        static bool WaitWithEvents(Func<bool> condition)
+        {
+            return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
+        }
+
+        /// <summary>The spreadsheet's stand-in, stubs/DDEML/bin/ddeclient, found above the tests' folder.</summary>
+        static string ClientPath
+        {
+            get
+            {
+                for (var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(DdeTests).Assembly.Location)); dir != null; dir = dir.Parent)
+                {
+                    string path = Path.Combine(dir.FullName, "stubs", "DDEML", "bin", "ddeclient");
+                    if (File.Exists(path))
+                        return path;
+                }
+                throw new FileNotFoundException("ddeclient (built by test.sh) not found");
+            }
+        }
+
+        /// <summary>Runs ddeclient with the arguments while pumping this thread; its output lines.</summary>
+        static List<string> Spreadsheet(Func<List<string>, bool> enough, params string[] args)
+        {
+            var info = new ProcessStartInfo(ClientPath, string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            var lines = new ConcurrentQueue<string>();
+            var errors = new ConcurrentQueue<string>();
+            using (var process = new Process { StartInfo = info })
+            {
+                process.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Enqueue(e.Data); };
+                process.ErrorDataReceived += (s, e) => { if (e.Data != null) errors.Enqueue(e.Data); };
+                process.Start();
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+                bool ok = WaitWithEvents(() => enough(new List<string>(lines)) || process.HasExited);
+                if (!process.HasExited)
+                    process.Kill();
+                process.WaitForExit();
+                Assert.True(ok, "the spreadsheet got no answer: " + string.Join(" ", errors));
+                return new List<string>(lines);
+            }
+        }
+
+        static string Request(string service, string topic, string item)
+        {
+            List<string> lines = Spreadsheet(l => l.Count > 0, service, topic, "request", item);
+            Assert.Single(lines);
+            return lines[0];
+        }
+
+        /// <summary>The text the program's own view gives the item's column, in the DDE culture.</summary>
+        static string Shown<T>(TORLAFEN.UI.View.ExtView<T> view, string column, T item)
+        {
+            return DDE.Manager.CultureConvert(view[column].GetString(item));
+        }
+
+        [Fact]
+        public void ASpreadsheetGetsAQuoteABalanceAndAPositionOfTheLoggedUser()
+        {
+            TORLAFENClient client = LogOn(out DDE.Manager dde);
+            try
+            {
+                API.Account account = client.Accounts["DEMO1"];
+                API.Contract contract = client.Contracts["ESZ5"];
+                NewOrderDraft draft = client.CreateDraft();
+                draft.Account = account;
+                draft.Contract = contract;
+                draft.Side = OrderSide.Buy;
+                draft.Type = OrderType.Market;
+                draft.Quantity = 2;
+                client.SendOrder(draft);
+                Assert.True(WaitWithEvents(() => account.AvgPositions[contract]?.Net.Volume == 2), "no position");
+                client.Subscribe(contract);
+                Assert.True(WaitWithEvents(() => contract.CurrentPrice != null), "no price");
+
+                var quotes = new API.UI.Views.BaseQuotesView();
+                string before = Shown(quotes, "Last", contract);
+                string last = Request("demo", "quote", "ESZ5?Last");
+                Assert.Contains(last, new[] { before, Shown(quotes, "Last", contract) });
+
+                Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Balance", account.TotalBalance),
+                    Request("demo", "bal", "DEMO1?Balance"));
+                Assert.Equal(Shown(new API.UI.Views.AvgPositionView(), "Net Pos", DDE.Manager.FindAccount("DEMO1").AvgPositions[contract]),
+                    Request("demo", "pos", "DEMO1_ESZ5?Net Pos"));
+            }
+            finally
+            {
+                LogOff(client, dde);
+            }
+        }
+
+        [Fact]
+        public void AnAdviseLoopOnAQuoteDeliversEachPriceChange()
+        {
+            TORLAFENClient client = LogOn(out DDE.Manager dde);
+            try
+            {
+                API.Contract contract = client.Contracts["ESZ5"];
+                List<string> lines = Spreadsheet(l => l.Count >= 3, "demo", "quote", "advise", "ESZ5?Last", "2");
+                Assert.Equal(3, lines.Count);
+                Assert.NotEqual(lines[0], lines[1]);
+                Assert.NotEqual(lines[1], lines[2]);
+                Assert.Equal(contract.CurrentPrice.LastPrice, double.Parse(lines[2], DDE.Manager.DDECulture), 6);
+            }
+            finally
+            {
+                LogOff(client, dde);
+            }
+        }
+
+        [Fact]
+        public void TheIBStyleApiAnswersOnEdemo()
+        {
+            TORLAFENClient client = LogOn(out DDE.Manager dde);
+            try
+            {
+                API.Contract contract = client.Contracts["ESZ5"];
+                client.Subscribe(contract);
+                Assert.True(WaitWithEvents(() => contract.CurrentPrice != null), "no price");
+                // The sheet's request cell stays linked while the other cells read the contract it names.
+                var info = new ProcessStartInfo(ClientPath, "edemo tik advise id1?req?ESZ5") { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process cell = Process.Start(info))
+                {
+                    string first = null;
+                    cell.OutputDataReceived += (s, e) => { if (e.Data != null && first == null) first = e.Data; };
+                    cell.BeginOutputReadLine();
+                    Assert.True(WaitWithEvents(() => first != null), "no answer to the request cell");
+                    Assert.Equal("OK", first);
+                    double before = contract.CurrentPrice.LastPrice;
+                    double last = double.Parse(Request("edemo", "tik", "id1?last"));
+                    Assert.Contains(last, new[] { before, contract.CurrentPrice.LastPrice });
+                    cell.Kill();
+                }
+            }
+            finally
+            {
+                LogOff(client, dde);
+            }
+        }
+    }
+}
