@@ -3,7 +3,9 @@
  * on the DDEML stand-in (libddeml.so), reaching a service that a program registered, as Excel's
  * =service|topic!item links do: it starts an advise loop on the item and requests its value.
  *
- *   ddeclient SERVICE TOPIC request ITEM       prints the item's value (advise start, request, advise stop)
+ *   ddeclient SERVICE TOPIC request ITEM       prints the value the cell settles on: advise start, request,
+ *                                              then the updates that follow within SETTLE ms (at most ten
+ *                                              times), advise stop
  *   ddeclient SERVICE TOPIC advise ITEM [N]    prints the value, then each update (N updates, or until the
  *                                              service leaves)
  *   ddeclient SERVICE TOPIC poke ITEM DATA     sends DATA to the item
@@ -12,19 +14,30 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 #include "ddeml.h"
 
 #define TIMEOUT 10000
+#define SETTLE 500
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static pthread_cond_t changed = PTHREAD_COND_INITIALIZER;
-static int updates, gone;
+static int updates, gone, quiet;
+static unsigned char *last;
+static uint32_t last_len;
 
-static void print_data(HDDEDATA d)
+/* Prints the data, or (quiet) keeps it as the cell's value. */
+static void take_data(HDDEDATA d)
 {
     uint32_t n = DdeGetData(d, NULL, 0, 0);
     unsigned char *buf = malloc(n + 1);
     DdeGetData(d, buf, n, 0);
+    if (quiet) {
+        free(last);
+        last = buf;
+        last_len = n;
+        return;
+    }
     fwrite(buf, 1, n, stdout);
     putchar('\n');
     fflush(stdout);
@@ -36,7 +49,7 @@ static HDDEDATA callback(uint32_t type, uint32_t fmt, HCONV conv, HSZ topic, HSZ
 {
     pthread_mutex_lock(&lock);
     if (type == XTYP_ADVDATA) {
-        print_data(data);
+        take_data(data);
         updates++;
     } else if (type == XTYP_DISCONNECT)
         gone = 1;
@@ -78,9 +91,27 @@ int main(int argc, char **argv)
         return 1;
     }
     pthread_mutex_lock(&lock);
-    print_data(d);
+    quiet = !strcmp(mode, "request");
+    take_data(d);
     pthread_mutex_unlock(&lock);
     DdeFreeDataHandle(d);
+    if (quiet) {
+        struct timespec end;
+        int seen, rounds = 0;
+        pthread_mutex_lock(&lock);
+        do {
+            seen = updates;
+            clock_gettime(CLOCK_REALTIME, &end);
+            end.tv_nsec += SETTLE * 1000000L;
+            end.tv_sec += end.tv_nsec / 1000000000;
+            end.tv_nsec %= 1000000000;
+            while (!gone && updates == seen && pthread_cond_timedwait(&changed, &lock, &end) == 0)
+                ;
+        } while (!gone && updates != seen && ++rounds < 10);
+        fwrite(last, 1, last_len, stdout);
+        putchar('\n');
+        pthread_mutex_unlock(&lock);
+    }
     if (!strcmp(mode, "advise") && advised) {
         int n = argc > 5 ? atoi(argv[5]) : 0;
         pthread_mutex_lock(&lock);

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using TORLAFEN.API;
@@ -33,6 +34,9 @@ namespace TORLAFEN.Tests
             client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
             Assert.True(WaitWithEvents(() => done), "no log-on");
             Global.LoggedUserName = "demo";
+            // The program has one client, whose events the hub takes at the start; here each test has its own.
+            typeof(Hub).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Hub.Instance, false);
+            Hub.Instance.Initialize();
             Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
             dde = new DDE.Manager();
             Assert.Equal("1", client.Properties["DDE"]);
@@ -132,8 +136,8 @@ namespace TORLAFEN.Tests
                 string last = Request("demo", "quote", "ESZ5?Last");
                 Assert.Contains(last, new[] { before, Shown(quotes, "Last", contract) });
 
-                Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Balance", account.TotalBalance),
-                    Request("demo", "bal", "DEMO1?Balance"));
+                Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Cash", account.TotalBalance),
+                    Request("demo", "bal", "DEMO1?Cash"));
                 Assert.Equal(Shown(new API.UI.Views.AvgPositionView(), "Net Pos", DDE.Manager.FindAccount("DEMO1").AvgPositions[contract]),
                     Request("demo", "pos", "DEMO1_ESZ5?Net Pos"));
             }
