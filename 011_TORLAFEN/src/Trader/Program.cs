@@ -8,7 +8,7 @@ using TORLAFEN.UI;
 
 namespace TORLAFEN.Trader
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// The start in the order the program's classes need it: the labeling first (the starter
@@ -22,6 +22,14 @@ namespace TORLAFEN.Trader
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
+            Compose().Get<Starter>().Run<MainForm, ErrorAlertHandler>(true);
+        }
+
+        /// <summary>
+        /// All the start does before the starter runs MainForm.
+        /// </summary>
+        public static IContainer Compose()
+        {
             TraderLabeling labeling = Config.Instance.Labeling;
             Global.Labeling = labeling;
             FolderInfo.InitializeProfileFolders(labeling.ShortAppTitle, TraderLabeling.ApplicationShortType, labeling.CompanyName);
@@ -36,7 +44,7 @@ namespace TORLAFEN.Trader
 
             IContainer container = new CompositionRoot().Compose();
             container.Get<IUpdateLastGoodVersion>().Update();
-            container.Get<Starter>().Run<MainForm, ErrorAlertHandler>(true);
+            return container;
         }
     }
 }
