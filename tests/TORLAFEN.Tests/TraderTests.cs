@@ -8,6 +8,7 @@ using TORLAFEN.API.UI;
 using TORLAFEN.Trader;
 using TORLAFEN.Trader.Dialogs;
 using TORLAFEN.UI;
+using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.Storage;
 using Xunit;
 using Xunit.Abstractions;
@@ -59,7 +60,14 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
-        public void A_LogOnSaysAWrongPasswordAndAsksAgain()
+        public void A_FirstStartOpensTheDefaultLayoutsPanels()
+        {
+            Assert.Single(ViewManager.Manager.GetPanels<OpenedOrderListPanel>());
+            Assert.Single(ViewManager.Manager.GetPanels<TORLAFEN.API.UI.Panels.Positions.PositionsPanel>());
+        }
+
+        [Fact]
+        public void B_LogOnSaysAWrongPasswordAndAsksAgain()
         {
             var passwords = new Queue<string>(new[] { "wrong", "demo" });
             bool toldWrong = false;
@@ -99,7 +107,7 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
-        public void B_ExitSavesTheSettingsTheNextStartLoads()
+        public void C_ExitSavesTheSettingsTheNextStartLoads()
         {
             Global.LoginSettings.LastUserName = "other";
             _program.Form.Close();
