@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.Chart;
+using TORLAFEN.API.UI.MarginCalculator;
+using TORLAFEN.API.UI.Panels;
+using TORLAFEN.API.UI.Panels.AccountSummary;
+using TORLAFEN.API.UI.Panels.Positions;
+using TORLAFEN.API.UI.Plugins;
+using TORLAFEN.Trader;
+using TORLAFEN.UI;
+using TORLAFEN.UI.Layout;
+using Xunit;
+using Action = TORLAFEN.UI.Actions.Action;
+
+namespace TORLAFEN.Tests
+{
+	/// <summary>
+	/// The Trader's main window, built as Main builds it and logged on to the trading server's
+	/// stand-in: its menus' panel actions open their panels, and a workspace saved and opened
+	/// again holds the same panels.
+	/// </summary>
+	public class MainFormMenuTests
+	{
+		/// <summary>Each panel action of the menus and the panel it opens.</summary>
+		private static readonly Dictionary<string, Type> PanelActions = new Dictionary<string, Type>
+		{
+			{ "actNewQuotes", typeof(QuoteListPanel) },
+			{ "actNewQuoteBoard", typeof(QuoteListPanel) },
+			{ "actNewDOM", typeof(DOMPanel) },
+			{ "actNewWindow", typeof(DOMPanel) },
+			{ "actNewTab", typeof(DOMPanel) },
+			{ "actNewCharts", typeof(ChartPanel) },
+			{ "actNewChart", typeof(ChartPanel) },
+			{ "actNewOptionChain", typeof(OptionsChainPanel) },
+			{ "actHistQuotes", typeof(HistoricalQuotesDialog) },
+			{ "actNewTickStream", typeof(TickStreamPanel) },
+			{ "actAbbrOrder", typeof(OrderEntry) },
+			{ "actTurboOrder", typeof(TurboOrderPanel) },
+			{ "actOCOOrder", typeof(OCOOrderPanel) },
+			{ "actOSOOrder", typeof(OSOOrderPanel) },
+			{ "actCompoundOrder", typeof(CompoundOrderPanel) },
+			{ "actOptionsOrder", typeof(CustomCompoundOrderPanel) },
+			{ "actOSMOrder", typeof(OSMOrderPanel) },
+			{ "actRepeatingOrder", typeof(RepeatingOrderPanel) },
+			{ "actDealPair", typeof(DealWidgetPanel) },
+			{ "actPositions", typeof(PositionsPanel) },
+			{ "actAccountPLSummary", typeof(AccountSummaryPanel) },
+			{ "actWorkingOrders", typeof(OpenedOrderListPanel) },
+			{ "actFilledOrders", typeof(CompletedOrderListPanel) },
+			{ "actStrategyManager", typeof(StrategyManagerPanel) },
+			{ "actMarginCalculator", typeof(OvernightMarginCalculatorPanel) },
+			{ "actHypoMarginCalculator", typeof(MarginCalculatorPanel) },
+			{ "actChat", typeof(ChatPanel) },
+			{ "actMarketAnalysis", typeof(ResearchPanel) },
+			{ "actAlertsManager", typeof(PriceAlertsManagerPanel) },
+		};
+
+		/// <summary>
+		/// Main's steps before the starter: the labeling, the plugin registry names and the
+		/// composed services; then the form, logged on through its own client.
+		/// </summary>
+		private static MainForm NewLoggedOnMainForm()
+		{
+			TraderLabeling labeling = Config.Instance.Labeling;
+			Global.Labeling = labeling;
+			Plugins.ApplicationShortType = TraderLabeling.ApplicationShortType;
+			Plugins.ApplicationName = labeling.ShortAppTitle;
+			Plugins.ClientTypeId = labeling.ClientTypeID;
+			Type root = typeof(MainForm).Assembly.GetType("TORLAFEN.Trader.CompositionRoot");
+			root.GetMethod("Compose").Invoke(Activator.CreateInstance(root, true), null);
+
+			var form = new MainForm();
+			UIGlobal.MainForm = form;
+			var client = Field<TORLAFENClient>(form, "_torlafenClient");
+			bool loggedOn = false;
+			client.OnLoginComplete += () => loggedOn = true;
+			client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+			Assert.True(WaitFor(() => loggedOn), "the main window did not log on");
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+		}
+
+		/// <summary>Waits with the form's messages pumped.</summary>
+		private static bool WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.UtcNow + TestServer.Timeout;
+			while (!condition())
+			{
+				if (DateTime.UtcNow > end)
+					return false;
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			return true;
+		}
+
+		private static void Run(MainForm form, string actionName)
+		{
+			var action = Field<Action>(form, actionName);
+			// Entitlements hide some actions; the job is tested for all of them.
+			action.Visible = true;
+			action.Enabled = true;
+			action.Execute();
+			Application.DoEvents();
+		}
+
+		private static int OpenPanels(Type panelType)
+		{
+			return ViewManager.Manager.GetPanels(panelType).Count();
+		}
+
+		[Fact]
+		public void EachPanelActionOpensItsPanel()
+		{
+			using (MainForm form = NewLoggedOnMainForm())
+			{
+				var notOpened = new List<string>();
+				foreach (KeyValuePair<string, Type> panelAction in PanelActions)
+				{
+					int before = OpenPanels(panelAction.Value);
+					Run(form, panelAction.Key);
+					BasePanel panel = ViewManager.Manager.GetPanels(panelAction.Value).LastOrDefault();
+					if (panel == null || (OpenPanels(panelAction.Value) == before && !ViewManager.IsOnScreen(panel)))
+						notOpened.Add(panelAction.Key);
+				}
+				Assert.Empty(notOpened);
+				Field<TORLAFENClient>(form, "_torlafenClient").Disconnect();
+			}
+		}
+
+		[Fact]
+		public void SavedWorkspaceOpensWithTheSamePanels()
+		{
+			using (MainForm form = NewLoggedOnMainForm())
+			{
+				Run(form, "actNewQuotes");
+				Run(form, "actPositions");
+				Run(form, "actWorkingOrders");
+				string[] saved = PanelTypes();
+				string file = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N") + "." + WorkspaceHandlers.WorkspaceExtension);
+				// What Save As writes to the file the user names.
+				File.WriteAllText(file, ViewManager.Manager.Layout);
+
+				Run(form, "actNewWorkspace");
+				Assert.Empty(PanelTypes());
+
+				// What Open reads from the file the user picks.
+				new LayoutFile(file).Layout.LoadCurrent();
+				Assert.Equal(saved, PanelTypes());
+				File.Delete(file);
+				Field<TORLAFENClient>(form, "_torlafenClient").Disconnect();
+			}
+		}
+
+		private static string[] PanelTypes()
+		{
+			return ViewManager.Manager.GetPanels().Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
+		}
+	}
+}
