@@ -3,7 +3,6 @@ namespace TORLAFEN.API.UI
     /// <summary>
     /// Branding settings; -1 in the ID fields means no brand or client type was set.
     /// </summary>
-    [System.Xml.Serialization.XmlType("ApiLabelingConfig")]
     public class LabelingConfig: TORLAFEN.UI.LabelingConfig
     {
         public int BrandID = -1, ClientTypeID = -1;
