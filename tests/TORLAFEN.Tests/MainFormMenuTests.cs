@@ -25,8 +25,27 @@ namespace TORLAFEN.Tests
 	/// stand-in: its menus' panel actions open their panels, and a workspace saved and opened
 	/// again holds the same panels.
 	/// </summary>
-	public class MainFormMenuTests
+	public class MainFormMenuTests : IClassFixture<MainFormMenuTests.LoggedOnMainForm>
 	{
+		/// <summary>The program has one main window: the tests share it.</summary>
+		public class LoggedOnMainForm : IDisposable
+		{
+			public readonly MainForm Form = NewLoggedOnMainForm();
+
+			public void Dispose()
+			{
+				Field<TORLAFENClient>(Form, "_torlafenClient").Disconnect();
+				Form.Dispose();
+			}
+		}
+
+		private readonly MainForm _form;
+
+		public MainFormMenuTests(LoggedOnMainForm fixture)
+		{
+			_form = fixture.Form;
+		}
+
 		/// <summary>Each panel action of the menus and the panel it opens.</summary>
 		private static readonly Dictionary<string, Type> PanelActions = new Dictionary<string, Type>
 		{
@@ -72,6 +91,13 @@ namespace TORLAFEN.Tests
 			Plugins.ApplicationShortType = TraderLabeling.ApplicationShortType;
 			Plugins.ApplicationName = labeling.ShortAppTitle;
 			Plugins.ClientTypeId = labeling.ClientTypeID;
+			FolderInfo.InitializeProfileFolders(labeling.ShortAppTitle, TraderLabeling.ApplicationShortType, labeling.CompanyName);
+			// The storage reads its defaults from the entry assembly, here the test runner, so the
+			// Trader's defaults are the user's file.
+			Directory.CreateDirectory(Path.GetDirectoryName(Config.Instance.StorageFilename));
+			using (Stream defaults = typeof(MainForm).Assembly.GetManifestResourceStream("TORLAFEN.Trader.Default.xml"))
+			using (Stream file = File.Create(Config.Instance.StorageFilename))
+				defaults.CopyTo(file);
 			Type root = typeof(MainForm).Assembly.GetType("TORLAFEN.Trader.CompositionRoot");
 			root.GetMethod("Compose").Invoke(Activator.CreateInstance(root, true), null);
 
@@ -124,7 +150,7 @@ namespace TORLAFEN.Tests
 		[Fact]
 		public void EachPanelActionOpensItsPanel()
 		{
-			using (MainForm form = NewLoggedOnMainForm())
+			MainForm form = _form;
 			{
 				var notOpened = new List<string>();
 				foreach (KeyValuePair<string, Type> panelAction in PanelActions)
@@ -136,14 +162,13 @@ namespace TORLAFEN.Tests
 						notOpened.Add(panelAction.Key);
 				}
 				Assert.Empty(notOpened);
-				Field<TORLAFENClient>(form, "_torlafenClient").Disconnect();
 			}
 		}
 
 		[Fact]
 		public void SavedWorkspaceOpensWithTheSamePanels()
 		{
-			using (MainForm form = NewLoggedOnMainForm())
+			MainForm form = _form;
 			{
 				Run(form, "actNewQuotes");
 				Run(form, "actPositions");
@@ -160,7 +185,6 @@ namespace TORLAFEN.Tests
 				new LayoutFile(file).Layout.LoadCurrent();
 				Assert.Equal(saved, PanelTypes());
 				File.Delete(file);
-				Field<TORLAFENClient>(form, "_torlafenClient").Disconnect();
 			}
 		}
 
