@@ -124,7 +124,7 @@ namespace TORLAFEN.API.UI
         /// </summary>
         private void ValidateHeaderText()
         {
-            if (QuoteListPanels.IsAlreadyExists(HeaderText, this))
+            if (QuoteListPanels.IsAlreadyExists(HeaderText, this, false))
                 HeaderText = GetNextName();
 
             if (HeaderText.StartsWith(this.Category, StringComparison.OrdinalIgnoreCase))
@@ -143,7 +143,7 @@ namespace TORLAFEN.API.UI
             do
             {
                 if (i++ > 0) result = this.Category + i;
-            } while (QuoteListPanels.IsAlreadyExists(result));
+            } while (QuoteListPanels.IsAlreadyExists(result, null, false));
 
             return result;
         }

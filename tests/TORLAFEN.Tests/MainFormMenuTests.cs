@@ -92,12 +92,14 @@ namespace TORLAFEN.Tests
 			Plugins.ApplicationName = labeling.ShortAppTitle;
 			Plugins.ClientTypeId = labeling.ClientTypeID;
 			FolderInfo.InitializeProfileFolders(labeling.ShortAppTitle, TraderLabeling.ApplicationShortType, labeling.CompanyName);
-			// The storage reads its defaults from the entry assembly, here the test runner, so the
-			// Trader's defaults are the user's file.
+			// The storage and the layouts read the defaults from the entry assembly, here the test
+			// runner: the Trader's defaults are the user's file and the layouts' defaults.
+			var defaults = new System.Xml.XmlDocument();
+			using (Stream resource = typeof(MainForm).Assembly.GetManifestResourceStream("TORLAFEN.Trader.Default.xml"))
+				defaults.Load(resource);
 			Directory.CreateDirectory(Path.GetDirectoryName(Config.Instance.StorageFilename));
-			using (Stream defaults = typeof(MainForm).Assembly.GetManifestResourceStream("TORLAFEN.Trader.Default.xml"))
-			using (Stream file = File.Create(Config.Instance.StorageFilename))
-				defaults.CopyTo(file);
+			defaults.Save(Config.Instance.StorageFilename);
+			typeof(ViewManager).GetField("_defaultConfiguration", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ViewManager.Manager, defaults);
 			Type root = typeof(MainForm).Assembly.GetType("TORLAFEN.Trader.CompositionRoot");
 			root.GetMethod("Compose").Invoke(Activator.CreateInstance(root, true), null);
 

@@ -40,6 +40,7 @@ namespace TORLAFEN.UI.View
             VirtualMode = true;
             FullRowSelect = true;
             HideSelection = false;
+            ContextMenuStrip = contextMenuStrip;
             _columnView = view;
             _ColumnStates = new ColumnStatesT<T, ColumnState>(view, MigrateColumnState);
             List = list;
