@@ -30,12 +30,14 @@ namespace TORLAFEN.Tests
 		/// <summary>The program has one main window: the tests share it.</summary>
 		public class LoggedOnMainForm : IDisposable
 		{
-			public readonly MainForm Form = NewLoggedOnMainForm();
+			// The window registers the program's settings, which can be done once in a process: the
+			// Trader's tests (these and TraderTests) share one window, left open to the end.
+			private static MainForm s_form;
+
+			public readonly MainForm Form = s_form ?? (s_form = NewLoggedOnMainForm());
 
 			public void Dispose()
 			{
-				Field<TORLAFENClient>(Form, "_torlafenClient").Disconnect();
-				Form.Dispose();
 			}
 		}
 

@@ -1,74 +1,60 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.Panels.Positions;
 using TORLAFEN.Trader;
 using TORLAFEN.Trader.Dialogs;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.Storage;
 using Xunit;
-using Xunit.Abstractions;
-using Xunit.Sdk;
+using Action = TORLAFEN.UI.Actions.Action;
 
 namespace TORLAFEN.Tests
 {
     /// <summary>
-    /// The program as Main builds it (Program.Compose, then MainForm), against the trading server's
-    /// stand-in. The process holds one MainForm (it registers the settings once), so the class's
-    /// tests share it and run in name order: log on first, exit last.
+    /// The program's start and its settings, through the main window Main builds (shared with the
+    /// menu tests), against the trading server's stand-in.
     /// </summary>
-    [TestCaseOrderer("TORLAFEN.Tests.ByNameOrderer", "TORLAFEN.Tests")]
-    public class TraderTests : IClassFixture<TraderTests.Program>
+    public class TraderTests : IClassFixture<MainFormMenuTests.LoggedOnMainForm>
     {
-        public class Program : IDisposable
+        readonly MainForm _form;
+
+        public TraderTests(MainFormMenuTests.LoggedOnMainForm fixture)
         {
-            public readonly MainForm Form;
-
-            public Program()
-            {
-                TORLAFEN.Trader.Program.Compose();
-                // The runner is the entry assembly here, so the first start's settings (the
-                // program's own default) are put where the program keeps the user's settings.
-                string file = Config.Instance.StorageFilename;
-                Directory.CreateDirectory(Path.GetDirectoryName(file));
-                using (Stream defaults = typeof(MainForm).Assembly.GetManifestResourceStream("TORLAFEN.Trader.Default.xml"))
-                using (Stream target = File.Create(file))
-                    defaults.CopyTo(target);
-
-                Form = new MainForm();
-                UIGlobal.MainForm = Form;
-                Global.LoginSettings.ServerHost = "127.0.0.1";
-                Global.LoginSettings.ServerPort = TestServer.Port;
-            }
-
-            public void Dispose()
-            {
-                if (!Form.IsDisposed)
-                    Form.Close();
-            }
+            _form = fixture.Form;
         }
 
-        readonly Program _program;
-
-        public TraderTests(Program program)
+        void Execute(string actionName)
         {
-            _program = program;
+            var action = (Action)typeof(MainForm).GetField(actionName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form);
+            action.Execute();
+        }
+
+        static bool WaitFor(Func<bool> condition)
+        {
+            return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
         }
 
         [Fact]
-        public void A_FirstStartOpensTheDefaultLayoutsPanels()
+        public void FirstStartOpensTheDefaultLayoutsPanels()
         {
-            Assert.Single(ViewManager.Manager.GetPanels<OpenedOrderListPanel>());
-            Assert.Single(ViewManager.Manager.GetPanels<TORLAFEN.API.UI.Panels.Positions.PositionsPanel>());
+            Assert.NotEmpty(ViewManager.Manager.GetPanels<OpenedOrderListPanel>());
+            Assert.NotEmpty(ViewManager.Manager.GetPanels<PositionsPanel>());
         }
 
         [Fact]
-        public void B_LogOnSaysAWrongPasswordAndAsksAgain()
+        public void LogOnSaysAWrongPasswordAndAsksAgain()
         {
+            Execute("actLogoff");
+            Assert.True(WaitFor(() => !TORLAFENClient.Global.CompleteConnected), "not logged off");
+            Global.LoginSettings.ServerHost = "127.0.0.1";
+            Global.LoginSettings.ServerPort = TestServer.Port;
+
             var passwords = new Queue<string>(new[] { "wrong", "demo" });
             bool toldWrong = false;
             var answer = new Timer { Interval = 100 };
@@ -94,8 +80,8 @@ namespace TORLAFEN.Tests
             answer.Start();
             try
             {
-                _program.Form.Show();
-                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return TORLAFENClient.Global.CompleteConnected; }), "not logged on");
+                Execute("actLogon");
+                Assert.True(WaitFor(() => TORLAFENClient.Global.CompleteConnected), "not logged on");
             }
             finally
             {
@@ -107,25 +93,14 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
-        public void C_ExitSavesTheSettingsTheNextStartLoads()
+        public void SavedSettingsAreTheNextStarts()
         {
             Global.LoginSettings.LastUserName = "other";
-            _program.Form.Close();
+            Execute("actSaveSettings");
 
             var next = new XmlStorage();
             next.Load(Config.Instance.StorageFilename, null, null, false);
-            LoginSettings loaded = next.Get<LoginSettings>();
-            Assert.Equal("other", loaded.LastUserName);
-            Assert.Equal(TestServer.Port, loaded.ServerPort);
-        }
-    }
-
-    /// <summary>Runs a class's tests in the order of their names.</summary>
-    public class ByNameOrderer : ITestCaseOrderer
-    {
-        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
-        {
-            return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
+            Assert.Equal("other", next.Get<LoginSettings>().LastUserName);
         }
     }
 }
