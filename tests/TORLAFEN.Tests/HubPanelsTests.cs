@@ -7,6 +7,7 @@ using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.DailyLossLimit;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.Data;
+using TORLAFEN.UI.View;
 using Xunit;
 using Account = TORLAFEN.API.Account;
 using Contract = TORLAFEN.API.Contract;
@@ -341,6 +342,61 @@ namespace TORLAFEN.Tests
                 Assert.Equal(new[] { "Daily Statement", "Monthly Statement" }, new[] { group.DropDownItems[0].Text, group.DropDownItems[1].Text });
                 Assert.Equal("Fixed", menu.DropDownItems[0].Text);
                 Assert.True(group.DropDownItems[0].Enabled);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        static double CellPrice(QuotesView view, string title, ContractOrHeader row)
+        {
+            IColumn<ContractOrHeader> column = view[title];
+            Assert.True(column != null, "the board has no " + title + " column: " + string.Join("|", view.Columns.ConvertAll(c => c.Title)));
+            double value;
+            Assert.True(double.TryParse(column.GetString(row), NumberStyles.Float, CultureInfo.CurrentCulture, out value), title + " shows '" + column.GetString(row) + "'");
+            return value;
+        }
+
+        [Fact]
+        public void QuotesBoardShowsLastBidAndAskAsPricesChange()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                Contract contract = client.Contracts["ESZ5"];
+                using (var form = new Form())
+                {
+                    var panel = new QuoteListPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    Assert.True(PumpUntil(() => panel.ShowStatus), "the board was not shown");
+
+                    int updates = 0;
+                    panel.ListView.List.ListChanged += (sender, args) => Interlocked.Increment(ref updates);
+                    panel.InsertContract(contract, false);
+                    ContractOrHeader row = panel.ListView.List[panel.ListView.List.Count - 1];
+                    Assert.Same(contract, row.contract);
+
+                    // The board subscribed the contract: prices come and its row is refreshed.
+                    Assert.True(PumpUntil(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice > 0 && contract.CurrentPrice.BidPrice > 0 && contract.CurrentPrice.AskPrice > 0), "no prices for the board's contract");
+                    int seen = Volatile.Read(ref updates);
+                    Assert.True(PumpUntil(() => Volatile.Read(ref updates) > seen), "the board's row was not refreshed by a price");
+
+                    QuotesView view = panel.ListView.ColumnView;
+                    double half = contract.TickSize / 2;
+                    double last = contract.CurrentPrice.LastPrice, bid = contract.CurrentPrice.BidPrice, ask = contract.CurrentPrice.AskPrice;
+                    Assert.InRange(CellPrice(view, "Last", row), last - half, last + half);
+                    Assert.InRange(CellPrice(view, "Bid", row), bid - half, bid + half);
+                    Assert.InRange(CellPrice(view, "Ask", row), ask - half, ask + half);
+
+                    // A later price: the cells follow it.
+                    Assert.True(PumpUntil(() => contract.CurrentPrice.LastPrice != last || contract.CurrentPrice.BidPrice != bid || contract.CurrentPrice.AskPrice != ask), "the price did not change");
+                    last = contract.CurrentPrice.LastPrice; bid = contract.CurrentPrice.BidPrice; ask = contract.CurrentPrice.AskPrice;
+                    Assert.InRange(CellPrice(view, "Last", row), last - half, last + half);
+                    Assert.InRange(CellPrice(view, "Bid", row), bid - half, bid + half);
+                    Assert.InRange(CellPrice(view, "Ask", row), ask - half, ask + half);
+                }
             }
             finally
             {

@@ -1,3 +1,5 @@
+using System;
+using BRIRETO.Filtering.Fields;
 using TORLAFEN.Data;
 using TORLAFEN.UI.View;
 
@@ -5,6 +7,38 @@ namespace TORLAFEN.API.UI.Views
 {
 	public class PriceView : ExtView<Price>
 	{
+		/// <summary>
+		/// The quote's values, each shown only once the server has given it. Titles are the ones
+		/// the quote views look for (Last, Bid, Ask, Open, High, Low, Prior Settle, Close, Chg,
+		/// Chg%, TotalVol, and sizes ending in "Size"); the quotes view formats the prices in the
+		/// contract's price format.
+		/// </summary>
+		public PriceView()
+			: base( ThisColumn, new IColumn< Price >[]
+				{
+					new PriceFieldColumn< double >( "Last", ( Field< Price, double > )"LastPrice", PriceFields.LastPrice ),
+					new PriceFieldColumn< int >( "Last Size", new ColumnStyle< int >( Singleton< VolumeFormatter >.Instance ), ( Field< Price, int > )"LastVol", false, PriceFields.LastVol ),
+					new PriceFieldColumn< DateTime >( "Time", new ColumnStyle< DateTime >( Singleton< UTCTodaysTimeFormatter >.Instance ), ( Field< Price, DateTime > )"LastDateTime", false, PriceFields.LastDateTime ),
+					new PriceFieldColumn< double >( "Bid", ( Field< Price, double > )"BidPrice", PriceFields.BidPrice ),
+					new PriceFieldColumn< int >( "Bid Size", new ColumnStyle< int >( Singleton< VolumeFormatter >.Instance ), ( Field< Price, int > )"BidVol", PriceFields.BidVol ),
+					new PriceFieldColumn< double >( "Ask", ( Field< Price, double > )"AskPrice", PriceFields.AskPrice ),
+					new PriceFieldColumn< int >( "Ask Size", new ColumnStyle< int >( Singleton< VolumeFormatter >.Instance ), ( Field< Price, int > )"AskVol", PriceFields.AskVol ),
+					new PriceFieldColumn< double >( "Open", ( Field< Price, double > )"OpenPrice", PriceFields.OpenPrice ),
+					new PriceFieldColumn< double >( "High", ( Field< Price, double > )"HighPrice", PriceFields.HighPrice ),
+					new PriceFieldColumn< double >( "Low", ( Field< Price, double > )"LowPrice", PriceFields.LowPrice ),
+					new PriceFieldColumn< double >( "Prior Settle", ( Field< Price, double > )"Settlement", PriceFields.Settlement ),
+					// The previous session's close is its settlement.
+					new PriceFieldColumn< double >( "Close", ( Field< Price, double > )"PrevPrice", false, PriceFields.Settlement ),
+					new PriceFieldColumn< double >( "Chg", ( Field< Price, double > )"Change", PriceFields.Change ),
+					// The server sends the change in percent; the style shows a fraction as percent.
+					new PriceFieldColumn< double >( "Chg%", new PercentStyle(), p => p.ChangePercent / 100, PriceFields.ChangePercent ),
+					new PriceFieldColumn< int >( "TotalVol", new ColumnStyle< int >( Singleton< KiloVolumeFormatter >.Instance ), ( Field< Price, int > )"TotalVol", PriceFields.TotalVol ),
+					new PriceFieldColumn< int >( "Open Interest", new ColumnStyle< int >( Singleton< VolumeFormatter >.Instance ), ( Field< Price, int > )"OpenInterest", false, PriceFields.OpenInterest ),
+					new PriceFieldColumn< double >( "Theoretical", ( Field< Price, double > )"TheoreticalPrice", false, PriceFields.TheoreticalPrice ),
+				} )
+		{
+		}
+
 		/// <summary>
 		/// A column that only shows a value when the price carries every flag in exists.
 		/// </summary>
