@@ -8,10 +8,12 @@ using TORLAFEN.API.UI.DailyLossLimit;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.Data;
 using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Filters;
 using Xunit;
 using Account = TORLAFEN.API.Account;
 using Contract = TORLAFEN.API.Contract;
 using Position = TORLAFEN.API.Position;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Tests
 {
@@ -400,6 +402,72 @@ namespace TORLAFEN.Tests
             }
             finally
             {
+                client.Disconnect();
+            }
+        }
+        static bool Lists(OrderListPanel panel, Order order)
+        {
+            foreach (AbstractOrderListItem item in panel.ListView.List)
+                if (item.ID == order.ID)
+                    return true;
+            return false;
+        }
+
+        [Fact]
+        public void OrderListShowsTheSelectedAccountsOrdersWorkingOrCompletedByFilter()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            bool confirmCancel = Global.GlobalConfig.Alerts.CancelOrder;
+            int held = NetOf(client, "DEMO1", "ESZ5");
+            try
+            {
+                Contract contract = client.Contracts["ESZ5"];
+                client.Subscribe(contract);
+                Assert.True(TestServer.WaitFor(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice > 0), "no price");
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]);
+                Global.GlobalConfig.Alerts.CancelOrder = false;
+
+                using (var panel = new OrderListPanel())
+                {
+                    // A buy limit far under the market works; an order of the other account is
+                    // not the selected account's.
+                    var limit = MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1);
+                    limit.Type = OrderType.Limit;
+                    limit.Price = contract.CurrentPrice.LastPrice - 200 * contract.TickSize;
+                    Order working = Hub.Instance.SendOrder(limit, false);
+                    Assert.NotNull(working);
+                    var other = MarketDraft(client, "DEMO2", "ESZ5", OrderSide.Buy, 1);
+                    other.Type = OrderType.Limit;
+                    other.Price = limit.Price;
+                    Order otherOrder = Hub.Instance.SendOrder(other, false);
+                    Assert.NotNull(otherOrder);
+                    Assert.True(PumpUntil(() => Lists(panel, working) && working.CurrentState == OrderState.Working), "the working order is not listed (" + working.CurrentState + ")");
+                    Assert.False(Lists(panel, otherOrder));
+
+                    // The user's filter: working orders only, then cancelled ones only.
+                    panel.Filter = new PredicateFilter<AbstractOrderListItem>(o => !o.IsFinalState);
+                    Assert.True(Lists(panel, working));
+                    Hub.Instance.CancelOrder(working);
+                    Assert.True(PumpUntil(() => working.CurrentState == OrderState.Cancelled && !Lists(panel, working)), "the cancelled order still shows among the working ones");
+                    panel.Filter = new PredicateFilter<AbstractOrderListItem>(o => o.CurrentState == OrderState.Cancelled);
+                    Assert.True(Lists(panel, working), "the cancelled order does not show among the cancelled ones");
+
+                    // A filled market order: among the filled ones, not among the cancelled ones.
+                    Order filled = Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false);
+                    Assert.NotNull(filled);
+                    Assert.True(PumpUntil(() => filled.CurrentState == OrderState.Filled), "the market order did not fill");
+                    Assert.False(Lists(panel, filled));
+                    panel.Filter = new PredicateFilter<AbstractOrderListItem>(o => o.CurrentState == OrderState.Filled);
+                    Assert.True(Lists(panel, filled), "the filled order does not show among the filled ones");
+                    Assert.False(Lists(panel, working));
+                    client.CancelOrder(otherOrder);
+                }
+            }
+            finally
+            {
+                Global.GlobalConfig.Alerts.CancelOrder = confirmCancel;
+                Hub.Instance.SelectedAccount.Value = null;
+                Restore(client, "DEMO1", "ESZ5", held);
                 client.Disconnect();
             }
         }

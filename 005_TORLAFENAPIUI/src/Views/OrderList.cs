@@ -229,7 +229,12 @@ namespace TORLAFEN.API.UI.Views
             AbstractOrderListItem orderItem;
             if (!_orders.TryGetValue(order.ID, out orderItem))
                 orderItem = CreateListItem(order);
-            Changed(orderItem);
+            // The items are shared by every order list; one that this list does not hold yet (a
+            // new order) is added to it.
+            if (Holds(orderItem))
+                Changed(orderItem);
+            else
+                Add(orderItem);
             var parentOrderItem = orderItem.GetVisibleParent();
             if (parentOrderItem != null)
                 Changed(parentOrderItem);

@@ -77,6 +77,13 @@ namespace TORLAFEN.UI.View
       base.Load(visible);
     }
 
+    /// <summary>
+    /// Whether the list holds the item, shown or filtered out.
+    /// </summary>
+    public bool Holds(T item) {
+      return _all.Contains(item);
+    }
+
     private void Show(T item) {
       if (_comparer == null) {
         base.Add(item);
