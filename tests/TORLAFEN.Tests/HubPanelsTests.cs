@@ -471,5 +471,95 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+        /// <summary>
+        /// A one-message SMTP server on the loopback: answers the client's commands and keeps
+        /// what it was sent, commands and message, once the client quits.
+        /// </summary>
+        static Thread SmtpServer(System.Net.Sockets.TcpListener listener, Action<string> received)
+        {
+            var thread = new Thread(() =>
+            {
+                using (var connection = listener.AcceptTcpClient())
+                {
+                    var stream = connection.GetStream();
+                    var reader = new System.IO.StreamReader(stream, System.Text.Encoding.ASCII);
+                    var writer = new System.IO.StreamWriter(stream, System.Text.Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
+                    var all = new System.Text.StringBuilder();
+                    writer.WriteLine("220 localhost SMTP");
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        all.AppendLine(line);
+                        string command = line.ToUpperInvariant();
+                        if (command.StartsWith("DATA"))
+                        {
+                            writer.WriteLine("354 End data with <CR><LF>.<CR><LF>");
+                            while ((line = reader.ReadLine()) != null && line != ".")
+                                all.AppendLine(line);
+                            writer.WriteLine("250 Queued");
+                        }
+                        else if (command.StartsWith("QUIT"))
+                        {
+                            writer.WriteLine("221 Bye");
+                            break;
+                        }
+                        else
+                            writer.WriteLine("250 OK");
+                    }
+                    received(all.ToString());
+                }
+            }) { IsBackground = true };
+            thread.Start();
+            return thread;
+        }
+
+        [Fact]
+        public void MailNotificationGoesToTheSmtpHostItsSettingsName()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            MailNotification notification = null;
+            try
+            {
+                string received = null;
+                SmtpServer(listener, text => Volatile.Write(ref received, text));
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]);
+                var settings = new TORLAFEN.UI.MailSettings
+                {
+                    SendMail = true,
+                    Sender = "trader@example.com",
+                    SmtpHost = "127.0.0.1",
+                    SmtpPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port,
+                };
+                settings.Groups.Add(new TORLAFEN.UI.MailGroup { Name = "Desk", Addresses = "desk@example.com" });
+
+                DateTime due = DateTime.Now.AddSeconds(3);
+                notification = new MailNotification
+                {
+                    MailSchedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due },
+                    MailNotificationTypes = new System.Collections.Generic.List<NotificationType> { NotificationType.PnL, NotificationType.OpenPositions },
+                    MailNotificationGroup = "Desk",
+                };
+                notification.Activate(settings);
+                Assert.Null(Volatile.Read(ref received));
+
+                Assert.True(PumpUntil(() => notification.LastMailStatus.StartsWith("Sent successful")), "the mail was not sent: " + notification.LastMailStatus);
+                Assert.True(DateTime.Now >= due.AddSeconds(-1), "the mail went early");
+                Assert.True(PumpUntil(() => Volatile.Read(ref received) != null), "the SMTP host got nothing");
+                Assert.Contains("RCPT TO:<desk@example.com>", received);
+                Assert.Contains("MAIL FROM:<trader@example.com>", received);
+                Assert.Contains("Trader mail notification", received);
+                // The message: the accounts' P/L and open positions.
+                Assert.Contains("Account: DEMO1", received);
+            }
+            finally
+            {
+                notification?.Deactivate();
+                listener.Stop();
+                Hub.Instance.SelectedAccount.Value = null;
+                client.Disconnect();
+            }
+        }
     }
 }
