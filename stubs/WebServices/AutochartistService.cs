@@ -1,5 +1,5 @@
 // Stand-in for the Autochartist service (UIGlobal.AutochartistServiceUrl): the chart patterns of
-// data.xml, completed or emerging as asked, at most MaxHits of them, as AutochartistAPI XML.
+// WebServices.xml, completed or emerging as asked, at most MaxHits of them, as AutochartistAPI XML.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for the performance-analysis service (<WebServerUrl>/PerformanceAnalyze/PerformanceAnalyzeService.svc):
-// computes the report of an account over a period from its fills in data.xml, pairing buys and sells
+// computes the report of an account over a period from its fills in WebServices.xml, pairing buys and sells
 // first in, first out, with the statistics per currency.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for the maker's web servers (the update manager, the SIP usage and error-report service,
 // Autochartist and the performance analysis; the real ones can't be had here): one HTTP listener on
-// 127.0.0.1 that answers their SOAP operations from data.xml beside it and serves the installers in
+// 127.0.0.1 that answers their SOAP operations from WebServices.xml beside it and serves the installers in
 // files/.
 using System;
 using System.Threading;

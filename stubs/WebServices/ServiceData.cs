@@ -1,4 +1,4 @@
-// Stand-in for the maker's web servers: their database, read from data.xml beside the program (the
+// Stand-in for the maker's web servers: their database, read from WebServices.xml beside the program (the
 // versions of the program and of each plugin with their release notes and installers, the activity
 // monitor's parameters, chart patterns, the fills the performance analysis is computed from), and
 // what the program posts to it (activity, error reports), kept in memory and in posted/.
@@ -86,7 +86,7 @@ namespace WebServices
 
 		public static string DefaultPath
 		{
-			get { return Path.Combine(Path.GetDirectoryName(typeof(ServiceData).Assembly.Location), "data.xml"); }
+			get { return Path.Combine(Path.GetDirectoryName(typeof(ServiceData).Assembly.Location), "WebServices.xml"); }
 		}
 
 		/// <summary>The address the installers' links start with; set when the server starts.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the maker's SIP service (UIGlobal.SIPUrl): keeps the activity events and error reports
-// the program posts, and tells it how to monitor activity (data.xml's activityMonitor).
+// the program posts, and tells it how to monitor activity (WebServices.xml's activityMonitor).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +45,7 @@ namespace WebServices
 			return WebServer.Response(call);
 		}
 
-		/// <summary>The parameters of data.xml; a user the service doesn't know isn't monitored.</summary>
+		/// <summary>The parameters of WebServices.xml; a user the service doesn't know isn't monitored.</summary>
 		static XElement GetActivityMonitorParameters(XElement call)
 		{
 			XElement p = ServiceData.Current.ActivityMonitor;

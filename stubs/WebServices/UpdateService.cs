@@ -1,6 +1,6 @@
 // Stand-in for the maker's update manager (<WebServerUrl>/UpdateManager/UpdateManager.asmx): which
 // version of the program and of each plugin to install, previous versions to roll back to, and
-// release notes, all from the versions in data.xml.
+// release notes, all from the versions in WebServices.xml.
 using System;
 using System.Collections.Generic;
 using System.Linq;

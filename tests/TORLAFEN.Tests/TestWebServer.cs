@@ -31,7 +31,9 @@ namespace TORLAFEN.Tests
                     UIGlobal.AutochartistServiceUrl = url + "/Autochartist/AutochartistService.svc";
                     UIGlobal.PerformanceAnalyzeServiceUrl = url + "/PerformanceAnalyze/PerformanceAnalyzeService.svc";
                     if (Global.Labeling == null)
-                        Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader", BrandID = 0, ClientTypeID = 0 };
+                        Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader", BrandID = 0 };
+                    // The program's client type, as TraderLabeling sets it.
+                    Global.Labeling.ClientTypeID = 0;
                     return url;
                 }
             }
