@@ -127,7 +127,7 @@ namespace TORLAFEN
         }
 
         /// <summary>
-        /// The first item that passes the predicate, or the type's default (null) when none does.
+        /// The first item, or the type's default (null) when there is none.
         /// </summary>
         public static T FirstOrNull<T>(this IEnumerable<T> source)
         {
@@ -136,6 +136,9 @@ namespace TORLAFEN
             return default(T);
         }
 
+        /// <summary>
+        /// The first item that passes the predicate, or the type's default (null) when none does.
+        /// </summary>
         public static T FirstOrNull<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             foreach (var item in source)
@@ -421,6 +424,30 @@ namespace TORLAFEN
         public static double Sum<T>(this IEnumerable<T> source, Func<T, double> selector)
         {
             double sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
+        public static long Sum<T>(this IEnumerable<T> source, Func<T, long> selector)
+        {
+            long sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
+        public static float Sum<T>(this IEnumerable<T> source, Func<T, float> selector)
+        {
+            float sum = 0;
+            foreach (T item in source)
+                sum += selector(item);
+            return sum;
+        }
+
+        public static decimal Sum<T>(this IEnumerable<T> source, Func<T, decimal> selector)
+        {
+            decimal sum = 0;
             foreach (T item in source)
                 sum += selector(item);
             return sum;
