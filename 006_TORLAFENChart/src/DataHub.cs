@@ -39,6 +39,7 @@ namespace TORLAFEN.Chart
         }
 
         private bool _Hooked = false;
+        private TORLAFENClient _HookedClient;
 
         /// <summary>
         /// Hooking is tried again from Get, because the global client may not exist when the
@@ -46,6 +47,10 @@ namespace TORLAFEN.Chart
         /// </summary>
         internal void Hook()
         {
+            // A newer global client (a new log-on session) takes the place of the one hooked.
+            bool switched = _Hooked && _HookedClient != Client;
+            if (switched)
+                Unhook();
             if (!_Hooked)
             {
                 if (Client != null)
@@ -55,7 +60,11 @@ namespace TORLAFEN.Chart
                     Client.OnBarsReceived += new OnBarsReceivedEvent(TORLAFENClient_OnBarsReceived);
                     Client.OnTicksReceived += new OnTicksReceivedEvent(Client_OnTicksReceived);
 
+                    _HookedClient = Client;
                     _Hooked = true;
+                    // Its session is already logged on: the contracts are rebound as at a log-on.
+                    if (switched && Client.CompleteConnected)
+                        Client_OnLoginComplete();
                 }
             }
         }
@@ -64,12 +73,13 @@ namespace TORLAFEN.Chart
         {
             if (_Hooked)
             {
-                if (Client != null)
+                TORLAFENClient client = _HookedClient;
+                if (client != null)
                 {
-                    Client.OnLoginComplete -= new OnLoginCompleteEvent(Client_OnLoginComplete);
-                    Client.OnDisconnected -= new OnDisconnectedEvent(Client_OnDisconnected);
-                    Client.OnBarsReceived -= new OnBarsReceivedEvent(TORLAFENClient_OnBarsReceived);
-                    Client.OnTicksReceived -= new OnTicksReceivedEvent(Client_OnTicksReceived);
+                    client.OnLoginComplete -= new OnLoginCompleteEvent(Client_OnLoginComplete);
+                    client.OnDisconnected -= new OnDisconnectedEvent(Client_OnDisconnected);
+                    client.OnBarsReceived -= new OnBarsReceivedEvent(TORLAFENClient_OnBarsReceived);
+                    client.OnTicksReceived -= new OnTicksReceivedEvent(Client_OnTicksReceived);
 
                     _Hooked = false;
                 }

@@ -17,13 +17,14 @@ namespace TORLAFEN.Tests
             TORLAFENClient client = TestServer.LogOn();
             bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
             var form = new Form();
+            ChartPanel panel = null;
             try
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = false;
                 var contract = client.Contracts["ESZ5"];
                 ChartConfig.Instance.DefaultTimeframe = Timeframe.FromMinutes(1);
                 // As the program makes a contract's chart.
-                ChartPanel panel = ChartPanel.CreatePanel(contract, new DomOptions());
+                panel = ChartPanel.CreatePanel(contract, new DomOptions());
                 panel.Dock = DockStyle.Fill;
                 form.Controls.Add(panel);
                 form.Show();
@@ -55,6 +56,12 @@ namespace TORLAFEN.Tests
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = confirm;
                 client.Disconnect();
+                // Taken off first, as a closed panel is: the panel leaves the shared data hub.
+                if (panel != null)
+                {
+                    form.Controls.Remove(panel);
+                    panel.CheckShowStatus();
+                }
                 form.Dispose();
             }
         }

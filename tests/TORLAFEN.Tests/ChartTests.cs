@@ -65,6 +65,9 @@ namespace TORLAFEN.Tests
                     form.Controls.Add(panel);
                     form.Show();
                     Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return panel.Profile.MasterSeries.MainSeries.Count > 0; }), "no bars in the panel");
+                    // Taken off first, as a closed panel is: the panel leaves the shared data hub.
+                    form.Controls.Remove(panel);
+                    panel.CheckShowStatus();
                 }
             }
             finally
