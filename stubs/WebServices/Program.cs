@@ -16,7 +16,7 @@ namespace WebServices
 			ServiceData.Load(args.Length > 1 ? args[1] : ServiceData.DefaultPath);
 			WebServer server = WebServer.Start(port);
 			Console.WriteLine("Web services stand-in listening on {0}", server.BaseUrl);
-			Console.WriteLine("  updates:      {0}UpdateManager/UpdateManager.asmx (WebServerUrl {0})", server.BaseUrl);
+			Console.WriteLine("  updates:      {0}UpdateManager/UpdateManager.asmx (WebServerUrl {1})", server.BaseUrl, server.BaseUrl.TrimEnd('/'));
 			Console.WriteLine("  SIP:          {0}SIP/SIPService.asmx", server.BaseUrl);
 			Console.WriteLine("  Autochartist: {0}Autochartist/AutochartistService.svc", server.BaseUrl);
 			Console.WriteLine("  performance:  {0}PerformanceAnalyze/PerformanceAnalyzeService.svc", server.BaseUrl);

@@ -84,6 +84,11 @@ namespace TORLAFEN.Tests
             Assert.True(found.UpdatesFound);
             Assert.Equal("3.5.2.0", older.MainUpdate.Value.NewVersion);
             Assert.EndsWith("/files/TraderSetup-3.5.2.0.exe", older.MainUpdate.Value.UpdateInfo.Value.Link);
+            // Downloads run on a thread of their own in the dialog, away from the UI thread's context.
+            string link = older.MainUpdate.Value.UpdateInfo.Value.Link;
+            Maybe<string> installer = System.Threading.Tasks.Task.Run(() => s_downloadUpdate.Download(link, (format, args) => { }, new CancellationTokenSource().Token)).Result;
+            Assert.Equal("TraderSetup-3.5.2.0.exe", System.IO.Path.GetFileName(installer.Value));
+            Assert.Contains("Trader 3.5.2.0", System.IO.File.ReadAllText(installer.Value));
 
             var newest = new ClosingUpdateDialogs(NewCreateUpdateDialog());
             CheckUpdates.UpdateResult none = NewCheckUpdates("3.5.2.0", newest).Check(false, false);
