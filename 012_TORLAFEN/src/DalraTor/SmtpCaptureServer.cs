@@ -114,8 +114,7 @@ namespace TORLAFEN.DalraTor
 							case "DATA":
 								writer.WriteLine("354 End data with <CR><LF>.<CR><LF>");
 								ReadData(reader, letter);
-								Deliver(letter);
-								writer.WriteLine("250 OK");
+								writer.WriteLine(Deliver(letter) ? "250 OK" : "451 Local error in processing");
 								letter = new IncomingLetterArg();
 								break;
 							case "RSET":
@@ -211,13 +210,22 @@ namespace TORLAFEN.DalraTor
 			return field.Trim();
 		}
 
-		void Deliver(IncomingLetterArg letter)
+		/// <summary>Hands the letter on and redirects it; false when the handler failed.</summary>
+		bool Deliver(IncomingLetterArg letter)
 		{
 			IncomingLetterHandler handler = IncomingLetter;
-			if (handler != null)
-				invoker.Invoke(handler, letter);
+			try
+			{
+				if (handler != null)
+					invoker.Invoke(handler, letter);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 			if (letter.NewSubject != null && RedirectSettings.SendMail && letter.Recipients.Count > 0)
 				Redirect(letter);
+			return true;
 		}
 
 		void Redirect(IncomingLetterArg letter)

@@ -1,0 +1,166 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Mail;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.DalraTor;
+using TORLAFEN.Data;
+using TORLAFEN.UI;
+using Xunit;
+using Order = TORLAFEN.API.Order;
+using Task = System.Threading.Tasks.Task;
+
+namespace TORLAFEN.Tests
+{
+    /// <summary>
+    /// AutoX as the program joins it: the remote API over IPC, and the capture of strategy e-mails
+    /// that become orders through the hub, both against the trading server's stand-in.
+    /// </summary>
+    public class AutoXTests
+    {
+        static bool WaitWithEvents(Func<bool> condition)
+        {
+            return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
+        }
+
+        static string Price(double price)
+        {
+            return price.ToString(CultureInfo.InvariantCulture);
+        }
+
+        [Fact]
+        public void AClientProcessOverIpcGetsTheAccountsAndContractsAndSendsAnOrder()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                // As the settings form turns the remote API on.
+                RemoteHost.Instance.Enabled = true;
+                Assert.True(RemoteHost.Instance.Enabled, "the IPC channel did not start");
+                double tick = client.Contracts["ESZ5"].TickSize;
+
+                string exe = Path.Combine(Path.GetDirectoryName(typeof(AutoXTests).Assembly.Location), "AutoXClient.exe");
+                var start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
+                    string.Format("\"{0}\" DEMO1 ESZ5 Buy 1 Limit {1}", exe, Price(tick)))
+                { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process process = Process.Start(start))
+                {
+                    Task<string> output = process.StandardOutput.ReadToEndAsync();
+                    // The calls run on this (the UI) thread, so it pumps while the client works.
+                    Assert.True(WaitWithEvents(() => process.HasExited), "the client did not finish");
+                    string text = output.Result;
+                    Assert.True(process.ExitCode == 0, text);
+                    Assert.Contains("ACCOUNT DEMO1", text);
+                    Assert.Contains("CONTRACT ESZ5", text);
+                    Assert.Contains("SENT ", text);
+                }
+
+                Order order = null;
+                Assert.True(WaitWithEvents(() => (order = client.Orders.Values.FirstOrDefault(o => o.Comments == "AutoX client")) != null
+                    && order.CurrentState == OrderState.Working), "the order did not reach the server");
+                Assert.Equal("DEMO1", order.Account.Spec);
+                Assert.Equal(tick, order.Price);
+                client.CancelOrder(order);
+            }
+            finally
+            {
+                RemoteHost.Instance.Enabled = false;
+                client.Disconnect();
+            }
+        }
+
+        const string From = "strategy@localhost";
+
+        /// <summary>Captures the e-mails of workspace Demo: ES of the platform is ES here, on DEMO1.</summary>
+        static TORLAFENClient StartCapture()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            if (Global.Labeling == null)
+                Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader" };
+            Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+            Global.GlobalConfig.Alerts.CancelOrder = false;
+            TSConfig config = CaptureManager.Instance.Config;
+            config.FromField = From;
+            config.Confirmation = false;
+            config.SendMode = SendMode.AsIs;
+            config.UseExtendedMap = false;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            config.ListenPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var mapping = new AccountMapping("Demo", "DEMO1");
+            mapping.SymbolMappings.Add(new SymbolMapping { TS = "ES", TORLAFEN = "ES" });
+            config.AccountMappings.Clear();
+            config.AccountMappings.Add(mapping);
+            CaptureManager.Instance.Activated = true;
+            return client;
+        }
+
+        /// <summary>Sends a strategy e-mail to the capture port as the platform does (the listener hands it to this thread).</summary>
+        static void Mail(string subject, string order, string signal = "Breakout")
+        {
+            string body = string.Join("\r\n", subject, "Order: " + order, "Signal: " + signal, "Workspace: Demo", "Interval: 5 min.");
+            var smtp = new SmtpClient("127.0.0.1", CaptureManager.Instance.Config.ListenPort);
+            Task send = Task.Run(() => smtp.Send(new MailMessage(From, "trader@localhost", subject, body)));
+            Assert.True(WaitWithEvents(() => send.IsCompleted), "the e-mail was not taken");
+            send.Wait();
+        }
+
+        [Fact]
+        public void AStrategyEmailBecomesAWorkingOrderAndItsCancelCancelsIt()
+        {
+            TORLAFENClient client = StartCapture();
+            try
+            {
+                string tick = Price(client.Contracts["ESZ5"].TickSize);
+                Mail("TradeStation - Strategy Active Order for ESZ05", "Buy 1 ESZ05 @ " + tick + " Limit");
+                Order order = null;
+                Assert.True(WaitWithEvents(() => (order = client.Orders.Values.FirstOrDefault(o => o.Comments.StartsWith("AutoX: Breakout"))) != null
+                    && order.CurrentState == OrderState.Working), "no working order");
+                Assert.Same(client.Contracts["ESZ5"], order.Contract);
+                Assert.Equal("DEMO1", order.Account.Spec);
+                Assert.Equal(OrderSide.Buy, order.Side);
+
+                Mail("TradeStation - Strategy Canceled Order for ESZ05", "Buy 1 ESZ05 @ " + tick + " Limit");
+                Assert.True(WaitWithEvents(() => order.CurrentState == OrderState.Cancelled), "not cancelled");
+            }
+            finally
+            {
+                CaptureManager.Instance.Activated = false;
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AMalformedStrategyEmailIsLoggedAndRefused()
+        {
+            TORLAFENClient client = StartCapture();
+            // The alert goes over the program's window.
+            var window = new Form();
+            window.Show();
+            try
+            {
+                int orders = client.Orders.Count;
+                Mail("TradeStation - Strategy Active Order for ESZ05", "Buy some ESZ05 @ 1 Limit", "Malformed");
+                Assert.Contains(CaptureManager.Instance.Logs, log => log.Level == LogLevel.Error && log.Message == "Incorrect Quantity: SOME");
+                Assert.Equal(orders, client.Orders.Count);
+            }
+            finally
+            {
+                CaptureManager.Instance.Activated = false;
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    if (form is MessageDialog)
+                        form.Close();
+                window.Close();
+                client.Disconnect();
+            }
+        }
+    }
+}
