@@ -26,7 +26,7 @@ namespace TORLAFEN.API
 		public int Quantity => data.Quantity;
 		public double Price => data.Price;
 		public double Price2 => data.Price2;
-		public string Comments => data.Comments;
+		public string Comments => data.Comments ?? string.Empty;
 		public Data.OrderFlags Flags => data.Flags;
 		public DateTime Start => data.Start;
 		public DateTime End => data.End;
