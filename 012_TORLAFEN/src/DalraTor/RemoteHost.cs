@@ -38,8 +38,12 @@ namespace TORLAFEN.DalraTor
 
             if (string.IsNullOrEmpty(RemotingConfiguration.ApplicationName))
                 RemotingConfiguration.ApplicationName = "IpcService";
-            WellKnownServiceTypeEntry remoteType = new WellKnownServiceTypeEntry(typeof(Functions), "AutoX", WellKnownObjectMode.Singleton);
-            RemotingConfiguration.RegisterWellKnownServiceType(remoteType);
+            // The service stays registered after Stop; registering it again on a restart would throw.
+            if (System.Array.Find(RemotingConfiguration.GetRegisteredWellKnownServiceTypes(), e => e.ObjectUri == "AutoX") == null)
+            {
+                WellKnownServiceTypeEntry remoteType = new WellKnownServiceTypeEntry(typeof(Functions), "AutoX", WellKnownObjectMode.Singleton);
+                RemotingConfiguration.RegisterWellKnownServiceType(remoteType);
+            }
 
             return true;
         }
