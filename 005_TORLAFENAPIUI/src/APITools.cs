@@ -99,6 +99,9 @@ namespace TORLAFEN.API.UI
 
         static public IEnumerable<Contract> GetBrotherContracts(Contract contract)
         {
+            // No contract has no brothers (a contract combo before its contract is set).
+            if (contract == null)
+                return new Contract[0];
             if (contract.IsOption)
             {
                 return Tools.Filter(contract.BaseContract.Contracts.Values,

@@ -561,5 +561,51 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+        [Fact]
+        public void RollMovesAnExpiringPositionToTheNextMonth()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            int heldNear = NetOf(client, "DEMO2", "ESZ5"), heldNext = NetOf(client, "DEMO2", "ESH6");
+            try
+            {
+                Contract near = client.Contracts["ESZ5"], next = client.Contracts["ESH6"];
+                Restore(client, "DEMO2", "ESZ5", 0);
+                Restore(client, "DEMO2", "ESH6", 0);
+                var view = new AvgPositionListView();
+                view.List.Load(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO2"]));
+                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO2", "ESZ5", OrderSide.Sell, 2), false));
+                Assert.True(PumpUntil(() => Net(view.List, near) == -2), "the fill shows no position");
+
+                // The roll dialog offers the next month; OK rolls into it.
+                string offered = null;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (sender, args) =>
+                {
+                    foreach (Form form in Application.OpenForms)
+                        if (form.GetType().Name == "RollContractsDialog")
+                        {
+                            timer.Stop();
+                            // The dialog's rows: the position and the contract it rolls into.
+                            var rows = (PositionRollListView)form.GetType().GetField("lvPositions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                            offered = rows.List[0].NewContract.Symbol;
+                            form.DialogResult = DialogResult.OK;
+                            break;
+                        }
+                };
+                timer.Start();
+                using (timer)
+                    Hub.Instance.Roll(new System.Collections.Generic.List<IPositionWrapper> { Row(view.List, near) });
+                Assert.Equal("ESH6", offered);
+
+                Assert.True(PumpUntil(() => Net(view.List, near) == 0 && Net(view.List, next) == -2),
+                    "the roll left " + Net(view.List, near) + " in ESZ5 and " + Net(view.List, next) + " in ESH6");
+            }
+            finally
+            {
+                Restore(client, "DEMO2", "ESZ5", heldNear);
+                Restore(client, "DEMO2", "ESH6", heldNext);
+                client.Disconnect();
+            }
+        }
     }
 }

@@ -28,6 +28,7 @@ namespace TORLAFEN.API.UI.Controls
     public class BrotherContractCombo : ExtListCombo<Contract, BrotherContractExtList>
 	{
         private Contract _Contract;
+        private bool _refreshing;
 
 		public BrotherContractCombo()
 		{
@@ -38,9 +39,22 @@ namespace TORLAFEN.API.UI.Controls
         public override void Refresh()
         {
             // Recomputes from the current contract so a refresh reflects any change in its related
-            // contracts.
-            m_List.Load( APITools.GetBrotherContracts( _Contract ) );
-            FillItems();
+            // contracts. The combo box's constructor (under Mono) refreshes before the list
+            // exists; there is nothing to fill then. Under Mono, clearing the items while filling
+            // them refreshes the combo again: that refresh does not fill them again.
+            if (m_List != null && !_refreshing)
+            {
+                _refreshing = true;
+                try
+                {
+                    m_List.Load( APITools.GetBrotherContracts( _Contract ) );
+                    FillItems();
+                }
+                finally
+                {
+                    _refreshing = false;
+                }
+            }
             base.Refresh();
         }
 
