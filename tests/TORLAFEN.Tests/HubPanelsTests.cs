@@ -60,10 +60,21 @@ namespace TORLAFEN.Tests
 
         static IPositionWrapper Row(AccountPositionList list, Contract contract)
         {
-            foreach (IPositionWrapper position in list)
-                if (position.Contract == contract)
-                    return position;
-            return null;
+            // The client's thread may change the list while the test reads it: read it again.
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    foreach (IPositionWrapper position in list)
+                        if (position.Contract == contract)
+                            return position;
+                    return null;
+                }
+                catch (InvalidOperationException) when (attempt < 100)
+                {
+                    Thread.Sleep(10);
+                }
+            }
         }
 
         static int Net(AccountPositionList list, Contract contract)
