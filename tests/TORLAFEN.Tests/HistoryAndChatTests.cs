@@ -1,0 +1,122 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.UI.Layout;
+using Xunit;
+
+namespace TORLAFEN.Tests
+{
+    /// <summary>
+    /// The jobs of the daily history dialog and the chat panel, through the panels as the program
+    /// shows them, against the trading server's stand-in.
+    /// </summary>
+    public class HistoryAndChatTests
+    {
+        static HistoryAndChatTests()
+        {
+            // The program sets its labeling at the start; the panels' captions read it.
+            if (Global.Labeling == null)
+                Global.Labeling = new LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader" };
+        }
+
+        /// <summary>Waits for the condition while the UI thread's messages run.</summary>
+        static bool PumpUntil(Func<bool> condition)
+        {
+            return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
+        }
+
+        static T Find<T>(Control panel, string name) where T : Control
+        {
+            return (T)panel.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>Shows the panel on a form as the program docks it.</summary>
+        static Form Show(BasePanel panel)
+        {
+            var form = new Form();
+            panel.Dock = DockStyle.Fill;
+            form.Controls.Add(panel);
+            form.Show();
+            panel.CheckShowStatus();
+            return form;
+        }
+
+        /// <summary>Takes the panel off its form, as a closed panel is, so it leaves the client.</summary>
+        static void Close(Form form, BasePanel panel)
+        {
+            form.Controls.Remove(panel);
+            panel.CheckShowStatus();
+            form.Dispose();
+        }
+
+        [Fact]
+        public void TheDailyHistoryDialogListsMadeBars()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            var dialog = new HistoricalQuotesDialog { StoredSymbol = "ESZ5" };
+            Form form = null;
+            try
+            {
+                form = Show(dialog);
+                var list = Find<HistoricalPricesListView>(dialog, "lvHistoricalPrices");
+                Assert.True(PumpUntil(() => list.List.Count > 1), "no daily bars in the dialog");
+                Assert.Contains("ESZ5", dialog.HeaderText);
+                // One bar a day, each within its own range, and a row for each.
+                var days = new System.Collections.Generic.HashSet<DateTime>();
+                foreach (Bar bar in list.List)
+                {
+                    Assert.True(days.Add(bar.CloseTimestamp.Date), "two bars for one day");
+                    Assert.True(bar.Low > 0 && bar.Low <= bar.Open && bar.Open <= bar.High && bar.Low <= bar.Close && bar.Close <= bar.High);
+                }
+                Assert.Equal(list.List.Count, list.VirtualListSize);
+            }
+            finally
+            {
+                client.Disconnect();
+                if (form != null)
+                    Close(form, dialog);
+            }
+        }
+
+        [Fact]
+        public void AChatMessageReachesTheOtherUser()
+        {
+            TORLAFENClient other = TestServer.LogOn("other", "secret");
+            // The panel talks through the global client: the one logged on last.
+            TORLAFENClient demo = TestServer.LogOn("demo", "demo");
+            var panel = new SingleChatPanel("other", false);
+            Form form = null;
+            try
+            {
+                string received = null;
+                other.OnUserMessage += (user, message) => { if (user.Name == "demo") received = message; };
+                form = Show(panel);
+
+                // Typed in the panel and sent with its button.
+                var text = Find<ComboBox>(panel, "tbMessage");
+                var submit = Find<Button>(panel, "btnSubmit");
+                text.Text = "hello from the panel";
+                panel.actionList.ForceUpdate();
+                Assert.True(submit.Enabled, "sending is not enabled to an online user");
+                submit.PerformClick();
+                Assert.True(PumpUntil(() => received != null), "the message did not reach the other user");
+                Assert.Equal("hello from the panel", received);
+
+                // The answer shows in the panel.
+                other.SendMessage(other.Users["demo"], "hello back");
+                var messages = Find<RichTextBox>(panel, "tbMessages");
+                Assert.True(PumpUntil(() => messages.Text.Contains("hello back")), "the answer did not show in the panel");
+                Assert.Contains("hello from the panel", messages.Text);
+            }
+            finally
+            {
+                demo.Disconnect();
+                other.Disconnect();
+                if (form != null)
+                    Close(form, panel);
+            }
+        }
+    }
+}
