@@ -573,9 +573,22 @@ namespace TORLAFEN.API.UI
 				btnSubmit.PerformClick();
 		}
 
+		bool selectingMessage;
+
 		private void tbMessage_Enter(object sender, EventArgs e)
 		{
-			tbMessage.Select();
+			// Mono raises Enter again from Select while the box is not focused yet; once is enough.
+			if (selectingMessage)
+				return;
+			selectingMessage = true;
+			try
+			{
+				tbMessage.Select();
+			}
+			finally
+			{
+				selectingMessage = false;
+			}
 		}
 
 		private void SetFont(Font newFont)
