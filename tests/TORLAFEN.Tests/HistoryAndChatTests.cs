@@ -81,6 +81,33 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheTickStreamShowsTicksAsTheyCome()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            var panel = new TickStreamPanel { StoredSymbol = "ESZ5" };
+            Form form = null;
+            try
+            {
+                form = Show(panel);
+                var list = Find<TimeAndSalesListView>(panel, "lvTimeAndSales");
+                // The stream starts at the subscription and grows with each trade after it.
+                Assert.True(PumpUntil(() => list.List.Count > 0), "no ticks in the stream");
+                int first = list.List.Count;
+                Assert.True(PumpUntil(() => list.List.Count > first), "no later ticks came");
+                Assert.Contains("ESZ5", panel.HeaderText);
+                foreach (TrendTick tick in list.List)
+                    Assert.True(tick.Tick.Price > 0 && tick.Tick.Volume32 > 0);
+                Assert.Equal(list.List.Count, list.VirtualListSize);
+            }
+            finally
+            {
+                client.Disconnect();
+                if (form != null)
+                    Close(form, panel);
+            }
+        }
+
+        [Fact]
         public void AChatMessageReachesTheOtherUser()
         {
             TORLAFENClient other = TestServer.LogOn("other", "secret");
