@@ -27,6 +27,32 @@ namespace TORLAFEN.Tests
             return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
         }
 
+        /// <summary>
+        /// Logs a client on whose events come on this (the UI) thread, as the program's client's do,
+        /// so the panels change their controls on the thread that made them.
+        /// </summary>
+        static TORLAFENClient LogOnForPanels(string user = "demo", string password = "demo")
+        {
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            TORLAFENClient client;
+            try
+            {
+                client = new TORLAFENClient();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+            bool done = false, failed = false;
+            client.OnLoginComplete += () => done = true;
+            client.OnLoginFailed += reason => failed = done = true;
+            client.Connect("127.0.0.1", TestServer.Port, user, password);
+            Assert.True(PumpUntil(() => done), "no answer to the log-on");
+            Assert.False(failed, "the log-on failed");
+            return client;
+        }
+
         static T Find<T>(Control panel, string name) where T : Control
         {
             return (T)panel.Controls.Find(name, true)[0];
@@ -54,7 +80,7 @@ namespace TORLAFEN.Tests
         [Fact]
         public void TheDailyHistoryDialogListsMadeBars()
         {
-            TORLAFENClient client = TestServer.LogOn();
+            TORLAFENClient client = LogOnForPanels();
             var dialog = new HistoricalQuotesDialog { StoredSymbol = "ESZ5" };
             Form form = null;
             try
@@ -83,7 +109,7 @@ namespace TORLAFEN.Tests
         [Fact]
         public void TheTickStreamShowsTicksAsTheyCome()
         {
-            TORLAFENClient client = TestServer.LogOn();
+            TORLAFENClient client = LogOnForPanels();
             var panel = new TickStreamPanel { StoredSymbol = "ESZ5" };
             Form form = null;
             try
@@ -112,7 +138,7 @@ namespace TORLAFEN.Tests
         {
             TORLAFENClient other = TestServer.LogOn("other", "secret");
             // The panel talks through the global client: the one logged on last.
-            TORLAFENClient demo = TestServer.LogOn("demo", "demo");
+            TORLAFENClient demo = LogOnForPanels("demo", "demo");
             var panel = new SingleChatPanel("other", false);
             Form form = null;
             try
