@@ -134,6 +134,66 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheLoggedSessionsDialogListsTheUsersSessionsAndEndsThePickedOne()
+        {
+            // An earlier session of the same user, then the program's own.
+            TORLAFENClient earlier = TestServer.LogOn();
+            int earlierSession = 0;
+            foreach (LoggedUserClient session in earlier.LoggedUserClients)
+                earlierSession = Math.Max(earlierSession, session.ID);
+            TORLAFENClient client = LogOnForPanels();
+            bool ended = false, listed = false, gone = false, enabled = false;
+            earlier.OnDisconnected += unexpected => ended = true;
+            // The dialog is modal: its rows are read and picked from its own message loop.
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            DateTime end = DateTime.UtcNow + TestServer.Timeout;
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = null;
+                foreach (Form form in Application.OpenForms)
+                    if (form is TORLAFEN.API.UI.Dialogs.LoggedUsersDialog)
+                        dialog = form;
+                if (dialog == null)
+                    return;
+                var list = Find<TORLAFEN.API.UI.Dialogs.LoggedUsersListView>(dialog, "listView");
+                LoggedUserClient row = null;
+                foreach (LoggedUserClient session in list.List)
+                    if (session.ID == earlierSession)
+                        row = session;
+                if (!listed && row != null && list.List.Count >= 2)
+                {
+                    listed = true;
+                    list.SelectedObject = row;
+                    var disconnect = Find<Button>(dialog, "btDisconnect");
+                    enabled = disconnect.Enabled;
+                    disconnect.PerformClick();
+                }
+                else if (listed && row == null)
+                {
+                    gone = true;
+                    dialog.Close();
+                }
+                if (DateTime.UtcNow > end)
+                    dialog.Close();
+            };
+            try
+            {
+                timer.Start();
+                TORLAFEN.API.UI.Dialogs.LoggedUsersDialog.ShowLoggedUsers(false);
+                Assert.True(listed, "the earlier session was not listed");
+                Assert.True(enabled, "disconnect was not enabled for the picked session");
+                Assert.True(gone, "the ended session stayed in the list");
+                Assert.True(TestServer.WaitFor(() => ended), "the earlier session was not ended");
+            }
+            finally
+            {
+                timer.Dispose();
+                client.Disconnect();
+                earlier.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AChatMessageReachesTheOtherUser()
         {
             TORLAFENClient other = TestServer.LogOn("other", "secret");
