@@ -231,5 +231,72 @@ namespace TORLAFEN.Tests
                     Close(form, panel);
             }
         }
+
+        [Fact]
+        public void TheChatWindowSendsToTheUserPickedInItsList()
+        {
+            TORLAFENClient other = TestServer.LogOn("other", "secret");
+            TORLAFENClient demo = LogOnForPanels("demo", "demo");
+            var panel = new ChatPanel();
+            Form form = null;
+            try
+            {
+                string received = null;
+                other.OnUserMessage += (user, message) => { if (user.Name == "demo") received = message; };
+                form = Show(panel);
+
+                // The online users are listed to pick from.
+                var users = Find<ListBox>(panel, "lbDest");
+                User to = null;
+                Assert.True(PumpUntil(() =>
+                {
+                    foreach (object item in users.Items)
+                        if (item is User && ((User)item).Name == "other")
+                            to = (User)item;
+                    return to != null;
+                }), "the other user is not listed");
+                users.SelectedItem = to;
+                Find<ComboBox>(panel, "tbMessage").Text = "hello from the chat window";
+                panel.actionList.ForceUpdate();
+                Find<Button>(panel, "btnSubmit").PerformClick();
+                Assert.True(PumpUntil(() => received != null), "the message did not reach the other user");
+                Assert.Equal("hello from the chat window", received);
+
+                other.SendMessage(other.Users["demo"], "answer to the chat window");
+                var messages = Find<RichTextBox>(panel, "tbMessages");
+                Assert.True(PumpUntil(() => messages.Text.Contains("answer to the chat window")), "the answer did not show in the chat window");
+            }
+            finally
+            {
+                demo.Disconnect();
+                other.Disconnect();
+                if (form != null)
+                    Close(form, panel);
+            }
+        }
+
+        [Fact]
+        public void TheNotificationsPanelShowsNewsAsItComes()
+        {
+            TORLAFENClient other = TestServer.LogOn("other", "secret");
+            TORLAFENClient demo = LogOnForPanels("demo", "demo");
+            var panel = new ChatPanel { IsNews = true };
+            Form form = null;
+            try
+            {
+                form = Show(panel);
+                other.SendNewsMessage(other.Channels["Market News"], "the market opens");
+                var messages = Find<RichTextBox>(panel, "tbMessages");
+                Assert.True(PumpUntil(() => messages.Text.Contains("the market opens")), "the news did not show");
+                Assert.Contains("Market News", messages.Text);
+            }
+            finally
+            {
+                demo.Disconnect();
+                other.Disconnect();
+                if (form != null)
+                    Close(form, panel);
+            }
+        }
     }
 }
