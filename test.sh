@@ -7,7 +7,6 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
 fi
 export MONO_IOMAP=all
 # The DDEML stand-in (stubs/DDEML): the native library the library's dll map names, and the spreadsheet's client.
-command -v gcc >/dev/null || { apt-get update && apt-get install -y gcc libc6-dev; }
 mkdir -p stubs/DDEML/bin
 gcc -shared -fPIC -O2 -o stubs/DDEML/bin/libddeml.so stubs/DDEML/ddeml.c -lpthread -ldl
 gcc -O2 -o stubs/DDEML/bin/ddeclient stubs/DDEML/ddeclient.c stubs/DDEML/ddeml.c -lpthread -ldl

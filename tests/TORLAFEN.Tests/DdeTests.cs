@@ -38,6 +38,8 @@ namespace TORLAFEN.Tests
             typeof(Hub).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Hub.Instance, false);
             Hub.Instance.Initialize();
             Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
+            // The services' sockets go to a folder of this run (the DDEML stand-in and ddeclient read DDEML_DIR).
+            Environment.SetEnvironmentVariable("DDEML_DIR", Path.Combine(Path.GetTempPath(), "ddeml-" + Process.GetCurrentProcess().Id));
             dde = new DDE.Manager();
             Assert.Equal("1", client.Properties["DDE"]);
             dde.Enabled = UIGlobal.Storage.Get<DDE.DDEConfig>().AllowDDE;
@@ -91,7 +93,8 @@ namespace TORLAFEN.Tests
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
                 bool ok = WaitWithEvents(() => enough(new List<string>(lines)) || process.HasExited);
-                if (!process.HasExited)
+                // It leaves by itself: its advise stop and disconnect are served on this thread.
+                if (!WaitWithEvents(() => process.HasExited))
                     process.Kill();
                 process.WaitForExit();
                 Assert.True(ok, "the spreadsheet got no answer: " + string.Join(" ", errors));
