@@ -7,10 +7,13 @@ using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.DailyLossLimit;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.Data;
+using TORLAFEN.UI.View;
+using BRIRETO.Filtering.Filters;
 using Xunit;
 using Account = TORLAFEN.API.Account;
 using Contract = TORLAFEN.API.Contract;
 using Position = TORLAFEN.API.Position;
+using Order = TORLAFEN.API.Order;
 
 namespace TORLAFEN.Tests
 {
@@ -344,6 +347,217 @@ namespace TORLAFEN.Tests
             }
             finally
             {
+                client.Disconnect();
+            }
+        }
+
+        static double CellPrice(QuotesView view, string title, ContractOrHeader row)
+        {
+            IColumn<ContractOrHeader> column = view[title];
+            Assert.True(column != null, "the board has no " + title + " column: " + string.Join("|", view.Columns.ConvertAll(c => c.Title)));
+            double value;
+            Assert.True(double.TryParse(column.GetString(row), NumberStyles.Float, CultureInfo.CurrentCulture, out value), title + " shows '" + column.GetString(row) + "'");
+            return value;
+        }
+
+        [Fact]
+        public void QuotesBoardShowsLastBidAndAskAsPricesChange()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                Contract contract = client.Contracts["ESZ5"];
+                using (var form = new Form())
+                {
+                    var panel = new QuoteListPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    Assert.True(PumpUntil(() => panel.ShowStatus), "the board was not shown");
+
+                    int updates = 0;
+                    panel.ListView.List.ListChanged += (sender, args) => Interlocked.Increment(ref updates);
+                    panel.InsertContract(contract, false);
+                    ContractOrHeader row = panel.ListView.List[panel.ListView.List.Count - 1];
+                    Assert.Same(contract, row.contract);
+
+                    // The board subscribed the contract: prices come and its row is refreshed.
+                    Assert.True(PumpUntil(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice > 0 && contract.CurrentPrice.BidPrice > 0 && contract.CurrentPrice.AskPrice > 0), "no prices for the board's contract");
+                    int seen = Volatile.Read(ref updates);
+                    Assert.True(PumpUntil(() => Volatile.Read(ref updates) > seen), "the board's row was not refreshed by a price");
+
+                    QuotesView view = panel.ListView.ColumnView;
+                    double half = contract.TickSize / 2;
+                    double last = contract.CurrentPrice.LastPrice, bid = contract.CurrentPrice.BidPrice, ask = contract.CurrentPrice.AskPrice;
+                    Assert.InRange(CellPrice(view, "Last", row), last - half, last + half);
+                    Assert.InRange(CellPrice(view, "Bid", row), bid - half, bid + half);
+                    Assert.InRange(CellPrice(view, "Ask", row), ask - half, ask + half);
+
+                    // A later price: the cells follow it.
+                    Assert.True(PumpUntil(() => contract.CurrentPrice.LastPrice != last || contract.CurrentPrice.BidPrice != bid || contract.CurrentPrice.AskPrice != ask), "the price did not change");
+                    last = contract.CurrentPrice.LastPrice; bid = contract.CurrentPrice.BidPrice; ask = contract.CurrentPrice.AskPrice;
+                    Assert.InRange(CellPrice(view, "Last", row), last - half, last + half);
+                    Assert.InRange(CellPrice(view, "Bid", row), bid - half, bid + half);
+                    Assert.InRange(CellPrice(view, "Ask", row), ask - half, ask + half);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+        static bool Lists(OrderListPanel panel, Order order)
+        {
+            foreach (AbstractOrderListItem item in panel.ListView.List)
+                if (item.ID == order.ID)
+                    return true;
+            return false;
+        }
+
+        [Fact]
+        public void OrderListShowsTheSelectedAccountsOrdersWorkingOrCompletedByFilter()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            bool confirmCancel = Global.GlobalConfig.Alerts.CancelOrder;
+            int held = NetOf(client, "DEMO1", "ESZ5");
+            try
+            {
+                Contract contract = client.Contracts["ESZ5"];
+                client.Subscribe(contract);
+                Assert.True(TestServer.WaitFor(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice > 0), "no price");
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]);
+                Global.GlobalConfig.Alerts.CancelOrder = false;
+
+                using (var panel = new OrderListPanel())
+                {
+                    // A buy limit far under the market works; an order of the other account is
+                    // not the selected account's.
+                    var limit = MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1);
+                    limit.Type = OrderType.Limit;
+                    limit.Price = contract.CurrentPrice.LastPrice - 200 * contract.TickSize;
+                    Order working = Hub.Instance.SendOrder(limit, false);
+                    Assert.NotNull(working);
+                    var other = MarketDraft(client, "DEMO2", "ESZ5", OrderSide.Buy, 1);
+                    other.Type = OrderType.Limit;
+                    other.Price = limit.Price;
+                    Order otherOrder = Hub.Instance.SendOrder(other, false);
+                    Assert.NotNull(otherOrder);
+                    Assert.True(PumpUntil(() => Lists(panel, working) && working.CurrentState == OrderState.Working), "the working order is not listed (" + working.CurrentState + ")");
+                    Assert.False(Lists(panel, otherOrder));
+
+                    // The user's filter: working orders only, then cancelled ones only.
+                    panel.Filter = new PredicateFilter<AbstractOrderListItem>(o => !o.IsFinalState);
+                    Assert.True(Lists(panel, working));
+                    Hub.Instance.CancelOrder(working);
+                    Assert.True(PumpUntil(() => working.CurrentState == OrderState.Cancelled && !Lists(panel, working)), "the cancelled order still shows among the working ones");
+                    panel.Filter = new PredicateFilter<AbstractOrderListItem>(o => o.CurrentState == OrderState.Cancelled);
+                    Assert.True(Lists(panel, working), "the cancelled order does not show among the cancelled ones");
+
+                    // A filled market order: among the filled ones, not among the cancelled ones.
+                    Order filled = Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false);
+                    Assert.NotNull(filled);
+                    Assert.True(PumpUntil(() => filled.CurrentState == OrderState.Filled), "the market order did not fill");
+                    Assert.False(Lists(panel, filled));
+                    panel.Filter = new PredicateFilter<AbstractOrderListItem>(o => o.CurrentState == OrderState.Filled);
+                    Assert.True(Lists(panel, filled), "the filled order does not show among the filled ones");
+                    Assert.False(Lists(panel, working));
+                    client.CancelOrder(otherOrder);
+                }
+            }
+            finally
+            {
+                Global.GlobalConfig.Alerts.CancelOrder = confirmCancel;
+                Hub.Instance.SelectedAccount.Value = null;
+                Restore(client, "DEMO1", "ESZ5", held);
+                client.Disconnect();
+            }
+        }
+        /// <summary>
+        /// A one-message SMTP server on the loopback: answers the client's commands and keeps
+        /// what it was sent, commands and message, once the client quits.
+        /// </summary>
+        static Thread SmtpServer(System.Net.Sockets.TcpListener listener, Action<string> received)
+        {
+            var thread = new Thread(() =>
+            {
+                using (var connection = listener.AcceptTcpClient())
+                {
+                    var stream = connection.GetStream();
+                    var reader = new System.IO.StreamReader(stream, System.Text.Encoding.ASCII);
+                    var writer = new System.IO.StreamWriter(stream, System.Text.Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
+                    var all = new System.Text.StringBuilder();
+                    writer.WriteLine("220 localhost SMTP");
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        all.AppendLine(line);
+                        string command = line.ToUpperInvariant();
+                        if (command.StartsWith("DATA"))
+                        {
+                            writer.WriteLine("354 End data with <CR><LF>.<CR><LF>");
+                            while ((line = reader.ReadLine()) != null && line != ".")
+                                all.AppendLine(line);
+                            writer.WriteLine("250 Queued");
+                        }
+                        else if (command.StartsWith("QUIT"))
+                        {
+                            writer.WriteLine("221 Bye");
+                            break;
+                        }
+                        else
+                            writer.WriteLine("250 OK");
+                    }
+                    received(all.ToString());
+                }
+            }) { IsBackground = true };
+            thread.Start();
+            return thread;
+        }
+
+        [Fact]
+        public void MailNotificationGoesToTheSmtpHostItsSettingsName()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            MailNotification notification = null;
+            try
+            {
+                string received = null;
+                SmtpServer(listener, text => Volatile.Write(ref received, text));
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]);
+                var settings = new TORLAFEN.UI.MailSettings
+                {
+                    SendMail = true,
+                    Sender = "trader@example.com",
+                    SmtpHost = "127.0.0.1",
+                    SmtpPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port,
+                };
+                settings.Groups.Add(new TORLAFEN.UI.MailGroup { Name = "Desk", Addresses = "desk@example.com" });
+
+                DateTime due = DateTime.Now.AddSeconds(3);
+                notification = new MailNotification
+                {
+                    MailSchedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due },
+                    MailNotificationTypes = new System.Collections.Generic.List<NotificationType> { NotificationType.PnL, NotificationType.OpenPositions },
+                    MailNotificationGroup = "Desk",
+                };
+                notification.Activate(settings);
+                Assert.Null(Volatile.Read(ref received));
+
+                Assert.True(PumpUntil(() => notification.LastMailStatus.StartsWith("Sent successful")), "the mail was not sent: " + notification.LastMailStatus);
+                Assert.True(DateTime.Now >= due.AddSeconds(-1), "the mail went early");
+                Assert.True(PumpUntil(() => Volatile.Read(ref received) != null), "the SMTP host got nothing");
+                Assert.Contains("RCPT TO:<desk@example.com>", received);
+                Assert.Contains("MAIL FROM:<trader@example.com>", received);
+                Assert.Contains("Trader mail notification", received);
+                // The message: the accounts' P/L and open positions.
+                Assert.Contains("Account: DEMO1", received);
+            }
+            finally
+            {
+                notification?.Deactivate();
+                listener.Stop();
+                Hub.Instance.SelectedAccount.Value = null;
                 client.Disconnect();
             }
         }
