@@ -109,29 +109,5 @@ namespace TORLAFEN.API.UI.Views
 				return base.Format( item );
 			}
 		}
-
-		/// <summary>
-		/// The price's fields, each shown only when the price carries it; the quote views format the
-		/// prices by contract and hide the columns an asset class lacks, by these titles.
-		/// </summary>
-		public PriceView()
-		{
-			var volume = new ColumnStyle< int >( Singleton< KiloVolumeFormatter >.Instance );
-			AddColumns(
-				new PriceFieldColumn< double >( "Bid", Column< double >.DefaultStyle, p => p.BidPrice, PriceFields.BidPrice ),
-				new PriceFieldColumn< int >( "Bid Size", volume, p => p.BidVol, PriceFields.BidVol ),
-				new PriceFieldColumn< double >( "Ask", Column< double >.DefaultStyle, p => p.AskPrice, PriceFields.AskPrice ),
-				new PriceFieldColumn< int >( "Ask Size", volume, p => p.AskVol, PriceFields.AskVol ),
-				new PriceFieldColumn< double >( "Last", Column< double >.DefaultStyle, p => p.LastPrice, PriceFields.LastPrice ),
-				new PriceFieldColumn< int >( "Last Size", volume, p => p.LastVol, PriceFields.LastVol ),
-				new PriceFieldColumn< double >( "Chg", Column< double >.DefaultStyle, p => p.Change, PriceFields.Change ),
-				new PriceFieldColumn< double >( "Chg%", Singleton< PercentStyle >.Instance, p => p.ChangePercent, PriceFields.ChangePercent ),
-				new PriceFieldColumn< double >( "Open", Column< double >.DefaultStyle, p => p.OpenPrice, PriceFields.OpenPrice ),
-				new PriceFieldColumn< double >( "High", Column< double >.DefaultStyle, p => p.HighPrice, PriceFields.HighPrice ),
-				new PriceFieldColumn< double >( "Low", Column< double >.DefaultStyle, p => p.LowPrice, PriceFields.LowPrice ),
-				new PriceFieldColumn< double >( "Prior Settle", Column< double >.DefaultStyle, p => p.Settlement, PriceFields.Settlement ),
-				new PriceFieldColumn< int >( "Total Vol", volume, p => p.TotalVol, PriceFields.TotalVol ),
-				new PriceFieldColumn< int >( "Open Interest", volume, p => p.OpenInterest, PriceFields.OpenInterest ) );
-		}
 	}
 }
