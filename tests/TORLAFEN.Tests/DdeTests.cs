@@ -123,14 +123,16 @@ namespace TORLAFEN.Tests
             {
                 API.Account account = client.Accounts["DEMO1"];
                 API.Contract contract = client.Contracts["ESZ5"];
+                // Other tests leave positions on the server: this one moves the account's away from flat.
+                int held = account.AvgPositions[contract]?.Net.Volume ?? 0;
                 NewOrderDraft draft = client.CreateDraft();
                 draft.Account = account;
                 draft.Contract = contract;
-                draft.Side = OrderSide.Buy;
+                draft.Side = held < 0 ? OrderSide.Sell : OrderSide.Buy;
                 draft.Type = OrderType.Market;
                 draft.Quantity = 2;
                 client.SendOrder(draft);
-                Assert.True(WaitWithEvents(() => account.AvgPositions[contract]?.Net.Volume == 2), "no position");
+                Assert.True(WaitWithEvents(() => account.AvgPositions[contract]?.Net.Volume == held + (held < 0 ? -2 : 2)), "no position");
                 client.Subscribe(contract);
                 Assert.True(WaitWithEvents(() => contract.CurrentPrice != null), "no price");
 
