@@ -35,7 +35,7 @@ namespace TORLAFEN.Tests
             Assert.True(WaitWithEvents(() => done), "no log-on");
             Global.LoggedUserName = "demo";
             // The program has one client, whose events the hub takes at the start; here each test has its own.
-            typeof(Hub).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Hub.Instance, false);
+            HubInitialized.SetValue(Hub.Instance, false);
             Hub.Instance.Initialize();
             Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
             // The services' sockets go to a folder of this run (the DDEML stand-in and ddeclient read DDEML_DIR).
@@ -47,10 +47,13 @@ namespace TORLAFEN.Tests
             return client;
         }
 
+        static readonly FieldInfo HubInitialized = typeof(Hub).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic);
+
         static void LogOff(TORLAFENClient client, DDE.Manager dde)
         {
             dde.Enabled = false;
             client.Disconnect();
+            HubInitialized.SetValue(Hub.Instance, false);
             SynchronizationContext.SetSynchronizationContext(null);
         }
 
