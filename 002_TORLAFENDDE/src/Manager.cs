@@ -108,6 +108,7 @@ namespace TORLAFEN.DDE
       _Link.Disconnected -=new EventHandler( excel_Disconnected );
       _Link.Received -=new DdeConnection.DataExchangeEvent( excel_Received );
       _Link.Request -=new DdeConnection.DataExchangeEvent( excel_Request );
+      _Link.Advised -=new DdeConnection.DataExchangeEvent( excel_Advised );
       _Link.Unadvised -=new DdeConnection.DataExchangeEvent( excel_Unadvised );
       _Link.UnknownCommand -=new DdeConnection.UnknownCommandEvent( excel_UnknownCommand );
 
