@@ -78,6 +78,7 @@ int main(int argc, char **argv)
         return 1;
     }
     item = DdeCreateStringHandle(inst, argv[4], CP_WINANSI);
+    quiet = !strcmp(mode, "request");
     if (!strcmp(mode, "poke")) {
         int ok = DdeClientTransaction((const unsigned char *)argv[5], strlen(argv[5]), conv, item, CF_TEXT,
                                       XTYP_POKE, TIMEOUT, &result) != NULL;
@@ -91,7 +92,6 @@ int main(int argc, char **argv)
         return 1;
     }
     pthread_mutex_lock(&lock);
-    quiet = !strcmp(mode, "request");
     take_data(d);
     pthread_mutex_unlock(&lock);
     DdeFreeDataHandle(d);

@@ -27,6 +27,7 @@ namespace TORLAFEN.Tests
         /// </summary>
         static TORLAFENClient LogOn(out DDE.Manager dde)
         {
+            s_context = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var client = new TORLAFENClient();
             bool done = false;
@@ -47,6 +48,7 @@ namespace TORLAFEN.Tests
             return client;
         }
 
+        static SynchronizationContext s_context;
         static readonly FieldInfo HubInitialized = typeof(Hub).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic);
 
         static void LogOff(TORLAFENClient client, DDE.Manager dde)
@@ -54,7 +56,7 @@ namespace TORLAFEN.Tests
             dde.Enabled = false;
             client.Disconnect();
             HubInitialized.SetValue(Hub.Instance, false);
-            SynchronizationContext.SetSynchronizationContext(null);
+            SynchronizationContext.SetSynchronizationContext(s_context);
         }
 
         static bool WaitWithEvents(Func<bool> condition)
@@ -148,6 +150,15 @@ namespace TORLAFEN.Tests
                     Request("demo", "bal", "DEMO1?Cash"));
                 Assert.Equal(Shown(new API.UI.Views.AvgPositionView(), "Net Pos", DDE.Manager.FindAccount("DEMO1").AvgPositions[contract]),
                     Request("demo", "pos", "DEMO1_ESZ5?Net Pos"));
+
+                draft = client.CreateDraft();
+                draft.Account = account;
+                draft.Contract = contract;
+                draft.Side = held < 0 ? OrderSide.Buy : OrderSide.Sell;
+                draft.Type = OrderType.Market;
+                draft.Quantity = 2;
+                client.SendOrder(draft);
+                Assert.True(WaitWithEvents(() => (account.AvgPositions[contract]?.Net.Volume ?? 0) == held), "the position was not restored");
             }
             finally
             {
