@@ -18,7 +18,7 @@
 #include "ddeml.h"
 
 #define TIMEOUT 10000
-#define SETTLE 500
+#define SETTLE 2000
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static pthread_cond_t changed = PTHREAD_COND_INITIALIZER;

@@ -107,9 +107,10 @@ namespace TORLAFEN.Tests
             }
         }
 
-        static string Request(string service, string topic, string item)
+        /// <summary>A cell's value as the spreadsheet reads it; watch is called as this thread serves it.</summary>
+        static string Request(string service, string topic, string item, Action watch = null)
         {
-            List<string> lines = Spreadsheet(l => l.Count > 0, service, topic, "request", item);
+            List<string> lines = Spreadsheet(l => { watch?.Invoke(); return l.Count > 0; }, service, topic, "request", item);
             Assert.Single(lines);
             return lines[0];
         }
@@ -142,9 +143,10 @@ namespace TORLAFEN.Tests
                 Assert.True(WaitWithEvents(() => contract.CurrentPrice != null), "no price");
 
                 var quotes = new API.UI.Views.BaseQuotesView();
-                string before = Shown(quotes, "Last", contract);
-                string last = Request("demo", "quote", "ESZ5?Last");
-                Assert.Contains(last, new[] { before, Shown(quotes, "Last", contract) });
+                // The price moves while the cell is read: the value is one the program held meanwhile.
+                var shown = new HashSet<string> { Shown(quotes, "Last", contract) };
+                string last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)));
+                Assert.Contains(last, shown);
 
                 Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Cash", account.TotalBalance),
                     Request("demo", "bal", "DEMO1?Cash"));
@@ -203,9 +205,9 @@ namespace TORLAFEN.Tests
                     cell.BeginOutputReadLine();
                     Assert.True(WaitWithEvents(() => first != null), "no answer to the request cell");
                     Assert.Equal("OK", first);
-                    double before = contract.CurrentPrice.LastPrice;
-                    double last = double.Parse(Request("edemo", "tik", "id1?last"));
-                    Assert.Contains(last, new[] { before, contract.CurrentPrice.LastPrice });
+                    var prices = new HashSet<double> { contract.CurrentPrice.LastPrice };
+                    double last = double.Parse(Request("edemo", "tik", "id1?last", () => prices.Add(contract.CurrentPrice.LastPrice)));
+                    Assert.Contains(last, prices);
                     cell.Kill();
                 }
             }
