@@ -145,7 +145,10 @@ namespace TORLAFEN.Tests
                 var quotes = new API.UI.Views.BaseQuotesView();
                 // The price moves while the cell is read: the value is one the program held meanwhile.
                 var shown = new HashSet<string> { Shown(quotes, "Last", contract) };
-                string last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)));
+                // The quote's row comes once the hub has looked the contract up; till then the cell reads 0.
+                string last = "0";
+                for (int i = 0; i < 3 && last == "0"; i++)
+                    last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)));
                 Assert.Contains(last, shown);
 
                 Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Cash", account.TotalBalance),
