@@ -13,6 +13,7 @@ namespace TORLAFEN.Data
         ChangeOrder = Modify,
         Order = Cancel + 1,
         Fill,
-        Other = Order
+        Other = Order,
+        SubmitOrder = Create
     }
 }
