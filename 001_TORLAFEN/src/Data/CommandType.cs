@@ -13,7 +13,7 @@ namespace TORLAFEN.Data
         ChangeOrder = Modify,
         Order = Cancel + 1,
         Fill,
-        SubmitOrder = Create,
-        Other = Order
+        Other = Order,
+        SubmitOrder = Create
     }
 }
