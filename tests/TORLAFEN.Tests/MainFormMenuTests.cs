@@ -140,8 +140,44 @@ namespace TORLAFEN.Tests
 			// Entitlements hide some actions; the job is tested for all of them.
 			action.Visible = true;
 			action.Enabled = true;
-			action.Execute();
-			Application.DoEvents();
+			using (var answer = new Timer { Interval = 100 })
+			{
+				answer.Tick += (s, e) => AnswerDialogs(form);
+				answer.Start();
+				action.Execute();
+				Application.DoEvents();
+			}
+		}
+
+		/// <summary>
+		/// The dialogs a panel asks with: the symbol lookup answers with the first contract it
+		/// lists, any other dialog is cancelled.
+		/// </summary>
+		private static void AnswerDialogs(MainForm main)
+		{
+			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
+			{
+				if (dialog == main || !dialog.Modal)
+					continue;
+				if (dialog is SymbolLookupForm)
+				{
+					var contracts = Field<ListView>(dialog, "lvContracts");
+					if (contracts.VirtualListSize == 0)
+					{
+						var search = Field<Control>(dialog, "edSearchText");
+						if (search.Text.Length == 0)
+						{
+							search.Text = "ES";
+							dialog.GetType().GetMethod("FilterChanded", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
+						}
+						continue;
+					}
+					contracts.SelectedIndices.Add(0);
+					dialog.DialogResult = DialogResult.OK;
+				}
+				else
+					dialog.DialogResult = DialogResult.Cancel;
+			}
 		}
 
 		private static int OpenPanels(Type panelType)
