@@ -194,12 +194,21 @@ namespace TORLAFEN.Tests
 				foreach (KeyValuePair<string, Type> panelAction in PanelActions)
 				{
 					int before = OpenPanels(panelAction.Value);
-					Run(form, panelAction.Key);
+					try
+					{
+						Run(form, panelAction.Key);
+					}
+					catch (Exception ex)
+					{
+						Exception error = ex.InnerException ?? ex;
+						notOpened.Add(panelAction.Key + ": " + error.Message + " in " + error.TargetSite.DeclaringType + "." + error.TargetSite.Name);
+						continue;
+					}
 					BasePanel panel = ViewManager.Manager.GetPanels(panelAction.Value).LastOrDefault();
 					if (panel == null || (OpenPanels(panelAction.Value) == before && !ViewManager.IsOnScreen(panel)))
 						notOpened.Add(panelAction.Key);
 				}
-				Assert.Empty(notOpened);
+				Assert.True(notOpened.Count == 0, string.Join(Environment.NewLine, notOpened));
 			}
 		}
 

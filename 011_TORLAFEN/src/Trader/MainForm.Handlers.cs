@@ -150,9 +150,12 @@ namespace TORLAFEN.Trader
             OpenPanel(typeof(RepeatingOrderPanel));
         }
 
+        /// <summary>
+        /// A deal pair trades the contract the user looks up.
+        /// </summary>
         private void actDealPair_Click(object sender, EventArgs e)
         {
-            OpenPanel(typeof(DealWidgetPanel));
+            DealWidgetPanel.Execute(SymbolLookupForm.LookupSymbol());
         }
 
         private void actPositions_Click(object sender, EventArgs e)
