@@ -189,50 +189,46 @@ namespace TORLAFEN.Tests
 		public void EachPanelActionOpensItsPanel()
 		{
 			MainForm form = _form;
+			var notOpened = new List<string>();
+			foreach (KeyValuePair<string, Type> panelAction in PanelActions)
 			{
-				var notOpened = new List<string>();
-				foreach (KeyValuePair<string, Type> panelAction in PanelActions)
+				int before = OpenPanels(panelAction.Value);
+				try
 				{
-					int before = OpenPanels(panelAction.Value);
-					try
-					{
-						Run(form, panelAction.Key);
-					}
-					catch (Exception ex)
-					{
-						Exception error = ex.InnerException ?? ex;
-						notOpened.Add(panelAction.Key + ": " + error.Message + " in " + error.TargetSite.DeclaringType + "." + error.TargetSite.Name);
-						continue;
-					}
-					BasePanel panel = ViewManager.Manager.GetPanels(panelAction.Value).LastOrDefault();
-					if (panel == null || (OpenPanels(panelAction.Value) == before && !ViewManager.IsOnScreen(panel)))
-						notOpened.Add(panelAction.Key);
+					Run(form, panelAction.Key);
 				}
-				Assert.True(notOpened.Count == 0, string.Join(Environment.NewLine, notOpened));
+				catch (Exception ex)
+				{
+					Exception error = ex.InnerException ?? ex;
+					notOpened.Add(panelAction.Key + ": " + error.Message + " in " + error.TargetSite.DeclaringType + "." + error.TargetSite.Name);
+					continue;
+				}
+				BasePanel panel = ViewManager.Manager.GetPanels(panelAction.Value).LastOrDefault();
+				if (panel == null || (OpenPanels(panelAction.Value) == before && !ViewManager.IsOnScreen(panel)))
+					notOpened.Add(panelAction.Key);
 			}
+			Assert.True(notOpened.Count == 0, string.Join(Environment.NewLine, notOpened));
 		}
 
 		[Fact]
 		public void SavedWorkspaceOpensWithTheSamePanels()
 		{
 			MainForm form = _form;
-			{
-				Run(form, "actNewQuotes");
-				Run(form, "actPositions");
-				Run(form, "actWorkingOrders");
-				string[] saved = PanelTypes();
-				string file = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N") + "." + WorkspaceHandlers.WorkspaceExtension);
-				// What Save As writes to the file the user names.
-				File.WriteAllText(file, ViewManager.Manager.Layout);
+			Run(form, "actNewQuotes");
+			Run(form, "actPositions");
+			Run(form, "actWorkingOrders");
+			string[] saved = PanelTypes();
+			string file = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N") + "." + WorkspaceHandlers.WorkspaceExtension);
+			// What Save As writes to the file the user names.
+			File.WriteAllText(file, ViewManager.Manager.Layout);
 
-				Run(form, "actNewWorkspace");
-				Assert.Empty(PanelTypes());
+			Run(form, "actNewWorkspace");
+			Assert.Empty(PanelTypes());
 
-				// What Open reads from the file the user picks.
-				new LayoutFile(file).Layout.LoadCurrent();
-				Assert.Equal(saved, PanelTypes());
-				File.Delete(file);
-			}
+			// What Open reads from the file the user picks.
+			new LayoutFile(file).Layout.LoadCurrent();
+			Assert.Equal(saved, PanelTypes());
+			File.Delete(file);
 		}
 
 		private static string[] PanelTypes()
