@@ -27,6 +27,7 @@ namespace TORLAFEN.Tests
         /// </summary>
         static TORLAFENClient LogOn(out DDE.Manager dde)
         {
+            s_context = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var client = new TORLAFENClient();
             bool done = false;
@@ -35,9 +36,11 @@ namespace TORLAFEN.Tests
             Assert.True(WaitWithEvents(() => done), "no log-on");
             Global.LoggedUserName = "demo";
             // The program has one client, whose events the hub takes at the start; here each test has its own.
-            typeof(Hub).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Hub.Instance, false);
+            HubInitialized.SetValue(Hub.Instance, false);
             Hub.Instance.Initialize();
             Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
+            // The services' sockets go to a folder of this run (the DDEML stand-in and ddeclient read DDEML_DIR).
+            Environment.SetEnvironmentVariable("DDEML_DIR", Path.Combine(Path.GetTempPath(), "ddeml-" + Process.GetCurrentProcess().Id));
             dde = new DDE.Manager();
             Assert.Equal("1", client.Properties["DDE"]);
             dde.Enabled = UIGlobal.Storage.Get<DDE.DDEConfig>().AllowDDE;
@@ -45,11 +48,15 @@ namespace TORLAFEN.Tests
             return client;
         }
 
+        static SynchronizationContext s_context;
+        static readonly FieldInfo HubInitialized = typeof(Hub).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic);
+
         static void LogOff(TORLAFENClient client, DDE.Manager dde)
         {
             dde.Enabled = false;
             client.Disconnect();
-            SynchronizationContext.SetSynchronizationContext(null);
+            HubInitialized.SetValue(Hub.Instance, false);
+            SynchronizationContext.SetSynchronizationContext(s_context);
         }
 
         static bool WaitWithEvents(Func<bool> condition)
@@ -91,7 +98,8 @@ namespace TORLAFEN.Tests
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
                 bool ok = WaitWithEvents(() => enough(new List<string>(lines)) || process.HasExited);
-                if (!process.HasExited)
+                // It leaves by itself: its advise stop and disconnect are served on this thread.
+                if (!WaitWithEvents(() => process.HasExited))
                     process.Kill();
                 process.WaitForExit();
                 Assert.True(ok, "the spreadsheet got no answer: " + string.Join(" ", errors));
@@ -99,9 +107,10 @@ namespace TORLAFEN.Tests
             }
         }
 
-        static string Request(string service, string topic, string item)
+        /// <summary>A cell's value as the spreadsheet reads it; watch is called as this thread serves it.</summary>
+        static string Request(string service, string topic, string item, Action watch = null)
         {
-            List<string> lines = Spreadsheet(l => l.Count > 0, service, topic, "request", item);
+            List<string> lines = Spreadsheet(l => { watch?.Invoke(); return l.Count > 0; }, service, topic, "request", item);
             Assert.Single(lines);
             return lines[0];
         }
@@ -120,26 +129,41 @@ namespace TORLAFEN.Tests
             {
                 API.Account account = client.Accounts["DEMO1"];
                 API.Contract contract = client.Contracts["ESZ5"];
+                // Other tests leave positions on the server: this one moves the account's away from flat.
+                int held = account.AvgPositions[contract]?.Net.Volume ?? 0;
                 NewOrderDraft draft = client.CreateDraft();
                 draft.Account = account;
                 draft.Contract = contract;
-                draft.Side = OrderSide.Buy;
+                draft.Side = held < 0 ? OrderSide.Sell : OrderSide.Buy;
                 draft.Type = OrderType.Market;
                 draft.Quantity = 2;
                 client.SendOrder(draft);
-                Assert.True(WaitWithEvents(() => account.AvgPositions[contract]?.Net.Volume == 2), "no position");
+                Assert.True(WaitWithEvents(() => account.AvgPositions[contract]?.Net.Volume == held + (held < 0 ? -2 : 2)), "no position");
                 client.Subscribe(contract);
                 Assert.True(WaitWithEvents(() => contract.CurrentPrice != null), "no price");
 
                 var quotes = new API.UI.Views.BaseQuotesView();
-                string before = Shown(quotes, "Last", contract);
-                string last = Request("demo", "quote", "ESZ5?Last");
-                Assert.Contains(last, new[] { before, Shown(quotes, "Last", contract) });
+                // The price moves while the cell is read: the value is one the program held meanwhile.
+                var shown = new HashSet<string> { Shown(quotes, "Last", contract) };
+                // The quote's row comes once the hub has looked the contract up; till then the cell reads 0.
+                string last = "0";
+                for (int i = 0; i < 3 && last == "0"; i++)
+                    last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)));
+                Assert.Contains(last, shown);
 
                 Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Cash", account.TotalBalance),
                     Request("demo", "bal", "DEMO1?Cash"));
                 Assert.Equal(Shown(new API.UI.Views.AvgPositionView(), "Net Pos", DDE.Manager.FindAccount("DEMO1").AvgPositions[contract]),
                     Request("demo", "pos", "DEMO1_ESZ5?Net Pos"));
+
+                draft = client.CreateDraft();
+                draft.Account = account;
+                draft.Contract = contract;
+                draft.Side = held < 0 ? OrderSide.Buy : OrderSide.Sell;
+                draft.Type = OrderType.Market;
+                draft.Quantity = 2;
+                client.SendOrder(draft);
+                Assert.True(WaitWithEvents(() => (account.AvgPositions[contract]?.Net.Volume ?? 0) == held), "the position was not restored");
             }
             finally
             {
@@ -184,9 +208,9 @@ namespace TORLAFEN.Tests
                     cell.BeginOutputReadLine();
                     Assert.True(WaitWithEvents(() => first != null), "no answer to the request cell");
                     Assert.Equal("OK", first);
-                    double before = contract.CurrentPrice.LastPrice;
-                    double last = double.Parse(Request("edemo", "tik", "id1?last"));
-                    Assert.Contains(last, new[] { before, contract.CurrentPrice.LastPrice });
+                    var prices = new HashSet<double> { contract.CurrentPrice.LastPrice };
+                    double last = double.Parse(Request("edemo", "tik", "id1?last", () => prices.Add(contract.CurrentPrice.LastPrice)));
+                    Assert.Contains(last, prices);
                     cell.Kill();
                 }
             }
