@@ -142,8 +142,44 @@ namespace TORLAFEN.Tests
 			// Entitlements hide some actions; the job is tested for all of them.
 			action.Visible = true;
 			action.Enabled = true;
-			action.Execute();
-			Application.DoEvents();
+			using (var answer = new Timer { Interval = 100 })
+			{
+				answer.Tick += (s, e) => AnswerDialogs(form);
+				answer.Start();
+				action.Execute();
+				Application.DoEvents();
+			}
+		}
+
+		/// <summary>
+		/// The dialogs a panel asks with: the symbol lookup answers with the first contract it
+		/// lists, any other dialog is cancelled.
+		/// </summary>
+		private static void AnswerDialogs(MainForm main)
+		{
+			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
+			{
+				if (dialog == main || !dialog.Modal)
+					continue;
+				if (dialog is SymbolLookupForm)
+				{
+					var contracts = Field<ListView>(dialog, "lvContracts");
+					if (contracts.VirtualListSize == 0)
+					{
+						var search = Field<Control>(dialog, "edSearchText");
+						if (search.Text.Length == 0)
+						{
+							search.Text = "ES";
+							dialog.GetType().GetMethod("FilterChanded", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
+						}
+						continue;
+					}
+					contracts.SelectedIndices.Add(0);
+					dialog.DialogResult = DialogResult.OK;
+				}
+				else
+					dialog.DialogResult = DialogResult.Cancel;
+			}
 		}
 
 		private static int OpenPanels(Type panelType)
@@ -155,41 +191,46 @@ namespace TORLAFEN.Tests
 		public void EachPanelActionOpensItsPanel()
 		{
 			MainForm form = _form;
+			var notOpened = new List<string>();
+			foreach (KeyValuePair<string, Type> panelAction in PanelActions)
 			{
-				var notOpened = new List<string>();
-				foreach (KeyValuePair<string, Type> panelAction in PanelActions)
+				int before = OpenPanels(panelAction.Value);
+				try
 				{
-					int before = OpenPanels(panelAction.Value);
 					Run(form, panelAction.Key);
-					BasePanel panel = ViewManager.Manager.GetPanels(panelAction.Value).LastOrDefault();
-					if (panel == null || (OpenPanels(panelAction.Value) == before && !ViewManager.IsOnScreen(panel)))
-						notOpened.Add(panelAction.Key);
 				}
-				Assert.Empty(notOpened);
+				catch (Exception ex)
+				{
+					Exception error = ex.InnerException ?? ex;
+					notOpened.Add(panelAction.Key + ": " + error.Message + " in " + error.TargetSite.DeclaringType + "." + error.TargetSite.Name);
+					continue;
+				}
+				BasePanel panel = ViewManager.Manager.GetPanels(panelAction.Value).LastOrDefault();
+				if (panel == null || (OpenPanels(panelAction.Value) == before && !ViewManager.IsOnScreen(panel)))
+					notOpened.Add(panelAction.Key);
 			}
+			Assert.True(notOpened.Count == 0, string.Join(Environment.NewLine, notOpened));
 		}
 
 		[Fact]
 		public void SavedWorkspaceOpensWithTheSamePanels()
 		{
 			MainForm form = _form;
-			{
-				Run(form, "actNewQuotes");
-				Run(form, "actPositions");
-				Run(form, "actWorkingOrders");
-				string[] saved = PanelTypes();
-				string file = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N") + "." + WorkspaceHandlers.WorkspaceExtension);
-				// What Save As writes to the file the user names.
-				File.WriteAllText(file, ViewManager.Manager.Layout);
+			Run(form, "actNewQuotes");
+			Run(form, "actPositions");
+			Run(form, "actWorkingOrders");
+			string[] saved = PanelTypes();
+			string file = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N") + "." + WorkspaceHandlers.WorkspaceExtension);
+			// What Save As writes to the file the user names.
+			File.WriteAllText(file, ViewManager.Manager.Layout);
 
-				Run(form, "actNewWorkspace");
-				Assert.Empty(PanelTypes());
+			Run(form, "actNewWorkspace");
+			Assert.Empty(PanelTypes());
 
-				// What Open reads from the file the user picks.
-				new LayoutFile(file).Layout.LoadCurrent();
-				Assert.Equal(saved, PanelTypes());
-				File.Delete(file);
-			}
+			// What Open reads from the file the user picks.
+			new LayoutFile(file).Layout.LoadCurrent();
+			Assert.Equal(saved, PanelTypes());
+			File.Delete(file);
 		}
 
 		private static string[] PanelTypes()
