@@ -100,6 +100,17 @@ namespace TradingServer
 					ContractSize = b.ContractSize, ContractKind = b.ContractKind, ExpirationMonth = Int(e, "expirationMonth"),
 					ExpirationDate = DateTime.Parse(Str(e, "expiration"), CultureInfo.InvariantCulture), IsValid = true,
 				};
+				// An option names the contract it is written on, its strike and whether it is a put.
+				if (e.Attribute("parent") != null)
+				{
+					Contract parent = data.FindContract(Int(e, "parent"));
+					c.ParentID = parent.ID;
+					c.ParentSymbol = parent.Symbol;
+					c.Strike = Dbl(e, "strike");
+					c.Put = (bool)e.Attribute("put");
+					if (parent.FirstChildOptionsID == 0)
+						parent.FirstChildOptionsID = c.ID;
+				}
 				data.Contracts.Add(c);
 				data.m_startPrices[c.ID] = Dbl(e, "startPrice");
 				data.ContractMargins.Add(new ContractMargin { ContractID = c.ID, Initial = Dbl(e, "initialMargin"), Maintenance = Dbl(e, "maintenanceMargin") });
@@ -171,8 +182,9 @@ namespace TradingServer
 				Routes = Routes,
 				PitGroups = PitGroups,
 				PitRoutes = PitRoutes,
-				BaseContracts = BaseContracts,
-				Contracts = Contracts,
+				// Options come on request (a lookup by their parent, or their base contract's contracts), as from the real server.
+				BaseContracts = BaseContracts.Where(b => b.ContractKind != ContractKind.Option).ToList(),
+				Contracts = Contracts.Where(c => c.ParentID == 0).ToList(),
 				Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList(),
 				Traders = new List<Trader> { new Trader { ID = user.ID, Name = user.Name, Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList() } },
 				UserProperties = Properties.Select(p => new UserProperty { UserID = user.ID, Name = p.Name, Value = p.Value }).ToList(),
