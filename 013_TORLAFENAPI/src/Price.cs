@@ -34,6 +34,13 @@ namespace TORLAFEN.API
 		public double PrevPrice => Settlement;
 		public int OpenInterest { get; private set; }
 		public double TheoreticalPrice { get; private set; }
+		/// <summary>An option's implied volatility and sensitivities (the Greeks), as the server computes them.</summary>
+		public double ImpliedVolatility { get; private set; }
+		public double Delta { get; private set; }
+		public double Gamma { get; private set; }
+		public double Vega { get; private set; }
+		public double Theta { get; private set; }
+		public double Rho { get; private set; }
 		/// <summary>The price is hours old.</summary>
 		public bool Hidden { get; private set; }
 		/// <summary>Nobody has subscribed to the contract: the price is kept for the P/L of its positions only.</summary>
@@ -58,6 +65,13 @@ namespace TORLAFEN.API
 			Set(quote.Settlement, Data.PriceFields.Settlement, v => Settlement = v);
 			Set(quote.OpenInterest, Data.PriceFields.OpenInterest, v => OpenInterest = v);
 			Set(quote.TheoreticalPrice, Data.PriceFields.TheoreticalPrice, v => TheoreticalPrice = v);
+			Set(quote.ImpliedVolatility, Data.PriceFields.ImpliedVolatility, v => ImpliedVolatility = v);
+			Set(quote.Delta, Data.PriceFields.Delta, v => Delta = v);
+			Set(quote.Gamma, Data.PriceFields.Gamma, v => Gamma = v);
+			Set(quote.Vega, Data.PriceFields.Vega, v => Vega = v);
+			Set(quote.Theta, Data.PriceFields.Theta, v => Theta = v);
+			// Rho has no field of its own: it comes with the other Greeks.
+			Set(quote.Rho, Data.PriceFields.None, v => Rho = v);
 			Hidden = quote.Hidden;
 			Fields &= ~quote.Cleared;
 			return quote.HasTickFields;

@@ -97,9 +97,14 @@ namespace TradingServer
 				{
 					ID = Int(e, "id"), Symbol = Str(e, "symbol"), BaseSymbol = b.Symbol, BaseContractID = b.ID,
 					CurrencyID = b.CurrencyID, CurrencyName = b.CurrencyName, TickSize = b.TickSize,
-					ContractSize = b.ContractSize, ContractKind = b.ContractKind, ExpirationMonth = Int(e, "expirationMonth"),
-					ExpirationDate = DateTime.Parse(Str(e, "expiration"), CultureInfo.InvariantCulture), IsValid = true,
+					ContractSize = b.ContractSize, ContractKind = b.ContractKind, IsValid = true,
 				};
+				// An equity has no expiration.
+				if (e.Attribute("expiration") != null)
+				{
+					c.ExpirationMonth = Int(e, "expirationMonth");
+					c.ExpirationDate = DateTime.Parse(Str(e, "expiration"), CultureInfo.InvariantCulture);
+				}
 				// An option names the contract it is written on, its strike and whether it is a put.
 				if (e.Attribute("parent") != null)
 				{
@@ -182,14 +187,19 @@ namespace TradingServer
 				Routes = Routes,
 				PitGroups = PitGroups,
 				PitRoutes = PitRoutes,
-				// Options come on request (a lookup by their parent, or their base contract's contracts), as from the real server.
-				BaseContracts = BaseContracts.Where(b => b.ContractKind != ContractKind.Option).ToList(),
-				Contracts = Contracts.Where(c => c.ParentID == 0).ToList(),
+				// Options and equities come on request (a lookup, or their base contract's contracts), as from the real server.
+				BaseContracts = BaseContracts.Where(b => !OnRequest(b.ContractKind)).ToList(),
+				Contracts = Contracts.Where(c => !OnRequest(c.ContractKind)).ToList(),
 				Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList(),
 				Traders = new List<Trader> { new Trader { ID = user.ID, Name = user.Name, Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList() } },
 				UserProperties = Properties.Select(p => new UserProperty { UserID = user.ID, Name = p.Name, Value = p.Value }).ToList(),
 				LoginStatus = FailReason.FR_None,
 			};
+		}
+
+		static bool OnRequest(ContractKind kind)
+		{
+			return kind == ContractKind.Option || kind == ContractKind.EquityOption || kind == ContractKind.Equity;
 		}
 
 		static string Str(XElement e, string name)

@@ -23,3 +23,6 @@ int MessageBeep(int type) { return 1; }
 int HideCaret(void *hwnd) { return hwnd != 0; }
 int FlashWindow(void *hwnd, int invert) { return 0; }
 intptr_t SendMessage(void *hwnd, int msg, intptr_t wparam, intptr_t lparam) { return 0; }
+/* user32 GetScrollPos: Mono's controls draw their own scroll bars, so no window here has a native
+ * one; Windows answers 0 for a window without the bar. */
+int GetScrollPos(void *hwnd, int bar) { return 0; }

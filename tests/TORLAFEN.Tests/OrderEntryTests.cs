@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Drawing;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.Controls.OptionsChain;
+using TORLAFEN.API.UI.Panels;
 using TORLAFEN.API.UI.MarginCalculator;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
@@ -40,14 +44,17 @@ namespace TORLAFEN.Tests
         }
 
         /// <summary>Closes the next message box the code opens (a modal alert would stop the test).</summary>
-        static Timer CloseAlerts()
+        static System.Windows.Forms.Timer CloseAlerts()
         {
-            var timer = new Timer { Interval = 100 };
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     if (form is MessageDialog)
+                    {
+                        System.Console.WriteLine("DEBUG " + string.Join("|", form.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).Select(c => c.Text)));
                         form.Close();
+                    }
             };
             timer.Start();
             return timer;
@@ -233,6 +240,68 @@ namespace TORLAFEN.Tests
             finally
             {
                 client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheOptionsChainListsStrikesAndExpiriesWithPricesAndACellPlacesAnOrder()
+        {
+            // As in the program, the client is made on the window thread and raises its events there.
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            TORLAFENClient client = LogOn();
+            try
+            {
+                using (var form = new Form { Width = 1000, Height = 400 })
+                {
+                    // As a saved layout opens the chain: by the underlying's symbol, which the panel looks up.
+                    var panel = new OptionsChainPanel { Dock = DockStyle.Fill, UnderlyingSymbol = "ACME" };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    var chain = (OptionsChainListView)panel.Controls.Find("lvChain", true).Single();
+                    var expirations = (OptionChainExpirationCombo)panel.Controls.Find("cbExpiration", true).Single();
+
+                    // The options come from the server on request; the nearest expiry's strikes are listed, calls beside puts.
+                    Func<List<ChainItem>> rows = () => chain.List.Where(i => i != null).ToList();
+                    Assert.True(WaitWithEvents(() => rows().Count == 3), "no chain: " + rows().Count);
+                    Contract underlying = panel.Underlying;
+                    Assert.Equal("ACME", underlying.Symbol);
+                    Assert.Equal(new float[] { 95, 100, 105 }, rows().Select(i => i.Strike));
+                    Assert.All(rows(), i => Assert.True(i.CallContract.ParentContract == underlying && !i.CallContract.Put && i.PutContract.Put));
+                    Assert.All(rows(), i => Assert.Equal(new DateTime(2025, 11, 21), i.CallContract.ExpirationDate));
+                    // Both expiries are offered, and "All".
+                    Assert.Equal(3, expirations.Items.Count);
+
+                    // The cells show the options' prices as they stream.
+                    ColumnHeader bid = chain.Columns.Cast<ColumnHeader>().First(c => ((TORLAFEN.UI.View.IColumn<ChainItem>)c.Tag).Title == "Bid");
+                    var bidColumn = (TORLAFEN.UI.View.IColumn<ChainItem>)bid.Tag;
+                    Assert.True(WaitWithEvents(() => rows().All(i => i.CallContract.CurrentPrice != null && i.CallContract.CurrentPrice.BidPrice > 0)), "no prices");
+                    ChainItem atTheMoney = rows()[1];
+                    Assert.Equal(atTheMoney.CallContract.PriceToString(atTheMoney.CallContract.CurrentPrice.BidPrice), bidColumn.GetString(atTheMoney));
+
+                    // A click on the call's cell, then Buy: the order goes to the ticket and out to the server.
+                    Rectangle cell = chain.Items[chain.List.IndexOf(atTheMoney)].SubItems[bid.Index].Bounds;
+                    var click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+                    typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chain, new object[] { click });
+                    Assert.Same(atTheMoney.CallContract, chain.ClickedOptionContract);
+                    OrderDraft draft = OrderEntry.GetDraftForPopulating(chain.ClickedOptionContract, 1, OrderSide.Buy);
+                    var ticket = new AbbreviatedOrderPanel { Dock = DockStyle.Bottom };
+                    form.Controls.Add(ticket);
+                    ticket.SetUIAssetClass(AssetClassConditions.GetPolicy(draft.Contract).Type);
+                    ticket.ShowOrderDraft(draft);
+                    Order order;
+                    using (CloseAlerts())
+                        order = ticket.Send();
+                    Assert.NotNull(order);
+                    Assert.Same(atTheMoney.CallContract, order.Contract);
+                    Assert.True(WaitWithEvents(() => order.CurrentState == OrderState.Working || order.IsFilled), "not accepted: " + order.CurrentState);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+                SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
     }

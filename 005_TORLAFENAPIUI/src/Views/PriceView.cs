@@ -34,7 +34,15 @@ namespace TORLAFEN.API.UI.Views
 					new PriceFieldColumn< double >( "Chg%", new PercentStyle(), p => p.ChangePercent / 100, PriceFields.ChangePercent ),
 					new PriceFieldColumn< int >( "TotalVol", new ColumnStyle< int >( Singleton< KiloVolumeFormatter >.Instance ), ( Field< Price, int > )"TotalVol", PriceFields.TotalVol ),
 					new PriceFieldColumn< int >( "Open Interest", new ColumnStyle< int >( Singleton< VolumeFormatter >.Instance ), ( Field< Price, int > )"OpenInterest", false, PriceFields.OpenInterest ),
-					new PriceFieldColumn< double >( "Theoretical", ( Field< Price, double > )"TheoreticalPrice", false, PriceFields.TheoreticalPrice ),
+					new PriceFieldColumn< double >( "Theo", ( Field< Price, double > )"TheoreticalPrice", false, PriceFields.TheoreticalPrice ),
+					// An option's implied volatility and Greeks, and the time of its last trade (the options chain shows them).
+					new PriceFieldColumn< double >( "MIV", ( Field< Price, double > )"ImpliedVolatility", false, PriceFields.ImpliedVolatility ),
+					new PriceFieldColumn< double >( "Delta", ( Field< Price, double > )"Delta", false, PriceFields.Delta ),
+					new PriceFieldColumn< double >( "Gamma", ( Field< Price, double > )"Gamma", false, PriceFields.Gamma ),
+					new PriceFieldColumn< double >( "Vega", ( Field< Price, double > )"Vega", false, PriceFields.Vega ),
+					new PriceFieldColumn< double >( "Theta", ( Field< Price, double > )"Theta", false, PriceFields.Theta ),
+					new PriceFieldColumn< double >( "Rho", ( Field< Price, double > )"Rho", false, PriceFields.Delta ),
+					new PriceFieldColumn< DateTime >( "Updated", new ColumnStyle< DateTime >( Singleton< UTCTodaysTimeFormatter >.Instance ), ( Field< Price, DateTime > )"LastDateTime", false, PriceFields.LastDateTime ),
 				} )
 		{
 		}

@@ -17,15 +17,15 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 			var updated = (Column<Contract, DateTime>) this["Updated"];
 			// Value columns are price times ContractSize, e.g. a last price of 2.5 on a 100-unit
 			// contract shows 250. The condition leaves the cell conditional unless the price
-			// carries that field flag, so a missing price does not show as zero.
+			// carries that field flag, so a missing price does not show as zero; a row's empty side has no contract.
 			var lastValue = new ContractCurrencyColumn("Last Value", c => (c.CurrentPrice?.LastPrice ?? 0)*c.ContractSize).CreateConditional(
-				c => c.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.Last) == PriceFields.Last);
+				c => c?.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.Last) == PriceFields.Last);
 			var theoValue = new ContractCurrencyColumn("Theo Value", c => (c.CurrentPrice?.TheoreticalPrice ?? 0)*c.ContractSize).CreateConditional(
-				c => c.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.TheoreticalPrice) == PriceFields.TheoreticalPrice);
+				c => c?.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.TheoreticalPrice) == PriceFields.TheoreticalPrice);
 			var askValue = new ContractCurrencyColumn("Ask Value", c => (c.CurrentPrice?.AskPrice ?? 0)*c.ContractSize).CreateConditional(
-				c => c.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.AskPrice) == PriceFields.AskPrice);
+				c => c?.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.AskPrice) == PriceFields.AskPrice);
 			var bidValue= new ContractCurrencyColumn("Bid Value", c => (c.CurrentPrice?.BidPrice ?? 0)*c.ContractSize).CreateConditional(
-				c => c.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.BidPrice) == PriceFields.BidPrice);
+				c => c?.CurrentPrice != null && (c.CurrentPrice.Fields & PriceFields.BidPrice) == PriceFields.BidPrice);
 			var otherCols = new IColumn<Contract>[]
 			{
 				this["Bid"],
