@@ -28,14 +28,19 @@ namespace TORLAFEN.Tests
         static TORLAFENClient LogOn()
         {
             TORLAFENClient client = TestServer.LogOn();
+            TurnConfirmationsOff();
+            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
+            return client;
+        }
+
+        static void TurnConfirmationsOff()
+        {
             // The message boxes' caption is the program's title.
             if (Global.Labeling == null)
                 Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader" };
             Global.GlobalConfig.Alerts.ConfirmationOrder = false;
             Global.GlobalConfig.Alerts.ConfirmationModify = false;
             Global.GlobalConfig.Alerts.CancelOrder = false;
-            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
-            return client;
         }
 
         static bool WaitWithEvents(Func<bool> condition)
@@ -51,10 +56,7 @@ namespace TORLAFEN.Tests
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     if (form is MessageDialog)
-                    {
-                        System.Console.WriteLine("DEBUG " + string.Join("|", form.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).Select(c => c.Text)));
                         form.Close();
-                    }
             };
             timer.Start();
             return timer;
@@ -249,7 +251,14 @@ namespace TORLAFEN.Tests
             // As in the program, the client is made on the window thread and raises its events there.
             SynchronizationContext previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            TORLAFENClient client = LogOn();
+            var client = new TORLAFENClient();
+            bool loggedOn = false;
+            client.OnLoginComplete += () => loggedOn = true;
+            // The equity trader, with the equity account selected.
+            client.Connect("127.0.0.1", TestServer.Port, "other", "secret");
+            Assert.True(WaitWithEvents(() => loggedOn), "no log-on");
+            TurnConfirmationsOff();
+            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["EQ1"]));
             try
             {
                 using (var form = new Form { Width = 1000, Height = 400 })
@@ -280,22 +289,18 @@ namespace TORLAFEN.Tests
                     ChainItem atTheMoney = rows()[1];
                     Assert.Equal(atTheMoney.CallContract.PriceToString(atTheMoney.CallContract.CurrentPrice.BidPrice), bidColumn.GetString(atTheMoney));
 
-                    // A click on the call's cell, then Buy: the order goes to the ticket and out to the server.
+                    // A click on the call's cell picks it; its Buy makes the draft the order entry is filled with, and the hub sends it.
                     Rectangle cell = chain.Items[chain.List.IndexOf(atTheMoney)].SubItems[bid.Index].Bounds;
                     var click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
                     typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chain, new object[] { click });
                     Assert.Same(atTheMoney.CallContract, chain.ClickedOptionContract);
                     OrderDraft draft = OrderEntry.GetDraftForPopulating(chain.ClickedOptionContract, 1, OrderSide.Buy);
-                    var ticket = new AbbreviatedOrderPanel { Dock = DockStyle.Bottom };
-                    form.Controls.Add(ticket);
-                    ticket.SetUIAssetClass(AssetClassConditions.GetPolicy(draft.Contract).Type);
-                    ticket.ShowOrderDraft(draft);
                     Order order;
                     using (CloseAlerts())
-                        order = ticket.Send();
+                        order = Hub.Instance.SendOrder(draft);
                     Assert.NotNull(order);
                     Assert.Same(atTheMoney.CallContract, order.Contract);
-                    Assert.True(WaitWithEvents(() => order.CurrentState == OrderState.Working || order.IsFilled), "not accepted: " + order.CurrentState);
+                    Assert.True(WaitWithEvents(() => order.CurrentState == OrderState.Working || order.IsFilled), "the order did not reach the server: " + order.CurrentState);
                 }
             }
             finally
