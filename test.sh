@@ -14,8 +14,12 @@ dotnet build TORLAFEN.sln -c Release
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 set +e
 log=$(mktemp)
-xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll -noshadow | tee "$log"
-rc=${PIPESTATUS[0]}
-sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/echo "$((\1-\2-\3-\4)) passed, $((\2+\3)) failed, \4 skipped"/p' "$log" | tail -1 | bash
+# The library's tests, then the program's (its main window lives for the whole run) in a process of their own.
+rc=0
+for tests in tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll tests/Trader.Tests/bin/Release/net48/Trader.Tests.dll; do
+  xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" "$tests" -noshadow | tee -a "$log"
+  [ "${PIPESTATUS[0]}" = 0 ] || rc=1
+done
+sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/p' "$log" |
+  awk '{t+=$1; e+=$2; f+=$3; s+=$4} END {print t-e-f-s " passed, " e+f " failed, " s " skipped"}'
 exit $rc
