@@ -144,7 +144,9 @@ namespace TORLAFEN.Tests
 			action.Enabled = true;
 			using (var answer = new Timer { Interval = 100 })
 			{
-				answer.Tick += (s, e) => AnswerDialogs(form);
+				// A dialog not answered in 10 s is cancelled, so a broken job fails and does not hang.
+				int ticks = 0;
+				answer.Tick += (s, e) => AnswerDialogs(form, ++ticks > 100);
 				answer.Start();
 				action.Execute();
 				Application.DoEvents();
@@ -155,13 +157,13 @@ namespace TORLAFEN.Tests
 		/// The dialogs a panel asks with: the symbol lookup answers with the first contract it
 		/// lists, any other dialog is cancelled.
 		/// </summary>
-		private static void AnswerDialogs(MainForm main)
+		private static void AnswerDialogs(MainForm main, bool cancelAll)
 		{
 			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
 			{
 				if (dialog == main || !dialog.Modal)
 					continue;
-				if (dialog is SymbolLookupForm)
+				if (dialog is SymbolLookupForm && !cancelAll)
 				{
 					var contracts = Field<ListView>(dialog, "lvContracts");
 					if (contracts.VirtualListSize == 0)
