@@ -146,7 +146,7 @@ namespace TORLAFEN.Tests
 			{
 				// A dialog not answered in 10 s is cancelled, so a broken job fails and does not hang.
 				int ticks = 0;
-				answer.Tick += (s, e) => AnswerDialogs(form, ++ticks > 100);
+				answer.Tick += (s, e) => AnswerDialogs(form, ++ticks);
 				answer.Start();
 				action.Execute();
 				Application.DoEvents();
@@ -157,8 +157,9 @@ namespace TORLAFEN.Tests
 		/// The dialogs a panel asks with: the symbol lookup answers with the first contract it
 		/// lists, any other dialog is cancelled.
 		/// </summary>
-		private static void AnswerDialogs(MainForm main, bool cancelAll)
+		private static void AnswerDialogs(MainForm main, int ticks)
 		{
+			bool cancelAll = ticks > 100;
 			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
 			{
 				if (dialog == main || !dialog.Modal)
@@ -169,9 +170,10 @@ namespace TORLAFEN.Tests
 					if (contracts.VirtualListSize == 0)
 					{
 						var search = Field<Control>(dialog, "edSearchText");
-						if (search.Text.Length == 0)
+						// A symbol the stand-in serves; asked again each second until the list fills.
+						if (search.Text.Length == 0 || ticks % 10 == 0)
 						{
-							search.Text = "ES";
+							search.Text = "ESZ5";
 							dialog.GetType().GetMethod("FilterChanded", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
 						}
 						continue;
@@ -237,7 +239,7 @@ namespace TORLAFEN.Tests
 
 		private static string[] PanelTypes()
 		{
-			return ViewManager.Manager.GetPanels().Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
+			return ViewManager.Manager.GetPanels().Where(p => !p.IsDisposed && ViewManager.IsOnScreen(p)).Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
 		}
 	}
 }
