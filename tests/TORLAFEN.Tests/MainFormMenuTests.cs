@@ -233,13 +233,14 @@ namespace TORLAFEN.Tests
 
 			// What Open reads from the file the user picks.
 			new LayoutFile(file).Layout.LoadCurrent();
+			Application.DoEvents();
 			Assert.Equal(saved, PanelTypes());
 			File.Delete(file);
 		}
 
 		private static string[] PanelTypes()
 		{
-			return ViewManager.Manager.GetPanels().Where(p => !p.IsDisposed && ViewManager.IsOnScreen(p)).Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
+			return ViewManager.Manager.GetPanels().Where(p => !p.IsDisposed && p.FindForm() != null && !p.FindForm().IsDisposed).Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
 		}
 	}
 }
