@@ -144,7 +144,9 @@ namespace TORLAFEN.Tests
 			action.Enabled = true;
 			using (var answer = new Timer { Interval = 100 })
 			{
-				answer.Tick += (s, e) => AnswerDialogs(form);
+				// A dialog not answered in 10 s is cancelled, so a broken job fails and does not hang.
+				int ticks = 0;
+				answer.Tick += (s, e) => AnswerDialogs(form, ++ticks);
 				answer.Start();
 				action.Execute();
 				Application.DoEvents();
@@ -155,21 +157,23 @@ namespace TORLAFEN.Tests
 		/// The dialogs a panel asks with: the symbol lookup answers with the first contract it
 		/// lists, any other dialog is cancelled.
 		/// </summary>
-		private static void AnswerDialogs(MainForm main)
+		private static void AnswerDialogs(MainForm main, int ticks)
 		{
+			bool cancelAll = ticks > 100;
 			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
 			{
 				if (dialog == main || !dialog.Modal)
 					continue;
-				if (dialog is SymbolLookupForm)
+				if (dialog is SymbolLookupForm && !cancelAll)
 				{
 					var contracts = Field<ListView>(dialog, "lvContracts");
 					if (contracts.VirtualListSize == 0)
 					{
 						var search = Field<Control>(dialog, "edSearchText");
-						if (search.Text.Length == 0)
+						// A symbol the stand-in serves; asked again each second until the list fills.
+						if (search.Text.Length == 0 || ticks % 10 == 0)
 						{
-							search.Text = "ES";
+							search.Text = "ESZ5";
 							dialog.GetType().GetMethod("FilterChanded", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
 						}
 						continue;
@@ -229,13 +233,14 @@ namespace TORLAFEN.Tests
 
 			// What Open reads from the file the user picks.
 			new LayoutFile(file).Layout.LoadCurrent();
+			Application.DoEvents();
 			Assert.Equal(saved, PanelTypes());
 			File.Delete(file);
 		}
 
 		private static string[] PanelTypes()
 		{
-			return ViewManager.Manager.GetPanels().Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
+			return ViewManager.Manager.GetPanels().Where(p => !p.IsDisposed && p.FindForm() != null && !p.FindForm().IsDisposed).Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
 		}
 	}
 }
