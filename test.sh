@@ -16,8 +16,10 @@ set +e
 log=$(mktemp)
 # The library's tests, then the program's (its main window lives for the whole run) in a process of their own.
 rc=0
-for tests in tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll tests/Trader.Tests/bin/Release/net48/Trader.Tests.dll; do
-  xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" "$tests" -noshadow | tee -a "$log"
+# The menu walk runs apart from the log-on tests: after it, the log-on action opens no dialog in that process.
+trader=tests/Trader.Tests/bin/Release/net48/Trader.Tests.dll
+for tests in "tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll" "$trader -noclass TORLAFEN.Tests.MainFormMenuTests" "$trader -class TORLAFEN.Tests.MainFormMenuTests"; do
+  xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" $tests -noshadow | tee -a "$log"
   [ "${PIPESTATUS[0]}" = 0 ] || rc=1
 done
 sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/p' "$log" |

@@ -213,6 +213,8 @@ namespace TORLAFEN.Tests
 				if (panel == null || (OpenPanels(panelAction.Value) == before && !ViewManager.IsOnScreen(panel)))
 					notOpened.Add(panelAction.Key);
 			}
+			// The panels close again with a new workspace, so the next tests find the window as it was.
+			Run(form, "actNewWorkspace");
 			Assert.True(notOpened.Count == 0, string.Join(Environment.NewLine, notOpened));
 		}
 
@@ -220,6 +222,8 @@ namespace TORLAFEN.Tests
 		public void SavedWorkspaceOpensWithTheSamePanels()
 		{
 			MainForm form = _form;
+			// A new workspace first: the one the main window has holds what other tests opened.
+			Run(form, "actNewWorkspace");
 			Run(form, "actNewQuotes");
 			Run(form, "actPositions");
 			Run(form, "actWorkingOrders");
