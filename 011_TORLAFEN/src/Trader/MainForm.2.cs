@@ -94,6 +94,7 @@ namespace TORLAFEN.Trader
                 UIGlobal.Storage.Register(new StorageImpl<Config>(Config.Instance));
                 UIGlobal.Storage.Register(new StorageImpl<TORLAFEN.UI.Layout.ShortcutManager>(TORLAFEN.UI.Layout.ShortcutManager.Instance));
                 UIGlobal.Storage.Register(new StorageImpl<MarginCalculatorConfig>(MarginCalculatorConfig.Instance));
+                UIGlobal.Storage.Register(new StorageImpl<TORLAFEN.DalraTor.TSConfig>(TORLAFEN.DalraTor.CaptureManager.Instance.Config));
 
                 // global
                 TypedStorage.RegisterExpirator<DomOptions>(DomOptions.CheckExpired);
