@@ -19,7 +19,7 @@ namespace TORLAFEN.API.UI {
         public string BaseSymbol { get; private set; }
         public int ParentID { get; private set; }
         public string UnderlyingBaseSymbol { get; private set; }
-        public ContractKind Kind => ContractKind.Compound;
+        public ContractKind Kind { get; private set; } = ContractKind.Compound;
 
         public DateTime ExpirationDate { get; private set; }
         public int ExpirationMonth { get; private set; }
@@ -40,6 +40,7 @@ namespace TORLAFEN.API.UI {
             var parent = contract.ParentContract;
             return new CompoundContract {
                 ID = contract.ID,
+                Kind = contract.BaseContract.ContractKind,
                 BaseSymbol = contract.BaseSymbol,
                 ParentID = parent?.ID ?? 0,
                 UnderlyingBaseSymbol = parent != null ? parent.BaseSymbol : string.Empty,

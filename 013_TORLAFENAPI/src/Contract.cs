@@ -107,5 +107,12 @@ namespace TORLAFEN.API
 		{
 			return Symbol;
 		}
+
+		/// <summary>The server's contract in place of the one the session made under a local ID (a custom compound).</summary>
+		internal void Replace(Data.Contract item)
+		{
+			Item = item;
+			ID = item.ID;
+		}
 	}
 }

@@ -99,7 +99,7 @@ namespace TORLAFEN.API
 			var parts = OrderParts.None;
 			if (Account == null && AllocationBlock == null)
 				parts |= OrderParts.Account;
-			if (Contract == null)
+			if (Contract == null && CustomCompound == null)
 				parts |= OrderParts.Contract;
 			if (Side == Data.OrderSide.Undefined)
 				parts |= OrderParts.Side;

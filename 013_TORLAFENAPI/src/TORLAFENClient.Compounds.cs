@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using TORLAFEN.Protocol;
 
 namespace TORLAFEN.API
@@ -85,6 +87,62 @@ namespace TORLAFEN.API
 			if (baseContract == null)
 				return null;
 			return baseContract.ContinuousContractRule = new ContinuousContractRule(item.Rule != null ? item : baseContract.Item.ContinuousContractRule, baseContract);
+		}
+
+		/// <summary>The compound contracts the session asked the server to create, by their local ID, until it answers.</summary>
+		readonly Dictionary<int, Contract> pendingCompounds = new Dictionary<int, Contract>();
+
+		/// <summary>
+		/// The contract an order on a custom compound is placed on: the session's compound of the same
+		/// type and legs, else a new one under a local ID that the server is asked to create; its answer
+		/// gives the contract the server's ID (the order sent meanwhile names the local one).
+		/// </summary>
+		Contract CompoundContract(CustomCompound compound)
+		{
+			if (compound == null || compound.Legs.Count == 0)
+				return null;
+			// A leg's quantity is signed by its side (Data.CompoundLeg.Side).
+			List<Data.CompoundLeg> legs = compound.Legs.Select(l => new Data.CompoundLeg
+			{
+				ContractID = l.Contract.ID, ContractSymbol = l.Contract.Symbol, Quantity = l.Side.IsBuySide() ? l.Quantity : -l.Quantity
+			}).ToList();
+			Contract contract;
+			lock (pendingCompounds)
+			{
+				contract = Contracts.Concat(pendingCompounds.Values).FirstOrDefault(c => c.IsCompound && c.CompoundType == compound.CompoundType
+					&& c.Item.Compound.Legs != null && c.Item.Compound.Legs.Select(l => new { l.ContractID, l.Quantity }).SequenceEqual(legs.Select(l => new { l.ContractID, l.Quantity })));
+				if (contract != null)
+					return contract;
+				Contract first = compound.Legs[0].Contract;
+				var item = new Data.Contract
+				{
+					ID = NextLocalID(), Symbol = string.Join(" ", legs.Select(l => (l.Quantity > 0 ? "+" : "-") + l.ContractSymbol)),
+					BaseSymbol = first.BaseSymbol, BaseContractID = first.BaseContract.ID, CurrencyID = first.Item.CurrencyID,
+					TickSize = first.TickSize, ContractSize = first.ContractSize, ContractKind = Data.ContractKind.CustomCompound,
+					Compound = new Data.Compound { CompoundType = compound.CompoundType, BaseContractID = first.BaseContract.ID, Legs = legs },
+				};
+				contract = new Contract(item, first.BaseContract);
+				pendingCompounds[item.ID] = contract;
+			}
+			Send(new ClientRequest { Contracts = new ContractRequest { CreateContract = new ContractMessage.CreateContractRequest { RequestID = contract.ID, Contract = contract.Item } } });
+			return contract;
+		}
+
+		/// <summary>The server's answer to a compound the session asked for: the contract under the server's ID, or none when it refused the legs.</summary>
+		void ProcessCreatedContract(ContractMessage.CreateContractResponse response, bool? valid)
+		{
+			Contract contract;
+			lock (pendingCompounds)
+			{
+				if (!pendingCompounds.TryGetValue(response.RequestID, out contract))
+					return;
+				pendingCompounds.Remove(response.RequestID);
+			}
+			if (response.Contract == null || valid == false)
+				return;
+			contract.Replace(response.Contract);
+			if (Contracts[contract.ID] == null)
+				Contracts.Add(contract);
 		}
 	}
 }

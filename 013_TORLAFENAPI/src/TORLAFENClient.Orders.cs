@@ -134,12 +134,13 @@ namespace TORLAFEN.API
 		OrderRequest NewOrderRequest(OrderDraft draft, out Order order)
 		{
 			var account = draft.Account ?? WashAccount(draft.AllocationBlock);
+			var contract = draft.Contract ?? CompoundContract(draft.CustomCompound);
 			var data = new Data.Order
 			{
-				ID = NextLocalID(), AccountID = account.ID, ContractID = draft.Contract.ID,
+				ID = NextLocalID(), AccountID = account.ID, ContractID = contract.ID,
 				Side = draft.Side, Timestamp = DateTime.UtcNow
 			};
-			order = new Order(data, account, draft.Contract) { ExtData = draft.ExtData, AllocationBlock = draft.AllocationBlock };
+			order = new Order(data, account, contract) { ExtData = draft.ExtData, AllocationBlock = draft.AllocationBlock };
 			order.FromDraft(draft);
 			var version = new Version(order, draft.ToVersion(NextLocalID(), data.ID));
 			order.Versions.Add(version);

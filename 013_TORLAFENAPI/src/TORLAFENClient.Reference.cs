@@ -100,6 +100,8 @@ namespace TORLAFEN.API
 		{
 			if (response.SymbolLookup != null)
 				ProcessSymbolLookup(response.SymbolLookup);
+			if (response.CreateContract != null)
+				ProcessCreatedContract(response.CreateContract, response.IsCompoundValid);
 			if (response.BaseContract != null && BaseContracts[response.BaseContract.ID] == null)
 				BaseContracts.Add(new BaseContract(response.BaseContract));
 			if (response.Contracts != null)

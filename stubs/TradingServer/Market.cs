@@ -1,6 +1,6 @@
 // Stand-in for the trading server's market feed (it can't be had here): each contract's price
-// wanders deterministically from its starting price in the data file, one step a second, and a
-// timer tells the sessions when a price moved.
+// wanders deterministically from its starting price in the data file, one step a second (a custom
+// compound's with its legs), and a timer tells the sessions when a price moved.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -31,7 +31,7 @@ namespace TradingServer
 
 		public static Data.Contract Contract(int id)
 		{
-			return ServerData.Current.Contracts.Find(c => c.ID == id);
+			return ServerData.Current.Contracts.Find(c => c.ID == id) ?? CustomCompounds.Find(id);
 		}
 
 		public static double TickSize(int id)
@@ -48,6 +48,9 @@ namespace TradingServer
 
 		public static double PriceAt(int id, long step, double start, double tick)
 		{
+			Data.Contract compound = CustomCompounds.Find(id);
+			if (compound != null)
+				return CustomCompounds.PriceAt(compound, step);
 			double wander = 8 * Math.Sin(step / 29.0 + id) + 5 * Math.Sin(step / 7.3 + 2 * id) + 3 * Math.Sin(step / 131.0 + 3 * id);
 			return Math.Round(Math.Max(tick, start + Math.Round(wander) * tick), 8);
 		}
@@ -93,6 +96,7 @@ namespace TradingServer
 					moved.Add(contract.ID);
 				}
 			}
+			moved.AddRange(CustomCompounds.Having(moved));
 			var handler = PriceMoved;
 			if (handler != null) foreach (int id in moved) handler(id);
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the trading server's order handling (the real one can't be had here): takes new
-// orders, modifies and cancels, answers each with the command's result and the order's state,
+// orders (on its contracts or the custom compounds made for them), modifies and cancels, answers each with the command's result and the order's state,
 // and fills working orders at the market's prices (Market) when they are marketable.
 using System;
 using System.Collections.Generic;
@@ -196,17 +196,21 @@ namespace TradingServer
 			order.ID = OrderBook.NextID();
 			order.TicketNumber = order.ID.ToString();
 			order.Timestamp = now;
+			order.ContractID = ServerContractID(order.ContractID);
 			var version = r.Version;
 			version.ID = OrderBook.NextID();
 			version.OrderID = order.ID;
 			version.Timestamp = now;
-			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = held ? Wire.OrderState.Held : Wire.OrderState.Working };
-			OrderBook.Orders[order.ID] = taken;
+			// An order on a contract the server has not (a compound it refused) is rejected and not kept.
+			bool known = Market.Contract(order.ContractID) != null;
+			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = !known ? Wire.OrderState.Rejected : held ? Wire.OrderState.Held : Wire.OrderState.Working };
+			if (known)
+				OrderBook.Orders[order.ID] = taken;
 			taken.Report(reply, new OrderRequest
 			{
 				Order = order, ReplaceLocalID = localID, Version = version,
 				Command = Executed(r.Command, order.ID, version.ID),
-				State = NewState(order.ID, taken.State, null)
+				State = NewState(order.ID, taken.State, known ? null : "Unknown contract")
 			});
 			if (r.AllocBlock != null)
 				PlaceBlock(taken, r.AllocBlock, reply);

@@ -158,9 +158,12 @@ namespace TradingServer
 			return data;
 		}
 
-		/// <summary>The price the contract's market starts from.</summary>
+		/// <summary>The price the contract's market starts from (a custom compound's from its legs').</summary>
 		public double StartPrice(int contractId)
 		{
+			Contract compound = CustomCompounds.Find(contractId);
+			if (compound != null)
+				return CustomCompounds.StartPrice(compound);
 			return m_startPrices[contractId];
 		}
 

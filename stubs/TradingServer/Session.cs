@@ -104,6 +104,7 @@ namespace TradingServer
 				SnapshotChat(snapshot);
 				SnapshotAdmin(snapshot);
 				SnapshotPostAllocation(snapshot);
+				SnapshotCompounds(snapshot);
 				Send(new ClientResponse { InitializationResponse = snapshot });
 				return true;
 			}
@@ -147,9 +148,12 @@ namespace TradingServer
 			}
 		}
 
-		/// <summary>Contract requests: the contracts of a base contract, or a symbol lookup.</summary>
+		/// <summary>Contract requests: a compound to make, a rule, the contracts of a base contract, or a symbol lookup.</summary>
 		void HandleContracts(ContractRequest request)
 		{
+			if (request.CreateContract != null)
+				HandleCreateContract(request.CreateContract);
+			else
 			if (request.ContinuousContractRuleRequest != null)
 				HandleContractChange(request);
 			else
@@ -238,5 +242,6 @@ namespace TradingServer
 		partial void HandleContractChange(ContractRequest request);
 		partial void HandlePostAllocation(PostAllocationRequest request);
 		partial void SnapshotPostAllocation(APIData snapshot);
+		partial void SnapshotCompounds(APIData snapshot);
 	}
 }
