@@ -1,6 +1,7 @@
 // Stand-in for the trading server's order handling (the real one can't be had here): takes new
-// orders (on its contracts or the custom compounds made for them), modifies and cancels, answers each with the command's result and the order's state,
-// and fills working orders at the market's prices (Market) when they are marketable.
+// orders (on its contracts or the custom compounds made for them), modifies and cancels, answers
+// each with the command's result and the order's state, and fills working orders at the market's
+// prices (Market) when they are marketable.
 using System;
 using System.Collections.Generic;
 using TORLAFEN.Protocol;
