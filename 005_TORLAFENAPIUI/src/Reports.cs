@@ -174,7 +174,8 @@ namespace TORLAFEN.API.UI
             }
             // AllAccountsByDefault leaves the account unset, so the report covers all accounts.
             bool accountSelected = reportParams.SelectAccount && report.SelectSingleNode("ShowFor/Conditions[contains(text(), \"AllAccountsByDefault\")]") == null;
-            reportParams.SelectedAccount = accountSelected ? SelectedAccount.Value.Any.Account : null;
+            // No account is selected after log-on until the user picks one: the dialog then starts at all accounts.
+            reportParams.SelectedAccount = accountSelected && SelectedAccount.Value != null ? SelectedAccount.Value.Any.Account : null;
 
             // Each export button shows only if that format element appears anywhere under the
             // report.

@@ -1,7 +1,7 @@
 // Stand-in for the maker's web servers (the update manager, the SIP usage and error-report service,
-// Autochartist and the performance analysis; the real ones can't be had here): one HTTP listener on
-// 127.0.0.1 that answers their SOAP operations from WebServices.xml beside it and serves the installers in
-// files/.
+// Autochartist, the performance analysis and the report page; the real ones can't be had here): one HTTP
+// listener on 127.0.0.1 that answers their SOAP operations and the report page's form from WebServices.xml
+// beside it and serves the installers in files/.
 using System;
 using System.Threading;
 
@@ -20,6 +20,7 @@ namespace WebServices
 			Console.WriteLine("  SIP:          {0}SIP/SIPService.asmx", server.BaseUrl);
 			Console.WriteLine("  Autochartist: {0}Autochartist/AutochartistService.svc", server.BaseUrl);
 			Console.WriteLine("  performance:  {0}PerformanceAnalyze/PerformanceAnalyzeService.svc", server.BaseUrl);
+			Console.WriteLine("  reports:      {0}Reports/Report.aspx", server.BaseUrl);
 			Thread.Sleep(Timeout.Infinite);
 			return 0;
 		}

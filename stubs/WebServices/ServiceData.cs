@@ -1,6 +1,6 @@
 // Stand-in for the maker's web servers: their database, read from WebServices.xml beside the program (the
 // versions of the program and of each plugin with their release notes and installers, the activity
-// monitor's parameters, chart patterns, the fills the performance analysis is computed from), and
+// monitor's parameters, chart patterns, the fills the performance analysis and the reports are computed from), and
 // what the program posts to it (activity, error reports), kept in memory and in posted/.
 using System;
 using System.Collections.Generic;
@@ -55,6 +55,8 @@ namespace WebServices
 		public double ContractSize;
 		public int CurrencyID;
 		public string Currency;
+		/// <summary>The ticket of the order the fill is of; 0 when the data names none.</summary>
+		public int Ticket;
 	}
 
 	public class ErrorReport
@@ -77,6 +79,8 @@ namespace WebServices
 		public readonly Dictionary<int, double> InitialLiquidity = new Dictionary<int, double>();
 		/// <summary>The users the services know, by name, with their passwords.</summary>
 		public readonly Dictionary<string, string> Users = new Dictionary<string, string>();
+		/// <summary>The base contracts' symbols, by id, as the reports filter on them.</summary>
+		public readonly Dictionary<int, string> BaseSymbols = new Dictionary<int, string>();
 		public XElement ActivityMonitor;
 		public string FilesFolder;
 		public string PostedFolder;
@@ -144,9 +148,12 @@ namespace WebServices
 					TickSize = (double)e.Attribute("tickSize"),
 					ContractSize = (double)e.Attribute("contractSize"),
 					CurrencyID = (int)e.Attribute("currencyID"),
-					Currency = (string)e.Attribute("currency")
+					Currency = (string)e.Attribute("currency"),
+					Ticket = (int?)e.Attribute("ticket") ?? 0
 				});
 			}
+			foreach (XElement e in root.Elements("baseContract"))
+				data.BaseSymbols[(int)e.Attribute("id")] = (string)e.Attribute("symbol");
 			Current = data;
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the maker's web servers: the HTTP side. POSTs are SOAP 1.1 calls, dispatched by the
-// operation's element name; GET /files/<name> downloads an installer.
+// operation's element name, but for the report page's form (ReportPage.cs); GET /files/<name> downloads
+// an installer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +84,8 @@ namespace WebServices
 			{
 				if (context.Request.HttpMethod == "GET")
 					ServeFile(context);
+				else if (context.Request.Url.AbsolutePath.EndsWith(ReportPage.Path, StringComparison.OrdinalIgnoreCase))
+					ReportPage.Serve(context);
 				else
 					ServeSoap(context);
 			}

@@ -618,5 +618,57 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        [Fact]
+        public void AReportChosenFromTheMenuOpensWithThePageServedForItsAccount()
+        {
+            Assert.NotNull(TestWebServer.Url);
+            TORLAFENClient client = TestServer.LogOn();
+            ReportDialog dialog = null;
+            string file = null;
+            try
+            {
+                // As the main window joins them: the menu follows the hub's account and order.
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]);
+                var reports = new Reports { SelectedAccount = Hub.Instance.SelectedAccount, SelectedOrder = Hub.Instance.SelectedOrder };
+                reports.LoadResource();
+                var menu = new ToolStripMenuItem("Reports");
+                reports.Assign(menu, 0);
+                using (var form = new Form())
+                {
+                    var strip = new MenuStrip();
+                    strip.Items.Add(menu);
+                    form.Controls.Add(strip);
+                    form.Show();
+                    menu.ShowDropDown();
+                    menu.HideDropDown();
+                }
+                ((ToolStripMenuItem)menu.DropDownItems.Find("miGroupReport_Account", false)[0]).DropDownItems[0].PerformClick();
+                foreach (Form form in Application.OpenForms)
+                    dialog = form as ReportDialog ?? dialog;
+                Assert.True(dialog != null, "choosing Daily Statement opened no report dialog");
+
+                foreach (Control button in dialog.Controls[dialog.Controls.Count - 2].Controls)
+                    if (button.Text == "CSV")
+                        ((Button)button).PerformClick();
+                var download = (TORLAFEN.API.UI.Controls.DownloadTSButton)((StatusStrip)dialog.Controls[dialog.Controls.Count - 1]).Items[0];
+                Assert.True(PumpUntil(() => download.DropDownItems.Count > 1), "the report was not downloaded: " + download.Text);
+                file = download.FileName;
+                string report = System.IO.File.ReadAllText(file);
+                // The account's last trade date: its ES round turn made 650, its CL trades lost 300.
+                Assert.Contains("Daily Statement", report);
+                Assert.Contains("Account: " + client.Accounts["DEMO1"].ID, report);
+                Assert.Contains(",ESZ5,-2,5006.50,4.00,650.00", report);
+                Assert.Contains(",CLZ5,2,75.55,4.00,-300.00", report);
+            }
+            finally
+            {
+                dialog?.Close();
+                if (file != null && System.IO.File.Exists(file))
+                    System.IO.File.Delete(file);
+                Hub.Instance.SelectedAccount.Value = null;
+                client.Disconnect();
+            }
+        }
     }
 }
