@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.Alerts;
 using TORLAFEN.API.UI.DailyLossLimit;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.Data;
@@ -667,6 +668,40 @@ namespace TORLAFEN.Tests
                 if (file != null && System.IO.File.Exists(file))
                     System.IO.File.Delete(file);
                 Hub.Instance.SelectedAccount.Value = null;
+                client.Disconnect();
+            }
+        }
+    
+
+        [Fact]
+        public void ASoundSetInTheSoundAlertsManagerIsTheOneItsEventKeeps()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            string wav = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fill-alert.wav");
+            try
+            {
+                System.IO.File.WriteAllBytes(wav, new byte[44]);
+                var presentations = new AlertPresentations();
+                presentations.Default();
+                var levels = (PresentationLevel[])Enum.GetValues(typeof(PresentationLevel));
+                // As the main window's Sound Alerts action opens it.
+                using (var dialog = new SoundAlertsManager(presentations, new NoFilter<AlertPresentation>(), System.Linq.Enumerable.Distinct(levels), null))
+                {
+                    dialog.Show();
+                    Application.DoEvents();
+                    var list = (AlertPresentationListView)dialog.Controls.Find("lvAlerts", true)[0];
+                    foreach (AlertPresentationDetail row in list.List)
+                        if (row.EventType == EventType.FillReceived)
+                            list.SelectedObject = row;
+                    dialog.Controls.Find("cbSound", true)[0].Text = wav;
+                    ((Button)dialog.Controls.Find("btnOK", true)[0]).PerformClick();
+                }
+                Assert.Equal(wav, presentations[EventType.FillReceived].Sound);
+                Assert.Equal("<default>", presentations[EventType.OrderRejected].Sound);
+            }
+            finally
+            {
+                System.IO.File.Delete(wav);
                 client.Disconnect();
             }
         }

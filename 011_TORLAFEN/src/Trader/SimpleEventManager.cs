@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.Alerts;
@@ -9,7 +11,7 @@ namespace TORLAFEN.Trader
     /// <summary>
     /// Presents the trading events as the user's alert settings (Trading > Confirmations and
     /// notifications, sound alerts) say: the event's sound, and a message when its level asks
-    /// for one. Fills, rejected orders and failed modifications or cancellations.
+    /// for one. Fills, rejected orders, failed modifications or cancellations, and price alerts.
     /// </summary>
     internal class SimpleEventManager
     {
@@ -20,21 +22,22 @@ namespace TORLAFEN.Trader
             _presentations = presentations;
             TORLAFENClient client = TORLAFENClient.Global;
             client.OnOrderFilled += (order, fill) =>
-                Present(EventType.FillReceived, "Fill received: {0} {1} @ {2} ({3})", order.Side, fill.Quantity, fill.Price, Describe(order));
+                Present(EventType.FillReceived, order, "Fill received: {0} {1} @ {2} ({3})", order.Side, fill.Quantity, fill.Price, Describe(order));
             client.OnOrderStateChanged += (order, oldState) =>
             {
                 if (order.CurrentState == Data.OrderState.Rejected && oldState != Data.OrderState.Rejected)
-                    Present(EventType.OrderRejected, "Order rejected: {0}", Describe(order));
+                    Present(EventType.OrderRejected, order, "Order rejected: {0}", Describe(order));
             };
             client.OnCommandUpdated += (order, command) =>
             {
                 if (command.State != Data.CommandState.Failed)
                     return;
                 if (command.Type == Data.CommandType.Modify)
-                    Present(EventType.ModifyFailed, "Modify failed: {0} {1}", Describe(order), command.ResultComments);
+                    Present(EventType.ModifyFailed, order, "Modify failed: {0} {1}", Describe(order), command.ResultComments);
                 else if (command.Type == Data.CommandType.Cancel)
-                    Present(EventType.CancelFailed, "Cancel failed: {0} {1}", Describe(order), command.ResultComments);
+                    Present(EventType.CancelFailed, order, "Cancel failed: {0} {1}", Describe(order), command.ResultComments);
             };
+            Global.GlobalConfig.PriceAlerts.AlertFired += (message, eventType) => Present(eventType, null, "{0}", message);
         }
 
         private static string Describe(Order order)
@@ -42,16 +45,21 @@ namespace TORLAFEN.Trader
             return order.Account != null ? order + " " + order.Account.Spec : order.ToString();
         }
 
-        private void Present(EventType eventType, string format, params object[] args)
+        /// <summary>
+        /// The event's settings that match its text, the time and its order (the extra filters
+        /// first) say how: not at all, their sound, or a message that plays their sound, looped
+        /// while it shows when they say so.
+        /// </summary>
+        private void Present(EventType eventType, Order subject, string format, params object[] args)
         {
-            AlertPresentation presentation = _presentations[eventType];
-            if (presentation == null)
+            string message = Resources.Localize(format, args);
+            AlertConfig config = _presentations[eventType].GetPriorityConfigs().FirstOrDefault(c => c.IsMatch(message, DateTime.Now, subject, eventType));
+            if (config == null || config.Level == PresentationLevel.NoPresentation)
                 return;
-            string sound = presentation.Sound;
-            if (!string.IsNullOrEmpty(sound) && sound != "<none>")
-                Sound.Play(sound, false);
-            if (presentation.Level == PresentationLevel.PopupMessage || presentation.Level == PresentationLevel.StandaloneAlertBox)
-                MessageDialog.AlertModelessLocalized(UIGlobal.MainForm, format, args);
+            if (config.Level == PresentationLevel.PopupMessage || config.Level == PresentationLevel.StandaloneAlertBox)
+                MessageDialog.AlertModeless(UIGlobal.MainForm, message, null, null, config.Sound, config.LoopSound);
+            else
+                Sound.Play(config.Sound, false);
         }
     }
 }
