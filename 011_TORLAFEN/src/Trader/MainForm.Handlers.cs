@@ -129,7 +129,7 @@ namespace TORLAFEN.Trader
 
         private void actCompoundOrder_Click(object sender, EventArgs e)
         {
-            OpenPanel(typeof(CompoundOrderPanel));
+            OpenTicket(UITicketType.Complex);
         }
 
         /// <summary>
@@ -137,7 +137,16 @@ namespace TORLAFEN.Trader
         /// </summary>
         private void actOptionsOrder_Click(object sender, EventArgs e)
         {
-            OpenPanel(typeof(CustomCompoundOrderPanel));
+            OpenTicket(UITicketType.UDS);
+        }
+
+        /// <summary>
+        /// The strategy tickets live in the order entry, whose type list gives them their strategy
+        /// and account: a new order entry shows the ticket, as for a populated spread draft.
+        /// </summary>
+        private void OpenTicket(UITicketType ticketType)
+        {
+            ((OrderEntry)OpenPanel(typeof(OrderEntry))).SetActiveTicket(AssetPolicyType.Futures, ticketType);
         }
 
         private void actOSMOrder_Click(object sender, EventArgs e)
