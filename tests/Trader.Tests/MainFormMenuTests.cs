@@ -65,8 +65,8 @@ namespace TORLAFEN.Tests
 			{ "actTurboOrder", typeof(TurboOrderPanel) },
 			{ "actOCOOrder", typeof(OCOOrderPanel) },
 			{ "actOSOOrder", typeof(OSOOrderPanel) },
-			{ "actCompoundOrder", typeof(CompoundOrderPanel) },
-			{ "actOptionsOrder", typeof(CustomCompoundOrderPanel) },
+			{ "actCompoundOrder", typeof(OrderEntry) },
+			{ "actOptionsOrder", typeof(OrderEntry) },
 			{ "actOSMOrder", typeof(OSMOrderPanel) },
 			{ "actRepeatingOrder", typeof(RepeatingOrderPanel) },
 			{ "actDealPair", typeof(DealWidgetPanel) },
@@ -245,6 +245,48 @@ namespace TORLAFEN.Tests
 		private static string[] PanelTypes()
 		{
 			return ViewManager.Manager.GetPanels().Where(p => !p.IsDisposed && p.FindForm() != null && !p.FindForm().IsDisposed).Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
+		}
+
+		private static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true).Single();
+		}
+
+		/// <summary>
+		/// The options order action opens an order entry on the strategy ticket: a strategy picked in
+		/// its type list and the legs entered make a spread that the server takes.
+		/// </summary>
+		[Fact]
+		public void TheOptionsOrderActionSendsASpread()
+		{
+			TORLAFENClient client = TORLAFENClient.Global;
+			Global.GlobalConfig.Alerts.ConfirmationOrder = Global.GlobalConfig.Alerts.ConfirmationCustomCompoundOrder = false;
+			client.SymbolLookup("ESOZ5C4950");
+			client.SymbolLookup("ESOZ5C5000");
+			Assert.True(WaitFor(() => client.Contracts["ESOZ5C4950"] != null && client.Contracts["ESOZ5C5000"] != null), "no options");
+			Run(_form, "actOptionsOrder");
+			OrderEntry entry = ViewManager.Manager.GetPanels<OrderEntry>().Last();
+			entry.TicketType = new ExtUITicketType { TicketType = UITicketType.UDS, Property = "BullCallSpread" };
+			Application.DoEvents();
+			var transmit = Find<Button>(entry, "btTransmit");
+			Control ticket = transmit;
+			while (!(ticket is CustomCompoundOrderPanel))
+				ticket = ticket.Parent;
+			Find<TORLAFEN.API.UI.Controls.AccountSelector>(ticket, "accountSelector").AccountOrBlock = new BRIRETO.CommLib.Maybe<IAccountOrBlock>(new AccountOrBlock(client.Accounts["DEMO1"]));
+			Find<CheckBox>(ticket, "cbSuggestFirstContract").Checked = false;
+			Find<TORLAFEN.API.UI.Controls.OrderTypeCombo>(ticket, "orderTypeCombo").SelectedValue = TORLAFEN.Data.OrderType.Limit;
+			// Far below the spread's price, so that it stays working.
+			Find<TORLAFEN.API.UI.Controls.PriceEditBox>(ticket, "pedLimit").Price = 0.25;
+			Find<TORLAFEN.API.UI.Controls.ContractLookup>(ticket, "contractLookup1").SelectedValue = client.Contracts["ESOZ5C4950"];
+			Find<TORLAFEN.API.UI.Controls.ContractLookup>(ticket, "contractLookup2").SelectedValue = client.Contracts["ESOZ5C5000"];
+			Assert.True(WaitFor(() => transmit.Enabled), "the spread cannot be sent");
+			transmit.PerformClick();
+			Order order = null;
+			Assert.True(WaitFor(() => (order = client.Orders.FirstOrDefault(o => o.Contract.IsCompound && !o.IsFinalState)) != null && order.CurrentState == TORLAFEN.Data.OrderState.Working), "the spread's order is not working");
+			Assert.Equal(TORLAFEN.Data.CompoundType.BullCallSpread, order.Contract.CompoundType);
+			client.CancelOrder(order);
+			Assert.True(WaitFor(() => order.CurrentState == TORLAFEN.Data.OrderState.Cancelled), "not cancelled");
+			Run(_form, "actNewWorkspace");
 		}
 	}
 }
