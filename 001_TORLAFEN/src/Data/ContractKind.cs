@@ -62,8 +62,9 @@ namespace TORLAFEN.Data {
 		CFDIndex					= 19,
 		FutureStrategy				= 20,
 		FutureStrip					= 21,
-		// ... and compound kinds that only the compound order panel lists.
-		CompoundCondition			= 0x107,
+		// ... and compound kinds that only the compound order panel lists; it offers the kinds from
+		// CompoundCondition up, so that one is the first compound kind.
+		CompoundCondition			= GenericCompound,
 		CompoundPosition			= 0x108,
 		CompoundRatio				= 0x109,
 		Straddle					= 0x10A,

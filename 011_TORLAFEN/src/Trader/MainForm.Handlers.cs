@@ -119,12 +119,12 @@ namespace TORLAFEN.Trader
 
         private void actOCOOrder_Click(object sender, EventArgs e)
         {
-            OpenPanel(typeof(OCOOrderPanel));
+            OpenTicket(UITicketType.OCO);
         }
 
         private void actOSOOrder_Click(object sender, EventArgs e)
         {
-            OpenPanel(typeof(OSOOrderPanel));
+            OpenTicket(UITicketType.OSO);
         }
 
         private void actCompoundOrder_Click(object sender, EventArgs e)
@@ -141,7 +141,7 @@ namespace TORLAFEN.Trader
         }
 
         /// <summary>
-        /// The strategy tickets live in the order entry, whose type list gives them their strategy
+        /// The OCO, OSO and strategy tickets live in the order entry, whose type list gives them their strategy
         /// and account: a new order entry shows the ticket, as for a populated spread draft.
         /// </summary>
         private void OpenTicket(UITicketType ticketType)
