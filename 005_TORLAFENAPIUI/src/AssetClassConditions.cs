@@ -726,6 +726,8 @@ namespace TORLAFEN.API.UI {
 					yield return ContractKind.Spread;
 					yield return ContractKind.Spread | ContractKind.FuturesOption;
 					yield return ContractKind.FutomSpread;
+					// GetPolicy(ContractKind) gives equity options this policy (its default case).
+					yield return ContractKind.EquityOption;
 				}
 			}
 
