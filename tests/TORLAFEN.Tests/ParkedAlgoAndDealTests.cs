@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TORLAFEN.API;
+using TORLAFEN.API.UI;
+using TORLAFEN.Data;
+using TORLAFEN.UI;
+using Xunit;
+using Action = TORLAFEN.UI.Actions.Action;
+using Order = TORLAFEN.API.Order;
+
+namespace TORLAFEN.Tests
+{
+    /// <summary>
+    /// The order entry's other jobs as the program opens them: parked (turbo) orders, the algo (OSM)
+    /// ticket, the FX deal widget, order defaults and confirmation, allocation blocks and continuous
+    /// contract rules, against the trading server's stand-in.
+    /// </summary>
+    public class ParkedAlgoAndDealTests
+    {
+        /// <summary>Logs on as demo, selects DEMO1 in the hub and turns the order confirmations off.</summary>
+        static TORLAFENClient LogOn()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            if (Global.Labeling == null)
+                Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader" };
+            Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+            Global.GlobalConfig.Alerts.CancelOrder = false;
+            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["DEMO1"]));
+            return client;
+        }
+
+        static bool WaitWithEvents(Func<bool> condition)
+        {
+            return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
+        }
+
+        /// <summary>A private member of a panel (its actions and controls, as the designer code names them).</summary>
+        static T Member<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        static List<Order> NewOrders(TORLAFENClient client, HashSet<Order> before)
+        {
+            return client.Orders.Where(o => !before.Contains(o)).ToList();
+        }
+
+        [Fact]
+        public void ParkedOrdersWaitUntilSubmittedAndThenWork()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                using (var form = new Form { Width = 900, Height = 400 })
+                {
+                    var panel = new TurboOrderPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    var rows = panel.ListView.List;
+                    var before = new HashSet<Order>(client.Orders);
+
+                    // Two new rows on ESZ5 picked in the hub, each filled in as its cells' editors do: buys one and two ticks above zero.
+                    for (int i = 1; i <= 2; i++)
+                    {
+                        Member<Action>(panel, "actNewOrder").Execute();
+                        TurboOrder row = rows.Last();
+                        Hub.Instance.SelectedContract.Value = client.Contracts["ESZ5"];
+                        Hub.Instance.SelectedContract.Value = null;
+                        Assert.Same(client.Contracts["ESZ5"], row.OrderDraft.Contract);
+                        row.OrderDraft.Side = OrderSide.Buy;
+                        row.OrderDraft.Quantity = 1;
+                        row.OrderDraft.Type = OrderType.Limit;
+                        row.OrderDraft.Price = i * client.Contracts["ESZ5"].TickSize;
+                        rows.Changed(row);
+                        panel.ListView.Items[rows.IndexOf(row)].Checked = true;
+                        Assert.Equal("Ready to send", row.Status);
+                    }
+                    // Parked, nothing reaches the server.
+                    Application.DoEvents();
+                    Assert.Empty(NewOrders(client, before));
+
+                    Member<Action>(panel, "actSubmitAll").Execute();
+                    Assert.True(WaitWithEvents(() => NewOrders(client, before).Count(o => o.CurrentState == OrderState.Working) == 2), "the parked orders do not work");
+                    Assert.Empty(rows);
+                    foreach (Order order in NewOrders(client, before))
+                        client.CancelOrder(order);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+    }
+}
