@@ -95,5 +95,50 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        [Fact]
+        public void TheAlgoTicketListsTheServersAlgosAndSendsOneWithItsParameters()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                using (var form = new Form { Width = 900, Height = 600 })
+                {
+                    var panel = new TORLAFEN.API.UI.Panels.OSMOrderPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+
+                    // The server's two algos (data.xml) are listed; PriceTracker is picked and its Offset set in the grid.
+                    var editor = Member<TORLAFEN.API.UI.Controls.OSMParamsEditor>(panel, "osmParamsEditor");
+                    var algos = Member<ComboBox>(editor, "osmAlgoList");
+                    Assert.True(WaitWithEvents(() => algos.Items.Count == 2), "the algos are not listed");
+                    algos.SelectedItem = algos.Items.Cast<TORLAFEN.API.OSM.Info.IAlgo>().Single(a => a.AlgoName == "PriceTracker");
+                    object parameters = Member<System.Windows.Forms.PropertyGrid>(editor, "osmParams").SelectedObject;
+                    System.ComponentModel.TypeDescriptor.GetProperties(parameters)["Offset"].SetValue(parameters, 3);
+
+                    // The contract picked in the hub, a side, a quantity and a limit far below the market.
+                    Hub.Instance.SelectedContract.Value = client.Contracts["ESZ5"];
+                    var ticket = Member<System.Collections.IList>(panel, "tickets")[0];
+                    Member<RadioButton>(ticket, "rbBuy").Checked = true;
+                    Member<TORLAFEN.API.UI.Controls.QuantityEditor>(ticket, "qtyCombo").Value = 2;
+                    Member<TORLAFEN.API.UI.Controls.PriceEditBox>(ticket, "priceEditBox").Price = client.Contracts["ESZ5"].TickSize;
+                    var before = new HashSet<Order>(client.Orders);
+                    Member<Action>(panel, "actTransmit").Execute();
+
+                    Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.CurrentState == OrderState.Working)), "no algo order works");
+                    Order order = NewOrders(client, before).Single();
+                    var algoOrder = (TORLAFEN.API.OSM.RootOrder)order.ExtData;
+                    Assert.Equal("PriceTracker", algoOrder.AlgoName);
+                    Assert.Equal(3, algoOrder.AlgoParams["Offset"].IntValue);
+                    Assert.Equal(2, order.Quantity);
+                    client.CancelOrder(order);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
     }
 }
