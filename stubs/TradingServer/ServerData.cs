@@ -187,7 +187,7 @@ namespace TradingServer
 				Routes = Routes,
 				PitGroups = PitGroups,
 				PitRoutes = PitRoutes,
-				// Options and equities come on request (a lookup, or their base contract's contracts), as from the real server.
+				// Options, equities and FX pairs come on request (a lookup, or their base contract's contracts), as from the real server.
 				BaseContracts = BaseContracts.Where(b => !OnRequest(b.ContractKind)).ToList(),
 				Contracts = Contracts.Where(c => !OnRequest(c.ContractKind)).ToList(),
 				Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList(),
@@ -199,7 +199,7 @@ namespace TradingServer
 
 		static bool OnRequest(ContractKind kind)
 		{
-			return kind == ContractKind.Option || kind == ContractKind.EquityOption || kind == ContractKind.Equity;
+			return kind == ContractKind.Option || kind == ContractKind.EquityOption || kind == ContractKind.Equity || kind == ContractKind.Forex;
 		}
 
 		static string Str(XElement e, string name)

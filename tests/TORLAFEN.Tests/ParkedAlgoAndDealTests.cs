@@ -140,5 +140,56 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        [Fact]
+        public void TheDealWidgetShowsAPairsBidAndAskAndDealsAtThem()
+        {
+            // As in the program, the client is made on the window thread and raises its events there; the FX trader's account.
+            System.Threading.SynchronizationContext previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var client = new TORLAFENClient();
+            bool loggedOn = false;
+            client.OnLoginComplete += () => loggedOn = true;
+            client.Connect("127.0.0.1", TestServer.Port, "fx", "fx");
+            Assert.True(WaitWithEvents(() => loggedOn), "no log-on");
+            Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["FX1"]));
+            try
+            {
+                // The pair as the Deal Pair menu finds it (a symbol lookup), in a widget as DealWidgetPanel.Execute makes it.
+                client.SymbolLookup("EUR/USD");
+                Assert.True(WaitWithEvents(() => client.Contracts["EUR/USD"] != null), "the pair is not found");
+                TORLAFEN.API.Contract pair = client.Contracts["EUR/USD"];
+                using (var form = new Form { Width = 400, Height = 300 })
+                {
+                    var panel = new DealWidgetPanel { Dock = DockStyle.Fill, Widget = new TORLAFEN.API.UI.Controls.DealWidget.DealWidget { Contract = pair } };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    var buy = Member<TORLAFEN.API.UI.Controls.DealWidget.PriceButton>(panel.Widget, "btBuy");
+                    var sell = Member<TORLAFEN.API.UI.Controls.DealWidget.PriceButton>(panel.Widget, "btSell");
+                    Assert.True(WaitWithEvents(() => pair.CurrentPrice != null && buy.PriceText == pair.PriceToString(pair.CurrentPrice.AskPrice)
+                        && sell.PriceText == pair.PriceToString(pair.CurrentPrice.BidPrice)), "the buttons do not show the ask and bid");
+
+                    // A click on Buy buys at the ask, one on Sell sells at the bid: both deal at once.
+                    MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+                    foreach (var button in new[] { buy, sell })
+                    {
+                        var before = new HashSet<Order>(client.Orders);
+                        click.Invoke(button, new object[] { EventArgs.Empty });
+                        Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.IsFilled)), "no deal");
+                        Order order = NewOrders(client, before).Single();
+                        Assert.Equal(button == buy ? OrderSide.Buy : OrderSide.Sell, order.Side);
+                        Assert.Equal(OrderType.Limit, order.Type);
+                        Assert.Same(pair, order.Contract);
+                    }
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+                System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
     }
 }

@@ -1147,7 +1147,8 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
         /// <summary>
         /// Builds the list with the main order first, then any bracket legs. A single order goes
         /// out on its own. With legs, the whole set is shown for confirmation, and only if that is
-        /// accepted is the main order sent linked to its legs. Nothing is sent when GTX is true.
+        /// accepted is the main order sent linked to its legs. GTX pairs (Forex, Metal) are sent too:
+        /// their drafts carry the GTX data GetDraft sets.
         /// </summary>
         public void SendOrder(OrderDraft draft, OrderDraft[] legs = null)
         {
@@ -1156,7 +1157,6 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             {
                 drafts.AddRange(legs);
             }
-            if (!GTX)
             {
                 if (drafts.Count < 2)
                 {
