@@ -109,19 +109,21 @@ namespace TORLAFEN.Tests
                     form.Show();
                     panel.CheckShowStatus();
 
-                    // The server's two algos (data.xml) are listed; PriceTracker is picked and its Offset set in the grid.
+                    // The server's two algos (data.xml) are listed, the first picked: TimeSlicer, whose Slices is set in the grid.
                     var editor = Member<TORLAFEN.API.UI.Controls.OSMParamsEditor>(panel, "osmParamsEditor");
                     var algos = Member<ComboBox>(editor, "osmAlgoList");
                     Assert.True(WaitWithEvents(() => algos.Items.Count == 2), "the algos are not listed");
-                    algos.SelectedItem = algos.Items.Cast<TORLAFEN.API.OSM.Info.IAlgo>().Single(a => a.AlgoName == "PriceTracker");
+                    Assert.Equal(new[] { "PriceTracker", "TimeSlicer" }, algos.Items.Cast<TORLAFEN.API.OSM.Info.IAlgo>().Select(a => a.AlgoName).OrderBy(n => n));
+                    Assert.Equal("TimeSlicer", editor.SelectedAlgo.AlgoName);
                     object parameters = Member<System.Windows.Forms.PropertyGrid>(editor, "osmParams").SelectedObject;
-                    System.ComponentModel.TypeDescriptor.GetProperties(parameters)["Offset"].SetValue(parameters, 3);
+                    System.ComponentModel.TypeDescriptor.GetProperties(parameters)["Slices"].SetValue(parameters, 4);
 
                     // The contract picked in the hub, a side, a quantity and a limit far below the market.
                     Hub.Instance.SelectedContract.Value = client.Contracts["ESZ5"];
                     var ticket = Member<System.Collections.IList>(panel, "tickets")[0];
                     Member<RadioButton>(ticket, "rbBuy").Checked = true;
                     Member<TORLAFEN.API.UI.Controls.QuantityEditor>(ticket, "qtyCombo").Value = 2;
+                    Member<TORLAFEN.API.UI.Controls.OrderTypeCombo>(ticket, "orderTypeCombo").SelectedValue = OrderType.Limit;
                     Member<TORLAFEN.API.UI.Controls.PriceEditBox>(ticket, "priceEditBox").Price = client.Contracts["ESZ5"].TickSize;
                     var before = new HashSet<Order>(client.Orders);
                     Member<Action>(panel, "actTransmit").Execute();
@@ -129,8 +131,9 @@ namespace TORLAFEN.Tests
                     Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.CurrentState == OrderState.Working)), "no algo order works");
                     Order order = NewOrders(client, before).Single();
                     var algoOrder = (TORLAFEN.API.OSM.RootOrder)order.ExtData;
-                    Assert.Equal("PriceTracker", algoOrder.AlgoName);
-                    Assert.Equal(3, algoOrder.AlgoParams["Offset"].IntValue);
+                    Assert.Equal("TimeSlicer", algoOrder.AlgoName);
+                    Assert.Equal(4, algoOrder.AlgoParams["Slices"].IntValue);
+                    Assert.Equal(OrderType.Limit, order.Type);
                     Assert.Equal(2, order.Quantity);
                     client.CancelOrder(order);
                 }
@@ -171,17 +174,19 @@ namespace TORLAFEN.Tests
                     Assert.True(WaitWithEvents(() => pair.CurrentPrice != null && buy.PriceText == pair.PriceToString(pair.CurrentPrice.AskPrice)
                         && sell.PriceText == pair.PriceToString(pair.CurrentPrice.BidPrice)), "the buttons do not show the ask and bid");
 
-                    // A click on Buy buys at the ask, one on Sell sells at the bid: both deal at once.
+                    // A click on Buy sends a limit at the ask, one on Sell a limit at the bid (they fill unless the market has just moved).
                     MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
                     foreach (var button in new[] { buy, sell })
                     {
                         var before = new HashSet<Order>(client.Orders);
                         click.Invoke(button, new object[] { EventArgs.Empty });
-                        Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.IsFilled)), "no deal");
+                        Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.IsFilled || o.CurrentState == OrderState.Working)), "no deal");
                         Order order = NewOrders(client, before).Single();
                         Assert.Equal(button == buy ? OrderSide.Buy : OrderSide.Sell, order.Side);
                         Assert.Equal(OrderType.Limit, order.Type);
                         Assert.Same(pair, order.Contract);
+                        if (!order.IsFilled)
+                            client.CancelOrder(order);
                     }
                 }
             }
@@ -189,6 +194,73 @@ namespace TORLAFEN.Tests
             {
                 client.Disconnect();
                 System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        /// <summary>Answers the next order confirmation dialog with the given button, and tells what it showed.</summary>
+        static System.Windows.Forms.Timer AnswerConfirmation(DialogResult answer, List<string> shown)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var dialog in Application.OpenForms.OfType<TORLAFEN.API.UI.Dialogs.OrderConfirmationDialog>().ToList())
+                {
+                    shown.Add(dialog.Text);
+                    dialog.DialogResult = answer;
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void OrderDefaultsFillANewTicketAndTheConfirmationComesBeforeSending()
+        {
+            TORLAFENClient client = LogOn();
+            // As the settings hold it: the futures default, a sell limit of 3 CLZ5.
+            var defaults = new OrderDefault { UIAssetClass = AssetPolicyType.Futures, Symbol = "CLZ5", Side = OrderSide.Sell, Type = OrderType.Limit, Qty = 3 };
+            Global.GlobalConfig.OrderDefaults.Insert(0, defaults);
+            try
+            {
+                using (var form = new Form())
+                {
+                    var panel = new AbbreviatedOrderPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    panel.SetUIAssetClass(AssetPolicyType.Futures);
+                    // Shown, the new ticket starts from the defaults.
+                    form.Show();
+                    panel.CheckShowStatus();
+                    OrderDraft draft = panel.Ticket.GetDraft();
+                    Assert.Same(client.Contracts["CLZ5"], draft.Contract);
+                    Assert.Equal(OrderSide.Sell, draft.Side);
+                    Assert.Equal(OrderType.Limit, draft.Type);
+                    Assert.Equal(3, draft.Quantity);
+
+                    // A sell far above the market, with the confirmation on: cancelled, nothing is sent; confirmed, it works.
+                    draft.Price = 1000;
+                    panel.ShowOrderDraft(draft);
+                    Global.GlobalConfig.Alerts.ConfirmationOrder = true;
+                    var shown = new List<string>();
+                    var before = new HashSet<Order>(client.Orders);
+                    using (AnswerConfirmation(DialogResult.Cancel, shown))
+                        Assert.Null(panel.Send());
+                    Assert.Single(shown);
+                    Assert.Empty(NewOrders(client, before));
+                    Order order;
+                    using (AnswerConfirmation(DialogResult.OK, shown))
+                        order = panel.Send();
+                    Assert.Equal(2, shown.Count);
+                    Assert.NotNull(order);
+                    Assert.True(WaitWithEvents(() => order.CurrentState == OrderState.Working), "the confirmed order does not work");
+                    Assert.Equal(3, order.Quantity);
+                    client.CancelOrder(order);
+                }
+            }
+            finally
+            {
+                Global.GlobalConfig.OrderDefaults.Remove(defaults);
+                Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+                client.Disconnect();
             }
         }
     }
