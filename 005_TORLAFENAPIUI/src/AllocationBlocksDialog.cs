@@ -424,7 +424,7 @@ namespace TORLAFEN.API.UI
                 // start at DefaultLots.
                 int nli = lvItems.List.IndexOf(last_new_iab);
                 SelectAt(lvItems, nli);
-                lvItems.ShowEditor(lvItems.Items[nli], lvItems.Items[nli].SubItems[1]);
+                lvItems.ShowEditor(lvItems.Items[nli], lvItems.Items[nli].SubItems[2]);
             }
 
             SelectAt(lvAccounts, ind);
@@ -518,9 +518,10 @@ namespace TORLAFEN.API.UI
                                                                         SelectedAB.Name, cbBlocks.Text),
                                                      Resources.Localize(Global.Labeling.AppTitle), true))
                         {
-                            // The block is removed and re-added so the combo shows the new name.
-                            cbBlocks.Items.Remove(SelectedAB);
+                            // The block is renamed, then removed and re-added so the combo shows the new name
+                            // (renamed first: under Mono the removal raises SelectedIndexChanged, which drops a placeholder block).
                             SelectedAB.Set(cbBlocks.Text, SelectedAB.Rule);
+                            cbBlocks.Items.Remove(SelectedAB);
                             cbBlocks.Items.Add(SelectedAB);
                             cbBlocks.SelectedItem = SelectedAB;
                         }

@@ -263,5 +263,116 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        /// <summary>A client made on the window thread (its events come there, as in the program), logged on, with its account selected.</summary>
+        static TORLAFENClient LogOnOnWindowThread(string user, string password, string account)
+        {
+            var client = new TORLAFENClient();
+            bool loggedOn = false;
+            client.OnLoginComplete += () => loggedOn = true;
+            client.Connect("127.0.0.1", TestServer.Port, user, password);
+            Assert.True(WaitWithEvents(() => loggedOn), "no log-on");
+            if (Global.Labeling == null)
+                Global.Labeling = new TORLAFEN.API.UI.LabelingConfig { AppTitle = "Trader", ShortAppTitle = "Trader" };
+            Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+            Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts[account]));
+            return client;
+        }
+
+        /// <summary>Runs one of a dialog's or panel's own event handlers, as its button would.</summary>
+        static void Click(object owner, string handler)
+        {
+            owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { owner, EventArgs.Empty });
+        }
+
+        /// <summary>Opens the allocation blocks dialog as the main menu does (shown here, not modal), lets the action work on it and presses OK.</summary>
+        static void WithAllocationBlocksDialog(TORLAFENClient client, Action<AllocationBlocksDialog> action)
+        {
+            AllocationBlockList before = client.AllocationBlocks;
+            // OK tells once how block orders from outside tools are allocated: that note is closed.
+            var closeNotes = new System.Windows.Forms.Timer { Interval = 100 };
+            closeNotes.Tick += (s, e) =>
+            {
+                foreach (var note in Application.OpenForms.OfType<MessageDialog>().ToList())
+                    note.Close();
+            };
+            closeNotes.Start();
+            using (closeNotes)
+            using (var dialog = new AllocationBlocksDialog())
+            {
+                dialog.Show();
+                action(dialog);
+                Click(dialog, "btnOK_Click");
+            }
+            // The server answers with the user's blocks.
+            Assert.True(WaitWithEvents(() => !ReferenceEquals(client.AllocationBlocks, before)), "the blocks are not saved");
+        }
+
+        /// <summary>Sets an item's lots through the lots column's editor.</summary>
+        static void SetLots(AllocationBlocksDialog dialog, int row, int lots)
+        {
+            var items = Member<TORLAFEN.UI.View.EditableListView<AllocationBlockItem, AllocBlockItemsList, AllocBlockItemsView>>(dialog, "lvItems");
+            if (Member<NumericUpDown>(dialog, "nudLots").Visible == false)
+                items.ShowEditor(items.Items[row], items.Items[row].SubItems[2]);
+            Member<NumericUpDown>(dialog, "nudLots").Value = lots;
+            items.HideEditor(false);
+        }
+
+        [Fact]
+        public void TheAllocationBlocksDialogCreatesEditsAndSavesABlock()
+        {
+            System.Threading.SynchronizationContext previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            TORLAFENClient client = LogOnOnWindowThread("demo", "demo", "DEMO1");
+            const string name = "Ticket Block";
+            try
+            {
+                // New, named, DEMO1 and DEMO2 added from the available accounts (the last added opens its lots editor), lots set, OK.
+                WithAllocationBlocksDialog(client, dialog =>
+                {
+                    Click(dialog, "btnNew_Click");
+                    var blocks = Member<ComboBox>(dialog, "cbBlocks");
+                    blocks.Text = name;
+                    Click(dialog, "cbBlocks_Leave");
+                    var accounts = Member<ListView>(dialog, "lvAccounts");
+                    for (int i = 0; i < accounts.Items.Count; i++)
+                        accounts.SelectedIndices.Add(i);
+                    Click(dialog, "btnAdd_Click");
+                    Assert.True(Member<NumericUpDown>(dialog, "nudLots").Visible, "no lots editor on the added account");
+                    SetLots(dialog, 1, 2);
+                    SetLots(dialog, 0, 1);
+                });
+                API.AllocationBlock saved = client.AllocationBlocks[name];
+                Assert.NotNull(saved);
+                Assert.Equal(new[] { "DEMO1=1", "DEMO2=2" }, saved.Items.Select(i => i.ToString()).OrderBy(i => i));
+
+                // Opened again, the block is listed; DEMO1's lots edited and the rule changed.
+                WithAllocationBlocksDialog(client, dialog =>
+                {
+                    var blocks = Member<ComboBox>(dialog, "cbBlocks");
+                    blocks.SelectedItem = blocks.Items.Cast<API.AllocationBlock>().Single(b => b.Name == name);
+                    var items = Member<ListView>(dialog, "lvItems");
+                    SetLots(dialog, Enumerable.Range(0, items.Items.Count).Single(i => items.Items[i].SubItems[1].Text == "DEMO1"), 3);
+                    Member<ComboBox>(dialog, "cbRule").SelectedItem = API.AllocationRule.Account;
+                });
+                saved = client.AllocationBlocks[name];
+                Assert.Equal(new[] { "DEMO1=3", "DEMO2=2" }, saved.Items.Select(i => i.ToString()).OrderBy(i => i));
+                Assert.Equal(API.AllocationRule.Account, saved.Rule);
+
+                // Deleted and saved, it is gone.
+                WithAllocationBlocksDialog(client, dialog =>
+                {
+                    var blocks = Member<ComboBox>(dialog, "cbBlocks");
+                    blocks.SelectedItem = blocks.Items.Cast<API.AllocationBlock>().Single(b => b.Name == name);
+                    Click(dialog, "btnDelete_Click");
+                });
+                Assert.Null(client.AllocationBlocks[name]);
+            }
+            finally
+            {
+                client.Disconnect();
+                System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
     }
 }
