@@ -374,5 +374,50 @@ namespace TORLAFEN.Tests
                 System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
+
+        [Fact]
+        public void TheContinuousContractRulesFormShowsAndEditsABaseContractsRule()
+        {
+            System.Threading.SynchronizationContext previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            TORLAFENClient client = LogOnOnWindowThread("demo", "demo", "DEMO1");
+            try
+            {
+                // As the main menu opens it; the futures' base contracts are listed.
+                ContinuousContractRulesForm.ShowContinuousContractRules();
+                using (var form = Application.OpenForms.OfType<ContinuousContractRulesForm>().Single())
+                {
+                    object search = Member<object>(form, "searchListView");
+                    var list = (FutureBaseSymbolListView)search.GetType().GetProperty("ListView").GetValue(search);
+                    Assert.Equal(new[] { "CL", "ES", "FDAX" }, list.List.Select(b => b.Symbol).OrderBy(b => b));
+
+                    // A click on ES shows its (server's default) rule.
+                    API.BaseContract es = list.List.Single(b => b.Symbol == "ES");
+                    list.SelectedObject = es;
+                    form.GetType().GetMethod("ListView_OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { es });
+                    var adjustment = Member<SplicingRulePriceAdjustmentComboBox>(form, "cbAdjustment");
+                    Assert.Equal(es.ContinuousContractRule.Splicing, Member<SplicingRuleTypeComboBox>(form, "cbType").SelectedValue);
+                    Assert.Equal(es.ContinuousContractRule.Adjustment, adjustment.SelectedValue);
+                    Assert.False(es.ContinuousContractRule.IsUserDefined);
+
+                    // Another price adjustment, saved: the user's rule; restoring the default drops it.
+                    var other = es.ContinuousContractRule.Adjustment == SplicingRulePriceAdjustment.Backward ? SplicingRulePriceAdjustment.Forward : SplicingRulePriceAdjustment.Backward;
+                    adjustment.SelectedItem = other;
+                    Click(form, "bSave_Click");
+                    Assert.True(WaitWithEvents(() => es.ContinuousContractRule.IsUserDefined), "the rule is not saved");
+                    Assert.Equal(other, es.ContinuousContractRule.Adjustment);
+                    Assert.True(Member<Button>(form, "bRestoreDefault").Enabled);
+                    Click(form, "bRestoreDefault_Click");
+                    Assert.True(WaitWithEvents(() => !es.ContinuousContractRule.IsUserDefined), "the default is not back");
+                    Assert.NotEqual(other, adjustment.SelectedValue);
+                    form.Close();
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+                System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
     }
 }
