@@ -21,6 +21,22 @@ namespace TradingServer
 			Send(new ClientResponse { Account = new AccountRequest { Account = request.Account, AccountData = Ledger.Sheet(request.Account.ID) } });
 		}
 
+		/// <summary>
+		/// The log-on snapshot carries the accounts' positions and cash, so they stand in the client
+		/// when its log-on completes (its balances and positions request is answered later).
+		/// </summary>
+		partial void SnapshotMoney(APIData snapshot)
+		{
+			snapshot.Positions = new List<Wire.Position>();
+			snapshot.CashHistory = new List<Wire.Balance>();
+			foreach (var account in snapshot.Accounts)
+			{
+				var sheet = Ledger.Sheet(account.ID);
+				snapshot.Positions.AddRange(sheet.Positions);
+				snapshot.CashHistory.AddRange(sheet.Balances);
+			}
+		}
+
 		partial void OnFill(Wire.Fill fill, Wire.Order order)
 		{
 			Send(new ClientResponse { Account = Ledger.Apply(fill, order) });

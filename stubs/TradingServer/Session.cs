@@ -99,6 +99,7 @@ namespace TradingServer
 				User = user;
 				APIData snapshot = Data.Snapshot(user);
 				Snapshot(snapshot);
+				SnapshotMoney(snapshot);
 				SnapshotAlgo(snapshot);
 				SnapshotAllocationBlocks(snapshot);
 				SnapshotChat(snapshot);
@@ -217,6 +218,7 @@ namespace TradingServer
 
 		// The other slices add their part of the log-on snapshot and clean up after the session.
 		partial void Snapshot(APIData snapshot);
+		partial void SnapshotMoney(APIData snapshot);
 		partial void SnapshotAlgo(APIData snapshot);
 		partial void SnapshotAllocationBlocks(APIData snapshot);
 		partial void Closed();
