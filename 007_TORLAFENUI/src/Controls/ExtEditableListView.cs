@@ -130,8 +130,9 @@ namespace TORLAFEN.UI.View
 
         protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
         {
-            // Draw calls that arrive outside WM_PAINT are skipped.
-            if (!_isInWmPaintMsg)
+            // Draw calls that arrive outside WM_PAINT are skipped (Mono draws only while painting,
+            // from the list's inner item control, so none of its draw calls come within WM_PAINT).
+            if (!_isInWmPaintMsg && !DrawsOnlyInPaint)
                 return;
             IExtColumn<T> col = e.SubItem.Tag as IExtColumn<T>;
             if (col != null)
@@ -346,5 +347,7 @@ namespace TORLAFEN.UI.View
             }
         }
         #endregion
+
+        static readonly bool DrawsOnlyInPaint = Type.GetType("Mono.Runtime") != null;
     }
 }

@@ -869,8 +869,8 @@ namespace TORLAFEN.Trader
         }
 
         /// <summary>
-        /// After log on the TradeStation link runs as configured when the user is entitled to it,
-        /// and stops otherwise; the status bar shows its state.
+        /// After log on the TradeStation link (the capture and the remote API of the extension) runs
+        /// as configured when the user is entitled to it, and stops otherwise; the status bar shows its state.
         /// </summary>
         private void CheckTSStatus()
         {
@@ -880,6 +880,7 @@ namespace TORLAFEN.Trader
             try
             {
                 capture.Activated = available && capture.Config.Enabled;
+                RemoteHost.Instance.Enabled = available && capture.Config.ExtensionEnabled;
             }
             catch (Exception ex)
             {
