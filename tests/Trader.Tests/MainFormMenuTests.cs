@@ -246,5 +246,74 @@ namespace TORLAFEN.Tests
 		{
 			return ViewManager.Manager.GetPanels().Where(p => !p.IsDisposed && p.FindForm() != null && !p.FindForm().IsDisposed).Select(p => p.GetType().Name).OrderBy(n => n).ToArray();
 		}
+
+		/// <summary>Each dialog action of the menus and the dialog it opens.</summary>
+		private static readonly Dictionary<string, Type> DialogActions = new Dictionary<string, Type>
+		{
+			{ "actSymbolLookup", typeof(SymbolLookupForm) },
+			{ "actContinuousContractRules", typeof(ContinuousContractRulesForm) },
+			{ "actCurSessions", typeof(TORLAFEN.API.UI.Dialogs.LoggedUsersDialog) },
+			{ "actAllocBlockManager", typeof(AllocationBlocksDialog) },
+			{ "actDailyLossLimit", typeof(TORLAFEN.API.UI.DailyLossLimit.DailyLossLimitSetupDialog) },
+			{ "actSoundAlerts", typeof(SoundAlertsManager) },
+			{ "actPositionTasks", typeof(TaskManager) },
+			{ "actNotifyMail", typeof(MailNotificationListDialog) },
+			{ "actConfirmAndNotify", typeof(TORLAFEN.API.UI.Dialogs.ConfirmAndNotifyDialog) },
+			{ "actOrderDefaults", typeof(DefaultOrderDialog) },
+			{ "actRollConfig", typeof(TORLAFEN.API.UI.Dialogs.RollSettings) },
+			{ "actShortcuts", typeof(ShortcutManager).Assembly.GetType("TORLAFEN.UI.Layout.ShortcutManagerForm") },
+			{ "actAbout", typeof(AboutDialog) },
+		};
+
+		[Fact]
+		public void EachDialogActionOpensItsDialog()
+		{
+			MainForm form = _form;
+			// The allocation blocks as the window's log-on handler sets them (the fixture logs on
+			// before the window listens).
+			Hub.Instance.AllocationBlocks.Set(TORLAFENClient.Global.AllocationBlocks);
+			var notOpened = new List<string>();
+			foreach (KeyValuePair<string, Type> dialogAction in DialogActions)
+			{
+				var opened = new List<Type>();
+				// Each dialog that opens is noted and closed; the daily loss limit's disclaimer is
+				// agreed to, as the limits' dialog comes after it.
+				var close = new Timer { Interval = 100 };
+				close.Tick += (sender, e) =>
+				{
+					foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
+					{
+						if (dialog == form || !dialog.Visible || !(dialog.Modal || dialog.GetType() == dialogAction.Value))
+							continue;
+						opened.Add(dialog.GetType());
+						if (dialog.Modal)
+							dialog.DialogResult = dialog is TORLAFEN.API.UI.DailyLossLimit.DisclamerForm ? DialogResult.OK : DialogResult.Cancel;
+						else
+							dialog.Close();
+					}
+				};
+				close.Start();
+				try
+				{
+					var action = Field<Action>(form, dialogAction.Key);
+					action.Visible = action.Enabled = true;
+					action.Execute();
+					WaitFor(() => opened.Contains(dialogAction.Value));
+				}
+				catch (Exception ex)
+				{
+					Exception error = ex.InnerException ?? ex;
+					notOpened.Add(dialogAction.Key + ": " + error.Message + " in " + error.TargetSite.DeclaringType + "." + error.TargetSite.Name);
+					continue;
+				}
+				finally
+				{
+					close.Dispose();
+				}
+				if (!opened.Contains(dialogAction.Value))
+					notOpened.Add(dialogAction.Key + " opened " + string.Join(", ", opened.Select(t => t.Name)));
+			}
+			Assert.True(notOpened.Count == 0, string.Join(Environment.NewLine, notOpened));
+		}
 	}
 }

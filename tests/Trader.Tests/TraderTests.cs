@@ -102,5 +102,29 @@ namespace TORLAFEN.Tests
             next.Load(Config.Instance.StorageFilename, null, null, false);
             Assert.Equal("other", next.Get<LoginSettings>().LastUserName);
         }
+
+        [Fact]
+        public void RemoteApiStartsAfterLogOnAsTheSettingsSay()
+        {
+            var capture = TORLAFEN.DalraTor.CaptureManager.Instance;
+            capture.Config.ExtensionEnabled = true;
+            try
+            {
+                // What the main window runs once logged on.
+                typeof(MainForm).GetMethod("CheckTSStatus", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_form, null);
+                Assert.True(TORLAFEN.DalraTor.RemoteHost.Instance.Enabled);
+
+                // The extension's call runs on the window's thread, which is pumped meanwhile.
+                var call = System.Threading.Tasks.Task.Run(() => ((TORLAFEN.API.Remoting.Functions)Activator.GetObject(
+                    typeof(TORLAFEN.API.Remoting.Functions), "ipc://TORLAFENTraderChannel/AutoX")).AccountsCount());
+                Assert.True(WaitFor(() => call.IsCompleted), "the remote API did not answer");
+                Assert.Equal(TORLAFENClient.Global.Accounts.Count, call.Result);
+            }
+            finally
+            {
+                capture.Config.ExtensionEnabled = false;
+                TORLAFEN.DalraTor.RemoteHost.Instance.Enabled = false;
+            }
+        }
     }
 }

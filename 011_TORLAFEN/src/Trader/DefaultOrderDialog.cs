@@ -322,8 +322,8 @@ namespace TORLAFEN.Trader
       foreach (AllocationBlock ab in Hub.Instance.AllocationBlocks.Value)
         cbAccount.Items.Add(new AccountOrBlock(ab));
 
-      // This match depends on how AccountOrBlock defines equality.
-      cbAccount.SelectedIndex = cbAccount.Items.IndexOf(SelectedAccount);
+      // This match depends on how AccountOrBlock defines equality; with no account selected, "All".
+      cbAccount.SelectedIndex = SelectedAccount != null ? cbAccount.Items.IndexOf(SelectedAccount) : -1;
       if (cbAccount.SelectedIndex == -1)
         cbAccount.SelectedIndex = 0;
 
