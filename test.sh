@@ -16,9 +16,7 @@ set +e
 log=$(mktemp)
 # The library's tests, then the program's (its main window lives for the whole run) in a process of their own.
 rc=0
-# The menu walk runs apart from the log-on tests: after it, the log-on action opens no dialog in that process.
-trader=tests/Trader.Tests/bin/Release/net48/Trader.Tests.dll
-for tests in "tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll" "$trader -noclass TORLAFEN.Tests.MainFormMenuTests" "$trader -class TORLAFEN.Tests.MainFormMenuTests"; do
+for tests in tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll tests/Trader.Tests/bin/Release/net48/Trader.Tests.dll; do
   run=$(mktemp)
   xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" $tests -noshadow | tee "$run"
   if [ "${PIPESTATUS[0]}" != 0 ]; then

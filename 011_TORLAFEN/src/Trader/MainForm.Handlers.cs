@@ -904,16 +904,17 @@ namespace TORLAFEN.Trader
 
         /// <summary>
         /// Runs when the application is idle: the actions show the state they switch, log on and
-        /// log off follow the connection, the account menus the accounts.
+        /// log off follow the connection, the account menus the accounts. An action's own update
+        /// (before it runs) refreshes log on and log off only.
         /// </summary>
         private void actionList_Update(object sender, EventArgs e)
         {
-            if (sender != actionList)
-                return;
-
             bool closed = _torlafenClient.ConnectionClosed;
             actLogon.Enabled = closed;
             actLogoff.Enabled = !closed;
+
+            if (sender != actionList)
+                return;
 
             actClearAfterSubmit.Checked = GlobalConfig.ClearOrder;
             actConfNewOrder.Checked = GlobalConfig.Alerts.ConfirmationOrder;
