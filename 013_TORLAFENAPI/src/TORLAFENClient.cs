@@ -86,12 +86,12 @@ namespace TORLAFEN.API
 			ProtoSocket socket = m_socket;
 			m_socket = null;
 			InAutoReconnect = false;
+			ConnectionClosed = true;
 			if (socket != null)
 			{
 				socket.Close();
 				Closed(false);
 			}
-			ConnectionClosed = true;
 		}
 
 		/// <summary>Sends one request to the server.</summary>
@@ -129,7 +129,7 @@ namespace TORLAFEN.API
 				{
 					socket = LogOn();
 				}
-				catch (Exception e) when (e is IOException || e is SocketException)
+				catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException)
 				{
 					if (InAutoReconnect)
 					{
@@ -138,6 +138,9 @@ namespace TORLAFEN.API
 							continue;
 						return;
 					}
+					// Disconnect ended the log-on (log off, or no reconnecting): nothing to tell.
+					if (ConnectionClosed)
+						return;
 					ConnectionClosed = true;
 					Raise(() => OnError?.Invoke(e));
 					return;

@@ -93,6 +93,57 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void ADroppedConnectionIsReconnectedAsAutoReconnectSays()
+        {
+            TORLAFENClient client = TORLAFENClient.Global;
+            Assert.True(WaitFor(() => client.CompleteConnected), "not logged on");
+
+            // Not to reconnect: the connection stays closed, and no error is told.
+            Global.LoginSettings.AutoReconnect = false;
+            DropSessions("demo");
+            Assert.True(WaitFor(() => client.ConnectionClosed), "the drop was not seen");
+            DateTime told = DateTime.UtcNow.AddSeconds(1);
+            WaitFor(() => DateTime.UtcNow > told);
+            Assert.False(client.CompleteConnected);
+            Assert.DoesNotContain(Application.OpenForms.OfType<MessageDialog>(), m => m.Visible);
+
+            // To reconnect: the client logs on again by itself.
+            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+            Assert.True(WaitFor(() => client.CompleteConnected), "not logged on");
+            Global.LoginSettings.AutoReconnect = true;
+            bool dropped = false, again = false;
+            OnDisconnectedEvent onDisconnected = unexpected => dropped = unexpected;
+            OnLoginCompleteEvent onLoginComplete = () => again = dropped;
+            client.OnDisconnected += onDisconnected;
+            client.OnLoginComplete += onLoginComplete;
+            try
+            {
+                DropSessions("demo");
+                Assert.True(WaitFor(() => again), dropped ? "not logged on again" : "the drop was not seen");
+            }
+            finally
+            {
+                client.OnDisconnected -= onDisconnected;
+                client.OnLoginComplete -= onLoginComplete;
+            }
+            Assert.NotEmpty(client.Accounts);
+        }
+
+        /// <summary>The trading server's stand-in closes the user's sessions, as a dropped line would.</summary>
+        static void DropSessions(string userName)
+        {
+            Type presence = typeof(TradingServer.Listener).Assembly.GetType("TradingServer.Presence");
+            var sessions = (System.Collections.IDictionary)presence.GetField("Sessions", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            lock (presence.GetField("Sync", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+                foreach (object session in sessions.Keys.Cast<object>().ToList())
+                {
+                    var user = (TradingServer.ServerUser)session.GetType().GetProperty("User", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session);
+                    if (user.Name == userName)
+                        ((TORLAFEN.CommLib.ProtoSocket)session.GetType().GetField("m_socket", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session)).Close();
+                }
+        }
+
+        [Fact]
         public void SavedSettingsAreTheNextStarts()
         {
             Global.LoginSettings.LastUserName = "other";
