@@ -48,11 +48,11 @@ namespace TORLAFEN.API.UI
 		public static Color clFlat = Color.FromArgb(238, 238, 255);
 
         public static int[] QuantityPred = new[] { 1, 2, 3, 4, 5, 10, 15, 20, 50, 100 };
-        static LoginSettings _loginSettings;
         public static LoginSettings LoginSettings
         {
-            // Loaded from Storage on first read and cached; later reads return the same instance.
-            get { return _loginSettings ?? (_loginSettings = Storage.Get<LoginSettings>()); }
+            // The storage keeps the instance it hands out, so reads return the same one until
+            // settings are loaded again (imported), and then the loaded one.
+            get { return Storage.Get<LoginSettings>(); }
         }
 
         [Obsolete("Do not use. Functional removed.")]

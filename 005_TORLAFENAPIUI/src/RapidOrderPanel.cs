@@ -59,11 +59,11 @@ namespace TORLAFEN.API.UI
 			tblButtons.SuspendLayout();
 			tblButtons.Controls.Clear();
 			tblButtons.RowStyles.Clear();
-			tblButtons.RowCount = _settings.Quantities.Count;
-			for (int row = 0; row < _settings.Quantities.Count; row++)
+			tblButtons.RowCount = _settings.Quantities.Length;
+			for (int row = 0; row < _settings.Quantities.Length; row++)
 			{
 				int qty = _settings.Quantities[row];
-				tblButtons.RowStyles.Add(new RowStyle(SizeType.Percent, 100f / _settings.Quantities.Count));
+				tblButtons.RowStyles.Add(new RowStyle(SizeType.Percent, 100f / _settings.Quantities.Length));
 				tblButtons.Controls.Add(CreateButton(OrderSide.Buy, qty, Global.clLong), 0, row);
 				tblButtons.Controls.Add(CreateButton(OrderSide.Sell, qty, Global.clShort), 1, row);
 			}

@@ -10,12 +10,12 @@ namespace TORLAFEN.API.UI
 	public class RapidSettings
 	{
 		[XmlSerializable]
-		public List<int> Quantities = new List<int> { 1, 2, 5, 10 };
+		public int[] Quantities = { 1, 2, 5, 10 };
 		public bool Confirm = true;
 
 		public RapidSettings Clone()
 		{
-			return new RapidSettings { Quantities = new List<int>(Quantities), Confirm = Confirm };
+			return new RapidSettings { Quantities = (int[])Quantities.Clone(), Confirm = Confirm };
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -27,6 +28,9 @@ namespace TORLAFEN.Tests
         public TraderTests(MainFormMenuTests.LoggedOnMainForm fixture)
         {
             _form = fixture.Form;
+            // The quick start page opens once after a log-on when the program is idle, which
+            // under the tests comes only in a dialog's loop, where it would block that dialog.
+            Global.GlobalConfig.OpenQuickStart_3_5_12 = false;
         }
 
         void Execute(string actionName)
@@ -152,6 +156,79 @@ namespace TORLAFEN.Tests
             var next = new XmlStorage();
             next.Load(Config.Instance.StorageFilename, null, null, false);
             Assert.Equal("other", next.Get<LoginSettings>().LastUserName);
+        }
+
+        [Fact]
+        public void ExportedSettingsComeBackByImport()
+        {
+            // The default layout holds a floating window.
+            ExecuteAnswering("actRestoreDefaultLayout", null);
+            bool clearOrder = Global.GlobalConfig.ClearOrder;
+            Global.LoginSettings.LastUserName = "exported";
+            string exported = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N") + ".xml");
+            string again = Path.ChangeExtension(exported, ".again.xml");
+            // The folder the user browses to (Mono's dialogs start on the Desktop, missing here).
+            foreach (string dialog in new[] { "sfdExportXML", "ofdImportXml" })
+                ((FileDialog)typeof(MainForm).GetField(dialog, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form)).InitialDirectory = Path.GetTempPath();
+            ExecuteAnswering("actExportXML", exported);
+
+            Global.GlobalConfig.ClearOrder = !clearOrder;
+            Global.LoginSettings.LastUserName = "changed";
+            ExecuteAnswering("actNewWorkspace", null);
+            ExecuteAnswering("actImportXML", exported);
+
+            Assert.Equal(clearOrder, Global.GlobalConfig.ClearOrder);
+            Assert.Equal("exported", Global.LoginSettings.LastUserName);
+            ExecuteAnswering("actExportXML", again);
+            // A font left at the default family is read back under Mono's name for it (DejaVu Sans).
+            Func<string, string> settings = name => System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(name), @"\s*<Family>[^<]*</Family>", "");
+            Assert.Equal(settings(exported), settings(again));
+            File.Delete(exported);
+            File.Delete(again);
+        }
+
+        /// <summary>
+        /// Runs the action; its file dialog (Mono's form) is answered with the file, and any other
+        /// dialog (save the workspace first?) with No.
+        /// </summary>
+        void ExecuteAnswering(string actionName, string file)
+        {
+            bool named = false;
+            using (var answer = new Timer { Interval = 100 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (open == _form || !open.Visible || open.GetType() == typeof(DialogBase))
+                            continue;
+                        if (open.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm")
+                        {
+                            // A file dialog still open after its answer refused it: it is cancelled,
+                            // so the test fails and does not hang.
+                            if (named)
+                            {
+                                open.DialogResult = DialogResult.Cancel;
+                                continue;
+                            }
+                            Controls(open).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList && c.GetType() == typeof(ComboBox)).Text = file;
+                            named = true;
+                            // Clicked after this tick, so a message the dialog shows is answered too.
+                            open.BeginInvoke((MethodInvoker)Controls(open).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick);
+                        }
+                        else if (open.Modal)
+                            open.DialogResult = DialogResult.No;
+                    }
+                };
+                answer.Start();
+                Execute(actionName);
+                Application.DoEvents();
+            }
+        }
+
+        static IEnumerable<Control> Controls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
         }
     }
 }

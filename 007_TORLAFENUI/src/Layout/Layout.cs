@@ -27,6 +27,8 @@ namespace TORLAFEN.UI.Layout
 		public void LoadCurrent()
 		{
 			ViewManager.Manager.ReadState(State);
+			// Its floating windows are shown, as Restore Default shows them.
+			ViewManager.Manager.ShowAllWindows();
 		}
 
 		public static Layout LoadFromFile(string fileName)

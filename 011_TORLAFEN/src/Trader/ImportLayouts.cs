@@ -112,7 +112,10 @@ namespace TORLAFEN.Trader
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(target)));
                 File.Copy(file, target, true);
                 if (loadConfiguration != null)
+                {
                     loadConfiguration();
+                    ViewManager.Manager.ShowAllWindows();
+                }
             }
             catch (Exception ex)
             {

@@ -612,6 +612,7 @@ namespace TORLAFEN.Trader
             try
             {
                 UIGlobal.Storage.Load(fileName, DefaultXMLResource, false);
+                ViewManager.Manager.ShowAllWindows();
             }
             catch (Exception ex)
             {
