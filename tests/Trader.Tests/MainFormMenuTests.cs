@@ -287,6 +287,9 @@ namespace TORLAFEN.Tests
 			client.CancelOrder(order);
 			Assert.True(WaitFor(() => order.CurrentState == TORLAFEN.Data.OrderState.Cancelled), "not cancelled");
 			Run(_form, "actNewWorkspace");
+			// Back to the defaults: the tests' storage has no version, so an import would take the
+			// modify confirmation from the order confirmation, as for files older than it.
+			Global.GlobalConfig.Alerts.ConfirmationOrder = Global.GlobalConfig.Alerts.ConfirmationCustomCompoundOrder = true;
 		}
 
 		/// <summary>Each dialog action of the menus and the dialog it opens.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -27,6 +28,9 @@ namespace TORLAFEN.Tests
         public TraderTests(MainFormMenuTests.LoggedOnMainForm fixture)
         {
             _form = fixture.Form;
+            // The quick start page opens once after a log-on when the program is idle, which
+            // under the tests comes only in a dialog's loop, where it would block that dialog.
+            Global.GlobalConfig.OpenQuickStart_3_5_12 = false;
         }
 
         void Execute(string actionName)
@@ -93,6 +97,57 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void ADroppedConnectionIsReconnectedAsAutoReconnectSays()
+        {
+            TORLAFENClient client = TORLAFENClient.Global;
+            Assert.True(WaitFor(() => client.CompleteConnected), "not logged on");
+
+            // Not to reconnect: the connection stays closed, and no error is told.
+            Global.LoginSettings.AutoReconnect = false;
+            DropSessions("demo");
+            Assert.True(WaitFor(() => client.ConnectionClosed), "the drop was not seen");
+            DateTime told = DateTime.UtcNow.AddSeconds(1);
+            WaitFor(() => DateTime.UtcNow > told);
+            Assert.False(client.CompleteConnected);
+            Assert.DoesNotContain(Application.OpenForms.OfType<MessageDialog>(), m => m.Visible);
+
+            // To reconnect: the client logs on again by itself.
+            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+            Assert.True(WaitFor(() => client.CompleteConnected), "not logged on");
+            Global.LoginSettings.AutoReconnect = true;
+            bool dropped = false, again = false;
+            OnDisconnectedEvent onDisconnected = unexpected => dropped = unexpected;
+            OnLoginCompleteEvent onLoginComplete = () => again = dropped;
+            client.OnDisconnected += onDisconnected;
+            client.OnLoginComplete += onLoginComplete;
+            try
+            {
+                DropSessions("demo");
+                Assert.True(WaitFor(() => again), dropped ? "not logged on again" : "the drop was not seen");
+            }
+            finally
+            {
+                client.OnDisconnected -= onDisconnected;
+                client.OnLoginComplete -= onLoginComplete;
+            }
+            Assert.NotEmpty(client.Accounts);
+        }
+
+        /// <summary>The trading server's stand-in closes the user's sessions, as a dropped line would.</summary>
+        static void DropSessions(string userName)
+        {
+            Type presence = typeof(TradingServer.Listener).Assembly.GetType("TradingServer.Presence");
+            var sessions = (System.Collections.IDictionary)presence.GetField("Sessions", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            lock (presence.GetField("Sync", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+                foreach (object session in sessions.Keys.Cast<object>().ToList())
+                {
+                    var user = (TradingServer.ServerUser)session.GetType().GetProperty("User", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session);
+                    if (user.Name == userName)
+                        ((TORLAFEN.CommLib.ProtoSocket)session.GetType().GetField("m_socket", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session)).Close();
+                }
+        }
+
+        [Fact]
         public void SavedSettingsAreTheNextStarts()
         {
             Global.LoginSettings.LastUserName = "other";
@@ -125,6 +180,79 @@ namespace TORLAFEN.Tests
                 capture.Config.ExtensionEnabled = false;
                 TORLAFEN.DalraTor.RemoteHost.Instance.Enabled = false;
             }
+        }
+
+        [Fact]
+        public void ExportedSettingsComeBackByImport()
+        {
+            // The default layout holds a floating window.
+            ExecuteAnswering("actRestoreDefaultLayout", null);
+            bool clearOrder = Global.GlobalConfig.ClearOrder;
+            Global.LoginSettings.LastUserName = "exported";
+            string exported = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N") + ".xml");
+            string again = Path.ChangeExtension(exported, ".again.xml");
+            // The folder the user browses to (Mono's dialogs start on the Desktop, missing here).
+            foreach (string dialog in new[] { "sfdExportXML", "ofdImportXml" })
+                ((FileDialog)typeof(MainForm).GetField(dialog, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form)).InitialDirectory = Path.GetTempPath();
+            ExecuteAnswering("actExportXML", exported);
+
+            Global.GlobalConfig.ClearOrder = !clearOrder;
+            Global.LoginSettings.LastUserName = "changed";
+            ExecuteAnswering("actNewWorkspace", null);
+            ExecuteAnswering("actImportXML", exported);
+
+            Assert.Equal(clearOrder, Global.GlobalConfig.ClearOrder);
+            Assert.Equal("exported", Global.LoginSettings.LastUserName);
+            ExecuteAnswering("actExportXML", again);
+            // A font left at the default family is read back under Mono's name for it (DejaVu Sans).
+            Func<string, string> settings = name => System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(name), @"\s*<Family>[^<]*</Family>", "");
+            Assert.Equal(settings(exported), settings(again));
+            File.Delete(exported);
+            File.Delete(again);
+        }
+
+        /// <summary>
+        /// Runs the action; its file dialog (Mono's form) is answered with the file, and any other
+        /// dialog (save the workspace first?) with No.
+        /// </summary>
+        void ExecuteAnswering(string actionName, string file)
+        {
+            bool named = false;
+            using (var answer = new Timer { Interval = 100 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (open == _form || !open.Visible || open.GetType() == typeof(DialogBase))
+                            continue;
+                        if (open.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm")
+                        {
+                            // A file dialog still open after its answer refused it: it is cancelled,
+                            // so the test fails and does not hang.
+                            if (named)
+                            {
+                                open.DialogResult = DialogResult.Cancel;
+                                continue;
+                            }
+                            Controls(open).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList && c.GetType() == typeof(ComboBox)).Text = file;
+                            named = true;
+                            // Clicked after this tick, so a message the dialog shows is answered too.
+                            open.BeginInvoke((MethodInvoker)Controls(open).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick);
+                        }
+                        else if (open.Modal)
+                            open.DialogResult = DialogResult.No;
+                    }
+                };
+                answer.Start();
+                Execute(actionName);
+                Application.DoEvents();
+            }
+        }
+
+        static IEnumerable<Control> Controls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
         }
     }
 }
