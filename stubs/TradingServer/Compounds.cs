@@ -47,7 +47,7 @@ namespace TradingServer
 		}
 	}
 
-	/// <summary>The custom compound contracts made so far, for every session; one lock for them.</summary>
+	/// <summary>The custom compound contracts made so far, for every session; one lock for them (Find also gives a listed spread of the data file).</summary>
 	static class CustomCompounds
 	{
 		static readonly object Sync = new object();
@@ -59,7 +59,7 @@ namespace TradingServer
 			lock (Sync)
 			{
 				Wire.Contract contract;
-				return Made.TryGetValue(id, out contract) ? contract : null;
+				return Made.TryGetValue(id, out contract) ? contract : ServerData.Current.Contracts.Find(c => c.ID == id && c.Compound != null);
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace TradingServer
 		internal static Wire.Contract Create(Wire.Compound compound)
 		{
 			List<Wire.Contract> legs = (compound.Legs ?? new List<Wire.CompoundLeg>()).Select(l => ServerData.Current.FindContract(l.ContractID)).ToList();
-			if (compound.CompoundType == Wire.CompoundType.None || legs.Count < 2 || legs.Contains(null) || compound.Legs.Any(l => l.Quantity == 0)
+			if (compound.CompoundType == Wire.CompoundType.None || legs.Count < 2 || legs.Contains(null) || legs.Any(c => c.Compound != null) || compound.Legs.Any(l => l.Quantity == 0)
 				|| legs.Select(c => c.ID).Distinct().Count() < legs.Count || legs.Select(c => c.CurrencyID).Distinct().Count() > 1)
 				return null;
 			lock (Sync)
@@ -169,6 +169,8 @@ namespace TradingServer
 					if (!snapshot.Contracts.Contains(contract))
 						snapshot.Contracts.Add(contract);
 				}
+				if (!snapshot.BaseContracts.Any(b => b.ID == compound.BaseContractID))
+					snapshot.BaseContracts.Add(Data.BaseContracts.First(b => b.ID == compound.BaseContractID));
 				snapshot.Contracts.Add(compound);
 			}
 		}

@@ -116,8 +116,16 @@ namespace TradingServer
 					if (parent.FirstChildOptionsID == 0)
 						parent.FirstChildOptionsID = c.ID;
 				}
+				// An exchange-listed spread carries its legs (signed quantities); it is priced from them.
+				if (e.Element("leg") != null)
+					c.Compound = new Compound
+					{
+						ID = c.ID, CompoundType = (CompoundType)Enum.Parse(typeof(CompoundType), Str(e, "compoundType")), BaseContractID = b.ID, CQGSymbol = c.Symbol,
+						Legs = e.Elements("leg").Select(l => new CompoundLeg { ContractID = Int(l, "contract"), Quantity = Int(l, "quantity"), ContractSymbol = data.FindContract(Int(l, "contract")).Symbol }).ToList(),
+					};
 				data.Contracts.Add(c);
-				data.m_startPrices[c.ID] = Dbl(e, "startPrice");
+				if (c.Compound == null)
+					data.m_startPrices[c.ID] = Dbl(e, "startPrice");
 				data.ContractMargins.Add(new ContractMargin { ContractID = c.ID, Initial = Dbl(e, "initialMargin"), Maintenance = Dbl(e, "maintenanceMargin") });
 			}
 			XElement algos = root.Element("osmAlgoList");
@@ -190,7 +198,7 @@ namespace TradingServer
 				Routes = Routes,
 				PitGroups = PitGroups,
 				PitRoutes = PitRoutes,
-				// Options, equities and FX pairs come on request (a lookup, or their base contract's contracts), as from the real server.
+				// Options, equities, FX pairs and listed spreads come on request (a lookup, or their base contract's contracts), as from the real server.
 				BaseContracts = BaseContracts.Where(b => !OnRequest(b.ContractKind)).ToList(),
 				Contracts = Contracts.Where(c => !OnRequest(c.ContractKind)).ToList(),
 				Accounts = Accounts.Where(a => user.AccountIDs.Contains(a.ID)).ToList(),
@@ -202,7 +210,7 @@ namespace TradingServer
 
 		static bool OnRequest(ContractKind kind)
 		{
-			return kind == ContractKind.Option || kind == ContractKind.EquityOption || kind == ContractKind.Equity || kind == ContractKind.Forex;
+			return kind == ContractKind.Option || kind == ContractKind.EquityOption || kind == ContractKind.Equity || kind == ContractKind.Forex || kind >= ContractKind.GenericCompound;
 		}
 
 		static string Str(XElement e, string name)
