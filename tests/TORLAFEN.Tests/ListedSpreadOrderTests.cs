@@ -66,6 +66,9 @@ namespace TORLAFEN.Tests
 					lookup.SelectedValue = spread;
 					Find<RadioButton>(ticket, "rbBuy").PerformClick();
 					Find<QuantityEditor>(ticket, "qtyCombo").Value = 2;
+					// The ticket shows the spread's legs: a buy of the spread buys ESZ5 and sells ESH6, each two lots.
+					var legs = Find<Panel>(ticket, "panel").Controls.OfType<CompoundLegControl>().Where(l => l.Visible);
+					Assert.Equal(new[] { "ESZ5 Buy 2", "ESH6 Sell 2" }, legs.Select(l => l.Sym.Symbol + (((RadioButton)l.Controls.Find("rbBuy", true)[0]).Checked ? " Buy " : " Sell ") + l.Qty));
 					Find<OrderTypeCombo>(ticket, "orderTypeCombo").SelectedValue = OrderType.Limit;
 					// The spread trades near ESZ5 less ESH6 (some -40): far below, so that it stays working.
 					Find<PriceEditBox>(ticket, "pedPrice").Price = -100;
