@@ -6,9 +6,8 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
   apt-get update && apt-get install -y mono-complete xvfb xauth gcc
 fi
 export MONO_IOMAP=all
-# The DDEML stand-in (stubs/DDEML): the native library the library's dll map names, and the spreadsheet's client.
+# The DDEML stand-in's spreadsheet client (the build makes its native library, which the dll map names).
 mkdir -p stubs/DDEML/bin
-gcc -shared -fPIC -O2 -o stubs/DDEML/bin/libddeml.so stubs/DDEML/ddeml.c -lpthread -ldl
 gcc -O2 -o stubs/DDEML/bin/ddeclient stubs/DDEML/ddeclient.c stubs/DDEML/ddeml.c -lpthread -ldl
 dotnet build TORLAFEN.sln -c Release
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
