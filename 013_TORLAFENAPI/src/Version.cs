@@ -6,9 +6,10 @@ namespace TORLAFEN.API
 	/// <summary>One version of an order's terms; the order's first one and one more for each modify.</summary>
 	public class Version
 	{
-		/// <summary>The start and end a version has when no time is given.</summary>
-		public static readonly DateTime MinimumStart = DateTime.MinValue;
-		public static readonly DateTime MaximumEnd = DateTime.MaxValue;
+		/// <summary>The start and end a version has when no time is given: the bounds of a DateTimePicker,
+		/// which the time pickers give back for "default".</summary>
+		public static readonly DateTime MinimumStart = new DateTime(1753, 1, 1);
+		public static readonly DateTime MaximumEnd = new DateTime(9998, 12, 31);
 
 		internal Data.OrderVersion data;
 

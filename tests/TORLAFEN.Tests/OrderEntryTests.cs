@@ -309,5 +309,27 @@ namespace TORLAFEN.Tests
                 SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
+
+        [Fact]
+        public void ADomPanelShowsItsOptionsWithDefaultOptions()
+        {
+            TORLAFENClient client = LogOn();
+            try
+            {
+                using (var form = new Form { Width = 600, Height = 600 })
+                {
+                    var panel = new DOMPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    // Default options but for the contract and the options shown: the editor takes their times.
+                    panel.Options = new DomOptions { StartupContract = "ESZ5", OptionsVisible = true };
+                    Assert.True(panel.Controls.OfType<DOMOptionsControl>().Single().Visible);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
     }
 }

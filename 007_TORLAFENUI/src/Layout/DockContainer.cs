@@ -96,8 +96,11 @@ namespace TORLAFEN.UI.Layout
 				if (old != null) old.TextChanged -= Contained_TextChanged;
 				toolStripContainer.ContentPanel.Controls.Clear();
 				if (value == null) return;
+				// The container takes the panel's own size, with its header around it.
+				var size = value.Size;
 				value.Dock = DockStyle.Fill;
 				toolStripContainer.ContentPanel.Controls.Add(value);
+				Size += size - value.Size;
 				value.TextChanged += Contained_TextChanged;
 				Text = value.Text;
 				AllowDrop = value.AllowDrop;

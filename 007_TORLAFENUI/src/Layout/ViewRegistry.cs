@@ -273,6 +273,9 @@ namespace TORLAFEN.UI.Layout
                     newView = Attribute.CallNewViewRequest(_panelType, FirstVisible);
                 if (newView != null)
                 {
+                    // A size the attribute gives is the new view's own.
+                    if (Attribute.DefaultWidth > 0) newView.Width = Attribute.DefaultWidth;
+                    if (Attribute.DefaultHeight > 0) newView.Height = Attribute.DefaultHeight;
                     ViewManager.Manager.CreateContainer(newView);
                     Add(newView);
                 }
