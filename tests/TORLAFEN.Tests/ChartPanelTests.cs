@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
@@ -18,6 +19,11 @@ namespace TORLAFEN.Tests
             bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
             var form = new Form();
             ChartPanel panel = null;
+            // As the program's Starter: a UI exception is reported and the windows stay. Without a handler Mono exits
+            // the message loop and disposes the form with the panel still shown (still on the data hub): the test's
+            // client raises its order events on its own thread, which may change the traced orders while they paint.
+            ThreadExceptionEventHandler report = (sender, e) => System.Console.WriteLine(e.Exception);
+            Application.ThreadException += report;
             try
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = false;
@@ -55,6 +61,7 @@ namespace TORLAFEN.Tests
             finally
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = confirm;
+                Application.ThreadException -= report;
                 client.Disconnect();
                 // Taken off first, as a closed panel is: the panel leaves the shared data hub.
                 if (panel != null)

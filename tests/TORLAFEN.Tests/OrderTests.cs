@@ -30,9 +30,9 @@ namespace TORLAFEN.Tests
                 client.OnOrderConfirmed += (o, oldID) => confirmed = oldID;
 
                 API.Order order = client.SendOrder(draft);
-                int localID = order.ID;
                 Assert.True(TestServer.WaitFor(() => order.CurrentState == OrderState.Working), "not working");
-                Assert.Equal(localID, confirmed);
+                // The confirmation may come before SendOrder returns: it names the session's first local ID (they count down from -1).
+                Assert.Equal(-1, confirmed);
                 Assert.True(order.ID > 0);
                 Assert.Same(order, client.Orders[order.ID]);
                 Assert.Equal(CommandState.Executed, order.Commands.Last.State);
