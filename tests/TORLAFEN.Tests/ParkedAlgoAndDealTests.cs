@@ -126,6 +126,9 @@ namespace TORLAFEN.Tests
                     Member<TORLAFEN.API.UI.Controls.OrderTypeCombo>(ticket, "orderTypeCombo").SelectedValue = OrderType.Limit;
                     Member<TORLAFEN.API.UI.Controls.PriceEditBox>(ticket, "priceEditBox").Price = client.Contracts["ESZ5"].TickSize;
                     var before = new HashSet<Order>(client.Orders);
+                    // The ticket takes the hub's contract by its events: sent once its draft is whole (a draft
+                    // that is not would stop the test in the panel's error box).
+                    Assert.True(WaitWithEvents(() => ((TORLAFEN.API.UI.Controls.OrderTicket.OsmTicketBase)ticket).CreateNewOrderDraft(Hub.Instance).GetInvalidParts() == OrderParts.None), "the algo order is not whole");
                     Member<Action>(panel, "actTransmit").Execute();
 
                     Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.CurrentState == OrderState.Working)), "no algo order works");
