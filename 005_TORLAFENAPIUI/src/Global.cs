@@ -279,7 +279,8 @@ namespace TORLAFEN.API.UI
         [DefaultValue(3)]
         public int RollWarningDays = 3;
 
-        public PriceAlertList PriceAlerts = new PriceAlertList();
+        // Read-only, so a load refills this list and its handlers keep hearing its alerts.
+        public PriceAlertList PriceAlerts { get; } = new PriceAlertList();
 
         [DefaultValue(false)]
         public bool OfferRollShortOptions = false;
@@ -324,6 +325,7 @@ namespace TORLAFEN.API.UI
             CompoundEquityTemplates.Validate();
             OCOTemplates.Validate();
             OSOTemplates.Validate();
+            DailyLossManager.Instance.ConfigsLoaded(DailyLossConfigs);
         }
     }
 

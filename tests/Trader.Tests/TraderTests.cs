@@ -194,7 +194,16 @@ namespace TORLAFEN.Tests
             // The folder the user browses to (Mono's dialogs start on the Desktop, missing here).
             foreach (string dialog in new[] { "sfdExportXML", "ofdImportXml" })
                 ((FileDialog)typeof(MainForm).GetField(dialog, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form)).InitialDirectory = Path.GetTempPath();
+            // A price alert and a daily loss limit: the program's handlers of them follow the import.
+            Assert.True(WaitFor(() => TORLAFENClient.Global.CompleteConnected), "not logged on");
+            Account account = TORLAFENClient.Global.Accounts.First();
+            Global.GlobalConfig.DailyLossConfigs.Add(new TORLAFEN.API.UI.DailyLossLimit.DailyLossConfig(account.Name) { IsMonitoring = true, CurrentNetLiqDay = DateTime.Today });
+            Global.GlobalConfig.PriceAlerts.Alerts.Add(new PriceAlert { Symbol = "ESZ5", Price = double.MaxValue, Sign = 1, Text = "imported" });
+            string fired = null;
+            Global.GlobalConfig.PriceAlerts.AlertFired += (text, type) => fired = text;
             ExecuteAnswering("actExportXML", exported);
+            Global.GlobalConfig.DailyLossConfigs.Clear();
+            Global.GlobalConfig.PriceAlerts.Clear();
 
             Global.GlobalConfig.ClearOrder = !clearOrder;
             Global.LoginSettings.LastUserName = "changed";
@@ -207,6 +216,11 @@ namespace TORLAFEN.Tests
             // A font left at the default family is read back under Mono's name for it (DejaVu Sans).
             Func<string, string> settings = name => System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(name), @"\s*<Family>[^<]*</Family>", "");
             Assert.Equal(settings(exported), settings(again));
+            Assert.True(TORLAFEN.API.UI.DailyLossLimit.DailyLossManager.Instance.GetOrCreateDailyLossConfig(account).IsMonitoring);
+            Global.GlobalConfig.DailyLossConfigs.Clear();
+            Global.GlobalConfig.PriceAlerts.Alerts.Single().Price = 0;
+            TORLAFENClient.Global.Subscribe(TORLAFENClient.Global.Contracts["ESZ5"]);
+            Assert.True(WaitFor(() => fired != null), "the imported alert did not fire");
             File.Delete(exported);
             File.Delete(again);
         }

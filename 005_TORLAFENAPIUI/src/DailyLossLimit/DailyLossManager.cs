@@ -276,6 +276,21 @@ namespace TORLAFEN.API.UI.DailyLossLimit
             // Accounts are matched by name, which serves as the config's account key.
             return _dailyLossConfigs.Find(c => c.AccountKey == account.Name);
         }
+
+        /// <summary>
+        /// Settings loaded again (an import) replace the configs of an initialized manager; those
+        /// of the accounts are filled in again as after a login.
+        /// </summary>
+        public void ConfigsLoaded(DailyLossConfigList dailyLossConfigs)
+        {
+            if (_torlafenClient == null)
+                return;
+            _originalConfigs = dailyLossConfigs;
+            _dailyLossConfigs.Clear();
+            _dailyLossConfigs.AddRange(dailyLossConfigs);
+            if (_torlafenClient.CompleteConnected)
+                torlafenClient_OnLoginComplete();
+        }
     }
 
     public class TotalBalanceView : ExtView<TotalBalance>

@@ -15,11 +15,12 @@ namespace TORLAFEN.Trader
     /// </summary>
     internal class SimpleEventManager
     {
-        private readonly AlertPresentations _presentations;
-
+        /// <summary>
+        /// The settings are read from the global config at each event, as an import of settings
+        /// replaces the presentations the program started with.
+        /// </summary>
         public SimpleEventManager(AlertPresentations presentations)
         {
-            _presentations = presentations;
             TORLAFENClient client = TORLAFENClient.Global;
             client.OnOrderFilled += (order, fill) =>
                 Present(EventType.FillReceived, order, "Fill received: {0} {1} @ {2} ({3})", order.Side, fill.Quantity, fill.Price, Describe(order));
@@ -53,7 +54,7 @@ namespace TORLAFEN.Trader
         private void Present(EventType eventType, Order subject, string format, params object[] args)
         {
             string message = Resources.Localize(format, args);
-            AlertConfig config = _presentations[eventType].GetPriorityConfigs().FirstOrDefault(c => c.IsMatch(message, DateTime.Now, subject, eventType));
+            AlertConfig config = Global.GlobalConfig.AlertPresentations[eventType].GetPriorityConfigs().FirstOrDefault(c => c.IsMatch(message, DateTime.Now, subject, eventType));
             if (config == null || config.Level == PresentationLevel.NoPresentation)
                 return;
             if (config.Level == PresentationLevel.PopupMessage || config.Level == PresentationLevel.StandaloneAlertBox)
