@@ -199,8 +199,6 @@ namespace TORLAFEN.Tests
             Account account = TORLAFENClient.Global.Accounts.First();
             Global.GlobalConfig.DailyLossConfigs.Add(new TORLAFEN.API.UI.DailyLossLimit.DailyLossConfig(account.Name) { IsMonitoring = true, CurrentNetLiqDay = DateTime.Today });
             Global.GlobalConfig.PriceAlerts.Alerts.Add(new PriceAlert { Symbol = "ESZ5", Price = double.MaxValue, Sign = 1, Text = "imported" });
-            string fired = null;
-            Global.GlobalConfig.PriceAlerts.AlertFired += (text, type) => fired = text;
             ExecuteAnswering("actExportXML", exported);
             Global.GlobalConfig.DailyLossConfigs.Clear();
             Global.GlobalConfig.PriceAlerts.Clear();
@@ -220,7 +218,10 @@ namespace TORLAFEN.Tests
             Global.GlobalConfig.DailyLossConfigs.Clear();
             Global.GlobalConfig.PriceAlerts.Alerts.Single().Price = 0;
             TORLAFENClient.Global.Subscribe(TORLAFENClient.Global.Contracts["ESZ5"]);
-            Assert.True(WaitFor(() => fired != null), "the imported alert did not fire");
+            // The program presents it as its alert settings say (a message, by default).
+            Assert.True(WaitFor(() => Application.OpenForms.OfType<MessageDialog>().Any(m => m.Visible)), "the imported alert did not fire");
+            foreach (MessageDialog message in Application.OpenForms.OfType<MessageDialog>().ToList())
+                message.Close();
             File.Delete(exported);
             File.Delete(again);
         }
