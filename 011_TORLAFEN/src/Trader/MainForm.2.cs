@@ -101,8 +101,8 @@ namespace TORLAFEN.Trader
 
                 // initial data
                 Hub.Instance.Initialize();
-                this.actSelectAccount.Cases = Hub.Instance.AvailableAccounts;
-                this.actSelectAccount2.Cases = Hub.Instance.AvailableAccounts;
+                this.actSelectAccount.Cases = Hub.Instance.AvailableAccounts.ToList();
+                this.actSelectAccount2.Cases = Hub.Instance.AvailableAccounts.ToList();
 
                 LoadConfiguration();
 
