@@ -360,5 +360,21 @@ namespace TORLAFEN.Tests
 			}
 			Assert.True(notOpened.Count == 0, string.Join(Environment.NewLine, notOpened));
 		}
+
+		[Fact]
+		public void TheAccountsMenuListsTheAccountsAndSelectsOne()
+		{
+			var menu = Field<ToolStripMenuItem>(_form, "accountsToolStripMenuItem");
+			Func<string, ToolStripItem> item = name => menu.DropDownItems.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == name);
+			// The update the action list runs when the application is idle after the log-on.
+			Field<TORLAFEN.UI.Actions.ActionList>(_form, "actionList").ForceUpdate();
+			Assert.True(item("DEMO1") != null && item("DEMO2") != null, "the accounts menu lists no accounts");
+			IMultiAssetAccountOrBlock before = Hub.Instance.SelectedAccount.Value;
+			string spec = before != null && before.Any.Spec == "DEMO2" ? "DEMO1" : "DEMO2";
+			item(spec).PerformClick();
+			Assert.Equal(spec, Hub.Instance.SelectedAccount.Value.Any.Spec);
+			Assert.True(((ToolStripMenuItem)item(spec)).Checked);
+			Hub.Instance.SelectedAccount.Set(before);
+		}
 	}
 }

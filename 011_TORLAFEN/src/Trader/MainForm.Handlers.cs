@@ -380,7 +380,7 @@ namespace TORLAFEN.Trader
                 return;
             }
             details.Text = accountOrBlock.DisplayName;
-            details.Checked = Equals(accountOrBlock, SelectedAccountOrBlock);
+            details.Checked = Equals(accountOrBlock, sender.SelectedCase);
         }
 
         private IAccountOrBlock SelectedAccountOrBlock
