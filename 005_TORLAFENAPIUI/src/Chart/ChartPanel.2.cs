@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.Bases;
@@ -406,7 +407,7 @@ namespace TORLAFEN.API.UI.Chart
 
         private void UpdateEnabled()
         {
-            actAccount.Cases = Hub.Instance.AvailableAccounts;
+            actAccount.Cases = Hub.Instance.AvailableAccounts.ToList();
             actAccount.SelectedCase = Account;
         }
 
