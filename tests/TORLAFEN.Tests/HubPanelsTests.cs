@@ -629,7 +629,9 @@ namespace TORLAFEN.Tests
             string file = null;
             try
             {
-                // As the main window joins them: the menu follows the hub's account and order.
+                // As the main window joins them: the menu follows the hub's account and order, and the
+                // dialog's owner is a live main window (StarterTests leaves its closed one).
+                TORLAFEN.UI.UIGlobal.MainForm = new Form();
                 Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]);
                 var reports = new Reports { SelectedAccount = Hub.Instance.SelectedAccount, SelectedOrder = Hub.Instance.SelectedOrder };
                 reports.LoadResource();
