@@ -53,6 +53,7 @@ namespace TORLAFEN.API.UI
 				TORLAFENClient.Global.OnOrderStateChanged += Global_OnOrderStateChanged;
 				TORLAFENClient.Global.OnOrderConfirmed += Global_OnOrderConfirmed;
 				TORLAFENClient.Global.OnOrderFilled += Global_OnOrderFilled;
+				TORLAFENClient.Global.OnLoginComplete += Global_OnLoginComplete;
 			}
 		}
 
@@ -425,6 +426,7 @@ namespace TORLAFEN.API.UI
 				TORLAFENClient.Global.OnOrderStateChanged -= Global_OnOrderStateChanged;
 				TORLAFENClient.Global.OnOrderConfirmed -= Global_OnOrderConfirmed;
 				TORLAFENClient.Global.OnOrderFilled -= Global_OnOrderFilled;
+				TORLAFENClient.Global.OnLoginComplete -= Global_OnLoginComplete;
 				if (_contract != null)
 				{
 					TORLAFENClient.Global.UnsubscribeDOM(_contract);
@@ -432,6 +434,15 @@ namespace TORLAFEN.API.UI
 				}
 			}
 			base.Dispose(disposing);
+		}
+
+		/// <summary>
+		/// A panel restored before log-on takes the contract and account its options name once the
+		/// log-on completes and the contracts and accounts are known.
+		/// </summary>
+		private void Global_OnLoginComplete()
+		{
+			RunOnPanel(() => Options = _options);
 		}
 	}
 }

@@ -36,6 +36,7 @@ namespace TORLAFEN.UI
 		private bool _DrawHintFlag = true;
 		private Color _NormalTextForeColor = SystemColors.ControlText;
 		private Keys _KeyPressed = Keys.None;
+		private bool _droppingDown;
 
 
 		public bool PopulateOnLostFocus { get; set; }
@@ -170,7 +171,7 @@ namespace TORLAFEN.UI
 
 			// Focus may already be back here, for example when the drop-down form forwards its own
 			// lost-focus event.
-			if (this.Focused)
+			if (this.Focused || _droppingDown)
 				return;
 
 			// Closes only when neither the drop-down form nor its list holds focus, so clicking
@@ -397,7 +398,11 @@ namespace TORLAFEN.UI
 					_dropDownForm = CreateDropDownForm();
 					RefillDropdown(list);
 					RaiseEvent(DropDownOpening);
+					// Showing the form takes the focus from the box (under Mono before the form
+					// holds it), which must not close the list being opened.
+					_droppingDown = true;
 					_dropDownForm.Show(this);
+					_droppingDown = false;
 					_mouseClickCatcher = new MouseClickCatcher(
 												point =>
 												{

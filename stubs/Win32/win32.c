@@ -23,6 +23,10 @@ int MessageBeep(int type) { return 1; }
 int HideCaret(void *hwnd) { return hwnd != 0; }
 int FlashWindow(void *hwnd, int invert) { return 0; }
 intptr_t SendMessage(void *hwnd, int msg, intptr_t wparam, intptr_t lparam) { return 0; }
+/* user32 PostMessage: Mono's windows have no Windows message queue that a native call reaches, so
+ * nothing is posted and the answer is 0, as Windows answers when it cannot post; the key the caller
+ * passes on (the lookup's Tab) still goes its usual way. */
+int PostMessage(void *hwnd, int msg, intptr_t wparam, intptr_t lparam) { return 0; }
 /* user32 GetScrollPos: Mono's controls draw their own scroll bars, so no window here has a native
  * one; Windows answers 0 for a window without the bar. */
 int GetScrollPos(void *hwnd, int bar) { return 0; }
