@@ -331,5 +331,32 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        [Fact]
+        public void ADomRestoredBeforeLogOnTakesItsContractAtLogOn()
+        {
+            TORLAFENClient client = TestServer.NewClient();
+            try
+            {
+                using (var form = new Form { Width = 320, Height = 600 })
+                {
+                    var panel = new DOMPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    // As a workspace restores it before log-on: the options name a contract not yet known.
+                    panel.Options = new DomOptions { StartupContract = "ESZ5" };
+                    Assert.Null(panel.Contract);
+                    client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+                    Assert.True(WaitWithEvents(() => panel.Contract != null), "no contract after log-on");
+                    Assert.Same(client.Contracts["ESZ5"], panel.Contract);
+                    var ladder = panel.Controls.OfType<DOMListBox>().Single();
+                    Assert.True(WaitWithEvents(() => ladder.Bids.Count > 0), "no book on the ladder");
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
     }
 }
