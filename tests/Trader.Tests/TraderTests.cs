@@ -189,11 +189,13 @@ namespace TORLAFEN.Tests
             ExecuteAnswering("actRestoreDefaultLayout", null);
             bool clearOrder = Global.GlobalConfig.ClearOrder;
             Global.LoginSettings.LastUserName = "exported";
-            string exported = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N") + ".xml");
+            // The folder the user browses to (Mono's dialogs start on the Desktop, missing here): an
+            // empty one, as Mono's file dialog can hang on closing while it draws a picture's thumbnail.
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N"))).FullName;
+            string exported = Path.Combine(folder, "export.xml");
             string again = Path.ChangeExtension(exported, ".again.xml");
-            // The folder the user browses to (Mono's dialogs start on the Desktop, missing here).
             foreach (string dialog in new[] { "sfdExportXML", "ofdImportXml" })
-                ((FileDialog)typeof(MainForm).GetField(dialog, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form)).InitialDirectory = Path.GetTempPath();
+                ((FileDialog)typeof(MainForm).GetField(dialog, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form)).InitialDirectory = folder;
             // A price alert and a daily loss limit: the program's handlers of them follow the import.
             Assert.True(WaitFor(() => TORLAFENClient.Global.CompleteConnected), "not logged on");
             Account account = TORLAFENClient.Global.Accounts.First();
@@ -222,8 +224,7 @@ namespace TORLAFEN.Tests
             Assert.True(WaitFor(() => Application.OpenForms.OfType<MessageDialog>().Any(m => m.Visible)), "the imported alert did not fire");
             foreach (MessageDialog message in Application.OpenForms.OfType<MessageDialog>().ToList())
                 message.Close();
-            File.Delete(exported);
-            File.Delete(again);
+            Directory.Delete(folder, true);
         }
 
         /// <summary>
