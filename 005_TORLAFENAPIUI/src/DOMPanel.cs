@@ -26,6 +26,7 @@ namespace TORLAFEN.API.UI
 		private DomOptions _options = new DomOptions();
 		private Contract _contract;
 		private bool _chart;
+		private bool _recenter;
 
 		public DOMPanel()
 		{
@@ -102,6 +103,9 @@ namespace TORLAFEN.API.UI
 				ladder.Clean();
 				ladder.LeftOrders.Clear();
 				ladder.RightOrders.Clear();
+				// The old contract's prices go too; the ladder centres on the new one's first price.
+				ladder.LastPrice.Value = ladder.BidPrice.Value = ladder.AskPrice.Value = ladder.HighPrice.Value = ladder.LowPrice.Value = 0.0;
+				_recenter = true;
 				if (_contract != null)
 				{
 					_options.StartupContract = _contract.Symbol;
@@ -205,7 +209,8 @@ namespace TORLAFEN.API.UI
 
 		private void UpdatePrices(Price price)
 		{
-			if (price == null)
+			// A quote of the old contract can still be queued when the contract has changed.
+			if (price == null || price.Contract != _contract)
 				return;
 			ladder.LastPrice.Value = price.LastPrice;
 			ladder.HighPrice.Value = price.HighPrice;
@@ -242,8 +247,9 @@ namespace TORLAFEN.API.UI
 
 		private void CenterOnFirstPrice()
 		{
-			if (ladder.AutoCenter || ladder.TopPrice == 0.0)
+			if (ladder.AutoCenter || ladder.TopPrice == 0.0 || _recenter)
 				ladder.CenterPrice();
+			_recenter &= ladder.LastPrice == 0.0 && ladder.BidPrice == 0.0 && ladder.AskPrice == 0.0;
 		}
 
 		/// <summary>

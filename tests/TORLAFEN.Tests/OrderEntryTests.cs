@@ -358,5 +358,62 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        /// <summary>A key message as the application's message loop takes it: the message filters first (the lookup's list catches Enter there), then the window.</summary>
+        static void SendKey(Control control, int msg, int key)
+        {
+            Message message = Message.Create(control.Handle, msg, (IntPtr)key, IntPtr.Zero);
+            if (!Application.FilterMessage(ref message))
+                control.WindowTarget.OnMessage(ref message);
+        }
+
+        [Fact]
+        public void ASymbolTypedIntoTheDomsBoxSwitchesItToThatContractAndItsBook()
+        {
+            // As in the program, the client is made on the window thread and raises its events (the lookup's answers) there.
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var client = new TORLAFENClient();
+            bool loggedOn = false;
+            client.OnLoginComplete += () => loggedOn = true;
+            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+            try
+            {
+                Assert.True(WaitWithEvents(() => loggedOn), "no log-on");
+                using (var form = new Form { Width = 320, Height = 600 })
+                {
+                    Contract old = client.Contracts["ESH6"], typed = client.Contracts["FDAXZ5"];
+                    var panel = new DOMPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.Options = new DomOptions { StartupContract = old.Symbol };
+                    var ladder = panel.Controls.OfType<DOMListBox>().Single();
+                    Assert.True(WaitWithEvents(() => ladder.Bids.Count > 0 && ladder.LastPrice != 0.0 && ladder.HighPrice != 0.0), "no book of the first contract");
+
+                    // The symbol typed over the box's text, then Enter takes the first contract the lookup finds.
+                    var box = (SymbolLookupControl)panel.Controls.Find("symbolLookup", true).Single();
+                    box.Focus();
+                    box.SelectAll();
+                    foreach (char c in typed.Symbol)
+                        SendKey(box, 0x0102, c);
+                    Assert.True(WaitWithEvents(() => box.IsDroppedDown), "the lookup found nothing");
+                    SendKey(box, 0x0100, (int)Keys.Return);
+                    Assert.True(WaitWithEvents(() => panel.Contract == typed), "the DOM did not take the typed contract");
+                    Assert.True(WaitWithEvents(() => ladder.Bids.Count > 0 && ladder.LastPrice != 0.0 && ladder.HighPrice != 0.0), "no book of the typed contract");
+
+                    // No price of the old contract stays on the ladder: its rows, last, high, low, bid, ask and book levels.
+                    double oldLow = old.CurrentPrice.LowPrice - 10 * old.TickSize, oldHigh = old.CurrentPrice.HighPrice + 10 * old.TickSize;
+                    var shown = new List<double> { ladder.TopPrice, ladder.BottomPrice, ladder.LastPrice, ladder.HighPrice, ladder.LowPrice, ladder.BidPrice, ladder.AskPrice };
+                    shown.AddRange(ladder.Bids.Keys.Concat(ladder.Asks.Keys).Select(key => key * ladder.Step));
+                    Assert.All(shown, price => Assert.False(price >= oldLow && price <= oldHigh, price + " is a price of " + old.Symbol));
+                    Assert.InRange((double)ladder.LastPrice, ladder.BottomPrice, ladder.TopPrice);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
     }
 }
