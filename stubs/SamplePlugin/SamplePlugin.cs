@@ -58,6 +58,7 @@ namespace SamplePlugin
 	}
 
 	/// <summary>Shows the context's contract and its last price, refreshed every second.</summary>
+	[BusinessPanel("Sample Plugin")]
 	public class SamplePanel : BasePanel
 	{
 		private readonly SamplePlugin _plugin;
