@@ -78,6 +78,7 @@ namespace TORLAFEN.Trader
                 ViewManager.Manager.RegisterCategory(typeof(RepeatingOrderPanel));
                 ViewManager.Manager.RegisterCategory(typeof(EconomicCalendarPanel));
                 ViewManager.Manager.RegisterCategory(typeof(AutochartistPanel));
+                ViewManager.Manager.RegisterCategory(typeof(TORLAFEN.API.UI.Chart.ChartPanel));
 
                 // these presentation defs use at least layout initialization, it must be executed before layouts restoring
 
