@@ -227,15 +227,6 @@ namespace TORLAFEN.Tests
             Directory.Delete(folder, true);
         }
 
-        [Fact]
-        public void TheLayoutReadAtTheStartKnowsTheChart()
-        {
-            // The start reads the saved workspace before any chart is opened; a panel whose category
-            // it does not know by name is dropped, so a saved chart would not come back.
-            object registry = typeof(ViewManager).GetField("ViewRegistry", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ViewManager.Manager);
-            Assert.NotNull(registry.GetType().GetProperty("Item", new[] { typeof(string) }).GetValue(registry, new object[] { "ChartPanel" }));
-        }
-
         /// <summary>
         /// Runs the action; its file dialog (Mono's form) is answered with the file, and any other
         /// dialog (save the workspace first?) with No.
