@@ -59,7 +59,7 @@ namespace TORLAFEN.Tests
             return position != null ? position.Net.Volume : 0;
         }
 
-        static IPositionWrapper Row(AccountPositionList list, Contract contract)
+        static IPositionWrapper Row(System.Collections.Generic.IEnumerable<IPositionWrapper> list, Contract contract)
         {
             // The client's thread may change the list while the test reads it: read it again.
             for (int attempt = 0; ; attempt++)
@@ -78,7 +78,7 @@ namespace TORLAFEN.Tests
             }
         }
 
-        static int Net(AccountPositionList list, Contract contract)
+        static int Net(System.Collections.Generic.IEnumerable<IPositionWrapper> list, Contract contract)
         {
             IPositionWrapper row = Row(list, contract);
             return row != null ? row.Net.Volume : 0;
@@ -704,6 +704,36 @@ namespace TORLAFEN.Tests
             finally
             {
                 System.IO.File.Delete(wav);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void PositionsPanelOpenBeforeAFillShowsTheNewPosition()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            int held = NetOf(client, "DEMO1", "CLZ5");
+            try
+            {
+                using (var form = new Form())
+                {
+                    // As the main window has it: the panel open, then the account chosen from the Accounts menu.
+                    var panel = new TORLAFEN.API.UI.Panels.Positions.PositionsPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]));
+
+                    Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "CLZ5", OrderSide.Buy, 1), false));
+                    Assert.True(PumpUntil(() => Net(panel.ListView.List, client.Contracts["CLZ5"]) == held + 1), "the open panel shows no row for the fill");
+                    form.Hide();
+                    panel.CheckShowStatus();
+                }
+            }
+            finally
+            {
+                Hub.Instance.SelectedAccount.Value = null;
+                Restore(client, "DEMO1", "CLZ5", held);
                 client.Disconnect();
             }
         }

@@ -346,5 +346,16 @@ namespace TORLAFEN.API.UI.Panels.Positions
             // wrapper's Parent.
             Load(_index.Values);
         }
+
+        /// <summary>
+        /// A wrapper made after the load (a new position, lot or block total) joins the list.
+        /// </summary>
+        public override void Changed(IPositionWrapper item)
+        {
+            if (Holds(item))
+                base.Changed(item);
+            else
+                Add(item);
+        }
     }
 }
