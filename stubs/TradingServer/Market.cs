@@ -48,9 +48,20 @@ namespace TradingServer
 
 		public static double PriceAt(int id, long step, double start, double tick)
 		{
+			return Walk(id, start, tick)(step);
+		}
+
+		/// <summary>A contract's price by step, its compound (if it is one) looked up once for a long run of steps.</summary>
+		public static Func<long, double> Walk(int id, double start, double tick)
+		{
 			Data.Contract compound = CustomCompounds.Find(id);
 			if (compound != null)
-				return CustomCompounds.PriceAt(compound, step);
+				return step => CustomCompounds.PriceAt(compound, step);
+			return step => Wander(id, step, start, tick);
+		}
+
+		static double Wander(int id, long step, double start, double tick)
+		{
 			double wander = 8 * Math.Sin(step / 29.0 + id) + 5 * Math.Sin(step / 7.3 + 2 * id) + 3 * Math.Sin(step / 131.0 + 3 * id);
 			return Math.Round(Math.Max(tick, start + Math.Round(wander) * tick), 8);
 		}

@@ -55,6 +55,7 @@ namespace TradingServer
 		{
 			public readonly PriceRequest Request;
 			readonly double start, tick;
+			readonly Func<long, double> walk;
 			long sent;
 			readonly BarBuilder bars;
 			readonly SortedDictionary<double, int> histogram = new SortedDictionary<double, int>();
@@ -64,6 +65,7 @@ namespace TradingServer
 				Request = request;
 				start = ServerData.Current.StartPrice(request.ContractID);
 				tick = Market.TickSize(request.ContractID);
+				walk = Market.Walk(request.ContractID, start, tick);
 				DateTime from = request.StartDate == default(DateTime) ? DateTime.UtcNow : request.StartDate.ToUniversalTime();
 				if (request.Type == Wire.SubscriptionType.Histogram) from = DateTime.UtcNow.Date;
 				sent = Market.StepAt(from) - 1;
@@ -101,14 +103,14 @@ namespace TradingServer
 						for (long s = sent + 1; s <= to; s++)
 						{
 							int volume = Market.VolumeAt(id, s);
-							ticks.Add(new Wire.Tick { Timestamp = Market.TimeOf(s), Price = (float)Market.PriceAt(id, s, start, tick), Volume = (ushort)volume, Volume32 = (uint)volume });
+							ticks.Add(new Wire.Tick { Timestamp = Market.TimeOf(s), Price = (float)walk(s), Volume = (ushort)volume, Volume32 = (uint)volume });
 						}
 						response.Ticks = new Wire.Ticks { Items = ticks };
 						break;
 					case Wire.SubscriptionType.Histogram:
 						for (long s = sent + 1; s <= to; s++)
 						{
-							double price = Market.PriceAt(id, s, start, tick);
+							double price = walk(s);
 							int volume;
 							histogram.TryGetValue(price, out volume);
 							histogram[price] = volume + Market.VolumeAt(id, s);
@@ -116,7 +118,7 @@ namespace TradingServer
 						response.Histogram = new Wire.Histogram { Prices = histogram.Keys.ToList(), Volumes = histogram.Values.ToList() };
 						break;
 					default:
-						for (long s = sent + 1; s <= to; s++) bars.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
+						for (long s = sent + 1; s <= to; s++) bars.Add(Market.TimeOf(s), walk(s), Market.VolumeAt(id, s));
 						response.Bars = new Wire.Bars { Items = bars.Take() };
 						break;
 				}
@@ -125,13 +127,29 @@ namespace TradingServer
 			}
 		}
 
+		/// <summary>Each contract's bar of the day up to the step last quoted, so a quote adds only the steps since.</summary>
+		static readonly Dictionary<int, DayBar> s_days = new Dictionary<int, DayBar>();
+
+		class DayBar
+		{
+			public long Open, Step;
+			public BarBuilder Bars;
+		}
+
 		static Wire.Quote Quote(int id, long step)
 		{
-			var day = new BarBuilder(Wire.SubscriptionType.DayBar, 1, Market.TickSize(id));
 			double start = ServerData.Current.StartPrice(id), tick = Market.TickSize(id);
 			long open = Market.StepAt(Market.TimeOf(step).Date);
-			for (long s = open; s <= step; s++) day.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
-			var bar = day.Take().Last();
+			Wire.Bar bar;
+			lock (s_days)
+			{
+				DayBar day;
+				if (!s_days.TryGetValue(id, out day) || day.Open != open || day.Step > step)
+					s_days[id] = day = new DayBar { Open = open, Step = open - 1, Bars = new BarBuilder(Wire.SubscriptionType.DayBar, 1, tick) };
+				for (long s = day.Step + 1; s <= step; s++) day.Bars.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
+				day.Step = step;
+				bar = day.Bars.Take().Last();
+			}
 			double last = Market.PriceAt(id, step, start, tick), settlement = Market.PriceAt(id, open - 1, start, tick);
 			return new Wire.Quote
 			{

@@ -99,7 +99,11 @@ namespace TORLAFEN.Tests
         [Fact]
         public void TheAlgoTicketListsTheServersAlgosAndSendsOneWithItsParameters()
         {
-            TORLAFENClient client = LogOn();
+            // As in the program, the client's events (the algo lists among them) come on the window thread.
+            System.Threading.SynchronizationContext previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            TORLAFENClient client = LogOnOnWindowThread("demo", "demo", "DEMO1");
+            Global.GlobalConfig.Alerts.CancelOrder = false;
             try
             {
                 using (var form = new Form { Width = 900, Height = 600 })
@@ -112,7 +116,10 @@ namespace TORLAFEN.Tests
                     // The server's two algos (data.xml) are listed, the first picked: TimeSlicer, whose Slices is set in the grid.
                     var editor = Member<TORLAFEN.API.UI.Controls.OSMParamsEditor>(panel, "osmParamsEditor");
                     var algos = Member<ComboBox>(editor, "osmAlgoList");
-                    Assert.True(WaitWithEvents(() => algos.Items.Count == 2), "the algos are not listed");
+                    // The panel asks for the list as it shows (for the log-on, then to start clean), and each answer
+                    // reloads it and resets the ticket: the ticket is filled in once no answer is still to come.
+                    FieldInfo pending = typeof(TORLAFENClient).GetField("m_osmAlgoListRequests", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.True(WaitWithEvents(() => (int)pending.GetValue(client) == 0 && algos.Items.Count == 2 && algos.Items.Contains(client.OsmAlgoList.Items.First())), "the algos are not listed");
                     Assert.Equal(new[] { "PriceTracker", "TimeSlicer" }, algos.Items.Cast<TORLAFEN.API.OSM.Info.IAlgo>().Select(a => a.AlgoName).OrderBy(n => n));
                     Assert.Equal("TimeSlicer", editor.SelectedAlgo.AlgoName);
                     object parameters = Member<System.Windows.Forms.PropertyGrid>(editor, "osmParams").SelectedObject;
@@ -144,6 +151,7 @@ namespace TORLAFEN.Tests
             finally
             {
                 client.Disconnect();
+                System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
 
@@ -407,11 +415,12 @@ namespace TORLAFEN.Tests
                     var other = es.ContinuousContractRule.Adjustment == SplicingRulePriceAdjustment.Backward ? SplicingRulePriceAdjustment.Forward : SplicingRulePriceAdjustment.Backward;
                     adjustment.SelectedItem = other;
                     Click(form, "bSave_Click");
-                    Assert.True(WaitWithEvents(() => es.ContinuousContractRule.IsUserDefined), "the rule is not saved");
+                    // The client keeps the answer on its reading thread and tells the form on this one: the form shows it.
+                    Assert.True(WaitWithEvents(() => es.ContinuousContractRule.IsUserDefined && Member<API.ContinuousContractRule>(form, "selectedRule") == es.ContinuousContractRule), "the rule is not saved");
                     Assert.Equal(other, es.ContinuousContractRule.Adjustment);
                     Assert.True(Member<Button>(form, "bRestoreDefault").Enabled);
                     Click(form, "bRestoreDefault_Click");
-                    Assert.True(WaitWithEvents(() => !es.ContinuousContractRule.IsUserDefined), "the default is not back");
+                    Assert.True(WaitWithEvents(() => !es.ContinuousContractRule.IsUserDefined && Member<API.ContinuousContractRule>(form, "selectedRule") == es.ContinuousContractRule), "the default is not back");
                     Assert.NotEqual(other, adjustment.SelectedValue);
                     form.Close();
                 }
