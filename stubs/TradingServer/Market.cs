@@ -16,8 +16,8 @@ namespace TradingServer
 		static readonly Dictionary<int, double> published = new Dictionary<int, double>();
 		static readonly Timer timer = new Timer(Move, null, Step, Step);
 
-		/// <summary>Raised with the contract's ID each time its last price changes.</summary>
-		public static event Action<int> PriceMoved;
+		/// <summary>Raised with the contract's ID and the step each time its last price changes.</summary>
+		public static event Action<int, long> PriceMoved;
 
 		public static long StepAt(DateTime utc)
 		{
@@ -109,7 +109,7 @@ namespace TradingServer
 			}
 			moved.AddRange(CustomCompounds.Having(moved));
 			var handler = PriceMoved;
-			if (handler != null) foreach (int id in moved) handler(id);
+			if (handler != null) foreach (int id in moved) handler(id, step);
 		}
 	}
 }

@@ -34,11 +34,11 @@ namespace TradingServer
 			Send(new ClientResponse { Price = response });
 		}
 
-		void OnPriceMoved(int contractId)
+		/// <summary>Sends the feeds of the contract the step that moved it (each step once: a feed may have had it as it started).</summary>
+		void OnPriceMoved(int contractId, long step)
 		{
-			long step = Market.StepAt(DateTime.UtcNow);
 			List<PriceResponse> updates;
-			lock (feeds) updates = feeds.Values.Where(f => f.Request.ContractID == contractId).Select(f => f.Advance(step, false)).ToList();
+			lock (feeds) updates = feeds.Values.Where(f => f.Request.ContractID == contractId && f.Sent < step).Select(f => f.Advance(step, false)).ToList();
 			try
 			{
 				foreach (var update in updates) Send(new ClientResponse { Price = update });
@@ -57,6 +57,8 @@ namespace TradingServer
 			readonly double start, tick;
 			readonly Func<long, double> walk;
 			long sent;
+
+			public long Sent { get { return sent; } }
 			readonly BarBuilder bars;
 			readonly SortedDictionary<double, int> histogram = new SortedDictionary<double, int>();
 

@@ -53,7 +53,7 @@ namespace TradingServer
 
 		static OrderBook()
 		{
-			Market.PriceMoved += contractID =>
+			Market.PriceMoved += (contractID, step) =>
 			{
 				lock (Sync)
 					foreach (var order in new List<ServerOrder>(Orders.Values))

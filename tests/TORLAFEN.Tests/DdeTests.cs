@@ -147,8 +147,7 @@ namespace TORLAFEN.Tests
                 var shown = new HashSet<string> { Shown(quotes, "Last", contract) };
                 // The quote's row comes once the hub has looked the contract up; till then the cell reads 0.
                 string last = "0";
-                for (int i = 0; i < 3 && last == "0"; i++)
-                    last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)));
+                Assert.True(TestServer.WaitFor(() => (last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)))) != "0"), "the quote's row never came");
                 Assert.Contains(last, shown);
 
                 Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Cash", account.TotalBalance),
