@@ -179,7 +179,8 @@ namespace TORLAFEN.Tests
                 API.Contract contract = client.Contracts["ESZ5"];
                 List<string> lines = Spreadsheet(l => l.Count >= 3, "demo", "quote", "advise", "ESZ5?Last", "2");
                 Assert.Equal(3, lines.Count);
-                Assert.NotEqual(lines[0], lines[1]);
+                // The first line is the value when asked, after the advise started: a change just before
+                // the asking may come as an advise too, with that value. The advised ones each differ.
                 Assert.NotEqual(lines[1], lines[2]);
                 Assert.Equal(contract.CurrentPrice.LastPrice, double.Parse(lines[2], DDE.Manager.DDECulture), 6);
             }
