@@ -15,15 +15,18 @@ namespace TORLAFEN.Tests
         [Fact]
         public void TheTradingChartShowsItsContractsBarsAndSendsAnOrderToTheServer()
         {
-            TORLAFENClient client = TestServer.LogOn();
+            // As in the program, the client is made on the window thread: its order events change the traced
+            // orders there, between paints (on its own thread they could while the chart paints them).
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var client = new TORLAFENClient();
+            bool loggedOn = false;
+            client.OnLoginComplete += () => loggedOn = true;
+            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+            Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return loggedOn; }), "no log-on");
             bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
             var form = new Form();
             ChartPanel panel = null;
-            // As the program's Starter: a UI exception is reported and the windows stay. Without a handler Mono exits
-            // the message loop and disposes the form with the panel still shown (still on the data hub): the test's
-            // client raises its order events on its own thread, which may change the traced orders while they paint.
-            ThreadExceptionEventHandler report = (sender, e) => System.Console.WriteLine(e.Exception);
-            Application.ThreadException += report;
             try
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = false;
@@ -61,8 +64,8 @@ namespace TORLAFEN.Tests
             finally
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = confirm;
-                Application.ThreadException -= report;
                 client.Disconnect();
+                SynchronizationContext.SetSynchronizationContext(previous);
                 // Taken off first, as a closed panel is: the panel leaves the shared data hub.
                 if (panel != null)
                 {
