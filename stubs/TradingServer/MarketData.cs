@@ -34,11 +34,11 @@ namespace TradingServer
 			Send(new ClientResponse { Price = response });
 		}
 
-		void OnPriceMoved(int contractId)
+		/// <summary>Sends the feeds of the contract the step that moved it (each step once: a feed may have had it as it started).</summary>
+		void OnPriceMoved(int contractId, long step)
 		{
-			long step = Market.StepAt(DateTime.UtcNow);
 			List<PriceResponse> updates;
-			lock (feeds) updates = feeds.Values.Where(f => f.Request.ContractID == contractId).Select(f => f.Advance(step, false)).ToList();
+			lock (feeds) updates = feeds.Values.Where(f => f.Request.ContractID == contractId && f.Sent < step).Select(f => f.Advance(step, false)).ToList();
 			try
 			{
 				foreach (var update in updates) Send(new ClientResponse { Price = update });
@@ -55,7 +55,10 @@ namespace TradingServer
 		{
 			public readonly PriceRequest Request;
 			readonly double start, tick;
+			readonly Func<long, double> walk;
 			long sent;
+
+			public long Sent { get { return sent; } }
 			readonly BarBuilder bars;
 			readonly SortedDictionary<double, int> histogram = new SortedDictionary<double, int>();
 
@@ -64,6 +67,7 @@ namespace TradingServer
 				Request = request;
 				start = ServerData.Current.StartPrice(request.ContractID);
 				tick = Market.TickSize(request.ContractID);
+				walk = Market.Walk(request.ContractID, start, tick);
 				DateTime from = request.StartDate == default(DateTime) ? DateTime.UtcNow : request.StartDate.ToUniversalTime();
 				if (request.Type == Wire.SubscriptionType.Histogram) from = DateTime.UtcNow.Date;
 				sent = Market.StepAt(from) - 1;
@@ -101,14 +105,14 @@ namespace TradingServer
 						for (long s = sent + 1; s <= to; s++)
 						{
 							int volume = Market.VolumeAt(id, s);
-							ticks.Add(new Wire.Tick { Timestamp = Market.TimeOf(s), Price = (float)Market.PriceAt(id, s, start, tick), Volume = (ushort)volume, Volume32 = (uint)volume });
+							ticks.Add(new Wire.Tick { Timestamp = Market.TimeOf(s), Price = (float)walk(s), Volume = (ushort)volume, Volume32 = (uint)volume });
 						}
 						response.Ticks = new Wire.Ticks { Items = ticks };
 						break;
 					case Wire.SubscriptionType.Histogram:
 						for (long s = sent + 1; s <= to; s++)
 						{
-							double price = Market.PriceAt(id, s, start, tick);
+							double price = walk(s);
 							int volume;
 							histogram.TryGetValue(price, out volume);
 							histogram[price] = volume + Market.VolumeAt(id, s);
@@ -116,7 +120,7 @@ namespace TradingServer
 						response.Histogram = new Wire.Histogram { Prices = histogram.Keys.ToList(), Volumes = histogram.Values.ToList() };
 						break;
 					default:
-						for (long s = sent + 1; s <= to; s++) bars.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
+						for (long s = sent + 1; s <= to; s++) bars.Add(Market.TimeOf(s), walk(s), Market.VolumeAt(id, s));
 						response.Bars = new Wire.Bars { Items = bars.Take() };
 						break;
 				}
@@ -125,13 +129,29 @@ namespace TradingServer
 			}
 		}
 
+		/// <summary>Each contract's bar of the day up to the step last quoted, so a quote adds only the steps since.</summary>
+		static readonly Dictionary<int, DayBar> s_days = new Dictionary<int, DayBar>();
+
+		class DayBar
+		{
+			public long Open, Step;
+			public BarBuilder Bars;
+		}
+
 		static Wire.Quote Quote(int id, long step)
 		{
-			var day = new BarBuilder(Wire.SubscriptionType.DayBar, 1, Market.TickSize(id));
 			double start = ServerData.Current.StartPrice(id), tick = Market.TickSize(id);
 			long open = Market.StepAt(Market.TimeOf(step).Date);
-			for (long s = open; s <= step; s++) day.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
-			var bar = day.Take().Last();
+			Wire.Bar bar;
+			lock (s_days)
+			{
+				DayBar day;
+				if (!s_days.TryGetValue(id, out day) || day.Open != open || day.Step > step)
+					s_days[id] = day = new DayBar { Open = open, Step = open - 1, Bars = new BarBuilder(Wire.SubscriptionType.DayBar, 1, tick) };
+				for (long s = day.Step + 1; s <= step; s++) day.Bars.Add(Market.TimeOf(s), Market.PriceAt(id, s, start, tick), Market.VolumeAt(id, s));
+				day.Step = step;
+				bar = day.Bars.Take().Last();
+			}
 			double last = Market.PriceAt(id, step, start, tick), settlement = Market.PriceAt(id, open - 1, start, tick);
 			return new Wire.Quote
 			{

@@ -147,8 +147,7 @@ namespace TORLAFEN.Tests
                 var shown = new HashSet<string> { Shown(quotes, "Last", contract) };
                 // The quote's row comes once the hub has looked the contract up; till then the cell reads 0.
                 string last = "0";
-                for (int i = 0; i < 3 && last == "0"; i++)
-                    last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)));
+                Assert.True(TestServer.WaitFor(() => (last = Request("demo", "quote", "ESZ5?Last", () => shown.Add(Shown(quotes, "Last", contract)))) != "0"), "the quote's row never came");
                 Assert.Contains(last, shown);
 
                 Assert.Equal(Shown(new API.UI.Views.AccountSummaryView(), "Cash", account.TotalBalance),
@@ -180,7 +179,8 @@ namespace TORLAFEN.Tests
                 API.Contract contract = client.Contracts["ESZ5"];
                 List<string> lines = Spreadsheet(l => l.Count >= 3, "demo", "quote", "advise", "ESZ5?Last", "2");
                 Assert.Equal(3, lines.Count);
-                Assert.NotEqual(lines[0], lines[1]);
+                // The first line is the value when asked, after the advise started: a change just before
+                // the asking may come as an advise too, with that value. The advised ones each differ.
                 Assert.NotEqual(lines[1], lines[2]);
                 Assert.Equal(contract.CurrentPrice.LastPrice, double.Parse(lines[2], DDE.Manager.DDECulture), 6);
             }
