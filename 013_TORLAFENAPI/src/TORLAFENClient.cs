@@ -30,6 +30,8 @@ namespace TORLAFEN.API
 
 		readonly SynchronizationContext m_context;
 		readonly object m_sendLock = new object();
+		// Disconnect and a log-on under way (a reconnect) agree under it on whether the session goes on.
+		readonly object m_connectLock = new object();
 		ProtoSocket m_socket;
 		Timer m_keepAlive;
 		string m_host, m_user, m_password;
@@ -83,10 +85,14 @@ namespace TORLAFEN.API
 
 		public void Disconnect()
 		{
-			ProtoSocket socket = m_socket;
-			m_socket = null;
-			InAutoReconnect = false;
-			ConnectionClosed = true;
+			ProtoSocket socket;
+			lock (m_connectLock)
+			{
+				socket = m_socket;
+				m_socket = null;
+				InAutoReconnect = false;
+				ConnectionClosed = true;
+			}
 			if (socket != null)
 			{
 				socket.Close();
@@ -157,7 +163,16 @@ namespace TORLAFEN.API
 		{
 			var tcp = new TcpClient(m_host, m_port);
 			var socket = new ProtoSocket(new PacketSocket(tcp.Client));
-			m_socket = socket;
+			lock (m_connectLock)
+			{
+				// Disconnected while the connection was being opened: no log-on.
+				if (ConnectionClosed)
+				{
+					socket.Close();
+					return null;
+				}
+				m_socket = socket;
+			}
 			AuthChallenge challenge = socket.Read<ClientResponse>().Challenge;
 			var logon = new LogonRequest
 			{
@@ -210,8 +225,14 @@ namespace TORLAFEN.API
 			InitChat(data);
 			InitAdmin(data);
 			InitCompounds(data);
-			InAutoReconnect = false;
-			CompleteConnected = true;
+			lock (m_connectLock)
+			{
+				// Disconnected during the log-on: the socket is closed, the session ends here.
+				if (m_socket != socket)
+					return null;
+				InAutoReconnect = false;
+				CompleteConnected = true;
+			}
 			m_keepAlive = new Timer(_ => KeepAlive(socket), null, KeepAliveInterval, KeepAliveInterval);
 			Raise(() => OnLoginComplete?.Invoke());
 			return socket;
@@ -248,10 +269,11 @@ namespace TORLAFEN.API
 					socket.Close();
 					bool forced = lastError != null;
 					InAutoReconnect = !forced;
+					// Before the handlers run: one of them may end the session (Disconnect).
+					ConnectionClosed = forced;
 					if (forced)
 						Raise(() => OnForciblyDisconnected?.Invoke(lastError));
 					Closed(true);
-					ConnectionClosed = forced;
 					return !forced;
 				}
 				if (response == null)
