@@ -72,5 +72,35 @@ namespace TORLAFEN.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void TheChartsDockContainerShowsItsTradingBar()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            var form = new Form { Size = new System.Drawing.Size(800, 600) };
+            ChartPanel panel = null;
+            try
+            {
+                panel = ChartPanel.CreatePanel(client.Contracts["ESZ5"], new DomOptions());
+                // As the program holds a view: in a dock container, its bars shown.
+                var container = new TORLAFEN.UI.Layout.DockContainer(panel) { Dock = DockStyle.Fill, ShowToolBars = true };
+                form.Controls.Add(container);
+                form.Show();
+                Application.DoEvents();
+                ToolStripItem buy = panel.HardCodedToolStrip.Items["tsbBuyMKT"];
+                Assert.True(buy.Visible && container.RectangleToScreen(container.ClientRectangle).Contains(buy.Owner.RectangleToScreen(buy.Bounds)),
+                    "the chart's trading bar is not shown");
+            }
+            finally
+            {
+                client.Disconnect();
+                if (panel != null)
+                {
+                    form.Controls.Clear();
+                    panel.CheckShowStatus();
+                }
+                form.Dispose();
+            }
+        }
     }
 }

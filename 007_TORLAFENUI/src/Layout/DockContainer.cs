@@ -101,6 +101,17 @@ namespace TORLAFEN.UI.Layout
 				value.Dock = DockStyle.Fill;
 				toolStripContainer.ContentPanel.Controls.Add(value);
 				Size += size - value.Size;
+				// The panel's own bar (a chart's trading bar) stands among the container's bars, on the
+				// side it docks to, and shows with them; it is the panel's, so it is neither saved nor rebuilt.
+				var strip = (value as BasePanel)?.HardCodedToolStrip;
+				if (strip != null)
+				{
+					var dock = strip.Dock;
+					(dock == DockStyle.Right ? toolStripContainer.RightToolStripPanel : dock == DockStyle.Left ? toolStripContainer.LeftToolStripPanel
+						: dock == DockStyle.Bottom ? toolStripContainer.BottomToolStripPanel : toolStripContainer.TopToolStripPanel).Join(strip, Point.Empty);
+					strip.Location = Point.Empty;
+					strip.Visible = true;
+				}
 				value.TextChanged += Contained_TextChanged;
 				Text = value.Text;
 				AllowDrop = value.AllowDrop;
