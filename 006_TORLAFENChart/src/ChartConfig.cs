@@ -25,7 +25,9 @@ namespace TORLAFEN.Chart
 
 		public Details.SessionTimes SessionTimes = new Details.SessionTimes();
 
-		public Timeframe DefaultTimeframe;
+		// A tick chart (the first of the standard timeframes); a Timeframe's own default has size 0, which no
+		// constructor makes and whose ticks no chart takes.
+		public Timeframe DefaultTimeframe = new Timeframe(false, 1);
 
 		public bool ExpressionColoring = true;
 	}

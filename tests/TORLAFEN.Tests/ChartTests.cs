@@ -76,6 +76,32 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void ANewChartOnTheDefaultTimeframeFillsWithTicks()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form())
+                {
+                    // As a chart opened from the menu: on the charts' default timeframe (a fresh setting).
+                    var panel = new SimpleChartPanel { Dock = DockStyle.Fill };
+                    panel.Profile = ChartProfile.Default();
+                    panel.State = new ChartLoadState(new ChartConfig().DefaultTimeframe);
+                    panel.Profile.MasterSeries.ContractInfo = ContractInfoOf(client.Contracts["ESZ5"]);
+                    form.Controls.Add(panel);
+                    form.Show();
+                    Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return panel.Profile.MasterSeries.MainSeries.Count > 0; }), "no ticks in the chart");
+                    form.Controls.Remove(panel);
+                    panel.CheckShowStatus();
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
         // The chart's data hub joins the client that is logged on when it is first asked.
         [MethodImpl(MethodImplOptions.NoInlining)]
         static GeneralContractInfo ContractInfoOf(Contract contract)
