@@ -376,5 +376,18 @@ namespace TORLAFEN.Tests
 			Assert.True(((ToolStripMenuItem)item(spec)).Checked);
 			Hub.Instance.SelectedAccount.Set(before);
 		}
+
+		[Fact]
+		public void AChartFromTheMenuShowsItsTradeModeSwitch()
+		{
+			Run(_form, "actNewChart");
+			DockContainer container = ViewManager.Manager.GetPanels<ChartPanel>().Last().DockContainer;
+			Application.DoEvents();
+			ToolStripItem mode = container.ToolStrips.SelectMany(strip => strip.Items.Cast<ToolStripItem>())
+				.FirstOrDefault(item => container.ActionList.GetAction(item) == "actSwitchMode");
+			bool shown = mode != null && mode.Visible;
+			Run(_form, "actNewWorkspace");
+			Assert.True(shown, "the chart's trade mode switch is not shown");
+		}
 	}
 }
