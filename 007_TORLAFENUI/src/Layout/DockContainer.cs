@@ -102,7 +102,8 @@ namespace TORLAFEN.UI.Layout
 				toolStripContainer.ContentPanel.Controls.Add(value);
 				Size += size - value.Size;
 				// The panel's own bar (a chart's trading bar) stands among the container's bars, on the
-				// side it docks to, and shows with them; it is the panel's, so it is neither saved nor rebuilt.
+				// side it docks to (at its start: Mono keeps the place it had in the panel), and shows with
+				// them; it is the panel's, so it is neither saved nor rebuilt.
 				var strip = (value as BasePanel)?.HardCodedToolStrip;
 				if (strip != null)
 				{
