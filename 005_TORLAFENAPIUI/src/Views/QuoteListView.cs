@@ -106,8 +106,9 @@ namespace TORLAFEN.API.UI.Views
 
         protected override void OnDrawItem(DrawListViewItemEventArgs e)
         {
-            // Drawing happens only inside WM_PAINT; draw events raised at other times are ignored.
-            if (!_isInWmPaintMsg)
+            // Drawing happens only inside WM_PAINT (under Mono, only while painting); draw events
+            // raised at other times are ignored.
+            if (!_isInWmPaintMsg && !DrawsOnlyInPaint)
                 return;
             // Header rows are filled and titled over the whole row here; OnDrawSubItemHorizontally
             // skips their cells, so this is the only place their text is drawn in normal layout.
@@ -191,7 +192,7 @@ namespace TORLAFEN.API.UI.Views
 
         protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
         {
-            if (!_isInWmPaintMsg)
+            if (!_isInWmPaintMsg && !DrawsOnlyInPaint)
                 return;
             if(ColumnsAsRows)
                 OnDrawSubItemInverse(e);

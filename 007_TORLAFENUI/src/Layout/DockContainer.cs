@@ -367,8 +367,9 @@ namespace TORLAFEN.UI.Layout
 
 		/// <summary>
 		/// Builds the bars from the action groups: one bar, or one per group (multipleBars), with
-		/// the panel's hard-coded strip first. contextMenu rebuilds the menu editor from the
-		/// panel's context menu; toolBars rebuilds the bars.
+		/// the panel's hard-coded strip first. contextMenu builds the menu editor and the panel's
+		/// context menu from the action groups, a separator between groups; toolBars rebuilds the
+		/// bars.
 		/// </summary>
 		public void AutoConfigure(bool multipleBars, bool contextMenu, bool toolBars, ToolStripItemDisplayStyle style)
 		{
@@ -376,14 +377,21 @@ namespace TORLAFEN.UI.Layout
 			if (contextMenu && BasePanel != null && BasePanel.ContextMenu != null)
 			{
 				MenuEditor.Items.Clear();
-				foreach (ToolStripItem item in BasePanel.ContextMenu.Items)
+				foreach (ActionGroup group in al.ActionGroups)
 				{
-					var action = al.GetAction(item);
-					var copy = action != null ? StripConfigureForm.CreateMenuItemFor(al.Find(action)) : null;
-					if (copy == null) continue;
-					MenuEditor.Items.Add(copy);
-					al.SetAction(copy, action);
+					bool groupStarted = false;
+					foreach (TORLAFEN.UI.Actions.Action action in group.Actions)
+					{
+						if (!action.Visible) continue;
+						if (!groupStarted && MenuEditor.Items.Count > 0)
+							MenuEditor.Items.Add(StripConfigureForm.CreateMenuItemFor(null));
+						groupStarted = true;
+						var item = StripConfigureForm.CreateMenuItemFor(action);
+						MenuEditor.Items.Add(item);
+						al.SetAction(item, action.Name);
+					}
 				}
+				RefreshContextMenu();
 			}
 			if (!toolBars) return;
 			ClearToolStrips();
@@ -459,6 +467,7 @@ namespace TORLAFEN.UI.Layout
 				{
 					MenuEditor.Items.Clear();
 					ReadToolStripItems(ActionList, element, MenuEditor.Items);
+					RefreshContextMenu();
 					continue;
 				}
 				var strip = new ToolStrip();

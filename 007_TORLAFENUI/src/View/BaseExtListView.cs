@@ -190,6 +190,7 @@ namespace TORLAFEN.UI.View
                 if (column == null || !column.Accessible || !state.Visible)
                     continue;
                 ColumnHeader header = new ColumnHeader();
+                header.Name = column.Title;
                 header.Text = column.LocalizedTitle;
                 header.TextAlign = column.Align;
                 header.Width = state.Width > 0 ? state.Width : 80;

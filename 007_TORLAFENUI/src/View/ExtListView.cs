@@ -545,7 +545,7 @@ namespace TORLAFEN.UI.View
 
         protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
         {
-            if (!_isInWmPaintMsg)
+            if (!_isInWmPaintMsg && !DrawsOnlyInPaint)
                 return;
             if (ColumnsAsRows)
             {
@@ -1156,5 +1156,11 @@ namespace TORLAFEN.UI.View
                 return this.GetEnumerator();
             }
         }
+
+        /// <summary>
+        /// Mono draws a list's items only while painting, from the list's inner item control, so
+        /// none of its draw calls come within the list's own WM_PAINT.
+        /// </summary>
+        protected static readonly bool DrawsOnlyInPaint = Type.GetType("Mono.Runtime") != null;
     }
 }
