@@ -43,10 +43,9 @@ namespace TORLAFEN.UI
                 list.Parent = this;
                 list.Dock = DockStyle.Fill;
                 list.HideSelection = false;
-                // The panel's context menu (ContextMenu) is the list's own (the one it shows on a
-                // right click), or a new one: the layout fills it with the panel's actions and
-                // plugins add theirs to it.
-                list.ContextMenuStrip = list.ContextMenuStrip ?? new ContextMenuStrip(components);
+                // The panel's context menu (ContextMenu) is the list's: the layout fills it with
+                // the panel's actions and plugins add theirs to it.
+                list.ContextMenuStrip = new ContextMenuStrip(components);
                 _ListView = list;
 
                 // Brought to the front so the docked list sits above the SearchBar label, which

@@ -707,5 +707,75 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        [Fact]
+        public void TheBoardsMenuAddsTheContractPickedInTheSymbolLookup()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form())
+                {
+                    // As the view manager sets up a new board's container when no layout names one.
+                    var panel = new QuoteListPanel { Dock = DockStyle.Fill };
+                    var container = new TORLAFEN.UI.Layout.DockContainer(panel) { Dock = DockStyle.Fill };
+                    container.AutoConfigure(false, true, true, ToolStripItemDisplayStyle.Image);
+                    form.Controls.Add(container);
+                    form.Show();
+                    Assert.True(PumpUntil(() => panel.ShowStatus), "the board was not shown");
+
+                    // The lookup that Add Market opens: the user searches ESH6 and presses OK.
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    DateTime end = DateTime.UtcNow + TestServer.Timeout;
+                    timer.Tick += (sender, args) =>
+                    {
+                        foreach (Form open in Application.OpenForms)
+                            if (open is SymbolLookupForm)
+                            {
+                                if (DateTime.UtcNow > end)
+                                {
+                                    timer.Stop();
+                                    open.Close();
+                                    break;
+                                }
+                                var search = open.Controls.Find("edSearchText", true)[0];
+                                var found = (LookupSymbolListView)open.Controls.Find("lvContracts", true)[0];
+                                if (search.Text != "ESH6")
+                                {
+                                    search.Text = "ESH6";
+                                    ((Button)open.Controls.Find("btGo", true)[0]).PerformClick();
+                                }
+                                // The lookup selects the first contract it found.
+                                if (found.SelectedObject != null && found.SelectedObject.Symbol == "ESH6")
+                                {
+                                    timer.Stop();
+                                    ((Button)open.Controls.Find("btOk", true)[0]).PerformClick();
+                                }
+                                break;
+                            }
+                    };
+                    timer.Start();
+
+                    // The board's right-click menu (the list's), opened as a right click opens it.
+                    ContextMenuStrip menu = panel.ListView.ContextMenuStrip;
+                    menu.Show(panel.ListView, new System.Drawing.Point(10, 30));
+                    ToolStripItem add = null;
+                    foreach (ToolStripItem item in menu.Items)
+                        if (item.Text == "Add Market")
+                            add = item;
+                    Assert.True(add != null, "the board's menu has no Add Market: " + menu.Items.Count + " items");
+                    using (timer)
+                        add.PerformClick();
+                    menu.Close();
+
+                    Assert.True(PumpUntil(() => panel.ListView.List.Count == 1), "the board has " + panel.ListView.List.Count + " rows");
+                    Assert.Equal("ESH6", panel.ListView.List[0].contract.Symbol);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
     }
 }
