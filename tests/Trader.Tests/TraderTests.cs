@@ -227,6 +227,15 @@ namespace TORLAFEN.Tests
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void TheDefaultLayoutsPositionsHaveTheirRightClickMenu()
+        {
+            // The layout's own menu (Default.xml) is the one a right click shows: Exit is on it.
+            ExecuteAnswering("actRestoreDefaultLayout", null);
+            PositionsPanel positions = ViewManager.Manager.GetPanels<PositionsPanel>().Last(p => !p.IsDisposed);
+            Assert.Contains(positions.ContextMenu.Items.Cast<ToolStripItem>(), item => item.Text == "Exit");
+        }
+
         /// <summary>
         /// Runs the action; its file dialog (Mono's form) is answered with the file, and any other
         /// dialog (save the workspace first?) with No.
