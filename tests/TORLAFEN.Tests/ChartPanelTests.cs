@@ -82,11 +82,12 @@ namespace TORLAFEN.Tests
             TORLAFENClient client = TestServer.LogOn();
             var form = new Form { Size = new System.Drawing.Size(800, 600) };
             ChartPanel panel = null;
+            TORLAFEN.UI.Layout.DockContainer container = null;
             try
             {
                 panel = ChartPanel.CreatePanel(client.Contracts["ESZ5"], new DomOptions());
                 // As the program holds a view: in a dock container, its bars shown.
-                var container = new TORLAFEN.UI.Layout.DockContainer(panel) { Dock = DockStyle.Fill, ShowToolBars = true };
+                container = new TORLAFEN.UI.Layout.DockContainer(panel) { Dock = DockStyle.Fill, ShowToolBars = true };
                 form.Controls.Add(container);
                 form.Show();
                 Application.DoEvents();
@@ -102,6 +103,8 @@ namespace TORLAFEN.Tests
                     form.Controls.Clear();
                     panel.CheckShowStatus();
                 }
+                // Disposed here, not by Mono's finalizers at the runner's exit, which fail on its bars.
+                container?.Dispose();
                 form.Dispose();
             }
         }

@@ -45,10 +45,14 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
-        public void FirstStartOpensTheDefaultLayoutsPanels()
+        public void TheDefaultLayoutOpensItsPanelsWithTheirRightClickMenus()
         {
+            // What a first start opens (other tests change the shared window's workspace).
+            ExecuteAnswering("actRestoreDefaultLayout", null);
             Assert.NotEmpty(ViewManager.Manager.GetPanels<OpenedOrderListPanel>());
-            Assert.NotEmpty(ViewManager.Manager.GetPanels<PositionsPanel>());
+            // The layout's own menu (Default.xml) is the one a right click shows: Exit is on it.
+            PositionsPanel positions = ViewManager.Manager.GetPanels<PositionsPanel>().Last(p => !p.IsDisposed);
+            Assert.Contains(positions.ContextMenu.Items.Cast<ToolStripItem>(), item => item.Text == "Exit");
         }
 
         [Fact]
@@ -225,15 +229,6 @@ namespace TORLAFEN.Tests
             foreach (MessageDialog message in Application.OpenForms.OfType<MessageDialog>().ToList())
                 message.Close();
             Directory.Delete(folder, true);
-        }
-
-        [Fact]
-        public void TheDefaultLayoutsPositionsHaveTheirRightClickMenu()
-        {
-            // The layout's own menu (Default.xml) is the one a right click shows: Exit is on it.
-            ExecuteAnswering("actRestoreDefaultLayout", null);
-            PositionsPanel positions = ViewManager.Manager.GetPanels<PositionsPanel>().Last(p => !p.IsDisposed);
-            Assert.Contains(positions.ContextMenu.Items.Cast<ToolStripItem>(), item => item.Text == "Exit");
         }
 
         /// <summary>
