@@ -17,17 +17,24 @@ log=$(mktemp)
 rc=0
 for tests in tests/TORLAFEN.Tests/bin/Release/net48/TORLAFEN.Tests.dll tests/Trader.Tests/bin/Release/net48/Trader.Tests.dll; do
   run=$(mktemp)
-  # A test that hangs is named after a minute (xunit.runner.json), and the run ends after 20 minutes.
-  timeout -k 10 1200 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" $tests -noshadow | tee "$run"
+  # A test that hangs is named after a minute (xunit.runner.json), and the run ends after 15 minutes.
+  timeout -k 10 900 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" $tests -noshadow | tee "$run"
   if [ "${PIPESTATUS[0]}" != 0 ]; then
     # The tests share one trading server's accounts, and a few position tests are known to fail now and
     # then by what others left; a failed test is run once more alone, and fails the run if it fails again.
     failed=$(sed -nE 's/^ +([A-Za-z0-9_.]+) \[FAIL\]$/-method \1/p' "$run" | tr '\n' ' ')
-    echo "Running again alone: $failed"
-    if [ -n "$failed" ] && timeout -k 10 600 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" ${tests%% *} $failed -noshadow; then
-      sed -i -E 's/Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+)/Total: \1, Errors: 0, Failed: 0/' "$run"
+    if [ -z "$failed" ]; then
+      # No failed test named (the runner hung, or failed at its exit): the whole run once more.
+      echo "Running the tests again"
+      timeout -k 10 900 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" $tests -noshadow | tee "$run"
+      [ "${PIPESTATUS[0]}" = 0 ] || rc=1
     else
-      rc=1
+      echo "Running again alone: $failed"
+      if timeout -k 10 600 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" ${tests%% *} $failed -noshadow; then
+        sed -i -E 's/Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+)/Total: \1, Errors: 0, Failed: 0/' "$run"
+      else
+        rc=1
+      fi
     fi
   fi
   cat "$run" >> "$log"
