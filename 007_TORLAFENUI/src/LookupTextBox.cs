@@ -485,9 +485,11 @@ namespace TORLAFEN.UI
 
 			if (_dropDownForm != null)
 			{
-				_dropDownForm.Close();
-				_dropDownForm.Dispose();
+				// Closing can move the focus, whose loss closes the list again: the field is cleared first.
+				Form form = _dropDownForm;
 				_dropDownForm = null;
+				form.Close();
+				form.Dispose();
 			}
 
 			// Escape or a lost focus without commit leaves the current selection unchanged.
