@@ -523,7 +523,7 @@ namespace TORLAFEN.API.UI
             order.Side = APITools.GetCloseSide(AssetClassConditions.GetPolicy(contract).Type, net <= 0);
             if (isLimit)
             {
-                order.Type = OrderType.Market;
+                order.Type = OrderType.Limit;
                 SetPrice(order);
             }
             
