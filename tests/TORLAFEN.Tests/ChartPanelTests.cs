@@ -17,13 +17,7 @@ namespace TORLAFEN.Tests
         {
             // As in the program, the client is made on the window thread: its order events change the traced
             // orders there, between paints (on its own thread they could while the chart paints them).
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            var client = new TORLAFENClient();
-            bool loggedOn = false;
-            client.OnLoginComplete += () => loggedOn = true;
-            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
-            Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return loggedOn; }), "no log-on");
+            TORLAFENClient client = TestServer.LogOnForPanels();
             bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
             var form = new Form();
             ChartPanel panel = null;
@@ -65,7 +59,6 @@ namespace TORLAFEN.Tests
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = confirm;
                 client.Disconnect();
-                SynchronizationContext.SetSynchronizationContext(previous);
                 // Taken off first, as a closed panel is: the panel leaves the shared data hub.
                 if (panel != null)
                 {

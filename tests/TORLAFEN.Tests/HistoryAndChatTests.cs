@@ -27,32 +27,6 @@ namespace TORLAFEN.Tests
             return TestServer.WaitFor(() => { Application.DoEvents(); return condition(); });
         }
 
-        /// <summary>
-        /// Logs a client on whose events come on this (the UI) thread, as the program's client's do,
-        /// so the panels change their controls on the thread that made them.
-        /// </summary>
-        static TORLAFENClient LogOnForPanels(string user = "demo", string password = "demo")
-        {
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            TORLAFENClient client;
-            try
-            {
-                client = new TORLAFENClient();
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
-            bool done = false, failed = false;
-            client.OnLoginComplete += () => done = true;
-            client.OnLoginFailed += reason => failed = done = true;
-            client.Connect("127.0.0.1", TestServer.Port, user, password);
-            Assert.True(PumpUntil(() => done), "no answer to the log-on");
-            Assert.False(failed, "the log-on failed");
-            return client;
-        }
-
         static T Find<T>(Control panel, string name) where T : Control
         {
             return (T)panel.Controls.Find(name, true)[0];
@@ -80,7 +54,7 @@ namespace TORLAFEN.Tests
         [Fact]
         public void TheDailyHistoryDialogListsMadeBars()
         {
-            TORLAFENClient client = LogOnForPanels();
+            TORLAFENClient client = TestServer.LogOnForPanels();
             var dialog = new HistoricalQuotesDialog { StoredSymbol = "ESZ5" };
             Form form = null;
             try
@@ -109,7 +83,7 @@ namespace TORLAFEN.Tests
         [Fact]
         public void TheTickStreamShowsTicksAsTheyCome()
         {
-            TORLAFENClient client = LogOnForPanels();
+            TORLAFENClient client = TestServer.LogOnForPanels();
             var panel = new TickStreamPanel { StoredSymbol = "ESZ5" };
             Form form = null;
             try
@@ -141,7 +115,7 @@ namespace TORLAFEN.Tests
             int earlierSession = 0;
             foreach (LoggedUserClient session in earlier.LoggedUserClients)
                 earlierSession = Math.Max(earlierSession, session.ID);
-            TORLAFENClient client = LogOnForPanels();
+            TORLAFENClient client = TestServer.LogOnForPanels();
             bool ended = false, listed = false, gone = false, enabled = false;
             earlier.OnDisconnected += unexpected => ended = true;
             // The dialog is modal: its rows are read and picked from its own message loop.
@@ -198,7 +172,7 @@ namespace TORLAFEN.Tests
         {
             TORLAFENClient other = TestServer.LogOn("other", "secret");
             // The panel talks through the global client: the one logged on last.
-            TORLAFENClient demo = LogOnForPanels("demo", "demo");
+            TORLAFENClient demo = TestServer.LogOnForPanels("demo", "demo");
             var panel = new SingleChatPanel("other", false);
             Form form = null;
             try
@@ -236,7 +210,7 @@ namespace TORLAFEN.Tests
         public void TheChatWindowSendsToTheUserPickedInItsList()
         {
             TORLAFENClient other = TestServer.LogOn("other", "secret");
-            TORLAFENClient demo = LogOnForPanels("demo", "demo");
+            TORLAFENClient demo = TestServer.LogOnForPanels("demo", "demo");
             var panel = new ChatPanel();
             Form form = null;
             try
@@ -279,7 +253,7 @@ namespace TORLAFEN.Tests
         public void TheNotificationsPanelShowsNewsAsItComes()
         {
             TORLAFENClient other = TestServer.LogOn("other", "secret");
-            TORLAFENClient demo = LogOnForPanels("demo", "demo");
+            TORLAFENClient demo = TestServer.LogOnForPanels("demo", "demo");
             var panel = new ChatPanel { IsNews = true };
             Form form = null;
             try

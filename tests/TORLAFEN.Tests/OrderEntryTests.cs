@@ -248,15 +248,9 @@ namespace TORLAFEN.Tests
         [Fact]
         public void TheOptionsChainListsStrikesAndExpiriesWithPricesAndACellPlacesAnOrder()
         {
-            // As in the program, the client is made on the window thread and raises its events there.
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            var client = new TORLAFENClient();
-            bool loggedOn = false;
-            client.OnLoginComplete += () => loggedOn = true;
-            // The equity trader, with the equity account selected.
-            client.Connect("127.0.0.1", TestServer.Port, "other", "secret");
-            Assert.True(WaitWithEvents(() => loggedOn), "no log-on");
+            // As in the program, the client is made on the window thread and raises its events there:
+            // the equity trader, with the equity account selected.
+            TORLAFENClient client = TestServer.LogOnForPanels("other", "secret");
             TurnConfirmationsOff();
             Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(new AccountOrBlock(client.Accounts["EQ1"]));
             try
@@ -306,7 +300,6 @@ namespace TORLAFEN.Tests
             finally
             {
                 client.Disconnect();
-                SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
 
@@ -371,15 +364,9 @@ namespace TORLAFEN.Tests
         public void ASymbolTypedIntoTheDomsBoxSwitchesItToThatContractAndItsBook()
         {
             // As in the program, the client is made on the window thread and raises its events (the lookup's answers) there.
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            var client = new TORLAFENClient();
-            bool loggedOn = false;
-            client.OnLoginComplete += () => loggedOn = true;
-            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+            TORLAFENClient client = TestServer.LogOnForPanels();
             try
             {
-                Assert.True(WaitWithEvents(() => loggedOn), "no log-on");
                 using (var form = new Form { Width = 320, Height = 600 })
                 {
                     Contract old = client.Contracts["ESH6"], typed = client.Contracts["FDAXZ5"];
@@ -412,7 +399,6 @@ namespace TORLAFEN.Tests
             finally
             {
                 client.Disconnect();
-                SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
     }

@@ -65,6 +65,32 @@ namespace TORLAFEN.Tests
             return client;
         }
 
+        /// <summary>
+        /// Logs a client on whose events come on this (the UI) thread, as the program's client's do,
+        /// so the panels change their controls on the thread that made them.
+        /// </summary>
+        public static TORLAFENClient LogOnForPanels(string user = "demo", string password = "demo")
+        {
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            TORLAFENClient client;
+            try
+            {
+                client = new TORLAFENClient();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+            bool done = false, failed = false;
+            client.OnLoginComplete += () => done = true;
+            client.OnLoginFailed += reason => failed = done = true;
+            client.Connect("127.0.0.1", Port, user, password);
+            Assert.True(WaitFor(() => { System.Windows.Forms.Application.DoEvents(); return done; }), "no answer to the log-on");
+            Assert.False(failed, "the log-on failed");
+            return client;
+        }
+
         /// <summary>Waits until the condition holds (checked every 20 ms); false after the timeout.</summary>
         public static bool WaitFor(Func<bool> condition)
         {
