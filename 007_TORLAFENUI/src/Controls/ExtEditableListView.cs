@@ -347,7 +347,5 @@ namespace TORLAFEN.UI.View
             }
         }
         #endregion
-
-        static readonly bool DrawsOnlyInPaint = Type.GetType("Mono.Runtime") != null;
     }
 }

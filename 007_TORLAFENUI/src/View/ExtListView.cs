@@ -404,6 +404,12 @@ namespace TORLAFEN.UI.View
             this.checkedObjects.Clear();
             this.RefreshList();
         }
+
+        /// <summary>
+        /// Mono draws a list's items only while painting, from the list's inner item control, so
+        /// none of its draw calls come within the list's own WM_PAINT.
+        /// </summary>
+        protected static readonly bool DrawsOnlyInPaint = Type.GetType("Mono.Runtime") != null;
     }
 
     public class ExtListView<T, ListT, ViewT> : ExtListView<T, ListT>
@@ -1156,11 +1162,5 @@ namespace TORLAFEN.UI.View
                 return this.GetEnumerator();
             }
         }
-
-        /// <summary>
-        /// Mono draws a list's items only while painting, from the list's inner item control, so
-        /// none of its draw calls come within the list's own WM_PAINT.
-        /// </summary>
-        protected static readonly bool DrawsOnlyInPaint = Type.GetType("Mono.Runtime") != null;
     }
 }
