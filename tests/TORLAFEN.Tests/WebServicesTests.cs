@@ -149,5 +149,34 @@ namespace TORLAFEN.Tests
             Assert.Equal("ESZ5", patterns[0].Symbol);
             Assert.Equal(1, patterns[0].Completed);
         }
+
+        /// <summary>
+        /// Research &amp; Ideas &gt; Autochartist Completed Patterns (MainForm.actAutochartist_Click): the
+        /// panel lists the service's completed patterns.
+        /// </summary>
+        [Fact]
+        public void TheAutochartistPanelListsTheServicesPatterns()
+        {
+            Assert.NotNull(TestWebServer.Url);
+            // The user the log-on dialog took (MainForm.Connect), whom the panel names to the service.
+            Global.LoggedUserName = Global.LoggedUserPassword = "demo";
+            TORLAFEN.API.TORLAFENClient client = TestServer.LogOnForPanels();
+            var form = new Form();
+            try
+            {
+                var panel = new AutochartistPanel(AutochartistRequestType.CompletedPatterns) { Dock = DockStyle.Fill };
+                form.Controls.Add(panel);
+                form.Show();
+                panel.CheckShowStatus();
+                var list = (ListView)panel.ListView;
+                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return list.VirtualListSize > 0; }), "the panel lists no patterns");
+                Assert.Equal(new[] { "CLZ5", "ESZ5", "FDAXZ5" }, Enumerable.Range(0, list.VirtualListSize).Select(i => list.Items[i].Text).OrderBy(t => t));
+            }
+            finally
+            {
+                client.Disconnect();
+                form.Dispose();
+            }
+        }
     }
 }

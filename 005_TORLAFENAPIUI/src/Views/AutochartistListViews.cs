@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using TORLAFEN.API.UI.AutochartistService;
@@ -59,6 +60,28 @@ namespace TORLAFEN.API.UI.Views
 			foreach (T item in items)
 				if (item != null)
 					List.Add(item);
+		}
+
+		/// <summary>
+		/// The panel makes its lists owner-drawn: their rows and headers are drawn as the system
+		/// draws them (Mono ignores DrawDefault on a header, so the header is drawn here).
+		/// </summary>
+		protected override void OnDrawItem(DrawListViewItemEventArgs e)
+		{
+			e.DrawDefault = true;
+			base.OnDrawItem(e);
+		}
+
+		protected override void OnDrawColumnHeader(DrawListViewColumnHeaderEventArgs e)
+		{
+			if (DrawsOnlyInPaint)
+			{
+				e.DrawBackground();
+				e.DrawText();
+			}
+			else
+				e.DrawDefault = true;
+			base.OnDrawColumnHeader(e);
 		}
 
 		public void ReadColumnStates(XmlElement state)
