@@ -90,6 +90,35 @@ namespace TORLAFEN.API.UI.Chart
 
             StrategyHost.AssignAction(actStrategy);
             StrategyHost.Update += new EventHandler(StrategyHost_Update);
+            chart.CursorX.PositionChanged += CursorX_ShareCrosshair;
+        }
+
+        static bool _SharingCrosshair;
+
+        /// <summary>
+        /// With Global Crosshair on (Charts &amp; Quotes menu), the other charts put their crosshair
+        /// at the time of this chart's (their bar nearest to it); each chart keeps its own otherwise.
+        /// </summary>
+        void CursorX_ShareCrosshair(object sender, EventArgs e)
+        {
+            var series = chart.AxisX.MasterSeries;
+            if (!Global.GlobalConfig.ForceGlobalCrosshair || _SharingCrosshair || series == null || chart.CursorX.Position >= series.Count)
+                return;
+            DateTime time = chart.AxisX.GetTimestamp(chart.CursorX.Position);
+            _SharingCrosshair = true;
+            try
+            {
+                foreach (ChartPanel panel in ViewManager.Manager.GetPanels<ChartPanel>())
+                {
+                    IndexPoint point = panel == this || panel.chart.AxisX.MasterSeries == null ? null : panel.chart.AxisX.MasterSeries.GetIndex(time, false, false);
+                    if (point != null)
+                        panel.chart.CursorX.Position = point.X;
+                }
+            }
+            finally
+            {
+                _SharingCrosshair = false;
+            }
         }
 
         void StrategyHost_Update(object sender, EventArgs e)

@@ -707,8 +707,6 @@ namespace TORLAFEN.API.UI.Chart
         {
             // The form is looked up before the container closes, while this panel is still in it.
             DockForm fm = FindForm() as DockForm;
-            if (TORLAFEN.UI.MessageDialog.Confirm("Do you want to save the current profile as a template?", "Save As Template", true))
-                actSaveProfile.Execute();
             this.DockContainer.Close();
             if (fm != null)
             {
@@ -717,6 +715,17 @@ namespace TORLAFEN.API.UI.Chart
                     if (panel.FindForm() == fm) return;
                 fm.Close();
             }
+        }
+
+        /// <summary>
+        /// A chart closed by its menu or its container's close box offers to save its profile as a
+        /// template while Close Chart Confirmation (Charts &amp; Quotes menu) is on.
+        /// </summary>
+        protected internal override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            base.OnClosing(e);
+            if (Global.GlobalConfig.Alerts.ConfirmationSaveChartTemplate && TORLAFEN.UI.MessageDialog.Confirm("Do you want to save the current profile as a template?", "Save As Template", true))
+                actSaveProfile.Execute();
         }
 
         private void actCloseAll_Click(object sender, EventArgs e)
