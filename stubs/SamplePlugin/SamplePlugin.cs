@@ -37,8 +37,12 @@ namespace SamplePlugin
 			yield return action;
 		}
 
+		/// <summary>The plugin the loader started last; a panel read back from a layout shows its context.</summary>
+		internal static SamplePlugin Current;
+
 		public void Initialize(TORLAFENClient client, ViewManager viewManager)
 		{
+			Current = this;
 			_client = client;
 			_viewManager = viewManager;
 		}
@@ -65,6 +69,12 @@ namespace SamplePlugin
 		private readonly Label _label = new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleCenter };
 		private readonly Timer _timer = new Timer { Interval = 1000 };
 
+		/// <summary>The layouts make a panel again through this constructor (a panel without one can't be saved).</summary>
+		public SamplePanel()
+			: this(SamplePlugin.Current)
+		{
+		}
+
 		public SamplePanel(SamplePlugin plugin)
 		{
 			_plugin = plugin;
@@ -77,7 +87,7 @@ namespace SamplePlugin
 
 		private void UpdateText()
 		{
-			Contract contract = _plugin.Contract;
+			Contract contract = _plugin != null ? _plugin.Contract : null;
 			_label.Text = contract == null
 				? "No contract selected"
 				: contract.Symbol + ": " + (contract.CurrentPrice != null ? contract.CurrentPrice.LastPrice.ToString() : "no price");

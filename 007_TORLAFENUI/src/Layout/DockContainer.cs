@@ -213,7 +213,18 @@ namespace TORLAFEN.UI.Layout
 				if (args.Cancel) return;
 			}
 			DockManager.Instance.Undock(this, true);
-			Destroy(saveInRecentViews);
+			Destroy(saveInRecentViews && CanWrite(Contained));
+		}
+
+		/// <summary>
+		/// The ViewManager makes a panel again from its state through its serializer, which needs a
+		/// parameterless constructor: a panel without one is kept neither in a layout (its place
+		/// holds an element no category knows, which the ViewManager closes once read) nor among
+		/// the recently closed views.
+		/// </summary>
+		internal static bool CanWrite(Control contained)
+		{
+			return !(contained is BasePanel) || contained.GetType().GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		protected virtual void Destroy(bool saveInRecentViews)
@@ -628,7 +639,10 @@ namespace TORLAFEN.UI.Layout
 			{
 				state.WriteAttributeString("TopHeader", TopHeader.ToString());
 				WriteToolStrips(state);
-				(Contained as IViewState)?.WriteState(state);
+				if (CanWrite(Contained))
+					(Contained as IViewState)?.WriteState(state);
+				else
+					state.WriteElementString(typeof(BasePanel).Name, string.Empty);
 			}
 			finally
 			{

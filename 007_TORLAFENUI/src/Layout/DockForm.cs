@@ -141,7 +141,7 @@ namespace TORLAFEN.UI.Layout
 					if (args.Cancel) { e.Cancel = true; return; }
 				}
 				foreach (var panel in Panels(contained))
-					panel.Close(true);
+					panel.Close(DockContainer.CanWrite(panel));
 			}
 			base.OnFormClosing(e);
 		}
