@@ -131,6 +131,11 @@ namespace TORLAFEN.UI.Layout {
 
 		protected override void OnMouseDown(MouseEventArgs e) {
 			base.OnMouseDown(e);
+			// Mono hands the button the point in its bar's coordinates but looks for the arrow at
+			// the bar's top edge, so in a bar laid out downwards the arrow is opened here.
+			if (e.Button == MouseButtons.Left && Bounds.Contains(e.Location) && e.X >= DropDownButtonBounds.X && !DropDownButtonBounds.Contains(e.Location)) {
+				if (DropDown.Visible) HideDropDown(); else ShowDropDown();
+			}
 			if (Owner is ToolStrip && (Owner as ToolStrip).DesignAtRuntime && e.Button == MouseButtons.Left) {
 				Owner.DoDragDrop(new ConfDragObject(this), DragDropEffects.All);
 			}

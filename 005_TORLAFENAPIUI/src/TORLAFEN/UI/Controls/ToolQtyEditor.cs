@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace TORLAFEN.UI.Controls
@@ -18,7 +19,8 @@ namespace TORLAFEN.UI.Controls
             numeric.Value = 1;
             numeric.Minimum = 0;
             numeric.Maximum = 10000;
-            numeric.TextAlign = HorizontalAlignment.Right;
+            // Mono's box lays its text under its arrows, where a right-aligned value is hidden.
+            numeric.TextAlign = Type.GetType("Mono.Runtime") != null ? HorizontalAlignment.Left : HorizontalAlignment.Right;
             panel.Controls.Add(numeric);
 
             Label label = new Label();
@@ -103,6 +105,15 @@ namespace TORLAFEN.UI.Controls
             {
                 NumericUpDown.Increment = value;
             }
+        }
+
+        /// <summary>
+        /// An editor that doesn't size itself keeps the size it is given: Mono lays a bar's items
+        /// out at their preferred size, which the box's panel measures as one pixel high.
+        /// </summary>
+        public override Size GetPreferredSize(Size constrainingSize)
+        {
+            return AutoSize ? base.GetPreferredSize(constrainingSize) : Size;
         }
 
         public event EventHandler Changed;
