@@ -136,7 +136,7 @@ namespace TORLAFEN.Tests
 			return true;
 		}
 
-		private static void Run(MainForm form, string actionName)
+		private static void Run(Control form, string actionName)
 		{
 			var action = Field<Action>(form, actionName);
 			// Entitlements hide some actions; the job is tested for all of them.
@@ -157,7 +157,7 @@ namespace TORLAFEN.Tests
 		/// The dialogs a panel asks with: the symbol lookup answers with the first contract it
 		/// lists, any other dialog is cancelled.
 		/// </summary>
-		private static void AnswerDialogs(MainForm main, int ticks)
+		private static void AnswerDialogs(Control main, int ticks)
 		{
 			bool cancelAll = ticks > 100;
 			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
@@ -375,6 +375,116 @@ namespace TORLAFEN.Tests
 			Assert.Equal(spec, Hub.Instance.SelectedAccount.Value.Any.Spec);
 			Assert.True(((ToolStripMenuItem)item(spec)).Checked);
 			Hub.Instance.SelectedAccount.Set(before);
+		}
+
+		/// <summary>Opens a chart from the menu and waits for its bars.</summary>
+		private ChartPanel NewChart()
+		{
+			Run(_form, "actNewChart");
+			ChartPanel chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
+			Assert.True(WaitFor(() => chart.Profile.MasterSeries.MainSeries.Count > 3), "no bars in the chart");
+			return chart;
+		}
+
+		/// <summary>
+		/// Charts &amp; Quotes &gt; Global Crosshair: the crosshair moved in one chart shows at the
+		/// same time in the other; with Select Crosshair the other keeps its own.
+		/// </summary>
+		[Fact]
+		public void WithGlobalCrosshairTheCrosshairMovedInOneChartShowsInTheOther()
+		{
+			TORLAFEN.Chart.ChartControl first = NewChart().chart, second = NewChart().chart;
+			try
+			{
+				Run(_form, "actGlobalCrosshair");
+				// Where the mouse puts it (ChartControl.UpdateCursors): a bar both charts show.
+				first.CursorX.Position = first.AxisX.ViewPosition + first.AxisX.ViewSize - 2;
+				Assert.Equal(first.AxisX.GetTimestamp(first.CursorX.Position), second.AxisX.GetTimestamp(second.CursorX.Position));
+
+				Run(_form, "actSelectCrosshair");
+				int own = second.CursorX.Position;
+				first.CursorX.Position--;
+				Assert.Equal(own, second.CursorX.Position);
+			}
+			finally
+			{
+				Run(_form, "actSelectCrosshair");
+				Run(_form, "actNewWorkspace");
+			}
+		}
+
+		/// <summary>
+		/// Charts &amp; Quotes &gt; Close Chart Confirmation: a chart closed by its close box asks
+		/// to save its profile as a template while the setting is on, and not when it is off.
+		/// </summary>
+		[Fact]
+		public void ClosingAChartAsksToSaveItsTemplateOnlyWithCloseChartConfirmationOn()
+		{
+			try
+			{
+				Assert.Equal(new[] { "Save As Template" }, DialogsOnClosingAChart(true));
+				Assert.Empty(DialogsOnClosingAChart(false));
+			}
+			finally
+			{
+				Global.GlobalConfig.Alerts.ConfirmationSaveChartTemplate = true;
+				Run(_form, "actNewWorkspace");
+			}
+		}
+
+		private List<string> DialogsOnClosingAChart(bool confirmation)
+		{
+			if (Global.GlobalConfig.Alerts.ConfirmationSaveChartTemplate != confirmation)
+				Field<ToolStripMenuItem>(_form, "closeChartConfirmationToolStripMenuItem").PerformClick();
+			ChartPanel chart = NewChart();
+			var asked = new List<string>();
+			using (var answer = new Timer { Interval = 100 })
+			{
+				answer.Tick += (s, e) =>
+				{
+					foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != _form && f.Modal).ToArray())
+					{
+						asked.Add(dialog.Text);
+						dialog.DialogResult = DialogResult.No;
+					}
+				};
+				answer.Start();
+				chart.DockContainer.Close();
+			}
+			Assert.True(chart.IsDisposed, "the chart did not close");
+			return asked;
+		}
+
+		/// <summary>
+		/// Strategy Manager &gt; Show Orders lists the orders the server linked to the strategy (its
+		/// root order), and the list closes without an error.
+		/// </summary>
+		[Fact]
+		public void AServerStrategysOrdersShowInItsOrdersPanelWhichCloses()
+		{
+			TORLAFENClient client = TORLAFENClient.Global;
+			OrderDraft draft = client.CreateDraft();
+			draft.Account = client.Accounts["DEMO1"];
+			draft.Contract = client.Contracts["ESZ5"];
+			draft.Side = TORLAFEN.Data.OrderSide.Buy;
+			draft.Quantity = 1;
+			draft.Type = TORLAFEN.Data.OrderType.Market;
+			// What the chart's GL strategy sends (OrderStrategy.ExecuteOnServer).
+			var strategy = client.ServerStrategyManager.StartStrategy("GL", client.ServerStrategyManager.InfoStrategies["GL"].CreateParamList(), draft);
+			Assert.True(WaitFor(() => strategy.State == TORLAFEN.Data.ServerStrategyState.Started && strategy.RootOrder.IsFilled), "the strategy's order did not fill");
+			IMultiAssetAccountOrBlock selected = Hub.Instance.SelectedAccount.Value;
+			Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(draft.Account));
+
+			Run(_form, "actStrategyManager");
+			StrategyManagerPanel manager = ViewManager.Manager.GetPanels<StrategyManagerPanel>().Last();
+			manager.ListView.SelectedObject = strategy;
+			Run(manager, "actShowOrders");
+			StrategyOrderListPanel orders = ViewManager.Manager.GetPanels<StrategyOrderListPanel>().Last();
+			Assert.True(WaitFor(() => orders.ListView.RenderList.Any(item => item.Order.ID == strategy.RootOrder.ID)), "the strategy's order is not listed");
+			orders.DockContainer.Close();
+			Assert.True(orders.IsDisposed, "the strategy orders did not close");
+			Hub.Instance.SelectedAccount.Set(selected);
+			Run(_form, "actNewWorkspace");
 		}
 
 		[Fact]
