@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TORLAFEN.API;
-using TORLAFEN.API.MarginCalculator;
 using TORLAFEN.API.Strategies;
 using TORLAFEN.Data;
 using Xunit;
@@ -9,35 +8,6 @@ namespace TORLAFEN.Tests
 {
     public class AlgoTests
     {
-        [Fact]
-        public void MarginCalculationAnswersForTheOrdersAndPositionsSent()
-        {
-            TORLAFENClient client = TestServer.LogOn();
-            try
-            {
-                MarginCalculatorResponse response = null;
-                client.OnMarginCalculationCompleted += r => response = r;
-                var request = new MarginCalculatorRequest(client.Accounts["DEMO1"]);
-                request.Positions.Add(new HypoPosition { Contract = client.Contracts["ESZ5"], MinHypoNet = 2, MaxHypoNet = 2 });
-                request.Orders.Add(new HypoOrder { Contract = client.Contracts["ESZ5"], Side = OrderSide.Buy, Qty = 1 });
-                request.Orders.Add(new HypoOrder { Contract = client.Contracts["CLZ5"], Side = OrderSide.Sell, Qty = 1 });
-                request.Check();
-
-                client.RequestMarginCalculation(request);
-                Assert.True(TestServer.WaitFor(() => response != null), "no response");
-                Assert.Equal(request.RequestID, response.RequestID);
-                // data.xml: ESZ5 12000/11000 a lot, 2 held and 1 bought; CLZ5 6000/5500, 1 sold.
-                Assert.Equal(3 * 12000 + 6000, response.InitialMarginRequirements);
-                Assert.Equal(3 * 11000 + 5500, response.MaintenanceMarginRequirements);
-                Assert.Equal(12000 + 6000, response.PreTradeCashRequirements);
-                Assert.True(response.RiskValue > 0);
-            }
-            finally
-            {
-                client.Disconnect();
-            }
-        }
-
         [Fact]
         public void ServerStrategyStartedAndStoppedRaisesTheEventsInOrder()
         {

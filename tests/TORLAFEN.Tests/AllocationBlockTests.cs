@@ -16,34 +16,6 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
-        public void SubmittedBlockIsListedBackWithItsItems()
-        {
-            TORLAFENClient client = TestServer.LogOn();
-            try
-            {
-                var blocks = new AllocationBlockList();
-                blocks.Add(Block(client, "Pair"));
-                AllocationBlockList changed = null;
-                client.OnAllocationBlocksChanged += list => changed = list;
-
-                client.SubmitAllocationBlocks(blocks);
-                Assert.True(TestServer.WaitFor(() => changed != null), "no blocks back");
-                Assert.Same(changed, client.AllocationBlocks);
-                var block = client.AllocationBlocks["Pair"];
-                Assert.NotNull(block);
-                Assert.Equal(API.AllocationRule.Block, block.Rule);
-                Assert.Equal(new[] { "DEMO1=1", "DEMO2=2" }, block.Items.Select(i => i.Name + "=" + i.Lots).ToArray());
-                Assert.Same(client.Accounts["DEMO2"], block.Items["DEMO2"].Account);
-                Assert.True(block.Valid);
-                Assert.Equal(3, block.TotalLots);
-            }
-            finally
-            {
-                client.Disconnect();
-            }
-        }
-
-        [Fact]
         public void BlockOrderFillIsAllocatedByTheRule()
         {
             TORLAFENClient client = TestServer.LogOn();

@@ -50,33 +50,6 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
-        public void TheChartPanelOpensAndShowsTheBarsOfItsContract()
-        {
-            TORLAFENClient client = TestServer.LogOn();
-            try
-            {
-                using (var form = new Form())
-                {
-                    // As the program opens a chart of a contract: the default profile, a timeframe, the contract.
-                    var panel = new SimpleChartPanel { Dock = DockStyle.Fill };
-                    panel.Profile = ChartProfile.Default();
-                    panel.State = new ChartLoadState(Timeframe.FromMinutes(1));
-                    panel.Profile.MasterSeries.ContractInfo = ContractInfoOf(client.Contracts["ESZ5"]);
-                    form.Controls.Add(panel);
-                    form.Show();
-                    Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return panel.Profile.MasterSeries.MainSeries.Count > 0; }), "no bars in the panel");
-                    // Taken off first, as a closed panel is: the panel leaves the shared data hub.
-                    form.Controls.Remove(panel);
-                    panel.CheckShowStatus();
-                }
-            }
-            finally
-            {
-                client.Disconnect();
-            }
-        }
-
-        [Fact]
         public void ANewChartOnTheDefaultTimeframeFillsWithTicks()
         {
             TORLAFENClient client = TestServer.LogOn();

@@ -160,29 +160,6 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
-        public void FillShowsInThePositionsViewAndExitFlattensIt()
-        {
-            TORLAFENClient client = TestServer.LogOn();
-            try
-            {
-                Contract contract = client.Contracts["ESH6"];
-                var view = new AvgPositionListView();
-                view.List.Load(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO2"]));
-                int before = Net(view.List, contract);
-
-                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO2", "ESH6", OrderSide.Buy, 3), false));
-                Assert.True(TestServer.WaitFor(() => Net(view.List, contract) == before + 3), "the fill shows no position");
-
-                Assert.NotNull(Hub.Instance.ExitPosition(Row(view.List, contract), false));
-                Assert.True(TestServer.WaitFor(() => Net(view.List, contract) == 0), "exit left a position");
-            }
-            finally
-            {
-                client.Disconnect();
-            }
-        }
-
-        [Fact]
         public void BalanceViewShowsTheCashAfterAFill()
         {
             TORLAFENClient client = TestServer.LogOn();
@@ -726,6 +703,9 @@ namespace TORLAFEN.Tests
 
                     Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "CLZ5", OrderSide.Buy, 1), false));
                     Assert.True(PumpUntil(() => Net(panel.ListView.List, client.Contracts["CLZ5"]) == held + 1), "the open panel shows no row for the fill");
+                    // Exit flattens it.
+                    Assert.NotNull(Hub.Instance.ExitPosition(Row(panel.ListView.List, client.Contracts["CLZ5"]), false));
+                    Assert.True(PumpUntil(() => Net(panel.ListView.List, client.Contracts["CLZ5"]) == 0), "exit left a position");
                     form.Hide();
                     panel.CheckShowStatus();
                 }

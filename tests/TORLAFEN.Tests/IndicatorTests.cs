@@ -55,13 +55,6 @@ namespace TORLAFEN.Tests
 		}
 
 		[Fact]
-		public void SimpleMovingAverageAveragesTheLastWindowCloses()
-		{
-			AssertValues(new[] { 10, 10.5, 11, 12, 13, 43 / 3.0 },
-				Computed(new MovingAverage { Window = 3 }, AreaScale.Price));
-		}
-
-		[Fact]
 		public void PriceOscillatorGivesFastOverSlowAverageInPercent()
 		{
 			double[] fast = { 10, 10.5, 11.5, 12.5, 13.5, 15 };

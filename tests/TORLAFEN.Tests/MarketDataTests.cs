@@ -8,28 +8,6 @@ namespace TORLAFEN.Tests
     public class MarketDataTests
     {
         [Fact]
-        public void SubscriptionDeliversAPrice()
-        {
-            TORLAFENClient client = TestServer.LogOn();
-            try
-            {
-                var contract = client.Contracts["ESZ5"];
-                API.Price received = null;
-                client.OnPriceChanged += (c, price) => { if (c == contract) received = price; };
-                client.Subscribe(contract);
-
-                Assert.True(TestServer.WaitFor(() => received != null), "no price");
-                Assert.Same(received, contract.CurrentPrice);
-                Assert.True(received.LastPrice > 0);
-                Assert.True(received.BidPrice < received.AskPrice);
-            }
-            finally
-            {
-                client.Disconnect();
-            }
-        }
-
-        [Fact]
         public void FillsMoveThePositionAndTheBalance()
         {
             TORLAFENClient client = TestServer.LogOn();

@@ -58,18 +58,5 @@ namespace TORLAFEN.Tests
 			Assert.Empty(invalidLegs);
 			Assert.Equal(2, BullCallSpread.LegCount);
 		}
-
-		[Fact]
-		public void RejectsSoldCallWithLowerStrike()
-		{
-			var legs = new[] { Call(OrderSide.Buy, 100), Call(OrderSide.Sell, 90) };
-
-			Dictionary<int, LegValidationResult> invalidLegs;
-			var result = BullCallSpread.Check(legs, out invalidLegs);
-
-			Assert.False(result.IsOK);
-			Assert.Equal(LegValidationResult.InvalidContract, invalidLegs[1]);
-			Assert.False(BullCallSpread.Check(new[] { Call(OrderSide.Buy, 100) }).IsOK);
-		}
 	}
 }

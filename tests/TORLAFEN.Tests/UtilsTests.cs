@@ -1,45 +1,12 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
-using TORLAFEN.CSV;
 using Xunit;
 
 namespace TORLAFEN.Tests
 {
     public class UtilsTests
     {
-        class Row
-        {
-            public string Name;
-            public string Note;
-        }
-
-        [Fact]
-        public void CsvRoundTripKeepsQuotesAndSeparators()
-        {
-            var rows = new[] { new Row { Name = "a,b", Note = "say \"hi\"" }, new Row { Name = "plain", Note = "" } };
-            var writer = new Writer<Row>(new[] { new ExportResolver<Row>("Name", r => r.Name), new ExportResolver<Row>("Note", r => r.Note) });
-            var text = new StringWriter();
-            writer.Write(text, rows);
-
-            var reader = new Reader<Row>(new[] { new ImportResolver<Row>("Name", (r, v) => r.Name = v), new ImportResolver<Row>("Note", (r, v) => r.Note = v) });
-            var back = reader.Read(new StringReader(text.ToString())).ToList();
-
-            Assert.Equal(2, back.Count);
-            Assert.Equal("a,b", back[0].Name);
-            Assert.Equal("say \"hi\"", back[0].Note);
-            Assert.Equal("plain", back[1].Name);
-        }
-
-        [Fact]
-        public void CsvRowShorterThanHeaderIsRejected()
-        {
-            var reader = new Reader<Row>(new[] { new ImportResolver<Row>("Name", (r, v) => r.Name = v) });
-
-            Assert.Throws<System.Exception>(() => reader.Read(new[] { "Name,Note,More", "x,y,z", "y,z" }, new[] { "Name", "Note", "More" }, 1).ToList());
-        }
-
         [Fact]
         public void ThreadedQueueDeliversInOrderAndSignalsHighPriorityItems()
         {

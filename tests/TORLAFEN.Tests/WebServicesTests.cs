@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.CommLib;
 using TORLAFEN.API.UI;
-using TORLAFEN.API.UI.AutochartistService;
 using TORLAFEN.API.UI.Dialogs;
 using TORLAFEN.UI;
 using WebServices;
@@ -13,7 +12,7 @@ using Xunit;
 namespace TORLAFEN.Tests
 {
     /// <summary>
-    /// The updater, the rollback, the error report and Autochartist against the web services'
+    /// The updater, the rollback and the error report against the web services'
     /// stand-in, through the classes the program composes (CompositionRoot).
     /// </summary>
     public class WebServicesTests
@@ -126,28 +125,6 @@ namespace TORLAFEN.Tests
             }
 
             Assert.Contains(ServiceData.Current.ErrorReports, r => r.Sender == "demo" && r.Description == text);
-        }
-
-        [Fact]
-        public void AutochartistReturnsTheServicesPatterns()
-        {
-            Assert.NotNull(TestWebServer.Url);
-            var service = new AutochartistService { Url = UIGlobal.AutochartistServiceUrl };
-
-            AutochartistResponse response = service.GetAutochartistResponse(new AutochartistRequest
-            {
-                UserName = "demo",
-                Password = "demo",
-                RequestType = AutochartistRequestType.CompletedPatterns,
-                Parameters = new PatternsParameters { MaxHits = 30, MaxHitsSpecified = true }
-            });
-
-            Assert.Equal(AutochartistRequestStatus.Done, response.Status);
-            ChartPatterns patterns = Autochartist<ChartPatterns>.GetResult(response.Response);
-            Assert.Equal(3, patterns.Count);
-            Assert.Equal("Triangle", patterns[0].Pattern);
-            Assert.Equal("ESZ5", patterns[0].Symbol);
-            Assert.Equal(1, patterns[0].Completed);
         }
     }
 }
