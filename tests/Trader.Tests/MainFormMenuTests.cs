@@ -457,7 +457,7 @@ namespace TORLAFEN.Tests
 
 		/// <summary>
 		/// Strategy Manager &gt; Show Orders lists the orders the server linked to the strategy (its
-		/// root order), and the list closes without an error.
+		/// root order) of the selected account, and the list closes without an error.
 		/// </summary>
 		[Fact]
 		public void AServerStrategysOrdersShowInItsOrdersPanelWhichCloses()
@@ -468,10 +468,12 @@ namespace TORLAFEN.Tests
 			draft.Contract = client.Contracts["ESZ5"];
 			draft.Side = TORLAFEN.Data.OrderSide.Buy;
 			draft.Quantity = 1;
-			draft.Type = TORLAFEN.Data.OrderType.Market;
+			// Far below the market, so that it stays working (a fill would leave its alert open).
+			draft.Type = TORLAFEN.Data.OrderType.Limit;
+			draft.Price = draft.Contract.TickSize;
 			// What the chart's GL strategy sends (OrderStrategy.ExecuteOnServer).
 			var strategy = client.ServerStrategyManager.StartStrategy("GL", client.ServerStrategyManager.InfoStrategies["GL"].CreateParamList(), draft);
-			Assert.True(WaitFor(() => strategy.State == TORLAFEN.Data.ServerStrategyState.Started && strategy.RootOrder.IsFilled), "the strategy's order did not fill");
+			Assert.True(WaitFor(() => strategy.State == TORLAFEN.Data.ServerStrategyState.Started && strategy.RootOrder.CurrentState == TORLAFEN.Data.OrderState.Working), "the strategy's order is not working");
 			IMultiAssetAccountOrBlock selected = Hub.Instance.SelectedAccount.Value;
 			Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(draft.Account));
 
@@ -483,6 +485,8 @@ namespace TORLAFEN.Tests
 			Assert.True(WaitFor(() => orders.ListView.RenderList.Any(item => item.Order.ID == strategy.RootOrder.ID)), "the strategy's order is not listed");
 			orders.DockContainer.Close();
 			Assert.True(orders.IsDisposed, "the strategy orders did not close");
+			client.CancelOrder(strategy.RootOrder);
+			client.ServerStrategyManager.StopStrategy(strategy);
 			Hub.Instance.SelectedAccount.Set(selected);
 			Run(_form, "actNewWorkspace");
 		}
