@@ -1593,12 +1593,13 @@ namespace TORLAFEN.UI.Layout
 		{
 			XmlDocument src = new XmlDocument();
 			src.XmlResolver = null;
-		    // A startup workspace string takes the place of the stored XML and is used only once;
-		    // it is cleared at once.
+		    // A startup workspace string takes the place of the stored XML (which is read past all
+		    // the same) and is used only once; it is cleared at once.
 		    bool startupWorkspaceSet = !string.IsNullOrEmpty(UIGlobal.StartupWorkspace);
+		    string stored = reader.ReadOuterXml();
 		    string data = startupWorkspaceSet
                               ? UIGlobal.StartupWorkspace
-                              : reader.ReadOuterXml();
+                              : stored;
 		    src.LoadXml(data);
             UIGlobal.StartupWorkspace = null;
 

@@ -1372,6 +1372,7 @@ namespace TORLAFEN.Trader
             this.lbCurrentWorkspace,
             this.lbClock});
       resources.ApplyResources(this.statusStrip1, "statusStrip1");
+      this.statusStrip1.ContextMenuStrip = this.contextMenuStrip;
       this.statusStrip1.Name = "statusStrip1";
       this.statusStrip1.ShowItemToolTips = true;
       // 

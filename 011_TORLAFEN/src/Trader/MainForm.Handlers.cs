@@ -331,6 +331,18 @@ namespace TORLAFEN.Trader
             Global.ShowMarketDataPage();
         }
 
+        /// <summary>
+        /// The market data page (the data feed entitlements link) once logged on; before, the
+        /// login prompt.
+        /// </summary>
+        private bool ShowMarketDataPage()
+        {
+            if (!_torlafenClient.CompleteConnected)
+                return Global.MarketDataPageLoginFirstAlert();
+            Tools.OpenLink(UIGlobal.DataFeedEntitlementsUrl);
+            return true;
+        }
+
         private void actPlugins_Click(object sender, EventArgs e)
         {
             _checkPluginUpdate.Check();

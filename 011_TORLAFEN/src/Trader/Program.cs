@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Windows.Forms;
 using BRIRETO.CommLib;
 using TORLAFEN.API.UI;
 using TORLAFEN.API.UI.Plugins;
 using TORLAFEN.UI;
+using TORLAFEN.UI.Layout;
 
 namespace TORLAFEN.Trader
 {
@@ -17,12 +19,18 @@ namespace TORLAFEN.Trader
         /// updates and runs MainForm.
         /// </summary>
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            Compose().Get<Starter>().Run<MainForm, ErrorAlertHandler>(true);
+            IContainer container = Compose();
+            // A workspace file given on the command line is the one the start opens.
+            var parameters = new Dictionary<string, string>();
+            for (int i = 0; i < args.Length; i++)
+                parameters[i.ToString()] = args[i];
+            UIGlobal.StartupWorkspace = WorkspaceHandlers.Instance.ReadWorkspace(parameters);
+            container.Get<Starter>().Run<MainForm, ErrorAlertHandler>(true);
         }
 
         /// <summary>
@@ -41,6 +49,7 @@ namespace TORLAFEN.Trader
             // configuration file says.
             LoginSettings._ServerHost = ConfigurationManager.AppSettings["serverHost"] ?? LoginSettings._ServerHost;
             LoginSettings._WebServerUrl = ConfigurationManager.AppSettings["webServerUrl"] ?? LoginSettings._WebServerUrl;
+            UIGlobal.DataFeedEntitlementsUrl = ConfigurationManager.AppSettings["dataFeedEntitlementsUrl"];
 
             IContainer container = new CompositionRoot().Compose();
             container.Get<IUpdateLastGoodVersion>().Update();
