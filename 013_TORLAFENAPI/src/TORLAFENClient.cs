@@ -86,10 +86,12 @@ namespace TORLAFEN.API
 		public void Disconnect()
 		{
 			ProtoSocket socket;
+			bool reconnecting;
 			lock (m_connectLock)
 			{
 				socket = m_socket;
 				m_socket = null;
+				reconnecting = InAutoReconnect;
 				InAutoReconnect = false;
 				ConnectionClosed = true;
 			}
@@ -98,6 +100,9 @@ namespace TORLAFEN.API
 				socket.Close();
 				Closed(false);
 			}
+			// A reconnect given up: the session the drop left open is closed now.
+			if (reconnecting && !CompleteConnected)
+				Raise(() => OnDisconnected?.Invoke(false));
 		}
 
 		/// <summary>Sends one request to the server.</summary>
@@ -278,7 +283,9 @@ namespace TORLAFEN.API
 				}
 				if (response == null)
 					continue;
-				lastError = response.Error != null ? response.Error.Message : null;
+				// An error addressed to the user (the server ending this session) is told once, as
+				// the reason of the disconnect that follows it.
+				lastError = response.Error != null && response.Error.UserID != 0 ? response.Error.Message : null;
 				try
 				{
 					Dispatch(response);
@@ -292,7 +299,7 @@ namespace TORLAFEN.API
 
 		void Dispatch(ClientResponse response)
 		{
-			if (response.Error != null)
+			if (response.Error != null && response.Error.UserID == 0)
 			{
 				var error = new Exception(response.Error.Message);
 				Raise(() => OnError?.Invoke(error));
