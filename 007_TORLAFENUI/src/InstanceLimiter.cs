@@ -1,29 +1,42 @@
 using System;
 using System.Configuration;
 using System.Diagnostics;
-using System.Threading;
+using System.IO;
 
 namespace TORLAFEN.UI
 {
 	/// <summary>
-	/// Limits the program to maxInstances running instances per user, through a semaphore named
-	/// after the program and the user.
+	/// Limits the program to maxInstances running instances per user: each running instance holds a
+	/// lock on one of maxInstances files named after the program in the user's profile folder. The
+	/// system shares such locks between processes and drops them when a process ends.
 	/// </summary>
 	public class InstanceLimiter : IDisposable
 	{
-		private readonly Semaphore _semaphore;
-		private readonly bool _entered;
+		private readonly FileStream _lock;
 
 		public InstanceLimiter(ApplicationSettingsBase appSettings, int maxInstances)
 		{
-			string name = "Local\\" + Process.GetCurrentProcess().ProcessName + "." + Environment.UserName;
-			_semaphore = new Semaphore(maxInstances, maxInstances, name);
-			_entered = _semaphore.WaitOne(0);
+			string folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+			Directory.CreateDirectory(folder);
+			string name = Path.Combine(folder, Process.GetCurrentProcess().ProcessName + "." + Environment.UserName);
+			for (int i = 0; i < maxInstances && _lock == null; i++)
+			{
+				var file = new FileStream(name + "." + i + ".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+				try
+				{
+					file.Lock(0, 1);
+					_lock = file;
+				}
+				catch (IOException)
+				{
+					file.Dispose();
+				}
+			}
 		}
 
 		public bool AlreadyRunning
 		{
-			get { return !_entered; }
+			get { return _lock == null; }
 		}
 
 		/// <summary>
@@ -43,8 +56,7 @@ namespace TORLAFEN.UI
 
 		public void Dispose()
 		{
-			if (_entered) _semaphore.Release();
-			_semaphore.Dispose();
+			if (_lock != null) _lock.Dispose();
 		}
 	}
 }

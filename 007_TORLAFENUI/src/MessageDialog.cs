@@ -621,10 +621,10 @@ namespace TORLAFEN.UI
         }
 
         /// <summary>
-        /// The fallback takes the last open form. It throws if no forms are open, because Last is
-        /// called on an empty sequence.
+        /// The fallback takes the last open form; null (no owner) when no forms are open yet, as at
+        /// the start.
         /// </summary>
-        private static Form LastFocusedForm => Application.OpenForms.Cast<Form>().Reverse().FirstOrDefault(f => !f.IsDisposed && f.Focused) ?? Application.OpenForms.Cast<Form>().Last();
+        private static Form LastFocusedForm => Application.OpenForms.Cast<Form>().Reverse().FirstOrDefault(f => !f.IsDisposed && f.Focused) ?? Application.OpenForms.Cast<Form>().LastOrDefault();
         /// <summary>
         /// The first entry in OpenForms is treated as the main form, which is whichever form was
         /// opened first and is still open.
