@@ -19,6 +19,7 @@ namespace TORLAFEN.DDE
         private const uint XTYP_CONNECT = 0x1062;
         private const uint XTYP_CONNECT_CONFIRM = 0x8072;
         private const uint XTYP_DISCONNECT = 0x80C2;
+        private const uint XTYP_POKE = 0x4090;
         private const uint XTYP_REGISTER = 0x80A2;
         private const uint XTYP_REQUEST = 0x20B0;
         private const uint XTYP_UNREGISTER = 0x80D2;
@@ -175,6 +176,7 @@ namespace TORLAFEN.DDE
             switch (uType)
             {
                 case XTYP_ADVDATA:
+                case XTYP_POKE:
                     //
                     // the client sends some value
                     // read the value and call the handlers

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -183,6 +184,22 @@ namespace TORLAFEN.Tests
                 // the asking may come as an advise too, with that value. The advised ones each differ.
                 Assert.NotEqual(lines[1], lines[2]);
                 Assert.Equal(contract.CurrentPrice.LastPrice, double.Parse(lines[2], DDE.Manager.DDECulture), 6);
+            }
+            finally
+            {
+                LogOff(client, dde);
+            }
+        }
+
+        [Fact]
+        public void AnOrderPokedToEdemoIsPlaced()
+        {
+            TORLAFENClient client = LogOn(out DDE.Manager dde);
+            try
+            {
+                // The IB-style order cell: side, quantity, base symbol, type, expiry (December of a year ending in 5), exchange, order type, prices, time in force.
+                Spreadsheet(l => false, "edemo", "ord", "poke", "id7?place?BUY_1_ES_FUT_202512_GLOBEX_MKT_0_DAY", "1");
+                Assert.True(WaitWithEvents(() => client.Orders.Values.Any(o => o.Comments == "DDE:id7")), "the poked order was not placed");
             }
             finally
             {
