@@ -561,11 +561,17 @@ namespace TORLAFEN.UI.Layout {
       if (othersCount > 0 && exclusiveCount > 0) exclusive.Add(null);
       exclusive.AddRange(others);
       foreach (var cat in exclusive) {
-        if (cat != null)
-          Add(cat);
-        else {
+        if (cat == null)
           DropDownItems.Add(new ToolStripSeparator());
-        }
+        // A category of several views with none open: its entry makes the first (Add lists the open ones).
+        else if (cat.Count == 0 && cat.Attribute.Multiple)
+          DropDownItems.Add(cat.Attribute.Category, null, (a, b) => {
+            BasePanel bp = cat.CreateNewView();
+            if (bp != null)
+              ViewManager.Manager.Activate(bp, false);
+          });
+        else
+          Add(cat);
       }
     }
   }

@@ -49,6 +49,7 @@ namespace TORLAFEN.Trader
             {
                 // this event handler must be established before OnLoginComplete
                 _torlafenClient.OnLoginComplete += OnLoginComplete_BeforeAll;
+                Global.ShowMarketDataPage = ShowMarketDataPage;
 
                 ViewManager.Manager.RegisterCategory(typeof(DealWidgetPanel));
                 ViewManager.Manager.RegisterCategory(typeof(DealWidgetsPanel));
@@ -79,6 +80,8 @@ namespace TORLAFEN.Trader
                 ViewManager.Manager.RegisterCategory(typeof(EconomicCalendarPanel));
                 ViewManager.Manager.RegisterCategory(typeof(AutochartistPanel));
                 ViewManager.Manager.RegisterCategory(typeof(TORLAFEN.API.UI.Chart.ChartPanel));
+                ViewManager.Manager.RegisterCategory(typeof(TORLAFEN.DalraTor.UI.LogPanel));
+                ViewManager.Manager.RegisterCategory(typeof(TORLAFEN.DalraTor.UI.QueuedMessagesPanel));
 
                 // these presentation defs use at least layout initialization, it must be executed before layouts restoring
 
@@ -89,6 +92,8 @@ namespace TORLAFEN.Trader
                 InitializeMenuItems();
 
                 ViewManager.Manager.AssignCategories(chartsQuotesToolStripMenuItem, new[] { "Custom Indicators" });
+                // The AutoX panels: made in the Tools menu by the generator Register gives it.
+                ViewManager.Manager.AssignCategories(toolsToolStripMenuItem, new[] { "AutoX" }, false);
                 ViewManager.Manager.Register(this.workspaceContainer, DefaultXMLResource, TraderLabeling.Instance.ShowDownloadLayoutItem, recentlyClosedToolStripMenuItem, openWindowsToolStripMenuItem, toolsToolStripMenuItem);
 
                 UIGlobal.Storage.Register(ViewManager.Manager);

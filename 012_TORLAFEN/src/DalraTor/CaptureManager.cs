@@ -1034,6 +1034,8 @@ namespace TORLAFEN.DalraTor
 
             if (this.NewLog != null)
                 NewLog(log, EventArgs.Empty);
+            if (log.Level == LogLevel.Error)
+                TORLAFEN.UI.LogWriter<Log, LogPanel>.ActivateLogPanel();
         }
 
         internal void AddLog(LogLevel level, string Message, params object[] args)

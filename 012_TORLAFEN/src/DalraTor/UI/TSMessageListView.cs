@@ -57,5 +57,20 @@ namespace TORLAFEN.DalraTor.UI
 				return item.SendAsMarket ? "Y" : String.Empty;
 			}
 		}
+
+		public TSMessageExtView()
+		{
+			AddColumns(
+				new Column<DateTime>("Time", "Timespan"),
+				new Column<ReportType>("Report", "ReportType"),
+				new Column<string>("Workspace", "Workspace"),
+				new Column<string>("Interval", "Interval"),
+				new Column<string>("Signal", "Signal"),
+				new Column<string>("Symbol", "Symbol"),
+				new Column<string>("TS Order", "TSOrder"),
+				new Column<TSSide>("Side", "Side"),
+				new Column<int>("Qty", "Qty"),
+				new SendAsMKTColumn());
+		}
 	}
 }

@@ -68,5 +68,19 @@ namespace TORLAFEN.DalraTor.UI
             }
         }
 
+        public LogExtView()
+        {
+            AddColumns(
+                new Column<DateTime>("Time", "Timespan"),
+                new Column<LogLevel>("Level", "Level"),
+                new ReportColumn(),
+                new Column<string>("Workspace", "Workspace"),
+                new Column<string>("Interval", "Interval"),
+                new Column<string>("Signal", "Signal"),
+                new Column<string>("Symbol", "Symbol"),
+                new Column<string>("TS Order", "TSOrder"),
+                new OrderIDColumn(),
+                new Column<string>("Message", "Message"));
+        }
     }
 }
