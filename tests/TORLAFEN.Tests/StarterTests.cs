@@ -44,5 +44,29 @@ namespace TORLAFEN.Tests
 			Assert.IsType<InvalidOperationException>(RecordingErrorDialog.Shown);
 			Assert.Equal("UI thread failure", RecordingErrorDialog.Shown.Message);
 		}
+
+		/// <summary>
+		/// Two processes of one program: the second sees the first running, and not once the first
+		/// was killed. The processes are Mono's C# shell, running the limiter the Starter runs.
+		/// </summary>
+		[Fact]
+		public void ASecondStartSeesTheFirstUntilItIsKilled()
+		{
+			string library = typeof(InstanceLimiter).Assembly.Location;
+			Func<bool, System.Diagnostics.Process> start = hold => System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("csharp",
+				"-r:\"" + library + "\" -e \"using (var l = new TORLAFEN.UI.InstanceLimiter(null, 1)) { System.Console.WriteLine(l.AlreadyRunning); " + (hold ? "System.Console.ReadLine(); " : "") + "}\"")
+			{ UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+			Func<System.Diagnostics.Process, string> running = process => process.StandardOutput.ReadLine();
+			using (var first = start(true))
+			{
+				Assert.Equal("False", running(first));
+				using (var second = start(false))
+					Assert.Equal("True", running(second));
+				first.Kill();
+				first.WaitForExit();
+			}
+			using (var next = start(false))
+				Assert.Equal("False", running(next));
+		}
 	}
 }

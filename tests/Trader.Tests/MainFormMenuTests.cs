@@ -242,6 +242,46 @@ namespace TORLAFEN.Tests
 			File.Delete(file);
 		}
 
+		[Fact]
+		public void AWorkspaceFileGivenAtTheStartIsTheOneOpened()
+		{
+			MainForm form = _form;
+			Run(form, "actNewWorkspace");
+			Run(form, "actPositions");
+			Run(form, "actWorkingOrders");
+			string[] given = PanelTypes();
+			string file = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N") + "." + WorkspaceHandlers.WorkspaceExtension);
+			File.WriteAllText(file, ViewManager.Manager.Layout);
+			Run(form, "actNewWorkspace");
+
+			// The settings as the start loads them (their workspace the empty one), with the file Main was given.
+			var settings = new StringWriter();
+			UIGlobal.Storage.Save(settings);
+			UIGlobal.StartupWorkspace = WorkspaceHandlers.Instance.ReadWorkspace(new Dictionary<string, string> { { "0", file } });
+			UIGlobal.Storage.Load(settings.ToString());
+			Application.DoEvents();
+			string[] opened = PanelTypes();
+			Run(form, "actNewWorkspace");
+			File.Delete(file);
+			Assert.Equal(given, opened);
+		}
+
+		[Fact]
+		public void TheAutoXPanelsOpenFromTheToolsMenu()
+		{
+			var tools = Field<ToolStripMenuItem>(_form, "toolsToolStripMenuItem");
+			// The menu is made as it opens.
+			tools.ShowDropDown();
+			tools.HideDropDown();
+			var autoX = tools.DropDownItems.OfType<ToolStripMenuItem>().Single(item => item.Text == "AutoX");
+			autoX.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == "AutoX Log").PerformClick();
+			autoX.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == "AutoX Queued Messages").PerformClick();
+			Application.DoEvents();
+			bool opened = ViewManager.Manager.GetPanels<TORLAFEN.DalraTor.UI.LogPanel>().Any() && ViewManager.Manager.GetPanels<TORLAFEN.DalraTor.UI.QueuedMessagesPanel>().Any();
+			Run(_form, "actNewWorkspace");
+			Assert.True(opened, "the AutoX panels did not open");
+		}
+
 		private static string[] PanelTypes()
 		{
 			return ViewManager.Manager.GetPanels().Where(p => !p.IsDisposed && p.FindForm() != null && !p.FindForm().IsDisposed).Select(p => p.GetType().Name).OrderBy(n => n).ToArray();

@@ -110,6 +110,8 @@ namespace TORLAFEN.Tests
             Global.LoginSettings.AutoReconnect = false;
             DropSessions("demo");
             Assert.True(WaitFor(() => client.ConnectionClosed), "the drop was not seen");
+            var status = (ToolStripItem)typeof(MainForm).GetField("lbConnectionStatus", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form);
+            Assert.True(WaitFor(() => status.Text == "Disconnected"), "the status bar says " + status.Text);
             DateTime told = DateTime.UtcNow.AddSeconds(1);
             WaitFor(() => DateTime.UtcNow > told);
             Assert.False(client.CompleteConnected);
@@ -135,6 +137,106 @@ namespace TORLAFEN.Tests
                 client.OnLoginComplete -= onLoginComplete;
             }
             Assert.NotEmpty(client.Accounts);
+        }
+
+        [Fact]
+        public void ADisconnectByAnotherSessionIsToldOnce()
+        {
+            TORLAFENClient client = TORLAFENClient.Global;
+            Assert.True(WaitFor(() => client.CompleteConnected), "not logged on");
+            TORLAFENClient other = TestServer.LogOn();
+            // A new client takes the place of the program's one as the global client: it is given back.
+            typeof(TORLAFENClient).GetProperty("Global").SetValue(null, client);
+            int own = other.LoggedUserClients.Max(session => session.ID);
+            var told = new HashSet<Form>();
+            using (var answer = new Timer { Interval = 100 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (MessageDialog message in Application.OpenForms.OfType<MessageDialog>().Where(m => m.Visible).ToList())
+                    {
+                        told.Add(message);
+                        message.Close();
+                    }
+                };
+                answer.Start();
+                foreach (LoggedUserClient session in other.LoggedUserClients.Where(session => session.ID != own).ToList())
+                    other.DisconnectClient(session);
+                Assert.True(WaitFor(() => client.ConnectionClosed), "not disconnected");
+                DateTime settled = DateTime.UtcNow.AddSeconds(2);
+                WaitFor(() => DateTime.UtcNow > settled);
+            }
+            other.Disconnect();
+            client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+            Assert.True(WaitFor(() => client.CompleteConnected), "not logged on again");
+            Assert.Single(told);
+        }
+
+        [Fact]
+        public void DataFeedEntitlementOpensTheMarketDataPageOnceLoggedOn()
+        {
+            Assert.True(WaitFor(() => TORLAFENClient.Global.CompleteConnected), "not logged on");
+            string url = UIGlobal.DataFeedEntitlementsUrl = "about:blank";
+            bool prompted = false;
+            using (var answer = new Timer { Interval = 100 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (MessageDialog message in Application.OpenForms.OfType<MessageDialog>().Where(m => m.Visible).ToList())
+                    {
+                        prompted = true;
+                        message.Close();
+                    }
+                };
+                answer.Start();
+                Assert.True(Global.ShowMarketDataPage(), "the page was not opened");
+            }
+            // Without a browser the page opens in a window of the program's own.
+            foreach (Form page in Application.OpenForms.Cast<Form>().Where(f => f.Text == url).ToList())
+                page.Close();
+            Assert.False(prompted, "the login prompt came");
+        }
+
+        [Fact]
+        public void TheClocksMenuShowsTheFullDate()
+        {
+            var status = (StatusStrip)typeof(MainForm).GetField("statusStrip1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form);
+            var clock = (ToolStripItem)typeof(MainForm).GetField("lbClock", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form);
+            var fullDate = (ToolStripMenuItem)status.ContextMenuStrip.Items["showFullDateToolStripMenuItem"];
+            fullDate.PerformClick();
+            try
+            {
+                Assert.True(WaitFor(() => clock.Text.Contains(DateTime.Now.ToString("d"))), "the clock shows " + clock.Text);
+            }
+            finally
+            {
+                fullDate.Checked = false;
+            }
+        }
+
+        [Fact]
+        public void SendWorkspaceHandsTheWorkspaceFileToTheMailClient()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "send-" + Guid.NewGuid().ToString("N"))).FullName;
+            string file = Path.Combine(folder, "sent." + WorkspaceHandlers.WorkspaceExtension);
+            File.WriteAllText(file, ViewManager.Manager.Layout);
+            // The mail client's stand-in (stubs/Win32) takes the message into this folder.
+            Environment.SetEnvironmentVariable("MAPI_OUTBOX", Path.Combine(folder, "outbox"));
+            // The workspace the user opened (its setter is the library's own).
+            typeof(WorkspaceHandlers).GetProperty("CurrentFilename").SetValue(WorkspaceHandlers.Instance, file);
+            try
+            {
+                ExecuteAnswering("actSendWorkspace", null);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MAPI_OUTBOX", null);
+                ExecuteAnswering("actNewWorkspace", null);
+            }
+            string mail = Directory.GetDirectories(Path.Combine(folder, "outbox")).Single();
+            Assert.Equal(File.ReadAllText(file), File.ReadAllText(Path.Combine(mail, Path.GetFileName(file))));
+            Assert.Contains("Attachment: " + Path.GetFileName(file), File.ReadAllText(Path.Combine(mail, "message.txt")));
+            Directory.Delete(folder, true);
         }
 
         /// <summary>The trading server's stand-in closes the user's sessions, as a dropped line would.</summary>
