@@ -23,6 +23,7 @@ namespace TORLAFEN.UI.View
         protected ColumnStatesT<T, ColumnState> _ColumnStates;
         private readonly Dictionary<int, ListViewItem> _cache = new Dictionary<int, ListViewItem>();
         private int _updating;
+        private readonly ICollection<T> _selectedObjects;
 
         public BaseExtListView(ExtView<T> view)
             : this(new ListT(), view)
@@ -45,6 +46,7 @@ namespace TORLAFEN.UI.View
             _ColumnStates = new ColumnStatesT<T, ColumnState>(view, MigrateColumnState);
             List = list;
             CreateColumns();
+            _selectedObjects = CreateSelectedObjectsCollection();
         }
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -389,7 +391,7 @@ namespace TORLAFEN.UI.View
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public ICollection<T> SelectedObjects
         {
-            get { return CreateSelectedObjectsCollection(); }
+            get { return _selectedObjects; }
         }
 
         protected virtual ICollection<T> CreateSelectedObjectsCollection()
@@ -398,7 +400,8 @@ namespace TORLAFEN.UI.View
         }
 
         /// <summary>
-        /// The selected items of a list view, read when enumerated.
+        /// The selected items of a list view, read when enumerated; adding selects an item's row,
+        /// removing deselects it.
         /// </summary>
         protected class SelectedObjectsCollection : ICollection<T>
         {
@@ -422,10 +425,25 @@ namespace TORLAFEN.UI.View
             }
 
             public int Count { get { return Items.Count; } }
-            public bool IsReadOnly { get { return true; } }
-            public void Add(T item) { throw new NotSupportedException(); }
-            public void Clear() { throw new NotSupportedException(); }
-            public bool Remove(T item) { throw new NotSupportedException(); }
+            public bool IsReadOnly { get { return false; } }
+
+            public void Add(T item)
+            {
+                int index = _owner.List.IndexOf(item);
+                if (index >= 0)
+                    _owner.SelectedIndices.Add(index);
+            }
+
+            public void Clear() { _owner.SelectedIndices.Clear(); }
+
+            public bool Remove(T item)
+            {
+                int index = _owner.List.IndexOf(item);
+                if (index < 0 || !_owner.SelectedIndices.Contains(index))
+                    return false;
+                _owner.SelectedIndices.Remove(index);
+                return true;
+            }
             public bool Contains(T item) { return Items.Contains(item); }
             public void CopyTo(T[] array, int arrayIndex) { Items.CopyTo(array, arrayIndex); }
             public IEnumerator<T> GetEnumerator() { return Items.GetEnumerator(); }
