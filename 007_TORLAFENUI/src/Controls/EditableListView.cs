@@ -421,6 +421,10 @@ namespace TORLAFEN.UI.View
                     editor.Text = EditItem.SubItems[EditSubItemIndex].Text;
                 }
                 editor.Visible = true;
+                // Added again while shown, the editor stands above the list's own child controls
+                // (under Mono the rows are one; BringToFront leaves it below them there).
+                Controls.Remove(editor);
+                Controls.Add(editor);
                 editor.Focus();
                 editor.Select();
             }
