@@ -1,20 +1,28 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace TORLAFEN.UI.Controls
 {
     /// <summary>
-    /// One cell of a BarView: a header over a value.
+    /// One cell of a BarView: a header, then its value.
     /// </summary>
     public class BarItem : Label
     {
-        private readonly Label _header = new Label { Dock = DockStyle.Top, AutoSize = true };
+        private readonly Label _header = new Label { Dock = DockStyle.Left, AutoSize = true };
 
         public BarItem()
         {
             AutoSize = true;
-            TextAlign = ContentAlignment.BottomLeft;
+            TextAlign = ContentAlignment.MiddleRight;
             Controls.Add(_header);
+        }
+
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size value = base.GetPreferredSize(proposedSize);
+            Size header = _header.GetPreferredSize(proposedSize);
+            return new Size(header.Width + value.Width, Math.Max(header.Height, value.Height));
         }
 
         public string Header
