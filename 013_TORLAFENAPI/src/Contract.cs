@@ -18,7 +18,8 @@ namespace TORLAFEN.API
 			BaseContract = baseContract;
 		}
 
-		public string Name { get { return Item.Symbol; } }
+		/// <summary>The description: its product's name (a ticket's header adds the expiry).</summary>
+		public string Name { get { return BaseContract.Name; } }
 		public string Symbol { get { return Item.Symbol; } }
 		public string BaseSymbol { get { return Item.BaseSymbol; } }
 		public BaseContract BaseContract { get; private set; }
