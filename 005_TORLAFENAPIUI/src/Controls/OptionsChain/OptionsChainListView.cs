@@ -106,7 +106,7 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 
         protected override void OnDrawItem(DrawListViewItemEventArgs e)
         {
-            if (!_isInWmPaintMsg)
+            if (!_isInWmPaintMsg && !DrawsOnlyInPaint)
             {
                 return;
             }
@@ -141,7 +141,7 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 
         protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
         {
-            if (!_isInWmPaintMsg)
+            if (!_isInWmPaintMsg && !DrawsOnlyInPaint)
             {
                 return;
             }
