@@ -145,7 +145,8 @@ namespace TORLAFEN.UI.View
     }
 
     /// <summary>
-    /// A changed item may now pass or fail the filter, or stand elsewhere in the order.
+    /// A changed item may now pass or fail the filter, or stand elsewhere in the order; one that
+    /// passes and the list doesn't hold yet is added.
     /// </summary>
     public override void Changed(T item) {
       int index = IndexOf(item);
@@ -153,6 +154,8 @@ namespace TORLAFEN.UI.View
       if (index < 0) {
         if (passes && _all.Contains(item)) {
           Show(item);
+        } else if (passes && item != null) {
+          Add(item);
         }
       } else if (!passes) {
         base.RemoveAt(index);
