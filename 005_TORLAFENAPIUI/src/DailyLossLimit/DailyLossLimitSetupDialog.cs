@@ -586,6 +586,7 @@ namespace TORLAFEN.API.UI.DailyLossLimit
             this.cbField.FormattingEnabled = true;
             this.cbField.Name = "cbField";
             this.cbField.TextChanged += new System.EventHandler(this.cbField_TextChanged);
+            this.cbField.SelectedIndexChanged += new System.EventHandler(this.cbField_TextChanged);
             //
             // cbOperand
             //
@@ -596,6 +597,7 @@ namespace TORLAFEN.API.UI.DailyLossLimit
             this.cbOperand.FormattingEnabled = true;
             this.cbOperand.Name = "cbOperand";
             this.cbOperand.TextChanged += new System.EventHandler(this.cbField_TextChanged);
+            this.cbOperand.SelectedIndexChanged += new System.EventHandler(this.cbField_TextChanged);
             //
             // edValue
             //
