@@ -807,5 +807,72 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        [Fact]
+        public void HypoMarginCalculatorRemovesThePositionsSelectedAndKeepsTheOthers()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form())
+                {
+                    var panel = new TORLAFEN.API.UI.MarginCalculator.MarginCalculatorPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    var positions = (TORLAFEN.API.UI.MarginCalculator.HypoPositionExtListView)panel.Controls.Find("lvPositions", true)[0];
+                    var es = new TORLAFEN.API.UI.MarginCalculator.HypoPosition(client.Contracts["ESZ5"]) { Qty = 1 };
+                    var cl = new TORLAFEN.API.UI.MarginCalculator.HypoPosition(client.Contracts["CLZ5"]) { Qty = 1 };
+                    positions.List.Add(es);
+                    positions.List.Add(cl);
+
+                    // Both selected, then one deselected: Remove Position removes the other only.
+                    positions.SelectedObjects.Add(es);
+                    positions.SelectedObjects.Add(cl);
+                    Assert.Equal(2, positions.SelectedIndices.Count);
+                    Assert.True(positions.SelectedObjects.Remove(es));
+                    Assert.Equal(new[] { cl }, positions.SelectedObjects);
+                    ((TORLAFEN.UI.Actions.Action)typeof(TORLAFEN.API.UI.MarginCalculator.MarginCalculatorPanel)
+                        .GetField("actRemovePos", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .GetValue(panel)).Execute();
+                    Assert.Equal(new[] { es }, positions.List);
+                    Assert.Empty(positions.SelectedObjects);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AStrategyStartedWhileTheStrategyManagerIsOpenShowsInIt()
+        {
+            TORLAFENClient client = TestServer.LogOnForPanels();
+            try
+            {
+                using (var form = new Form())
+                {
+                    var panel = new StrategyManagerPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+
+                    var draft = client.CreateDraft();
+                    draft.Account = client.Accounts["DEMO1"];
+                    draft.Contract = client.Contracts["ESZ5"];
+                    draft.Side = OrderSide.Buy;
+                    draft.Quantity = 1;
+                    draft.Type = OrderType.Limit;
+                    draft.Price = draft.Contract.TickSize;
+                    var manager = client.ServerStrategyManager;
+                    var strategy = manager.StartStrategy("GL", manager.InfoStrategies["GL"].CreateParamList(), draft);
+                    Assert.True(PumpUntil(() => panel.ListView.List.Contains(strategy)), "the open manager does not show the strategy");
+                    manager.StopStrategy(strategy);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
     }
 }
