@@ -856,11 +856,7 @@ namespace TORLAFEN.Tests
                     form.Controls.Add(panel);
                     form.Show();
 
-                    var draft = client.CreateDraft();
-                    draft.Account = client.Accounts["DEMO1"];
-                    draft.Contract = client.Contracts["ESZ5"];
-                    draft.Side = OrderSide.Buy;
-                    draft.Quantity = 1;
+                    var draft = MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1);
                     draft.Type = OrderType.Limit;
                     draft.Price = draft.Contract.TickSize;
                     var manager = client.ServerStrategyManager;
