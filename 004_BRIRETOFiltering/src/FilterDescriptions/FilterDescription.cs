@@ -21,15 +21,15 @@ namespace BRIRETO.Filtering.FilterDescriptions
 		public List<ICondition<T>> Conditions { get; } = new List<ICondition<T>>();
 
 		/// <summary>
-		/// Adds a condition on the named field with the operation of that text (as the operation combos
-		/// show it); a null operation keeps the condition's default one.
+		/// Adds a condition on the named field with the operation of that name or text (the operation
+		/// combos show the text); a null operation keeps the condition's default one.
 		/// </summary>
 		public void Add(string field, string operation, string expression)
 		{
 			ICondition<T> condition = FieldProvider[field].CreateCondition(this);
 			if (operation != null)
 				foreach (var op in condition.Operations)
-					if (op.Text == operation)
+					if (op.Name == operation || op.Text == operation)
 						condition.Operation = op;
 			condition.RightExpression = expression;
 			Conditions.Add(condition);

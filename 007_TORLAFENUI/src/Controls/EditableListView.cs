@@ -422,9 +422,13 @@ namespace TORLAFEN.UI.View
                 }
                 editor.Visible = true;
                 // Added again while shown, the editor stands above the list's own child controls
-                // (under Mono the rows are one; BringToFront leaves it below them there).
-                Controls.Remove(editor);
-                Controls.Add(editor);
+                // (under Mono the rows are one; BringToFront leaves it below them there). One that
+                // still has the focus stands there already, and would close on leaving.
+                if (!editor.ContainsFocus)
+                {
+                    Controls.Remove(editor);
+                    Controls.Add(editor);
+                }
                 editor.Focus();
                 editor.Select();
             }
