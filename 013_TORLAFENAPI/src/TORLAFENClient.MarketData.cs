@@ -15,6 +15,8 @@ namespace TORLAFEN.API
 		readonly Dictionary<int, int> priceSubscribers = new Dictionary<int, int>();
 		readonly Dictionary<int, int> domSubscribers = new Dictionary<int, int>();
 		readonly Dictionary<int, int> priceSubscriptionIDs = new Dictionary<int, int>();
+		/// <summary>The contracts of positions, whose prices come for their P/L, subscribed or not (Price.PnLOnly).</summary>
+		readonly HashSet<int> pnlFeeds = new HashSet<int>();
 		int lastSubscriptionID;
 
 		public SubscriptionList Subscriptions { get; } = new SubscriptionList();
@@ -90,6 +92,14 @@ namespace TORLAFEN.API
 				priceSubscriptionIDs.Remove(contract.ID * 2 + (int)type);
 			}
 			Send(new ClientRequest { Price = new PriceRequest { Subscribe = SubscribeType.Unsubscribe, Type = type, ContractID = contract.ID, SubscriptionID = id } });
+		}
+
+		/// <summary>Asks once for the prices of a position's contract: its open and settle P/L need them.</summary>
+		void PriceForPnL(Contract contract)
+		{
+			lock (priceSubscribers)
+				if (!pnlFeeds.Add(contract.ID)) return;
+			Send(new ClientRequest { Price = new PriceRequest { Subscribe = SubscribeType.Subscribe, Type = Data.SubscriptionType.Price, ContractID = contract.ID, SubscriptionID = NextSubscriptionID() } });
 		}
 
 		int NextSubscriptionID()
@@ -252,6 +262,7 @@ namespace TORLAFEN.API
 				priceSubscribers.Clear();
 				domSubscribers.Clear();
 				priceSubscriptionIDs.Clear();
+				pnlFeeds.Clear();
 			}
 			Subscriptions.Clear();
 		}

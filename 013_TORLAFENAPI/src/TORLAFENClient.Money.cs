@@ -167,6 +167,8 @@ namespace TORLAFEN.API
 			}
 			position.Net = new VolPrice(data.Quantity, data.Price) { TimeStamp = data.Date };
 			position.Date = data.Date;
+			if (data.Quantity != 0)
+				PriceForPnL(contract);
 			if (old.Volume == 0 && data.Quantity != 0)
 				position.Time = new PositionTime { UtcTimeOpen = data.Date };
 			else if (data.Quantity == 0)

@@ -260,7 +260,7 @@ namespace TORLAFEN.Tests
         [Fact]
         public void DailyLossLimitActsPastItsLimitAndNotUnder()
         {
-            TORLAFENClient client = TestServer.LogOn();
+            TORLAFENClient client = TestServer.LogOnForPanels();
             var config = new DailyLossConfig("DEMO1") { IsMonitoring = true, IsAllwaysActive = true };
             int held = NetOf(client, "DEMO1", "ESZ5");
             try
@@ -283,6 +283,16 @@ namespace TORLAFEN.Tests
                 using (CloseMessages(shown))
                     Assert.Null(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "FDAXZ5", OrderSide.Buy, 1), false));
                 Assert.Contains("liquidation only", shown.ToString());
+
+                // An Exit rule past its limit trips on the next change of the balance (here a fill)
+                // and exits the account's positions.
+                var exit = new DailyLossRule { Action = DailyLossAction.Exit };
+                exit.Alert.Enabled = false;
+                exit.Condition = new TORLAFEN.UI.View.FilterDescription<TotalBalance>(null, "Realized P/L", "Less", (account.TotalBalance.RealizedPnL + 1000000).ToString(CultureInfo.CurrentCulture));
+                config.Rules.Clear();
+                config.Rules.Add(exit);
+                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false));
+                Assert.True(PumpUntil(() => NetOf(client, "DEMO1", "ESZ5") == 0), "the rule did not exit: " + NetOf(client, "DEMO1", "ESZ5"));
             }
             finally
             {
