@@ -6,9 +6,20 @@ namespace TORLAFEN.API
 	/// <summary>The terms of an order being written: a new one or a change of a working one.</summary>
 	public abstract partial class OrderDraft : IFormattable
 	{
+		AllocationBlock allocationBlock;
+
 		public Account Account { get; set; }
-		/// <summary>The block the order is for, instead of an account.</summary>
-		public AllocationBlock AllocationBlock { get; set; }
+		/// <summary>The block the order is for; its wash account, where the order fills, becomes the draft's account.</summary>
+		public AllocationBlock AllocationBlock
+		{
+			get { return allocationBlock; }
+			set
+			{
+				allocationBlock = value;
+				if (value != null)
+					Account = TORLAFENClient.Global.WashAccount(value);
+			}
+		}
 		public Contract Contract { get; set; }
 		public Data.OrderSide Side { get; set; }
 		public Data.OrderType Type { get; set; }

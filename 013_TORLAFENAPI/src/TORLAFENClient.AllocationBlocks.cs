@@ -65,7 +65,7 @@ namespace TORLAFEN.API
 		}
 
 		/// <summary>The wash account of the clearing house of the block's first account.</summary>
-		Account WashAccount(AllocationBlock block)
+		internal Account WashAccount(AllocationBlock block)
 		{
 			var first = block.Items.First;
 			foreach (var account in WashAccounts)
