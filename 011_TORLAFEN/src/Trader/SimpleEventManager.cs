@@ -11,7 +11,8 @@ namespace TORLAFEN.Trader
     /// <summary>
     /// Presents the trading events as the user's alert settings (Trading > Confirmations and
     /// notifications, sound alerts) say: the event's sound, and a message when its level asks
-    /// for one. Fills, rejected orders, failed modifications or cancellations, and price alerts.
+    /// for one, and an e-mail to their e-mail group. Fills, rejected orders, failed modifications or
+    /// cancellations, and price alerts.
     /// </summary>
     internal class SimpleEventManager
     {
@@ -49,18 +50,36 @@ namespace TORLAFEN.Trader
         /// <summary>
         /// The event's settings that match its text, the time and its order (the extra filters
         /// first) say how: not at all, their sound, or a message that plays their sound, looped
-        /// while it shows when they say so.
+        /// while it shows when they say so; an e-mail group they name gets the message by mail.
         /// </summary>
         private void Present(EventType eventType, Order subject, string format, params object[] args)
         {
             string message = Resources.Localize(format, args);
             AlertConfig config = Global.GlobalConfig.AlertPresentations[eventType].GetPriorityConfigs().FirstOrDefault(c => c.IsMatch(message, DateTime.Now, subject, eventType));
-            if (config == null || config.Level == PresentationLevel.NoPresentation)
+            if (config == null)
+                return;
+            if (!string.IsNullOrEmpty(config.EmailGroup))
+                SendMail(config.EmailGroup, message);
+            if (config.Level == PresentationLevel.NoPresentation)
                 return;
             if (config.Level == PresentationLevel.PopupMessage || config.Level == PresentationLevel.StandaloneAlertBox)
                 MessageDialog.AlertModeless(UIGlobal.MainForm, message, null, null, config.Sound, config.LoopSound);
             else
                 Sound.Play(config.Sound, false);
+        }
+
+        /// <summary>As Notify Mail's e-mails: through the mail settings, to the group's addresses.</summary>
+        private static void SendMail(string group, string message)
+        {
+            var mailer = new Mailer { Async = true };
+            try
+            {
+                mailer.Send(Config.Instance.MailSettings, Global.Labeling.AppTitle + " alert", message, group);
+            }
+            catch (Exception)
+            {
+                // As Notify Mail's: mail settings without groups or a server that refuses send nothing.
+            }
         }
     }
 }
