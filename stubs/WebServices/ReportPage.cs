@@ -163,8 +163,9 @@ namespace WebServices
 				return report;
 			}
 
-			// The statement: each fill's realized profit or loss needs the fills before the period too.
-			Dictionary<FillEntry, double> realized = Realized(fills.Where(f => f.Time < to));
+			// The statement: each fill's realized profit or loss needs the fills before the period too
+			// (and the opening balance those before From, which may come after To: then the period is empty).
+			Dictionary<FillEntry, double> realized = Realized(fills);
 			double initial;
 			data.InitialLiquidity.TryGetValue(accountID, out initial);
 			double opening = initial + fills.Where(f => f.Time < from).Sum(f => realized[f] - f.Commission);
