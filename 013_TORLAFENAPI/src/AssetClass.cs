@@ -13,14 +13,16 @@ namespace TORLAFEN.API
 		FX = Forex,
 		Equity = 4,
 		EQ = Equity,
-		FutureOption = 8,
-		SingleOption = 16,
+		/// <summary>Futures and their options: the class of a futures account and contract.</summary>
+		FutureOption = Futures,
+		/// <summary>Equities and their (single) options: the class of an equity account and contract.</summary>
+		SingleOption = Equity,
 		SecurityFuture = 32,
 		PreciousMetal = 64,
 		FORTS = 128,
 		FuturePair = 256,
 		FutureAndForex = Futures | Forex,
-		All = Futures | Forex | Equity | FutureOption | SingleOption | SecurityFuture | PreciousMetal | FORTS | FuturePair,
+		All = Futures | Forex | Equity | SecurityFuture | PreciousMetal | FORTS | FuturePair,
 		NonFX = All & ~Forex,
 	}
 }

@@ -67,6 +67,7 @@ namespace TORLAFEN.Data
         FX = StandardFX,
         Future = House,
         PostAllocation = Wash,
+        BD = Equity,
 
         // Further account types.
         Inventory = MicroFX + 1,
@@ -78,7 +79,6 @@ namespace TORLAFEN.Data
         FuturesCFT,
         FuturesHREP,
         FuturesCOM,
-        BD,
         Castle,
         SavingsAccount,
         IB,
