@@ -232,6 +232,7 @@ namespace TORLAFEN.API.UI {
 					return AssetClass.FX;
 				case ContractKind.Security:
 				case ContractKind.Option:
+				case ContractKind.EquityOption:
 				case ContractKind.Index:
 				case ContractKind.MutualFund:
 				case ContractKind.External:
@@ -825,6 +826,7 @@ namespace TORLAFEN.API.UI {
 				case ContractKind.External:
 					return Singleton<EquityPolicy>.Instance;
 				case ContractKind.Option:
+				case ContractKind.EquityOption:
 					return Singleton<EquityOptionsPolicy>.Instance; 
 				case ContractKind.MutualFund:
 					return Singleton<MutualFundsPolicy>.Instance;

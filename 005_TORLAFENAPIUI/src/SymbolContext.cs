@@ -83,9 +83,9 @@ public partial class SymbolContext : Component
 		TORLAFEN.UI.View.Formatter<OrderSide> formatter = AssetClassConditions.GetPolicy(Contract).OrderSideFormatter;
 
 		int i2 = 0;
-		// More than two order sides would overrun actSide; the policy is expected to supply at
-		// most two.
-		foreach (OrderSide side in policy.OrderSides)
+		// The first sides of the policy, as many as there are side actions (an equity policy has
+		// four: buy, sell, sell short, buy to cover).
+		foreach (OrderSide side in System.Linq.Enumerable.Take(policy.OrderSides, actSide.Length))
 		{
 			actSide[i2].Tag = side;
 			actSide[i2].Text = String.Format("{0} {1}", formatter.Format(side), Contract.Symbol);

@@ -14,7 +14,7 @@ namespace TORLAFEN.Tests
             try
             {
                 Assert.True(client.CompleteConnected);
-                Assert.Equal(new[] { "DEMO1", "DEMO2" }, client.Accounts.Select(a => a.Spec).OrderBy(s => s).ToArray());
+                Assert.Equal(new[] { "DEMO1", "DEMO2", "EQ1" }, client.Accounts.Select(a => a.Spec).OrderBy(s => s).ToArray());
                 Assert.Equal(4, client.Contracts.Count);
                 var es = client.Contracts["ESZ5"];
                 Assert.Equal(0.25, es.TickSize);

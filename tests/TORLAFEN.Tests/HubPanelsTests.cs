@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Threading;
+using System.Linq;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
@@ -143,8 +144,8 @@ namespace TORLAFEN.Tests
                             demo2 = accountOrBlock;
                     }
                 specs.Sort();
-                // The user's trading accounts; the wash account is not one to trade in.
-                Assert.Equal(new[] { "DEMO1", "DEMO2" }, specs.ToArray());
+                // The user's trading accounts (futures and the equity account); the wash account is not one to trade in.
+                Assert.Equal(new[] { "DEMO1", "DEMO2", "EQ1" }, specs.ToArray());
 
                 Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(demo2);
                 var draft = client.CreateDraft();
@@ -626,6 +627,69 @@ namespace TORLAFEN.Tests
             {
                 Restore(client, "DEMO2", "ESZ5", heldNear);
                 Restore(client, "DEMO2", "ESH6", heldNext);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void PositionsRollOfAnOptionMovesItToTheNextExpiry()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            // The equity options come on request.
+            client.SymbolLookup("ACMEX5C100");
+            client.SymbolLookup("ACMEZ5C100");
+            Assert.True(TestServer.WaitFor(() => client.Contracts["ACMEX5C100"] != null && client.Contracts["ACMEZ5C100"] != null), "no options");
+            Contract near = client.Contracts["ACMEX5C100"], next = client.Contracts["ACMEZ5C100"];
+            int heldNear = NetOf(client, "EQ1", near.Symbol), heldNext = NetOf(client, "EQ1", next.Symbol);
+            try
+            {
+                Restore(client, "EQ1", near.Symbol, 0);
+                Restore(client, "EQ1", next.Symbol, 0);
+                using (var form = new Form())
+                {
+                    var panel = new TORLAFEN.API.UI.Panels.Positions.PositionsPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(client.Accounts["EQ1"]));
+                    Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "EQ1", near.Symbol, OrderSide.Buy, 1), false));
+                    Assert.True(PumpUntil(() => Net(panel.ListView.List, near) == 1), "no row for the option");
+
+                    // The option's row selected: Roll takes it (a single option) and the dialog offers the next expiry.
+                    int index = panel.ListView.List.Cast<IPositionWrapper>().ToList().FindIndex(p => p.Contract == near);
+                    Assert.True(PumpUntil(() => panel.ListView.Items.Count > index), "the list shows no rows");
+                    panel.ListView.Items[index].Selected = true;
+                    var rolled = panel.GetRollPositions();
+                    Assert.Equal(new[] { near }, rolled.Select(p => p.Contract).ToArray());
+                    string offered = null;
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (sender, args) =>
+                    {
+                        foreach (Form open in Application.OpenForms)
+                            if (open.GetType().Name == "RollContractsDialog")
+                            {
+                                timer.Stop();
+                                var rows = (PositionRollListView)open.GetType().GetField("lvPositions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(open);
+                                offered = rows.List[0].NewContract.Symbol;
+                                open.DialogResult = DialogResult.OK;
+                                break;
+                            }
+                    };
+                    using (timer)
+                    {
+                        timer.Start();
+                        Hub.Instance.Roll(rolled);
+                    }
+                    Assert.Equal(next.Symbol, offered);
+                    Assert.True(PumpUntil(() => NetOf(client, "EQ1", near.Symbol) == 0 && NetOf(client, "EQ1", next.Symbol) == 1),
+                        "the roll left " + NetOf(client, "EQ1", near.Symbol) + " in the near option and " + NetOf(client, "EQ1", next.Symbol) + " in the next");
+                }
+            }
+            finally
+            {
+                Hub.Instance.SelectedAccount.Value = null;
+                Restore(client, "EQ1", near.Symbol, heldNear);
+                Restore(client, "EQ1", next.Symbol, heldNext);
                 client.Disconnect();
             }
         }
