@@ -4,6 +4,7 @@
 // securities' values.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TORLAFEN.Protocol;
 using Wire = TORLAFEN.Data;
 
@@ -34,6 +35,16 @@ namespace TradingServer
 				var sheet = Ledger.Sheet(account.ID);
 				snapshot.Positions.AddRange(sheet.Positions);
 				snapshot.CashHistory.AddRange(sheet.Balances);
+			}
+			// The contracts served on request (options, equities) that the orders and positions are in.
+			foreach (int id in snapshot.Orders.Select(o => o.ContractID).Concat(snapshot.Positions.Select(p => p.ContractID)).Distinct())
+			{
+				Wire.Contract contract = Data.FindContract(id);
+				if (contract == null || snapshot.Contracts.Contains(contract))
+					continue;
+				if (!snapshot.BaseContracts.Any(b => b.ID == contract.BaseContractID))
+					snapshot.BaseContracts.Add(Data.BaseContracts.First(b => b.ID == contract.BaseContractID));
+				snapshot.Contracts.Add(contract);
 			}
 		}
 

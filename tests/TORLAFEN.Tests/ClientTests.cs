@@ -15,7 +15,8 @@ namespace TORLAFEN.Tests
             {
                 Assert.True(client.CompleteConnected);
                 Assert.Equal(new[] { "DEMO1", "DEMO2", "EQ1" }, client.Accounts.Select(a => a.Spec).OrderBy(s => s).ToArray());
-                Assert.Equal(4, client.Contracts.Count);
+                // The futures; options and equities come on request (or with the orders and positions in them).
+                Assert.Equal(4, client.Contracts.Count(c => c.BaseContract.ContractKind == ContractKind.Future));
                 var es = client.Contracts["ESZ5"];
                 Assert.Equal(0.25, es.TickSize);
                 Assert.Equal("ES", es.BaseContract.Symbol);
