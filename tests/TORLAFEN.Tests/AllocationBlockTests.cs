@@ -54,15 +54,18 @@ namespace TORLAFEN.Tests
                 int Volume(API.Account account) => account.AvgPositions[contract]?.Net.Volume ?? 0;
                 int before1 = Volume(demo1), before2 = Volume(demo2);
 
+                // As a ticket sends it: the block set on the draft through the hub, which sends it.
                 var draft = client.CreateDraft();
-                draft.AllocationBlock = Block(client, "Pair");
                 draft.Contract = contract;
+                API.UI.Hub.Instance.SetAccount(draft, Block(client, "Pair"));
                 draft.Side = OrderSide.Buy;
                 draft.Quantity = 4;
                 draft.Type = OrderType.Market;
                 Assert.Equal(OrderParts.None, draft.GetInvalidParts());
+                // The order fills in the block's wash account, the draft's account.
+                Assert.Same(client.WashAccounts["WASH1"], draft.Account);
 
-                API.Order order = client.SendOrder(draft);
+                API.Order order = API.UI.Hub.Instance.SendOrder(draft, false);
                 Assert.True(TestServer.WaitFor(() => order.CurrentState == OrderState.Filled), "the block order didn't fill");
                 Assert.Same(client.WashAccounts["WASH1"], order.Account);
                 Assert.True(TestServer.WaitFor(() => order.ABChildren != null && order.ABChildren.All(c => c.IsFilled)), "the accounts' orders didn't fill");
