@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using TORLAFEN.API;
 using TORLAFEN.API.UI;
+using TORLAFEN.API.UI.Alerts;
 using TORLAFEN.API.UI.Panels.Positions;
 using TORLAFEN.Trader;
 using TORLAFEN.Trader.Dialogs;
@@ -267,6 +268,72 @@ namespace TORLAFEN.Tests
                 answer.Start();
                 Execute(actionName);
                 Application.DoEvents();
+            }
+        }
+
+        [Fact]
+        public void AFillAlertNamingAnEmailGroupMailsTheGroup()
+        {
+            // A local SMTP host keeps what it is sent.
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var received = new System.Text.StringBuilder();
+            new System.Threading.Thread(() =>
+            {
+                // Until the test stops the listener.
+                try
+                {
+                    while (true)
+                        using (var socket = listener.AcceptTcpClient())
+                        using (var reader = new StreamReader(socket.GetStream()))
+                        using (var writer = new StreamWriter(socket.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                        {
+                            writer.WriteLine("220 localhost");
+                            for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT"); )
+                            {
+                                lock (received) received.AppendLine(line);
+                                writer.WriteLine(line.StartsWith("DATA") ? "354 Go on" : "250 OK");
+                            }
+                            writer.WriteLine("221 Bye");
+                        }
+                }
+                catch (System.Net.Sockets.SocketException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            Func<int> mails = () => { lock (received) return received.ToString().Split(new[] { "Fill received" }, StringSplitOptions.None).Length - 1; };
+            MailSettings saved = Config.Instance.MailSettings;
+            AlertConfig fill = Global.GlobalConfig.AlertPresentations[TORLAFEN.API.UI.Alerts.EventType.FillReceived].GetPriorityConfigs().Last();
+            PresentationLevel level = fill.Level;
+            TORLAFENClient client = TORLAFENClient.Global;
+            try
+            {
+                // Tools > Sound Alerts: the fill event's e-mail group, and the mail settings that name it.
+                Config.Instance.MailSettings = new MailSettings { SendMail = true, Sender = "trader@example.com", SmtpHost = "127.0.0.1", SmtpPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port };
+                Config.Instance.MailSettings.Groups.Add(new MailGroup { Name = "Desk", Addresses = "desk@example.com" });
+                fill.EmailGroup = "Desk";
+                fill.Level = PresentationLevel.NoPresentation;
+
+                var draft = client.CreateDraft();
+                draft.Account = client.Accounts["DEMO2"];
+                draft.Contract = client.Contracts["CLZ5"];
+                draft.Side = TORLAFEN.Data.OrderSide.Buy;
+                draft.Quantity = 1;
+                draft.Type = TORLAFEN.Data.OrderType.Market;
+                client.SendOrder(draft);
+                Assert.True(WaitFor(() => mails() == 1), "no mail: " + received);
+                Assert.Contains("RCPT TO:<desk@example.com>", received.ToString());
+                // The position back, and its fill's mail too.
+                draft.Side = TORLAFEN.Data.OrderSide.Sell;
+                client.SendOrder(draft);
+                Assert.True(WaitFor(() => mails() == 2), "no second mail");
+            }
+            finally
+            {
+                fill.EmailGroup = "";
+                fill.Level = level;
+                Config.Instance.MailSettings = saved;
+                listener.Stop();
             }
         }
 
