@@ -91,7 +91,7 @@ namespace TORLAFEN.API.UI
 			if (draft == null)
 				return null;
 			if (draft is NewOrderDraft)
-				Hub.Instance.SetAccount(draft);
+				Hub.Instance.SetAccount(draft, OrderEntry?.AccountOrBlock);
 			// The hub checks the draft's parts before it sends and tells what is missing.
 			Order order = Hub.Instance.SendOrder(draft);
 			if (order != null && Global.GlobalConfig.ClearOrder)

@@ -555,9 +555,9 @@ namespace TORLAFEN.API.UI
                         return;
                     }
 
-                // Either opens a new panel or activates an existing one. Every ticket that
-                // supports the draft's contract kind is activated and filled in turn, so the last
-                // match stays shown.
+                // Either opens a new panel or activates an existing one. The first ticket that
+                // supports the draft's contract kind is activated and filled (the order ticket
+                // before the spread tickets, as ShowOrder picks them).
                 var window = newWindow ? (OrderEntry)ViewManager.Manager.CreateNewView(typeof(OrderEntry), true) : (OrderEntry)ViewManager.Manager.Activate(typeof(OrderEntry));
            
                 foreach (var ticket in window.AllTickets)
@@ -571,6 +571,7 @@ namespace TORLAFEN.API.UI
                             {
                                 window.SetActiveTicket(policy.Type, ticket.TicketType);
                                 populatable.ShowOrderDraft(orderDraft);
+                                return;
                             }
                         }
                     }

@@ -28,7 +28,6 @@ namespace TORLAFEN.API.UI
 		public RepeatingOrderPanel()
 		{
 			ticket = new RepeatingOrderTicket { Dock = DockStyle.Fill };
-			ticket.SwitchToLimitView();
 			cbRepeat = new CheckBox { Text = Resources.Localize("Repeat"), Checked = true, Dock = DockStyle.Left, AutoSize = true };
 			btnStart = new Button { Text = Resources.Localize("Start"), Dock = DockStyle.Right, Width = 75 };
 			btnStop = new Button { Text = Resources.Localize("Stop"), Dock = DockStyle.Right, Width = 75, Enabled = false };
@@ -44,6 +43,16 @@ namespace TORLAFEN.API.UI
 			btnStop.Click += (s, e) => Stop();
 			if (TORLAFENClient.Global != null)
 				TORLAFENClient.Global.OnOrderFilled += Global_OnOrderFilled;
+		}
+
+		/// <summary>
+		/// The ticket is locked on LMT once its type list is loaded (at the creation of its
+		/// controls), so the lock is not lost with that first load.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			ticket.SwitchToLimitView();
 		}
 
 		public bool Repeat
@@ -100,13 +109,18 @@ namespace TORLAFEN.API.UI
 			return true;
 		}
 
-		/// <summary>Cancels the working orders of the pair and sends no more.</summary>
+		/// <summary>
+		/// Cancels the pair and sends no more: the limit order while it works (the server cancels
+		/// the target it holds with it), else the target.
+		/// </summary>
 		public void Stop()
 		{
 			if (_orders != null)
-				foreach (Order order in _orders)
-					if (order != null && !order.IsFinalState)
-						TORLAFENClient.Global.CancelOrder(order);
+			{
+				Order order = !_orders[0].IsFinalState ? _orders[0] : _orders[1];
+				if (order != null && !order.IsFinalState)
+					TORLAFENClient.Global.CancelOrder(order);
+			}
 			_orders = null;
 			UpdateStatus();
 		}

@@ -147,7 +147,7 @@ namespace TORLAFEN.API
 					return Enum<Data.OrderSide>.GetName(Side) + " " + Strings.OrderTypeNames[(int)Type];
 				case "L":
 				{
-					string text = (Quantity - filled) + " " + (Contract != null ? Contract.Symbol : string.Empty);
+					string text = (Quantity - filled) + " " + Symbol;
 					int prices = GetPriceCount();
 					if (prices > 0 && Contract != null)
 						text += " @ " + Contract.PriceToString(Price);
@@ -166,9 +166,27 @@ namespace TORLAFEN.API
 			}
 		}
 
+		/// <summary>The contract's symbol, or a custom compound's legs (+bought -sold) before it has its contract.</summary>
+		string Symbol
+		{
+			get
+			{
+				if (Contract != null)
+					return Contract.Symbol;
+				return CustomCompound == null ? string.Empty : string.Join(" ", CustomCompound.Legs.ConvertAll(l => (l.Side.IsBuySide() ? "+" : "-") + l.Contract.Symbol));
+			}
+		}
+
+		/// <summary>Side, quantity, symbol, type and the prices the type takes.</summary>
 		public override string ToString()
 		{
-			return string.Format("{0} {1} {2} {3} {4} {5}", Enum<Data.OrderSide>.GetName(Side), Quantity, Contract != null ? Contract.Symbol : null, Enum<Data.OrderType>.GetName(Type), Price, Price2);
+			string text = string.Format("{0} {1} {2} {3}", Enum<Data.OrderSide>.GetName(Side), Quantity, Symbol, Enum<Data.OrderType>.GetName(Type));
+			int prices = GetPriceCount();
+			if (prices > 0)
+				text += " " + Price;
+			if (prices > 1)
+				text += " " + Price2;
+			return text;
 		}
 	}
 }

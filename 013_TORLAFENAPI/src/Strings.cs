@@ -100,10 +100,10 @@ namespace TORLAFEN.API
 			return string.Format(CultureInfo.InvariantCulture, "{0:#,0.00} {1}", amount, currency).TrimEnd();
 		}
 
-		/// <summary>An order's start or end that was left to the server's default.</summary>
+		/// <summary>An order's start or end that was left to the server's default (a draft's are Version.MinimumStart and MaximumEnd).</summary>
 		public static bool IsDefaultTime(DateTime time)
 		{
-			return time == DateTime.MinValue || time == DateTime.MaxValue;
+			return time <= Version.MinimumStart || time >= Version.MaximumEnd;
 		}
 
 		/// <summary>An execution time (UTC) in local time, or "default".</summary>

@@ -62,9 +62,9 @@ namespace TORLAFEN.Trader
         var od = OrderDefaults[Account.Spec];
         if (od != null)
         {
-          // Index 0 of cbSide is "None", so each side sits one slot after its enum value: side 0
-          // shows at index 1.
-          cbSide.SelectedIndex = (int)od.Side + 1;
+          // cbSide lists "None", "Buy", "Sell" at the values of OrderSide (Undefined 0, Buy 1, Sell 2);
+          // a default with no side (-1) shows "None".
+          cbSide.SelectedIndex = Math.Max(0, (int)od.Side);
           cbContract.ContractCombo.Text = od.Symbol;
           cbType.SelectedValue = od.Type;
           cbFlag.SelectedValue = od.Flag;
@@ -75,7 +75,7 @@ namespace TORLAFEN.Trader
         // Under "All", a field is filled only when every stored default agrees on it. Otherwise it
         // stays blank.
         if (OrderDefaults.TrueForAll(od => od.Side == OrderDefaults[0].Side))
-          cbSide.SelectedIndex = (int)OrderDefaults[0].Side + 1;
+          cbSide.SelectedIndex = Math.Max(0, (int)OrderDefaults[0].Side);
         // Contracts are compared by reference, not by value.
         if (OrderDefaults.TrueForAll(od => (object)od.Contract == (object)OrderDefaults[0].Contract))
           cbContract.SelectedValue = OrderDefaults[0].Contract;
@@ -93,7 +93,7 @@ namespace TORLAFEN.Trader
         od = new OrderDefault { AccountSpec = Account != null ? Account.Spec : "All" };
       // "None" leaves Side unchanged: the value already stored, or the default for a new entry.
       if (cbSide.SelectedIndex > 0)
-        od.Side = (OrderSide)(cbSide.SelectedIndex - 1);
+        od.Side = (OrderSide)cbSide.SelectedIndex;
       
       od.Symbol = cbContract.ContractCombo.Text;
       od.Type = cbType.SelectedValue;
