@@ -11,7 +11,7 @@ namespace TORLAFEN.UI.Layout
 	/// its own; otherwise it is owned by the main form. MenuBar shows a menu strip into which
 	/// the panels' menus are merged.
 	/// </summary>
-	public class DockForm : Form, IViewState
+	public class DockForm : Form, IViewState, IUpdateMinSize
 	{
 		public static readonly List<DockForm> OpenedForms = new List<DockForm>();
 
@@ -84,7 +84,25 @@ namespace TORLAFEN.UI.Layout
 				value.BringToFront();
 				value.TextChanged += Contained_TextChanged;
 				UpdateCaption();
+				UpdateMinSize();
 			}
+		}
+
+		/// <summary>
+		/// The window keeps the minimum size of its layout (a panel's, with its header and bars), so
+		/// a panel is never cut off below the size it asks for.
+		/// </summary>
+		public void UpdateMinSize()
+		{
+			var contained = Contained;
+			if (contained != null)
+				MinimumSize = SizeFromClientSize(contained.MinimumSize);
+		}
+
+		/// <summary>A size set below the minimum takes the minimum (Mono's forms don't hold it themselves).</summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			base.SetBoundsCore(x, y, Math.Max(width, MinimumSize.Width), Math.Max(height, MinimumSize.Height), specified);
 		}
 
 		private void Contained_TextChanged(object sender, EventArgs e)
