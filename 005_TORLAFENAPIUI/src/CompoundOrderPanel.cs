@@ -197,6 +197,8 @@ namespace TORLAFEN.API.UI
 		public CompoundOrderPanel()
 		{
 			InitializeComponent();
+			rbBuy.CheckedChanged += rbSide_CheckedChanged;
+			rbSell.CheckedChanged += rbSide_CheckedChanged;
 			if (TORLAFEN.UI.Classes.ControlHelper.IsTDM())
 			{
 				commentsPanel.Visible = TORLAFEN.UI.Classes.ControlHelper.IsTDM();
@@ -774,6 +776,17 @@ namespace TORLAFEN.API.UI
 			// nor Sell, so UpdateSideUI leaves both buttons unchecked.
 			OrderSide = rbBuy.Checked ? OrderSide.Buy :
 				rbSell.Checked ? OrderSide.Sell : (OrderSide)(-1);
+		}
+
+		/// <summary>
+		/// A side button checked without a click sets the side as a click does: the radio button
+		/// that takes the focus is checked (Windows raises its Click then, Mono does not).
+		/// </summary>
+		private void rbSide_CheckedChanged(object sender, EventArgs e)
+		{
+			var side = sender == rbBuy ? OrderSide.Buy : OrderSide.Sell;
+			if (((RadioButton)sender).Checked && OrderSide != side)
+				OrderSide = side;
 		}
 
 		private void qtyCombo_SelectedValueChanged(object sender, EventArgs e)
