@@ -270,6 +270,70 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void TheSideSetInOrderDefaultsShowsOnAClearedTicket()
+        {
+            var kept = Global.GlobalConfig.OrderDefaults.ToList();
+            Global.GlobalConfig.OrderDefaults.Clear();
+            Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(TORLAFENClient.Global.Accounts["DEMO1"]));
+            try
+            {
+                using (var answer = new Timer { Interval = 100 })
+                {
+                    answer.Tick += (sender, e) =>
+                    {
+                        var dialog = Application.OpenForms.OfType<DefaultOrderDialog>().FirstOrDefault(d => d.Visible);
+                        if (dialog == null)
+                            return;
+                        answer.Stop();
+                        Controls(dialog).OfType<ComboBox>().Single(c => c.Name == "cbSide").SelectedItem = "Sell";
+                        Controls(dialog).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
+                    };
+                    answer.Start();
+                        // The allocation blocks as the window's log-on handler sets them (the fixture logs on before the window listens).
+                    Hub.Instance.AllocationBlocks.Set(TORLAFENClient.Global.AllocationBlocks);
+                    Execute("actOrderDefaults");
+                }
+                using (var form = new Form())
+                {
+                    var panel = new AbbreviatedOrderPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    panel.SetUIAssetClass(AssetPolicyType.Futures);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    panel.Clear();
+                    Assert.Equal(TORLAFEN.Data.OrderSide.Sell, panel.Ticket.GetDraft().Side);
+                    form.Hide();
+                    panel.CheckShowStatus();
+                }
+            }
+            finally
+            {
+                Hub.Instance.SelectedAccount.Value = null;
+                Global.GlobalConfig.OrderDefaults.Clear();
+                Global.GlobalConfig.OrderDefaults.AddRange(kept);
+            }
+        }
+
+        [Fact]
+        public void AnExitLimitOnAFutureShowsOnTheOrderTicket()
+        {
+            TORLAFENClient client = TORLAFENClient.Global;
+            // As Positions' Exit Lmt fills it for a long position of 2 ESZ5.
+            var draft = client.CreateDraft();
+            draft.Contract = client.Contracts["ESZ5"];
+            draft.Side = TORLAFEN.Data.OrderSide.Sell;
+            draft.Quantity = 2;
+            draft.Type = TORLAFEN.Data.OrderType.Limit;
+            draft.Price = 4990;
+            OrderEntry.PopulateOrder(draft);
+            Application.DoEvents();
+            OrderEntry entry = ViewManager.Manager.GetPanels<OrderEntry>().Last(p => !p.IsDisposed);
+            var ticket = Assert.IsType<AbbreviatedOrderPanel>(Controls(entry).OfType<MultiAssetTicket>().Single());
+            OrderDraft shown = ticket.Ticket.GetDraft();
+            Assert.Equal(new object[] { TORLAFEN.Data.OrderSide.Sell, 2, TORLAFEN.Data.OrderType.Limit, 4990.0 }, new object[] { shown.Side, shown.Quantity, shown.Type, shown.Price });
+        }
+
         static IEnumerable<Control> Controls(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
