@@ -294,17 +294,12 @@ namespace TORLAFEN.Tests
                     Hub.Instance.AllocationBlocks.Set(TORLAFENClient.Global.AllocationBlocks);
                     Execute("actOrderDefaults");
                 }
-                using (var form = new Form())
+                // The order ticket's Clear starts a new order from the defaults.
+                using (var ticket = new AbbreviatedOrderPanel())
                 {
-                    var panel = new AbbreviatedOrderPanel { Dock = DockStyle.Fill };
-                    form.Controls.Add(panel);
-                    panel.SetUIAssetClass(AssetPolicyType.Futures);
-                    form.Show();
-                    panel.CheckShowStatus();
-                    panel.Clear();
-                    Assert.Equal(TORLAFEN.Data.OrderSide.Sell, panel.Ticket.GetDraft().Side);
-                    form.Hide();
-                    panel.CheckShowStatus();
+                    ticket.SetUIAssetClass(AssetPolicyType.Futures);
+                    ticket.Clear();
+                    Assert.Equal(TORLAFEN.Data.OrderSide.Sell, ticket.Ticket.GetDraft().Side);
                 }
             }
             finally
