@@ -39,6 +39,8 @@ namespace TORLAFEN.API.UI
 			pnlButtons.Controls.Add(btnStop);
 			Controls.Add(ticket);
 			Controls.Add(pnlButtons);
+			// Down to the limit and target boxes, above the buttons.
+			MinimumSize = new System.Drawing.Size(300, 280);
 			btnStart.Click += (s, e) => Start();
 			btnStop.Click += (s, e) => Stop();
 			if (TORLAFENClient.Global != null)
