@@ -36,8 +36,9 @@ namespace TradingServer
 				snapshot.Positions.AddRange(sheet.Positions);
 				snapshot.CashHistory.AddRange(sheet.Balances);
 			}
-			// The contracts served on request (options, equities) that the orders and positions are in.
-			foreach (int id in snapshot.Orders.Select(o => o.ContractID).Concat(snapshot.Positions.Select(p => p.ContractID)).Distinct())
+			// The contracts served on request (options, equities) that the orders and positions are in, an option's underlying first.
+			foreach (int id in snapshot.Orders.Select(o => o.ContractID).Concat(snapshot.Positions.Select(p => p.ContractID))
+				.SelectMany(id => new[] { Data.FindContract(id)?.ParentID ?? 0, id }).Distinct())
 			{
 				Wire.Contract contract = Data.FindContract(id);
 				if (contract == null || snapshot.Contracts.Contains(contract))

@@ -64,6 +64,8 @@ namespace TORLAFEN.Tests
             Global.LoginSettings.ServerHost = "127.0.0.1";
             Global.LoginSettings.ServerPort = TestServer.Port;
 
+            // The account picked last in the Accounts menu is selected again once logged on.
+            Global.GlobalConfig.SelectedAccount = "DEMO2";
             var passwords = new Queue<string>(new[] { "wrong", "demo" });
             bool toldWrong = false;
             var answer = new Timer { Interval = 100 };
@@ -98,6 +100,9 @@ namespace TORLAFEN.Tests
             }
             Assert.True(toldWrong, "the wrong password was not told");
             Assert.Empty(passwords);
+            Assert.True(WaitFor(() => Hub.Instance.SelectedAccount.Value?.Any.Spec == "DEMO2"), "the saved account is not selected");
+            Hub.Instance.SelectedAccount.Value = null;
+            Global.GlobalConfig.SelectedAccount = string.Empty;
             Assert.NotEmpty(TORLAFENClient.Global.Accounts);
         }
 

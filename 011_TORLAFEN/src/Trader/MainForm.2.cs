@@ -572,6 +572,8 @@ You can do it later from main menu ""File"" > ""Import Configuration from Other 
             this.BeginInvoke(new SimpleDelegate(CheckExpiredPositions));
             this.BeginInvoke(new SimpleDelegate(HideUnaccessibleFeatures));
             this.BeginInvoke(new SimpleDelegate(CheckDataFeedEntitlements));
+            // The account picked last in the Accounts menu is selected again (after the hub clears its selection).
+            this.BeginInvoke(new SimpleDelegate(SelectSavedAccount));
 
             actRepeatingOrder.Visible = GlobalConfig.LastEntitledRepeatingOrders;
             lbAutoX.Visible = AutoXStub.Available;
@@ -581,6 +583,13 @@ You can do it later from main menu ""File"" > ""Import Configuration from Other 
             {
                 LoggedUsersDialog.ShowLoggedUsers(false);
             }
+        }
+
+        private void SelectSavedAccount()
+        {
+            IAccountOrBlock saved = Hub.Instance.AvailableAccounts.FirstOrDefault(accountOrBlock => accountOrBlock.Spec == GlobalConfig.SelectedAccount);
+            if (saved != null)
+                actSelectAccount_CaseClick(actSelectAccount, saved);
         }
 
         private void CheckDataFeedEntitlements()
