@@ -109,11 +109,12 @@ namespace TORLAFEN.API
 			return Symbol;
 		}
 
-		/// <summary>The server's contract in place of the one the session made under a local ID (a custom compound).</summary>
-		internal void Replace(Data.Contract item)
+		/// <summary>The server's contract, under its base contract, in place of the one the session made under a local ID (a custom compound).</summary>
+		internal void Replace(Data.Contract item, BaseContract baseContract)
 		{
 			Item = item;
 			ID = item.ID;
+			BaseContract = baseContract ?? BaseContract;
 		}
 	}
 }

@@ -140,7 +140,7 @@ namespace TORLAFEN.API
 			}
 			if (response.Contract == null || valid == false)
 				return;
-			contract.Replace(response.Contract);
+			contract.Replace(response.Contract, BaseContracts[response.Contract.BaseContractID]);
 			if (Contracts[contract.ID] == null)
 				Contracts.Add(contract);
 		}

@@ -100,10 +100,10 @@ namespace TORLAFEN.API
 		{
 			if (response.SymbolLookup != null)
 				ProcessSymbolLookup(response.SymbolLookup);
-			if (response.CreateContract != null)
-				ProcessCreatedContract(response.CreateContract, response.IsCompoundValid);
 			if (response.BaseContract != null && BaseContracts[response.BaseContract.ID] == null)
 				BaseContracts.Add(new BaseContract(response.BaseContract));
+			if (response.CreateContract != null)
+				ProcessCreatedContract(response.CreateContract, response.IsCompoundValid);
 			if (response.Contracts != null)
 			{
 				AddContracts(response.Contracts);

@@ -81,10 +81,12 @@ namespace TradingServer
 				if (made != null)
 					return made;
 				Wire.Contract first = legs[0], nearest = legs.OrderBy(c => c.ExpirationDate).First();
+				// It stands under the compound base contract listed for its first leg's (as ESZ5-ESH6 under ES-CS), else under the leg's own.
+				int baseID = ServerData.Current.BaseContracts.Where(b => b.ContractKind >= Wire.ContractKind.GenericCompound && b.Symbol.StartsWith(first.BaseSymbol + "-")).Select(b => b.ID).DefaultIfEmpty(first.BaseContractID).First();
 				made = new Wire.Contract
 				{
 					ID = lastID = System.Math.Max(lastID, ServerData.Current.Contracts.Max(c => c.ID)) + 1,
-					BaseSymbol = first.BaseSymbol, BaseContractID = first.BaseContractID, CurrencyID = first.CurrencyID, CurrencyName = first.CurrencyName,
+					BaseSymbol = first.BaseSymbol, BaseContractID = baseID, CurrencyID = first.CurrencyID, CurrencyName = first.CurrencyName,
 					TickSize = first.TickSize, ContractSize = first.ContractSize, ContractKind = Wire.ContractKind.CustomCompound, IsValid = true,
 					ExpirationDate = nearest.ExpirationDate, ExpirationMonth = nearest.ExpirationMonth,
 					Compound = new Wire.Compound
@@ -144,6 +146,7 @@ namespace TradingServer
 				Contracts = new ContractResponse
 				{
 					CreateContract = new ContractMessage.CreateContractResponse { RequestID = request.RequestID, Contract = made },
+					BaseContract = made != null ? Data.BaseContracts.First(b => b.ID == made.BaseContractID) : null,
 					IsCompoundValid = compound != null ? made != null : (bool?)null,
 				},
 			});

@@ -99,6 +99,17 @@ namespace TORLAFEN.Tests
             return true;
         }
 
+        /// <summary>The positions panel open in the form, then the account chosen from the Accounts menu.</summary>
+        static TORLAFEN.API.UI.Panels.Positions.PositionsPanel ShowPositions(Form form, Account account)
+        {
+            var panel = new TORLAFEN.API.UI.Panels.Positions.PositionsPanel { Dock = DockStyle.Fill };
+            form.Controls.Add(panel);
+            form.Show();
+            panel.CheckShowStatus();
+            Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(account));
+            return panel;
+        }
+
         /// <summary>
         /// Closes the program's message dialogs as they open and keeps the texts they showed.
         /// </summary>
@@ -624,11 +635,7 @@ namespace TORLAFEN.Tests
                 Restore(client, "EQ1", next.Symbol, 0);
                 using (var form = new Form())
                 {
-                    var panel = new TORLAFEN.API.UI.Panels.Positions.PositionsPanel { Dock = DockStyle.Fill };
-                    form.Controls.Add(panel);
-                    form.Show();
-                    panel.CheckShowStatus();
-                    Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(client.Accounts["EQ1"]));
+                    var panel = ShowPositions(form, client.Accounts["EQ1"]);
                     Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "EQ1", near.Symbol, OrderSide.Buy, 1), false));
                     Assert.True(PumpUntil(() => Net(panel.ListView.List, near) == 1), "no row for the option");
 
@@ -769,11 +776,7 @@ namespace TORLAFEN.Tests
                 using (var form = new Form())
                 {
                     // As the main window has it: the panel open, then the account chosen from the Accounts menu.
-                    var panel = new TORLAFEN.API.UI.Panels.Positions.PositionsPanel { Dock = DockStyle.Fill };
-                    form.Controls.Add(panel);
-                    form.Show();
-                    panel.CheckShowStatus();
-                    Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]));
+                    var panel = ShowPositions(form, client.Accounts["DEMO1"]);
 
                     Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "CLZ5", OrderSide.Buy, 1), false));
                     Assert.True(PumpUntil(() => Net(panel.ListView.List, client.Contracts["CLZ5"]) == held + 1), "the open panel shows no row for the fill");
@@ -788,6 +791,41 @@ namespace TORLAFEN.Tests
             {
                 Hub.Instance.SelectedAccount.Value = null;
                 Restore(client, "DEMO1", "CLZ5", held);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ACustomSpreadsFillShowsInThePositionsPanel()
+        {
+            // A bull call spread of ES options, as the strategy ticket sends it, in the futures account LISTED1 (SPREAD1's test wants no orders).
+            TORLAFENClient client = TestServer.LogOn("listed", "listed");
+            try
+            {
+                client.SymbolLookup("ESOZ5C4950");
+                client.SymbolLookup("ESOZ5C5000");
+                Assert.True(TestServer.WaitFor(() => client.Contracts["ESOZ5C4950"] != null && client.Contracts["ESOZ5C5000"] != null), "no options");
+                var draft = client.CreateDraft();
+                draft.Account = client.Accounts["LISTED1"];
+                draft.CustomCompound = client.CreateCustomCompound(CompoundType.BullCallSpread);
+                draft.CustomCompound.AddLeg(client.Contracts["ESOZ5C4950"], OrderSide.Buy, 1);
+                draft.CustomCompound.AddLeg(client.Contracts["ESOZ5C5000"], OrderSide.Sell, 1);
+                draft.Side = OrderSide.Buy;
+                draft.Quantity = 1;
+                draft.Type = OrderType.Market;
+                using (var form = new Form())
+                {
+                    var panel = ShowPositions(form, client.Accounts["LISTED1"]);
+
+                    Assert.NotNull(Hub.Instance.SendOrder(draft, false));
+                    Assert.True(PumpUntil(() => panel.ListView.List.Any(p => p.Contract.IsCompound && p.Net.Volume == 1)), "the spread's fill shows no row");
+                    form.Hide();
+                    panel.CheckShowStatus();
+                }
+            }
+            finally
+            {
+                Hub.Instance.SelectedAccount.Value = null;
                 client.Disconnect();
             }
         }
