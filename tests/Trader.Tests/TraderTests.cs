@@ -404,8 +404,9 @@ namespace TORLAFEN.Tests
                             writer.WriteLine("221 Bye");
                         }
                 }
-                catch (System.Net.Sockets.SocketException)
+                catch (Exception e) when (e is System.Net.Sockets.SocketException || e is IOException || e is ObjectDisposedException)
                 {
+                    // The listener or its connection closed (a write to a closed socket would end the run).
                 }
             }) { IsBackground = true }.Start();
             Func<int> mails = () => { lock (received) return received.ToString().Split(new[] { "Fill received" }, StringSplitOptions.None).Length - 1; };
