@@ -227,7 +227,7 @@ namespace TORLAFEN.API
 			return (closePrice - openPrice) * closed * Math.Sign(openVolume) * contract.ContractSize;
 		}
 
-		/// <summary>A new price moves the open P/L of the accounts holding the contract.</summary>
+		/// <summary>A new price moves the market price and open P/L of the positions (and lots) in the contract and of the accounts holding it.</summary>
 		void PriceMovedPositions(Contract contract)
 		{
 			List<Account> accounts;
@@ -235,7 +235,11 @@ namespace TORLAFEN.API
 			foreach (var account in accounts)
 			{
 				var position = account.AvgPositions[contract];
-				if (position != null && position.Net.Volume != 0)
+				if (position == null) continue;
+				Raise(() => OnAvgPositionChanged?.Invoke(account, position));
+				foreach (var lot in account.DetailedPositions[contract] ?? new PositionList())
+					Raise(() => OnDetailedPositionChanged?.Invoke(account, lot));
+				if (position.Net.Volume != 0)
 					Raise(() => OnAccountSummaryChanged?.Invoke(account, contract.Currency));
 			}
 		}

@@ -795,6 +795,45 @@ namespace TORLAFEN.Tests
             }
         }
 
+        /// <summary>The text the positions panel shows in the row's cell under the column's title.</summary>
+        static string Shown(TORLAFEN.API.UI.Panels.Positions.PositionsPanel panel, IPositionWrapper row, string title)
+        {
+            ColumnHeader header = panel.ListView.Columns.Cast<ColumnHeader>().First(h => h.Name == title);
+            return panel.ListView.Items[panel.ListView.RenderList.IndexOf(row)].SubItems[header.Index].Text;
+        }
+
+        [Fact]
+        public void APositionsRowsMarketPriceAndOpenPnLFollowThePrice()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            Contract contract = client.Contracts["ESZ5"];
+            int held = NetOf(client, "DEMO1", "ESZ5");
+            try
+            {
+                using (var form = new Form())
+                {
+                    var panel = ShowPositions(form, client.Accounts["DEMO1"]);
+                    Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false));
+                    Assert.True(PumpUntil(() => Net(panel.ListView.List, contract) == held + 1), "the fill shows no row");
+                    IPositionWrapper row = Row(panel.ListView.List, contract);
+                    string price = Shown(panel, row, "Market Price");
+
+                    // Later prices: the row shows the market price and the open P/L they make.
+                    ExtView<IPositionWrapper> view = panel.ListView.ColumnView;
+                    Assert.True(PumpUntil(() => Shown(panel, row, "Market Price") != price && Shown(panel, row, "Market Price") == view["Market Price"].GetString(row)), "the row's market price stood still at " + price);
+                    Assert.True(PumpUntil(() => row.CurrencyOTE != 0 && Shown(panel, row, "Open P/L") == view["Open P/L"].GetString(row)), "the row's open P/L stood at " + Shown(panel, row, "Open P/L"));
+                    form.Hide();
+                    panel.CheckShowStatus();
+                }
+            }
+            finally
+            {
+                Hub.Instance.SelectedAccount.Value = null;
+                Restore(client, "DEMO1", "ESZ5", held);
+                client.Disconnect();
+            }
+        }
+
         [Fact]
         public void ACustomSpreadsFillShowsInThePositionsPanel()
         {
