@@ -28,11 +28,17 @@ namespace TradingServer
 			m_socket = new ProtoSocket(m_packets);
 		}
 
-		/// <summary>Sends one response to this client.</summary>
+		/// <summary>Sends one response to this client; none once it has gone (its user gets what it missed at the next log-on).</summary>
 		internal void Send(ClientResponse response)
 		{
 			lock (m_sendLock)
-				m_socket.Write(response);
+				try
+				{
+					m_socket.Write(response);
+				}
+				catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException)
+				{
+				}
 		}
 
 		/// <summary>Serves the client until it goes: the handshake, then its requests.</summary>
