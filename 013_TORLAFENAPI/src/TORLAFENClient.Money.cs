@@ -34,6 +34,8 @@ namespace TORLAFEN.API
 				foreach (var balance in data.CashHistory) ApplyBalance(balance);
 			if (data.Positions != null)
 				foreach (var position in data.Positions) ApplyPosition(position, 0);
+			if (data.Fills != null)
+				foreach (var fill in data.Fills) CountFill(FindFill(fill.ID));
 			if (data.PrevPositions != null)
 				foreach (var prev in data.PrevPositions) ApplyPrevPosition(prev);
 			if (data.PortfolioMargins != null)
@@ -104,6 +106,17 @@ namespace TORLAFEN.API
 			if (position == null) return;
 			position.Prev = new VolPrice(data.Quantity, data.Price) { TimeStamp = data.Date };
 			Raise(() => OnAvgPositionChanged?.Invoke(position.Account, position));
+		}
+
+		/// <summary>A fill of the day before the log-on counts in its position's bought or sold, as it did when it came.</summary>
+		static void CountFill(Fill fill)
+		{
+			var position = fill != null && fill.Active && fill.Order.Account != null ? fill.Order.Account.AvgPositions[fill.Contract] : null;
+			if (position == null) return;
+			if (fill.Order.IsBuySide)
+				position.Long = Add(position.Long, fill.Quantity, fill.Price, fill.Timestamp);
+			else
+				position.Short = Add(position.Short, fill.Quantity, fill.Price, fill.Timestamp);
 		}
 
 		Position AvgPosition(int accountID, int contractID)

@@ -40,6 +40,30 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void ASecondLogOnCountsTheFillsBeforeItInBoughtAndSold()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            API.Fill fill = null;
+            client.OnOrderFilled += (order, f) => fill = f;
+            Trade(client, client.Accounts["DEMO2"], client.Contracts["CLZ5"], OrderSide.Buy, () => fill);
+            client.Disconnect();
+            client = TestServer.LogOn();
+            try
+            {
+                var position = client.Accounts["DEMO2"].AvgPositions[client.Contracts["CLZ5"]];
+                Assert.True(position.Long.Volume >= 3, "the buy is not counted as bought");
+                Assert.Equal(position.Net.Volume, position.Prev.Volume + position.Long.Volume - position.Short.Volume);
+                fill = null;
+                client.OnOrderFilled += (order, f) => fill = f;
+                Trade(client, client.Accounts["DEMO2"], client.Contracts["CLZ5"], OrderSide.Sell, () => fill);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
         static API.Fill Trade(TORLAFENClient client, API.Account account, API.Contract contract, OrderSide side, Func<API.Fill> fill)
         {
             var draft = client.CreateDraft();
