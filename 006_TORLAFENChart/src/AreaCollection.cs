@@ -51,6 +51,8 @@ namespace TORLAFEN.Chart
         {
             AreaProfile area = new AreaProfile();
             area.Scale = Scale;
+            // A share as if the areas were one more; the rescale on adding brings the total to 100.
+            area.Height = 100.0 / (List.Count + 1);
             Add(area);
             return area;
         }

@@ -75,6 +75,53 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void AnIndicatorInANewPaneTakesItsShareOfTheChart()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form { Size = new System.Drawing.Size(800, 600) })
+                {
+                    var panel = new SimpleChartPanel { Dock = DockStyle.Fill };
+                    panel.Profile = ChartProfile.Default();
+                    panel.State = new ChartLoadState(new ChartConfig().DefaultTimeframe);
+                    panel.Profile.MasterSeries.ContractInfo = ContractInfoOf(client.Contracts["ESZ5"]);
+                    form.Controls.Add(panel);
+                    form.Show();
+                    Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return panel.Profile.MasterSeries.MainSeries.Count > 0; }), "no ticks in the chart");
+
+                    // Indicators > RSI from the chart's menu, its dialog confirmed with "New area" checked.
+                    var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                    var add = (TORLAFEN.UI.Actions.Action)typeof(SimpleChartPanel).GetField("actIndicatorAdd", flags).GetValue(panel);
+                    object rsi = add.Cases.Cast<object>().First(c => c.ToString().EndsWith("Relative Strength Index"));
+                    using (var ok = new Timer { Interval = 100 })
+                    {
+                        ok.Tick += (s, e) =>
+                        {
+                            foreach (Form open in Application.OpenForms)
+                                if (open is TORLAFEN.Chart.Dialogs.PropertyDialog)
+                                {
+                                    ok.Stop();
+                                    ((Button)open.AcceptButton).PerformClick();
+                                    break;
+                                }
+                        };
+                        ok.Start();
+                        typeof(TORLAFEN.UI.Actions.Action).GetMethod("OnCaseClick", flags).Invoke(add, new object[] { null, rsi });
+                    }
+                    Assert.Equal(2, panel.chart.Areas.Count);
+                    Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return panel.chart.Areas[1].PhisicalHeight > 50; }), "the new pane is " + panel.chart.Areas[1].PhisicalHeight + " px high");
+                    form.Controls.Remove(panel);
+                    panel.CheckShowStatus();
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
         // The chart's data hub joins the client that is logged on when it is first asked.
         [MethodImpl(MethodImplOptions.NoInlining)]
         static GeneralContractInfo ContractInfoOf(Contract contract)
