@@ -273,15 +273,19 @@ namespace TORLAFEN.Tests
                     Assert.Null(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "FDAXZ5", OrderSide.Buy, 1), false));
                 Assert.Contains("liquidation only", shown.ToString());
 
-                // An Exit rule past its limit trips on the next change of the balance (here a fill)
-                // and exits the account's positions.
+                // An Exit rule past its limit trips on the next change of the balance (here a fill),
+                // exits the account's positions and alerts with the rule's condition.
                 var exit = new DailyLossRule { Action = DailyLossAction.Exit };
-                exit.Alert.Enabled = false;
                 exit.Condition = new TORLAFEN.UI.View.FilterDescription<TotalBalance>(null, "Realized P/L", "Less", (account.TotalBalance.RealizedPnL + 1000000).ToString(CultureInfo.CurrentCulture));
                 config.Rules.Clear();
                 config.Rules.Add(exit);
-                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false));
-                Assert.True(PumpUntil(() => NetOf(client, "DEMO1", "ESZ5") == 0), "the rule did not exit: " + NetOf(client, "DEMO1", "ESZ5"));
+                shown.Clear();
+                using (CloseMessages(shown))
+                {
+                    Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "DEMO1", "ESZ5", OrderSide.Buy, 1), false));
+                    Assert.True(PumpUntil(() => NetOf(client, "DEMO1", "ESZ5") == 0 && shown.ToString().Contains("exceeds the Rule")), "net " + NetOf(client, "DEMO1", "ESZ5") + ", shown: " + shown);
+                }
+                Assert.Contains("exceeds the Rule: Realized P/L < ", shown.ToString());
             }
             finally
             {

@@ -64,6 +64,15 @@ namespace BRIRETO.Filtering.FilterDescriptions
 			return res;
 		}
 
+		/// <summary>
+		/// The conditions as text, joined by AND, as TORLAFEN.UI.View.FilterDescription parses it
+		/// (such as "Realized P/L < -20").
+		/// </summary>
+		public override string ToString()
+		{
+			return string.Join(" AND ", Conditions);
+		}
+
 		#region IXmlSerializable
 
 		public XmlSchema GetSchema()
