@@ -78,11 +78,11 @@ namespace TORLAFEN.API.UI
             foreach (CheckBox chb in _filters)
             {
                 bool found = false;
-                // This matches the exact, case-sensitive kind.ToString(), while
-                // GetSelectedContractKinds parses ignoring case.
+                // Each tag is parsed as GetSelectedContractKinds parses it and compared by value,
+                // so a kind matches whichever of its spellings it is given in.
                 List<string> tags = new List<string>(chb.Tag.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries));
                 foreach (TORLAFEN.Data.ContractKind kind in selectedValues)
-                    if (tags.Contains(kind.ToString()))
+                    if (tags.Exists(tag => Enum<TORLAFEN.Data.ContractKind>.TryParse(tag, true, out TORLAFEN.Data.ContractKind tagKind) && tagKind == kind))
                     {
                         found = true;
                         break;

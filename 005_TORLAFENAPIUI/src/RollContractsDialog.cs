@@ -248,7 +248,7 @@ namespace TORLAFEN.API.UI
                 {
                     new API.UI.Views.BaseQuotesView.SymbolColumn(),
                     new Column<string>("Description", "Name"),
-                    new Column<string>("Class", delegate(Contract c) { return c.BaseContract.ContractKind.ToString(); }),
+                    new Column<string>("Class", delegate(Contract c) { return Enum<TORLAFEN.Data.ContractKind>.GetName(c.BaseContract.ContractKind); }),
                     new Column<string>("Exchange", delegate(Contract c) { return (c.Exchange != null) ? c.Exchange.Name : ""; })
                 });
 

@@ -315,7 +315,7 @@ namespace TORLAFEN.API.UI
       this.AddColumns(
         new BaseQuotesView.SymbolColumn(),
         new Column<string>("Description", "Name"),
-        new Column<string>("Class", delegate(Contract c) { return c.BaseContract.ContractKind.ToString(); })
+        new Column<string>("Class", delegate(Contract c) { return Enum<ContractKind>.GetName(c.BaseContract.ContractKind); })
       );
         DefaultColumn.Style.Colorer = new CustomColorColorer<Contract>();
     }

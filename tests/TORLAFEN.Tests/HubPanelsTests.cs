@@ -941,6 +941,64 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void HypoMarginCalculatorsAddOrderLooksUpTheKindsItAsksFor()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form())
+                {
+                    var panel = new TORLAFEN.API.UI.MarginCalculator.MarginCalculatorPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    // The lookup that Add Order opens: its kind boxes, then the Class of an ES call found by its symbol.
+                    bool futures = false, options = false, forex = true;
+                    string kind = null;
+                    DateTime end = DateTime.UtcNow + TestServer.Timeout;
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (sender, args) =>
+                    {
+                        foreach (Form open in Application.OpenForms)
+                            if (open is SymbolLookupForm)
+                            {
+                                var search = open.Controls.Find("edSearchText", true)[0];
+                                var found = (LookupSymbolListView)open.Controls.Find("lvContracts", true)[0];
+                                if (search.Text != "ESOZ5C5000")
+                                {
+                                    futures = open.Controls.Find("btFuturesFilter", true)[0].Enabled;
+                                    options = open.Controls.Find("btOptionsFilter", true)[0].Enabled;
+                                    forex = open.Controls.Find("btForexFilter", true)[0].Enabled;
+                                    search.Text = "ESOZ5C5000";
+                                    ((Button)open.Controls.Find("btGo", true)[0]).PerformClick();
+                                }
+                                else if (found.SelectedObject != null && found.SelectedObject.Symbol == "ESOZ5C5000")
+                                    kind = found.ColumnView["Class"].GetString(found.SelectedObject);
+                                if (kind != null || DateTime.UtcNow > end)
+                                {
+                                    timer.Stop();
+                                    open.Close();
+                                }
+                                break;
+                            }
+                    };
+                    using (timer)
+                    {
+                        timer.Start();
+                        ((TORLAFEN.UI.Actions.Action)typeof(TORLAFEN.API.UI.MarginCalculator.MarginCalculatorPanel)
+                            .GetField("actAddOrder", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .GetValue(panel)).Execute();
+                    }
+                    Assert.True(futures && options && !forex, "futures " + futures + ", options " + options + ", forex " + forex);
+                    Assert.Contains("Option", kind);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AStrategyStartedWhileTheStrategyManagerIsOpenShowsInIt()
         {
             TORLAFENClient client = TestServer.LogOnForPanels();

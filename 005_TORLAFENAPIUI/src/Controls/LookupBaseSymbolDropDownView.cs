@@ -10,7 +10,7 @@ namespace TORLAFEN.API.UI.Controls
               {
                   new Column<string>("Symbol"),
                   new Column<string>("Description", "Name"),
-                  new Column<string>("Class", bc=>bc.ContractKind.ToString())
+                  new Column<string>("Class", bc=>Enum<TORLAFEN.Data.ContractKind>.GetName(bc.ContractKind))
               }
           )
         { }

@@ -10,7 +10,7 @@ namespace TORLAFEN.API.UI.Controls
             {
                 new Column<string>("Symbol"),
                 new Column<string>("Description", "Name"),
-                new Column<string>("Class", c=>c.ContractKind.ToString()),
+                new Column<string>("Class", c=>Enum<TORLAFEN.Data.ContractKind>.GetName(c.ContractKind)),
                 new Column<string>("Exchange", c=>c.Exchange.Name)
             }
         )
