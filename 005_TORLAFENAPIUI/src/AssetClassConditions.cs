@@ -721,6 +721,7 @@ namespace TORLAFEN.API.UI {
 				get
 				{
 					yield return ContractKind.Futures;
+					yield return ContractKind.FuturesOption;
 					// Spread kinds are combined flag values, so futures and futures-option spreads
 					// are matched as separate entries.
 					yield return ContractKind.Spread | ContractKind.Futures;

@@ -132,7 +132,8 @@ namespace TORLAFEN.API.UI
                         // When there is no option type or strike rule, TrimEnd removes the
                         // trailing separator left by the join.
                         contractControl.HintText = String.Join(", ", new[]{optionType.ToDescriptionString(), description.StrikeRule}).TrimEnd(", ".ToCharArray());
-                        contractControl.ContractKindFilter = new [] { description.ContractKind };
+                        // An option leg takes futures options as well (the policy's Option accepts both).
+                        contractControl.ContractKindFilter = description.ContractKind == ContractKind.Option ? new [] { ContractKind.Option, ContractKind.FuturesOption } : new [] { description.ContractKind };
                         contractControl.Criteria.OptionType = optionType;
                         contractControl.Criteria.SetStrikeRange(StrikeRange.Default);
                         contractControl.Criteria.ParentContract = null; //need to remove from prev context contract from insert context

@@ -6,8 +6,8 @@ namespace TORLAFEN.Strategies
     #region ContractTypePolicy
 
     /// <summary>
-    /// Contract kind rules for a leg: each nested class allows exactly one kind, both when listing
-    /// values and when validating.
+    /// Contract kind rules for a leg: each nested class lists one kind; Option also validates
+    /// futures options.
     /// </summary>
     internal class ContractTypePolicy
     {
@@ -30,7 +30,7 @@ namespace TORLAFEN.Strategies
 
             public bool IsValid(ContractKind kind)
             {
-                return kind == ContractKind.Option;
+                return kind == ContractKind.Option || kind == ContractKind.FuturesOption;
             }
 
             #endregion

@@ -32,8 +32,8 @@ namespace TORLAFEN.API
 		public double ShortPutOptionsValue => Options != null ? Options.ShortPutOptionsValue : 0;
 
 		public virtual double OpenPnL => FutPnL + OptPnL;
-		public virtual double FutPnL => Sum(p => IsOption(p.Contract) ? 0 : p.CurrencyOTE);
-		public virtual double OptPnL => Sum(p => IsOption(p.Contract) ? p.CurrencyOTE : 0);
+		public virtual double FutPnL => Sum(p => p.Contract.IsOption ? 0 : p.CurrencyOTE);
+		public virtual double OptPnL => Sum(p => p.Contract.IsOption ? p.CurrencyOTE : 0);
 		public virtual double SettlePnL => Sum(p => p.CurrencySettlePnL);
 		public virtual double InitialMargin => Sum(p => p.CurrencyInitialMargin);
 		public virtual double MaintenanceMargin => Sum(p => p.CurrencyMaintenanceMargin);
@@ -41,11 +41,6 @@ namespace TORLAFEN.API
 		public PortfolioMargin PortfolioMargin => Account != null ? Account.PortfolioMargin : new PortfolioMargin();
 		public double NetLiquidatingValue => Cash + OpenPnL;
 		public double NetLiq => NetLiquidatingValue;
-
-		static bool IsOption(Contract contract)
-		{
-			return contract.Item.ContractKind == Data.ContractKind.Option || contract.Item.ContractKind == Data.ContractKind.EquityOption;
-		}
 
 		protected virtual double Sum(System.Func<Position, double> figure)
 		{

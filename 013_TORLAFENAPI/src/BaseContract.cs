@@ -40,7 +40,7 @@ namespace TORLAFEN.API
 		public KeyedList<CommissionType, Commission> Commissions { get; } = new KeyedList<CommissionType, Commission>();
 
 		public bool IsFuture { get { return ContractKind == ContractKind.Future; } }
-		public bool IsOption { get { return ContractKind == ContractKind.Option || ContractKind == ContractKind.EquityOption; } }
+		public bool IsOption { get { return ContractKind == ContractKind.Option || ContractKind == ContractKind.EquityOption || ContractKind == ContractKind.FuturesOption; } }
 		public bool IsCompound { get { return ContractKind >= ContractKind.GenericCompound; } }
 		public bool HasOptionLegs { get { return IsCompound && ContractKind != ContractKind.FutureCompound; } }
 		public bool HasOnlyFutureLegs { get { return ContractKind == ContractKind.FutureCompound || ContractKind == ContractKind.CalendarSpread; } }

@@ -50,7 +50,7 @@ namespace TORLAFEN.API
 		public Currency Currency { get { return TORLAFENClient.Global.Currencies[Item.CurrencyID] ?? BaseContract.Currency; } }
 
 		public bool IsFuture { get { return Item.ContractKind == ContractKind.Future; } }
-		public bool IsOption { get { return Item.ContractKind == ContractKind.Option || Item.ContractKind == ContractKind.EquityOption; } }
+		public bool IsOption { get { return Item.ContractKind == ContractKind.Option || Item.ContractKind == ContractKind.EquityOption || Item.ContractKind == ContractKind.FuturesOption; } }
 		public bool IsForex { get { return Item.ContractKind == ContractKind.Forex || Item.ContractKind == ContractKind.ForexForward; } }
 		public bool IsEquityAsset { get { return Item.ContractKind >= ContractKind.Equity && Item.ContractKind <= ContractKind.Bond && Item.ContractKind != ContractKind.Forex; } }
 		public bool IsCompound { get { return Item.Compound != null; } }

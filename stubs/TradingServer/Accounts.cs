@@ -138,7 +138,7 @@ namespace TradingServer
 					margin.Initial += Math.Abs(position.Quantity) * rates.Initial;
 					margin.Maintenance += Math.Abs(position.Quantity) * rates.Maintenance;
 				}
-				if (contract.ContractKind == Wire.ContractKind.Option || contract.ContractKind == Wire.ContractKind.EquityOption)
+				if (contract.ContractKind == Wire.ContractKind.Option || contract.ContractKind == Wire.ContractKind.EquityOption || contract.ContractKind == Wire.ContractKind.FuturesOption)
 					margin.NetOptionValue += position.Quantity * Market.Last(contract.ID) * (contract.ContractSize > 0 ? contract.ContractSize : 1);
 			}
 			return margin;
@@ -170,7 +170,7 @@ namespace TradingServer
 				var contract = Market.Contract(position.ContractID);
 				if (position.AccountID != b.AccountID || contract == null || contract.CurrencyID != b.CurrencyID) continue;
 				double value = position.Quantity * Market.Last(contract.ID) * (contract.ContractSize > 0 ? contract.ContractSize : 1);
-				if (contract.ContractKind != Wire.ContractKind.Option && contract.ContractKind != Wire.ContractKind.EquityOption)
+				if (contract.ContractKind != Wire.ContractKind.Option && contract.ContractKind != Wire.ContractKind.EquityOption && contract.ContractKind != Wire.ContractKind.FuturesOption)
 					figures.OtherSecurityBalance += value;
 				else if (position.Quantity > 0 && contract.Put) figures.LongPutOptionsValue += value;
 				else if (position.Quantity > 0) figures.LongCallOptionsValue += value;

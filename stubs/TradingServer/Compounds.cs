@@ -100,7 +100,7 @@ namespace TradingServer
 					legs.Select((c, i) => new Wire.Compound.CommonLegDeclaration
 					{
 						Quantity = compound.Legs[i].Quantity, ExpirationDate = c.ExpirationDate, MonthYear = c.MonthYear,
-						IsOption = c.ContractKind == Wire.ContractKind.Option || c.ContractKind == Wire.ContractKind.EquityOption,
+						IsOption = c.ContractKind == Wire.ContractKind.Option || c.ContractKind == Wire.ContractKind.EquityOption || c.ContractKind == Wire.ContractKind.FuturesOption,
 						IsFuture = c.ContractKind == Wire.ContractKind.Future, IsEquity = c.ContractKind == Wire.ContractKind.Equity,
 						IsForex = c.ContractKind == Wire.ContractKind.Forex,
 						Suffix = c.ParentID != 0 ? (c.Put ? "P" : "C") + c.Strike.ToString(CultureInfo.InvariantCulture) : string.Empty,

@@ -210,7 +210,7 @@ namespace TradingServer
 
 		static bool OnRequest(ContractKind kind)
 		{
-			return kind == ContractKind.Option || kind == ContractKind.EquityOption || kind == ContractKind.Equity || kind == ContractKind.Forex || kind >= ContractKind.GenericCompound;
+			return kind == ContractKind.Option || kind == ContractKind.EquityOption || kind == ContractKind.FuturesOption || kind == ContractKind.Equity || kind == ContractKind.Forex || kind >= ContractKind.GenericCompound;
 		}
 
 		static string Str(XElement e, string name)

@@ -294,7 +294,8 @@ namespace TORLAFEN.Tests
 
 		/// <summary>
 		/// The options order action opens an order entry on the strategy ticket: a strategy picked in
-		/// its type list and the legs entered make a spread that the server takes.
+		/// its type list and the legs entered make a spread that the server takes, in the account
+		/// picked in the ticket (not the main menu's).
 		/// </summary>
 		[Fact]
 		public void TheOptionsOrderActionSendsASpread()
@@ -304,6 +305,7 @@ namespace TORLAFEN.Tests
 			client.SymbolLookup("ESOZ5C4950");
 			client.SymbolLookup("ESOZ5C5000");
 			Assert.True(WaitFor(() => client.Contracts["ESOZ5C4950"] != null && client.Contracts["ESOZ5C5000"] != null), "no options");
+			Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]));
 			Run(_form, "actOptionsOrder");
 			OrderEntry entry = ViewManager.Manager.GetPanels<OrderEntry>().Last();
 			entry.TicketType = new ExtUITicketType { TicketType = UITicketType.UDS, Property = "BullCallSpread" };
@@ -312,19 +314,22 @@ namespace TORLAFEN.Tests
 			Control ticket = transmit;
 			while (!(ticket is CustomCompoundOrderPanel))
 				ticket = ticket.Parent;
-			Find<TORLAFEN.API.UI.Controls.AccountSelector>(ticket, "accountSelector").AccountOrBlock = new BRIRETO.CommLib.Maybe<IAccountOrBlock>(new AccountOrBlock(client.Accounts["DEMO1"]));
 			Find<CheckBox>(ticket, "cbSuggestFirstContract").Checked = false;
 			Find<TORLAFEN.API.UI.Controls.OrderTypeCombo>(ticket, "orderTypeCombo").SelectedValue = TORLAFEN.Data.OrderType.Limit;
 			// Far below the spread's price, so that it stays working.
 			Find<TORLAFEN.API.UI.Controls.PriceEditBox>(ticket, "pedLimit").Price = 0.25;
 			Find<TORLAFEN.API.UI.Controls.ContractLookup>(ticket, "contractLookup1").SelectedValue = client.Contracts["ESOZ5C4950"];
 			Find<TORLAFEN.API.UI.Controls.ContractLookup>(ticket, "contractLookup2").SelectedValue = client.Contracts["ESOZ5C5000"];
+			// The account picked once the legs are in (the ticket took the main menu's before).
+			Find<TORLAFEN.API.UI.Controls.AccountSelector>(ticket, "accountSelector").AccountOrBlock = new BRIRETO.CommLib.Maybe<IAccountOrBlock>(new AccountOrBlock(client.Accounts["DEMO2"]));
 			Assert.True(WaitFor(() => transmit.Enabled), "the spread cannot be sent");
 			transmit.PerformClick();
 			Order order = null;
 			Assert.True(WaitFor(() => (order = client.Orders.FirstOrDefault(o => o.Contract.IsCompound && !o.IsFinalState)) != null && order.CurrentState == TORLAFEN.Data.OrderState.Working), "the spread's order is not working");
 			Assert.Equal(TORLAFEN.Data.CompoundType.BullCallSpread, order.Contract.CompoundType);
+			Assert.Equal("DEMO2", order.Account.Spec);
 			client.CancelOrder(order);
+			Hub.Instance.SelectedAccount.Value = null;
 			Assert.True(WaitFor(() => order.CurrentState == TORLAFEN.Data.OrderState.Cancelled), "not cancelled");
 			Run(_form, "actNewWorkspace");
 			// Back to the defaults: the tests' storage has no version, so an import would take the
