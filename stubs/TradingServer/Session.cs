@@ -171,7 +171,9 @@ namespace TradingServer
 					Matches(criteria, c.Symbol, Data.BaseContracts.First(b => b.ID == c.BaseContractID).Name) &&
 					(criteria.BaseContractID == 0 || c.BaseContractID == criteria.BaseContractID) &&
 					(criteria.ParentContractID == 0 || c.ParentID == criteria.ParentContractID) &&
-					(criteria.ContractKinds == null || criteria.ContractKinds.Count == 0 || criteria.ContractKinds.Contains(c.ContractKind))).ToList();
+					(criteria.ContractKinds == null || criteria.ContractKinds.Count == 0 || criteria.ContractKinds.Contains(c.ContractKind) ||
+						// Options asked for are options of either kind (ES options are futures options).
+						c.ContractKind == ContractKind.FuturesOption && criteria.ContractKinds.Contains(ContractKind.Option))).ToList();
 				if (criteria.ByBaseContractsOnly)
 					found = found.GroupBy(c => c.BaseContractID).Select(g => g.First()).ToList();
 				if (criteria.MaxRecords > 0)
