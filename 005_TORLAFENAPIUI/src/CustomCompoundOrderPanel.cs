@@ -134,6 +134,8 @@ namespace TORLAFEN.API.UI
 			rtbRules.BackColor = gbRules.BackColor;
 			rtbRules.LinkToolTipRequest += rtbRules_LinkToolTipRequest;
 			_ticketUpdateMonitor = new TicketUpdateMonitor(this, TickedUpdated);
+			// The account selector is a user control, which the monitor does not look into.
+			accountSelector.SelectedAccountChanged += accountOrBlock => TickedUpdated(this, EventArgs.Empty);
 		}
 
 		public override bool IsEnabled

@@ -305,7 +305,8 @@ namespace TORLAFEN.Tests
 			client.SymbolLookup("ESOZ5C4950");
 			client.SymbolLookup("ESOZ5C5000");
 			Assert.True(WaitFor(() => client.Contracts["ESOZ5C4950"] != null && client.Contracts["ESOZ5C5000"] != null), "no options");
-			Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]));
+			// Opened before any account is picked.
+			Hub.Instance.SelectedAccount.Value = null;
 			Run(_form, "actOptionsOrder");
 			OrderEntry entry = ViewManager.Manager.GetPanels<OrderEntry>().Last();
 			entry.TicketType = new ExtUITicketType { TicketType = UITicketType.UDS, Property = "BullCallSpread" };
@@ -320,7 +321,7 @@ namespace TORLAFEN.Tests
 			Find<TORLAFEN.API.UI.Controls.PriceEditBox>(ticket, "pedLimit").Price = 0.25;
 			Find<TORLAFEN.API.UI.Controls.ContractLookup>(ticket, "contractLookup1").SelectedValue = client.Contracts["ESOZ5C4950"];
 			Find<TORLAFEN.API.UI.Controls.ContractLookup>(ticket, "contractLookup2").SelectedValue = client.Contracts["ESOZ5C5000"];
-			// The account picked once the legs are in (the ticket took the main menu's before).
+			// The account picked in the ticket once the legs are in.
 			Find<TORLAFEN.API.UI.Controls.AccountSelector>(ticket, "accountSelector").AccountOrBlock = new BRIRETO.CommLib.Maybe<IAccountOrBlock>(new AccountOrBlock(client.Accounts["DEMO2"]));
 			Assert.True(WaitFor(() => transmit.Enabled), "the spread cannot be sent");
 			transmit.PerformClick();
