@@ -471,6 +471,12 @@ namespace TORLAFEN.UI
 
 			T result = (_listView != null) ? _listView.SelectedObject : null;
 
+			// Escape or a lost focus without commit leaves the current selection unchanged. The
+			// selection is taken before the form closes: closing it can move the focus, and the
+			// box's owner may read the selection as the focus leaves.
+			if (isSelectionCommited && result != null)
+				SelectedObject = result;
+
 			if (_dropDownForm != null)
 				_dropDownForm.Hide();
 
@@ -485,16 +491,11 @@ namespace TORLAFEN.UI
 
 			if (_dropDownForm != null)
 			{
-				// Closing can move the focus, whose loss closes the list again: the field is cleared first.
+				// Disposing can move the focus, whose loss closes the list again: the field is cleared first.
 				Form form = _dropDownForm;
 				_dropDownForm = null;
-				form.Close();
 				form.Dispose();
 			}
-
-			// Escape or a lost focus without commit leaves the current selection unchanged.
-			if (isSelectionCommited && result != null)
-				SelectedObject = result;
 		}
 
 		private int SelectedIndex
