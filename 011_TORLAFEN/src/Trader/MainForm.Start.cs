@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using TORLAFEN.API.UI;
+using TORLAFEN.DalraTor;
 using TORLAFEN.Trader.Dialogs;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
@@ -149,7 +150,7 @@ namespace TORLAFEN.Trader
         }
 
         /// <summary>
-        /// The settings are saved and the connection closed as the program ends.
+        /// The settings are saved, the connection closed and the remote API stopped as the program ends.
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
@@ -158,6 +159,7 @@ namespace TORLAFEN.Trader
                 SaveConfiguration(true);
                 WorkspaceHandlers.Instance.WorkspaceChanged -= Instance_WorkspaceChanged;
                 _torlafenClient.Disconnect();
+                RemoteHost.Instance.Enabled = false;
             }
             base.OnFormClosed(e);
         }
