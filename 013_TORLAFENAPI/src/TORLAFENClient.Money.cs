@@ -34,10 +34,10 @@ namespace TORLAFEN.API
 				foreach (var balance in data.CashHistory) ApplyBalance(balance);
 			if (data.Positions != null)
 				foreach (var position in data.Positions) ApplyPosition(position, 0);
-			if (data.Fills != null)
-				foreach (var fill in data.Fills) CountFill(FindFill(fill.ID));
 			if (data.PrevPositions != null)
 				foreach (var prev in data.PrevPositions) ApplyPrevPosition(prev);
+			if (data.Fills != null)
+				foreach (var fill in data.Fills) CountFill(FindFill(fill.ID));
 			if (data.PortfolioMargins != null)
 				foreach (var margin in data.PortfolioMargins) ApplyPortfolioMargin(margin);
 		}
@@ -108,7 +108,11 @@ namespace TORLAFEN.API
 			Raise(() => OnAvgPositionChanged?.Invoke(position.Account, position));
 		}
 
-		/// <summary>A fill of the day before the log-on counts in its position's bought or sold, as it did when it came.</summary>
+		/// <summary>
+		/// A fill of the day before the log-on counts in its position's bought or sold, as it did when it came;
+		/// the position's realized P/L is then what was sold less what was bought, plus the position now at its
+		/// average price less the one at the start of the day (what the fills realized one by one).
+		/// </summary>
 		static void CountFill(Fill fill)
 		{
 			var position = fill != null && fill.Active && fill.Order.Account != null ? fill.Order.Account.AvgPositions[fill.Contract] : null;
@@ -117,6 +121,8 @@ namespace TORLAFEN.API
 				position.Long = Add(position.Long, fill.Quantity, fill.Price, fill.Timestamp);
 			else
 				position.Short = Add(position.Short, fill.Quantity, fill.Price, fill.Timestamp);
+			position.CurrencyNetGain = (position.Short.Volume * position.Short.Price - position.Long.Volume * position.Long.Price
+				+ position.Net.Volume * position.Net.Price - position.Prev.Volume * position.Prev.Price) * position.Contract.ContractSize;
 		}
 
 		Position AvgPosition(int accountID, int contractID)

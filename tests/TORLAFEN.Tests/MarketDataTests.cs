@@ -47,6 +47,9 @@ namespace TORLAFEN.Tests
             API.Fill fill = null;
             client.OnOrderFilled += (order, f) => fill = f;
             Trade(client, client.Accounts["DEMO2"], client.Contracts["CLZ5"], OrderSide.Buy, () => fill);
+            fill = null;
+            Trade(client, client.Accounts["DEMO2"], client.Contracts["CLZ5"], OrderSide.Sell, () => fill);
+            double realized = client.Accounts["DEMO2"].AvgPositions[client.Contracts["CLZ5"]].CurrencyNetGain;
             client.Disconnect();
             client = TestServer.LogOn();
             try
@@ -54,9 +57,7 @@ namespace TORLAFEN.Tests
                 var position = client.Accounts["DEMO2"].AvgPositions[client.Contracts["CLZ5"]];
                 Assert.True(position.Long.Volume >= 3, "the buy is not counted as bought");
                 Assert.Equal(position.Net.Volume, position.Prev.Volume + position.Long.Volume - position.Short.Volume);
-                fill = null;
-                client.OnOrderFilled += (order, f) => fill = f;
-                Trade(client, client.Accounts["DEMO2"], client.Contracts["CLZ5"], OrderSide.Sell, () => fill);
+                Assert.Equal(realized, position.CurrencyNetGain, 6);
             }
             finally
             {
