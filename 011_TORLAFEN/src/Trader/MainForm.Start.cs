@@ -150,7 +150,9 @@ namespace TORLAFEN.Trader
         }
 
         /// <summary>
-        /// The settings are saved, the connection closed and the remote API stopped as the program ends.
+        /// The settings are saved, the connection closed and the remote API stopped as the program ends;
+        /// the floating windows go with the main window (Mono's forms don't dispose the forms they own,
+        /// whose controls it would otherwise finalize after the fonts: a chart's trading bar failed so).
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
@@ -160,6 +162,8 @@ namespace TORLAFEN.Trader
                 WorkspaceHandlers.Instance.WorkspaceChanged -= Instance_WorkspaceChanged;
                 _torlafenClient.Disconnect();
                 RemoteHost.Instance.Enabled = false;
+                foreach (DockForm form in DockForm.OpenedForms.ToArray())
+                    form.Dispose();
             }
             base.OnFormClosed(e);
         }
