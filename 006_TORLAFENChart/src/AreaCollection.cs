@@ -31,11 +31,14 @@ namespace TORLAFEN.Chart
             get { return List.Count > 0 ? List[0] : null; }
         }
 
+        /// <summary>
+        /// Appends an area as it is: a saved profile's areas are read back through this, each with its
+        /// saved height (rescaled one by one as they came, the first areas grew at every restart).
+        /// </summary>
         public void Add(AreaProfile AreaProfile)
         {
             AreaProfile.Profile = Profile;
             List.Add(AreaProfile);
-            Profile.OnAreaAdded(AreaProfile);
         }
 
         public void Remove(AreaProfile AreaProfile)
@@ -54,6 +57,7 @@ namespace TORLAFEN.Chart
             // A share as if the areas were one more; the rescale on adding brings the total to 100.
             area.Height = 100.0 / (List.Count + 1);
             Add(area);
+            Profile.OnAreaAdded(area);
             return area;
         }
 

@@ -122,6 +122,25 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void AChartReadBackFromTheWorkspaceKeepsItsPaneHeights()
+        {
+            // A chart with an RSI in a new pane, saved and read back as the workspace saves and reads a panel.
+            var panel = new SimpleChartPanel();
+            panel.Profile = ChartProfile.Default();
+            var indicator = new TORLAFEN.Chart.Indicators.RelativeStrengthIndex();
+            panel.Profile.Areas.CreateNew(AreaScale.Percent).Add(indicator);
+            indicator.SourceSeriesRef = panel.Profile.MasterSeries.GetReference("Close");
+            var saved = new System.IO.StringWriter();
+            using (var writer = System.Xml.XmlWriter.Create(saved))
+                panel.WriteState(writer);
+            var read = (SimpleChartPanel)TORLAFEN.UI.Storage.Serializer.Get(typeof(SimpleChartPanel)).Deserialize(new System.IO.StringReader(saved.ToString()));
+
+            Assert.Equal(2, read.Profile.Areas.Count);
+            Assert.Equal(panel.Profile.Areas[0].Height, read.Profile.Areas[0].Height, 6);
+            Assert.Equal(panel.Profile.Areas[1].Height, read.Profile.Areas[1].Height, 6);
+        }
+
         // The chart's data hub joins the client that is logged on when it is first asked.
         [MethodImpl(MethodImplOptions.NoInlining)]
         static GeneralContractInfo ContractInfoOf(Contract contract)
