@@ -18,6 +18,8 @@ namespace TORLAFEN.Tests
                 Assert.True(TestServer.WaitFor(() => account.Balances[contract.Currency] != null), "no balance");
                 var balance = account.Balances[contract.Currency];
                 double cash = balance.Cash, realized = balance.RealizedPnL;
+                // The day's realized P/L of the position, from fills before this log-on.
+                double netGain = account.AvgPositions[contract]?.NetGain ?? 0;
                 API.Fill fill = null;
                 client.OnOrderFilled += (order, f) => fill = f;
 
@@ -32,7 +34,7 @@ namespace TORLAFEN.Tests
                 double gain = (sell.Price - buy.Price) * 3 * contract.ContractSize;
                 Assert.True(TestServer.WaitFor(() => Math.Abs(balance.Cash - (cash + gain)) < 1e-6), "the cash didn't move by the fills");
                 Assert.Equal(realized + gain, balance.RealizedPnL, 6);
-                Assert.Equal(gain, position.NetGain, 6);
+                Assert.Equal(netGain + gain, position.NetGain, 6);
             }
             finally
             {
