@@ -108,11 +108,16 @@ namespace TradingServer
 				SnapshotMoney(snapshot);
 				SnapshotAlgo(snapshot);
 				SnapshotAllocationBlocks(snapshot);
-				SnapshotChat(snapshot);
 				SnapshotAdmin(snapshot);
 				SnapshotPostAllocation(snapshot);
 				SnapshotCompounds(snapshot);
-				Send(new ClientResponse { InitializationResponse = snapshot });
+				// On line and answered at once: what other sessions tell this one (a user come on line)
+				// comes after its log-on reply, which the client reads first.
+				lock (Presence.Sync)
+				{
+					SnapshotChat(snapshot);
+					Send(new ClientResponse { InitializationResponse = snapshot });
+				}
 				return true;
 			}
 		}
