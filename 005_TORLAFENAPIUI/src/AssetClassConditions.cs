@@ -728,7 +728,7 @@ namespace TORLAFEN.API.UI {
 					yield return ContractKind.Spread;
 					yield return ContractKind.Spread | ContractKind.FuturesOption;
 					yield return ContractKind.FutomSpread;
-					// GetPolicy(ContractKind) gives equity options this policy (its default case).
+					// The standard ticket also keeps an equity option as its contract.
 					yield return ContractKind.EquityOption;
 				}
 			}
