@@ -471,14 +471,19 @@ namespace TORLAFEN.UI
 
 			T result = (_listView != null) ? _listView.SelectedObject : null;
 
+			// Disposing can move the focus, whose loss closes the list again: the field is cleared
+			// first, so the box's owner also sees the list closed when the selection is taken.
+			Form form = _dropDownForm;
+			_dropDownForm = null;
+
 			// Escape or a lost focus without commit leaves the current selection unchanged. The
 			// selection is taken before the form closes: closing it can move the focus, and the
 			// box's owner may read the selection as the focus leaves.
 			if (isSelectionCommited && result != null)
 				SelectedObject = result;
 
-			if (_dropDownForm != null)
-				_dropDownForm.Hide();
+			if (form != null)
+				form.Hide();
 
 			if (_mouseClickCatcher != null)
 			{
@@ -489,13 +494,8 @@ namespace TORLAFEN.UI
 			if (_lookupProvider != null)
 				_lookupProvider.StopRequireLookup();
 
-			if (_dropDownForm != null)
-			{
-				// Disposing can move the focus, whose loss closes the list again: the field is cleared first.
-				Form form = _dropDownForm;
-				_dropDownForm = null;
+			if (form != null)
 				form.Dispose();
-			}
 		}
 
 		private int SelectedIndex

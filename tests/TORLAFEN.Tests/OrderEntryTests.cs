@@ -361,6 +361,46 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheSymbolLookupsDropDownPickRunsItsSearch()
+        {
+            TORLAFENClient client = TestServer.LogOnForPanels();
+            try
+            {
+                // CLZ5 typed into the dialog's box, picked from its list with Enter; OK once the search lists it.
+                DateTime end = DateTime.UtcNow + TestServer.Timeout;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (sender, args) =>
+                {
+                    var open = Application.OpenForms.OfType<SymbolLookupForm>().FirstOrDefault();
+                    if (open == null)
+                        return;
+                    var box = (SymbolLookupControl)open.Controls.Find("edSearchText", true)[0];
+                    var found = (LookupSymbolListView)open.Controls.Find("lvContracts", true)[0];
+                    if (box.Text == "")
+                        foreach (char c in "CLZ5")
+                            SendKey(box, 0x0102, c);
+                    else if (box.IsDroppedDown)
+                        SendKey(box, 0x0100, (int)Keys.Return);
+                    else if (found.SelectedObject != null && found.SelectedObject.Symbol == "CLZ5")
+                        ((Button)open.Controls.Find("btOk", true)[0]).PerformClick();
+                    else if (DateTime.UtcNow > end)
+                        open.Close();
+                };
+                Contract picked;
+                using (timer)
+                {
+                    timer.Start();
+                    picked = SymbolLookupForm.LookupSymbol();
+                }
+                Assert.Same(client.Contracts["CLZ5"], picked);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void ASymbolTypedIntoTheDomsBoxSwitchesItToThatContractAndItsBook()
         {
             // As in the program, the client is made on the window thread and raises its events (the lookup's answers) there.
