@@ -1598,8 +1598,9 @@ namespace TORLAFEN.Chart
             finally
             {
                 // This is reset in finally so a failed refresh does not block every later
-                // InternalInvalidate.
+                // InternalInvalidate. A layout asked for during this refresh is refreshed after it.
                 _InternalInvalidateInvoked = false;
+                if (_RequireAdjustment && Graphics != null) InternalInvalidate();
             }
         }
 

@@ -141,6 +141,29 @@ namespace TORLAFEN.Tests
             Assert.Equal(panel.Profile.Areas[1].Height, read.Profile.Areas[1].Height, 6);
         }
 
+        [Fact]
+        public void AChartInvalidatedDuringItsRefreshDrawsAgain()
+        {
+            using (var form = new Form { Size = new System.Drawing.Size(800, 600) })
+            {
+                var panel = new SimpleChartPanel { Dock = DockStyle.Fill };
+                panel.Profile = ChartProfile.Default();
+                form.Controls.Add(panel);
+                form.Show();
+                var chart = panel.chart;
+                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return chart.Areas[0].PhisicalHeight > 50; }), "the chart is not laid out");
+
+                // As the chart panel does when its first paint after a log-on reads the account and reloads its traced orders.
+                bool asked = false;
+                chart.Paint += (s, e) => { if (!asked) { asked = true; chart.InvalidateAll(); } };
+                chart.InvalidateAll();
+                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return asked; }), "the chart did not refresh");
+                panel.Profile.Areas.CreateNew(AreaScale.Percent);
+                Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return chart.Areas[1].PhisicalHeight > 50; }), "the new pane is " + chart.Areas[1].PhisicalHeight + " px high");
+                form.Controls.Remove(panel);
+            }
+        }
+
         // The chart's data hub joins the client that is logged on when it is first asked.
         [MethodImpl(MethodImplOptions.NoInlining)]
         static GeneralContractInfo ContractInfoOf(Contract contract)
