@@ -107,6 +107,22 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheAccountSavedBehindASeparatorAndTheOnlyAccountAreSelectedAtLogOn()
+        {
+            var client = (TORLAFENClient)typeof(MainForm).GetField("_torlafenClient", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_form);
+            // demo's EQ1 stands after the futures accounts and a separator; spread has SPREAD1 alone.
+            // The last log-on, as demo with nothing saved, leaves the window as the other tests had it.
+            foreach (var (user, saved, selected) in new[] { ("demo", "EQ1", "EQ1"), ("spread", "", "SPREAD1"), ("demo", "", (string)null) })
+            {
+                Execute("actLogoff");
+                Assert.True(WaitFor(() => !TORLAFENClient.Global.CompleteConnected), "not logged off");
+                Global.GlobalConfig.SelectedAccount = saved;
+                client.Connect("127.0.0.1", TestServer.Port, user, user);
+                Assert.True(WaitFor(() => TORLAFENClient.Global.CompleteConnected && Hub.Instance.SelectedAccount.Value?.Any.Spec == selected), user + " has not " + selected + " selected");
+            }
+        }
+
+        [Fact]
         public void ADroppedConnectionIsReconnectedAsAutoReconnectSays()
         {
             TORLAFENClient client = TORLAFENClient.Global;

@@ -587,7 +587,9 @@ You can do it later from main menu ""File"" > ""Import Configuration from Other 
 
         private void SelectSavedAccount()
         {
-            IAccountOrBlock saved = Hub.Instance.AvailableAccounts.FirstOrDefault(accountOrBlock => accountOrBlock.Spec == GlobalConfig.SelectedAccount);
+            // Null items part the groups; a user with one account has it selected.
+            List<IAccountOrBlock> accounts = Hub.Instance.AvailableAccounts.Where(accountOrBlock => accountOrBlock != null).ToList();
+            IAccountOrBlock saved = accounts.Count == 1 ? accounts[0] : accounts.FirstOrDefault(accountOrBlock => accountOrBlock.Spec == GlobalConfig.SelectedAccount);
             if (saved != null)
                 actSelectAccount_CaseClick(actSelectAccount, saved);
         }
