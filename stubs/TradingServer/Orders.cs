@@ -202,16 +202,16 @@ namespace TradingServer
 			version.ID = OrderBook.NextID();
 			version.OrderID = order.ID;
 			version.Timestamp = now;
-			// An order on a contract the server has not (a compound it refused) is rejected and not kept.
-			bool known = Market.Contract(order.ContractID) != null;
-			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = !known ? Wire.OrderState.Rejected : held ? Wire.OrderState.Held : Wire.OrderState.Working };
-			if (known)
+			// An order on a contract the server has not (a compound it refused), or of no quantity, is rejected and not kept.
+			string refused = Market.Contract(order.ContractID) == null ? "Unknown contract" : version.Quantity <= 0 ? "Invalid quantity" : null;
+			var taken = new ServerOrder { Order = order, Version = version, Session = this, State = refused != null ? Wire.OrderState.Rejected : held ? Wire.OrderState.Held : Wire.OrderState.Working };
+			if (refused == null)
 				OrderBook.Orders[order.ID] = taken;
 			taken.Report(reply, new OrderRequest
 			{
 				Order = order, ReplaceLocalID = localID, Version = version,
 				Command = Executed(r.Command, order.ID, version.ID),
-				State = NewState(order.ID, taken.State, known ? null : "Unknown contract")
+				State = NewState(order.ID, taken.State, refused)
 			});
 			if (r.AllocBlock != null)
 				PlaceBlock(taken, r.AllocBlock, reply);

@@ -126,7 +126,7 @@ namespace TradingServer
 				data.Contracts.Add(c);
 				if (c.Compound == null)
 					data.m_startPrices[c.ID] = Dbl(e, "startPrice");
-				data.ContractMargins.Add(new ContractMargin { ContractID = c.ID, Initial = Dbl(e, "initialMargin"), Maintenance = Dbl(e, "maintenanceMargin") });
+				data.ContractMargins.Add(new ContractMargin { ContractID = c.ID, Initial = c.Initial = Dbl(e, "initialMargin"), Maintenance = c.Maintenance = Dbl(e, "maintenanceMargin") });
 			}
 			XElement algos = root.Element("osmAlgoList");
 			data.OsmAlgoList = algos != null ? algos.Elements().First().ToString() : null;
