@@ -190,8 +190,10 @@ namespace TORLAFEN.API.UI
                     TurboOrders.ForEach(delegate(TurboOrder to)
                     {
                         // Each stored order is saved and reloaded after login so its draft is
-                        // rebuilt against the connected session.
-                        to.SaveDraft();
+                        // rebuilt against the connected session; a draft made while its contract
+                        // was not yet known to the client keeps the stored symbol for Resolve.
+                        if (to.OrderDraft.Contract != null || to.StoredDraft.ResolvedContract != null || string.IsNullOrEmpty(to.StoredDraft.Symbol))
+                            to.SaveDraft();
                         to.LoadDraft();
                     });
                     ListView.List.Load(TurboOrders);

@@ -549,5 +549,46 @@ namespace TORLAFEN.Tests
 			Run(_form, "actNewWorkspace");
 			Assert.True(shown, "the chart's trade mode switch is not shown");
 		}
+
+		/// <summary>
+		/// A Turbo Order row's cells edit its draft: the row as edited (a parked CLZ5 Buy 2 LMT 74.50)
+		/// is in the settings the program saves as it closes.
+		/// </summary>
+		[Fact]
+		public void ATurboRowsEditIsKeptWhenTheProgramCloses()
+		{
+			TORLAFENClient client = TORLAFENClient.Global;
+			// The quick start page would open after the log-on below, in the wait's loop.
+			Global.GlobalConfig.OpenQuickStart_3_5_12 = false;
+			Run(_form, "actNewWorkspace");
+			Hub.Instance.SelectedAccount.Set(MultiAssetAccountOrBlock.Get(client.Accounts["DEMO1"]));
+			Run(_form, "actTurboOrder");
+			TurboOrderPanel panel = ViewManager.Manager.GetPanels<TurboOrderPanel>().Last();
+			Run(panel, "actNewOrder");
+			NewOrderDraft draft = panel.ListView.List.Last().OrderDraft;
+			draft.Contract = client.Contracts["CLZ5"];
+			draft.Side = TORLAFEN.Data.OrderSide.Buy;
+			draft.Quantity = 2;
+			draft.Type = TORLAFEN.Data.OrderType.Limit;
+			draft.Price = 74.5;
+			try
+			{
+				// What File > Exit runs as the main window closes.
+				typeof(MainForm).GetMethod("OnFormClosed", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_form, new object[] { new FormClosedEventArgs(CloseReason.UserClosing) });
+			}
+			finally
+			{
+				Hub.Instance.SelectedAccount.Value = null;
+				Global.GlobalConfig.TurboOrders.Clear();
+				client.Connect("127.0.0.1", TestServer.Port, "demo", "demo");
+				Assert.True(WaitFor(() => client.CompleteConnected), "not logged on again");
+				Run(_form, "actNewWorkspace");
+			}
+			// The row as the next start reads it back from the saved settings.
+			var saved = new System.Xml.XmlDocument();
+			saved.Load(Config.Instance.StorageFilename);
+			System.Xml.XmlNode row = saved.SelectNodes("//TurboOrder/StoredDraft").Cast<System.Xml.XmlNode>().Last();
+			Assert.Equal(new[] { "CLZ5", "Buy", "2", "74.5" }, new[] { "Symbol", "Side", "Quantity", "PriceString" }.Select(name => row[name].InnerText));
+		}
 	}
 }

@@ -150,7 +150,8 @@ namespace TORLAFEN.Trader
         }
 
         /// <summary>
-        /// The settings are saved, the connection closed and the remote API stopped as the program ends;
+        /// The panels are shut down (a Turbo Order row keeps its edits so), the settings saved, the
+        /// connection closed and the remote API stopped as the program ends;
         /// the floating windows go with the main window (Mono's forms don't dispose the forms they own,
         /// whose controls it would otherwise finalize after the fonts: a chart's trading bar failed so).
         /// </summary>
@@ -158,6 +159,7 @@ namespace TORLAFEN.Trader
         {
             if (!DesignMode)
             {
+                ViewManager.Manager.Shutdown();
                 SaveConfiguration(true);
                 WorkspaceHandlers.Instance.WorkspaceChanged -= Instance_WorkspaceChanged;
                 _torlafenClient.Disconnect();
