@@ -37,6 +37,12 @@ namespace TORLAFEN {
             {
                 lock (SyncRoot)
                 {
+                    TValue oldVal;
+                    if (Direct.TryGetValue(key, out oldVal))
+                        Back.Remove(oldVal);
+                    TKey oldKey;
+                    if (Back.TryGetValue(value, out oldKey))
+                        Direct.Remove(oldKey);
                     Direct[key] = value;
                     Back[value] = key;
                 }
