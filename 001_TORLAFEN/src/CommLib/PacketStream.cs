@@ -104,14 +104,14 @@ namespace TORLAFEN.CommLib {
 		}
 
 		public byte[] Read() {
-			int size = m_Stream.Read(m_buffer, 0, bufsize);
-			if (size == 0)
-				throw new EndOfStreamException("Connection closed");
-			byte[] data = Decode(m_buffer, size);
-			if (data == null)
-				return Read();
-			else
-				return data;
+			byte[] data;
+			do {
+				int size = m_Stream.Read(m_buffer, 0, bufsize);
+				if (size == 0)
+					throw new EndOfStreamException("Connection closed");
+				data = Decode(m_buffer, size);
+			} while (data == null);
+			return data;
 		}
 
 		byte[] Decode(byte[] buf, int size) {
@@ -167,8 +167,28 @@ namespace TORLAFEN.CommLib {
 				m_inWrite = true;
 				m_WriteLock.Reset();
 			}
-			SendBufferPortion(ar);
+			try {
+				SendBufferPortion(ar);
+			}
+			catch (Exception e) {
+				FailWrites(e);
+				throw;
+			}
 			return ar;
+		}
+
+		private void FailWrites(Exception e) {
+			AsyncResult[] queued;
+			lock (this) {
+				m_inWrite = false;
+				queued = m_Queue.ToArray();
+				m_Queue.Clear();
+				m_WriteLock.Set();
+			}
+			foreach (AsyncResult q in queued) {
+				q.Exception = e;
+				q.Complete();
+			}
 		}
 
 		private void SendBufferPortion(AsyncResult ar) {
@@ -191,11 +211,7 @@ namespace TORLAFEN.CommLib {
 			}
 			catch (Exception e) {
 				try {
-					lock (this) {
-						m_inWrite = false;
-						m_Queue.Clear();
-						m_WriteLock.Set();
-					}
+					FailWrites(e);
 				}
 				catch { }
 				rr.Exception = e;
@@ -213,7 +229,14 @@ namespace TORLAFEN.CommLib {
 				}
 				rr = m_Queue.Dequeue();
 			}
-			SendBufferPortion(rr);
+			try {
+				SendBufferPortion(rr);
+			}
+			catch (Exception e) {
+				FailWrites(e);
+				rr.Exception = e;
+				rr.Complete();
+			}
 		}
 
 		public void EndWrite(IAsyncResult ar) {
@@ -231,11 +254,16 @@ namespace TORLAFEN.CommLib {
 			writer.Write(packet, 0, packet.Length);
 			byte[] data = ms.ToArray();
 			ms.Dispose();
-			lock (this) {
+			while (true) {
 				if (!m_WriteLock.WaitOne(TimeSpan.FromMinutes(1), true))
 					throw new IOException("Stream.Write timed out");
-				m_inWrite = true;
-				m_WriteLock.Reset();
+				lock (this) {
+					if (!m_inWrite) {
+						m_inWrite = true;
+						m_WriteLock.Reset();
+						break;
+					}
+				}
 			}
 			try {
 				int pos = 0;
