@@ -41,9 +41,12 @@ namespace TORLAFEN.CommLib {
 		byte[] Decrypt(byte[] src) {
 			if (m_decryptor != null) {
 				CryptoStream cs = new CryptoStream(new MemoryStream(src), m_decryptor, CryptoStreamMode.Read);
+				MemoryStream ms = new MemoryStream();
 				byte[] data = new byte[src.Length];
-				cs.Read(data, 0, src.Length);
-				return data;
+				int n;
+				while ((n = cs.Read(data, 0, data.Length)) > 0)
+					ms.Write(data, 0, n);
+				return ms.ToArray();
 			}
 			return src;
 		}
