@@ -22,9 +22,8 @@ namespace TORLAFEN.Data
 
 		public override int GetHashCode()
 		{
-			// The hash must agree with equality, yet it uses the string's own hash, which depends
-			// on case.
-			return UserId.GetHashCode() ^ (SessionCode ?? "").GetHashCode();
+			// The hash must agree with equality, so the code is hashed ignoring case.
+			return UserId.GetHashCode() ^ StringComparer.OrdinalIgnoreCase.GetHashCode(SessionCode ?? "");
 		}
 
 		public int CompareTo(ClientKey other)
