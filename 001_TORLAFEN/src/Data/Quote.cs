@@ -297,6 +297,10 @@ namespace TORLAFEN.Data {
             // UpdateDiff, with this quote as both baseline and value, cannot copy fields by
             // difference, so any field in the clone is set only by the settlement rules.
             quote.UpdateDiff(this, quote);
+            quote.OldPrice = OldPrice;
+            quote.Hidden = Hidden;
+            quote.FullQuote = FullQuote;
+            quote.Cleared = Cleared;
             return quote;
         }
     }
