@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using ProtoSharp.Core;
 
 namespace TORLAFEN.Data
@@ -96,13 +97,13 @@ namespace TORLAFEN.Data
 			{
 				case ServerStrategyParamType.Integer:
 				case ServerStrategyParamType.Long:
-				case ServerStrategyParamType.Double:
 				case ServerStrategyParamType.Bool:
 				case ServerStrategyParamType.String:
 				case ServerStrategyParamType.Enum:
-					// ToString uses the current culture, so a double written under one culture may
-					// not parse under another.
 					return value.ToString();
+				case ServerStrategyParamType.Double:
+					// Doubles are written with the invariant culture so they parse the same everywhere.
+					return Convert.ToString(value, CultureInfo.InvariantCulture);
 				case ServerStrategyParamType.DateTime:
 					// DateTime is stored as its tick count, for example 630822816000000000; Kind
 					// is not kept.
@@ -128,7 +129,7 @@ namespace TORLAFEN.Data
 				case ServerStrategyParamType.Long:
 					return long.Parse(value);
 				case ServerStrategyParamType.Double:
-					return double.Parse(value);
+					return double.Parse(value, CultureInfo.InvariantCulture);
 				case ServerStrategyParamType.Bool:
 					return bool.Parse(value);
 				case ServerStrategyParamType.String:
