@@ -65,7 +65,7 @@ namespace TORLAFEN.Data
 				switch (_type)
 				{
 					case RestraintType.Amount:
-						return true;
+						return item.Amount <= Value;
 					case RestraintType.Days:
 						// A request by item count has no start date of its own, so its range is
 						// treated as open back to the earliest date.
