@@ -188,6 +188,7 @@ namespace TORLAFEN
                 {
                     m_writer.Flush();
                     m_writer.Close();
+                    m_writer = null;
                 }
             }
 
