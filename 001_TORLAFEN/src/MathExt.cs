@@ -22,8 +22,10 @@ namespace TORLAFEN
                 b = temp;
             }
 
-            // With b == 0 after the swap (only one input zero), a % b throws
-            // DivideByZeroException.
+            // With b == 0 after the swap (only one input zero), the other value is the
+            // greatest common divisor.
+            if (b == 0) return a;
+
             do
             {
                 r = a % b;
