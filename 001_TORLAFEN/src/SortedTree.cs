@@ -371,7 +371,7 @@ namespace TORLAFEN {
         {
             var currentNode = _root;
             var enm = 0;
-            while (true)
+            while (!ReferenceEquals(currentNode, _sentinel))
             {
                 var comp = currentNode.left.weight+enm;
                 var result = Comparer.Compare(key, currentNode.key);
@@ -391,6 +391,7 @@ namespace TORLAFEN {
                     currentNode = currentNode.left;
                 }
             }
+            return -1;
         }
 
         public Node Add(T key)
