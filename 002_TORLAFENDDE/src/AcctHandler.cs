@@ -64,7 +64,9 @@ namespace TORLAFEN.DDE
             {
                 // yr drops the last digit of the year and scales it. In 2024, yr is 202000, so an
                 // ExpirationMonth of 412 gives "202412".
-                int yr = 1000*(DateTime.Now.Year / 10);
+                int now = DateTime.Now.Year;
+                int yr = 1000*(now / 10);
+                if (_this.ExpirationMonth / 100 < now % 10) yr += 1000; // expiry falls in the next decade
                 return (yr + _this.ExpirationMonth).ToString();
             }
         }
