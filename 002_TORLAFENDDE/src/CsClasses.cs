@@ -192,7 +192,8 @@ namespace TORLAFEN.DDE {
                          Order.Contract.ID != draft.Contract.ID ||
                          Order.Type != draft.Type ||
                          Order.Price != draft.Price ||
-                         Order.Price2 != draft.Price2) {
+                         Order.Price2 != draft.Price2 ||
+                         Order.Flags != draft.Flags) {
                     torlafen.ModifyOrder(draft);
                 }
             }
