@@ -56,6 +56,9 @@ namespace TORLAFEN.DDE
 				string cmd = value.Params[0];
 					
 				MethodInfo method = this.GetType().GetMethod(cmd,BindingFlags.Instance|BindingFlags.Public|BindingFlags.IgnoreCase);
+				// Only methods declared by concrete handler types are items; base members are not.
+				if (method!=null && method.DeclaringType.IsAssignableFrom(typeof(DdeHandler)))
+					method = null;
 				if (method!=null)
 				{	
 					method.Invoke(this,null);
