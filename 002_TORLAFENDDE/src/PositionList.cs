@@ -14,6 +14,7 @@ namespace TORLAFEN.DDE
 		public void Load()
 		{
 			m_List.Clear();
+			m_Contracts.Clear();
 			if (Account!=null)
 				foreach(API.IPositionWrapper p in Account.SummaryPositions)
 					TryAdd(p);
