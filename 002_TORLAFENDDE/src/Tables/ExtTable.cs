@@ -79,7 +79,7 @@ namespace TORLAFEN.DDE.Tables
             _Invoked = false;
             if (_ChangedAll)
             {
-                for (int c = 0; c < Math.Min(List.Count, Rows.Count); ++c)
+                for (int c = 0; c < Rows.Count; ++c)
                 {
                     SendModifications(Rows[c], c < List.Count ? List[c] : default(T));
                 }
