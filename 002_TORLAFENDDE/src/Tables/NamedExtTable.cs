@@ -25,13 +25,13 @@ namespace TORLAFEN.DDE.Tables
         }
         /// <summary>
         /// After a new login the list is rebuilt from current data. Rows whose name no longer
-        /// resolves are dropped, and the loop walks backwards so RemoveAt does not shift rows not
-        /// yet visited.
+        /// resolves are dropped, and the loop steps back one after RemoveAt so the next row is not
+        /// skipped.
         /// </summary>
         protected virtual void Global_OnLoginComplete() {
             List.Clear();
-            for (int i = Rows.Count - 1; i >= 0; i--) {
-                Find(Rows[i].Name).Match(item => { List.Add(item); }, () => { Rows.RemoveAt(i); });
+            for (int i = 0; i < Rows.Count; i++) {
+                Find(Rows[i].Name).Match(item => { List.Add(item); }, () => { Rows.RemoveAt(i); i--; });
             }
         }
         public override void Add(AdvisedValue value) {
@@ -83,9 +83,8 @@ namespace TORLAFEN.DDE.Tables
                 return;
             }
             int Index = List.IndexOf(OptionalItem.Value);
-            // An item missing from the list gives -1 here and passes this check, which relies on
-            // Remove of a cell that was never added failing.
-            if (Index >= Rows.Count)
+            // An item missing from the list gives -1 here and is skipped by this check.
+            if (Index < 0 || Index >= Rows.Count)
             {
                 return;
             }
