@@ -162,7 +162,7 @@ namespace TORLAFEN.DDE.Tables
                 SO.Bars.RemoveAt(SO.Bars.Count - 1);
                 SO.Bars.AddRange(Bars);
             }
-            else if (SO.Bars[0].Timestamp <= Bars[Bars.Length - 1].Timestamp)
+            else if (SO.Bars[0].Timestamp > Bars[Bars.Length - 1].Timestamp)
             {
                 SO.Bars.InsertRange(0, Bars);
             }
