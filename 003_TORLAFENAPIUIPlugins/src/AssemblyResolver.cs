@@ -131,7 +131,10 @@ namespace TORLAFEN.API.UI.Plugins
             {
                 foreach (var frame in frames)
                 {
-                    if (0 == string.Compare(Path.GetFullPath(frame.GetMethod().Module.Assembly.Location),
+                    string location = frame.GetMethod().Module.Assembly.Location;
+                    if (string.IsNullOrEmpty(location))
+                        continue;
+                    if (0 == string.Compare(Path.GetFullPath(location),
                                             Path.GetFullPath(meta.FileName), StringComparison.OrdinalIgnoreCase))
                     {
                         return meta;
