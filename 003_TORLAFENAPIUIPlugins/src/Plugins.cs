@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using System.Security;
 using TORLAFEN.API;
@@ -105,10 +106,11 @@ namespace TORLAFEN.API.UI.Plugins
                 if (perBranch.ContainsKey(info.Title))
                 {
                     var existing = perBranch[info.Title];
-                    // Versions compare as strings, so "10.0" sorts before "9.0"; a newer timestamp
-                    // also replaces an entry even when its version is lower.
-                    if (string.Compare(existing.Version, info.Version) < 0
-                        || existing.InstallationTimestamp < info.InstallationTimestamp)
+                    // Versions compare numerically when both parse; a newer timestamp replaces an
+                    // entry only when the versions are equal.
+                    int cmp = CompareVersions(existing.Version, info.Version);
+                    if (cmp < 0
+                        || (cmp == 0 && existing.InstallationTimestamp < info.InstallationTimestamp))
                         perBranch[info.Title] = info;
                 }
                 else
@@ -118,6 +120,14 @@ namespace TORLAFEN.API.UI.Plugins
             }
             res.Clear();
             res.AddRange(perBranch.Values);
+        }
+
+        private static int CompareVersions(string a, string b)
+        {
+            System.Version va, vb;
+            if (System.Version.TryParse(a, out va) && System.Version.TryParse(b, out vb))
+                return va.CompareTo(vb);
+            return string.Compare(a, b);
         }
 
         /// <summary>
@@ -228,7 +238,7 @@ namespace TORLAFEN.API.UI.Plugins
                     //Checking if it is right assembly with our plugins, not some other garbage:
                     if (!IsAssemblySigned(asm))
                         continue;
-                    // Every type that implements IPlugin is instantiated with a public
+                    // Every non-abstract type that implements IPlugin is instantiated with a public
                     // parameterless constructor; one failure drops the remaining types of that
                     // assembly.
                     foreach (Type t in GetPluginTypesFromAssembly(asm, typeof(IPlugin)))
@@ -250,7 +260,7 @@ namespace TORLAFEN.API.UI.Plugins
             {
                 // Matches by interface name only, so any interface named IPlugin qualifies
                 // regardless of namespace.
-                if (type.GetInterface(interfaceType.Name) != null)
+                if (!type.IsAbstract && type.GetInterface(interfaceType.Name) != null)
                 {
                     yield return type;
                 }
@@ -264,6 +274,18 @@ namespace TORLAFEN.API.UI.Plugins
             if (pluginsPublicKey.Length == 0)
                 return false;
             byte[] clientPublicKey = Assembly.GetEntryAssembly().GetName().GetPublicKey();
+            if (clientPublicKey == null || pluginsPublicKey.Length != clientPublicKey.Length)
+                return false;
+            bool wasVerified = false;
+            try
+            {
+                if (!StrongNameSignatureVerificationEx(asm.Location, true, ref wasVerified) || !wasVerified)
+                    return false;
+            }
+            catch (DllNotFoundException)
+            {
+                // No mscoree.dll (Mono): the runtime offers no signature check, and the key decides.
+            }
             for (int i = 0; i < pluginsPublicKey.Length; i++)
             {
                 if (pluginsPublicKey[i] != clientPublicKey[i])
@@ -271,6 +293,9 @@ namespace TORLAFEN.API.UI.Plugins
             }
             return true;
         }
+
+        [DllImport("mscoree.dll", CharSet = CharSet.Unicode)]
+        private static extern bool StrongNameSignatureVerificationEx(string wszFilePath, bool fForceVerification, ref bool pfWasVerified);
 
         private static List<IPlugin> _panelPlugins = null;
 
