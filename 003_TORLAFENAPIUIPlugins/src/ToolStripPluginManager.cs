@@ -144,6 +144,7 @@ namespace TORLAFEN.API.UI.Plugins
                 else
                 {
                     var group = new ToolStripMenuItem(actionGroup.Key);
+                    group.Tag = actionGroup.Value[0].Tag;
                     items = group.DropDown.Items;
                     // Every group is inserted at the same index, so later groups appear before
                     // earlier ones.
