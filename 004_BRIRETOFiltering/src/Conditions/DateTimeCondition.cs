@@ -58,13 +58,14 @@ namespace BRIRETO.Filtering.Conditions
         {
             get
             {
-                // Invariant output, but the setter parses with the current culture, so text
-                // written and read back can differ in other cultures.
+                // Invariant output; the setter reads invariant text first and falls back to the
+                // current culture.
                 return _value.ToString(CultureInfo.InvariantCulture);
             }
             set
             {
-                if (!string.IsNullOrEmpty(value))
+                if (!string.IsNullOrEmpty(value)
+                    && !DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out _value))
                     DateTime.TryParse(value, out _value);
             }
         }
