@@ -45,12 +45,11 @@ namespace BRIRETO.Filtering.Conditions
 			if(op==null)
 				return null;
 
-			double rightDouble;
+			TNumeric right;
 			// A plain number becomes a constant right side; anything else is compiled as an
 			// arithmetic expression over fields.
-			if(double.TryParse(RightExpression, out rightDouble))
+			if(TryParse(RightExpression, out right))
 			{
-				var right=(TNumeric)Convert.ChangeType(RightExpression, typeof(TNumeric), NumberFormatInfo.CurrentInfo);
 				return new FieldComparerFilter<T, TNumeric>(left, new ConstantField<T, TNumeric>(right), op.Sign, op.Negate);
 			}
 			var rightField=CompileExpression();
@@ -112,12 +111,12 @@ namespace BRIRETO.Filtering.Conditions
 		public static bool TryParse(string valuestring, out TNumeric value)
 		{
 			double dblValue;
-			// double.TryParse screens the text first; if the conversion to TNumeric still throws
-			// (range or format), this returns false with the default value.
+			// double.TryParse reads the text, and the number it gives is converted to TNumeric; if
+			// that conversion throws (range), this returns false with the default value.
 			if(double.TryParse(valuestring, out dblValue))
 				try
 				{
-					value=(TNumeric)Convert.ChangeType(valuestring, typeof(TNumeric), NumberFormatInfo.CurrentInfo);
+					value=(TNumeric)Convert.ChangeType(dblValue, typeof(TNumeric), NumberFormatInfo.CurrentInfo);
 					return true;
 				}
 				catch {}
