@@ -46,6 +46,8 @@ namespace BRIRETO.Filtering.Fields
             {
                 // ReSharper restore PossibleNullReferenceException
                 read_il.Emit(pi.GetGetMethod().IsVirtual ? OpCodes.Callvirt : OpCodes.Call, pi.GetGetMethod());
+                if (pi.PropertyType.IsValueType && !typeof(TValue).IsValueType)
+                    read_il.Emit(OpCodes.Box, pi.PropertyType);
                 found = true;
             }
 
@@ -57,6 +59,8 @@ namespace BRIRETO.Filtering.Fields
                 {
                     // ReSharper restore PossibleNullReferenceException
                     read_il.Emit(OpCodes.Ldfld, fi);
+                    if (fi.FieldType.IsValueType && !typeof(TValue).IsValueType)
+                        read_il.Emit(OpCodes.Box, fi.FieldType);
                     found = true;
                 }
             }
