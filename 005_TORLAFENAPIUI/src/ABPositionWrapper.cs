@@ -29,9 +29,9 @@ namespace TORLAFEN.API.UI {
                 int result = Singleton<ContractComparer>.Instance.Compare(Contract, otherPosition.Contract);
                 if (result == 0)
                     result = DisplayContractSymbol.CompareTo(otherPosition.DisplayContractSymbol);
-                // Ties never return 0, so sorted sets keep distinct wrappers for the same
-                // contract. This also means the comparison is not symmetric.
-                if (result == 0)
+                // Ties between wrappers that are not equal never return 0, so sorted sets keep
+                // distinct wrappers for the same contract. This also means the comparison is not symmetric.
+                if (result == 0 && !Equals(otherPosition))
                     result = 1;
                 return result;
             }
