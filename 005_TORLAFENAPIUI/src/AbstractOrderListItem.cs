@@ -27,11 +27,11 @@ namespace TORLAFEN.API.UI {
         }
 
         /// <summary>
-        /// Hashes only the Order, while Equals also compares the parent, so items that are equal
+        /// Hashes only the ID, while Equals also compares the parent, so items that are equal
         /// always share a hash code.
         /// </summary>
         public override int GetHashCode() {
-            return Order.GetHashCode();
+            return ID.GetHashCode();
         }
 
         public virtual bool IsVisible => true;
