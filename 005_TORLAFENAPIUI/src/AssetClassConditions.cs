@@ -861,8 +861,8 @@ namespace TORLAFEN.API.UI {
 				case AccountType.FuturesCFT:
 				case AccountType.FuturesHREP:
 				case AccountType.FuturesCOM:
-					// These futures account types map to the FX class.
-					return AssetClass.FX;
+					// These futures account types map to the Futures class.
+					return AssetClass.Futures;
 				case AccountType.BD:
 					return AssetClass.Equity;
 				case AccountType.FX:
