@@ -25,8 +25,8 @@ public class AutoRollConfig
         }
         else
         {
-          contract = contract.Type == ContractType.Electronic ? contract.ElectronicContract : contract.PitContract;
-          if (auto.Contracts.IndexOf(contract.BaseSymbol) > -1)
+          var paired = contract.Type == ContractType.Electronic ? contract.PitContract : contract.ElectronicContract;
+          if (auto.Contracts.IndexOf(paired.BaseSymbol) > -1)
           {
             return auto;
           }
