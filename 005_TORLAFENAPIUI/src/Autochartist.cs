@@ -109,7 +109,10 @@ namespace TORLAFEN.API.UI
 								// well, the result is Unknown.
 								if (String.IsNullOrEmpty(xmlReader.Name))
 								{
-									return GetContentType(EscapeAmpersand(xmlData));
+									string escapedData = EscapeAmpersand(xmlData);
+									if (escapedData == xmlData)
+										return ResponseContentType.Unknown;
+									return GetContentType(escapedData);
 								}
 								try
 								{
