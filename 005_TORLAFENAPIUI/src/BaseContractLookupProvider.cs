@@ -59,6 +59,7 @@ namespace TORLAFEN.API.UI
 
             if ((_maxRecords - _favContracts.Count) == 0)
             {
+                StopRequireLookup();
                 ResultAvailable(_favContracts);
                 return;
             }
