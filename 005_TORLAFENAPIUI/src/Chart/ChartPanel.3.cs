@@ -83,6 +83,7 @@ namespace TORLAFEN.API.UI.Chart
                     }
                     return;
                 }
+                return;
             }
             else if (((buying && (DomOptions.BuyBracket.Legs != BracketLegs.None)) && (curpos >= 0)) ||
                 ((!buying && (DomOptions.SellBracket.Legs != BracketLegs.None)) && (curpos <= 0)))
@@ -96,7 +97,7 @@ namespace TORLAFEN.API.UI.Chart
                 if ((bracket.Legs & BracketLegs.Limit) != 0)
                 {
                     // Both bracket legs take the opposite side of the main order.
-                    pl = CreateDraft(!buying, TradingChartConfig.DefaultQuantity, OrderType.LMT);
+                    pl = CreateDraft(!buying, order.Qty, OrderType.LMT);
                     // The take-profit sits on the far side of the entry, in price units. Example:
                     // buy at 100 with LimitFactor 2 gives a sell limit at 102.
                     pl.Price = Price + (buying ? 1 : -1) * bracket.LimitFactor;
@@ -106,7 +107,7 @@ namespace TORLAFEN.API.UI.Chart
                 #region SL Order
                 if ((bracket.Legs & BracketLegs.Stop) != 0)
                 {
-                    sl = CreateDraft(!buying, TradingChartConfig.DefaultQuantity, DomOptions.STPLMT ? OrderType.STPLMT : OrderType.STP);
+                    sl = CreateDraft(!buying, order.Qty, DomOptions.STPLMT ? OrderType.STPLMT : OrderType.STP);
                     // The stop sits below the entry for a buy and above it for a sell. StopFactor
                     // is added in price units, not ticks. Example: buy at 100 with StopFactor 3
                     // gives a sell stop at 97.
@@ -825,6 +826,7 @@ namespace TORLAFEN.API.UI.Chart
                 hc.Initialize(chart, AxisType.AxisYLeft);
                 hc.Dock = DockStyle.Fill;
                 hc.ContextMenuStrip = menuHistogram;
+                splitHistogram.Panel2.Controls.Clear();
                 splitHistogram.Panel2.Controls.Add(hc);
                 splitHistogram.Panel2Collapsed = false;
             }
@@ -839,6 +841,7 @@ namespace TORLAFEN.API.UI.Chart
                 hc.Initialize(chart, AxisType.AxisYRight);
                 hc.Dock = DockStyle.Fill;
                 hc.ContextMenuStrip = menuHistogram;
+                splitHistogramLeft.Panel1.Controls.Clear();
                 splitHistogramLeft.Panel1.Controls.Add(hc);
                 splitHistogramLeft.Panel1Collapsed = false;
             }
