@@ -64,9 +64,20 @@ namespace TORLAFEN.API.UI.Chart
         }
         private void chart_MouseUp(object sender, MouseEventArgs e)
         {
-            // Releases outside the horizontal working area are ignored, leaving any selection and
-            // drag state as they are.
-            if (e.X > chart.WorkingArea.Right || e.X < chart.WorkingArea.Left) return;
+            // A release outside the horizontal working area places nothing; a live order dragged
+            // there is rolled back to its pre-drag price, and the drag state is cleared.
+            if (e.X > chart.WorkingArea.Right || e.X < chart.WorkingArea.Left)
+            {
+                if (SelectedOrder != null && !StartDragingOrder.IsEmpty && e.Button == MouseButtons.Left)
+                {
+                    if (SelectedOrder.Order != null)
+                        SelectedOrder.RollbackModify();
+                    StartDragingOrder = new Point();
+                    SelectedOrder = null;
+                    chart.InvalidateAll();
+                }
+                return;
+            }
 
             if (TradingMode && IsTradingReady)
             {
