@@ -62,7 +62,7 @@ namespace TORLAFEN.API.UI.Chart
 			TracedOrder clone = new TracedOrder(Service);
 			clone.Order = this.Order;
 			// The clone keeps the same Order but gets a fresh, empty draft, so CopyTo must fill in
-			// type, quantity and prices.
+			// side, type, quantity and prices.
 			clone.OrderDraft = TORLAFENClient.Global.CreateDraft();
 			CopyTo(clone);
 			return clone;
@@ -71,6 +71,7 @@ namespace TORLAFEN.API.UI.Chart
 		public void CopyTo(TracedOrder dest)
 		{
 			dest.Expression.Text = this.Expression.Text;
+			dest.OrderDraft.Side = this.OrderDraft.Side;
 			dest.OrderDraft.Type = this.OrderDraft.Type;
 			dest.OrderDraft.Quantity = this.OrderDraft.Quantity;
 			dest.OrderDraft.Price = this.OrderDraft.Price;
