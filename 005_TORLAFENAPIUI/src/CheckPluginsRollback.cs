@@ -75,6 +75,7 @@ namespace TORLAFEN.API.UI
 								info => _createUpdateJob.CreatePluginRollbackJob(info.UpdateInfo, info.PluginInfo));
 							using (UpdateDialog dialog = _createUpdateDialog.Create(Maybe<UpdateJob>.None, Tools.AsList(rollbackJobs), new List<UpdateJob>()))
 							{
+								dialog.ShowDialog();
 								// The rollback counts as done only when the update dialog does not
 								// ask the application to exit; any other result falls through to
 								// disabling.
