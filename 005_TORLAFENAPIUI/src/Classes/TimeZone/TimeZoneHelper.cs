@@ -44,9 +44,9 @@ namespace TORLAFEN.API.UI.Classes.TimeZone
                 var maxDay = DateTime.DaysInMonth(year, systemTime.wMonth);
                 var lastDateInMonth = new DateTime(year, systemTime.wMonth, maxDay);
                 var deltaDayOfWeek = lastDateInMonth.DayOfWeek - systemTime.wDayOfWeek;
-                // When the last day is already the target weekday, the delta is 0 and the result
-                // becomes 7. That steps back a full week, to the second-to-last occurrence.
-                var dayDelta = ((int) deltaDayOfWeek > 0
+                // When the last day is already the target weekday, the delta is 0 and the last
+                // day itself is used.
+                var dayDelta = ((int) deltaDayOfWeek >= 0
                                 ? (int) deltaDayOfWeek
                                 : 7 + (int) deltaDayOfWeek);
                 day = maxDay - dayDelta;
@@ -92,7 +92,7 @@ namespace TORLAFEN.API.UI.Classes.TimeZone
                 // bias.
                 if (dateTime > start && dateTime < finish)
                     bias += startBias;
-                else if (dateTime > finish)
+                else if (dateTime > finish || dateTime < start)
                     bias += finishBias;
             }
             // The machine's UTC offset is removed and the zone bias in minutes is applied, since a
