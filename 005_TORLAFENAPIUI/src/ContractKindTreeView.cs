@@ -48,7 +48,7 @@ namespace TORLAFEN.API.UI {
 
 		private IEnumerable<ContractKind> GetSelectedContractKinds() {
 			foreach (var node in GetAllNodes(Nodes[0])) {
-				if (node.Nodes.Count == 0) {
+				if (node.Nodes.Count == 0 && node.Checked) {
 					yield return Enum<ContractKind>.Parse(node.Tag.ToString());
 				}
 			}
@@ -95,7 +95,7 @@ namespace TORLAFEN.API.UI {
 			// Raise the flag before the cascade, because each Checked change below re-enters this
 			// handler; without it the cascade would recurse and raise the event once per node.
 			_checkingNodes = true;
-			this.CheckNode(e.Node, !e.Node.Checked);
+			this.CheckNode(e.Node, e.Node.Checked);
 			_checkingNodes = false;
 			if (ContractKindSelectionChanged != null)
 				ContractKindSelectionChanged(this, EventArgs.Empty);
