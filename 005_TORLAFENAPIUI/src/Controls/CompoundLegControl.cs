@@ -12,7 +12,7 @@ namespace TORLAFEN.API.UI.Controls
 		private int         m_originalSign;
 		private int         m_originalQty;
 		public  CompoundLegControl HeadLeg;
-		private bool        m_isEnabled;
+		private bool        m_isEnabled = true;
 		public  EventHandler SideChanged;
 		public  EventHandler QtyChanged;
 
