@@ -186,6 +186,10 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
             get { return _fixedWings; }
             set
             {
+                if (value)
+                {
+                    ShowDOM = false;
+                }
                 _fixedWings = value;
                 pnBuyBracketOpenerInner.Visible = 
                     pnSellBracketOpenerInner.Visible = 
