@@ -185,6 +185,7 @@ namespace TORLAFEN.API.UI.Controls
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && components != null) { components.Dispose(); }
+			if (disposing && TORLAFENClient.Global != null) { TORLAFENClient.Global.OnBarsReceived -= GlobalOnBarsReceived; }
 			base.Dispose(disposing);
 		}
 
