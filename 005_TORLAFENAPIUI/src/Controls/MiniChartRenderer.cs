@@ -106,18 +106,29 @@ namespace TORLAFEN.API.UI.Controls
         {
             // The Y range is padded 10% above the maximum and 10% below the minimum, e.g. values
             // 100..200 map to 90..220.
-            var max = _maxY * 1.1f;
-            var min = _minY * 0.9f;
+            float min, max;
+            GetPaddedRangeY(out min, out max);
             return chartBounds.Bottom - (int)Math.Round((y - min) * chartBounds.Height / (max - min));
         }
 
         private float TransformBackY(Rectangle chartBounds, float y)
         {
-            var max = _maxY * 1.1f;
-            var min = _minY * 0.9f;
+            float min, max;
+            GetPaddedRangeY(out min, out max);
             // This is the inverse of TransformY and must use the same padding, or the grid labels
             // will not match the plotted line.
             return min + (chartBounds.Bottom - y) / (chartBounds.Height / (max - min));
+        }
+
+        private void GetPaddedRangeY(out float min, out float max)
+        {
+            max = _maxY + Math.Abs(_maxY) * 0.1f;
+            min = _minY - Math.Abs(_minY) * 0.1f;
+            if (max - min <= 0)
+            {
+                max += 1;
+                min -= 1;
+            }
         }
 
         public void SetData(PointF[] data)
