@@ -57,12 +57,14 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 		}
 
 		/// <summary>
-		/// An item whose group exists is removed from the group list only, not from the base list.
+		/// An item whose group exists is removed from the group list and from the base list.
 		/// </summary>
 		public override bool Remove(ChainItem item)
 		{
 			List<ChainItem> list;
-			return _groups.TryGetValue(item.GroupName, out list) ? list.Remove(item) : base.Remove(item);
+			if (_groups.TryGetValue(item.GroupName, out list))
+				list.Remove(item);
+			return base.Remove(item);
 		}
 
 		public override void Clear()
