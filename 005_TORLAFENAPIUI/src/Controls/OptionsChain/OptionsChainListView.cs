@@ -324,11 +324,12 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
                     contract = GetFirstOption(_selectedOptionIndex, false, false, SelectedOptionContract.Put, out newInd);
                 }
                 // Left from a put goes to the call in the same row, or else to the nearest call
-                // above. Right from a call works the same way toward puts.
+                // above (below when there is none above). Right from a call works the same way
+                // toward puts.
                 if (e.KeyCode == Keys.Left && SelectedOptionContract.Put)
                 {
-                    contract = GetFirstOption(_selectedOptionIndex, true, true, false, out newInd)
-                        ?? GetFirstOption(_selectedOptionIndex, false, false, false, out newInd);
+                    contract = GetFirstOption(_selectedOptionIndex, false, true, false, out newInd)
+                        ?? GetFirstOption(_selectedOptionIndex, true, false, false, out newInd);
                 }
                 if (e.KeyCode == Keys.Right && !SelectedOptionContract.Put)
                 {
