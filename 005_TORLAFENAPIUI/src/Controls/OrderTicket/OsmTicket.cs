@@ -167,8 +167,8 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 		{
 			this.rbBuy.Checked = draft.Side == Data.OrderSide.Buy;
 			this.rbSell.Checked = draft.Side == Data.OrderSide.Sell;
-			// rbBuy stays enabled only when the draft sets exactly one side.
-			this.rbBuy.Enabled = this.rbBuy.Checked ^ this.rbSell.Checked;
+			// Both sides stay enabled so the trader can choose either side for the new order.
+			this.rbBuy.Enabled = this.rbSell.Enabled = true;
 			this.qtyCombo.Value = draft.Quantity;
 			this.contractCombo.SelectedValue = draft.Contract;
 			this.contractCombo.Enabled = true;
