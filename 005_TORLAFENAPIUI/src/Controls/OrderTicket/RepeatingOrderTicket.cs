@@ -54,9 +54,9 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
             // Detached while setting the price so this write does not feed back into Factor
             // through pedTarget_TextChanged.
             pedTarget.TextChanged -= new EventHandler(pedTarget_TextChanged);
-            // The target is always placed above the limit, even for a sell, whose maximum is the
-            // limit itself.
-            pedTarget.Price = PedLimit.Price + Factor * TickSize;
+            // The target is placed above the limit for a buy and below it for a sell, whose
+            // maximum is the limit itself.
+            pedTarget.Price = IsBuy ? PedLimit.Price + Factor * TickSize : PedLimit.Price - Factor * TickSize;
             pedTarget.TextChanged += new EventHandler(pedTarget_TextChanged);
         }
 
@@ -95,9 +95,10 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 
         void pedTarget_TextChanged(object sender, EventArgs e)
         {
-            // Truncates toward zero: a 0.6 tick gap gives 0. Division by a zero TickSize yields
+            // Truncates toward zero: a 0.6 tick gap gives 0. Rounding to 6 decimals first makes a
+            // quotient such as 2.9999999999999996 count as 3. Division by a zero TickSize yields
             // Infinity or NaN before the cast.
-            Factor = (int)(Math.Abs(PedLimit.Price - pedTarget.Price) / TickSize);
+            Factor = (int)Math.Round(Math.Abs(PedLimit.Price - pedTarget.Price) / TickSize, 6);
         }
         #region Component Designer generated code
 
