@@ -401,6 +401,7 @@ namespace TORLAFEN.API.UI.Controls
             if (contract.IsEquityAsset == false)
             {
                 priceIntern = new TORLAFEN.API.PriceIntern(contract, value, priceIntern.MinValue, priceIntern.MaxValue);
+                _trackedEquitySymbol = null;
                 textBox.Text = priceIntern.ToString();
             }
             else
