@@ -195,7 +195,11 @@ namespace TORLAFEN.API.UI.Controls
         {
             base.OnTextChanged(e);
            // Reformats the typed text into its canonical form. ApplyValue writes Text only when it
-           // differs, which ends the recursion.
+           // differs, which ends the recursion. Text with a decimal point but no K/M suffix yet is
+           // still being typed and is left as is.
+           var upperText = Text.ToUpper();
+           if (Text.Contains(".") && !upperText.EndsWith("K") && !upperText.EndsWith("M"))
+               return;
            ApplyValue(Value);
         }
             
