@@ -50,9 +50,9 @@ namespace TORLAFEN.API.UI.Controls
 
         protected override void OnSelectedIndexChanged(System.EventArgs e)
         {
-            // Choosing the splitter or "Smart" resets the selection to "Smart". Only a Route
+            // Choosing the splitter resets the selection to "Smart". Only a Route or "Smart"
             // raises the base event.
-            if (!(SelectedItem is Route))  
+            if (!(SelectedItem is Route) && !_smart.Equals(SelectedItem))  
                 SelectedItem = _smart; 
             else 
                 base.OnSelectedIndexChanged(e);
