@@ -418,6 +418,8 @@ namespace TORLAFEN.API.UI.Controls
 		{
 			if (disposing)
 			{
+				if (!DesignMode)
+					TORLAFENClient.Global.OnLoginComplete -= LoginComplete;
 				if (components != null)
 				{
 					components.Dispose();
