@@ -627,6 +627,7 @@ namespace TORLAFEN.API.UI.Controls
 		void DateSelected()
 		{
 			// Only the date changes; the time of day is kept.
+			if (_PopupListBox.Value.SelectedItem == null) return;
 			Value = ((DateTime)_PopupListBox.Value.SelectedItem).Date + Value.TimeOfDay;
 			_Popup.Value.Hide();
 		}
@@ -634,7 +635,8 @@ namespace TORLAFEN.API.UI.Controls
 		void FillDays(ListBox lb)
 		{
 			int d = 0;
-			// Stops at seven entries, and entries already in the list count toward them.
+			lb.Items.Clear();
+			// Stops at seven entries.
 			while (lb.Items.Count < 7)
 			{
 				var dt = DateTime.Now.AddDays(d);
