@@ -100,6 +100,7 @@ namespace TORLAFEN.API.UI.Controls
             if (extData != null)
             {
                 rbTrailingPercent.Checked = extData.IsPercentAmount;
+                rbTrailingPoints.Checked = !rbTrailingPercent.Checked;
                 pedDelta.Price = extData.Amount;
                 cbTrigger.SelectedValue = extData.TriggerType;
             }
@@ -110,8 +111,8 @@ namespace TORLAFEN.API.UI.Controls
             draft.IsEqTrailingAmountInPercent = rbTrailingPercent.Checked;
             draft.EqTrailingAmount = pedDelta.Price;
             draft.EqTrailingTriggerType = cbTrigger.SelectedValue;
-            // Set for every order type.
-            draft.IsEquityTrailing = true;
+            // Set only for SCO and SSCO orders.
+            draft.IsEquityTrailing = draft.Type == Data.OrderType.SCO || draft.Type == Data.OrderType.SSCO;
         }
 
         public void FillEditor(OrderDraftSerializable draft)
