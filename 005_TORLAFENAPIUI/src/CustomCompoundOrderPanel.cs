@@ -749,7 +749,7 @@ namespace TORLAFEN.API.UI
 		private void actionList_Update(object sender, EventArgs e)
 		{
 			actNewOrder.Enabled = TORLAFENClient.Global.CompleteConnected;
-			actModify.Enabled = false;
+			actModify.Enabled = TORLAFENClient.Global.CompleteConnected && IsInModify && !_originalOrder.IsFinalState && !_originalOrder.ReadOnly && IsValid;
             templateCombo.Enabled = TORLAFENClient.Global.CompleteConnected;
 			actDeleteTemplate.Enabled = Global.GlobalConfig.CompoundEquityTemplates.List.Count > 0;
 
