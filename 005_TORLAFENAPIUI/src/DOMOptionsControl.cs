@@ -266,7 +266,7 @@ namespace TORLAFEN.API.UI {
 			}
 
 			// The order times are applied here and again in OnLoad.
-			options.XxxReleaseTimeEnabled = chbXxxReleaseTime.Checked;
+			chbXxxReleaseTime.Checked = options.XxxReleaseTimeEnabled;
 			dtpXxxReleaseTime.Value = options.XxxReleaseRelatedTime;
 			tpXxxCancelTime.RelatedValue = options.XxxCancelRelatedTime;
 
