@@ -74,11 +74,19 @@ namespace TORLAFEN.API.UI.DailyLossLimit
             Value = Start;
             // Number of values in the range, e.g. Start 0, End 100, Step 30 gives 3 + 1 = 4 values
             // (0, 30, 60, 90).
+            if (Step == 0)
+                return 1;
             return (int)Math.Truncate((End - Start) / Step) + 1;
         }
 
         public bool DoStep()
         {
+            if (Step == 0)
+            {
+                // A zero step gives a single value, so the parameter wraps on every step.
+                Value = Start;
+                return true;
+            }
             Value += Step;
             // The value is past End once it lies on the same side of both Start and End; a value
             // exactly on End has sign 0 and is still in range.
