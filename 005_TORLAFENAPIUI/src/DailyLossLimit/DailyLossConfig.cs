@@ -348,8 +348,8 @@ namespace TORLAFEN.API.UI.DailyLossLimit
 
         /// <summary>
         /// The balance is treated as valid only when every open position has a current price, and
-        /// the position settle PnL values add up exactly to the account's SettlePnL. This is an
-        /// exact floating-point equality, so even rounding differences make it return false.
+        /// the position settle PnL values add up to the account's SettlePnL. The sums are compared
+        /// as formatted money values, so floating-point rounding differences are ignored.
         /// </summary>
         internal bool IsBalanceValid()
         {
@@ -363,7 +363,7 @@ namespace TORLAFEN.API.UI.DailyLossLimit
                     return false;
                 calculatedPnl += position.SettlePnL;
             }
-            return calculatedPnl == total.SettlePnL;
+            return total.MoneyToString(calculatedPnl) == total.MoneyToString(total.SettlePnL);
         }
 
         #endregion Tools
