@@ -226,7 +226,7 @@ namespace TORLAFEN.API.UI.DailyLossLimit
             _dailyLossConfig.DateInterval.Start = cbDateFrom.Value;
             // The end date is widened to the last tick of the picked day, so that whole day is
             // covered. A picker value at 00:00 becomes 23:59:59.9999999 of the same day.
-            _dailyLossConfig.DateInterval.End = cbDateTo.Value.AddDays(1).AddTicks(-1);
+            _dailyLossConfig.DateInterval.End = cbDateTo.Value.Date.AddDays(1).AddTicks(-1);
             _dailyLossConfig.TimeInterval.Start = cbTimeFrom.Value;
             _dailyLossConfig.TimeInterval.End = cbTimeTo.Value;
             _dailyLossConfig.Rules.Clear();
