@@ -176,6 +176,8 @@ namespace TORLAFEN.API.UI.DailyLossLimit
             DailyLossRule rule = MemberwiseClone() as DailyLossRule;
             rule.Condition = Condition.Clone();
             rule.Alert = Alert.Clone() as DailyLossAlert;
+            rule._messageAccumulator = new StringBuilder();
+            rule.emailTimer = null;
             return rule;
         }
 
