@@ -129,10 +129,18 @@ namespace TORLAFEN.API.UI
             if (!IsMonitoringNow(conf))
                 return;
 
-            // With no position for this contract, liquidation-only mode does not block the order.
+            // With no position for this contract, every order opens a position, so liquidation-only
+            // mode blocks it.
             Position position = orderDraft.Account.AvgPositions[orderDraft.Contract];
             if (position == null)
+            {
+                if (conf.AccountInfo.IsLiqOnlyLevel)
+                {
+                    e.Reject = true;
+                    e.Reason = "Daily loss limit condition for liquidation only mode reached";
+                }
                 return;
+            }
 
             // An order counts as reducing only when its side is opposite to the net position; a
             // flat position (volume 0) makes every order non-reducing.
@@ -148,10 +156,9 @@ namespace TORLAFEN.API.UI
 
         private void AutoLiquidate(DailyLossConfig conf, Account account)
         {
-            // Every unfilled order known to the client is cancelled, not only those of the given
-            // account.
+            // Every unfilled order of the given account is cancelled.
             foreach (Order order in _torlafenClient.Orders)
-                if (!order.IsFilled)
+                if (!order.IsFilled && order.Account == account)
                     _torlafenClient.CancelOrder(order);
             foreach (IPositionWrapper position in GetPositions(account))
                 Hub.Instance.ExitPosition(position, false);
