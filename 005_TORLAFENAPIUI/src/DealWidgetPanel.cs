@@ -206,13 +206,18 @@ namespace TORLAFEN.API.UI
 					ThreadPool.QueueUserWorkItem(_ => {
 						var p = (DealWidgetPanel)_;
 						for (int i = 0; i < 12; i++) {
-							p.Invoke(new MethodInvoker(() => {
-								// The panel may be closed during the flash, so the widget is
-								// checked before each toggle.
-								if (!widget.IsDisposed) {
-									widget.IsHightlighted = !widget.IsHightlighted;
-								}
-							}));
+							try {
+								p.Invoke(new MethodInvoker(() => {
+									// The panel may be closed during the flash, so the widget is
+									// checked before each toggle.
+									if (!widget.IsDisposed) {
+										widget.IsHightlighted = !widget.IsHightlighted;
+									}
+								}));
+							} catch (InvalidOperationException) {
+								// The panel was closed or lost its handle; the flash ends here.
+								return;
+							}
 							Thread.Sleep(125);
 						}
 					}, panel);
