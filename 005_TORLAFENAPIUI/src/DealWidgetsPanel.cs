@@ -227,6 +227,8 @@ namespace TORLAFEN.API.UI
         {
             // Removes the panel item count plus one, to account for the leading separator added on
             // merge; this must stay in step with MergeContextMenu.
+            if (ContextMenu == null || ContextMenu.Items.Count == 0)
+                return;
             for (int i = 0; i <= ContextMenu.Items.Count; i++)
                 cm.Items.RemoveAt(cm.Items.Count - 1);
         }
