@@ -231,7 +231,7 @@ namespace TORLAFEN.API.UI.Dialogs
             // 
             // ConfirmAndNotifyDialog
             // 
-            this.AcceptButton = this.btnCancel;
+            this.AcceptButton = this.btnOK;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = AutoScaleMode.Font;
             this.CancelButton = this.btnCancel;
