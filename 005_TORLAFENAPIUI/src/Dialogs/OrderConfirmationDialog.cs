@@ -45,7 +45,7 @@ namespace TORLAFEN.API.UI.Dialogs
             {
                 // A first draft commented "Compound" forces a spread title, whatever type was
                 // passed.
-                if(orderDrafts[0].Comments == "Compound"){
+                if(orderDrafts != null && orderDrafts.Length > 0 && orderDrafts[0] != null && orderDrafts[0].Comments == "Compound"){
                     type = "spread";
                 }
                 // With no type the title is the plain "Confirm order"; otherwise the localized
@@ -76,7 +76,7 @@ namespace TORLAFEN.API.UI.Dialogs
             this.StoreParameters = false;
             this.EnsureTopMost = true;
 
-            if (orders == null) return;
+            if (orders == null || orders.Length == 0) return;
 
             // ReSharper disable HeuristicUnreachableCode
             this.lAccount.Text = orders[0].AllocationBlock != null ?
