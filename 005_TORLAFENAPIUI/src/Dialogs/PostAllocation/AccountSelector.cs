@@ -99,10 +99,8 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
                 if (rbExtAccount.Checked)
                 {
                     // Spec is always required, plus either a clearing house or a firm ID. This
-                    // checks whichever is filled, not which radio is checked, so Fill may still
-                    // use an empty firm ID when Firm is chosen and only a clearing house was
-                    // picked.
-                    if (string.IsNullOrEmpty(edSpec.Text.Trim()) || clearingHouseCombo.SelectedValue == null && string.IsNullOrEmpty(edFirmID.Text.Trim()))
+                    // checks the field that matches the checked radio, which is the one Fill uses.
+                    if (string.IsNullOrEmpty(edSpec.Text.Trim()) || (rbFirm.Checked ? string.IsNullOrEmpty(edFirmID.Text.Trim()) : clearingHouseCombo.SelectedValue == null))
                     {
                         MessageDialog.AlertLocalized(FindForm(), "Please fill out account");
                         edSpec.Focus();
