@@ -309,7 +309,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
 		{			
 			foreach( Instruction instruction in new List<Instruction>( lvAllocations.SelectedObjects ) )
 			{
-				PostAllocationBlock alloc = _order.PostAllocationInstructions[CurrentFill.Contract];
+				PostAllocationBlock alloc = _order.PostAllocationInstructions[instruction.Contract];
 				if(alloc!=null)
 				{
 					// A line whose account already appears in the stored allocation block cannot
