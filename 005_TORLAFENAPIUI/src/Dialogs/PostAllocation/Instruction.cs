@@ -224,7 +224,7 @@ namespace TORLAFEN.API.UI.Dialogs.PostAllocation
                                                                                                                // A positive quantity takes the current fill's price
                                                                                                                // only if no price is set yet. A zero or negative
                                                                                                                // quantity clears the price.
-                                                                                                               if (CurrentFill != null && instruction.Price == 0)
+                                                                                                               if (CurrentFill != null && CurrentFill() != null && instruction.Price == 0)
                                                                                                                  instruction.Price = CurrentFill().Price;
                                                                                                              }
                                                                                                              else
