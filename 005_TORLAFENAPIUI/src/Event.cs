@@ -229,8 +229,8 @@ namespace TORLAFEN.API.UI
 			{
 				var o = (EventClientAlert)obj;
 				// The user and type checks repeat what the base comparison already requires; the
-				// message does not take part in equality though it is part of the hash.
-				return o._user.ID == _user.ID && o.GetType() == GetType();
+				// message takes part in equality, as it does in the hash.
+				return o._user.ID == _user.ID && o.GetType() == GetType() && _message.Equals(o._message);
 			}
 
 			return false;
