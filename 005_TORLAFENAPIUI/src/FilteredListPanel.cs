@@ -253,6 +253,8 @@ namespace TORLAFEN.API.UI {
                 // it is handed to the view manager.
                 tmpPanel.ListView.ResetView();
                 ViewManager.Manager.AddNewView(tmpPanel);
+                // Save newly created filter to filterdescriptionlist
+                FilterConfig.Instance.GetFilters<T>().Add(FDescription);
                 return tmpPanel;
             } else
                 return null;
