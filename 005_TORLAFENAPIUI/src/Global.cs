@@ -569,15 +569,15 @@ namespace TORLAFEN.API.UI
             writer.WriteStartElement("FavoriteSymbols");
             foreach (string symbol in _favoriteSymbols)
             {
-                // Written raw, so the symbol is not escaped; ReadXml expects exactly this
+                // Written raw with the symbol escaped; ReadXml expects exactly this
                 // Item/symbol shape.
-                writer.WriteRaw(string.Format("<Item symbol=\"{0}\"/>", symbol));
+                writer.WriteRaw(string.Format("<Item symbol=\"{0}\"/>", System.Security.SecurityElement.Escape(symbol)));
             }
             writer.WriteEndElement();
             writer.WriteStartElement("FavoriteQuantities");
             foreach (var pair in _defaultQuantities)
             {
-                writer.WriteRaw(string.Format("<Item symbol=\"{0}\" qty=\"{1}\"/>", pair.Key, pair.Value));
+                writer.WriteRaw(string.Format("<Item symbol=\"{0}\" qty=\"{1}\"/>", System.Security.SecurityElement.Escape(pair.Key), pair.Value));
             }
             writer.WriteEndElement();
         }
