@@ -100,6 +100,14 @@ namespace TORLAFEN.API.UI
         
         private void LoadSchedules()
         {
+            if (m_list != null)
+            {
+                foreach (MailNotification old in m_list)
+                {
+                    old.Deactivate();
+                    old.MailStatusChanged -= new EventHandler(notification_MailSent);
+                }
+            }
             m_list = MailNotificationScheduleStorage.Load();
             foreach (MailNotification notification in m_list)
             {
