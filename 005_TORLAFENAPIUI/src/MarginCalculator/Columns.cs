@@ -36,7 +36,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
 			// An item with no product or a zero quantity cannot be checked.
 			if(contract == null || item.Qty == 0)
 			{
-				if(item.Tag != null)
+				if(item.Tag == null)
 				{
 					item.Tag = item.Enabled;
 					item.Enabled = false;
