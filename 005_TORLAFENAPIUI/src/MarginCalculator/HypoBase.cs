@@ -122,14 +122,16 @@ namespace TORLAFEN.API.UI.MarginCalculator
 
         public virtual int CompareTo(HypoBase other)
         {
-            if (other == null || this is HypoNewItem) // if other is null or we are a NewItem, we are always less than
+            if (ReferenceEquals(this, other))
+                return 0;
+            if (other == null || (this is HypoNewItem && !(other is HypoNewItem))) // if other is null or we are a NewItem, we are always less than
                 return -1;
-            if (other is HypoNewItem) // if other is a NewItem, then we are always greater
+            if (other is HypoNewItem && !(this is HypoNewItem)) // if other is a NewItem, then we are always greater
                 return 1;
             // Rows without a resolved contract sort before resolved ones.
-            if (Contract == null) // this row has no Contract.  It is always less than another item
+            if (Contract == null && other.Contract != null) // this row has no Contract.  It is always less than a resolved item
                 return -1;
-            if (other.Contract == null) // other row has no Contract, it is less than us
+            if (other.Contract == null && Contract != null) // other row has no Contract, it is less than us
                 return 1;
 
             // compare in reverse, because we want the most recent entries to be first
