@@ -17,6 +17,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
 	{
 		private readonly Size _MinimumSize;
 		private readonly Size _DoubleMinimumSize;
+		private bool _widthDoubled;
 
 		[XmlSerializable]
 		public PortfolioDescription Current = new PortfolioDescription();
@@ -114,9 +115,13 @@ namespace TORLAFEN.API.UI.MarginCalculator
             {
                 int width = dockContainer.Width;
                 DockContainer.PropagateMinSize(this);
-                // The window is doubled when the compare view opens and halved when it closes, so
-                // each call assumes the opposite state came before it.
-                dockContainer.Width = mcpPortfolio.Visible ? width * 2 : width / 2;
+                // The window is doubled when the compare view opens and halved when it closes, only
+                // when the shown state differs from the last one applied.
+                if (mcpPortfolio.Visible != _widthDoubled)
+                {
+                    dockContainer.Width = mcpPortfolio.Visible ? width * 2 : width / 2;
+                    _widthDoubled = mcpPortfolio.Visible;
+                }
             }
         }
 
