@@ -123,7 +123,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
 			}
 
 			// The row no longer matches the list at its index, so no editor is opened on it.
-			if (this.List[ListItem.Index] != ListItem.Tag)
+			if (this.RenderList[ListItem.Index] != ListItem.Tag)
 			{
 				ShowEditor = false;
 				return;
@@ -181,13 +181,14 @@ namespace TORLAFEN.API.UI.MarginCalculator
 			// The subscription holds the list weakly, so an item cannot keep a discarded list
 			// alive.
 			WeakPropertyChangedHandler<HypoBase>.Create(item, OnItemChanged);
-			// Adding a real item drops every placeholder row; scanning backwards keeps RemoveAt
-			// from shifting the unvisited indices.
+			// Adding a real item drops every placeholder row and puts one back at the end; scanning
+			// backwards keeps RemoveAt from shifting the unvisited indices.
 			for (int i = Count - 1; i >= 0; --i)
 			{
 				if (this[i] is HypoNewItem)
 					RemoveAt(i);
 			}
+			AddHypoNewItem();
 		}
 
 		private void AddHypoNewItem()
