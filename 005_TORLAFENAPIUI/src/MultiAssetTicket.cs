@@ -218,7 +218,7 @@ namespace TORLAFEN.API.UI
         protected void SetBidAsk(IOCOTicket ticket, int leg, bool isBid)
         {
             Contract contract = ticket.ContractCombo(leg).SelectedValue;
-            ticket.SideCombo(leg).SelectedValue = APITools.GetSide(contract, ! isBid);
+            ticket.SideCombo(leg).SelectedValue = APITools.GetSide(contract, isBid);
             if (ticket.OrderTypeCombo(leg).SelectedValue == OrderType.At) ticket.OrderTypeCombo(leg).SelectedValue = OrderType.Limit;
             if (contract != null && contract.CurrentPrice != null)
                 ticket.PedLimit(leg).Price = ticket.PedAux(leg).Price = isBid ? contract.CurrentPrice.BidPrice : contract.CurrentPrice.AskPrice;
