@@ -372,6 +372,8 @@ namespace TORLAFEN.API.UI
         public void Unsubscribe()
         {
             ImmediateSubscriber.Unsubscribe(this);
+            m_timer.Stop();
+            m_timeoutActivated = false;
         }
 
         public void FireForType(NotificationType notifType)
