@@ -960,6 +960,8 @@ namespace TORLAFEN.API.UI
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && !DesignMode)
+				TORLAFENClient.Global.OnLoginComplete -= LoginComplete;
 			if (disposing && components != null)
 			{
 				components.Dispose();
