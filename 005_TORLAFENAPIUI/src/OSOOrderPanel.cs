@@ -928,6 +928,8 @@ namespace TORLAFEN.API.UI
         }
         protected override void Dispose(bool disposing)
         {
+            if (disposing && !this.DesignMode)
+                TORLAFEN.API.TORLAFENClient.Global.OnLoginComplete -= LoginComplete;
             if (disposing && (components != null))
             {
                 components.Dispose();
