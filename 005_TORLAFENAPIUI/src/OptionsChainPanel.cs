@@ -401,11 +401,12 @@ namespace TORLAFEN.API.UI
             {
                 list.Add(ParentContract);
             }
-            foreach (Contract contract in m_subscribed)
+            foreach (Contract contract in m_subscribed.ToArray())
             {
                 if (!list.Contains(contract))
                 {
                     TORLAFENClient.Global.Unsubscribe(contract);
+                    m_subscribed.Remove(contract);
                 }
             }
             foreach (Contract contract2 in list)
