@@ -351,24 +351,36 @@ namespace TORLAFEN.API.UI
     // Resolve all contracts in the serializable (mostly used to resolve contracts in CustomCompound order).
     public Maybe<Hub.ResolveContractTask> ResolveContracts(bool orNearest, TORLAFEN.Utils.Action<OrderDraftSerializable, Hub.ResolveContractTask> callback)
     {
-      // The method returns on the first unresolved symbol, so only one resolve request is started
-      // per call. The callback fires only once every leg and the main symbol resolve. It returns
-      // None when nothing needs resolving, and the callback then never fires.
+      // A resolve request is started for every unresolved symbol, and the first request is
+      // returned and handed to the callback. The callback fires only once every leg and the main
+      // symbol resolve. It returns None when nothing needs resolving, and the callback then never
+      // fires.
+      Maybe<Hub.ResolveContractTask> first = Maybe<Hub.ResolveContractTask>.None;
+      bool started = false;
+      bool fired = false;
       foreach (var symbols in SymbolsToResolve)
       {
         string symbol = symbols[0];
         // The base symbol is passed only when orNearest is set, which allows substitution by the
         // nearest contract.
         string baseContract = orNearest ? symbols[1] : null;
-        return Hub.Instance.ResolveContract(symbol, baseContract,
+        Maybe<Hub.ResolveContractTask> request = Hub.Instance.ResolveContract(symbol, baseContract,
           (contract, task) => 
             {
-              if (AreCustomCompoundLegsResolved && (string.IsNullOrEmpty(Symbol) || ResolvedContract != null))
-                callback(this, task);
+              if (!fired && AreCustomCompoundLegsResolved && (string.IsNullOrEmpty(Symbol) || ResolvedContract != null))
+              {
+                fired = true;
+                callback(this, first.HasValue ? first.Value : task);
+              }
             });
+        if (!started)
+        {
+          first = request;
+          started = true;
+        }
       }
 
-      return Maybe<Hub.ResolveContractTask>.None;
+      return first;
     }
 
     // Set today's related time (from MinTime to MaxTime) into draft Start and End.
