@@ -317,7 +317,7 @@ namespace TORLAFEN.API.UI.Panels.AccountSummary
 
 		public virtual void SetFont(Font newFont)
 		{
-			ListFont = Singleton<FontConverter>.Instance.ConvertToString(newFont);
+			ListFont = Singleton<InvariantFontConverter>.Instance.ConvertToInvariantString(newFont);
 			SetupFont(newFont);
 		}
 
