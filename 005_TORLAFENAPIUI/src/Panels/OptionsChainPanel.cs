@@ -520,7 +520,7 @@ namespace TORLAFEN.API.UI.Panels
                                 // Carries the selection over to the rebuilt row with the same
                                 // strike.
                                 if (selected != null && item1.Strike == selected.Strike)
-                                    selected = item1;
+                                    lvChain.SelectedObject = item1;
                                 prev = item1;
                             }
                         }
