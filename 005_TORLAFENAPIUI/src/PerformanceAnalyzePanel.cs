@@ -186,11 +186,13 @@ namespace TORLAFEN.API.UI
             // account.
             if (cbAccount.SelectedValue == null && Hub.Instance.SelectedAccount.Value != null)
             {
-                cbAccount.SelectedValue = Hub.Instance.SelectedAccount.Value.AccountOrBlocks
-                    .FirstOrNull(x => IsFutureAccount(x.Account.Type)).Account
+                var futureEntry = Hub.Instance.SelectedAccount.Value.AccountOrBlocks
+                    .FirstOrNull(x => x.Account != null && IsFutureAccount(x.Account.Type));
+                var blockEntry = Hub.Instance.SelectedAccount.Value.AccountOrBlocks.FirstOrNull(x => x.AllocationBlock != null);
+                cbAccount.SelectedValue = (futureEntry != null ? futureEntry.Account : null)
                     ??
-                    Hub.Instance.SelectedAccount.Value.AccountOrBlocks.FirstOrNull(x => x.AllocationBlock != null).AllocationBlock.Items.First.
-                        Account
+                    (blockEntry != null ? blockEntry.AllocationBlock.Items.First.
+                        Account : null)
                     ??
                     Hub.Instance.SelectedAccount.Value.Any.Account;
             }
