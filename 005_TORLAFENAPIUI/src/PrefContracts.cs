@@ -359,7 +359,7 @@ namespace TORLAFEN.API.UI
             finally { 
                 // Runs even after an exception above. An account entitled only to FX that ends
                 // with no preferences gets one per forex contract.
-                if (Count == 0 && AssetClassConditions.EntitledAssetClasses == AssetClass.FX)
+                if (Count == 0 && TORLAFENClient.Global != null && AssetClassConditions.EntitledAssetClasses == AssetClass.FX)
                 {
                     foreach (BaseContract contract in TORLAFENClient.Global.BaseContracts)
                     {
