@@ -311,6 +311,13 @@ namespace TORLAFEN.API.UI
 
             if (!DesignMode)
             {
+                for (int i = 0; i < ListView.List.Count; ++i)
+                {
+                    ContractOrHeader coh = ListView.List[i];
+                    if (coh != null && coh.IsContract && coh.contract != null)
+                        TORLAFENClient.Global.Subscribe(coh.contract, false);
+                }
+
                 TORLAFENClient.Global.OnLoginComplete += OnLoginComplete;
                 if (TORLAFENClient.Global.CompleteConnected)
                 {
@@ -329,7 +336,7 @@ namespace TORLAFEN.API.UI
 
         /// <summary>
         /// Every contract subscription is released while the panel is hidden, and OnShow subscribes
-        /// again through FillContracts.
+        /// the kept rows again before FillContracts refills them.
         /// </summary>
         protected internal override void OnHide()
         {
