@@ -113,7 +113,7 @@ namespace TORLAFEN.API.UI
                         var miReport = new ToolStripMenuItem { Text = TORLAFEN.UI.Resources.LocalizeIf(title) };
                         miReport.Click += miReport_Click;
                         // Items stay disabled until the client is fully connected.
-                        miReport.Enabled = TORLAFENClient.Global.CompleteConnected;
+                        miReport.Enabled = TORLAFENClient.Global != null && TORLAFENClient.Global.CompleteConnected;
                         miReport.Tag = report;
                         reportGroup.DropDownItems.Add(miReport);
                     }
