@@ -23,8 +23,14 @@ namespace TORLAFEN.API.UI
                 gates.Add(gate);
                 _launchThread.Launch(() =>
                                          {
-                                             action();
-                                             gate.Set();
+                                             try
+                                             {
+                                                 action();
+                                             }
+                                             finally
+                                             {
+                                                 gate.Set();
+                                             }
                                          });
             }
 
