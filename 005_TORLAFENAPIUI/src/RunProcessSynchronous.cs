@@ -9,7 +9,7 @@ namespace TORLAFEN.API.UI
         {
             int exitCode = int.MinValue;
             var gate = new ManualResetEvent(false);
-            Process proc = Process.Start(processStartInfo);
+            Process proc = new Process { StartInfo = processStartInfo };
             proc.EnableRaisingEvents = true;
             proc.Exited += (procSender, _) =>
                 {
@@ -17,6 +17,7 @@ namespace TORLAFEN.API.UI
                     gate.Set();
                 };
             
+            proc.Start();
             gate.WaitOne();
 
 
