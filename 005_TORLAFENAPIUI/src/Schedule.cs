@@ -333,11 +333,11 @@ namespace TORLAFEN.API.UI
                     currentWeekNum++;
                     dest = i;
                     if (currentWeekNum == MonthConcreteWeekNumber)
-                        return dest;
+                        return dest < startTime ? DateTime.MinValue : dest;
                 }
             }
 
-            return _monthConcreteWeekNumber == 0 ? dest : DateTime.MinValue;
+            return _monthConcreteWeekNumber == 0 && dest >= startTime ? dest : DateTime.MinValue;
         }
 
         private DateTime GetRealStartTime(DateTime scheduleStartTime, DateTime now)
