@@ -118,9 +118,9 @@ namespace TORLAFEN.API.UI
 
             e.Handled = true;
             bool justType = sender == _SearchControl;
-            // In the external box a typed space is not added to the text; Space means find next
-            // there, and KeyUp does that.
-            if (justType && e.KeyChar == ' ')
+            // A typed space is never added to the text; Space means find next, and KeyUp does
+            // that.
+            if (e.KeyChar == ' ')
                 return;
 
             m_sSearch += e.KeyChar.ToString();
@@ -233,9 +233,9 @@ namespace TORLAFEN.API.UI
         /// <returns>index</returns>
         protected virtual int SearchText(int CurrentIndex, string Text)
         {
-            // Scanning starts two rows past the index passed to IncreamentalSearch, since both add
-            // one; -1 gives row 1, not row 0.
-            for (int i = CurrentIndex + 1; i >= 0 && i < ItemsCount; i++)
+            // Scanning starts at the given index, one row past the index passed to
+            // IncreamentalSearch; -1 gives row 0.
+            for (int i = CurrentIndex; i >= 0 && i < ItemsCount; i++)
             {
                 var item = this.ListView.Items[i];
                 // Case-insensitive substring match anywhere in the row text, not only at its
