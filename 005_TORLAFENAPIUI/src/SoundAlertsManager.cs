@@ -187,14 +187,18 @@ namespace TORLAFEN.API.UI
 
                 this.cmbLevel.Enabled = this.cmbEmail.Enabled = true;
                 chbLoopSound.Enabled = IsSoundLoopingEnabled;
+                this.chbLoopSound.CheckedChanged -= new System.EventHandler(this.chbLoopSound_CheckedChanged);
                 chbLoopSound.Checked = first.LoopSound;
+                this.chbLoopSound.CheckedChanged += new System.EventHandler(this.chbLoopSound_CheckedChanged);
 
 				this.cmbEmail.TextChanged -= new System.EventHandler(this.cmbEmail_TextChanged);
                 this.cmbEmail.Text = first.EmailGroup;
 				this.cmbEmail.TextChanged += new System.EventHandler(this.cmbEmail_TextChanged);
 
 				edFilter.Enabled = true;
+				this.edFilter.TextChanged -= new System.EventHandler(this.edFilter_TextChanged);
 				edFilter.Text = first.Filter;
+				this.edFilter.TextChanged += new System.EventHandler(this.edFilter_TextChanged);
 
 				edChannel.Text = first.Parent.Keyword;
 				SetTimeRangeControl(first.TimeRange);
