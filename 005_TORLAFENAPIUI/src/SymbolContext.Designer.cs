@@ -72,6 +72,7 @@ namespace TORLAFEN.API.UI
 			// 
 			// toolStripMenuItemTimeAndSales
 			// 
+			this.actionList.SetAction(this.toolStripMenuItemTimeAndSales, "actTickStream");
 			resources.ApplyResources(this.toolStripMenuItemTimeAndSales, "toolStripMenuItemTimeAndSales");
 			this.toolStripMenuItemTimeAndSales.Name = "toolStripMenuItemTimeAndSales";
 			// 
@@ -83,11 +84,13 @@ namespace TORLAFEN.API.UI
 			// 
 			// toolStripMenuItemBuy
 			// 
+			this.actionList.SetAction(this.toolStripMenuItemBuy, "actSide1");
 			this.toolStripMenuItemBuy.Name = "toolStripMenuItemBuy";
 			resources.ApplyResources(this.toolStripMenuItemBuy, "toolStripMenuItemBuy");
 			// 
 			// toolStripMenuItemSell
 			// 
+			this.actionList.SetAction(this.toolStripMenuItemSell, "actSide2");
 			this.toolStripMenuItemSell.Name = "toolStripMenuItemSell";
 			resources.ApplyResources(this.toolStripMenuItemSell, "toolStripMenuItemSell");
 			// 
