@@ -43,7 +43,10 @@ namespace TORLAFEN.API.UI
       // The server handler is attached only when no request is active; StopRequireLookup clears
       // the request and detaches it, keeping a single subscription.
       if (null == this._lastRequest)
+      {
+        TORLAFENClient.Global.OnSymbolLookupReceived -= Global_OnSymbolLookupReceived;
         TORLAFENClient.Global.OnSymbolLookupReceived += Global_OnSymbolLookupReceived;
+      }
 
       _favContracts =
           new List<Contract>(Global.GlobalConfig.Favorites.LookupContracts(
@@ -54,6 +57,7 @@ namespace TORLAFEN.API.UI
       // matching favourites give an immediate result.
       if (_maxRecords - _favContracts.Count == 0)
       {
+          this._lastRequest = null;
           ResultAvailable(_favContracts);
       }
       else
