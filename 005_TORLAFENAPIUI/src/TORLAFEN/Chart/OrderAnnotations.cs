@@ -753,10 +753,11 @@ namespace TORLAFEN.Chart
             {
                 if (Aggregated)
                 {
-                    // FindAggregatedFill is called without create, so this relies on the fill's
-                    // bar already being in _AggregatedFills. That table is filled by Get or by
-                    // RaiseAdd, and it is cleared whenever Aggregated is toggled.
+                    // FindAggregatedFill is called without create, so a bar missing from
+                    // _AggregatedFills gives null and nothing is removed. That table is filled by
+                    // Get or by RaiseAdd, and it is cleared whenever Aggregated is toggled.
                     AggregatedFillAnnotation AB = FindAggregatedFill(Fill.Timestamp, false, Order.Side == TORLAFEN.Data.OrderSide.Buy);
+                    if (AB == null) return;
 
                     AB.Fills.Remove(Fill);
 
