@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using BRIRETO.OrderStrategies;
 using OrderActions = BRIRETO.OrderStrategies.OrderActions;
@@ -647,7 +648,7 @@ namespace TORLAFEN.Strategy
         /// </summary>
         protected override StrategyAction ExitAction(IPositionWrapper position, params StrategyAction[] resultActions)
         {
-            return base.ExitAction(position, new RollPosition(position, _newContract));
+            return base.ExitAction(position, new StrategyAction[] { new RollPosition(position, _newContract) }.Concat(resultActions).ToArray());
         }
     }
 
@@ -687,11 +688,11 @@ namespace TORLAFEN.Strategy
                         {
                             if (context[key] == null)
                             {
-                                working_found = true;
                                 // In a recursive pass, orders carrying this exit comment are not
                                 // waited on, so the exit's own orders cannot block it.
                                 if (!Recursion || order.Comments != Comment)
                                 {
+                                    working_found = true;
                                     context.AddOrder(new StrategyOrder(order, key));
                                     // Each working order gets a re-check that runs this same scan
                                     // again once the order changes state.
