@@ -22,10 +22,11 @@ namespace TORLAFEN.Strategy
         public void ReadXml(XmlReader reader)
         {
             // remove the start tag
+            var isEmpty = reader.IsEmptyElement;
             reader.Read();
 
-            // An empty element leaves the reader at no node, so there is nothing to read.
-            if (reader.NodeType == XmlNodeType.None)
+            // An empty element has no content and no end tag, so there is nothing to read.
+            if (isEmpty || reader.NodeType == XmlNodeType.None)
                 return;
 
             // Each pass consumes one Name element and the config after it until the closing
@@ -38,6 +39,9 @@ namespace TORLAFEN.Strategy
 
                 Add(name, item);
             }
+
+            // consume the closing MultiBracketConfigList tag
+            reader.ReadEndElement();
         }
 
         public void WriteXml(XmlWriter writer)
