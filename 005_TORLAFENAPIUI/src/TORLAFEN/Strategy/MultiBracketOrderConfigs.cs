@@ -285,6 +285,7 @@ namespace TORLAFEN.Strategy
             // price, negative flips them. Without a contract the offsets are raw factors, not
             // ticks.
             var tickFactor = Contract != null ? Contract.TickSize * (qty > 0 ? 1 : -1) : 1;
+            var tokenGiven = false;
             for (int j = 0; j < 3; j++)
             {
                 var cfg = _config[j];
@@ -295,11 +296,12 @@ namespace TORLAFEN.Strategy
                 var factor2 = (double)cfg.Stop.Qty / _config.TotalBase;
 
                 var freeToken = false;
-                if (j == 0) // Free adjouster token for first bracket item
+                if (!tokenGiven) // Free adjouster token for first enabled bracket item
                 {
                     factor = 1 - factor;
                     factor2 = 1 - factor2;
                     freeToken = true;
+                    tokenGiven = true;
                 }
 
                 // Worked example: qty 10, three legs of 3 each (TotalBase 9). Bracket 0 gets 10 -
