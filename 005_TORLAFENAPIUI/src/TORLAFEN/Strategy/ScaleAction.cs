@@ -76,9 +76,9 @@ namespace TORLAFEN.Strategy
                 foreach (var order in _orders)
                 {
                     var oName = order.ID.ToString();
-                    // Once the running total has passed the target, every later order is surplus
+                    // Once the running total has reached the target, every later order is surplus
                     // and is cancelled unless it is already final.
-                    if (iterQty > toModify) // when we should cancel some orders
+                    if (iterQty >= toModify) // when we should cancel some orders
                     {
                         if (!order.IsFinalState)
                         {
