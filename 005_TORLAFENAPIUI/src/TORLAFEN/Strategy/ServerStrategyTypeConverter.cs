@@ -14,13 +14,12 @@ namespace TORLAFEN.Strategy
         }
 
         /// <summary>
-        /// Builds one descriptor per server parameter, keyed by name only; each descriptor learns
-        /// its parameter on its first GetValue.
+        /// Builds one descriptor per server parameter, each given its parameter up front.
         /// </summary>
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
             var list = new List<API.Strategies.Info.ServerStrategyParam>(((ServerStrategyContainer) value).Params);
-            return new PropertyDescriptorCollection(list.ConvertAll(param => new ParamPropertyDescriptor(param.Name)).ToArray<PropertyDescriptor>());
+            return new PropertyDescriptorCollection(list.ConvertAll(param => new ParamPropertyDescriptor(param)).ToArray<PropertyDescriptor>());
         }
     }
 
@@ -35,13 +34,17 @@ namespace TORLAFEN.Strategy
         {
         }
 
+        public ParamPropertyDescriptor(API.Strategies.Info.ServerStrategyParam param) : this(param.Name)
+        {
+            _param = param;
+        }
+
         public override Type ComponentType => typeof (ServerStrategyContainer);
 
         public override bool IsReadOnly => false;
 
         /// <summary>
-        /// _param is only set by GetValue, so PropertyType and Description need a GetValue call
-        /// before them.
+        /// _param is set at construction when the parameter is supplied, and refreshed by GetValue.
         /// </summary>
         public override Type PropertyType => ParamTypeToRealType(_param.Type);
 
