@@ -92,7 +92,7 @@ namespace TORLAFEN.Strategy
         /// </summary>
         private StrategyOrder GetStrategyOrderFor(Order order)
         {
-            var so = _orders.FirstOrNull(o => o.Value.ID == order.ID).Value;
+            var so = _orders.FirstOrNull(o => o.Value?.ID == order.ID).Value;
             return so ?? new StrategyOrder(order, null);
         }
 
@@ -228,7 +228,7 @@ namespace TORLAFEN.Strategy
         public void RemoveOrder(int orderID)
         {
             // Removes only the first order found with this ID.
-            var name = _orders.FirstOrNull(o => o.Value.ID == orderID).Key;
+            var name = _orders.FirstOrNull(o => o.Value?.ID == orderID).Key;
             if (name != null)
                 _orders.Remove(name);
         }
@@ -247,7 +247,7 @@ namespace TORLAFEN.Strategy
             }
         }
 
-        public IStrategyOrder this[int orderID] => _orders.Values.FirstOrNull(order => order.ID == orderID);
+        public IStrategyOrder this[int orderID] => _orders.Values.FirstOrNull(order => order?.ID == orderID);
 
         public event OnOrderReloadedEventHandler _onOrderReloaded;
         /// <summary>
