@@ -136,6 +136,8 @@ namespace TORLAFEN.Strategy
             }
 
             var reference = context[_reference] as StrategyOrder;
+            if (reference == null)
+                return;
 
             // create new trailing stop order
             var draft = CreateDraft(reference == null ? null : reference.Order, context as StrategyContext);
