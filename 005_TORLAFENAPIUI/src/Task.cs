@@ -276,8 +276,15 @@ namespace TORLAFEN.API.UI
 
             DateTime now = DateTime.Now;
 
-            // The timer can tick a little early, so anything less than a second short still fires.
-            if (now >= _nextFireTime || (_nextFireTime - now).TotalSeconds < 1)
+            // The timer can tick a little early; anything less than a second short waits out the rest.
+            if (now < _nextFireTime && (_nextFireTime - now).TotalSeconds < 1)
+            {
+                _timer.Interval = (int)(_nextFireTime - now).TotalMilliseconds + 1;
+                _timer.Start();
+                return;
+            }
+
+            if (now >= _nextFireTime)
             {
                 try { TakePosition(); }
                 catch { }
