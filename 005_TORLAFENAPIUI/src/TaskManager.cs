@@ -262,11 +262,11 @@ namespace TORLAFEN.API.UI
             if (!IsValidSchedule())
                 return;
 
-            // The selected task is edited in place. ReplaceTask deletes it before re-adding, so
-            // ContainsSuchTask does not match the task against itself.
-            Task newtask = GetUITask(lvTasks.SelectedObject);
+            // The editor values go into a new task. ReplaceTask deletes the selected one before
+            // adding, so ContainsSuchTask does not match the task against itself.
+            Task newtask = GetUITask(new Task());
             if (CheckTask(newtask))
-                ReplaceTask(lvTasks.SelectedObject, GetUITask(lvTasks.SelectedObject));
+                ReplaceTask(lvTasks.SelectedObject, newtask);
         }
 
         /// <summary>
@@ -304,6 +304,13 @@ namespace TORLAFEN.API.UI
                 newTask.Symbol = symbol;
             if (newTask.Account == null)
                 newTask.AccountName = account;
+
+            if (ContainsSuchTask(newTask))
+            {
+                MessageBox.Show(this, "List already contains task with this symbol and schedule");
+                AddTask(oldTask);
+                return;
+            }
 
             AddTask(newTask);
         }
