@@ -166,9 +166,12 @@ namespace TORLAFEN.API.UI
         private bool IsInSingleRange(DateTime time)
         {
             // The start and end days check only their own boundary time. If both are the same day,
-            // only the start check ever runs.
+            // a range within that day checks both times.
+            if (WeekStartDay == WeekEndDay && WeeklyStartTime.TimeOfDay <= WeeklyEndTime.TimeOfDay)
+                return time.DayOfWeek == WeekStartDay && time.TimeOfDay >= WeeklyStartTime.TimeOfDay && time.TimeOfDay <= WeeklyEndTime.TimeOfDay;
+
             if (time.DayOfWeek == WeekStartDay)
-                return time.TimeOfDay >= WeeklyStartTime.TimeOfDay;
+                return time.TimeOfDay >= WeeklyStartTime.TimeOfDay || (WeekStartDay == WeekEndDay && time.TimeOfDay <= WeeklyEndTime.TimeOfDay);
 
             if (time.DayOfWeek == WeekEndDay)
                 return time.TimeOfDay <= WeeklyEndTime.TimeOfDay;
