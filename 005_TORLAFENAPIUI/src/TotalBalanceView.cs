@@ -27,7 +27,7 @@ namespace TORLAFEN.API.UI
             new Column<double>("Daily Losses", 
                 new Field<Balance, double>.ReadCallback(delegate(Balance bal) { return Math.Max(0, BeginDayNetLiq - GetNetLiq(bal)); })),
             new Column<double>("Daily Losses, %", 
-                new StringFormatter<double>("#0.00%"),
+                new StringFormatter<double>("#0.00'%'"),
                 new Field<Balance, double>.ReadCallback(delegate(Balance bal) { return BeginDayNetLiq != 0 ? Math.Max(0, BeginDayNetLiq - GetNetLiq(bal))/BeginDayNetLiq*100 : 0; })),
             new AccountSummaryColumn("Realized P/L", "RealizedPnL"),
             new AccountSummaryColumn("Open P/L", "OpenPnL"),
@@ -46,7 +46,7 @@ namespace TORLAFEN.API.UI
             new AccountSummaryColumn("Total P/L",
                 new Field<Balance, double>.ReadCallback(delegate(Balance bal) { return bal.OpenPnL + bal.RealizedPnL; })),
             new Column<double>("Total Overnight Margin, %",
-                new StringFormatter<double>("#0.00%"),
+                new StringFormatter<double>("#0.00'%'"),
                 new Field<Balance, double>.ReadCallback(delegate(Balance bal)
                 {
                     // Net liq here is the same formula as GetNetLiq: net liquidating value minus
