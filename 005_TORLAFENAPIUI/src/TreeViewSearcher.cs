@@ -82,10 +82,12 @@ namespace TORLAFEN.API.UI
                     curNode = curNode.Nodes[0];
                 else if (curNode.NextNode != null)
                     curNode = curNode.NextNode;
-                else if (curNode.Parent != null)
-                    curNode = curNode.Parent.NextNode;
                 else
-                    curNode = null;
+                {
+                    while (curNode.Parent != null && curNode.Parent.NextNode == null)
+                        curNode = curNode.Parent;
+                    curNode = curNode.Parent != null ? curNode.Parent.NextNode : null;
+                }
 
                 if (curNode == null)
                     curNode = treeView.Nodes[0];
