@@ -779,12 +779,13 @@ namespace TORLAFEN.API.UI
             if (!MessageDialog.Confirm(FindForm(), ref Global.GlobalConfig.Alerts.ConfirmationOrder, Resources.Localize("Submit {0} orders?", lstPost.Count.ToString()), Resources.Localize("Confirmation"), true)) return;
             //发送操作
             List<string> chainSent = new List<string>();
+            List<TurboOrder> sentOrders = new List<TurboOrder>();
             foreach (TurboOrder to in lstPost)
             {
                 if (to.Chain == "None")
                 {
                     to.OrderDraft.Comments = "Turbo";
-                    Hub.SendOrder(to.OrderDraft, false);
+                    if (Hub.SendOrder(to.OrderDraft, false) != null) sentOrders.Add(to);
                 }
                 else
                 {
@@ -794,14 +795,16 @@ namespace TORLAFEN.API.UI
                     {
                         // This runs without a second confirmation, because the batch was confirmed
                         // above, and without merging, because lstPost is already merged.
-                        SendChain(to, lstPost, false, false);
+                        var sentChain = SendChain(to, lstPost, false, false);
+                        if (sentChain != null) sentOrders.AddRange(sentChain);
                         chainSent.Add(to.Chain);
                     }
                 }
             }
             //从列表删除       
             foreach (TurboOrder to in lst)
-                RemoveOrder(to);
+                if (_sendABOrders ? sentOrders.Exists(s => s.ABGroupID == to.ABGroupID) : sentOrders.Contains(to))
+                    RemoveOrder(to);
         }
 
         private List<TurboOrder> GroupABOrders(IEnumerable<TurboOrder> lst)
@@ -820,8 +823,10 @@ namespace TORLAFEN.API.UI
                     lastCompositeOrder = new TurboOrder();
                     // The first order of each group is copied from its stored draft into a new
                     // composite order. The source rows are left unchanged.
+                    o.SaveDraft();
                     o.StoredDraft.ToDraft(lastCompositeOrder.OrderDraft);
                     lastCompositeOrder.Chain = o.Chain;
+                    lastCompositeOrder.ABGroupID = o.ABGroupID;
                     returnList.Add(lastCompositeOrder);
                 }
                 else
@@ -869,6 +874,7 @@ namespace TORLAFEN.API.UI
                 // mismatch starts a new group, so only adjacent rows are merged.
                 if (lastOrder == null ||
                     !to.IsReady ||
+                    !lastOrder.IsReady ||
                     to.OrderDraft.Contract.Symbol != lastOrder.OrderDraft.Contract.Symbol ||
                     to.OrderDraft.End != lastOrder.OrderDraft.End ||
                     to.OrderDraft.Flags != lastOrder.OrderDraft.Flags ||
