@@ -21,7 +21,7 @@ namespace TORLAFEN.API.UI
 				return;
 			}
 
-			if(wintrustResult == WinVerifyTrustResult.SubjectNotTrusted || wintrustResult == WinVerifyTrustResult.NotSigned)
+			if(wintrustResult != WinVerifyTrustResult.ActionUnknown && wintrustResult != WinVerifyTrustResult.ProviderUnknown && wintrustResult != WinVerifyTrustResult.SubjectFormUnknown)
 			{
 				throw new Exception("Digital signature is not valid");
 			}
