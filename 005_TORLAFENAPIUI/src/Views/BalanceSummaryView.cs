@@ -47,9 +47,9 @@ namespace TORLAFEN.API.UI.Views
                 new AccountSummaryColumn("Buying Power", delegate(Balance bal) 
                 {
                     // A zero initial risk becomes null, so the subtraction also gives null. Then
-                    // initial margin is shown instead of NetLiq minus risk.
+                    // NetLiq minus initial margin is shown instead of NetLiq minus risk.
                     double? res = bal.NetLiq - Tools.NullifyZero(bal.PortfolioMargin.Current.InitialRisk);
-                    return res == null ? bal.InitialMargin : (double)res;
+                    return res == null ? bal.NetLiq - bal.InitialMargin : (double)res;
                 }),
                 new AccountSummaryColumn("Initial Margin", delegate(Balance bal) 
                 {
