@@ -525,7 +525,10 @@ namespace TORLAFEN.API.UI.Views
                 if (EnableDragDrop)
                 {
                     DataObject data = new DataObject();
-                    data.SetData(typeof(List<ContractOrHeader>), Items);
+                    List<ContractOrHeader> draggedRows = new List<ContractOrHeader>();
+                    foreach (int i in SelectedIndices)
+                        draggedRows.Add(List[i]);
+                    data.SetData(typeof(List<ContractOrHeader>), draggedRows);
                     DoDragDrop(data, DragDropEffects.Move);
                 }
             }
