@@ -350,15 +350,15 @@ namespace TORLAFEN.Chart.BaseSeries
         }
 
         /// <summary>
-        /// The offset points back in time in either order: in Back order it is subtracted, in
-        /// Direct order it is added.
+        /// The offset points back in time in either order: in Back order it is added, in
+        /// Direct order it is subtracted.
         /// </summary>
         private int OffsetBar(int Bar, SeriesOrder SeriesOrder)
         {
             if (SeriesOrder == SeriesOrder.Back)
-                Bar -= _Offset;
-            else
                 Bar += _Offset;
+            else
+                Bar -= _Offset;
             return Bar;
         }
         #region IPointStyles Members
@@ -367,7 +367,8 @@ namespace TORLAFEN.Chart.BaseSeries
         {
             get
             {
-                Bar = OffsetBar(Bar,SeriesOrder);
+                if (SeriesOrder != SeriesOrder.Direct)
+                    Bar = ToDirectIndex(Bar, SeriesOrder);
                 return Original.PointStyles[Bar,SeriesOrder.Direct];
             }
         }
