@@ -42,9 +42,9 @@ namespace TORLAFEN.Chart.BaseSeries {
 		/// <returns></returns>
 		public int IndexOf(string subseries) {
 			var @ref = _TimeSeries.GetReference(subseries);
-			// Returns -1 for an unknown name, so the name indexer then asks for subseries -1 plus
-			// the offset.
-			return (@ref != null ? @ref.YIndex : -1);
+			// Returns -1 for an unknown name; a known name gives its index relative to the
+			// subseries offset.
+			return (@ref != null ? @ref.YIndex - SubseriesOffset : -1);
 		}
 
 		/// <summary>
@@ -81,7 +81,10 @@ namespace TORLAFEN.Chart.BaseSeries {
 		/// <value></value>
 		public Series this[string Name] {
 			get {
-				return this[IndexOf(Name)];
+				int index = IndexOf(Name);
+				if (index < 0)
+					throw new System.ArgumentOutOfRangeException("Name");
+				return this[index];
 			}
 		}
 		/// <summary>
