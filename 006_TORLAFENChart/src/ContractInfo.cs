@@ -108,7 +108,7 @@ namespace TORLAFEN.Chart
             if (!DataHub.Instance.TicksEnabled)
                 return;
 
-            Subscription Subscription = FindSubscription(Timeframe.FromMinutes(0));
+            Subscription Subscription = FindSubscription(new Timeframe(BarUnit.Ticks, 1));
             if (Subscription == null)
             {
                 DataHub.Instance.OnLoading(Symbol, new Timeframe(BarUnit.Ticks, 1), DateTime.MinValue, LoadingStatus.Requested);
