@@ -28,6 +28,7 @@ namespace TORLAFEN.Chart.Controls
 				// the loop below.
 				TimeSeriesBase timeSeries = context.Instance as TimeSeriesBase;
 				List<ChartStyle> subseries = new List<ChartStyle>();
+				List<DataSeries> visibleSeries = new List<DataSeries>();
 
 				// Only visible sub-series are added, so list positions can differ from SubSeries
 				// positions.
@@ -36,20 +37,21 @@ namespace TORLAFEN.Chart.Controls
 					if (subSeries.Visible)
 					{
 						subseries.Add(subSeries.Style);
+						visibleSeries.Add(subSeries);
 					}
 				}
 
 				ChartStyleEditor editor = new ChartStyleEditor();
-				// The index passed here is used directly on SubSeries, so a hidden sub-series
-				// before a visible one would pick the wrong name and tag.
+				// The index passed here refers to the visible sub-series list, which runs
+				// parallel to the styles loaded into the editor.
 				editor.TextOf = delegate(LineProperties line, int index)
 				{
-					return timeSeries.SubSeries[index].Name;
+					return visibleSeries[index].Name;
 				};
 
 				editor.TagOf = delegate(LineProperties line, int index)
 				{
-					return timeSeries.SubSeries[index];
+					return visibleSeries[index];
 				};
 
 				editor.WindowsService = wes;
