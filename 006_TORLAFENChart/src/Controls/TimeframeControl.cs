@@ -62,7 +62,7 @@ namespace TORLAFEN.Chart.Controls
 				{
 					// Any other unit lands here and reads Minutes, not Size.
 					rbBar.Checked = true;
-					nudMins.Value = Math.Max( nudMins.Minimum, (Decimal)value.Minutes );
+					nudMins.Value = Math.Min( nudMins.Maximum, Math.Max( nudMins.Minimum, (Decimal)value.Minutes ) );
 				}
 			}
 		}
