@@ -94,14 +94,22 @@ namespace TORLAFEN.Chart.Details
                 // Deserialize consumes the whole element, so the reader is not advanced again
                 // here.
                 IAutoAnnotationProvider o = Serializer.Get(t).Deserialize(reader) as IAutoAnnotationProvider;
-                Add(o.GetType() + ": " + o.Name, o);
+                if (o != null)
+                  Add(o.GetType() + ": " + o.Name, o);
+                else
+                  System.Diagnostics.Trace.TraceWarning("Auto annotation element '" + name + "' did not yield a provider.");
               }
               else
               {
                 reader.Read();
               }
             }
-            catch { }
+            catch (Exception ex)
+            {
+              System.Diagnostics.Trace.TraceWarning("Auto annotation element '" + name + "' could not be read: " + ex.Message);
+              if (reader.NodeType == XmlNodeType.Element && reader.Name == name)
+                reader.Skip();
+            }
           }
           else
           {
