@@ -202,7 +202,7 @@ namespace TORLAFEN.Chart.Details
             }
             // Pulls the view back inside Maximum. If the data is shorter than the view, the view
             // shrinks to the data.
-            if ((ViewPosition + ViewSize) > Maximum)
+            if (MasterSeries != null && (ViewPosition + ViewSize) > Maximum)
             {
                 _ViewPosition = Maximum - ViewSize;
                 if (_ViewPosition < 0)
@@ -433,6 +433,8 @@ namespace TORLAFEN.Chart.Details
                         for (; i < end; i++)
                         {
                             DateTime dt = MasterSeries.GetIndex(i).Timestamp;
+                            if (DateTimeMode)
+                                dt = Chart.CurrentProfile.ApplyTimeZone(dt);
                             if ((dt - prev_dt).TotalMinutes >= Interval)
                                 break;
                         }
@@ -564,7 +566,7 @@ namespace TORLAFEN.Chart.Details
         {
             get
             {
-                if (this.Chart.CurrentProfile == null) return 0;
+                if (this.Chart.CurrentProfile == null || _MasterSeries == null) return 0;
                 int res = _MasterSeries.Count;
                 if (RightMargin)
                 {
