@@ -342,7 +342,7 @@ namespace TORLAFEN.Chart.Details
                             Details.AxisType axisType = AxisType;
                             if (ValuesVisible)
                             {
-                                axisType = AxisType == Details.AxisType.Left ? Details.AxisType.Left : Details.AxisType.Right;
+                                axisType = AxisType == Details.AxisType.Left ? Details.AxisType.Right : Details.AxisType.Left;
                             }
                             LabelY.DrawLabel(Graphics, s2, this, brush2, value, axisType, pt);
                         }
