@@ -366,7 +366,7 @@ namespace TORLAFEN.Chart.Details
 		{
 			int i = Math.Max(KeyYIndex, 0);
 			PointF[] points = GetPoints(fromIndex, toIndex, i);
-			float zero_y = AssignedArea.AxisY.ValueToPixels(0);
+			float zero_y = AxisY.ValueToPixels(0);
 			if ( points.Length > 1 )
 			{
 				// Two corners on the zero line are appended, under the last point and under the
@@ -396,7 +396,7 @@ namespace TORLAFEN.Chart.Details
 				List<DataPointStyle> styles = new List<DataPointStyle>(toIndex - fromIndex + 1);
 				PointF[] points = GetPoints(fromIndex, toIndex, i, styles);
 
-				float zero_y = AssignedArea.AxisY.ValueToPixels(0);
+				float zero_y = AxisY.ValueToPixels(0);
 				// The zero line is clamped into the area, so columns for values off-screen start
 				// at the visible edge.
 				zero_y = Math.Min(AssignedArea.PhisicalHeight, Math.Max(0, zero_y));
@@ -534,9 +534,10 @@ namespace TORLAFEN.Chart.Details
 			if ( fromIndex < toIndex - 1 ) start = Math.Max(start - 1, 0);
 
 			// Unless toIndex is near the last visible point, one point past toIndex is also taken
-			// so the last segment reaches the right edge. LastVisible is dereferenced here, so the
-			// series must hold at least one non-empty point.
-			bool withRight = toIndex < LastVisible.X - 1;
+			// so the last segment reaches the right edge. A series with no non-empty point takes
+			// no extra point.
+			DataPoint lastVisible = LastVisible;
+			bool withRight = lastVisible != null && toIndex < lastVisible.X - 1;
 
 			int k;
 			for ( k = start; k < Count; k++ )
@@ -592,14 +593,14 @@ namespace TORLAFEN.Chart.Details
 				int width = (int)(CurrentPen.Width);
 				if ( styles[j].Color != Color.Empty && !Selected ) 
 				{
-					// A brush is created only when the colour changes. lastColor is never set to a
-					// point's colour here, so every coloured point still gets a new brush, and the
-					// previous one is disposed.
+					// A brush is created only when the colour changes, and the previous one is
+					// disposed.
 					if (styles[j].Color != lastColor) 
 					{
 						if ( toDispose ) brush.Dispose();
 						brush = new SolidBrush(styles[j].Color);
 						toDispose = true;
+						lastColor = styles[j].Color;
 					}
 				}
 				else 
@@ -619,8 +620,7 @@ namespace TORLAFEN.Chart.Details
 					case MarkerStyle.None: break;
 					case MarkerStyle.Square: DrawSquare(g, brush, pnt, width); break;
 					case MarkerStyle.Circle: DrawCircle(g, brush, pnt, width); break;
-					// The cross is drawn with lastColor, which is only set when the default brush
-					// is used, so it can be Color.Empty for coloured points.
+					// The cross is drawn with lastColor, the colour of the current brush.
 					case MarkerStyle.Cross: DrawCross(g, lastColor, pnt, width); break;
 					case MarkerStyle.Diamond:
 					case MarkerStyle.Triangle:
