@@ -160,7 +160,7 @@ namespace TORLAFEN.Chart
 
       /// <summary>
       /// Built lazily on first access and then kept, since CreateFormulaDescription only runs while
-      /// the text is empty.
+      /// the text is empty or was built for another type.
       /// </summary>
       public string FormulaDescription { get { CreateFormulaDescription(); return _FormulaDescription; } }
       private void CreateFormulaDescription()
@@ -173,7 +173,7 @@ namespace TORLAFEN.Chart
 
       private void CreateFormulaDescription(Type TimeSeriesType)
       {
-         if (string.IsNullOrEmpty(_FormulaDescription))
+         if (string.IsNullOrEmpty(_FormulaDescription) || _DescribedType != TimeSeriesType)
          {
             List<PropertyInfo> lstProperties = new List<PropertyInfo>();
             this.FunctionDefinition(TimeSeriesType, lstProperties);
@@ -214,10 +214,12 @@ namespace TORLAFEN.Chart
             else sYNames = string.Empty;
             _FormulaDescription = string.Format("{0}\nDefault: {1}{2}", this.Name, sDefault, sYNames);
             this._Example = this.GenerateCall(indicator);
+            _DescribedType = TimeSeriesType;
          }
       }
 
       string _FormulaDescription = string.Empty, _Example = string.Empty;
+      Type _DescribedType;
       List<string> _Subseries = new List<string>();
       public string Example { get { CreateFormulaDescription(); return _Example; } }
       public IList<string> Subseries { get { CreateFormulaDescription(); return _Subseries; } }
