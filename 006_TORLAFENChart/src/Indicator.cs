@@ -734,7 +734,7 @@ namespace TORLAFEN.Chart
             // points.
             if (series.Count != MasterSeries.MainSeries.Count)
             {
-                result = Math.Min(result, series.Count);
+                result = Math.Min(series.Count, MasterSeries.MainSeries.Count);
                 series.LocalAlign(MasterSeries.MainSeries);
             }
 
