@@ -55,8 +55,8 @@ namespace TORLAFEN.Chart.Indicators
                 if (_UpColor != value)
                 {
                     _UpColor = value;
-                    // Only the colors change, so a style refresh is raised, not a recalculation.
-                    OnStyleChanged();
+                    // Per-point colors are set during recalculation, so a recalculation is raised.
+                    OnChanged(DataChangedMode.Insert);
                 }
             }
         }
