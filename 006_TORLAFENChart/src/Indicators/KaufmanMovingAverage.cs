@@ -35,7 +35,7 @@ namespace TORLAFEN.Chart.Indicators {
 				double numerator = Math.Abs(arg.Input[prevIdx, SeriesOrder.Direct]
 					- arg.Input[i, SeriesOrder.Direct]);
 				double denominator = 0D;
-				for (int k = prevIdx; k < i; k++) {
+				for (int k = prevIdx + 1; k <= i; k++) {
 					double diff = arg.Input[k, SeriesOrder.Direct] -
 						arg.Input[Math.Max(0, k - 1), SeriesOrder.Direct];
 					denominator += Math.Abs(diff);
