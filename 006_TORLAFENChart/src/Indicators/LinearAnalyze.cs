@@ -238,7 +238,7 @@ namespace TORLAFEN.Chart.Indicators {
 				it ++;
 			}
 			m_fA1 = sumyt1 / m_nSumTT;
-			m_fA2 = sumY /( 1.0 * m_nSumTT - m_nSumT4/ m_nSumTT*m_nWindowSize)
+			m_fA2 = sumY /( 1.0 * m_nSumTT - 1.0 * m_nSumT4/ m_nSumTT*m_nWindowSize)
 				-  1.0 /(m_nSumTT / sumyt2 * (1.0 * m_nSumTT / m_nWindowSize) - m_nSumT4 / sumyt2);
 			m_fA0 = (sumY - m_fA2*m_nSumTT)/m_nWindowSize;
 		}
