@@ -51,10 +51,10 @@ namespace TORLAFEN.Chart.Indicators
 				_Negative.Add(i, curNeg);
 				var posSum = _Positive.Sum;
 				var negSum = _Negative.Sum;
-				// With no negative flow the ratio is taken as 0, so the index gives 0 rather than
-				// 100. For example, sums of 30 and 10 give a ratio of 3 and an index of 75.
+				// With no negative flow but some positive flow the index gives 100; with no flow
+				// at all it gives 0. For example, sums of 30 and 10 give a ratio of 3 and an index of 75.
 				var MFR = negSum != 0 ? posSum / negSum : 0;
-				arg.RArray[i, 0] = (100 - 100 / (1 + MFR));
+				arg.RArray[i, 0] = negSum == 0 && posSum != 0 ? 100 : (100 - 100 / (1 + MFR));
 			}
 		}
 	}
