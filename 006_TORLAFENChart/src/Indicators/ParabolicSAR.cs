@@ -306,6 +306,7 @@ namespace TORLAFEN.Chart.Indicators
 			if (LastReverse < arg.End)
 			{
 				// Found first Long/Short
+				Start = Step;
 				if (IsLong)
 				{
 					// The first long SAR is the previous low and EP is the current high; a short
