@@ -44,9 +44,9 @@ namespace TORLAFEN.Chart.Indicators {
 			if (start > 0) {
 				S = arg.RArray[start - 1, 0];
 			}
-			// With no usable previous result the chain is seeded from the first input bar, so the
+			// With no usable previous result the chain is seeded from the first non-empty input bar, so the
 			// first output equals that input.
-			if (double.IsNaN(S)) {
+			if (double.IsNaN(S) && !arg.Input.IsEmpty(start)) {
 				S = (double)arg.Input[start, SeriesOrder.Direct];
 			}
 			for (int i = start; i < arg.End; i++) {
@@ -56,6 +56,8 @@ namespace TORLAFEN.Chart.Indicators {
 					arg.RArray[i, 0] = double.NaN;
 				else {
 					double newValue = arg.Input[i, SeriesOrder.Direct];
+					if (double.IsNaN(S))
+						S = newValue;
 					newValue = K * newValue + (1 - K) * S;
 					arg.RArray[i, 0] = newValue;
 					S = newValue;
