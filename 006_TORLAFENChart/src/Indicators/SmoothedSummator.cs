@@ -14,6 +14,7 @@ namespace TORLAFEN.Chart.Indicators
 		/// Kept so ReplaceLast can undo the last bar's contribution.
 		/// </summary>
 		double _LastDelta;
+		bool _LastFull;
 		int _Window = -1;
 		public int Window{get{return _Window;}
 			set
@@ -28,6 +29,7 @@ namespace TORLAFEN.Chart.Indicators
 		void Add(double value)
 		{
 			double delta = value;
+			_LastFull = _Counter == Window;
 			if(_Counter == Window)
 			{
 				_LastDelta = delta - Average;
@@ -43,7 +45,7 @@ namespace TORLAFEN.Chart.Indicators
 		public void ReplaceLast(double value)
 		{
 			double delta = 0;
-			if(_Counter == Window)
+			if(_LastFull)
 			{
 				// Uses the current Average, which already includes the replaced delta; this shifts
 				// the result slightly from a fresh Add.
@@ -61,6 +63,7 @@ namespace TORLAFEN.Chart.Indicators
 			_Sum = 0;
 			_Counter=0;
 			_LastDelta = 0;
+			_LastFull = false;
 			Bookmark = int.MaxValue;
 		}
 		public int Start(int start, int window)
