@@ -25,17 +25,17 @@ namespace TORLAFEN.Chart.Indicators
         {
             base.Recalculate(arg);
 
-            // The first summator decides the first index written; the second starts from the same
-            // point.
-            int start = _First.Start(arg.Start, Window % 2 == 0 ? Window / 2 + 1 : (Window + 1) / 2);
-            _Second.Start(arg.Start, Window % 2 == 0 ? Window / 2 : (Window + 1) / 2);
+            // The second summator backs up over its window; the first backs up further from there,
+            // so every second-stage input is a full first-stage average.
+            int start = _First.Start(_Second.Start(arg.Start, Window % 2 == 0 ? Window / 2 : (Window + 1) / 2), Window % 2 == 0 ? Window / 2 + 1 : (Window + 1) / 2);
             
             for (int i = start; i < arg.End; i++)
             {
                 _First.Add(i, arg.Input[i, BaseSeries.SeriesOrder.Direct]);
                 // Feeding the first average into the second gives the triangular weighting.
                 _Second.Add(i, _First.Average);
-                arg.RArray[i, 0] = _Second.Average;
+                if (i >= arg.Start)
+                    arg.RArray[i, 0] = _Second.Average;
             }
         }
     }
