@@ -98,11 +98,11 @@ namespace TORLAFEN.Chart.Indicators
 				double pasthigh = arg.Stock.High[Math.Max(0,i-1),SeriesOrder.Direct];
 				double pastlow = arg.Stock.Low[Math.Max(0,i-1),SeriesOrder.Direct];
 				double vol = arg.Stock.Volume[i,SeriesOrder.Direct];
-				double distance = (high - low)/2;
-				double pastdistance = (pasthigh - pastlow)/2;
+				double distance = (high + low)/2;
+				double pastdistance = (pasthigh + pastlow)/2;
 				double ret = distance - pastdistance;
 				// Zero range or zero volume produce 0 instead of dividing by zero.
-				double box = distance != 0 ? vol / distance : 0;
+				double box = (high - low) != 0 ? vol / (high - low) : 0;
 				double res = box != 0 ? ret / box : 0;
 				arg.RArray[i, 0] = res;
 			}
