@@ -231,10 +231,15 @@ namespace TORLAFEN.UI.Expressions
             try
             {
                CompilerResults cr = provider.CompileAssemblyFromSource(cp, new string[] { sources });
-               if (cr.Errors.Count > 0)
+               if (cr.Errors.HasErrors)
                {
                   // Only the first compiler error is reported to the user.
-                  throw new CalculatorException(this, cr.Errors[0].ErrorText);
+                  CompilerError firstError = null;
+                  foreach (CompilerError ce in cr.Errors)
+                  {
+                     if (!ce.IsWarning) { firstError = ce; break; }
+                  }
+                  throw new CalculatorException(this, firstError.ErrorText);
                }
                //Get 'expression' class and its 'evaluate' method:
                Expression.Body(cr.CompiledAssembly.GetType("TORLAFEN.UI.Expressions.Temporary.expression"), "evaluate");
