@@ -162,10 +162,13 @@ namespace TORLAFEN.Chart
 		}
 
 		/// <summary>
-		/// Hash comes from the text, so 60 min and 1 h, which are equal, both hash "60 min".
+		/// Time units hash by total minutes, so 60 min and 1 h, which are equal, hash alike;
+		/// ticks and range hash from the text.
 		/// </summary>
 		public override int GetHashCode()
 		{
+			if (Minutes > 0)
+				return Minutes.GetHashCode();
 			return this.ToString().GetHashCode();
 		}
 
@@ -207,7 +210,7 @@ namespace TORLAFEN.Chart
 						return timeframe;
 					}
 				}
-				if (value.ToLower() == "daily")
+				if (value.ToLower() == "daily" || value.ToLower() == "day" || value.ToLower() == "days")
 				{
 					timeframe.Unit = BarUnit.Days;
 				}
