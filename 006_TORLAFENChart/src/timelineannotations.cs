@@ -167,15 +167,17 @@ namespace TORLAFEN.Chart {
 	public class TimeLineAnnotation : IAutoAnnotation {
 		private TimeLineAnnotations TimeLineAnnotations;
 		private TimeLine TimeLine;
+		private DateTime _Point;
 		public TimeLineAnnotation(TimeLineAnnotations TimeLineAnnotations, TimeLine timeLine) {
 			this.TimeLineAnnotations = TimeLineAnnotations;
 			this.TimeLine = timeLine;
+			this._Point = DateTime.Today.AddHours(timeLine.Value.Hour).AddMinutes(timeLine.Value.Minute);
 		}
-		public DateTime Point { get { return TimeLine.Value; } }
+		public DateTime Point { get { return _Point; } }
 		public double Price { get { return 0; } }
 		public string Text { get { return string.Empty; } }
 		public string Tooltip { get { return string.Empty; } }
-		public object GetTag(string Name) { return null; }
+		public object GetTag(string Name) { return Name == TimeLineAnnotations.DateTimeTag ? (object)_Point : null; }
 		public string AnchorTo { get { return string.Empty; } }
 		public Color BackColor { get { return (Color)TimeLine.Color; } }
 		public Color ForeColor { get { return (Color)TimeLine.Color; } }
