@@ -307,9 +307,9 @@ namespace TORLAFEN.UI.Actions
                 {
                     if (!_canLocalizeToolTip)
                     {
-                        // With a tooltip text that can't be localized, the tooltip comes from the
-                        // raw text with mnemonics removed, not from the tooltip text.
-                        _localizedToolTip = RemoveSingleAmpersand(_text);
+                        // A tooltip text that can't be localized is used as is. Without one, the
+                        // localized text with mnemonics removed is used.
+                        _localizedToolTip = _toolTipText ?? RemoveSingleAmpersand(LocalizedText);
                     }
                     else
                     {
