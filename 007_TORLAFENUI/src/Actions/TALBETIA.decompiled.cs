@@ -918,8 +918,7 @@ namespace TORLAFEN.UI.Actions
 					if (action != value)
 					{
 						// Choosing the "<No action>" entry unbinds the control. Any other name
-						// binds only if an action of that name exists and the control is not
-						// already bound.
+						// binds only if an action of that name exists.
 						if (value == NoAction)
 						{
 							m_Controls.Remove(control);
@@ -927,7 +926,7 @@ namespace TORLAFEN.UI.Actions
 						else
 						{
 							Action action2 = Find(value);
-							if (action2 != null && !m_Controls.ContainsKey(control))
+							if (action2 != null)
 							{
 								m_Controls[control] = value;
 								action2.Add(control);
