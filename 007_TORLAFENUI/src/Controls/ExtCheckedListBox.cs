@@ -68,6 +68,7 @@ namespace TORLAFEN.UI.Controls {
 			// for checks set by SetAllItemChecked.
 			if (ModifierKeys == Keys.Control && !InsideItemCheck) {
 				ExclusiveSelect(ice.Index);
+				ice.NewValue = CheckState.Checked;
 			}
 		}
 		private void miCheckAll_Click(object sender, EventArgs e) {
