@@ -103,6 +103,7 @@ namespace TORLAFEN.UI.Controls {
 		}
 		public void AdjustWidth() {
 			int wScroll = SystemInformation.VerticalScrollBarWidth * 2;
+			if (SelectedValue == null) return;
 			int w = TextRenderer.MeasureText(SelectedValue.ToString(), Font).Width + wScroll;
 			if (w > Width) {
 				Width = w;
