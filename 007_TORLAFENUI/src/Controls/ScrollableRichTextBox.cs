@@ -343,6 +343,7 @@ namespace TORLAFEN.UI.Controls
         BeginUpdate();
 
         // Keeping only the last RichTextBox.MaxLength characters of text.
+        if (text.Length > MaxLength) text = text.Substring(text.Length - MaxLength);
         while (TextLength + text.Length > MaxLength)
         {
           var s = Text;
@@ -699,11 +700,11 @@ namespace TORLAFEN.UI.Controls
           if (isUrl)
             SetSelectionLink();
 
-          var s = text.Replace("\\", "\\\\"); // Escaping existing occurrences of this char
+          var s = text; // Each part is escaped for RTF below
           // The marker is written as hidden text after the first character and at the end,
           // matching the layout FindByMarker reads back.
-          SelectedRtf = string.Format(@"{{\rtf1\ansi {1}{{\v {0}}}{2}{{\v {0}}}}}", GetRtfString(marker), s[0],
-              s.Substring(1));
+          SelectedRtf = string.Format(@"{{\rtf1\ansi {1}{{\v {0}}}{2}{{\v {0}}}}}", GetRtfString(marker), GetRtfString(s.Substring(0, 1)),
+              GetRtfString(s.Substring(1)));
         }
         else
         {
@@ -955,10 +956,11 @@ namespace TORLAFEN.UI.Controls
       var endIndex = link.IndexOf('#');
       if (endIndex != -1)
       {
+        var full = link;
         link = link.Substring(0, endIndex);
         endIndex++;
-        if (endIndex < link.Length)
-          return link.Substring(endIndex);
+        if (endIndex < full.Length)
+          return full.Substring(endIndex);
       }
 
       return link;
