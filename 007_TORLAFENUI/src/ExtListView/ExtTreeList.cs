@@ -134,7 +134,7 @@ namespace TORLAFEN.UI.ExtListView
             }
 
             //Check if parent is collapsed
-            return _collapsedFilter.Test(item);
+            return _collapsedFilter.Test(item) && passesCustom;
         }
 
         //Need to make insured that does NOT sort items based on level
