@@ -102,6 +102,11 @@ namespace TORLAFEN.UI.ExtListView
                 index = RenderList.IndexOf(item);
             }
 
+            if (index < 0)
+            {
+                return;
+            }
+
             SelectedIndices.Clear();
             var guiItem = Items[index];
             guiItem.Selected = true;
