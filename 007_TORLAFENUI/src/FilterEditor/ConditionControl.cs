@@ -64,8 +64,8 @@ namespace TORLAFEN.UI.FilterEditor
         private void FieldChanged<T> (FilterDescription<T> FilterDescription, TrackedProperty<ICondition<T>> Condition, T Prototype)
         {
             IColumn<T> col = cmbField.SelectedItem as IColumn<T>;
-            // Picking the field the condition already uses does nothing, so the current operation
-            // and value are kept.
+            // Picking the field the condition already uses keeps the current condition, so the
+            // current operation and value are kept.
             if (Condition.Value == null || col.FullTitle != Condition.Value.Field)
             {
                 ICondition<T> newCondition = col.CreateCondition(FilterDescription);
@@ -94,6 +94,15 @@ namespace TORLAFEN.UI.FilterEditor
                 // OpChanged against the condition just stored.
                 if (newCondition.Operation != null)
                     cmbOp.SelectedItem = newCondition.Operation;
+                else
+                    cmbOp.SelectedIndex = 0;
+            }
+            else if (designer == null)
+            {
+                cmbOp.AddCases (Condition.Value.Operations);
+                DesignerChanged(Prototype, Condition.Value, null);
+                if (Condition.Value.Operation != null)
+                    cmbOp.SelectedItem = Condition.Value.Operation;
                 else
                     cmbOp.SelectedIndex = 0;
             }
