@@ -22,6 +22,7 @@ namespace TORLAFEN.UI.FilterEditor {
 		public void Initialize<T>(IEnumerable<IColumn<T>> Columns, List<string> parsedExpr, int DecimalPlaces) {
 			NumCondItemControl numCol = new NumCondItemControl(Columns, parsedExpr[0], DecimalPlaces);
 			Controls.Add(numCol);
+			numCol.Changed += new EventHandler(cmbColumn_SelectedIndexChanged);
 			int lastX = numCol.Right;
 			Last = numCol;
 			for (int i = 1; i < parsedExpr.Count; i += 2) {
