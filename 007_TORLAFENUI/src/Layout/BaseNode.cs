@@ -14,7 +14,7 @@ namespace TORLAFEN.UI.Layout {
 		
 		public StripConfigureForm StripConfigureForm {
 			// Null until the item is in a list view, or when that list view is on another form.
-			get { return ListView.FindForm() as StripConfigureForm; }
+			get { return ListView == null ? null : ListView.FindForm() as StripConfigureForm; }
 		}
 	}
 }
