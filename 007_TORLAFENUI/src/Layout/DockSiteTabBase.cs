@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace TORLAFEN.UI.Layout
@@ -32,7 +33,10 @@ namespace TORLAFEN.UI.Layout
                 // container's index 1 selected, page 4 is selected.
                 page = tabs.SelectedIndex + cont.PageCount;
 
+                var pages = new List<Control>();
                 foreach (Control p in tabs.TabPages)
+                    pages.Add(p);
+                foreach (Control p in pages)
                     cont.AddPage(p);
                 // The now-empty source container is detached.
                 tabs.Parent = null;
