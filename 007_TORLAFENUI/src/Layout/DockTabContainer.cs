@@ -157,7 +157,7 @@ namespace TORLAFEN.UI.Layout
         protected override void Destroy(bool saveInRecentViews)
         {
             foreach (Control tab in TabControl.TabPages)
-                (tab as DockContainer)?.BasePanel.Close(saveInRecentViews);
+                (tab as DockContainer)?.BasePanel?.Close(saveInRecentViews);
 
             base.Dispose();
         }
