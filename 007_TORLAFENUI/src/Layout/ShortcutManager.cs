@@ -54,9 +54,10 @@ namespace TORLAFEN.UI.Layout
         /// <param name="ActionList">The ActionList containing Actions to store shortcuts within</param>
         public void ReadShortcuts(string PanelName, ActionList ActionList)
         {
-            // Panels with no stored entry record no defaults here; GetDefaultShortcut then falls
-            // back to the action's current values.
+            // Defaults are recorded for every panel, including panels with no stored entry.
             PanelShortcuts ps = Find(PanelName);
+            foreach (Action action in ActionList.Actions)
+                StoreDefault(PanelName, action);
             if (ps != null)
             {
                 foreach (Action action in ActionList.Actions)
