@@ -3,6 +3,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Windows.Forms.Design;
+using System.Runtime.InteropServices;
 
 namespace TORLAFEN.UI.Layout
 {
@@ -23,6 +24,9 @@ namespace TORLAFEN.UI.Layout
     {
         private Type EditorType;
         private Object value;
+
+        [DllImport("user32.dll")]
+        private static extern bool WaitMessage();
 
         public ToolStripDropDownUIEditorHost(Type EditorType, Object value)
         {
@@ -60,11 +64,18 @@ namespace TORLAFEN.UI.Layout
         }
 
         /// <summary>
-        /// Each call appends another host, so the controls add up across openings.
+        /// Each call replaces the previous host and waits until the drop-down closes.
         /// </summary>
         public void DropDownControl(Control control)
         {
+            this.Items.Clear();
             this.Items.Add(new ToolStripControlHost(control));
+            while (this.Visible)
+            {
+                Application.DoEvents();
+                if (this.Visible)
+                    WaitMessage();
+            }
         }
 
         public DialogResult ShowDialog(Form dialog)
