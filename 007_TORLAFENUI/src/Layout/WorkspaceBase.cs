@@ -173,10 +173,10 @@ namespace TORLAFEN.UI.Layout {
     /// </summary>
     /// <returns>newly restored view, which is neither added into ViewRegistry nor shown in any form</returns>
     internal BasePanel ExtractLatest() {
-      // This returns null when empty. Otherwise it extracts the entry at index 0, which is the
-      // earliest one added.
+      // This returns null when empty. Otherwise it extracts the entry at the last index, which is
+      // the most recent one added.
       if (_views.Count == 0) return null;
-      return _views[0].Extract();
+      return _views[_views.Count - 1].Extract();
     }
 
     /// <summary>
@@ -428,12 +428,13 @@ namespace TORLAFEN.UI.Layout {
 
     /// <summary>
     /// Every view is undocked before it is re-hosted in the tiled form. The size returned is the
-    /// MinimumSize of the last view enumerated, or Size.Empty when the category has no views.
+    /// MinimumSize of the last view enumerated (its Size when no MinimumSize is set), or
+    /// Size.Empty when the category has no views.
     /// </summary>
     private Size UndockAll() {
       Size size = Size.Empty;
       foreach (BasePanel bp in Category) {
-        size = bp.MinimumSize;
+        size = (bp.MinimumSize.Width > 0 && bp.MinimumSize.Height > 0) ? bp.MinimumSize : bp.Size;
         if (bp.DockContainer != null) {
           DockManager.Instance.Undock(bp.DockContainer, true);
         }
