@@ -11,12 +11,14 @@ namespace TORLAFEN.Tests
 		{
 			public double Price { get; set; }
 			public double Qty { get; set; }
+			public int Lots { get; set; }
 			public string Name { get; set; }
 			public DateTime Time { get; set; }
 			public Item Parent { get; set; }
 		}
 
 		static readonly FieldWrapper<Item, double> Price = new FieldWrapper<Item, double>("Price", x => x.Price);
+		static readonly FieldWrapper<Item, int> Lots = new FieldWrapper<Item, int>("Lots", x => x.Lots);
 		static readonly FieldWrapper<Item, string> Name = new FieldWrapper<Item, string>("Name", x => x.Name);
 		static readonly FieldWrapper<Item, DateTime> Time = new FieldWrapper<Item, DateTime>("Time", x => x.Time);
 		static readonly FieldProvider<Item> Provider = new FieldProvider<Item>(new IFieldWrapper<Item>[] { Price, Name, Time });
@@ -28,6 +30,12 @@ namespace TORLAFEN.Tests
 			var numericalFilter = numerical.GetFilter();
 			Assert.True(numericalFilter.Test(new Item { Price = 15 }));
 			Assert.False(numericalFilter.Test(new Item { Price = 5 }));
+
+			// The filter editor writes its number with two decimals, also for a whole-number column.
+			var lots = new NumericalCondition<Item, int>(Provider, Lots) { Operation = new NumericalCondition<Item, int>.NumericalOperation(1, false), RightExpression = "10.00" };
+			var lotsFilter = lots.GetFilter();
+			Assert.True(lotsFilter.Test(new Item { Lots = 15 }));
+			Assert.False(lotsFilter.Test(new Item { Lots = 5 }));
 
 			var text = new StringCondition<Item, string>(Provider, Name) { Operation = new StringCondition<Item, string>.Contains(), RightExpression = "ES" };
 			var textFilter = text.GetFilter();
