@@ -22,8 +22,8 @@ namespace TORLAFEN.DDE {
 
         public string Expiry {
             // The year keeps only its decade before ExpirationMonth is added: in 2024, 2024 / 10 *
-            // 1000 gives 202000.
-            get { return ((DateTime.Now.Year / 10) * 1000 + _this.ExpirationMonth).ToString(); }
+            // 1000 gives 202000. A year digit below this year's falls in the next decade.
+            get { int now = DateTime.Now.Year; return ((now / 10 + (_this.ExpirationMonth / 100 < now % 10 ? 1 : 0)) * 1000 + _this.ExpirationMonth).ToString(); }
         }
 
         public string Strike { get { return string.Empty; } }
@@ -77,7 +77,7 @@ namespace TORLAFEN.DDE {
 
         [Constant(true)]
         public string Expiry {
-            get { return ((DateTime.Now.Year / 10) * 1000 + Order.Contract.ExpirationMonth).ToString(); }
+            get { int now = DateTime.Now.Year; return ((now / 10 + (Order.Contract.ExpirationMonth / 100 < now % 10 ? 1 : 0)) * 1000 + Order.Contract.ExpirationMonth).ToString(); }
         }
 
         [Constant(true)]
