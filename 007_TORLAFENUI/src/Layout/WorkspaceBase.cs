@@ -188,8 +188,8 @@ namespace TORLAFEN.UI.Layout {
     /// </returns>
     internal BasePanel ExtractByTag<T>(string tag) where T : BasePanel {
       // Entries with a null Tag never match. Both Tag and the exact runtime type must match, and a
-      // subclass of T is not accepted. The earliest matching entry in insertion order wins.
-      var extracted = _views.Find(s => s.Tag != null && s.Tag == tag && s.Type == typeof(T));
+      // subclass of T is not accepted. The most recently added matching entry wins.
+      var extracted = _views.FindLast(s => s.Tag != null && s.Tag == tag && s.Type == typeof(T));
       return extracted == null ? null : extracted.Extract();
     }
 
