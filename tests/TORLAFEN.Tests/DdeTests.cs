@@ -116,6 +116,20 @@ namespace TORLAFEN.Tests
             return lines[0];
         }
 
+        /// <summary>A market order of the account moving its position in the contract by change; fault is said if it does not.</summary>
+        static void Trade(TORLAFENClient client, API.Account account, API.Contract contract, int change, string fault)
+        {
+            int expected = (account.AvgPositions[contract]?.Net.Volume ?? 0) + change;
+            NewOrderDraft draft = client.CreateDraft();
+            draft.Account = account;
+            draft.Contract = contract;
+            draft.Side = change < 0 ? OrderSide.Sell : OrderSide.Buy;
+            draft.Type = OrderType.Market;
+            draft.Quantity = Math.Abs(change);
+            client.SendOrder(draft);
+            Assert.True(WaitWithEvents(() => (account.AvgPositions[contract]?.Net.Volume ?? 0) == expected), fault);
+        }
+
         /// <summary>The text the program's own view gives the item's column, in the DDE culture.</summary>
         static string Shown<T>(TORLAFEN.UI.View.ExtView<T> view, string column, T item)
         {
@@ -132,14 +146,7 @@ namespace TORLAFEN.Tests
                 API.Contract contract = client.Contracts["ESZ5"];
                 // Other tests leave positions on the server: this one moves the account's away from flat.
                 int held = account.AvgPositions[contract]?.Net.Volume ?? 0;
-                NewOrderDraft draft = client.CreateDraft();
-                draft.Account = account;
-                draft.Contract = contract;
-                draft.Side = held < 0 ? OrderSide.Sell : OrderSide.Buy;
-                draft.Type = OrderType.Market;
-                draft.Quantity = 2;
-                client.SendOrder(draft);
-                Assert.True(WaitWithEvents(() => account.AvgPositions[contract]?.Net.Volume == held + (held < 0 ? -2 : 2)), "no position");
+                Trade(client, account, contract, held < 0 ? -2 : 2, "no position");
                 client.Subscribe(contract);
                 Assert.True(WaitWithEvents(() => contract.CurrentPrice != null), "no price");
 
@@ -156,14 +163,7 @@ namespace TORLAFEN.Tests
                 Assert.Equal(Shown(new API.UI.Views.AvgPositionView(), "Net Pos", DDE.Manager.FindAccount("DEMO1").AvgPositions[contract]),
                     Request("demo", "pos", "DEMO1_ESZ5?Net Pos"));
 
-                draft = client.CreateDraft();
-                draft.Account = account;
-                draft.Contract = contract;
-                draft.Side = held < 0 ? OrderSide.Buy : OrderSide.Sell;
-                draft.Type = OrderType.Market;
-                draft.Quantity = 2;
-                client.SendOrder(draft);
-                Assert.True(WaitWithEvents(() => (account.AvgPositions[contract]?.Net.Volume ?? 0) == held), "the position was not restored");
+                Trade(client, account, contract, held < 0 ? 2 : -2, "the position was not restored");
             }
             finally
             {
@@ -204,6 +204,56 @@ namespace TORLAFEN.Tests
             finally
             {
                 LogOff(client, dde);
+            }
+        }
+
+        [Fact]
+        public void TheIBStylePositionCellsFindThePositionsAgainWhenTheAccountIsPickedAgain()
+        {
+            TORLAFENClient client = LogOn(out DDE.Manager dde);
+            try
+            {
+                API.Account account = client.Accounts["DEMO1"];
+                API.Contract contract = client.Contracts["ESZ5"];
+                int held = account.AvgPositions[contract]?.Net.Volume ?? 0;
+                Trade(client, account, contract, held < 0 ? -1 : 1, "no position");
+
+                string symbol = PositionCell("id1?Symbol");
+                Assert.NotEqual("0", symbol);
+                // The user picks another account, then this one again; the sheet links again each time.
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(client.Accounts["DEMO2"]);
+                PositionCell("id1?Symbol");
+                Hub.Instance.SelectedAccount.Value = MultiAssetAccountOrBlock.Get(account);
+                Assert.Equal(symbol, PositionCell("id1?Symbol"));
+
+                Trade(client, account, contract, held < 0 ? 1 : -1, "the position was not restored");
+            }
+            finally
+            {
+                LogOff(client, dde);
+            }
+        }
+
+        /// <summary>
+        /// A position cell's value while the sheet's AccTp cell of the same id binds the position; the
+        /// sheet then leaves (the service reloads its positions when a sheet links again).
+        /// </summary>
+        static string PositionCell(string item)
+        {
+            var info = new ProcessStartInfo(ClientPath, "edemo acct advise " + item.Split('?')[0] + "?AccTp") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process cell = Process.Start(info))
+            {
+                string first = null;
+                cell.OutputDataReceived += (s, e) => { if (e.Data != null && first == null) first = e.Data; };
+                cell.BeginOutputReadLine();
+                Assert.True(WaitWithEvents(() => first != null), "no answer to the AccTp cell");
+                string value = Request("edemo", "acct", item);
+                cell.Kill();
+                cell.WaitForExit();
+                // Its disconnect is served on this thread.
+                DateTime until = DateTime.UtcNow.AddSeconds(1);
+                WaitWithEvents(() => DateTime.UtcNow > until);
+                return value;
             }
         }
 
