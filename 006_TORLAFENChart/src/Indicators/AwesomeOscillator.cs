@@ -42,7 +42,7 @@ namespace TORLAFEN.Chart.Indicators
         public new StoredColor Color
         {
             get { return base.Color; }
-            set { base.Color = value; }
+            set { base.Color = value; OnChanged(DataChangedMode.Insert); }
         }
         [XmlSerializable]
         [Category("Appearance"), Description("Up Color")]
