@@ -47,7 +47,7 @@ namespace TORLAFEN.Chart.Indicators
 				if (_SquadColor != value)
 				{
 					_SquadColor = value;
-					OnStyleChanged();
+					OnChanged(DataChangedMode.Insert);
 				}
 			}
 		}
