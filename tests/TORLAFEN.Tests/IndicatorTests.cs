@@ -73,6 +73,22 @@ namespace TORLAFEN.Tests
 		}
 
 		[Fact]
+		public void MoneyFlowOfSteadilyRisingBarsIsAtItsTop()
+		{
+			// Every bar after the first carries only positive flow.
+			AssertValues(new double[] { 0, 100, 100, 100, 100, 100 },
+				Computed(new MoneyFlow { Window = 2 }, AreaScale.Free));
+		}
+
+		[Fact]
+		public void EaseOfMovementDividesTheMidpointMoveByVolumePerRange()
+		{
+			// The midpoint is the close; volume 100 over a range of 4 gives a box ratio of 25.
+			AssertValues(new[] { 0, 1 / 25.0, 1 / 25.0, 1 / 25.0, 1 / 25.0, 2 / 25.0 },
+				Computed(new EaseOfMovement(), AreaScale.Free));
+		}
+
+		[Fact]
 		public void ExpressionIsParsedAndEvaluatedOnTheSeries()
 		{
 			var profile = MadeBars();
