@@ -296,6 +296,29 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void DailyLossSetupKeepsTheLastDayOfItsDateIntervalFromOneApplyToTheNext()
+        {
+            TORLAFENClient client = TestServer.LogOnForPanels();
+            try
+            {
+                DateTime lastDay = DateTime.Today.AddDays(10);
+                var config = new DailyLossConfig("DEMO1") { UseDateInterval = true, DateInterval = new SimpleTimeRange(DateTime.Today, lastDay) };
+                // Applied once, then opened again and applied unchanged: the interval ends with its last day both times.
+                for (int i = 0; i < 2; i++)
+                    using (var dialog = new DailyLossLimitSetupDialog(config, c => { }))
+                    {
+                        dialog.Show();
+                        ((Button)dialog.Controls.Find("btApply", true).Single()).PerformClick();
+                        Assert.Equal(lastDay.AddDays(1).AddTicks(-1), config.DateInterval.End);
+                    }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void TaskSendsItsOrderWhenDue()
         {
             TORLAFENClient client = TestServer.LogOn();
