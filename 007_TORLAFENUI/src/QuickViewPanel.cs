@@ -265,8 +265,7 @@ namespace TORLAFEN.UI
                 }
                 else if (e.KeyCode == Keys.Space)
                 {
-                    // Space searches from the next item. The keypress handler ignores control
-                    // characters only, so the space also reaches it.
+                    // Space searches from the next item.
                     IncreamentalSearch(true);
                 }
             }
@@ -277,6 +276,10 @@ namespace TORLAFEN.UI
             if (!char.IsControl(e.KeyChar))
             {
                 e.Handled = true;
+                // A typed space is not added to the text; Space means find next, and KeyUp does
+                // that.
+                if (e.KeyChar == ' ')
+                    return;
 
                 _sSearch += e.KeyChar.ToString();
 
@@ -286,10 +289,10 @@ namespace TORLAFEN.UI
 
         protected virtual int SearchText(int CurrentIndex, string Text)
         {
-            // The scan starts two after CurrentIndex, because IncreamentalSearch(int) already adds
-            // one. For example, with currentIndex -1 it starts at 1, not 0. The match is
-            // case-insensitive and can occur anywhere in the item text.
-            for (int i = CurrentIndex + 1; i >= 0 && i < ItemsCount; i++)
+            // The scan starts at CurrentIndex, one after the index IncreamentalSearch(int) was
+            // given; -1 gives item 0. The match is case-insensitive and can occur anywhere in the
+            // item text.
+            for (int i = CurrentIndex; i >= 0 && i < ItemsCount; i++)
             {
                 ListViewItem Item = ListView.Items[i];
                 if (Item.Text.Length >= Text.Length && Item.Text.ToUpper().IndexOf(Text.ToUpper()) > -1)
