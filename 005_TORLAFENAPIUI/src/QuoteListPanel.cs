@@ -1198,12 +1198,12 @@ namespace TORLAFEN.API.UI
         }
 
         /// <summary>
-        /// Searching starts after CurrentIndex and compares against the start of the contract
+        /// Searching starts at CurrentIndex and compares against the start of the contract
         /// symbol or header text, ignoring case. Blank rows are skipped.
         /// </summary>
         protected override int SearchText(int CurrentIndex, string Text)
         {
-            for (int i = CurrentIndex + 1; i >= 0 && i < ItemsCount; ++i)
+            for (int i = CurrentIndex; i >= 0 && i < ItemsCount; ++i)
             {
                 ContractOrHeader contractOrHeader = this.ListView.List[i];
 
