@@ -436,6 +436,16 @@ namespace TORLAFEN.Tests
                     Assert.InRange(CellPrice(view, "Last", row), last - half, last + half);
                     Assert.InRange(CellPrice(view, "Bid", row), bid - half, bid + half);
                     Assert.InRange(CellPrice(view, "Ask", row), ask - half, ask + half);
+
+                    // Hidden and shown again (another workspace tab, say): the board takes prices again.
+                    form.Controls.Remove(panel);
+                    panel.CheckShowStatus();
+                    Assert.False(panel.ShowStatus, "the board was not hidden");
+                    form.Controls.Add(panel);
+                    panel.CheckShowStatus();
+                    Assert.True(panel.ShowStatus, "the board was not shown again");
+                    last = contract.CurrentPrice.LastPrice; bid = contract.CurrentPrice.BidPrice; ask = contract.CurrentPrice.AskPrice;
+                    Assert.True(PumpUntil(() => contract.CurrentPrice.LastPrice != last || contract.CurrentPrice.BidPrice != bid || contract.CurrentPrice.AskPrice != ask), "no prices after the board was shown again");
                 }
             }
             finally
