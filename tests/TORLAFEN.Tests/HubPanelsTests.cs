@@ -1071,6 +1071,28 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheMarginCalculatorOpensWithoutHalvingItsWindow()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form { Width = 1400, Height = 700 })
+                {
+                    var panel = new TORLAFEN.API.UI.MarginCalculator.OvernightMarginCalculatorPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    Assert.True(PumpUntil(() => panel.ShowStatus), "the calculator was not shown");
+                    // The compare view starts hidden, as it was: the window keeps its width.
+                    Assert.Equal(1400, form.Width);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AStrategyStartedWhileTheStrategyManagerIsOpenShowsInIt()
         {
             TORLAFENClient client = TestServer.LogOnForPanels();
