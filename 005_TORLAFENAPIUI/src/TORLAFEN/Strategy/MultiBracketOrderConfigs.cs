@@ -163,6 +163,7 @@ namespace TORLAFEN.Strategy
             var tickFactor = initialOrder.Contract.TickSize * (Tools.IsBuySide(initialOrder.Side) ? 1 : -1);
 
             var actions = new List<BRIRETO.OrderStrategies.StrategyAction>();
+            var tokenGiven = false;
             for (int i = 0; i < 3; i++)
             {
                 var cfg = _config[i];
@@ -184,13 +185,14 @@ namespace TORLAFEN.Strategy
                     var stopQty = (double)cfg.Stop.Qty / _config.TotalBase;
 
                     var freeToken = false;
-                    // The first enabled-or-not bracket 0 takes the complement (1 - share) and a
-                    // free token, so it absorbs whatever rounding leaves over from the other legs.
-                    if (i == 0) // Free adjouster token for first bracket item
+                    // The first enabled bracket takes the complement (1 - share) and a free token,
+                    // so it absorbs whatever rounding leaves over from the other legs.
+                    if (!tokenGiven) // Free adjouster token for first enabled bracket item
                     {
                         limitQty = 1 - limitQty;
                         stopQty = 1 - stopQty;
                         freeToken = true;
+                        tokenGiven = true;
                     }
 
                     if (cfg.IsOCO)
