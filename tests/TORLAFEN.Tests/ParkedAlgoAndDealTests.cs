@@ -48,6 +48,25 @@ namespace TORLAFEN.Tests
             return client.Orders.Where(o => !before.Contains(o)).ToList();
         }
 
+        /// <summary>A new Turbo row on ESZ5 picked in the hub, filled in as its cells' editors do: a checked buy of one, ticks above zero.</summary>
+        static TurboOrder ReadyRow(TORLAFENClient client, TurboOrderPanel panel, int ticks)
+        {
+            var rows = panel.ListView.List;
+            Member<Action>(panel, "actNewOrder").Execute();
+            TurboOrder row = rows.Last();
+            Hub.Instance.SelectedContract.Value = client.Contracts["ESZ5"];
+            Hub.Instance.SelectedContract.Value = null;
+            Assert.Same(client.Contracts["ESZ5"], row.OrderDraft.Contract);
+            row.OrderDraft.Side = OrderSide.Buy;
+            row.OrderDraft.Quantity = 1;
+            row.OrderDraft.Type = OrderType.Limit;
+            row.OrderDraft.Price = ticks * client.Contracts["ESZ5"].TickSize;
+            rows.Changed(row);
+            panel.ListView.Items[rows.IndexOf(row)].Checked = true;
+            Assert.Equal("Ready to send", row.Status);
+            return row;
+        }
+
         [Fact]
         public void ParkedOrdersWaitUntilSubmittedAndThenWork()
         {
@@ -65,20 +84,7 @@ namespace TORLAFEN.Tests
 
                     // Two new rows on ESZ5 picked in the hub, each filled in as its cells' editors do: buys one and two ticks above zero.
                     for (int i = 1; i <= 2; i++)
-                    {
-                        Member<Action>(panel, "actNewOrder").Execute();
-                        TurboOrder row = rows.Last();
-                        Hub.Instance.SelectedContract.Value = client.Contracts["ESZ5"];
-                        Hub.Instance.SelectedContract.Value = null;
-                        Assert.Same(client.Contracts["ESZ5"], row.OrderDraft.Contract);
-                        row.OrderDraft.Side = OrderSide.Buy;
-                        row.OrderDraft.Quantity = 1;
-                        row.OrderDraft.Type = OrderType.Limit;
-                        row.OrderDraft.Price = i * client.Contracts["ESZ5"].TickSize;
-                        rows.Changed(row);
-                        panel.ListView.Items[rows.IndexOf(row)].Checked = true;
-                        Assert.Equal("Ready to send", row.Status);
-                    }
+                        ReadyRow(client, panel, i);
                     // Parked, nothing reaches the server.
                     Application.DoEvents();
                     Assert.Empty(NewOrders(client, before));
@@ -92,6 +98,41 @@ namespace TORLAFEN.Tests
             }
             finally
             {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AParkedOrderThatCannotBeSentStaysInTheList()
+        {
+            TORLAFENClient client = LogOn();
+            OrderSendingEvent refuse = null;
+            try
+            {
+                using (var form = new Form { Width = 900, Height = 400 })
+                {
+                    var panel = new TurboOrderPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    var rows = panel.ListView.List;
+                    TurboOrder row = ReadyRow(client, panel, 1);
+
+                    // A client-side rule refuses the order (its alert is closed): nothing is sent, so the row is kept.
+                    var closer = new System.Windows.Forms.Timer { Interval = 100 };
+                    closer.Tick += (s, e) => { foreach (var note in Application.OpenForms.OfType<MessageDialog>().ToList()) note.Close(); };
+                    closer.Start();
+                    refuse = (draft, e) => { if (draft == row.OrderDraft) { e.Reject = true; e.Reason = "test"; } };
+                    Hub.Instance.OrderSending += refuse;
+                    Member<Action>(panel, "actSubmitAll").Execute();
+                    closer.Dispose();
+                    Assert.Contains(row, rows);
+                    Global.GlobalConfig.TurboOrders.Remove(row);
+                }
+            }
+            finally
+            {
+                Hub.Instance.OrderSending -= refuse;
                 client.Disconnect();
             }
         }
