@@ -121,8 +121,9 @@ namespace TORLAFEN.API.UI.Chart
 					return;	// no deal if no changed
 
 				// The distance is truncated toward zero. For example, a move of 0.75 with tick
-				// size 0.25 gives 3 ticks, and 0.8 also gives 3.
-				int Ticks = (int)(Math.Abs(Order.Price - OrderDraft.Price) / Order.Contract.TickSize);
+				// size 0.25 gives 3 ticks, and 0.8 also gives 3. Rounding to 6 decimals first makes
+				// a quotient such as 2.9999999999999716 count as 3.
+				int Ticks = (int)Math.Round(Math.Abs(Order.Price - OrderDraft.Price) / Order.Contract.TickSize, 6);
 				// The prompt only appears while tracing. Tracing is switched off before the dialog
 				// so that a trace pass during the prompt cannot send another modify.
 				if (CheckSafety && Ticks > Config.SafeModifyTicks && Tracing)
