@@ -333,8 +333,8 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
                 }
                 if (e.KeyCode == Keys.Right && !SelectedOptionContract.Put)
                 {
-                    contract = GetFirstOption(_selectedOptionIndex, true, true, true, out newInd)
-                        ?? GetFirstOption(_selectedOptionIndex, false, false, true, out newInd);
+                    contract = GetFirstOption(_selectedOptionIndex, false, true, true, out newInd)
+                        ?? GetFirstOption(_selectedOptionIndex, true, false, true, out newInd);
                 }
             }
             if (contract != null)
