@@ -108,11 +108,11 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
 
         if (colIdx < 2)
         {
-          // Bid selected
+          // Bid selected: the order sells at it
           if (float.IsNaN(entry.BidPrice))
             return;
 
-          this.RaiseSendOrder(true, entry.BidPrice, entry.BidSize);
+          this.RaiseSendOrder(false, entry.BidPrice, entry.BidSize);
         }
         else
         {
