@@ -240,6 +240,23 @@ namespace TORLAFEN.Tests
                         if (!order.IsFilled)
                             client.CancelOrder(order);
                     }
+
+                    // In the pair's DOM, as with the buttons, a click on a bid level sells at it, one on an offer level buys at it.
+                    panel.Widget.ShowDOM = true;
+                    var dom = Member<ListView>(panel.Widget, "lvDOM");
+                    Assert.True(WaitWithEvents(() => dom.Items.Count > 0 && dom.Items[0].SubItems.Count == 5 && dom.Items[0].SubItems[1].Text != "" && dom.Items[0].SubItems[4].Text != ""), "the DOM shows no levels");
+                    MethodInfo mouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic);
+                    foreach (int column in new[] { 1, 4 })
+                    {
+                        var before = new HashSet<Order>(client.Orders);
+                        System.Drawing.Rectangle cell = dom.Items[0].SubItems[column].Bounds;
+                        mouseUp.Invoke(dom, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
+                        Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.IsFilled || o.CurrentState == OrderState.Working)), "no order from the DOM");
+                        Order order = NewOrders(client, before).Single();
+                        Assert.Equal(column == 1 ? OrderSide.Sell : OrderSide.Buy, order.Side);
+                        if (!order.IsFilled)
+                            client.CancelOrder(order);
+                    }
                 }
             }
             finally
