@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using TORLAFEN.API;
@@ -54,6 +57,31 @@ namespace TORLAFEN.Tests
                 Assert.Equal(OrderSide.Buy, order.Side);
                 Assert.Equal("DEMO1", order.Account.Spec);
                 Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return order.IsFilled; }), "the chart's order did not fill");
+
+                // With a strategy on (the session offers GL), a buy whose confirmation is turned down sends nothing,
+                // whatever a later confirmation would answer.
+                var strategy = (TORLAFEN.UI.Actions.Action)typeof(ChartPanel).GetField("actStrategy", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                strategy.Checked = true;
+                panel.actionList.ForceUpdate();
+                Assert.True(strategy.Enabled, "no strategy on the chart");
+                Global.GlobalConfig.Alerts.ConfirmationOrder = true;
+                order = null;
+                before = new System.Collections.Generic.List<API.Order>(client.Orders);
+                int asked = 0;
+                using (var answer = new System.Windows.Forms.Timer { Interval = 100 })
+                {
+                    answer.Tick += (s, e) =>
+                    {
+                        foreach (var dialog in Application.OpenForms.OfType<TORLAFEN.API.UI.Dialogs.OrderConfirmationDialog>().Where(d => d.DialogResult == DialogResult.None).ToList())
+                            dialog.DialogResult = asked++ == 0 ? DialogResult.Cancel : DialogResult.OK;
+                    };
+                    answer.Start();
+                    buy.PerformClick();
+                }
+                DateTime until = DateTime.UtcNow.AddSeconds(2);
+                TestServer.WaitFor(() => { Application.DoEvents(); return order != null || DateTime.UtcNow > until; });
+                Assert.Null(order);
+                Assert.Equal(1, asked);
             }
             finally
             {
