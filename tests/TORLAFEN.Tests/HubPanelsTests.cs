@@ -296,6 +296,29 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void DailyLossSetupKeepsTheLastDayOfItsDateIntervalFromOneApplyToTheNext()
+        {
+            TORLAFENClient client = TestServer.LogOnForPanels();
+            try
+            {
+                DateTime lastDay = DateTime.Today.AddDays(10);
+                var config = new DailyLossConfig("DEMO1") { UseDateInterval = true, DateInterval = new SimpleTimeRange(DateTime.Today, lastDay) };
+                // Applied once, then opened again and applied unchanged: the interval ends with its last day both times.
+                for (int i = 0; i < 2; i++)
+                    using (var dialog = new DailyLossLimitSetupDialog(config, c => { }))
+                    {
+                        dialog.Show();
+                        ((Button)dialog.Controls.Find("btApply", true).Single()).PerformClick();
+                        Assert.Equal(lastDay.AddDays(1).AddTicks(-1), config.DateInterval.End);
+                    }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void TaskSendsItsOrderWhenDue()
         {
             TORLAFENClient client = TestServer.LogOn();
@@ -413,6 +436,16 @@ namespace TORLAFEN.Tests
                     Assert.InRange(CellPrice(view, "Last", row), last - half, last + half);
                     Assert.InRange(CellPrice(view, "Bid", row), bid - half, bid + half);
                     Assert.InRange(CellPrice(view, "Ask", row), ask - half, ask + half);
+
+                    // Hidden and shown again (another workspace tab, say): the board takes prices again.
+                    form.Controls.Remove(panel);
+                    panel.CheckShowStatus();
+                    Assert.False(panel.ShowStatus, "the board was not hidden");
+                    form.Controls.Add(panel);
+                    panel.CheckShowStatus();
+                    Assert.True(panel.ShowStatus, "the board was not shown again");
+                    last = contract.CurrentPrice.LastPrice; bid = contract.CurrentPrice.BidPrice; ask = contract.CurrentPrice.AskPrice;
+                    Assert.True(PumpUntil(() => contract.CurrentPrice.LastPrice != last || contract.CurrentPrice.BidPrice != bid || contract.CurrentPrice.AskPrice != ask), "no prices after the board was shown again");
                 }
             }
             finally
@@ -1029,6 +1062,28 @@ namespace TORLAFEN.Tests
                     }
                     Assert.True(futures && options && !forex, "futures " + futures + ", options " + options + ", forex " + forex);
                     Assert.Contains("Option", kind);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheMarginCalculatorOpensWithoutHalvingItsWindow()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                using (var form = new Form { Width = 1400, Height = 700 })
+                {
+                    var panel = new TORLAFEN.API.UI.MarginCalculator.OvernightMarginCalculatorPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    Assert.True(PumpUntil(() => panel.ShowStatus), "the calculator was not shown");
+                    // The compare view starts hidden, as it was: the window keeps its width.
+                    Assert.Equal(1400, form.Width);
                 }
             }
             finally

@@ -48,6 +48,25 @@ namespace TORLAFEN.Tests
             return client.Orders.Where(o => !before.Contains(o)).ToList();
         }
 
+        /// <summary>A new Turbo row on ESZ5 picked in the hub, filled in as its cells' editors do: a checked buy of one, ticks above zero.</summary>
+        static TurboOrder ReadyRow(TORLAFENClient client, TurboOrderPanel panel, int ticks)
+        {
+            var rows = panel.ListView.List;
+            Member<Action>(panel, "actNewOrder").Execute();
+            TurboOrder row = rows.Last();
+            Hub.Instance.SelectedContract.Value = client.Contracts["ESZ5"];
+            Hub.Instance.SelectedContract.Value = null;
+            Assert.Same(client.Contracts["ESZ5"], row.OrderDraft.Contract);
+            row.OrderDraft.Side = OrderSide.Buy;
+            row.OrderDraft.Quantity = 1;
+            row.OrderDraft.Type = OrderType.Limit;
+            row.OrderDraft.Price = ticks * client.Contracts["ESZ5"].TickSize;
+            rows.Changed(row);
+            panel.ListView.Items[rows.IndexOf(row)].Checked = true;
+            Assert.Equal("Ready to send", row.Status);
+            return row;
+        }
+
         [Fact]
         public void ParkedOrdersWaitUntilSubmittedAndThenWork()
         {
@@ -65,20 +84,7 @@ namespace TORLAFEN.Tests
 
                     // Two new rows on ESZ5 picked in the hub, each filled in as its cells' editors do: buys one and two ticks above zero.
                     for (int i = 1; i <= 2; i++)
-                    {
-                        Member<Action>(panel, "actNewOrder").Execute();
-                        TurboOrder row = rows.Last();
-                        Hub.Instance.SelectedContract.Value = client.Contracts["ESZ5"];
-                        Hub.Instance.SelectedContract.Value = null;
-                        Assert.Same(client.Contracts["ESZ5"], row.OrderDraft.Contract);
-                        row.OrderDraft.Side = OrderSide.Buy;
-                        row.OrderDraft.Quantity = 1;
-                        row.OrderDraft.Type = OrderType.Limit;
-                        row.OrderDraft.Price = i * client.Contracts["ESZ5"].TickSize;
-                        rows.Changed(row);
-                        panel.ListView.Items[rows.IndexOf(row)].Checked = true;
-                        Assert.Equal("Ready to send", row.Status);
-                    }
+                        ReadyRow(client, panel, i);
                     // Parked, nothing reaches the server.
                     Application.DoEvents();
                     Assert.Empty(NewOrders(client, before));
@@ -92,6 +98,41 @@ namespace TORLAFEN.Tests
             }
             finally
             {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AParkedOrderThatCannotBeSentStaysInTheList()
+        {
+            TORLAFENClient client = LogOn();
+            OrderSendingEvent refuse = null;
+            try
+            {
+                using (var form = new Form { Width = 900, Height = 400 })
+                {
+                    var panel = new TurboOrderPanel { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.CheckShowStatus();
+                    var rows = panel.ListView.List;
+                    TurboOrder row = ReadyRow(client, panel, 1);
+
+                    // A client-side rule refuses the order (its alert is closed): nothing is sent, so the row is kept.
+                    var closer = new System.Windows.Forms.Timer { Interval = 100 };
+                    closer.Tick += (s, e) => { foreach (var note in Application.OpenForms.OfType<MessageDialog>().ToList()) note.Close(); };
+                    closer.Start();
+                    refuse = (draft, e) => { if (draft == row.OrderDraft) { e.Reject = true; e.Reason = "test"; } };
+                    Hub.Instance.OrderSending += refuse;
+                    Member<Action>(panel, "actSubmitAll").Execute();
+                    closer.Dispose();
+                    Assert.Contains(row, rows);
+                    Global.GlobalConfig.TurboOrders.Remove(row);
+                }
+            }
+            finally
+            {
+                Hub.Instance.OrderSending -= refuse;
                 client.Disconnect();
             }
         }
@@ -196,6 +237,23 @@ namespace TORLAFEN.Tests
                         Assert.Equal(button == buy ? OrderSide.Buy : OrderSide.Sell, order.Side);
                         Assert.Equal(OrderType.Limit, order.Type);
                         Assert.Same(pair, order.Contract);
+                        if (!order.IsFilled)
+                            client.CancelOrder(order);
+                    }
+
+                    // In the pair's DOM, as with the buttons, a click on a bid level sells at it, one on an offer level buys at it.
+                    panel.Widget.ShowDOM = true;
+                    var dom = Member<ListView>(panel.Widget, "lvDOM");
+                    Assert.True(WaitWithEvents(() => dom.Items.Count > 0 && dom.Items[0].SubItems.Count == 5 && dom.Items[0].SubItems[1].Text != "" && dom.Items[0].SubItems[4].Text != ""), "the DOM shows no levels");
+                    MethodInfo mouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic);
+                    foreach (int column in new[] { 1, 4 })
+                    {
+                        var before = new HashSet<Order>(client.Orders);
+                        System.Drawing.Rectangle cell = dom.Items[0].SubItems[column].Bounds;
+                        mouseUp.Invoke(dom, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
+                        Assert.True(WaitWithEvents(() => NewOrders(client, before).Any(o => o.IsFilled || o.CurrentState == OrderState.Working)), "no order from the DOM");
+                        Order order = NewOrders(client, before).Single();
+                        Assert.Equal(column == 1 ? OrderSide.Sell : OrderSide.Buy, order.Side);
                         if (!order.IsFilled)
                             client.CancelOrder(order);
                     }

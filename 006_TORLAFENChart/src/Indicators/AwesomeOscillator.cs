@@ -42,7 +42,7 @@ namespace TORLAFEN.Chart.Indicators
         public new StoredColor Color
         {
             get { return base.Color; }
-            set { base.Color = value; }
+            set { base.Color = value; OnChanged(DataChangedMode.Insert); }
         }
         [XmlSerializable]
         [Category("Appearance"), Description("Up Color")]
@@ -55,8 +55,8 @@ namespace TORLAFEN.Chart.Indicators
                 if (_UpColor != value)
                 {
                     _UpColor = value;
-                    // Only the colors change, so a style refresh is raised, not a recalculation.
-                    OnStyleChanged();
+                    // Per-point colors are set during recalculation, so a recalculation is raised.
+                    OnChanged(DataChangedMode.Insert);
                 }
             }
         }
