@@ -67,7 +67,7 @@ namespace TORLAFEN.UI
 		{
 			// Only non-invariant text goes through the localized tables; invariant text is parsed
 			// by the base converter as enum names.
-			if (value is String && !culture.Equals(CultureInfo.InvariantCulture)) {
+			if (value is String && (culture == null || !culture.Equals(CultureInfo.InvariantCulture))) {
 				if (!this._flagEnum)
 					return GetValue(value.ToString());
 				return GetFlagValue(value.ToString());
@@ -78,7 +78,7 @@ namespace TORLAFEN.UI
 		public override Object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, Object value, Type destinationType)
 		{
 			if (value != null && destinationType == typeof(String)) {
-				if (!culture.Equals(CultureInfo.InvariantCulture))
+				if (culture == null || !culture.Equals(CultureInfo.InvariantCulture))
 					return GetFullLocalizedValueText(value);
 				return String.Format("{0}", value);
 			}
@@ -140,7 +140,7 @@ namespace TORLAFEN.UI
 				var numericFlag = Convert.ToUInt32(flag);
 				// Keeps only single-bit members: for 6, 6 & 5 = 4 is non-zero, so 6 is skipped,
 				// while 4 & 3 = 0 passes.
-				if (numericFlag != 1 && (numericFlag & numericFlag - 1) != 0)
+				if (numericFlag == 0 || numericFlag != 1 && (numericFlag & numericFlag - 1) != 0)
 					continue;
 				if ((numericFlag & numeric) != numericFlag)
 					continue;
