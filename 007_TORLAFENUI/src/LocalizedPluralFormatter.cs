@@ -109,11 +109,12 @@ namespace TORLAFEN.UI
 		protected IPluralFormatter GetFormatter(CultureInfo culture)
 		{
 			// An invariant or missing culture resolves to the current culture; a culture with no
-			// registered formatter uses this instance, whose rule always gives Other.
+			// registered formatter takes its parent's (es-ES takes es), and with neither uses this
+			// instance, whose rule always gives Other.
 			if (culture == null || culture.Equals(CultureInfo.InvariantCulture))
 				culture = CultureInfo.CurrentCulture;
 			IPluralFormatter result;
-			if (!_FormattersCache.TryGetValue(culture, out result)) {
+			if (!_FormattersCache.TryGetValue(culture, out result) && !_FormattersCache.TryGetValue(culture.Parent, out result)) {
 				// take default
 				return this;
 			}
