@@ -105,8 +105,8 @@ namespace TORLAFEN.UI
 		protected override void OnInvalidated(InvalidateEventArgs e)
 		{
 			base.OnInvalidated(e);
-			// Every invalidation re-adds all indexes, so the list can hold duplicates; Remove
-			// deletes only one.
+			// Every invalidation resets the list to hold each index once.
+			_ItemsIndexes.Clear();
 			for (int i = 0; i < this.Items.Count; i++)
 			{
 				var item = this.Items[i];
