@@ -356,9 +356,10 @@ namespace TORLAFEN.UI
 					bool moveToNextControl = this.Parent != null && !this.Parent.Focused && key == Keys.Tab;
 					DropDownHide(key == Keys.Return || key == Keys.Tab);
 					if (moveToNextControl)
-						Tools.PostMessage(new HandleRef(this.Parent, this.Parent.Handle), 0x0100, (int)key, 0);								
-					// Tab is not swallowed; Escape and Return are.
-					return key != Keys.Tab;
+						moveToNextControl = Tools.PostMessage(new HandleRef(this.Parent, this.Parent.Handle), 0x0100, (int)key, 0) != 0;
+					// Tab is swallowed only when it was posted to the parent (where no post is made, as
+					// under Mono, the box moves the focus itself); Escape and Return always are.
+					return key != Keys.Tab || moveToNextControl;
 				}
 			}
 
