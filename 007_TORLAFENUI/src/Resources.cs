@@ -147,7 +147,11 @@ namespace TORLAFEN.UI
 						if ( !useAsm )
 							continue;
 
-						foreach ( string resource in asm.GetManifestResourceNames() )
+						string[] resources;
+						try { resources = asm.GetManifestResourceNames(); }
+						catch ( Exception ex ) { WriteMRInfo( string.Format( "Error occurred: {0}", ex.Message ) ); continue; }
+
+						foreach ( string resource in resources )
 						{
 							if ( resource.ToLower().EndsWith( ".strings.resources" ) )
 							{
