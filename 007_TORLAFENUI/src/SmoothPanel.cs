@@ -100,7 +100,7 @@ namespace TORLAFEN.UI
             if (BackgroundColor != BackgroundColor2 && DisplayRectangle.Width > 0 && DisplayRectangle.Height > 0)
                 _backBrush = new System.Drawing.Drawing2D.LinearGradientBrush(DisplayRectangle, BackgroundColor, BackgroundColor2, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
             else
-                _backBrush = _backSolidBrush;
+                _backBrush = _backSolidBrush ?? (_backSolidBrush = new SolidBrush(BackgroundColor));
         }
         /// <summary>
         /// </summary>
