@@ -116,7 +116,7 @@ namespace TORLAFEN.UI
       }
       // The name is passed as ASCII bytes, so characters outside ASCII in a path become '?' and
       // the file will not be found.
-      PlaySound(Encoding.ASCII.GetBytes(soundfile), 0, f);
+      PlaySound(Encoding.ASCII.GetBytes(soundfile + "\0"), 0, f);
     }
     #endregion
     #region StopPlay()
