@@ -92,9 +92,23 @@ namespace TORLAFEN.UI
                 // becomes "0,5". ReadState parses it the same way.
                 state.WriteString(Ratio.ToString(CultureInfo.InvariantCulture.NumberFormat));
 
-                (One as IViewState).WriteState(state);
+                if (One is IViewState)
+                {
+                    (One as IViewState).WriteState(state);
+                }
+                else
+                {
+                    state.WriteElementString(typeof(BasePanel).Name, string.Empty);
+                }
 
-                (Two as IViewState).WriteState(state);
+                if (Two is IViewState)
+                {
+                    (Two as IViewState).WriteState(state);
+                }
+                else
+                {
+                    state.WriteElementString(typeof(BasePanel).Name, string.Empty);
+                }
             }
             finally
             {
@@ -105,7 +119,8 @@ namespace TORLAFEN.UI
         public void ReadState(System.Xml.XmlElement state)
         {
             // Children are read by position: the first child element goes to Panel1 and the last
-            // to Panel2. This matches the order WriteState writes them.
+            // to Panel2. This matches the order WriteState writes them; a half it cannot write
+            // holds its place with an element no category knows.
             Ratio = double.Parse(state.Attributes["Ratio"].Value, CultureInfo.InvariantCulture.NumberFormat);
 
             One = ViewManager.Manager.CreateControl(state.FirstChild as XmlElement, Panel1.ClientSize, null);
