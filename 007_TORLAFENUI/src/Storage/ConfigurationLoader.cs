@@ -62,9 +62,8 @@ namespace TORLAFEN.UI.Storage
                 break;
             }
 
-            // Defaults are loaded only when saved copies were allowed; otherwise nothing may be
-            // loaded and the log shows an empty name.
-            if (loadedFile == null & trySavedConfigurations)
+            // Defaults are loaded whenever no file in the list could be loaded.
+            if (loadedFile == null)
             {
                 try
                 {
@@ -77,8 +76,8 @@ namespace TORLAFEN.UI.Storage
                 }
             }
             Log.WriteLine(Severity.Inf, "Successfully loaded configuration: " + loadedFile);
-            // Runs even when nothing loaded, so saved copies newer than the current one are
-            // removed in every case.
+            // Runs whichever file or the defaults loaded, so saved copies newer than the current
+            // one are removed in every case.
             DeleteHigherConfigs();
         }
 
