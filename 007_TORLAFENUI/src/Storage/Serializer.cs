@@ -19,8 +19,8 @@ namespace TORLAFEN.UI.Storage
     {
         private readonly Dictionary<Type, Type> _scannedTypes = new Dictionary<Type, Type>();
         /// <summary>
-        /// Keys are "TypeName.Member" built from the short type name, so same-named types in
-        /// different namespaces share entries.
+        /// Keys are "TypeName.Member" built from the full type name, so same-named types in
+        /// different namespaces keep separate entries.
         /// </summary>
         private readonly SortedList<string, MemberInfo> _processed = new SortedList<string, MemberInfo>();
         private Type _root;
@@ -42,7 +42,7 @@ namespace TORLAFEN.UI.Storage
         public void AddIgnore(MemberInfo member)
         {
             Type type = member.DeclaringType;
-            string name = CreateTypeMemberKey(type.Name, member.Name);
+            string name = CreateTypeMemberKey(type.FullName, member.Name);
             if (_processed.ContainsKey(name))
                 return;
 
@@ -61,7 +61,7 @@ namespace TORLAFEN.UI.Storage
 
         public bool IsIgnored(MemberInfo member)
         {
-            string name = CreateTypeMemberKey(member.DeclaringType.Name, member.Name);
+            string name = CreateTypeMemberKey(member.DeclaringType.FullName, member.Name);
             return _processed.ContainsKey(name);
         }
 
@@ -504,6 +504,8 @@ namespace TORLAFEN.UI.Storage
                 if (t.IsInterface)
                     continue;
                 if (t.IsSubclassOf(typeof(Delegate)))
+                    continue;
+                if (t.GetCustomAttributes(typeof(PseudoDynamicAttribute), true).Length > 0)
                     continue;
 
                 // XmlSerializer needs a public parameterless constructor, so other types are
