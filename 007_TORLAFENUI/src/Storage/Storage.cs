@@ -165,7 +165,7 @@ namespace TORLAFEN.UI.Storage
                 Save(writer);
 
                 string folder = Path.GetDirectoryName(fileName);
-                if (!Directory.Exists(folder))
+                if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
                     Directory.CreateDirectory(folder);
 
                 Tools.SafeFileSave(fileName, writer.ToString());
