@@ -318,7 +318,7 @@ namespace TORLAFEN.UI.Storage
         /// </summary>
         private static bool Expired(XmlNode xmlNode)
         {
-            var expiredAttr = xmlNode.Attributes[ExpirationDateAttribute];
+            var expiredAttr = xmlNode.Attributes?[ExpirationDateAttribute];
             if (expiredAttr != null)
             {
                 var time = new DateTime();
