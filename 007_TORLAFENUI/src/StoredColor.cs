@@ -232,7 +232,7 @@ namespace TORLAFEN.UI
       if (color.A == 0)
         Transparency = 100;
       else if (Transparency == 100)
-        Transparency = 0;
+        _Color = Color.FromArgb(0xFF, _Color);
 
       // A transparent input is taken as it stands; any other input gets the alpha now held.
       _Color = IsTransparent(color) ? color : Color.FromArgb(_Color.A, color);
