@@ -41,6 +41,8 @@ namespace TORLAFEN.UI
       // A StoredColor needs no conversion and is returned unchanged.
       if (value is StoredColor)
         return value;
+      if (value is Color)
+        return new StoredColor((Color)value);
 
       try
       {
