@@ -223,6 +223,7 @@ namespace TORLAFEN.UI
         {
             // Compares the stored fields, not the cached Font, so a font that fell back to another
             // family still compares by its stored values.
+            if ((object)one == null) return (object)two == null;
             if (two == null) return false;
             return one._Family == two.FontFamily.Name && one._Size == two.Size && one._Style == two.Style;
         }
@@ -246,7 +247,7 @@ namespace TORLAFEN.UI
         {
             // Equality is by text; any object whose ToString gives the same "Family,Size,Style"
             // counts as equal.
-            return ToString().Equals(obj.ToString());
+            return obj != null && ToString().Equals(obj.ToString());
         }
         /// <summary>
         /// </summary>
@@ -374,7 +375,7 @@ namespace TORLAFEN.UI
         {
             // The base font dialog works on a Font, so the StoredFont is converted in and the
             // result wrapped back.
-            return new StoredFont((Font)base.EditValue(context, provider, (Font)(value as StoredFont)));
+            return (StoredFont)(Font)base.EditValue(context, provider, (Font)(value as StoredFont));
         }
 
         /// <summary>
