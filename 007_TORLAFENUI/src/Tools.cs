@@ -487,7 +487,7 @@ namespace TORLAFEN.UI
          // Quotes only when the separator occurs. An empty separator is always found, so then
          // every text is quoted.
          if (text.IndexOf(separator) > -1)
-            text = "\"" + text + "\"";
+            text = "\"" + text.Replace("\"", "\"\"") + "\"";
 
          return text;
       }
