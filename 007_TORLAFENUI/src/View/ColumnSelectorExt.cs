@@ -310,6 +310,7 @@ namespace TORLAFEN.UI.View
 			else
 			{
 				// The dropped items go in front of the target item and keep their relative order.
+				destItemInd = toItem.Index >= 0 ? toItem.Index : Math.Min(destItemInd, lvDest.Items.Count);
 				itemsCopy.ForEach(item => lvDest.Items.Insert(destItemInd++, item));
 			}
 			UpdateListViewColumnWidth();
@@ -474,11 +475,13 @@ namespace TORLAFEN.UI.View
 
 		private void btMoveUp_Click(object sender, EventArgs e)
 		{
+			if (lvSelected.Items.Count == 0) return;
 			MoveUp(lvSelected);
 		}
 
 		private void btMoveDown_Click(object sender, EventArgs e)
 		{
+			if (lvSelected.Items.Count == 0) return;
 			MoveDown(lvSelected);
 		}
 		#endregion
