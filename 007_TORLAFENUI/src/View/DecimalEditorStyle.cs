@@ -60,9 +60,9 @@ namespace TORLAFEN.UI.View
             {
                 ud.DecimalPlaces = Math.Max(0, ud.Increment.ToString().Length - 2);
             }
-            // This value is not clamped, so a value outside Minimum..Maximum makes the control
-            // throw.
-            ud.Value = value;
+            // This value is clamped to Minimum..Maximum, so a value outside the range does not
+            // make the control throw.
+            ud.Value = Math.Max(ud.Minimum, Math.Min(ud.Maximum, value));
         }
         #endregion
     }
