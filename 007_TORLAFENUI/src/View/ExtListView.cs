@@ -680,10 +680,10 @@ namespace TORLAFEN.UI.View
 
         private void RedrawItems()
         {
-            // This redraws every row except the last virtual index. With 3 rows it redraws rows 0
-            // to 1.
-            if (VirtualListSize > 1)
-                RedrawItems(0, VirtualListSize - 2, true);
+            // This redraws every virtual row. With 3 rows it redraws rows 0
+            // to 2.
+            if (VirtualListSize > 0)
+                RedrawItems(0, VirtualListSize - 1, true);
         }
 
         protected override void CreateColumns()
