@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using BRIRETO.Filtering.Conditions;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
@@ -40,15 +41,18 @@ namespace TORLAFEN.UI.View {
       FieldProvider = new ColumnProvider<T>(view);
       
       foreach (string expr in 
-        expressions.Split(new string[]{"AND","and"}, StringSplitOptions.RemoveEmptyEntries)) {
+        Regex.Split(expressions, @"\b(?:AND|and)\b")) {
         string ex = expr.Trim();
+        if (ex.Length == 0) {
+          continue;
+        }
         bool ok = false;
         foreach (IColumn<T> col in ColumnProvider.Columns) {
           if (ex.StartsWith(col.FullTitle) || ex.StartsWith(col.Title)) {
             ICondition<T> cond = col.CreateCondition(this);
-            // Cuts FullTitle's length even when the match was on the shorter Title, so the rest is
-            // correct only when FullTitle matched.
-            string rest = ex.Substring(col.FullTitle.Length).Trim();
+            // Cuts the length of whichever title matched, FullTitle taking precedence.
+            string title = ex.StartsWith(col.FullTitle) ? col.FullTitle : col.Title;
+            string rest = ex.Substring(title.Length).Trim();
             string condExpr = rest.ToLower();
 
             foreach (BRIRETO.Filtering.Conditions.Operation op in cond.Operations) {
