@@ -143,7 +143,7 @@ namespace TORLAFEN.UI.View
         public override string Format(T item)
         {
             // Values with no name fall back to ToString, which is also localized when enabled.
-            return Localize(m_Names.ContainsKey(item) ? m_Names[item] : base[item]);
+            return Localize(m_Names.ContainsKey(item) ? m_Names[item] : base.Format(item));
         }
 
         public override T Parse(string item)
