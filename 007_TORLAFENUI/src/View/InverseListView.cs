@@ -134,8 +134,9 @@ namespace TORLAFEN.UI.View
       {
         // List changed, but number of items wasn't changed
         ClearCache();
-        // With zero visible rows this asks for the range 0 to -1.
-        RedrawItems(0, VirtualListSize - 1, false);
+        // With zero visible rows there is nothing to redraw.
+        if (VirtualListSize > 0)
+          RedrawItems(0, VirtualListSize - 1, false);
       }
       else
       {
