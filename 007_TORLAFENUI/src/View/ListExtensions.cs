@@ -52,7 +52,7 @@ namespace TORLAFEN.UI.View {
       if ((queueEvent && newEvent.Type != ListActionType.Change)
           || _pendingEvents.Count >= MaxChangeEventQueue) {
         ListEventAction<T> cumm = 
-          new ListEventAction<T>(Math.Min(_pendingEvents.Peek().Index, 
+          new ListEventAction<T>(Math.Min(_pendingEvents.Min(e => e.Index), 
             newEvent.Index));
         _pendingEvents.Clear();
         _pendingEvents.Enqueue(cumm);
@@ -156,9 +156,7 @@ namespace TORLAFEN.UI.View {
     public override void CopyTo(T[] array, int arrayIndex) {
       int ind = 0;
       foreach (T item in this) {
-        if (ind >= arrayIndex) {
-          array[ind] = item;
-        }
+        array[arrayIndex + ind] = item;
         ++ind;
       }      
     }
