@@ -86,8 +86,8 @@ namespace TORLAFEN
             if (LicenseManager.UsageMode == LicenseUsageMode.Designtime) return;
 
             // A Thread object cannot be started twice, so a started or finished thread is stopped
-            // and replaced with a new one. The replacement gets no name and is not set as
-            // background, unlike the one from the constructor.
+            // and replaced with a new one. The replacement keeps the name and is set as
+            // background, like the one from the constructor.
             if ((_thread.ThreadState & ThreadState.Unstarted) != ThreadState.Unstarted)
             {
                 try
@@ -97,7 +97,11 @@ namespace TORLAFEN
                 catch
                 {
                 }
-                _thread = new Thread(ProcessQueue);
+                _thread = new Thread(ProcessQueue)
+                              {
+                                  IsBackground = true,
+                                  Name = _thread.Name
+                              };
             }
 
             // Cleared before the start so that a flag left from an earlier Stop does not end the
@@ -165,11 +169,17 @@ namespace TORLAFEN
 
         private void HandleHighPriorityItem(HighPriorityItem item)
         {
-            _processItem(item.Item);
-            // The handle lets a caller block until the item is processed. It is set only after
-            // processing returns, and it is still set if processing throws an exception.
-            if (item.Handle != null)
-                item.Handle.Set();
+            try
+            {
+                _processItem(item.Item);
+            }
+            finally
+            {
+                // The handle lets a caller block until the item is processed. It is set only after
+                // processing returns, and it is still set if processing throws an exception.
+                if (item.Handle != null)
+                    item.Handle.Set();
+            }
         }
 
         /// <summary>
