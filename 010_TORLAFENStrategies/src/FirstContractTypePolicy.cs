@@ -24,7 +24,7 @@ namespace TORLAFEN.Strategies
         {
             public bool IsValid(ContractType contractType)
             {
-                return contractType.Kind == ContractKind.OptionsCompound;
+                return contractType.Kind == ContractKind.Option || contractType.Kind == ContractKind.FuturesOption || contractType.Kind == ContractKind.OptionsCompound;
             }
         }
 
