@@ -34,7 +34,7 @@ namespace TORLAFEN.Strategies
 
             public override QuantityRange ShouldBe(int referenceWeight)
             {
-                return new QuantityRange(referenceWeight / 100);
+                return new QuantityRange(referenceWeight * 100);
             }
 
             public override string GetRule(int index)
