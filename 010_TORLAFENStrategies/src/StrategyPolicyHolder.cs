@@ -103,9 +103,10 @@ namespace TORLAFEN.Strategies
                             {
                                 List<IStrategyPolicy> filteredOut;
                                 if (!UnsupportedStrategies.TryGetValue(compoundType, out filteredOut))
-                                    UnsupportedStrategies[compoundType] = new List<IStrategyPolicy>();
+                                    UnsupportedStrategies[compoundType] = filteredOut = new List<IStrategyPolicy>();
 
-                                UnsupportedStrategies[compoundType].Add(policy);
+                                if (!filteredOut.Contains(policy))
+                                    filteredOut.Add(policy);
                             }
                             else
                             {
