@@ -78,10 +78,14 @@ namespace TORLAFEN.Trader
             }
             template.OrderString1 = (string)order1;
             template.OrderString2 = (string)order2;
-            // A null third order keeps any third string already stored rather than clearing it.
+            // A null third order clears any third string already stored.
             if (order3 != null)
             {
                 template.OrderString3 = (string)order3;
+            }
+            else
+            {
+                template.OrderString3 = null;
             }
             template.Linked = linked;
         }
