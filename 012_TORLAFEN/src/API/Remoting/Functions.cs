@@ -221,7 +221,7 @@ namespace TORLAFEN.API.Remoting
 			// Rule is parsed only when a list is given. An unknown rule throws before the previous
 			// block is replaced.
 			AllocationRule allocRule = EnumParse<AllocationRule> (Rule);
-			_AllocationBlock = new AllocationBlock (Name, allocRule);
+			AllocationBlock block = new AllocationBlock (Name, allocRule);
 			// Spaces and commas both separate entries. For example, "ACC001=1, ACC002=3" yields
 			// two entries.
 			string[] accounts = AccountLotsList.Split (new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -229,13 +229,14 @@ namespace TORLAFEN.API.Remoting
 			foreach (string account in accounts)
 			{
 				// Each entry must be exactly account=lots. An unknown account or non-numeric lots
-				// throws after the new block has already been assigned, leaving it partly filled.
+				// throws before the new block is assigned, so the previous block stays selected.
 				string[] accLot = account.Split (new char[] { '=', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				if (accLot.Length != 2) throw new Exception ("Invalid account-lot definition: " + account);
 				Account acc = Client.Accounts[accLot[0]];
 				if (acc == null) throw new Exception (string.Format ("Unknown account: {0}", accLot[0]));
-				_AllocationBlock.Add (acc, int.Parse (accLot[1]));
+				block.Add (acc, int.Parse (accLot[1]));
 			}
+			_AllocationBlock = block;
 		}
 
 		/// <summary>
