@@ -498,9 +498,12 @@ namespace TORLAFEN.DalraTor
             if (MessageQueue.Empty)
                 return;
             AddLog(LogLevel.Info, "Pushing queued messages");
-            foreach (TSMessage message in MessageQueue)
+            while (!MessageQueue.Empty)
+            {
+                TSMessage message = MessageQueue[0];
+                MessageQueue.Remove(message);
                 ProcessMessage(message);
-            MessageQueue.Clear();
+            }
             AddLog(LogLevel.Info, "Queued messages have been pushed");
         }
 
