@@ -192,6 +192,11 @@ namespace TORLAFEN.DalraTor
 
             void LockMainThread() // lock the main thread
             {
+                if (Locked)
+                {
+                    _Timer.Change(_Provider.UnlockTimeout, 0); // already locked: just restart timeout timer
+                    return;
+                }
                 _Locker.Reset();
                 _LockerControl.Reset();
                 RemoteHost._control.BeginInvoke(new SimpleDelegate(() => { Locked = true; _LockerControl.Set(); _Locker.WaitOne(); Locked = false; })); // block STA thread
