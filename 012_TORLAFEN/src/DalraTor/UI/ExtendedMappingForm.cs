@@ -52,6 +52,7 @@ namespace TORLAFEN.DalraTor.UI
                     cmbAccount.SelectedValue = account;
                 }
             }
+            bool storedBaseContract = false;
             if (!string.IsNullOrEmpty(line.TORLAFENSymbol))
             {
                 // The symbol is tried as a base contract first and as a contract only when that
@@ -60,6 +61,7 @@ namespace TORLAFEN.DalraTor.UI
                 if (baseContract != null)
                 {
                     cmbBaseContract.SelectedValue = baseContract;
+                    storedBaseContract = true;
                 }
                 else
                 {
@@ -70,8 +72,9 @@ namespace TORLAFEN.DalraTor.UI
                     }
                 }
             }
-            // The contract radio is chosen only when a contract ended up selected.
-            rbContract.Checked = cmbContract.SelectedValue != null;
+            // The contract radio is chosen only when a contract ended up selected and the stored
+            // symbol is not a base contract.
+            rbContract.Checked = !storedBaseContract && cmbContract.SelectedValue != null;
             rbBaseContract.Checked = !rbContract.Checked;
             // A zero or negative multiplier would make Log10 below return -Infinity or NaN, so it
             // is reset to 1 first.
@@ -204,7 +207,8 @@ namespace TORLAFEN.DalraTor.UI
             ExtendedMapLine.QtyMultiplier = (int)nudQtyMultiplier.Value;
             ExtendedMapLine.CheckDuplicateSignals = chkDuplicates.Checked;
             ExtendedMapLine.DuplicatesBySessionHours = rbSessionHours.Checked;
-            ExtendedMapLine.DefaultSignalOrderMap = cmbDefaultOrderTypeMapping.SelectedItem.ToString();
+            if (cmbDefaultOrderTypeMapping.SelectedItem != null)
+                ExtendedMapLine.DefaultSignalOrderMap = cmbDefaultOrderTypeMapping.SelectedItem.ToString();
             // The line's existing list is refilled rather than replaced.
             ExtendedMapLine.SignalOrderMap.Clear();
             ExtendedMapLine.SignalOrderMap.AddRange(lvOrderTypeMapping.List);
@@ -296,10 +300,11 @@ namespace TORLAFEN.DalraTor.UI
         {
             actClear.Enabled = lvOrderTypeMapping.List.Count > 0;
             actRemove.Enabled = lvOrderTypeMapping.SelectedObject != null;
-            string mapping = cmbDefaultOrderTypeMapping.SelectedItem.ToString();
+            object selected = cmbDefaultOrderTypeMapping.SelectedItem;
+            string mapping = selected != null ? selected.ToString() : null;
             // "Standard" and "Ignore" are built-in items with no entry in Config.OrderMap, so
             // there is nothing to edit.
-            actEditDefaultOTM.Enabled = mapping != "Standard" && mapping != "Ignore";
+            actEditDefaultOTM.Enabled = mapping != null && mapping != "Standard" && mapping != "Ignore";
         }
 
         private void actAdd_Click(object sender, EventArgs e)
