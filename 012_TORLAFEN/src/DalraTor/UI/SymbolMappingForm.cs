@@ -333,13 +333,17 @@ namespace TORLAFEN.DalraTor.UI
 		private void btnSaveDefault_Click(object sender, EventArgs e)
 		{
 			SymbolMapping sm = FindDefaultSymbolMapping(this.tbTS.Text);
-			if (sm == null)
+			Boolean isNew = sm == null;
+			if (isNew)
 			{
 				sm = new SymbolMapping();
+			}
+			this.Save(sm);
+			if (isNew && this.cmbTORLAFEN.SelectedValue != null && this.tbTS.Text.Trim() != string.Empty)
+			{
 				this.DefaultMapping.Add(sm);
 				this.DefaultMapping.Sort();
 			}
-			this.Save(sm);
 		}
 	}
 }
