@@ -24,5 +24,24 @@ namespace TORLAFEN.Tests
             queue.Stop();
             Assert.Equal(Enumerable.Range(0, 100), seen.Where(i => i >= 0));
         }
+
+        /// <summary>
+        /// A flags value no member names, as a Turbo Order row's missing parts (Side and Quantity) in its
+        /// Status, is spelled out by its set flags only, without the zero member (None), in an English UI.
+        /// </summary>
+        [Fact]
+        public void AnUnnamedFlagsCombinationIsShownByItsFlagsOnly()
+        {
+            var culture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
+            try
+            {
+                Assert.Equal("Side, Quantity", TORLAFEN.UI.Resources.Localize(TORLAFEN.API.OrderParts.Side | TORLAFEN.API.OrderParts.Quantity));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = culture;
+            }
+        }
     }
 }
