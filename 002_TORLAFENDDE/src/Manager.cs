@@ -647,7 +647,7 @@ namespace TORLAFEN.DDE
               }
               else
                 first = false;
-              string item = "\"" + cs.Title + "\"";
+              string item = "\"" + cs.Title.Replace("\"", "\"\"") + "\"";
               header += item;
               acc += item;
             }
@@ -679,7 +679,7 @@ namespace TORLAFEN.DDE
                   }
                   else
                     first = false;
-                  string item = "\"" + cv.GetString(o) + "\"";
+                  string item = "\"" + (cv.GetString(o) ?? string.Empty).Replace("\"", "\"\"") + "\"";
                   header += item;
                   string link;
                   if (Array.IndexOf(constantFields, cs.Title) > -1)
@@ -741,8 +741,8 @@ namespace TORLAFEN.DDE
           if (io)
           {
             first = false;
-            header += "\"" + item.Text + "\"";
-            acc += "\"" + item.Text + "\"";
+            header += "\"" + item.Text.Replace("\"", "\"\"") + "\"";
+            acc += "\"" + item.Text.Replace("\"", "\"\"") + "\"";
           }
           foreach (T o in ((IEnumerable<T>)listView.List))
           {
@@ -760,7 +760,7 @@ namespace TORLAFEN.DDE
               IColumn<T> cv = listView.ColumnView[caption];
               string value = "\"";
               if (cv != null)
-                value += cv.GetString(o);
+                value += (cv.GetString(o) ?? string.Empty).Replace("\"", "\"\"");
               value += "\"";
               header += value;
               if (Array.IndexOf(constantFields, caption) > -1)
