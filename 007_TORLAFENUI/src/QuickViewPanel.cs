@@ -368,8 +368,8 @@ namespace TORLAFEN.UI
             {
                 Tools.MessageBeep(Tools.MessageBeepType.Error);
                 // On a miss the last character is removed again, so the search string always holds
-                // the longest prefix that matched.
-                _sSearch = _sSearch.Substring(0, _sSearch.Length - 1);
+                // the longest prefix that matched; an empty one stays empty.
+                _sSearch = _sSearch.Substring(0, Math.Max(0, _sSearch.Length - 1));
                 SearchBar.BackColor = Color.MistyRose;
             }
             else
