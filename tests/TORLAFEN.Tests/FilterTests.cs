@@ -49,6 +49,22 @@ namespace TORLAFEN.Tests
 		}
 
 		[Fact]
+		public void TypedFilterTextIsParsedAgainstTheViewsColumns()
+		{
+			var parent = new TORLAFEN.UI.View.ExtView<Item>(new TORLAFEN.UI.View.ThisColumn<Item>(),
+				TORLAFEN.UI.View.ExtView<Item>.NewColumn<double>("Price", x => x.Price));
+			var view = new TORLAFEN.UI.View.ExtView<Item>(new TORLAFEN.UI.View.ThisColumn<Item>(),
+				TORLAFEN.UI.View.ExtView<Item>.NewColumn<string>("Name", x => x.Name));
+			view.AddView(new TORLAFEN.UI.View.ExtView<Item>.Column<Item>("Parent", x => x.Parent), parent);
+
+			// A value with "and" inside a word, and a column typed by its short title ("Price" of "Parent.Price").
+			var filter = new TORLAFEN.UI.View.FilterDescription<Item>("Name = Standard AND Price > 10", view, null, null).CreateFilter();
+			Assert.True(filter.Test(new Item { Name = "Standard", Parent = new Item { Price = 15 } }));
+			Assert.False(filter.Test(new Item { Name = "Standard", Parent = new Item { Price = 5 } }));
+			Assert.False(filter.Test(new Item { Name = "Brand", Parent = new Item { Price = 15 } }));
+		}
+
+		[Fact]
 		public void ArithmeticAndCompositeFieldsComputeTheirValue()
 		{
 			var notional = new ArithmeticField<Item, double>(Price, ArithmeticOperation.Mult, new DelegateField<Item, double>(x => x.Qty));
