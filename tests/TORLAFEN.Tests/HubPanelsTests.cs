@@ -453,6 +453,24 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+        [Fact]
+        public void TheColumnSetupsMoveButtonsLeaveAnEmptyShownListAsItIs()
+        {
+            using (var dialog = new ColumnSelectorExt())
+            {
+                dialog.Show();
+                var shown = (ListView)dialog.Controls.Find("lvSelected", true)[0];
+                shown.Items.Add("Last").Selected = true;
+                // Every column moved to the available list, then Move Up and Move Down.
+                ((Button)dialog.Controls.Find("btRemove", true)[0]).PerformClick();
+                Assert.Empty(shown.Items);
+                ((Button)dialog.Controls.Find("btMoveUp", true)[0]).PerformClick();
+                ((Button)dialog.Controls.Find("btMoveDown", true)[0]).PerformClick();
+                Assert.Empty(shown.Items);
+                Assert.Single(((ListView)dialog.Controls.Find("lvAvailable", true)[0]).Items);
+            }
+        }
+
         static bool Lists(OrderListPanel panel, Order order)
         {
             foreach (AbstractOrderListItem item in panel.ListView.List)
