@@ -140,9 +140,8 @@ namespace TORLAFEN.API.UI
             }
             ot.OrderString1 = (string)order1;
             ot.OrderString2 = (string)order2;
-            // A null third draft keeps whatever third order string the template already had.
-            if (order3 != null)
-                ot.OrderString3 = (string)order3;
+            // A null third draft clears the third order string the template already had.
+            ot.OrderString3 = order3 != null ? (string)order3 : null;
             ot.Linked = linked;
         }
         public void RemoveTemplate(string Name)
