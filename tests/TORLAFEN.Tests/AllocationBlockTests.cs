@@ -98,5 +98,32 @@ namespace TORLAFEN.Tests
                 client.Disconnect();
             }
         }
+
+        [Fact]
+        public void ARemoteBlockWithAnUnknownAccountLeavesThePreviousBlockOnTheOrders()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                // As the remote API's client sets it up: a good block, then a list with an account that isn't there.
+                var remote = new API.Remoting.Functions();
+                remote.InitializeAllocationBlock("Pair", "Block", "DEMO1=1,DEMO2=2");
+                Assert.ThrowsAny<System.Exception>(() => remote.InitializeAllocationBlock("Other", "Block", "DEMO2=1,DEMO9=1"));
+                Assert.True(remote.SelectAccount("DEMO1") && remote.SelectContract("ESH6"));
+                string draft = remote.CreateDraft("Buy", 3, "Limit", client.Contracts["ESH6"].TickSize, 0, string.Empty, "Remote block");
+                Assert.True(remote.SendOrder(draft));
+
+                API.Order order = null;
+                Assert.True(TestServer.WaitFor(() => (order = client.Orders.Values.FirstOrDefault(o => o.Comments == "Remote block")) != null
+                    && order.CurrentState == OrderState.Working), "the order did not reach the server");
+                Assert.Equal("Pair", order.AllocationBlock.Name);
+                Assert.Equal(new[] { "DEMO1", "DEMO2" }, order.AllocationBlock.Items.Select(i => i.Account.Spec).ToArray());
+                client.CancelOrder(order);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
     }
 }
