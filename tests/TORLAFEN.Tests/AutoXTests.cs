@@ -76,6 +76,28 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void AClientThatFreezesAgainBeforeItUnfreezesIsStillServed()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                RemoteHost.Instance.Enabled = true;
+                Assert.True(RemoteHost.Instance.Enabled, "the IPC channel did not start");
+                var trader = (TORLAFEN.API.Remoting.Functions)Activator.GetObject(typeof(TORLAFEN.API.Remoting.Functions), "ipc://TORLAFENTraderChannel/AutoX");
+
+                // A strategy's calculation that freezes the program again while it is frozen.
+                Task<int> calls = Task.Run(() => { trader.Freeze(); trader.Freeze(); int accounts = trader.AccountsCount(); trader.Unfreeze(); return accounts; });
+                Assert.True(WaitWithEvents(() => calls.IsCompleted), "the calls did not finish");
+                Assert.Equal(client.Accounts.Count, calls.Result);
+            }
+            finally
+            {
+                RemoteHost.Instance.Enabled = false;
+                client.Disconnect();
+            }
+        }
+
         const string From = "strategy@localhost";
 
         /// <summary>Captures the e-mails of workspace Demo: ES of the platform is ES here, on DEMO1.</summary>
