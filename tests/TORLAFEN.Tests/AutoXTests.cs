@@ -98,6 +98,25 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void AnExtendedMapLineWhoseOrderTypeMappingWasDeletedIsSaved()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                // The line's default order type mapping has since been deleted from the settings.
+                var line = new ExtendedMapLine { TSSymbol = "ES", TORLAFENSymbol = "ES", Account = "DEMO1", DefaultSignalOrderMap = "Deleted" };
+                using (var form = new TORLAFEN.DalraTor.UI.ExtendedMappingForm(line, new System.Collections.Generic.List<SymbolMapping>(), new TSConfig()))
+                    form.GetType().GetMethod("btnOK_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal("ES", line.TORLAFENSymbol);
+                Assert.Equal("Deleted", line.DefaultSignalOrderMap);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
         const string From = "strategy@localhost";
 
         /// <summary>Captures the e-mails of workspace Demo: ES of the platform is ES here, on DEMO1.</summary>
