@@ -1,7 +1,7 @@
 /*
  * Stands in for Windows' DDEML (the Dynamic Data Exchange Management Library in User32.dll) under
- * Mono on Linux: the Dde* functions that TORLAFEN's DDE server declares (002_TORLAFENDDE/src/DDEML/
- * DDE.cs), mapped to this library entry by entry by the library's dll map, stubs/Win32/TORLAFEN.dll.config.
+ * Mono on Linux: the Dde* functions that TORLAFEN's DDE server declares (src/DDEML/DDE.cs),
+ * mapped to this library entry by entry by the library's dll map, stubs/Win32/TORLAFEN.dll.config.
  *
  * It keeps string handles, instances, registered services, conversations and advise loops. A
  * service registered with DdeNameService listens on a Unix socket, <dir>/<service> (dir is

@@ -1,6 +1,6 @@
 /*
  * Stands in for Windows' <ddeml.h>: the part of the Dynamic Data Exchange Management Library
- * (DDEML, in User32.dll) that TORLAFEN's DDE server (002_TORLAFENDDE/src/DDEML/DDE.cs) declares,
+ * (DDEML, in User32.dll) that TORLAFEN's DDE server (src/DDEML/DDE.cs) declares,
  * for Mono on Linux. libddeml.so implements it; ddeclient uses it as a spreadsheet would.
  */
 #ifndef DDEML_STANDIN_H

@@ -1,5 +1,5 @@
 // The entry assembly of the plugin test in place of the program: it carries the program's own key
-// (011_TORLAFEN/Trader.snk), which the plugin loader compares a plugin's key with, where the test
+// (Trader/Trader.snk), which the plugin loader compares a plugin's key with, where the test
 // runner's entry assembly carries the runner's key.
 using System;
 using System.Linq;
