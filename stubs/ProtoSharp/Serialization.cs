@@ -1,5 +1,5 @@
 // Stand-in for ProtoSharp.Core (third-party, not served): MessageWriter, MessageReader and Serializer,
-// as 001's TORLAFEN.Protocol.Serializer calls them. The wire format is protocol buffers; the work is
+// as TORLAFEN.Protocol.Serializer calls them. The wire format is protocol buffers; the work is
 // handed on to protobuf-net, whose type model is built from the [Tag] and [SubtypeTag] attributes.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the trading server the program logs on to (the real one can't be had here): listens
-// on 127.0.0.1 and speaks 001's protocol to each client.
+// on 127.0.0.1 and speaks the program's protocol (TORLAFEN.Protocol) to each client.
 using System;
 using System.Threading;
 

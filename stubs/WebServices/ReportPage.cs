@@ -1,5 +1,5 @@
 // Stand-in for the maker's report page (<WebServerUrl>/Reports/Report.aspx), which the Reports menu's
-// ReportDialog posts to through 005's DownloadTSButton: one form field, HiddenQueryString, holding the
+// ReportDialog posts to through the panels' DownloadTSButton: one form field, HiddenQueryString, holding the
 // report's ReportName, FromDate and ToDate, AccountID, BaseContract, OrderID_TicketID and Format. The page
 // builds the report it names from the fills in WebServices.xml and answers it as an attachment in the
 // format asked: CSV, TXT, PDF (the text in Courier) or XLS (an Excel XML spreadsheet).

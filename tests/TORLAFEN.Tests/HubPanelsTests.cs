@@ -20,7 +20,7 @@ using Order = TORLAFEN.API.Order;
 namespace TORLAFEN.Tests
 {
     /// <summary>
-    /// The jobs of part 005's hub, account and alert panels, through their own lists, views and
+    /// The jobs of the hub, account and alert panels, through their own lists, views and
     /// managers against the trading server's stand-in.
     /// </summary>
     public class HubPanelsTests

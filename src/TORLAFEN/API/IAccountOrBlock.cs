@@ -3,7 +3,7 @@ using TORLAFEN.API.UI;
 
 namespace TORLAFEN.API
 {
-	/// <summary>An account or an allocation block, where either may be traded (005's AccountOrBlock).</summary>
+	/// <summary>An account or an allocation block, where either may be traded (TORLAFEN.API.UI's AccountOrBlock).</summary>
 	public interface IAccountOrBlock : IComparable<IAccountOrBlock>, TORLAFEN.API.Bases.INamed
 	{
 		/// <summary>The account's spec or the block's name: what tells one from another.</summary>

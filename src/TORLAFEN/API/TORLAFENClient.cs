@@ -17,7 +17,7 @@ namespace TORLAFEN.API
 	public delegate void OnErrorEvent(Exception exception);
 
 	/// <summary>
-	/// The client's session with the trading server: 001's messages over its framed socket. The
+	/// The client's session with the trading server: TORLAFEN.Protocol's messages over its framed socket. The
 	/// other partial files add the orders, the money and the market data of the session.
 	/// </summary>
 	public partial class TORLAFENClient

@@ -2,7 +2,7 @@ namespace TORLAFEN.API.UI.Properties {
 	/// <summary>
 	///   A strongly-typed resource class, for looking up localized strings, etc.
 	/// </summary>
-	// The images and texts of part 005's panels and dialogs, read from Properties/Resources.resx;
+	// The images and texts of the TORLAFEN.API.UI panels and dialogs, read from Properties/Resources.resx;
 	// a resource the .resx lacks comes back null.
 	[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 	[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
