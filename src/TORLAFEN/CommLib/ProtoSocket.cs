@@ -20,8 +20,7 @@ namespace TORLAFEN.CommLib {
 			where T : class, new() {
 			byte[] buf = m_Socket.Read();
 			if (buf != null && buf.Length > 0) {
-				T item = Serializer.Deserialize<T>(Decrypt(buf));
-				return item;
+				return Serializer.Deserialize<T>(Decrypt(buf));
 			}
 			return null;
 		}
@@ -34,8 +33,7 @@ namespace TORLAFEN.CommLib {
 			where T : class, new() {
 			byte[] buf = m_Socket.EndRead(ar);
 			if (buf != null && buf.Length > 0) {
-				T item = Serializer.Deserialize<T>(Decrypt(buf));
-				return item;
+				return Serializer.Deserialize<T>(Decrypt(buf));
 			}
 			return null;
 		}

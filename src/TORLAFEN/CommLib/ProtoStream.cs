@@ -18,8 +18,7 @@ namespace TORLAFEN.CommLib {
 			where T : class, new() {
 			byte[] buf = m_Stream.Read();
 			if (buf != null && buf.Length > 0) {
-				T item = Serializer.Deserialize<T>(Decrypt(buf));
-				return item;
+				return Serializer.Deserialize<T>(Decrypt(buf));
 			}
 			return null;
 		}
@@ -32,8 +31,7 @@ namespace TORLAFEN.CommLib {
 			where T : class, new() {
 			byte[] buf = m_Stream.EndRead(ar);
 			if (buf != null && buf.Length > 0) {
-				T item = Serializer.Deserialize<T>(Decrypt(buf));
-				return item;
+				return Serializer.Deserialize<T>(Decrypt(buf));
 			}
 			return null;
 		}

@@ -84,8 +84,7 @@ namespace TORLAFEN.Data
             if (Items == null) return (Ticks)MemberwiseClone();
             var list = new List<Tick>(Items.Count);
             foreach (var bar in Items) list.Add(bar.Clone());
-            var copy = new Ticks {Items = list};
-            return copy;
+            return new Ticks {Items = list};
         }
 		#endregion
 	}
@@ -191,8 +190,7 @@ namespace TORLAFEN.Data
             if (Items == null) return (Bars)MemberwiseClone();
             var list = new List<Bar>(Items.Count);
             foreach(var bar in Items) list.Add(bar.Clone());
-            var copy = new Bars { Items = list };
-            return copy;
+            return new Bars { Items = list };
         }
 	}
 }
