@@ -53,7 +53,7 @@ namespace TORLAFEN.DDE.Tables
             IAccountOrBlock accountOrBlock = Manager.FindAccount(id.Substring(0, Pos));
             if (accountOrBlock == null)
             {
-                return BRIRETO.CommLib.Maybe<IPositionWrapper>.None; ;
+                return BRIRETO.CommLib.Maybe<IPositionWrapper>.None;
             }
 
 	    	string ContractName = id.Substring(Pos + 1);
