@@ -153,7 +153,7 @@ namespace TORLAFEN.Trader
         /// The panels are shut down (a Turbo Order row keeps its edits so), the settings saved, the
         /// connection closed and the remote API stopped as the program ends;
         /// the floating windows go with the main window (Mono's forms don't dispose the forms they own,
-        /// whose controls it would otherwise finalize after the fonts: a chart's trading bar failed so).
+        /// whose controls it would otherwise finalize after the fonts).
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
