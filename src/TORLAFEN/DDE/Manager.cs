@@ -530,8 +530,8 @@ namespace TORLAFEN.DDE
         return;
       }
 
-      int nNnewPosition = 0;
-      if (!int.TryParse(value.Params[0], out nNnewPosition))
+      int newPosition = 0;
+      if (!int.TryParse(value.Params[0], out newPosition))
       {
         value.Data = Resources.Localize("Invalid desired position: {0}", value.Params[0]);
         return;
@@ -560,9 +560,9 @@ namespace TORLAFEN.DDE
           Hub.AccountFilter(account, order.Account))
           oldPosition += (order.Side == OrderSide.Buy ? 1 : -1) * (order.Quantity - order.Fills.TotalQuantity);
 
-      if (oldPosition != nNnewPosition)
+      if (oldPosition != newPosition)
       {
-        int diff = nNnewPosition - oldPosition;
+        int diff = newPosition - oldPosition;
 
         NewOrderDraft order = TORLAFENClient.CreateDraft();
         order.Contract = contract;

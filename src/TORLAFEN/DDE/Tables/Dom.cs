@@ -38,11 +38,11 @@ namespace TORLAFEN.DDE.Tables
             // "<index>_ASK", and without "_ASK" the bid side is used.
             Size = AdvisedValue.Params[0].ToUpper() == "SIZE";
             string dtpos = AdvisedValue.Params[1].ToUpper();
-            string[] arrdtsd = dtpos.Split('_');           
+            string[] parts = dtpos.Split('_');           
             // The index is 0-based, and a non-numeric value throws here.
-            Index = Int32.Parse(arrdtsd[0]);
-            if (arrdtsd.Length > 1)
-                Ask = arrdtsd[1] == "ASK";
+            Index = Int32.Parse(parts[0]);
+            if (parts.Length > 1)
+                Ask = parts[1] == "ASK";
             else
                 Ask = false;
         }
