@@ -83,7 +83,7 @@ namespace TORLAFEN.Data
         {
             if (Items == null) return (Ticks)MemberwiseClone();
             var list = new List<Tick>(Items.Count);
-            foreach (var bar in Items) list.Add(bar.Clone());
+            foreach (var tick in Items) list.Add(tick.Clone());
             return new Ticks {Items = list};
         }
 		#endregion
