@@ -71,7 +71,7 @@ namespace TORLAFEN.Strategy
         private bool ConfirmExecution(OrderDraft initialOrder)
         {
             bool TrailingStopEncountered = false;
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < MultiBracketConfig.BracketCount; j++)
             {
                 var cfg = _config[j];
                 if (cfg.Enabled && cfg.Stop.Type == StopType.TRSTP)
@@ -116,7 +116,7 @@ namespace TORLAFEN.Strategy
 
         protected override API.Strategies.ServerStrategyParamList FillParameters(OrderDraft initialOrder, API.Strategies.ServerStrategyParamList paramList)
         {
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < MultiBracketConfig.BracketCount; j++)
             {
                 var cfg = _config[j];
                 if (cfg.Enabled)
@@ -164,7 +164,7 @@ namespace TORLAFEN.Strategy
 
             var actions = new List<BRIRETO.OrderStrategies.StrategyAction>();
             var tokenGiven = false;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < MultiBracketConfig.BracketCount; i++)
             {
                 var cfg = _config[i];
                 if (cfg.Enabled)
@@ -288,7 +288,7 @@ namespace TORLAFEN.Strategy
             // ticks.
             var tickFactor = Contract != null ? Contract.TickSize * (qty > 0 ? 1 : -1) : 1;
             var tokenGiven = false;
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < MultiBracketConfig.BracketCount; j++)
             {
                 var cfg = _config[j];
                 if (!cfg.Enabled)
