@@ -1,5 +1,5 @@
 // Stand-in for the trading server's database (it can't be had here): the users, accounts and
-// contracts read from the data file beside the program, held for every session and slice.
+// contracts read from the data file beside the program, held for every session.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,7 +39,7 @@ namespace TradingServer
 		public readonly List<ServerUser> Users = new List<ServerUser>();
 		public readonly List<UserProperty> Properties = new List<UserProperty>();
 		public readonly List<Channel> Channels = new List<Channel>();
-		/// <summary>The whole data file, for the slices that read their own part of it.</summary>
+		/// <summary>The whole data file, for the server's files that read their own part of it.</summary>
 		public XElement Root;
 		readonly Dictionary<int, double> m_startPrices = new Dictionary<int, double>();
 		/// <summary>Each contract's initial and maintenance margin of one lot.</summary>
@@ -185,7 +185,7 @@ namespace TradingServer
 			return Users.FirstOrDefault(u => string.Equals(u.Name, name, StringComparison.OrdinalIgnoreCase));
 		}
 
-		/// <summary>What the user sees at log-on; the other slices add their part to it.</summary>
+		/// <summary>What the user sees at log-on; the session's partial files add their part to it.</summary>
 		internal APIData Snapshot(ServerUser user)
 		{
 			return new APIData

@@ -233,7 +233,7 @@ namespace TradingServer
 			}
 		}
 
-		// The other slices add their part of the log-on snapshot and clean up after the session.
+		// The other partial files add their part of the log-on snapshot and clean up after the session.
 		partial void Snapshot(APIData snapshot);
 		partial void SnapshotMoney(APIData snapshot);
 		partial void SnapshotAlgo(APIData snapshot);
