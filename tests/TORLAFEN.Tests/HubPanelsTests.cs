@@ -1100,7 +1100,7 @@ namespace TORLAFEN.Tests
                     form.Controls.Add(panel);
                     form.Show();
                     Assert.True(PumpUntil(() => panel.ShowStatus), "the calculator was not shown");
-                    // The compare view starts hidden, as it was: the window keeps its width.
+                    // The compare view starts hidden: the window keeps its width.
                     Assert.Equal(1400, form.Width);
                 }
             }
