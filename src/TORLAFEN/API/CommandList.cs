@@ -9,7 +9,6 @@ namespace TORLAFEN.API
 			return item.ID;
 		}
 
-		/// <summary>The last command the server has not answered yet, or null.</summary>
 		/// <summary>The command that created the order.</summary>
 		public Command CreateCommand
 		{
@@ -22,6 +21,7 @@ namespace TORLAFEN.API
 			}
 		}
 
+		/// <summary>The last command the server has not answered yet, or null.</summary>
 		public Command Pending
 		{
 			get
