@@ -5,7 +5,6 @@ namespace TORLAFEN.API
 	/// <summary>The contract's electronic and pit twins, its margins, whether it trades at settlement.</summary>
 	public partial class Contract
 	{
-		/// <summary>A trade-at-settlement contract: its product is paired with the one it settles on.</summary>
 		/// <summary>The pit side of a contract traded both in the pit and electronically.</summary>
 		public bool Pit
 		{
@@ -18,6 +17,7 @@ namespace TORLAFEN.API
 			return UI.AssetClassConditions.GetPolicy(this);
 		}
 
+		/// <summary>A trade-at-settlement contract: its product is paired with the one it settles on.</summary>
 		public bool IsTAS
 		{
 			get { return BaseContract.Item.ExtParams != null && BaseContract.Item.ExtParams.Any(p => p.Name == Data.BaseContractExtendedParameter.TASPair); }
