@@ -11,7 +11,7 @@ namespace TORLAFEN.API
 			get { return this[key.ContractID]; }
 		}
 
-		/// <summary>The first contract of the list, null when it is empty.</summary>
+		/// <summary>The contract of the ID, null when the list holds none.</summary>
 		public Contract GetContract(int id)
 		{
 			return this[id];
