@@ -25,11 +25,11 @@ namespace TORLAFEN.API
 
 		public double Cash { get; internal set; }
 		public double RealizedPnL { get; internal set; }
-		internal Data.EquityBalance Options;
-		public double LongCallOptionsValue => Options != null ? Options.LongCallOptionsValue : 0;
-		public double LongPutOptionsValue => Options != null ? Options.LongPutOptionsValue : 0;
-		public double ShortCallOptionsValue => Options != null ? Options.ShortCallOptionsValue : 0;
-		public double ShortPutOptionsValue => Options != null ? Options.ShortPutOptionsValue : 0;
+		internal Data.EquityBalance EquityFigures;
+		public double LongCallOptionsValue => EquityFigures != null ? EquityFigures.LongCallOptionsValue : 0;
+		public double LongPutOptionsValue => EquityFigures != null ? EquityFigures.LongPutOptionsValue : 0;
+		public double ShortCallOptionsValue => EquityFigures != null ? EquityFigures.ShortCallOptionsValue : 0;
+		public double ShortPutOptionsValue => EquityFigures != null ? EquityFigures.ShortPutOptionsValue : 0;
 
 		public virtual double OpenPnL => FutPnL + OptPnL;
 		public virtual double FutPnL => Sum(p => p.Contract.IsOption ? 0 : p.CurrencyOTE);

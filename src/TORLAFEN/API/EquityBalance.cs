@@ -16,7 +16,7 @@ namespace TORLAFEN.API
 			this.total = total;
 		}
 
-		Data.EquityBalance Figures => Options ?? new Data.EquityBalance();
+		Data.EquityBalance Figures => EquityFigures ?? new Data.EquityBalance();
 
 		public double OptionsBalance => LongCallOptionsValue + LongPutOptionsValue + ShortCallOptionsValue + ShortPutOptionsValue;
 		public double OtherSecurityBalance => Figures.OtherSecurityBalance;
@@ -63,7 +63,7 @@ namespace TORLAFEN.API
 			}
 			Cash = cash;
 			RealizedPnL = realized;
-			Options = sum;
+			EquityFigures = sum;
 			// A percentage doesn't add up: the total's is the equity over the long securities of all currencies.
 			double held = OtherSecurityBalance + LongCallOptionsValue + LongPutOptionsValue;
 			sum.MarginEquityPercentage = held != 0 ? (cash + TotalSecuritiesBalance) * 100 / held : 0;

@@ -85,7 +85,7 @@ namespace TORLAFEN.API
 			var balance = account.Balances.Get(account, currency, account.Type == Data.AccountType.Equity ? () => new EquityBalance(account, currency, false) : (System.Func<Balance>)null);
 			if (data.Cash != null) balance.Cash = data.Cash.Value;
 			balance.RealizedPnL = data.Amount;
-			if (data.EquityBalance != null) balance.Options = data.EquityBalance;
+			if (data.EquityBalance != null) balance.EquityFigures = data.EquityBalance;
 			account.AddUpBalances();
 			Raise(() => OnBalanceChanged?.Invoke(account, currency));
 			Raise(() => OnAccountSummaryChanged?.Invoke(account, currency));
