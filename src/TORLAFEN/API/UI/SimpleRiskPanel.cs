@@ -4,17 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using TORLAFEN.API;
-using TORLAFEN.API;
-using TORLAFEN.API;
-using TORLAFEN.API;
-using TORLAFEN.API;
 using TORLAFEN.UI;
 using TORLAFEN.UI.Layout;
 using TORLAFEN.UI.View;
 using TORLAFEN.Data;
 using TORLAFEN.UI.Actions;
-using TORLAFEN.API;
-using TORLAFEN.API;
 
 namespace TORLAFEN.API.UI
 {
