@@ -30,7 +30,7 @@ namespace TORLAFEN.API.UI
 		/// changed or cleared without losing history.
 		/// </summary>
 		private readonly List<TrendTick> _fullList = new List<TrendTick>();
-		private readonly int prefWidth = 320;
+		private readonly int prefWidth = PrefTodaysActivityWidth;
 		private readonly int prefSelWidth = 196;
 
 		#endregion
