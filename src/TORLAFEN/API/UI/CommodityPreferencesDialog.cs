@@ -428,14 +428,14 @@ namespace TORLAFEN.API.UI
     {
       BaseContract contract = null;
       Control ctrl = null;
-      string value1 = "";
+      string availableMonths = "";
       // Only list items produce a tooltip; any other hovered object turns it off.
       if (_olditem is ListViewItem)
       {
         PrefContract pc = lvSelected.List[(_olditem as ListViewItem).Index];
         contract = pc.BaseContract;
         ctrl = lvSelected;
-        value1 = pc.AvailableMonths;
+        availableMonths = pc.AvailableMonths;
       }
 
       if (contract != null && ctrl != null)
@@ -449,7 +449,7 @@ namespace TORLAFEN.API.UI
           contract.Exchange.Name,
           contract.TickSize.ToString(),
           Strings.GetPriceMask(contract.PriceFormat, contract.TickSize),
-          value1,
+          availableMonths,
           Strings.ContractTypeName[(int)contract.Type]);
         tooltip += string.Format("\nTradingTime: {0:00}:{1:00}-{2:00}:{3:00}", contract.StartTime.Hours, contract.StartTime.Minutes, contract.StopTime.Hours, contract.StopTime.Minutes);
         ttContract.SetToolTip(ctrl, tooltip);
