@@ -577,14 +577,14 @@ namespace TORLAFEN.API.UI
             // block imposes no clearing house.
             var reqCHMatch = GetAccountClearingScope();
             var reqTypeMatch = GetAccountTypeScope();
-            bool result = (reqCHMatch == null || acc.CH == reqCHMatch);
+            bool sameClearingHouse = (reqCHMatch == null || acc.CH == reqCHMatch);
             // The type scope comes from the block's first non-give-up account. (AccountType)(-1)
             // means the block is empty and any type is accepted. GiveUp and Inventory count as
             // interchangeable.
-            bool result1 = (acc.Type == reqTypeMatch
+            bool compatibleType = (acc.Type == reqTypeMatch
                 || reqTypeMatch == (AccountType)(-1)
                 || IsOfCompatibleTypes(acc.Type, reqTypeMatch));
-            return result && result1;
+            return sameClearingHouse && compatibleType;
         }
 
         private bool IsOfCompatibleTypes(AccountType accountType, AccountType accTypeScope)
