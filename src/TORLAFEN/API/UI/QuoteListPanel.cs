@@ -1239,7 +1239,7 @@ namespace TORLAFEN.API.UI
 
         void IDropDragDdeLinkView.Initialize(IDropDragDdeLinkSupport support)
         {
-            ((IDropDragDdeLinkSupport)support).Register<ContractOrHeader, Contract, QuoteList>(
+            support.Register<ContractOrHeader, Contract, QuoteList>(
                 ListView,
                 item => item.IsContract
                         ? item.contract.Symbol
