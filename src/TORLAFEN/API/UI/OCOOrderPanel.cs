@@ -674,7 +674,7 @@ namespace TORLAFEN.API.UI
 		    // CFE contracts also exclude the market cross type. A leg already set to it is reset
 		    // to the first type before the list shrinks.
 		    if ((contract != null) && (contract.Exchange.Name == "CFE"))
-                for (int i = 1; i <= 2; i++)
+                for (int i = 1; i <= OCOTicketLegCount; i++)
                 {
                     if (Ticket.OrderTypeCombo(i).SelectedValue == OrderType.TheStreetMarketCross)
                         Ticket.OrderTypeCombo(i).SelectedIndex = 0;
@@ -685,7 +685,7 @@ namespace TORLAFEN.API.UI
                     });
                 }
 			else
-            for (int i = 1; i <= 2; i++)
+            for (int i = 1; i <= OCOTicketLegCount; i++)
                 Ticket.OrderTypeCombo(i).UpdateAssetClass(AssetPolicy, new OrderType[] { OrderType.Market });
 
 		    // The second leg follows the first only while it still holds the first leg's previous
