@@ -33,7 +33,7 @@ namespace TORLAFEN.API.UI
         private TORLAFEN.API.UI.Controls.OrderTicket.OSOTicket osoTicket;
         public event SendOrderEvent ExtSendOrder;
         public event SnapshotEvent Snapshot;
-        private readonly bool[] _needUpdatePrice = new bool[3];
+        private readonly bool[] _needUpdatePrice = new bool[OSOTicketLegCount];
         private System.Collections.Generic.SortedList<AssetPolicyType, OSOOrderTemplate> _safedDrafts = new System.Collections.Generic.SortedList<AssetPolicyType, OSOOrderTemplate>();
         public OSOOrderPanel()
         {
@@ -103,7 +103,7 @@ namespace TORLAFEN.API.UI
             Ticket.OCOCheckBox.Checked = true;
             Ticket.OCOCheckBox.CheckedChanged += OCOCheckBox_CheckedChanged;
             Ticket.OrderGroupingMethod.SelectedValue = TORLAFEN.Data.OSOGroupingMethod.NoGrouping;
-            for (int leg = 1; leg <= 3; leg++)
+            for (int leg = 1; leg <= OSOTicketLegCount; leg++)
             {
                 Ticket.SideCombo(leg).SelectedIndexChanged += cbSellBuy_SelectedIndexChanged;
                 // Side's handler is attached before the side index is set, so the initial side
@@ -143,7 +143,7 @@ namespace TORLAFEN.API.UI
         }
         private void LoginComplete()
         {
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= OSOTicketLegCount; i++)
             {
                 Ticket.UpdateMaxQty(i);
             }
@@ -168,7 +168,7 @@ namespace TORLAFEN.API.UI
             if (accountOrBlock != null)
             {
                 TORLAFEN.API.IMultiAssetAccountOrBlock maab = MultiAssetAccountOrBlock.Get(accountOrBlock);
-                for (int i = 1; i <= 3; i++)
+                for (int i = 1; i <= OSOTicketLegCount; i++)
                 {
                     SetMultiplier(i, maab.GetMinQty(Ticket.ContractCombo(i).SelectedValue));
                 }
@@ -254,7 +254,7 @@ namespace TORLAFEN.API.UI
         {
             // A bracket forces OCO on whenever policy allows it, so both follow-up legs are used.
             Ticket.OCOCheckBox.Checked = Ticket.OCOCheckBox.Enabled && Ticket.OCOCheckBox.Visible;
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= OSOTicketLegCount; i++)
             {
                 var _draft = GetDraft(i);
                 if (_draft.Contract == null) _draft.Contract = (TORLAFEN.API.Contract)Hub.SelectedContract;
@@ -668,7 +668,7 @@ namespace TORLAFEN.API.UI
         }
         private static int GetIndex(System.Predicate<int> check)
         {
-            for (int idx = 1; idx <= 3; ++idx)
+            for (int idx = 1; idx <= OSOTicketLegCount; ++idx)
                 if (check(idx))
                     return idx;
             throw new System.ArgumentException("no such index");
@@ -810,7 +810,7 @@ namespace TORLAFEN.API.UI
                 SaveDraft(_uiAssetClass);
             base.SetUIAssetClass(assetClass);
             Ticket.OrderFlagsCombo.UpdateAssetClass(AssetPolicy, TicketType);
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= OSOTicketLegCount; i++)
             {
                 Ticket.ContractCombo(i).ContractKindFilter = OCOOrderPanel.GetExcludeOCOContractKinds(this.AssetPolicy.ContractKinds);
                 // The selected side is remembered before the side list is reloaded, then selected
@@ -834,7 +834,7 @@ namespace TORLAFEN.API.UI
         }
         private void UpdateOrderTypes()
         {
-            for (int leg = 1; leg <= 3; leg++)
+            for (int leg = 1; leg <= OSOTicketLegCount; leg++)
             {
                 var orderTypeCombo = Ticket.OrderTypeCombo(leg);
                 var contract = Ticket.ContractCombo(leg).SelectedValue;
