@@ -13,8 +13,7 @@ namespace TORLAFEN.API.UI.Views
 	{
 		public PurchaseAndSaleExtView()  
 		{
-			// The product columns, then the round trip and its P/L (the product base the
-			// record's view once had is gone; the columns are its own).
+			// The product columns, then the round trip and its P/L.
 			this.AddColumns(
 				new Column<string>("Market", x => x.BaseContract.Exchange.Name),
 				new Column<string>("Symbol", x => x.Symbol),
