@@ -510,8 +510,7 @@ namespace TORLAFEN.API.UI.Controls
         {
             int num = 2 + ((price < 1.0) ? 1 : 0) + ((price < .1) ? 1 : 0);
 
-            double newTickSize = 1 / (Math.Pow(10, num));
-            return newTickSize;
+            return 1 / (Math.Pow(10, num));
         }
  
         /// <summary>

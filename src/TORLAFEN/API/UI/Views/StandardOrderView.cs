@@ -27,8 +27,7 @@ namespace TORLAFEN.API.UI.Views
 
         if( lastCommand != null )
         {
-          string msg = Resources.Localize( lastCommand.TypeState )+" "+Resources.Localize( lastCommand.ResultComments );
-          return msg;
+          return Resources.Localize( lastCommand.TypeState )+" "+Resources.Localize( lastCommand.ResultComments );
         }
         return string.Empty;
       }), new Column<string>("Comments"), new Column<Order>("OCO", OrderFormatter, "OCO", false), new Column<string>("OSO", GetOSOInfo, false), new Column<string>("Strategy order", GetStrategyInfo, false), new Column<string>("Description", delegate(AbstractOrderListItem o)

@@ -12,8 +12,7 @@ namespace TORLAFEN.API.UI.Controls.OptionsChain
 		public String GroupName;
 		public ChainItem Clone()
 		{
-			var chainItem = this.MemberwiseClone() as ChainItem;
-			return chainItem;
+			return this.MemberwiseClone() as ChainItem;
 		}
 		/// <summary>
 		/// Call side wins when both exist; a row with no contracts reports 0.
