@@ -426,7 +426,7 @@ namespace TORLAFEN.API.UI.Controls
             double tickSize = GetBestTickSize(contract);
             // The decimal count comes from the tick's string length minus "0.", for example 0.001
             // gives 3. The minimum is lowered to the price when the price is negative.
-            priceIntern = new TORLAFEN.API.PriceIntern(tickSize.ToString().Length - 2, 0, tickSize, Price, Math.Min(0, Price), 1e6);
+            priceIntern = new TORLAFEN.API.PriceIntern(tickSize.ToString().Length - 2, 0, tickSize, Price, Math.Min(0, Price), MaxPrice);
             textBox.Text = priceIntern.ToString();
             _assignedTickSize = tickSize;
         }
