@@ -762,7 +762,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
             lvPositions.AllowColumnReorder = true;
             lvPositions.ColumnView = positionView;
             lvPositions.ContextMenuStrip = contextMenuStrip;
-            lvPositions.CustomColor = (CustomColor)1;
+            lvPositions.CustomColor = CustomColor.Fore;
             resources.ApplyResources(lvPositions, "lvPositions");
             lvPositions.FullRowSelect = true;
             lvPositions.Name = "lvPositions";
@@ -785,7 +785,7 @@ namespace TORLAFEN.API.UI.MarginCalculator
             lvOrders.AllowColumnReorder = true;
             lvOrders.ColumnView = orderView;
             lvOrders.ContextMenuStrip = contextMenuStrip;
-            lvOrders.CustomColor = (CustomColor)1;
+            lvOrders.CustomColor = CustomColor.Fore;
             resources.ApplyResources(lvOrders, "lvOrders");
             lvOrders.FullRowSelect = true;
             lvOrders.Name = "lvOrders";
