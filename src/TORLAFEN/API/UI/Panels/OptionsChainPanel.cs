@@ -144,8 +144,7 @@ namespace TORLAFEN.API.UI.Panels
                 {
                     // Fonts are stored in invariant-culture form, so a saved layout reads back the
                     // same whatever the locale.
-                    var csrsr = new InvariantFontConverter();
-                    Font font = csrsr.ConvertFromString(ListFont) as Font;
+                    Font font = new InvariantFontConverter().ConvertFromString(ListFont) as Font;
                     SetFont(font);
                 }
 
@@ -649,8 +648,7 @@ namespace TORLAFEN.API.UI.Panels
             fontDialog.Font = lvChain.Font;
             if (fontDialog.ShowDialog(null) == DialogResult.OK)
             {
-                var csrsr = new InvariantFontConverter();
-                ListFont = csrsr.ConvertToString(fontDialog.Font);
+                ListFont = new InvariantFontConverter().ConvertToString(fontDialog.Font);
                 SetFont(fontDialog.Font.Clone() as Font);
                 List<OptionsChainPanel> panels = new List<OptionsChainPanel>();
                 foreach (TORLAFEN.UI.Layout.BasePanel panel in ViewManager.Manager.GetPanels(GetType()))

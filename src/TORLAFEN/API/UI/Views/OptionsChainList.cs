@@ -120,8 +120,7 @@ namespace TORLAFEN.API.UI.Views
 
 			if( Strike )
 			{
-				ColumnStyle<OptionsChainItem> stnc = new ColumnStyle<OptionsChainItem>( new OptionsChainColorer( true, false ) );
-				DefaultColumn = new ThisColumn<OptionsChainItem>( stnc );
+				DefaultColumn = new ThisColumn<OptionsChainItem>( new ColumnStyle<OptionsChainItem>( new OptionsChainColorer( true, false ) ) );
 				base.AddColumns( new IColumn<OptionsChainItem>[] {
 					new Column<double>( "Strike", "Strike" )
 					} );
