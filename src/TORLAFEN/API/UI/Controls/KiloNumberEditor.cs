@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using static TORLAFEN.API.Strings;
 namespace TORLAFEN.API.UI.Controls
 {
 	public class KiloNumberEditor: UserControl

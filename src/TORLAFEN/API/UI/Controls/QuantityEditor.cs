@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using TORLAFEN.API;
-using static TORLAFEN.API.Strings;
 using TORLAFEN.UI.Classes;
 using TORLAFEN.UI.Controls;
 

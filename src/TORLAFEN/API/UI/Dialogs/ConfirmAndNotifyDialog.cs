@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using TORLAFEN.API.UI.Alerts;
-using static TORLAFEN.API.UI.Global;
 using TORLAFEN.UI;
 
 namespace TORLAFEN.API.UI.Dialogs

@@ -1,5 +1,4 @@
 using System;
-using static TORLAFEN.API.TORLAFENClient;
 using TORLAFEN.UI.View;
 
 namespace TORLAFEN.API.UI.Dialogs

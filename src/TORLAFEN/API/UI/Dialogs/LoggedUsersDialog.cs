@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using static TORLAFEN.API.TORLAFENClient;
-using static TORLAFEN.API.UI.Global;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
 

@@ -9,7 +9,6 @@ using System.IO;
 using TORLAFEN.UI;
 
 using TORLAFEN.API.UI;
-using static TORLAFEN.API.UI.Global;
 
 namespace TORLAFEN.API.UI.Dialogs
 {

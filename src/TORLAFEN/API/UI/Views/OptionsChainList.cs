@@ -1,6 +1,5 @@
 using TORLAFEN.API.UI.Classes;
 using TORLAFEN.UI.View;
-using static TORLAFEN.API.UI.Global;
 
 
 namespace TORLAFEN.API.UI.Views

@@ -6,8 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using TORLAFEN.API.Bases;
-using static TORLAFEN.API.TORLAFENClient;
-using static TORLAFEN.API.Strings;
 using TORLAFEN.Data;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using static TORLAFEN.API.UI.Global;
 using TORLAFEN.API.UI.Views;
 using TORLAFEN.UI;
 using TORLAFEN.UI.View;
