@@ -179,7 +179,7 @@ namespace TORLAFEN.API.UI.Panels
         {
             OptionsChainPanel p = null;
 
-            List<OptionsChainPanel> panels = ViewManager.Manager.GetPanels<OptionsChainPanel>().Cast<OptionsChainPanel>().ToList();
+            List<OptionsChainPanel> panels = ViewManager.Manager.GetPanels<OptionsChainPanel>();
             foreach (OptionsChainPanel view in panels)
             {
                 // Reuses an open panel already showing this symbol. A null contract matches a
