@@ -142,7 +142,7 @@ namespace TORLAFEN.API.UI.Panels.Positions
 		/// </summary>
 		private List<IPositionWrapper> GetExitPositions(bool onlySelected)
 		{
-			var mapExitPositions = new Dictionary<Contract, IPositionWrapper>(); ;
+			var mapExitPositions = new Dictionary<Contract, IPositionWrapper>();
 
 			for (int i = 0; i < ListView.List.Count; i++)
 			{
