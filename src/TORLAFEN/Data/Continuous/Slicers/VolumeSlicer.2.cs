@@ -1,5 +1,0 @@
-using TORLAFEN.ContinuousContracts;
-
-namespace TORLAFEN.Data.Continuous.Slicers
-{
-}
