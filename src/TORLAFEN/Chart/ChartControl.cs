@@ -264,8 +264,7 @@ namespace TORLAFEN.Chart
         ComposedMasterSeries GetMasterSeries( ChartProfile profile )
         {
             List<IMasterSeries> list = new List<IMasterSeries>();
-            ComposedMasterSeries mrs = new ComposedMasterSeries(this, list);
-            return mrs;
+            return new ComposedMasterSeries(this, list);
         }
 
         private void Initialize()

@@ -80,8 +80,7 @@ namespace TORLAFEN.Chart.Details
         public ChartStyle Clone()
         {
             base.DestroyGDI();
-            ChartStyle res = this.MemberwiseClone() as ChartStyle;
-            return res;
+            return this.MemberwiseClone() as ChartStyle;
         }
     }
 

@@ -453,9 +453,7 @@ namespace TORLAFEN.Chart.Details
 
 		public StockPoint CreateEmptyPoint(DateTime Timestamp, DateTime CloseTimestamp, int LocalX)
 		{
-			StockPoint dp = new StockPoint(this, Timestamp, CloseTimestamp, LocalX);
-
-			return dp;
+			return new StockPoint(this, Timestamp, CloseTimestamp, LocalX);
 		}
 
 		public override IEnumerable<SeriesChartType> AvailableSeriesTypes

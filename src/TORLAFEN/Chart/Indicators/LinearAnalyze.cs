@@ -341,8 +341,7 @@ namespace TORLAFEN.Chart.Indicators {
 			double nom = S1 * T * (sum0 + sumsens0) - S1 * m_nWindowSize * sum2 + S2 * (sum1 + lastYT);
 			double denom = S2 * weightsT + S1 * T * weights - S1 * m_nWindowSize * weightsTT;
 
-			double res = -nom/denom;
-			return res;
+			return -nom/denom;
 
 		}
 	}

@@ -327,8 +327,7 @@ namespace TORLAFEN.UI.Expressions
         public BasicCompareExpression Clone()
         {
             // Shallow copy: it also carries the compiled state and body of this instance.
-            BasicCompareExpression be = this.MemberwiseClone() as BasicCompareExpression;
-            return be;
+            return this.MemberwiseClone() as BasicCompareExpression;
         }
     }
 }

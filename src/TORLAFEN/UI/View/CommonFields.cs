@@ -32,8 +32,7 @@ namespace TORLAFEN.UI.View
             if (Second == null)
                 return a;
             var b = Second.Get(item);
-            var r = _operation(a,b);
-			return r;
+            return _operation(a,b);
 		}
         ///使用DynamicMethod 来提高效率
         public delegate NumT OperationCallback(NumT num1, NumT num2);
