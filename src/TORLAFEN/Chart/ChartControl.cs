@@ -320,14 +320,14 @@ namespace TORLAFEN.Chart
                 {
                     // A stored size under 10 or larger than the data falls back to showing
                     // everything.
-                    if (((ChartLoadState)State).ViewSize > AxisX.Maximum ||
-                        ((ChartLoadState)State).ViewSize < 10)
+                    if (State.ViewSize > AxisX.Maximum ||
+                        State.ViewSize < 10)
                         AxisX.ViewSize = AxisX.Maximum;
                     else
-                        AxisX.ViewSize = ((ChartLoadState)State).ViewSize;
+                        AxisX.ViewSize = State.ViewSize;
 
                     // restore position
-                    if (((ChartLoadState)State).ViewRightSideTime == DateTime.MaxValue)
+                    if (State.ViewRightSideTime == DateTime.MaxValue)
                     {
                         // The view jumps to the end only if the last bar is not already visible.
                         if (!AxisX.Inside(AxisX.Maximum - 1))
@@ -335,8 +335,8 @@ namespace TORLAFEN.Chart
                     }
                     else
                     {
-                        DateTime firstPointTime = ((ChartLoadState)State).ViewRightSideTime.
-                            AddMinutes(-((ChartLoadState)State).Timeframe.Minutes);
+                        DateTime firstPointTime = State.ViewRightSideTime.
+                            AddMinutes(-State.Timeframe.Minutes);
 
                         IndexPoint index = AxisX.MasterSeries.GetIndex(firstPointTime, false, false);
                         int lastPosition = index != null ? index.X : 0;
@@ -554,7 +554,7 @@ namespace TORLAFEN.Chart
                                 if ( delta != 0 )
                                 {
                                     AxisX.ViewPosition =
-                                        (int) Math.Max(0, Math.Min(AxisX.Maximum - AxisX.ViewSize, AxisX.ViewPosition + delta));
+                                        Math.Max(0, Math.Min(AxisX.Maximum - AxisX.ViewSize, AxisX.ViewPosition + delta));
                                     _priorDraggedDelta = draggedPoint;
                                 }
                             }

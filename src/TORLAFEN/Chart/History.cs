@@ -48,7 +48,7 @@ namespace TORLAFEN.Chart
 
 		public static Contract GetContractOrNearest(string symbol)
 		{
-			Contract c = (Contract)TORLAFENClient.Global.Contracts[symbol];
+			Contract c = TORLAFENClient.Global.Contracts[symbol];
 			// If no contract and symbol has structure of standard contract we
 			// take assume it as a nearest contract
 			if(c == null && symbol.Length > 2)

@@ -468,7 +468,7 @@ namespace TORLAFEN.Chart {
 
         internal virtual TimeSeriesBase Clone()
         {
-            return (TimeSeriesBase)Tools.Clone(this);
+            return Tools.Clone(this);
         }
 
         internal virtual double GetValue(int index, int subseries)

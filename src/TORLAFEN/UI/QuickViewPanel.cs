@@ -246,8 +246,8 @@ namespace TORLAFEN.UI
 
         protected void InitializeQuickSearching()
         {
-            (ListView as Control).KeyPress += new KeyPressEventHandler(ListView_KeyPress);
-            (ListView as Control).KeyUp += new KeyEventHandler(ListView_KeyUp);
+            ListView.KeyPress += new KeyPressEventHandler(ListView_KeyPress);
+            ListView.KeyUp += new KeyEventHandler(ListView_KeyUp);
         }
 
         void ListView_KeyUp(object sender, KeyEventArgs e)
@@ -444,7 +444,7 @@ namespace TORLAFEN.UI
             InvariantFontConverter converter = new InvariantFontConverter();
             // ListFont is updated together with the font so that WriteState keeps the choice. A
             // clone is assigned so each panel has its own Font.
-            panel.ListFont = converter.ConvertToString(font) as string;
+            panel.ListFont = converter.ConvertToString(font);
             panel.PanelFont = font.Clone() as Font;
             panel.ListView.ResetView();
         }

@@ -63,7 +63,7 @@ namespace TORLAFEN.UI
     {
       // The mask is a long, so the test reads the top byte of the int without a sign issue.
       if ((color & 0xFF000000L) == 0)
-        color = (int)((uint)0xFF000000 | (uint)color);
+        color = (int)(0xFF000000 | (uint)color);
       _Color = Color.FromArgb(color);
     }
 

@@ -92,7 +92,7 @@ namespace TORLAFEN.Chart.BaseSeries {
 		/// </summary>
 		/// <value>The time series values.</value>
 		public ITimeArr Timestamps {
-			get { return _TimeSeries.MainSeries.Timestamps as ITimeArr; }
+			get { return _TimeSeries.MainSeries.Timestamps; }
 		}
 	}
 }

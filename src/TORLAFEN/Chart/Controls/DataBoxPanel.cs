@@ -204,8 +204,8 @@ namespace TORLAFEN.Chart.Controls {
 				Point diff = new Point( current.X - StartDrag.X
 										, current.Y - StartDrag.Y);
 				Rectangle newBounds = new Rectangle(
-					new Point((int)(StartDragCorner.X + diff.X)
-							, (int)(StartDragCorner.Y + diff.Y))
+					new Point(StartDragCorner.X + diff.X
+							, StartDragCorner.Y + diff.Y)
 					, Size );
 				SetClippedBounds(newBounds);
 			}

@@ -82,7 +82,7 @@ namespace TORLAFEN.Chart.Details
                 ds.AssignedArea = this;
                 SeriesList.Add(ds);
                 if (ds is IMasterSeries && Chart.AxisX.MasterSeries is ComposedMasterSeries)
-                    (Chart.AxisX.MasterSeries as ComposedMasterSeries).Add(ds as IMasterSeries);
+                    Chart.AxisX.MasterSeries.Add(ds as IMasterSeries);
             }
             Series.SeriesChanged += Series_Changed;
             Chart.InvalidateAll();
@@ -97,7 +97,7 @@ namespace TORLAFEN.Chart.Details
                 if (Chart.SelectedSeries == ds)
                     Chart.SelectedSeries = null;
                 if (ds is IMasterSeries && Chart.AxisX.MasterSeries is ComposedMasterSeries)
-                    (Chart.AxisX.MasterSeries as ComposedMasterSeries).Remove(ds as IMasterSeries);
+                    Chart.AxisX.MasterSeries.Remove(ds as IMasterSeries);
                 ds.AssignedArea = null;
             }
             Chart.InvalidateAll();

@@ -69,7 +69,7 @@ namespace TORLAFEN.Chart.Dialogs
             public readonly TimeframeItems _TimeframeItems;
 
             public IndicatorColumn(string Title, TimeframeItems TimeframeItems, int Index)
-                : base(Title, DefaultStyle, (BRIRETO.Filtering.Fields.Field<TimeframeItem, double>.ReadCallback)(item => item.Indicators[Index]))
+                : base(Title, DefaultStyle, item => item.Indicators[Index])
             {
                 this._TimeframeItems = TimeframeItems;
                 this.Index = Index;

@@ -166,7 +166,7 @@ namespace TORLAFEN.Chart.DrawingTools
 
 		protected TORLAFEN.UI.StoredColor GetColor(int p)
 		{
-			TORLAFEN.UI.StoredColor c = Colors[(int)p];
+			TORLAFEN.UI.StoredColor c = Colors[p];
 			System.Drawing.Color plain = c;
 			// A colour named "0" is treated like Empty and also falls back to the tool colour.
 			if((plain.IsEmpty)||(plain.Name == "0")) c = Color;

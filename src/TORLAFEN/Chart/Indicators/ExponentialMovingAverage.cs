@@ -30,7 +30,7 @@ namespace TORLAFEN.Chart.Indicators
             // so the running average is rebuilt with enough history for Window.
             for (int i = _Summator.Start(arg.Start, Window); i < arg.End; i++)
             {
-                _Summator.Add((int)i, arg.Input[i, SeriesOrder.Direct]);
+                _Summator.Add(i, arg.Input[i, SeriesOrder.Direct]);
                 // Each result is the average after adding point i, so the curve includes the
                 // current bar.
                 arg.RArray[i, 0] = _Summator.Average;

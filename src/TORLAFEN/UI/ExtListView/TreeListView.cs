@@ -279,7 +279,7 @@ namespace TORLAFEN.UI.ExtListView
         /// </summary>
         protected override void Sort(IColumn<T> sortColumn, bool reverse)
         {
-            ((ExtTreeList<T>)List).Sort(sortColumn, reverse, _columnView.DefaultColumn);
+            List.Sort(sortColumn, reverse, _columnView.DefaultColumn);
 
             //Make drawn of TreeLines correct
             if (!ShowAsSimpleList)

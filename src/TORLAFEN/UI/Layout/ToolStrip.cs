@@ -232,7 +232,7 @@ namespace TORLAFEN.UI.Layout
             base.WndProc(ref m);
             // 0x21 is WM_MOUSEACTIVATE; a result of 2 (activate and eat the click) is replaced by
             // 1 (activate), so the first click on an inactive window still reaches the button.
-            if (m.Msg == (int)0x21 && m.Result == (IntPtr)2) m.Result = (IntPtr)1;
+            if (m.Msg == 0x21 && m.Result == (IntPtr)2) m.Result = (IntPtr)1;
         }
 
         protected override void OnParentChanged(EventArgs e)

@@ -287,7 +287,7 @@ namespace TORLAFEN.UI.Layout
 			// A menu bar hidden earlier by ClearMergedMenu is shown again only if the form is a
 			// DockForm with its menu bar turned on.
 			if (mStrip.Items.Count > 0 && !mStrip.Visible)
-				mStrip.Visible = form is DockForm && (form as DockForm).MenuBar;
+				mStrip.Visible = form is DockForm && form.MenuBar;
 		}
 
 		private void ClearMergedMenu(BasePanel panel)

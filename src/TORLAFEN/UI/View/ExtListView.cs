@@ -244,7 +244,7 @@ namespace TORLAFEN.UI.View
                 hitem.mask = 4;
                 // The header item is sent by reference, so the format read back into it is only
                 // used when the message reports success.
-                if ((int)Tools.SendMessage(handle, 4619U, new IntPtr(column.Index), hitem) > 0 && hitem != null)
+                if (Tools.SendMessage(handle, 4619U, new IntPtr(column.Index), hitem) > 0 && hitem != null)
                 {
                     // This clears the two sort-arrow flags (-1537 keeps every bit except 512 and
                     // 1024), then sets 512 for a reversed sort or 1024 otherwise. It sets them

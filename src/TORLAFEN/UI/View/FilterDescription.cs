@@ -103,7 +103,7 @@ namespace TORLAFEN.UI.View {
     }
 
     public virtual ICondition<T> CreateCondition<TValue>(Column<T, TValue> column) {
-      return base.CreateCondition(column) as ICondition<T>;
+      return base.CreateCondition(column);
     }
 
     /// <summary>
