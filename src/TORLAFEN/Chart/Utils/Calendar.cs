@@ -2,8 +2,6 @@ using System;
 
 namespace TORLAFEN.Chart.Utils
 {
-	using System;
-
 	internal static class Calendar
 	{
 		public static DateTime SkippedTime(DateTime StartRange, DateTime StopRange, TimeSpan StartSession, TimeSpan StopSession)
