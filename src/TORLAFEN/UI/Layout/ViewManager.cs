@@ -573,11 +573,6 @@ namespace TORLAFEN.UI.Layout
 	    }
 
 		/// <summary>
-		/// Brings a control to the front by walking up its parent chain. A control not yet on
-		/// screen is tabbed next to a view of the same type, floated, or made the only workspace
-		/// content when the workspace is empty.
-		/// </summary>
-		/// <summary>
 		/// Brings the control to the front, beside a view of its type when it is not yet shown.
 		/// </summary>
 		public void Activate(Control ctrl)
@@ -585,6 +580,11 @@ namespace TORLAFEN.UI.Layout
 			Activate(ctrl, false);
 		}
 
+		/// <summary>
+		/// Brings a control to the front by walking up its parent chain. A control not yet on
+		/// screen is tabbed next to a view of the same type, floated, or made the only workspace
+		/// content when the workspace is empty.
+		/// </summary>
 		public void Activate(Control ctrl, bool separately)
 		{
 			if (ctrl == null) return;
