@@ -700,11 +700,10 @@ namespace TORLAFEN.UI.Controls
           if (isUrl)
             SetSelectionLink();
 
-          var s = text; // Each part is escaped for RTF below
           // The marker is written as hidden text after the first character and at the end,
           // matching the layout FindByMarker reads back.
-          SelectedRtf = string.Format(@"{{\rtf1\ansi {1}{{\v {0}}}{2}{{\v {0}}}}}", GetRtfString(marker), GetRtfString(s.Substring(0, 1)),
-              GetRtfString(s.Substring(1)));
+          SelectedRtf = string.Format(@"{{\rtf1\ansi {1}{{\v {0}}}{2}{{\v {0}}}}}", GetRtfString(marker), GetRtfString(text.Substring(0, 1)),
+              GetRtfString(text.Substring(1)));
         }
         else
         {
