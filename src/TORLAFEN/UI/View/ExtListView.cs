@@ -237,21 +237,21 @@ namespace TORLAFEN.UI.View
             IntPtr lParam = IntPtr.Zero;
             // This asks the list view for its header control, and every later message in the loop
             // goes to that header.
-            IntPtr handle = Tools.SendMessage(this.Handle, 4127U, wParam, lParam);
+            IntPtr handle = Tools.SendMessage(this.Handle, Tools.LVM_GETHEADER, wParam, lParam);
             foreach (ColumnHeader column in this.Columns)
             {
                 HITEM hitem = new HITEM();
-                hitem.mask = 4;
+                hitem.mask = Tools.HDI_FORMAT;
                 // The header item is sent by reference, so the format read back into it is only
                 // used when the message reports success.
-                if (Tools.SendMessage(handle, 4619U, new IntPtr(column.Index), hitem) > 0 && hitem != null)
+                if (Tools.SendMessage(handle, Tools.HDM_GETITEM, new IntPtr(column.Index), hitem) > 0 && hitem != null)
                 {
                     // This clears the two sort-arrow flags (-1537 keeps every bit except 512 and
                     // 1024), then sets 512 for a reversed sort or 1024 otherwise. It sets them
                     // only on the header whose Tag is the current sort column and only while the
                     // list reports itself sorted, so every other header loses its arrow.
-                    hitem.fmt = hitem.fmt & -1537 | (this.List.IsSorted && column.Tag == (object)this._sortColumn ? (this._sortReverse ? 512 : 1024) : 0);
-                    Tools.SendMessage(handle, 4620U, new IntPtr(column.Index), hitem);
+                    hitem.fmt = hitem.fmt & -1537 | (this.List.IsSorted && column.Tag == (object)this._sortColumn ? (this._sortReverse ? Tools.HDF_SORTDOWN : Tools.HDF_SORTUP) : 0);
+                    Tools.SendMessage(handle, Tools.HDM_SETITEM, new IntPtr(column.Index), hitem);
                 }
             }
         }
