@@ -326,27 +326,27 @@ namespace TORLAFEN.Chart.Details
         {
             int startIndex = 0;
             int length = _Points.Count;
-            int num = startIndex;
-            int num2 = (startIndex + length) - 1;
-            while (num <= num2)
+            int low = startIndex;
+            int high = (startIndex + length) - 1;
+            while (low <= high)
             {
-                int num3;
-                int num4 = num + ((num2 - num) >> 1);
-                num3 = _Points[num4].RawTimestamp.CompareTo(value);
-                if (num3 == 0)
+                int comparison;
+                int middle = low + ((high - low) >> 1);
+                comparison = _Points[middle].RawTimestamp.CompareTo(value);
+                if (comparison == 0)
                 {
-                    return num4;
+                    return middle;
                 }
-                if (num3 < 0)
+                if (comparison < 0)
                 {
-                    num = num4 + 1;
+                    low = middle + 1;
                 }
                 else
                 {
-                    num2 = num4 - 1;
+                    high = middle - 1;
                 }
             }
-            return ~num;
+            return ~low;
         }
         #endregion
 
