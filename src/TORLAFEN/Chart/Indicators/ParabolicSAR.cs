@@ -142,10 +142,9 @@ namespace TORLAFEN.Chart.Indicators
 					continue;
 				}
 
-				double value1 = prevsar;
 				// SAR moves toward EP by the acceleration factor: prev 10, EP 12, factor 0.02
 				// gives 10.04.
-				dblSAR = value1 + dblStart * (dblEP - value1);
+				dblSAR = prevsar + dblStart * (dblEP - prevsar);
 
 				if (bLong)
 				{
@@ -165,16 +164,16 @@ namespace TORLAFEN.Chart.Indicators
 					}
 
 					// A long SAR may not rise above either of the last two lows.
-					double value2 = prevlow;
-					if (dblSAR > value2)
+					double limit = prevlow;
+					if (dblSAR > limit)
 					{
-						dblSAR = value2;
+						dblSAR = limit;
 					}
 
-					value2 = ppprevlow;
-					if (dblSAR > value2)
+					limit = ppprevlow;
+					if (dblSAR > limit)
 					{
-						dblSAR = value2;
+						dblSAR = limit;
 					}
 
 					if (dblSAR > low)
@@ -217,16 +216,16 @@ namespace TORLAFEN.Chart.Indicators
 					}
 
 					// A short SAR may not fall below either of the last two highs.
-					double value2 = prevhigh;
-					if (dblSAR < value2)
+					double limit = prevhigh;
+					if (dblSAR < limit)
 					{
-						dblSAR = value2;
+						dblSAR = limit;
 					}
 
-					value2 = ppprevhigh;
-					if (dblSAR < value2)
+					limit = ppprevhigh;
+					if (dblSAR < limit)
 					{
-						dblSAR = value2;
+						dblSAR = limit;
 					}
 
 					if (dblSAR < high)
