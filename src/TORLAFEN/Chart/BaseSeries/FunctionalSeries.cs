@@ -205,10 +205,10 @@ namespace TORLAFEN.Chart.BaseSeries
             get
             {
                 // The index and order are passed through without conversion, unlike WrappedSeries.
-                double value2 = Original[Index, SeriesOrder];
-                if (double.IsNaN(value2))
-                    value2 = 0;
-                return _Operation(value2, this.Constant);
+                double operand = Original[Index, SeriesOrder];
+                if (double.IsNaN(operand))
+                    operand = 0;
+                return _Operation(operand, this.Constant);
             }
             set
             {
