@@ -48,7 +48,7 @@ namespace TORLAFEN.Chart.Controls
 					else // rbTickBar
 					{
 						rbTickBar.Checked = true;
-						nudTicks.Value = Math.Max( nudTicks.Minimum, (Decimal)value.Size ); ;
+						nudTicks.Value = Math.Max( nudTicks.Minimum, (Decimal)value.Size );
 					}
 				}
 

@@ -397,7 +397,7 @@ namespace TORLAFEN.Chart.Details
                         if (DateTimeMode)
                         {
                             dt = Chart.CurrentProfile.ApplyTimeZone(dt);
-                            string f = barSize >= (int)Minute.FixedDay ? daily_format : format; ;
+                            string f = barSize >= (int)Minute.FixedDay ? daily_format : format;
                             if (isSeparate(prev_dt, dt, sep_type))
                             {
                                 f = daily_format;

@@ -250,7 +250,7 @@ namespace TORLAFEN.Chart.Details {
 		}
 
 		public PropertyDescriptorCollection GetProperties() {
-			return GetProperties(new Attribute[] {}); ;
+			return GetProperties(new Attribute[] {});
 		}
 
 		public object GetPropertyOwner(PropertyDescriptor pd) {

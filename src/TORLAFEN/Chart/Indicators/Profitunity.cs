@@ -21,7 +21,7 @@ namespace TORLAFEN.Chart.Indicators
 			get
 			{
 				var ds = new DataSeries(this, "WWI", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Red));
-				return new[] { ds }; ;
+				return new[] { ds };
 			}
 		}
 
