@@ -202,7 +202,7 @@ namespace TORLAFEN.UI.Expressions
          new SecurityPermission(SecurityPermissionFlag.UnmanagedCode).Assert();
          try
          {
-            CompileInternalSecure(Expression, sources, provider, cp);
+            CompileWithFileIOPermission(Expression, sources, provider, cp);
          }
          finally
          {
@@ -210,12 +210,12 @@ namespace TORLAFEN.UI.Expressions
          }
       }
 
-      private void CompileInternalSecure(Expression Expression, string sources, CSharpCodeProvider provider, CompilerParameters cp)
+      private void CompileWithFileIOPermission(Expression Expression, string sources, CSharpCodeProvider provider, CompilerParameters cp)
       {
          new FileIOPermission(PermissionState.Unrestricted).Assert();
          try
          {
-            CompileInternalSecure2(Expression, sources, provider, cp);
+            CompileWithEnvironmentPermission(Expression, sources, provider, cp);
          }
          finally
          {
@@ -223,7 +223,7 @@ namespace TORLAFEN.UI.Expressions
          }
       }
        
-      private void CompileInternalSecure2(Expression Expression, string sources, CSharpCodeProvider provider, CompilerParameters cp)
+      private void CompileWithEnvironmentPermission(Expression Expression, string sources, CSharpCodeProvider provider, CompilerParameters cp)
       {
          new EnvironmentPermission(PermissionState.Unrestricted).Assert();
          try
