@@ -5,7 +5,7 @@ using System.Resources;
 namespace TORLAFEN.UI.Properties
 {
 	/// <summary>
-	/// Images of the UI part, read from TORLAFEN.UI.Properties.Resources; an image that is not
+	/// Images of the UI framework, read from TORLAFEN.UI.Properties.Resources; an image that is not
 	/// there is null.
 	/// </summary>
 	internal static class Resources
