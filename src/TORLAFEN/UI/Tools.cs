@@ -436,8 +436,8 @@ namespace TORLAFEN.UI
          // A failed call is reported as no visible bar.
          if (GetScrollBarInfo(control.Handle, scroll, ref pbi) == 0)
             return false;
-         // 32768 is STATE_SYSTEM_INVISIBLE (0x8000); element 0 describes the bar as a whole.
-         return (pbi.rgstate[0] != 32768);
+         // Element 0 describes the bar as a whole.
+         return (pbi.rgstate[0] != (int)ControlStates.STATE_SYSTEM_INVISIBLE);
       }
 
       [DllImport("user32.dll", SetLastError = true)]
