@@ -567,8 +567,8 @@ namespace TORLAFEN.UI.View
             base.WndProc(ref m);
             // WM_HSCROLL, WM_VSCROLL, and a mouse wheel while a scroll bar is shown all move the
             // cells, so the editor is committed and closed.
-            if (m.Msg == 0x114 || m.Msg == 0x115 ||
-                    (m.Msg == 0x20A && (Tools.IsVerticalScroll(this) || Tools.IsHorizontalScroll(this))))
+            if (m.Msg == Tools.WM_HSCROLL || m.Msg == Tools.WM_VSCROLL ||
+                    (m.Msg == Tools.WM_MOUSEWHEEL && (Tools.IsVerticalScroll(this) || Tools.IsHorizontalScroll(this))))
             {
                 HideEditor(false);
             }
