@@ -624,8 +624,8 @@ namespace TORLAFEN.UI.View
         /// </summary>
         private void MoveHScroll(int delta)
     {
-        // 0x1014 is LVM_SCROLL, which scrolls horizontally by delta pixels.
-        Tools.SendMessage(new System.Runtime.InteropServices.HandleRef(this, Handle), 0x1014, delta, 0);
+        // LVM_SCROLL scrolls horizontally by delta pixels.
+        Tools.SendMessage(new System.Runtime.InteropServices.HandleRef(this, Handle), Tools.LVM_SCROLL, delta, 0);
         MoveEditor();
     }
     #endregion
