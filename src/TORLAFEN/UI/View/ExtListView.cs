@@ -221,10 +221,10 @@ namespace TORLAFEN.UI.View
         {
             // This asks the list view for its tooltip window. The next two messages then change
             // delays on that tooltip.
-            IntPtr hWndToolTip = Tools.SendMessage(new HandleRef(this, this.Handle), 4174, 0, 0);
-            HandleRef wParam = new HandleRef(this, hWndToolTip);
-            Tools.SendMessage(wParam, 1027, 0, 1);
-            Tools.SendMessage(wParam, 1027, 2, 5000);
+            IntPtr hWndToolTip = Tools.SendMessage(new HandleRef(this, this.Handle), Tools.LVM_GETTOOLTIPS, 0, 0);
+            HandleRef toolTip = new HandleRef(this, hWndToolTip);
+            Tools.SendMessage(toolTip, Tools.TTM_SETDELAYTIME, Tools.TTDT_AUTOMATIC, 1);
+            Tools.SendMessage(toolTip, Tools.TTM_SETDELAYTIME, Tools.TTDT_AUTOPOP, 5000);
         }
 
         private void AdjustSortIcon()
