@@ -46,10 +46,10 @@ namespace TORLAFEN.API.UI.DailyLossLimit {
             base.OnLoad( e );
             // Editors are wired only at runtime, not in the designer.
             if (!base.DesignMode) {
-                ( (EditableListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).ClearEditors();
-                ( (EditableListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).AssignEditor( 1, (Control)txtStart );
-                ( (EditableListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).AssignEditor( 2, (Control)txtEnd );
-                ( (EditableListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).AssignEditor( 3, (Control)txtStep );
+                ParamListView.ClearEditors();
+                ParamListView.AssignEditor( 1, txtStart );
+                ParamListView.AssignEditor( 2, txtEnd );
+                ParamListView.AssignEditor( 3, txtStep );
             }
         }
 
@@ -57,17 +57,17 @@ namespace TORLAFEN.API.UI.DailyLossLimit {
             // The same button starts and stops a run. A new suite is built only when none exists
             // or the previous one has stopped. While one runs, a click stops it instead.
             if(_testSuit == null || !_testSuit.Running) {
-                _testSuit = new TestSuit( ( (BaseExtListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).List, _rules );
+                _testSuit = new TestSuit( ParamListView.List, _rules );
                 // Value is reset before Maximum changes, so each run starts from an empty bar.
                 progressBar.Value = progressBar.Minimum;
                 progressBar.Maximum = _testSuit.Steps;
                 progressBar.Visible = true;
                 btnRun.Text = "Stop";
-                ( (Control)ParamListView ).Enabled = false;
+                ParamListView.Enabled = false;
                 _testSuit.Stepped += TestSuit_Stepped;
                 _testSuit.Finished += TestSuit_Finished;
                 _testSuit.Triggered += TestSuit_Triggered;
-                ( (BaseExtList<AutoLiqResult>)( (BaseExtListView<AutoLiqResult, AutoLiqResultExtList>)ResultListView ).List ).Clear();
+                ResultListView.List.Clear();
                 ResultListView.CreateColumns( _testSuit );
                 _testSuit.Run();
             } else {
@@ -76,12 +76,12 @@ namespace TORLAFEN.API.UI.DailyLossLimit {
         }
 
         private void TestSuit_Triggered( TestSuit Suit, AutoLiqResult ResultEntry ) {
-            ( (BaseExtList<AutoLiqResult>)( (BaseExtListView<AutoLiqResult, AutoLiqResultExtList>)ResultListView ).List ).Add( ResultEntry );
+            ResultListView.List.Add( ResultEntry );
         }
 
         private void TestSuit_Finished( object sender, EventArgs e ) {
             btnRun.Text = "Run";
-            ( (Control)ParamListView ).Enabled = true;
+            ParamListView.Enabled = true;
             progressBar.Visible = false;
             // Each run gets a new suite with its own handlers attached. Detaching here keeps a
             // finished suite from calling back into the form.
@@ -106,10 +106,10 @@ namespace TORLAFEN.API.UI.DailyLossLimit {
             ref bool UseTextFromSubItem ) {
             // This guards against items outside the parameter list, such as an index of -1. In
             // that case the editor text is left unchanged.
-            if (ListItem == null || ListItem.Index < 0 || ListItem.Index >= ( (BaseExtList<AutoLiqParam>)( (BaseExtListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).List ).Count) {
+            if (ListItem == null || ListItem.Index < 0 || ListItem.Index >= ParamListView.List.Count) {
                 return;
             }
-            AutoLiqParam autoLiqParam = ( (BaseExtList<AutoLiqParam>)( (BaseExtListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).List )[ListItem.Index];
+            AutoLiqParam autoLiqParam = ParamListView.List[ListItem.Index];
             switch(SubItemIndex) {
                 case 1:
                     txtStart.Text = autoLiqParam.Start.ToString();
@@ -126,10 +126,10 @@ namespace TORLAFEN.API.UI.DailyLossLimit {
         }
 
         private void ParamListView_OnHideEditor( ListViewItem ListItem, Int32 SubItemIndex, Control Editor ) {
-            if (ListItem == null || ListItem.Index < 0 || ListItem.Index >= ( (BaseExtList<AutoLiqParam>)( (BaseExtListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).List ).Count) {
+            if (ListItem == null || ListItem.Index < 0 || ListItem.Index >= ParamListView.List.Count) {
                 return;
             }
-            AutoLiqParam autoLiqParam = ( (BaseExtList<AutoLiqParam>)( (BaseExtListView<AutoLiqParam, AutoLiqParamExtList>)ParamListView ).List )[ListItem.Index];
+            AutoLiqParam autoLiqParam = ParamListView.List[ListItem.Index];
             switch(SubItemIndex) {
                 case 1:
                     autoLiqParam.Start = doubleParse( txtStart.Text );
