@@ -52,8 +52,8 @@ namespace TORLAFEN.API.UI.Controls
         /// </summary>
         public bool WrapPrices
         {
-            get { return ((FlowLayoutPanel)barView).WrapContents; }
-            set { ((FlowLayoutPanel)barView).WrapContents = value; }
+            get { return barView.WrapContents; }
+            set { barView.WrapContents = value; }
         }
 
         public Font HeaderFont
@@ -70,8 +70,8 @@ namespace TORLAFEN.API.UI.Controls
 
         public FlowDirection FlowDirection
         {
-            get { return ((FlowLayoutPanel)barView).FlowDirection; }
-            set { ((FlowLayoutPanel)barView).FlowDirection = value; }
+            get { return barView.FlowDirection; }
+            set { barView.FlowDirection = value; }
         }
 
         public int SpaceWidth

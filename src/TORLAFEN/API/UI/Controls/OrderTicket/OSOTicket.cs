@@ -95,14 +95,12 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
         /// </summary>
         public OrderTypeCombo OrderTypeCombo(int idx)
         {
-            return ((OrderTypeCombo[])
-                new OrderTypeCombo[] { orderTypeCombo1, orderTypeCombo2, orderTypeCombo3 })[idx - 1];
+            return (new OrderTypeCombo[] { orderTypeCombo1, orderTypeCombo2, orderTypeCombo3 })[idx - 1];
         }
 
         public OrderSideCombo SideCombo(int idx)
         {
-            return ((OrderSideCombo[])
-                new OrderSideCombo[] { cbSellBuy1, cbSellBuy2, cbSellBuy3 })[idx - 1];
+            return (new OrderSideCombo[] { cbSellBuy1, cbSellBuy2, cbSellBuy3 })[idx - 1];
         }
 
         /// <summary>
@@ -117,14 +115,12 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
 
         public PriceEditBox PedLimit(int idx)
         {
-            return ((PriceEditBox[])
-                new PriceEditBox[] { pedLimit1, pedLimit2, pedLimit3 })[idx - 1];
+            return (new PriceEditBox[] { pedLimit1, pedLimit2, pedLimit3 })[idx - 1];
         }
 
         public PriceEditBox PedAux(int idx)
         {
-            return ((PriceEditBox[])
-                new PriceEditBox[] { pedAux1, pedAux2, pedAux3 })[idx - 1];
+            return (new PriceEditBox[] { pedAux1, pedAux2, pedAux3 })[idx - 1];
         }
 
         /// <summary>
@@ -133,31 +129,26 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
         /// </summary>
         public PriceEditBox GetFactor(int idx)
         {
-            return ((PriceEditBox[])
-                new PriceEditBox[] { factor1, factor2, factor3 })[idx - 1];
+            return (new PriceEditBox[] { factor1, factor2, factor3 })[idx - 1];
         }
         public Label GetFactorLabel(int idx)
         {
-            return ((Label[])
-                new Label[] { lbFactor1, lbFactor2, lbFactor3 })[idx - 1];
+            return (new Label[] { lbFactor1, lbFactor2, lbFactor3 })[idx - 1];
         }
 
         public QuantityEditor QeDripQty(int idx)
         {
-            return ((QuantityEditor[])
-                new QuantityEditor[] { qeDripQty1, qeDripQty2, qeDripQty3 })[idx - 1];
+            return (new QuantityEditor[] { qeDripQty1, qeDripQty2, qeDripQty3 })[idx - 1];
         }
 
         public Label ParamLabel(int idx)
         {
-            return ((Label[])
-                new Label[] { lblParam1, lblParam2, lblParam3 })[idx - 1];
+            return (new Label[] { lblParam1, lblParam2, lblParam3 })[idx - 1];
         }
 
         public Label PriceLabel(int idx)
         {
-            return ((Label[])
-                new Label[] { lbPrice1, lbPrice2, lbPrice3 })[idx - 1];
+            return (new Label[] { lbPrice1, lbPrice2, lbPrice3 })[idx - 1];
         }
 
         public ExtFlagsCombo OrderFlagsCombo

@@ -123,7 +123,7 @@ namespace TORLAFEN.API.UI.Controls.OrderTicket
       if(IsExtDataExists(_Draft))
       {
         if (_Draft.Type == OrderType.Iceberg)
-          _Draft.SetIcebergData((int)qeDripQty.Value);
+          _Draft.SetIcebergData(qeDripQty.Value);
         if (_Draft.Type == OrderType.StopTrailing || _Draft.Type == OrderType.LimitTrailing)
           Hub.Instance.SetTSData(_Draft, _Draft.Contract, pedDelta.Price);
       }
