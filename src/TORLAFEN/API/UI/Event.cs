@@ -73,11 +73,10 @@ namespace TORLAFEN.API.UI
 		{
 			foreach (var panel in ViewManager.Manager.GetPanels<TPanel>())
 			{
-				var panelImp = (TPanel)panel;
-				if (panelImp.FilterDescription.Equals(filterDescription))
+				if (panel.FilterDescription.Equals(filterDescription))
 				{
-					ViewManager.Manager.Activate(panelImp, false);
-					return panelImp;
+					ViewManager.Manager.Activate(panel, false);
+					return panel;
 				}
 			}
 

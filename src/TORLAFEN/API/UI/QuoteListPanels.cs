@@ -57,10 +57,9 @@ namespace TORLAFEN.API.UI {
 
 			var activePanel = default(T);
 			foreach(var panel in ViewManager.Manager.GetPanels<T>()) {
-				var temp = (T)panel;
 				// Looks for an existing panel of this type in the given form.
-				if(temp.FindForm() == frm) {
-					activePanel = temp;
+				if(panel.FindForm() == frm) {
+					activePanel = panel;
 					break;
 				}
 			}
