@@ -19,7 +19,7 @@ namespace TORLAFEN.API.UI {
         /// Lookup by contract gives null when the block has no aggregated position for it. It
         /// assumes AvgPositions is a KeyedList of ABAggregatedPosition.
         /// </summary>
-        public override IPositionWrapper this[Contract contract] => ((KeyedList<Contract, ABAggregatedPosition>)IAccountOrBlock.AllocationBlock.AvgPositions)[contract] is var position && position == null ? null : new ABPositionWrapper(IAccountOrBlock, position);
+        public override IPositionWrapper this[Contract contract] => IAccountOrBlock.AllocationBlock.AvgPositions[contract] is var position && position == null ? null : new ABPositionWrapper(IAccountOrBlock, position);
 
         public override IEnumerator<IPositionWrapper> GetEnumerator() {
             foreach (var position in IAccountOrBlock.AllocationBlock.GetAvgPositions(_onlySummary)) {

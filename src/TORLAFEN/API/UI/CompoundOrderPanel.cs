@@ -848,7 +848,7 @@ namespace TORLAFEN.API.UI
 
 			// Set contracts filtering
 			contractCombo.ContractKindFilter =
-				 TORLAFEN.Tools.Intersect(new IEnumerable<ContractKind>[] { TORLAFEN.Tools.Filter((IEnumerable<ContractKind>)Enum<ContractKind>
+				 TORLAFEN.Tools.Intersect(new IEnumerable<ContractKind>[] { TORLAFEN.Tools.Filter(Enum<ContractKind>
 					.GetValues(), delegate(ContractKind kind) { return kind >= ContractKind.CompoundCondition; }),
 					AssetClassConditions.GetPolicy(assetClass).ContractKinds });
 			FillTemplates();

@@ -909,7 +909,7 @@ namespace TORLAFEN.API.UI
             if (rollContractIndex < 0)
                 return;
 
-            QuoteListView quoteLV = ListView as QuoteListView;
+            QuoteListView quoteLV = ListView;
 
             QuoteList quoteList = ListView?.List;
 

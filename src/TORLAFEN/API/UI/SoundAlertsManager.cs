@@ -853,7 +853,7 @@ namespace TORLAFEN.API.UI
 			if (lvAlerts.SelectedObject != null)
 			{
 				AlertPresentation currentParent = lvAlerts.SelectedObject.Parent;
-				currentParent.ConfigItems.Remove( ((AlertPresentationDetail) lvAlerts.SelectedObject).AlertConfig);
+				currentParent.ConfigItems.Remove( lvAlerts.SelectedObject.AlertConfig);
 				ReLoadList();
 				// After removal, select the first remaining row of the same presentation.
 				SelectInList( apd => ( ReferenceEquals(apd.Parent,currentParent) ));

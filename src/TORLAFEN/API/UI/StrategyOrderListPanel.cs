@@ -93,7 +93,7 @@ namespace TORLAFEN.API.UI
         {
             // One stop request goes out per selected order, so two selected orders of the same
             // strategy stop it twice.
-            var strategies = this.ListView.SelectedObjects.Convert(order => ((AbstractOrderListItem)order).ServerStrategy);
+            var strategies = this.ListView.SelectedObjects.Convert(order => order.ServerStrategy);
             foreach (var s in strategies)
                 TORLAFENClient.Global.ServerStrategyManager.StopStrategy(s);
         }

@@ -509,7 +509,7 @@ namespace TORLAFEN.API.UI
                     }
                     break;
                 case SideColumnIndex:
-                    to.OrderDraft.Side = (OrderSide)orderSideCombo.SelectedValue;
+                    to.OrderDraft.Side = orderSideCombo.SelectedValue;
                     break;
                 case QtyColumnIndex:
                     to.OrderDraft.Quantity = quantityEditor.Value;
@@ -542,7 +542,7 @@ namespace TORLAFEN.API.UI
                     }
                     break;
                 case TypeColumnIndex:
-                    to.OrderDraft.Type = (OrderType)orderTypeCombo.SelectedValue;
+                    to.OrderDraft.Type = orderTypeCombo.SelectedValue;
                     // Extra data is kept only for types that use it: iceberg and trailing stops.
                     if (to.OrderDraft.Type != OrderType.Iceberg && to.OrderDraft.Type != OrderType.TrailingStopLimit
                         && to.OrderDraft.Type != OrderType.TrailingStop)
@@ -564,7 +564,7 @@ namespace TORLAFEN.API.UI
                     }
                     break;
                 case FlagsColumnIndex:
-                    to.OrderDraft.Flags = (OrderFlags)orderFlagsCombo.SelectedValue;
+                    to.OrderDraft.Flags = orderFlagsCombo.SelectedValue;
                     break;
                 case Price1ColumnIndex:
                     to.OrderDraft.Price = priceEditBox1.Price;

@@ -190,7 +190,7 @@ namespace TORLAFEN.API.UI.Chart
 	public AddContractToChartForm(API.UI.Chart.ChartPanel	ChartPanel)
 	{
 	    InitializeComponent();
-	    ((FilteredExtList<Contract>)contractCombo.List).Filter = Singleton<ContractUpdatableFilter>.Instance;
+	    contractCombo.List.Filter = Singleton<ContractUpdatableFilter>.Instance;
 	    this.ChartPanel = ChartPanel;
 
 	    foreach (TORLAFEN.Chart.AreaProfile ap in ChartPanel.Profile.Areas)

@@ -90,7 +90,7 @@ namespace TORLAFEN.API.UI.Chart
                     {
                         if (!StartDragingOrder.IsEmpty)
                         {
-                            if (SelectedOrder.Order as Order != null)
+                            if (SelectedOrder.Order != null)
                             {
                                 // The confirmation shows the draft price produced by the drag, not
                                 // the order's current price.
@@ -130,7 +130,7 @@ namespace TORLAFEN.API.UI.Chart
                                     // Setting null first forces a change notification even when
                                     // the same order is already selected.
                                     Hub.Instance.SelectedOrder.Value = null;
-                                    Hub.Instance.SelectedOrder.Value = SelectedOrder.Order as Order;
+                                    Hub.Instance.SelectedOrder.Value = SelectedOrder.Order;
                                 }
                                 ViewManager.Manager.Activate<AbbreviatedOrderPanel>();
                             }

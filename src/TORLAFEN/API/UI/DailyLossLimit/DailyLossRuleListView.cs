@@ -88,7 +88,7 @@ namespace TORLAFEN.API.UI.DailyLossLimit
                     rule.Condition.Conditions[0].RightExpression = edValue.Value.ToString();
                     break;
                 case 4:
-                    rule.Action = (DailyLossAction)cbAction.SelectedValue;
+                    rule.Action = cbAction.SelectedValue;
                     break;
             }
         }

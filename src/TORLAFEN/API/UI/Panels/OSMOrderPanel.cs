@@ -634,7 +634,7 @@ namespace TORLAFEN.API.UI.Panels
             SetOrderTimeControl(ModifyingOrder);
             if (ModifyingOrder!=null)
             {
-            	osmParamsEditor.SetModifyingOrder((Order) ModifyingOrder);
+            	osmParamsEditor.SetModifyingOrder(ModifyingOrder);
             }else //nothing to modify
             {
             	osmParamsEditor.Reset();
