@@ -100,7 +100,7 @@ namespace TORLAFEN.DDE
             open_orders.Clear();
             foreach (Order o in TORLAFENClient.Orders)
             {
-                if (!o.IsFinalState && ((IDObject<int>) o).ID > 0)
+                if (!o.IsFinalState && o.ID > 0)
                 {
                     open_orders.Add(o);
                 }
@@ -246,7 +246,7 @@ namespace TORLAFEN.DDE
             }
             else
             {
-                if (((IDObject<int>) Order).ID > 0 && i == -1)
+                if (Order.ID > 0 && i == -1)
                 {
                     // Example: with slots [A, null, C], a new order takes index 1 and is published
                     // as "id2".

@@ -521,7 +521,7 @@ namespace TORLAFEN.Strategy
 
             if (exitBlock.Items.Count > 0)
             {
-                draft.AllocationBlock = exitBlock as AllocationBlock;
+                draft.AllocationBlock = exitBlock;
             }
             else
             {

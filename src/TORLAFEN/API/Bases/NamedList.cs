@@ -43,7 +43,7 @@ namespace TORLAFEN.API.Bases
 		{
 			lock (m_byID)
 				m_byID[item.ID] = item;
-			Add(((IKeyed<string>)item).Key ?? string.Empty, item);
+			Add(item.Key ?? string.Empty, item);
 		}
 
 		internal override void Clear()
