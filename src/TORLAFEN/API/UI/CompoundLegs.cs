@@ -74,9 +74,7 @@ namespace TORLAFEN.API.UI
             // Falls back to the first description set when the chosen side is not among the
             // strategy's possible first-leg sides, because FindIndex returns -1 in that case.
             var descIndex = Math.Max(0, sides.FindIndex(s => s == selectedSide));
-            var descriptions = strategy.LegDescriptions[descIndex];
-
-            return descriptions;
+            return strategy.LegDescriptions[descIndex];
         }
 
         public void UpdateControls(IStrategyPolicy strategy)

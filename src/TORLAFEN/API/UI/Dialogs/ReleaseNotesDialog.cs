@@ -90,8 +90,7 @@ namespace TORLAFEN.API.UI.Dialogs
 		{
 			Assembly _assembly = Assembly.GetExecutingAssembly();
 			// The name must match the embedded XSLT resource exactly, or the stream is null.
-			Stream stream = _assembly.GetManifestResourceStream("TORLAFEN.API.UI.ReleaseNotes.xslt");
-			return stream;
+			return _assembly.GetManifestResourceStream("TORLAFEN.API.UI.ReleaseNotes.xslt");
 		}
 
 		private void um_GetReleaseNotesCompleted(object sender, GetReleaseNotesCompletedEventArgs e)

@@ -99,9 +99,7 @@ namespace TORLAFEN.API.UI.Classes.TimeZone
             // registry bias is the number of minutes to add to local zone time to get UTC. For
             // example, with a machine offset of +60 and a bias of 300, 12:00 becomes 12:00 - 360
             // min = 06:00.
-            var utcTime = dateTime.AddMinutes(-(System.TimeZone.CurrentTimeZone.GetUtcOffset(dateTime).TotalMinutes + bias));
-            
-            return utcTime;
+            return dateTime.AddMinutes(-(System.TimeZone.CurrentTimeZone.GetUtcOffset(dateTime).TotalMinutes + bias));
         }
     }
 }
