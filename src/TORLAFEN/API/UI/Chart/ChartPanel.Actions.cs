@@ -635,7 +635,7 @@ namespace TORLAFEN.API.UI.Chart
         {
             // The width rounds up to the next 10 px, so 83 becomes 90 and small text changes don't
             // resize the box.
-            int w = (int)(Math.Ceiling((double)TextRenderer.MeasureText(ttb.Text, ttb.Font).Width / 10.0) * 10);
+            int w = (int)(Math.Ceiling(TextRenderer.MeasureText(ttb.Text, ttb.Font).Width / 10.0) * 10);
 
             if (toolStripTrading.Orientation == Orientation.Vertical)
             {
@@ -952,7 +952,7 @@ namespace TORLAFEN.API.UI.Chart
             SelectedObject = Profile;
             try
             {
-                ((TORLAFEN.UI.PropertyGrid)propertyGrid).SelectProperty(Profile, Profile.GetType().GetProperty("HistogramBackColor"));
+                propertyGrid.SelectProperty(Profile, Profile.GetType().GetProperty("HistogramBackColor"));
             }
             catch { }
             ToolsVisible = true;
@@ -1030,7 +1030,7 @@ namespace TORLAFEN.API.UI.Chart
 
         private void actNewCustomIndicator_Click(object sender, EventArgs e)
         {
-            (this._ChartPluginContext as ChartPluginContext).NewCustomIndicatorAction.Execute();
+            this._ChartPluginContext.NewCustomIndicatorAction.Execute();
         }
 
 

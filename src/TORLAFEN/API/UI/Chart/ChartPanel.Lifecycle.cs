@@ -335,7 +335,7 @@ namespace TORLAFEN.API.UI.Chart
                         int qty = Math.Min(Math.Abs(P.Volume), Math.Max(1, Math.Abs(tsQtyEditor.Value)));
                         // Worked example: qty 2, price 101 against an average of 100, contract
                         // size 50, long position: 2 × 1 × 50 × +1 = 100.
-                        double PnL = (double)qty * (price - P.Price) * Contract.ContractSize * Math.Sign(P.Volume);
+                        double PnL = qty * (price - P.Price) * Contract.ContractSize * Math.Sign(P.Volume);
                         // When CurrencyPnL is off, the amount is converted at the currency's
                         // current price and open commissions are subtracted, so it shows in
                         // dollars.
