@@ -135,7 +135,7 @@ namespace TORLAFEN.Chart {
             if ((((base.ParentForm != null) && (this.actOnTop.Checked != base.ParentForm.TopMost)) || (this.actOnTop.Image == null)))
             {
                 this.actOnTop.Checked = (base.ParentForm != null) && base.ParentForm.TopMost;
-                this.actOnTop.Image = this.actOnTop.Checked ? ((Image) Properties.Resources.Push_Pin_and_Note) : ((Image) Properties.Resources.Push_Pin);
+                this.actOnTop.Image = this.actOnTop.Checked ? Properties.Resources.Push_Pin_and_Note : Properties.Resources.Push_Pin;
             }
         }
 
@@ -816,7 +816,7 @@ namespace TORLAFEN.Chart {
         private void actZoomIn_Click(object sender, EventArgs e) {
             if (!this.chart.ZoomSelection())
             {
-                double num = 1.0 / Math.Pow((double) (this.chart.AxisX.Maximum / 10), 0.1);
+                double num = 1.0 / Math.Pow(this.chart.AxisX.Maximum / 10, 0.1);
                 this.chart.Scale(num);
             }
         }
@@ -830,7 +830,7 @@ namespace TORLAFEN.Chart {
             else
             {
                 int viewSize = this.chart.AxisX.ViewSize;
-                double rate = Math.Pow((double) (this.chart.AxisX.Maximum / 10), 0.1);
+                double rate = Math.Pow(this.chart.AxisX.Maximum / 10, 0.1);
                 this.chart.Scale(rate);
                 flag = viewSize == this.chart.AxisX.ViewSize;
             }
