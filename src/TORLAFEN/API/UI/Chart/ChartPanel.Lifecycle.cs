@@ -7,7 +7,6 @@ using TORLAFEN.API.Bases;
 using TORLAFEN.API.UI;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Details;
-using static TORLAFEN.Chart.Tools;
 using TORLAFEN.Chart.Indicators;
 using TORLAFEN.Chart.Controls;
 using TORLAFEN.Data;
