@@ -638,8 +638,8 @@ You can do it later from main menu ""File"" > ""Import Configuration from Other 
             foreach (TORLAFEN.UI.Actions.Action act in this.groupTutorials.Actions)
                 if (act.Name.Contains(@"DOM"))
                     act.Visible = hasDOM;
-            // Block trading is shown only when bit 0 of the entitled asset class flags is set.
-            blockTradesToolStripMenuItem.Visible = actTutorialBlockTrading.Visible = ((int)AssetClassConditions.EntitledAssetClasses & 1) != 0;
+            // Block trading is shown only when futures are among the entitled asset classes.
+            blockTradesToolStripMenuItem.Visible = actTutorialBlockTrading.Visible = (AssetClassConditions.EntitledAssetClasses & AssetClass.Futures) != 0;
         }
 
         /// <summary>
