@@ -56,18 +56,18 @@ namespace TORLAFEN.Chart {
                 {
                     return "Chart";
                 }
-                string str = string.Empty;
+                string name = string.Empty;
                 HistoryTimeSeries masterSeries = this.chart.CurrentProfile.MasterSeries;
                 if ((masterSeries != null) && !string.IsNullOrEmpty(masterSeries.Symbol))
                 {
-                    str = str + masterSeries.Symbol + ": ";
+                    name = name + masterSeries.Symbol + ": ";
                 }
-                str += this.State.Timeframe;
+                name += this.State.Timeframe;
                 if (!string.IsNullOrEmpty(this.chart.CurrentProfile.Name))
                 {
-                    str = str + " (" + this.chart.CurrentProfile.Name + ")";
+                    name = name + " (" + this.chart.CurrentProfile.Name + ")";
                 }
-                return str;
+                return name;
             }
         }
 
@@ -75,12 +75,12 @@ namespace TORLAFEN.Chart {
             if (this.ShowStatus)
             {
                 string chartName = this.ChartName;
-                string str2 = string.Empty;
+                string timeCaption = string.Empty;
                 if (!string.IsNullOrEmpty(this.m_timeCaption))
                 {
-                    str2 = " : " + this.m_timeCaption;
+                    timeCaption = " : " + this.m_timeCaption;
                 }
-                this.HeaderText = chartName + str2;
+                this.HeaderText = chartName + timeCaption;
             }
             this.TabHeader = this.TabHeader;
         }
@@ -175,8 +175,8 @@ namespace TORLAFEN.Chart {
             {
                 this.SelectDrawingTool(this.actPointer);
             }
-            bool flag = this.actLockUnlock.Text == "Unlock";
-            if ((this.chart.SelectedDrawingTool != null) && (flag != this.chart.SelectedDrawingTool.Locked))
+            bool showsUnlock = this.actLockUnlock.Text == "Unlock";
+            if ((this.chart.SelectedDrawingTool != null) && (showsUnlock != this.chart.SelectedDrawingTool.Locked))
             {
                 this.actLockUnlock.ToolTipText = this.actLockUnlock.Text = this.chart.SelectedDrawingTool.Locked ? "Unlock" : "Lock";
             }
@@ -286,10 +286,10 @@ namespace TORLAFEN.Chart {
 
         private void actSeriesProps_Click(object sender, EventArgs e) {
             this.SelectedObject = this.chart.SelectedTimeSeries;
-            bool flag = true;
+            bool setDefault = true;
             TimeSeriesBase selectedTimeSeries = this.chart.SelectedTimeSeries;
             selectedTimeSeries.MainSeries.Selected = false;
-            if (PropertyDialog.EditChartObject(selectedTimeSeries, selectedTimeSeries.Title, ref flag) && flag)
+            if (PropertyDialog.EditChartObject(selectedTimeSeries, selectedTimeSeries.Title, ref setDefault) && setDefault)
             {
                 this.actSetDefault.Execute();
             }
@@ -746,12 +746,12 @@ namespace TORLAFEN.Chart {
                 }
                 if ((this.CustomInitialRequest != null) && ((this.State.Timeframe.Minutes > 0) || (this.State.Timeframe.Size > 1)))
                 {
-                    double num3 = 0.0;
-                    this.CustomInitialRequest(this.State.Timeframe, ref num3);
-                    DateTime time2 = DateTime.Now - TimeSpan.FromDays(num3);
-                    if (time2 < requestTime)
+                    double customDays = 0.0;
+                    this.CustomInitialRequest(this.State.Timeframe, ref customDays);
+                    DateTime customRequestTime = DateTime.Now - TimeSpan.FromDays(customDays);
+                    if (customRequestTime < requestTime)
                     {
-                        requestTime = time2;
+                        requestTime = customRequestTime;
                     }
                 }
                 this.LastRequest = requestTime;
@@ -768,7 +768,7 @@ namespace TORLAFEN.Chart {
             {
                 this.LastSubscription = DateTime.Now;
                 DateTime lastSubscription = this.LastRequest;
-                int num2;
+                int firstIndex;
                 if (lastSubscription == DateTime.MaxValue)
                 {
                     if (this.chart.AxisX.MasterSeries.Count == 0)
@@ -778,16 +778,16 @@ namespace TORLAFEN.Chart {
                     }
                     else if (this.LastRequest == DateTime.MaxValue)
                     {
-                        num2 = this.chart.AxisX.ViewPosition - this.chart.AxisX.ViewSize;
-                        if (num2 < 0)
+                        firstIndex = this.chart.AxisX.ViewPosition - this.chart.AxisX.ViewSize;
+                        if (firstIndex < 0)
                         {
-                            num2 = 0;
+                            firstIndex = 0;
                         }
-                        if ((this.chart.AxisX.MasterSeries.Count - num2) > ServerLimit)
+                        if ((this.chart.AxisX.MasterSeries.Count - firstIndex) > ServerLimit)
                         {
-                            num2 = this.chart.AxisX.MasterSeries.Count - ServerLimit;
+                            firstIndex = this.chart.AxisX.MasterSeries.Count - ServerLimit;
                         }
-                        lastSubscription = this.chart.AxisX.MasterSeries.GetIndex(num2).RawTimestamp.ToUniversalTime();
+                        lastSubscription = this.chart.AxisX.MasterSeries.GetIndex(firstIndex).RawTimestamp.ToUniversalTime();
                     }
                 }
                 foreach (HistoryTimeSeries series in this.Profile.Sources)
@@ -816,25 +816,25 @@ namespace TORLAFEN.Chart {
         private void actZoomIn_Click(object sender, EventArgs e) {
             if (!this.chart.ZoomSelection())
             {
-                double num = 1.0 / Math.Pow(this.chart.AxisX.Maximum / 10, 0.1);
-                this.chart.Scale(num);
+                double rate = 1.0 / Math.Pow(this.chart.AxisX.Maximum / 10, 0.1);
+                this.chart.Scale(rate);
             }
         }
 
         private void actZoomOut_Click(object sender, EventArgs e) {
-            bool flag = false;
+            bool zoomedOutFully = false;
             if (this.chart.AxisX.ViewSize == this.chart.AxisX.Maximum)
             {
-                flag = true;
+                zoomedOutFully = true;
             }
             else
             {
                 int viewSize = this.chart.AxisX.ViewSize;
                 double rate = Math.Pow(this.chart.AxisX.Maximum / 10, 0.1);
                 this.chart.Scale(rate);
-                flag = viewSize == this.chart.AxisX.ViewSize;
+                zoomedOutFully = viewSize == this.chart.AxisX.ViewSize;
             }
-            if (flag)
+            if (zoomedOutFully)
             {
                 this.LoadSourcesAdditionally();
             }
