@@ -441,8 +441,7 @@ namespace TORLAFEN.Chart {
                 this.actIndicatorAdd.SelectedCase = null;
                 this.actCustomIndicators.SelectedCase = null;
                 this.actIndicatorMenuTree.SelectedCase = null;
-                string str = Case.ToString();
-                if (str == PropertiesString)
+                if (Case.ToString() == PropertiesString)
                 {
                     this.actSeriesList.Execute();
                 }
@@ -726,8 +725,7 @@ namespace TORLAFEN.Chart {
             if (this.CanLoadData)
             {
                 DateTime requestTime;
-                bool flag = (InitialRequest || (this.LastRequest == DateTime.MaxValue)) || (this.LastRequest == DateTime.MinValue);
-                if (flag)
+                if ((InitialRequest || (this.LastRequest == DateTime.MaxValue)) || (this.LastRequest == DateTime.MinValue))
                 {
                     requestTime = DateTime.Now;
                 }
@@ -773,8 +771,7 @@ namespace TORLAFEN.Chart {
                 {
                     if (this.chart.AxisX.MasterSeries.Count == 0)
                     {
-                        DateTime time2 = DateTime.Now;
-                        lastSubscription = time2.AddDays(-1.0 * GeneralContractInfo.InitialDailyRequest(this.State.Timeframe));
+                        lastSubscription = DateTime.Now.AddDays(-1.0 * GeneralContractInfo.InitialDailyRequest(this.State.Timeframe));
                     }
                     else if (this.LastRequest == DateTime.MaxValue)
                     {
