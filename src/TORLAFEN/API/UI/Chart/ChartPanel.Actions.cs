@@ -81,7 +81,6 @@ namespace TORLAFEN.API.UI.Chart
                         if (order.Order != null) TracingService.Add(chain);
                         ClearPreviewOrders();
                     }
-                    return;
                 }
                 return;
             }
