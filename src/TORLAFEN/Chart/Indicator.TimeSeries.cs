@@ -76,7 +76,7 @@ namespace TORLAFEN.Chart
          for (int i = pList.Count - 1; i >= 0; i--)
          {
             PropertyInfo pi = pList[i];
-            if (pi.Name == "Displacement" || pi.Name == "TickByTickUpdate") continue;
+            if (pi.Name == Tools.DisplacementProperty || pi.Name == Tools.TickByTickUpdateProperty) continue;
             if (pi.GetSetMethod() == null || pi.GetGetMethod() == null) continue;
             if (pi.PropertyType == typeof(string) || pi.PropertyType.IsEnum || pi.PropertyType.IsValueType)
             {
@@ -106,7 +106,7 @@ namespace TORLAFEN.Chart
                      sCategory = (at as CategoryAttribute).Category;
                      // A property in Appearance, General or Show Alerts is not a formula
                      // parameter; any later category attribute can hide it but never unhide it.
-                     IsVisible &= sCategory != CategoryAttribute.Appearance.Category && sCategory != "General" && sCategory != "Show Alerts";
+                     IsVisible &= sCategory != CategoryAttribute.Appearance.Category && sCategory != Tools.GeneralCategory && sCategory != Tools.ShowAlertsCategory;
                   }
                }
 
