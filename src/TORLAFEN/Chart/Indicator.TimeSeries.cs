@@ -283,7 +283,7 @@ namespace TORLAFEN.Chart
             foreach (TimeSeriesAttribute def in this.m_List.Values)
             {
                // Built-in "3rd party" indicators are hidden unless custom indicators are enabled.
-               if (def.Category == "3rd party" && def._TimeSeriesType.Assembly == typeof(Indicator).Assembly && !IndicatorCategories.CustomIndicatorEnabled)
+               if (def.Category == IndicatorCategories.ThirdParty && def._TimeSeriesType.Assembly == typeof(Indicator).Assembly && !IndicatorCategories.CustomIndicatorEnabled)
                   continue;
                yield return def;
             }

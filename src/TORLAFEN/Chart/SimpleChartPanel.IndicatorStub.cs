@@ -28,7 +28,7 @@ namespace TORLAFEN.Chart
 			{
 				// Only custom-category indicators in a custom list show their bare name; all
 				// others use the attribute's full ToString text.
-				if(isCustomList && tsa.Category == "Custom Indicators")
+				if(isCustomList && tsa.Category == IndicatorCategories.CustomIndicators)
 					Name = tsa.Name;
 				else
 					Name = tsa.ToString();
