@@ -569,9 +569,9 @@ namespace TORLAFEN.Chart {
                 int viewPosition = this.chart.AxisX.ViewPosition;
                 int viewSize = this.chart.AxisX.ViewSize;
                 this.Profile = NewProfile;
-                foreach (HistoryTimeSeries series2 in this.Profile.Sources)
+                foreach (HistoryTimeSeries series in this.Profile.Sources)
                 {
-                    series2.CurrentTimeframe = this.State.Timeframe;
+                    series.CurrentTimeframe = this.State.Timeframe;
                 }
                 if (contractInfo != null)
                 {
