@@ -106,16 +106,16 @@ namespace TORLAFEN.UI.Layout {
 		}
 
 		private void UpdateAllowDrop() {
-			var flag = false;
+			var allowDrop = false;
 			// AllowDrop is true if any page, container or base panel accepts drops. Without it,
 			// OnDragOver and OnDragDrop would never be raised.
 			foreach (Control item in this.TabPages) {
-				flag = flag || item.AllowDrop;
+				allowDrop = allowDrop || item.AllowDrop;
 				if (item is DockContainer) {
-					flag = flag || ((DockContainer)item).AllowDrop || (((DockContainer)item).BasePanel != null) && ((DockContainer)item).BasePanel.AllowDrop;
+					allowDrop = allowDrop || ((DockContainer)item).AllowDrop || (((DockContainer)item).BasePanel != null) && ((DockContainer)item).BasePanel.AllowDrop;
 				}
 			}
-			this.AllowDrop = flag;
+			this.AllowDrop = allowDrop;
 		}
 
 		protected override void OnDragOver(DragEventArgs drgevent) {
@@ -170,7 +170,7 @@ namespace TORLAFEN.UI.Layout {
 
 		protected override void OnDrawItem(DrawItemEventArgs e) {
 			DockTabPage page = (DockTabPage)base.TabPages[e.Index];
-			var flag = page.Hot;
+			var isHot = page.Hot;
 			var textBounds = e.Bounds;
 			// The drawing rectangle is grown by 3 pixels up and to the left so the themed tab
 			// covers the default inset.
@@ -181,7 +181,7 @@ namespace TORLAFEN.UI.Layout {
 			try {
 				// A hot tab shows as selected on even seconds only. With the 1000 ms timer it
 				// flashes about once a second.
-				var state = ((e.State & DrawItemState.Selected) != 0 || flag && (DateTime.UtcNow.Second % 2 == 0)) ? TabItemState.Selected : TabItemState.Normal;
+				var state = ((e.State & DrawItemState.Selected) != 0 || isHot && (DateTime.UtcNow.Second % 2 == 0)) ? TabItemState.Selected : TabItemState.Normal;
 
 				TabRenderer.DrawTabItem(e.Graphics, textBounds, page.Text, e.Font, false, state);
 
@@ -327,19 +327,19 @@ namespace TORLAFEN.UI.Layout {
 		#region: Menu.
 
 		void UpdateMenu() {
-			bool flag = false;
+			bool tabHit = false;
 			for (int i = 0; i < base.TabPages.Count; i++) {
 				// The tab under the mouse becomes selected, so every menu action applies to the
 				// clicked tab. If no tab is hit, the actions are disabled.
-				if (flag = this.RectangleToScreen(this.GetTabRect(i)).Contains(MousePosition)) {
+				if (tabHit = this.RectangleToScreen(this.GetTabRect(i)).Contains(MousePosition)) {
 					this.SelectedIndex = i;
 					break;
 				}
 			}
-			this.miHide.Enabled = this.miUndock.Enabled = flag;
-			this.miLeft.Enabled = flag && this.SelectedIndex > 0;
-			this.miRight.Enabled = flag && this.SelectedIndex < base.TabPages.Count - 1;
-			this.miRename.Visible = flag && this.AllowRename;
+			this.miHide.Enabled = this.miUndock.Enabled = tabHit;
+			this.miLeft.Enabled = tabHit && this.SelectedIndex > 0;
+			this.miRight.Enabled = tabHit && this.SelectedIndex < base.TabPages.Count - 1;
+			this.miRename.Visible = tabHit && this.AllowRename;
 		}
 
 		#endregion: Menu.
