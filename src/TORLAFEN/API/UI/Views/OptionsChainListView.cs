@@ -90,22 +90,22 @@ namespace TORLAFEN.API.UI.Views
 
 		public void UpdateMinSize()
 		{
-			int num = 0;
+			int columnsWidth = 0;
 			foreach (ColumnHeader columnHeader in base.Columns)
 			{
 				// Columns with empty header text do not count toward the parent's minimum width.
 				if (columnHeader.Text != string.Empty)
 				{
-					num += columnHeader.Width;
+					columnsWidth += columnHeader.Width;
 				}
 			}
 			if (base.Parent != null)
 			{
 				Size size = base.Parent.MinimumSize;
 				int width = size.Width;
-				if (width != num)
+				if (width != columnsWidth)
 				{
-					base.Parent.MinimumSize = new Size(num, base.Parent.MinimumSize.Height);
+					base.Parent.MinimumSize = new Size(columnsWidth, base.Parent.MinimumSize.Height);
 				}
 			}
 			if (this.Strike)
