@@ -156,8 +156,8 @@ namespace TORLAFEN.API.UI
 
 		private void SetEnabled()
 		{
-            bool flag = (lvAlerts.SelectedObjects != null) && (lvAlerts.SelectedObjects.Count > 0);
-			if (flag)
+            bool hasSelection = (lvAlerts.SelectedObjects != null) && (lvAlerts.SelectedObjects.Count > 0);
+			if (hasSelection)
 			{
 				AlertPresentationDetail first = null;
                 foreach (AlertPresentationDetail alert in lvAlerts.SelectedObjects)
