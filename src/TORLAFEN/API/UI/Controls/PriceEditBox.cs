@@ -122,17 +122,17 @@ namespace TORLAFEN.API.UI.Controls
 
                 // Keeps the caret's distance from the end of the text, so it stays on the same
                 // digit after the sign changes the text length.
-                int num = textBox.Text.Length - textBox.SelectionStart;
+                int caret = textBox.Text.Length - textBox.SelectionStart;
 
                 priceIntern.Value = -priceIntern.Value;
                 textBox.Text = priceIntern.ToString();
 
-                num = textBox.Text.Length - num;
-                if (num < 0)
+                caret = textBox.Text.Length - caret;
+                if (caret < 0)
                 {
-                    num = 0;
+                    caret = 0;
                 }
-                textBox.SelectionStart = num;
+                textBox.SelectionStart = caret;
             }
 
         }
@@ -162,8 +162,8 @@ namespace TORLAFEN.API.UI.Controls
                             UpButton();
                         }
 
-                        int num = textBox.Text.IndexOfAny(new char[] { ',', '.' });
-                        if (num == -1)
+                        int separatorIndex = textBox.Text.IndexOfAny(new char[] { ',', '.' });
+                        if (separatorIndex == -1)
                         {
                             if (textBox.Text.StartsWith("-"))
                             {
@@ -176,7 +176,7 @@ namespace TORLAFEN.API.UI.Controls
                         }
                         else
                         {
-                            textBox.SelectionStart = num + 1;
+                            textBox.SelectionStart = separatorIndex + 1;
                         }
                     }
                 }
@@ -189,8 +189,8 @@ namespace TORLAFEN.API.UI.Controls
             // then moves left. This keeps the number of decimal places fixed.
             if (e.KeyChar == '\b')
             {
-                int num = textBox.Text.IndexOfAny(new char[] { '.', ',' });
-                if (num != -1 && num < textBox.SelectionStart)
+                int separatorIndex = textBox.Text.IndexOfAny(new char[] { '.', ',' });
+                if (separatorIndex != -1 && separatorIndex < textBox.SelectionStart)
                 {
                     textBox.SelectionLength = 1;
                     textBox.SelectedText = "0";
@@ -277,23 +277,23 @@ namespace TORLAFEN.API.UI.Controls
         /// Keeps a one-digit selection at the caret, so typing overwrites a digit. A keyboard
         /// selection of any other length, or any mouse selection, expands to select all.
         /// </summary>
-        private void adjustSelection(SelectionSource sourse)
+        private void adjustSelection(SelectionSource source)
         {
             if (textBox.SelectionLength == 0)
             {
-                int num = textBox.Text.IndexOf('/');
-                if (num == -1)
+                int slashOrEnd = textBox.Text.IndexOf('/');
+                if (slashOrEnd == -1)
                 {
-                    num = textBox.TextLength;
+                    slashOrEnd = textBox.TextLength;
                 }
-                if (textBox.SelectionStart >= num)
+                if (textBox.SelectionStart >= slashOrEnd)
                 {
                     if (Math.Max(textBox.Text.IndexOf('.'), textBox.Text.IndexOf(',')) == -1)
                     {
-                        textBox.SelectionStart = num;
+                        textBox.SelectionStart = slashOrEnd;
                         return;
                     }
-                    textBox.SelectionStart = num - 1;
+                    textBox.SelectionStart = slashOrEnd - 1;
                 }
                 if (char.IsDigit(textBox.Text, textBox.SelectionStart))
                 {
@@ -303,7 +303,7 @@ namespace TORLAFEN.API.UI.Controls
             }
             else
             {
-                switch (sourse)
+                switch (source)
                 {
                     case SelectionSource.MOUSE:
                         {
@@ -508,9 +508,9 @@ namespace TORLAFEN.API.UI.Controls
         /// </summary>
         private static double GetTicketSizeFromLastPrice(double price)
         {
-            int num = 2 + ((price < 1.0) ? 1 : 0) + ((price < .1) ? 1 : 0);
+            int decimals = 2 + ((price < 1.0) ? 1 : 0) + ((price < .1) ? 1 : 0);
 
-            return 1 / (Math.Pow(10, num));
+            return 1 / (Math.Pow(10, decimals));
         }
  
         /// <summary>
