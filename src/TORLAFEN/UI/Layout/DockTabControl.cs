@@ -92,11 +92,11 @@ namespace TORLAFEN.UI.Layout {
 		public void AddPage(Control control) {
 			control.Padding = new Padding(0);
 			control.Margin = new Padding(0);
-			var tportap = new DockTabPage();
-			tportap.Contained = control;
+			var page = new DockTabPage();
+			page.Contained = control;
 			// The page is added before the control is shown and before the header and minimum size
 			// are updated, because those steps read the page through the tab collection.
-			base.TabPages.Add(tportap); // Add 1st to fire tabhandle event.
+			base.TabPages.Add(page); // Add 1st to fire tabhandle event.
 			control.Visible = true;
 			this.UpdateHeaderText();
 			this.UpdateMinSize();
