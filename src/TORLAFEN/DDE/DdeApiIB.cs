@@ -440,9 +440,9 @@ namespace TORLAFEN.DDE
                     if (o.Comments == id)
                         return o;
 
-            int ocmt = 0;
-            if (int.TryParse(cmt, out ocmt))
-                return TORLAFENClient.Orders[ocmt];
+            int orderIndex = 0;
+            if (int.TryParse(cmt, out orderIndex))
+                return TORLAFENClient.Orders[orderIndex];
 
             return null;
         }
