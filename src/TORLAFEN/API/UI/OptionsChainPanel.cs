@@ -263,16 +263,16 @@ namespace TORLAFEN.API.UI
                     return null;
                 }
             }
-            OptionsChainPanel panc = CreatePanel(c, bc, monthYear);
-            if (panc != null)
+            OptionsChainPanel chainPanel = CreatePanel(c, bc, monthYear);
+            if (chainPanel != null)
             {
-                if (!ViewManager.IsOnScreen(panc))
+                if (!ViewManager.IsOnScreen(chainPanel))
                 { 
-                return ViewManager.Manager.CreateContainer(panc).Popup(true);
+                return ViewManager.Manager.CreateContainer(chainPanel).Popup(true);
                 }
                 else
                 {
-                    ViewManager.Manager.Activate(panc, false);
+                    ViewManager.Manager.Activate(chainPanel, false);
                 }
             }
 
