@@ -484,14 +484,14 @@ namespace TORLAFEN.Chart.Details
             // When true, each series and drawing only widens the axis it is bound to; when false,
             // both axes take every auto-zoomed series.
             bool any = HasAssigned && !Area.AreaProfile.SynchronizedAxes;
-            bool big_any = false;
-            bool big_any_1 = false;
+            bool anySeries = false;
+            bool anyValue = false;
             foreach (DataSeries Series in Area.SeriesList)
                 if (!Series.IsColorer && Series.Visible && Series.TimeSeries.AutoZoom)
                     if (AxisType == Series.AxisType || !any)
                         if (Series.Style.Color != Color.Empty && Series.Style.Color != Color.Transparent)
                         {
-                            big_any = true;
+                            anySeries = true;
                             int iFrom = 0;
                             // Find maps a global bar index to a position inside this series; the
                             // scan start stays 0 when ML2 is 0 or no point is found.
@@ -530,7 +530,7 @@ namespace TORLAFEN.Chart.Details
                                                 // points one tick inside the range.
                                                 _min = Math.Min(_min, ValueY - MinStep);
                                                 _max = Math.Max(_max, ValueY + MinStep);
-                                                big_any_1 = true;
+                                                anyValue = true;
                                             }
                                         }
                                     }
@@ -539,7 +539,7 @@ namespace TORLAFEN.Chart.Details
                         }
             // Stop if no series qualified or none gave a usable value; the current labels are then
             // left as they are.
-            if (!big_any || !big_any_1)
+            if (!anySeries || !anyValue)
                 return;
 
 
