@@ -697,7 +697,7 @@ namespace TORLAFEN.Chart.Details
                         }
                     }
 
-                    double _m2 = _min;
+                    double newMinimum = _min;
 
 
                     Range = _max - _min;
@@ -735,7 +735,7 @@ namespace TORLAFEN.Chart.Details
                         if (RealMin < _min)
                             _min -= yStep;
 
-                        _m2 = _min;
+                        newMinimum = _min;
                     }
 
                     double diffMinMax = _max - _min;
@@ -781,7 +781,7 @@ namespace TORLAFEN.Chart.Details
                             Formatter = pairedAxis.Formatter;
                             iterations = pairedAxis.Labels.Count;
                             yStep = pairedAxis.Interval;
-                            _m2 = pairedAxis.Minimum;
+                            newMinimum = pairedAxis.Minimum;
                             diffMinMax = pairedAxis.Maximum - pairedAxis.Minimum;
                         }
                         else
@@ -808,12 +808,12 @@ namespace TORLAFEN.Chart.Details
 
                     // Labels are rebuilt only when the grid or the value/PnL visibility changed,
                     // which avoids invalidating on every tick.
-                    if (Interval != yStep || Minimum != _m2 || Maximum != diffMinMax + _m2 || ContentChanged)
+                    if (Interval != yStep || Minimum != newMinimum || Maximum != diffMinMax + newMinimum || ContentChanged)
                     {
                         //changing   
                         Interval = yStep;
-                        Minimum = _m2;
-                        Maximum = diffMinMax + _m2;
+                        Minimum = newMinimum;
+                        Maximum = diffMinMax + newMinimum;
                         Labels.Clear();
 
 
