@@ -38,12 +38,12 @@ namespace TORLAFEN.UI.View
         public delegate NumT OperationCallback(NumT num1, NumT num2);
         protected void SetCallbacks()
         {
-            var tenum = typeof(ArithmeticField<T, NumT>);
+            var type = typeof(ArithmeticField<T, NumT>);
             // The method is owned by this type with visibility checks skipped, so the IL can run
             // for any NumT. The raw add, sub, mul and div opcodes only work when NumT is a
             // primitive numeric type. For other types the delegate fails when built or when
             // called.
-            DynamicMethod dm = new DynamicMethod("ReadCB", MethodAttributes.Public | MethodAttributes.Static, CallingConventions.Standard, typeof(NumT), new Type[] { typeof(NumT), typeof(NumT) }, tenum, true);
+            DynamicMethod dm = new DynamicMethod("ReadCB", MethodAttributes.Public | MethodAttributes.Static, CallingConventions.Standard, typeof(NumT), new Type[] { typeof(NumT), typeof(NumT) }, type, true);
             ILGenerator il = dm.GetILGenerator();
             il.Emit(OpCodes.Ldarg_0);
             il.Emit(OpCodes.Ldarg_1);
