@@ -600,9 +600,9 @@ namespace TORLAFEN.API.UI
 			try
 			{
 				tbMessages.BeginUpdate();
-				foreach (TextPosition intp in tbMessages.GetMarkedPositions(TimeStampMarker))
+				foreach (TextPosition position in tbMessages.GetMarkedPositions(TimeStampMarker))
 				{
-					tbMessages.Select(intp.StartIndex, intp.Length);
+					tbMessages.Select(position.StartIndex, position.Length);
 					tbMessages.SelectionFont = bold;
 				}
 			}
