@@ -164,9 +164,9 @@ namespace TORLAFEN.API.UI
                 if (!result.IsOK){
                     strategy.UpdateSuggestedValues(StrategyLegs, changedIndex);
                     if (validateContracts)
-                        foreach(var strateyRule in Tools.Filter(brokenRules, i => LegValidationResult.LegFailsRules == i.Value))
+                        foreach(var strategyRule in Tools.Filter(brokenRules, i => LegValidationResult.LegFailsRules == i.Value))
                         {
-                            var compLeg = _legs[strateyRule.Key];
+                            var compLeg = _legs[strategyRule.Key];
                             // For legs that fail the rules, the contract is replaced by the only
                             // allowed contract. That value may be null.
                             compLeg.APIContract = compLeg.ContractControl.OnlyContractAllowed;
@@ -243,14 +243,14 @@ namespace TORLAFEN.API.UI
                 provider.DoRequest(baseStr, leg.ContractControl.Criteria, contracts =>
                 {
                     Contract suggestedContract = null;
-                    foreach (var traget in contracts)
-                        if (CheckContractValid(strategy, legIndex, traget))
+                    foreach (var target in contracts)
+                        if (CheckContractValid(strategy, legIndex, target))
                         {
                             // A second valid match ends the callback without assigning anything.
                             // So unless suggestFirstAvailable is set, a contract is suggested only
                             // when exactly one candidate passes the rules.
                             if (suggestedContract != null) return;
-                            suggestedContract = traget;
+                            suggestedContract = target;
                             if (suggestFirstAvailable) break;
                         }
 
