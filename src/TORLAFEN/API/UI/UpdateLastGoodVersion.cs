@@ -32,14 +32,14 @@ namespace TORLAFEN.API.UI
 				{
                     appClientKey = Registry.CurrentUser.CreateSubKey(Plugins.Plugins.AppClientRegistryPath, RegistryKeyPermissionCheck.ReadWriteSubTree);
 				}
-				string savedVerstion = GetCleared((string)appClientKey.GetValue("CurrentVersion"));
+				string savedVersion = GetCleared((string)appClientKey.GetValue("CurrentVersion"));
 				string versionHistory = GetCleared((string)appClientKey.GetValue("PreviousVersion"));
-				if(currentVersion != savedVerstion)
+				if(currentVersion != savedVersion)
 				{
 					appClientKey.SetValue("CurrentVersion", currentVersion);
 					if(currentVersion != GetLastInHistory(versionHistory))
 					{
-						versionHistory = string.IsNullOrEmpty(versionHistory) ? savedVerstion: versionHistory + ";" + savedVerstion;
+						versionHistory = string.IsNullOrEmpty(versionHistory) ? savedVersion: versionHistory + ";" + savedVersion;
 					}
 					else
 					{
