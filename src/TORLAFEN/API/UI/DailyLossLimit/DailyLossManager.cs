@@ -251,9 +251,9 @@ namespace TORLAFEN.API.UI.DailyLossLimit
 
         private void AutoLiquidate(DailyLossConfig conf, Account account)
         {
-            List<IPositionWrapper> postions = GetPositions(account);
+            List<IPositionWrapper> positions = GetPositions(account);
 
-            foreach (IPositionWrapper pos in postions)
+            foreach (IPositionWrapper pos in positions)
             {
                 // A new exit strategy per position so each exit runs on its own.
                 var exitStratEx = new BasicExitStrategyEx(true, true);
