@@ -65,13 +65,13 @@ namespace TORLAFEN.Chart.Controls
         throw new ArgumentNullException("destinationType");
       if ((value is LineProperties) && (destinationType == typeof(string)))
       {
-        LineProperties propertis = (LineProperties)value;
+        LineProperties properties = (LineProperties)value;
         if (culture == null)
           culture = CultureInfo.CurrentCulture;
         string separator = culture.TextInfo.ListSeparator + " ";
         // Writes colour, width and style joined by the list separator and a space, for example
         // "Color [Red], 2, Dash" under a comma culture.
-        return string.Format("{1}{0}{2}{0}{3}", separator, propertis.Color, propertis.Width, propertis.Style);
+        return string.Format("{1}{0}{2}{0}{3}", separator, properties.Color, properties.Width, properties.Style);
       }
       return base.ConvertTo(context, culture, value, destinationType);
     }
