@@ -992,18 +992,18 @@ namespace TORLAFEN.API.UI
             }
             // Indices are sorted and removed from the highest down, so each RemoveAt leaves the
             // lower indices still to be removed unchanged.
-            ArrayList indicies = new ArrayList(ListView.SelectedIndices);
+            ArrayList indices = new ArrayList(ListView.SelectedIndices);
             int max = -1;
-            int count = indicies.Count;
+            int count = indices.Count;
 
             ListView.BeginUpdate();
             try
             {
-                indicies.Sort();
+                indices.Sort();
 
-                for (int i = indicies.Count - 1; i >= 0; --i)
+                for (int i = indices.Count - 1; i >= 0; --i)
                 {
-                    int index = (int)indicies[i];
+                    int index = (int)indices[i];
                     ContractOrHeader coh = this.ListView.List[index];
                     
                     this.ListView.List.RemoveAt(index);
@@ -1472,11 +1472,11 @@ namespace TORLAFEN.API.UI
                         {
                             // Resolution is asynchronous. The callback checks IsDisposed because
                             // the panel may close before the answer comes back.
-                            Hub.ResolveContract(contract,null, delegate(Contract _contanct)
+                            Hub.ResolveContract(contract,null, delegate(Contract resolvedContract)
                             {
-                                if (_contanct != null && !this.IsDisposed)
+                                if (resolvedContract != null && !this.IsDisposed)
                                 {
-                                    InsertContract(_contanct, false);
+                                    InsertContract(resolvedContract, false);
                                 }
                             });
                         }
