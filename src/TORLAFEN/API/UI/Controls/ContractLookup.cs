@@ -230,10 +230,10 @@ namespace TORLAFEN.API.UI.Controls
                 _contractKindFilter = value;
                 // The value is copied into a list for the criteria, while the getter returns the
                 // caller's original sequence. A null value throws from the List constructor.
-                var collektion = new List<ContractKind>(value);
-                Provider.Criteria.ContractKinds = collektion;
+                var collection = new List<ContractKind>(value);
+                Provider.Criteria.ContractKinds = collection;
                 // An empty list means no kind restriction, so the option chain button is shown.
-                ShowOptionChainButton = collektion.Count == 0 || collektion.Contains(ContractKind.Option) || collektion.Contains(ContractKind.FutureOption);
+                ShowOptionChainButton = collection.Count == 0 || collection.Contains(ContractKind.Option) || collection.Contains(ContractKind.FutureOption);
             }
         }
 
