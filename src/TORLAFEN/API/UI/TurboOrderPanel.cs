@@ -306,21 +306,21 @@ namespace TORLAFEN.API.UI
             if (ListView.SelectedObject == null || value == null) return;
             ListView.HideEditor(false);            
             //清空默认价格
-            var drafNow = ListView.SelectedObject.OrderDraft;
-            drafNow.Price = 0;
-            drafNow.Price2 = 0;
+            var draftNow = ListView.SelectedObject.OrderDraft;
+            draftNow.Price = 0;
+            draftNow.Price2 = 0;
             //请求默认手数并设置产品
-            drafNow.Quantity = Global.GlobalConfig.Favorites.GetDefaultQty(value, Global.DefaultQuantity);
-            drafNow.Contract = value;
+            draftNow.Quantity = Global.GlobalConfig.Favorites.GetDefaultQty(value, Global.DefaultQuantity);
+            draftNow.Contract = value;
             if (value.CurrentPrice != null)
             {
                 // The first price is set when the order type uses at least one price, and the
                 // second only when it uses two. The second starts equal to the first.
-                if (drafNow.GetPriceCount() > 0)//1或2
-                    drafNow.Price = drafNow.Side == OrderSide.Buy ? (Math.Abs(value.CurrentPrice.AskPrice) > double.Epsilon ? value.CurrentPrice.AskPrice : value.CurrentPrice.LastPrice)
+                if (draftNow.GetPriceCount() > 0)//1或2
+                    draftNow.Price = draftNow.Side == OrderSide.Buy ? (Math.Abs(value.CurrentPrice.AskPrice) > double.Epsilon ? value.CurrentPrice.AskPrice : value.CurrentPrice.LastPrice)
                         : (Math.Abs(value.CurrentPrice.BidPrice) > double.Epsilon ? value.CurrentPrice.BidPrice : value.CurrentPrice.LastPrice);
-                if (drafNow.GetPriceCount() > 1)//2
-                    drafNow.Price2 = drafNow.Price;
+                if (draftNow.GetPriceCount() > 1)//2
+                    draftNow.Price2 = draftNow.Price;
             }
             ListView.List.Changed(ListView.SelectedObject);
         }
