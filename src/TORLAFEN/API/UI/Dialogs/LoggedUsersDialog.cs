@@ -65,8 +65,8 @@ namespace TORLAFEN.API.UI.Dialogs
 		private void Reload()
 		{
 			listView.List.Clear();
-			foreach (LoggedUserClient loggedUSer in TORLAFENClient.Global.LoggedUserClients)
-				listView.List.Add(loggedUSer);
+			foreach (LoggedUserClient loggedUser in TORLAFENClient.Global.LoggedUserClients)
+				listView.List.Add(loggedUser);
 			
 			UpdateButtons();
 		}
