@@ -64,10 +64,10 @@ namespace TORLAFEN.API.UI
         {
             // When no box is checked, the result is every enabled kind, so an empty selection
             // reads as "all available" and onlyEnabled has no effect.
-            Predicate<CheckBox> chekboxPredicate = _filters.Find(delegate(CheckBox chb) { return chb.Checked; }) != null ?
+            Predicate<CheckBox> checkboxPredicate = _filters.Find(delegate(CheckBox chb) { return chb.Checked; }) != null ?
                 delegate(CheckBox chb) { return chb.Checked && (!onlyEnabled || chb.Enabled); } : delegate(CheckBox chb) { return chb.Enabled; };
             foreach (CheckBox chb in _filters)
-                if (chekboxPredicate(chb))
+                if (checkboxPredicate(chb))
                     foreach (string ctString in ((string)chb.Tag).Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries))
                         if (Enum<TORLAFEN.Data.ContractKind>.TryParse(ctString, true, out TORLAFEN.Data.ContractKind ctkind))
                             yield return ctkind;
