@@ -118,14 +118,14 @@ namespace TORLAFEN.Chart.Indicators
 				}
 				arg.RArray[i,1] = plusdi;
 				arg.RArray[i,2] = minusdi;
-				double divident = Math.Abs(plusdi + minusdi);
-				double divisor = Math.Abs(minusdi - plusdi);
+				double sum = Math.Abs(plusdi + minusdi);
+				double difference = Math.Abs(minusdi - plusdi);
 				double result = 0;
-				if(!TORLAFEN.UI.Tools.EqualDouble(divident,0))
+				if(!TORLAFEN.UI.Tools.EqualDouble(sum,0))
 				{
 					// DX: the difference of the indicators over their sum, e.g. +DI 30 and -DI 10
 					// give 50; ADX smooths this.
-					result = 100 * divisor / divident;
+					result = 100 * difference / sum;
 				}
 				MainEMA.Add(i,result);
 				arg.RArray[i,0] = MainEMA.Average;
