@@ -144,13 +144,13 @@ namespace TORLAFEN.Chart.Controls
 						TreeNode catNode = null;
 						// Tracks names already added so overloads sharing a name appear once per
 						// namespace; the first entry wins.
-						SortedList<string, int> hh = new SortedList<string, int>();
+						SortedList<string, int> addedNames = new SortedList<string, int>();
 						foreach (var nn in ns.Names)
 						{
 							string name = nn.Name;
-							if (!hh.ContainsKey(name))
+							if (!addedNames.ContainsKey(name))
 							{
-								hh.Add(name, 0);
+								addedNames.Add(name, 0);
 								if (!string.IsNullOrEmpty(nn.Description))
 								{
 									// A description that already reads like a signature, e.g.
