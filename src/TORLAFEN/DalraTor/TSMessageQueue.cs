@@ -40,29 +40,29 @@ namespace TORLAFEN.DalraTor
 		private bool FillInQueue(TSMessage msg)
 		{
 			// The first queued match in insertion order is taken.
-			TSMessage msg1 = FindRelated(msg, true);
+			TSMessage msgRelated = FindRelated(msg, true);
 
-			if (msg1 != null)
+			if (msgRelated != null)
 			{
 				// A fill means the queued order has executed, so it is marked to go out as market.
-				msg1.SendAsMarket = true;
+				msgRelated.SendAsMarket = true;
 
 				TSMessage msgOpposite = null;
-				if (msg1.ReportType == ReportType.Active)
-					msgOpposite = FindFilledOpposite(msg1);
+				if (msgRelated.ReportType == ReportType.Active)
+					msgOpposite = FindFilledOpposite(msgRelated);
 
 				// An active order and an opposite active order already marked market, with equal
 				// quantity, net out, so both leave the queue.
 				if (msgOpposite != null)
 				{
-					Remove(msg1);
+					Remove(msgRelated);
 					Remove(msgOpposite);
-					CaptureManager.Instance.AddLog(new Log(msg1, null, string.Format("Order is closed by counter order ({0}, {1})", msgOpposite.TSOrder, msgOpposite.Signal), LogLevel.Info));
+					CaptureManager.Instance.AddLog(new Log(msgRelated, null, string.Format("Order is closed by counter order ({0}, {1})", msgOpposite.TSOrder, msgOpposite.Signal), LogLevel.Info));
 				}
 				else
 				{
-					CaptureManager.Instance.AddLog(new Log(msg1, null, "Order converted to MKT inside queue", LogLevel.Info));
-					RaiseChanged(msg1);
+					CaptureManager.Instance.AddLog(new Log(msgRelated, null, "Order converted to MKT inside queue", LogLevel.Info));
+					RaiseChanged(msgRelated);
 				}
 				return true;
 			}
@@ -71,14 +71,14 @@ namespace TORLAFEN.DalraTor
 
 		private bool ReplaceInQueue(TSMessage msg)
 		{
-			TSMessage msg1 = FindRelated(msg, false);
-			if (msg1 != null)
+			TSMessage msgRelated = FindRelated(msg, false);
+			if (msgRelated != null)
 			{
-				Remove(msg1);
+				Remove(msgRelated);
 				// The replacement inherits the removed report's type, so replacing a queued active
 				// order queues the new one as active.
-				msg.ReportType = msg1.ReportType;
-				CaptureManager.Instance.AddLog(new Log(msg1, null, "Order replaced inside queue", LogLevel.Info));
+				msg.ReportType = msgRelated.ReportType;
+				CaptureManager.Instance.AddLog(new Log(msgRelated, null, "Order replaced inside queue", LogLevel.Info));
 			}
 			return false;
 
@@ -90,14 +90,14 @@ namespace TORLAFEN.DalraTor
 
 		private bool CancelInQueue(TSMessage msg)
 		{
-            TSMessage msg1 = FindRelated(msg, true);
-            if (msg1 != null)
+            TSMessage msgRelated = FindRelated(msg, true);
+            if (msgRelated != null)
             {
-                Remove(msg1);
-                CaptureManager.Instance.AddLog(new Log(msg1, null, "Order cancelled inside queue", LogLevel.Info));
+                Remove(msgRelated);
+                CaptureManager.Instance.AddLog(new Log(msgRelated, null, "Order cancelled inside queue", LogLevel.Info));
                 // The cancel is dropped only when it removed a still-active order; otherwise it is
                 // queued too.
-                return msg1.ReportType == ReportType.Active;
+                return msgRelated.ReportType == ReportType.Active;
             }
 
 			return false;
