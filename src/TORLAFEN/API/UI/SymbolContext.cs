@@ -82,23 +82,23 @@ public partial class SymbolContext : Component
 		actTickStream.Enabled = (connected && isUpdatable);
 		TORLAFEN.UI.View.Formatter<OrderSide> formatter = AssetClassConditions.GetPolicy(Contract).OrderSideFormatter;
 
-		int i2 = 0;
+		int sideIndex = 0;
 		// The first sides of the policy, as many as there are side actions (an equity policy has
 		// four: buy, sell, sell short, buy to cover).
 		foreach (OrderSide side in System.Linq.Enumerable.Take(policy.OrderSides, actSide.Length))
 		{
-			actSide[i2].Tag = side;
-			actSide[i2].Text = String.Format("{0} {1}", formatter.Format(side), Contract.Symbol);
-			actSide[i2].Visible = true;
-			i2++;
+			actSide[sideIndex].Tag = side;
+			actSide[sideIndex].Text = String.Format("{0} {1}", formatter.Format(side), Contract.Symbol);
+			actSide[sideIndex].Visible = true;
+			sideIndex++;
 		}
 		// Unused slots are cleared and hidden so a stale Tag from a previous contract cannot place
 		// an order.
-		for (; i2 < actSide.Length; i2++)
+		for (; sideIndex < actSide.Length; sideIndex++)
 		{
-			actSide[i2].Tag = null;
-			actSide[i2].Text = noContractActSideText[i2];
-			actSide[i2].Visible = actSide[i2].Enabled = false;
+			actSide[sideIndex].Tag = null;
+			actSide[sideIndex].Text = noContractActSideText[sideIndex];
+			actSide[sideIndex].Visible = actSide[sideIndex].Enabled = false;
 		}	
 	}
 
