@@ -522,12 +522,12 @@ namespace TORLAFEN.API.UI {
 		/// bottom-right, and the sign is always shown as "+" with the absolute value.
 		/// </summary>
 		public void Draw(DOMListBox list, Graphics g, Rectangle rect, Font font, Brush brush, StringFormat format, int cursorX) {
-			var font1 = new Font(font.FontFamily, (float)(font.Size * 0.8), font.Style);
-			var fmt10 = new StringFormat(format) { 
+			var smallFont = new Font(font.FontFamily, (float)(font.Size * 0.8), font.Style);
+			var cornerFormat = new StringFormat(format) { 
 				Alignment = _qty > 0 ? StringAlignment.Near : StringAlignment.Far,
 				LineAlignment = _qty > 0 ? StringAlignment.Near : StringAlignment.Far
 			};
-			g.DrawString(string.Format("+{0}", Math.Abs(_qty)), font1, brush, rect, fmt10);
+			g.DrawString(string.Format("+{0}", Math.Abs(_qty)), smallFont, brush, rect, cornerFormat);
 		}
 	}
 
