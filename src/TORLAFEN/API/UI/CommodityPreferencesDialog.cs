@@ -345,9 +345,9 @@ namespace TORLAFEN.API.UI
         }
         if (rbCustom.Checked)
         {
-          foreach (PrefContract pc1 in lvSelected.SelectedObjects)
+          foreach (PrefContract row in lvSelected.SelectedObjects)
           {
-            foreach (Contract contract in pc1.AvailableContracts.Values)
+            foreach (Contract contract in row.AvailableContracts.Values)
             {
               SetCheckboxEnabled(pnlMonths, contract.Month, true);
               // % binds tighter than -, so the tag is contract.Year minus the two-digit current
@@ -361,9 +361,9 @@ namespace TORLAFEN.API.UI
             for (int i = 1; i <= 12; i++)
             {
               CheckBox cb = GetCheckbox(pnlMonths, i);
-              if (cb.Checked && pc1.Months.IndexOf(i) == -1)
+              if (cb.Checked && row.Months.IndexOf(i) == -1)
                 cb.CheckState = CheckState.Indeterminate;
-              if (!cb.Checked && pc1.Months.IndexOf(i) != -1)
+              if (!cb.Checked && row.Months.IndexOf(i) != -1)
                 cb.Checked = true;
             }
 
@@ -372,10 +372,10 @@ namespace TORLAFEN.API.UI
             {
               CheckBox cb = GetCheckbox(pnlYears, i);
               if (cb.Checked)
-                if (pc1.Years.IndexOf(i + DateTime.Today.Year % 100) == -1)
+                if (row.Years.IndexOf(i + DateTime.Today.Year % 100) == -1)
                   cb.CheckState = CheckState.Indeterminate;
               if (!cb.Checked)
-                if (pc1.Years.IndexOf(i + DateTime.Today.Year % 100) != -1)
+                if (row.Years.IndexOf(i + DateTime.Today.Year % 100) != -1)
                   cb.Checked = true;
             }
           }
@@ -1690,13 +1690,13 @@ namespace TORLAFEN.API.UI
       actExchange.Cases = items;
       actExchange.SelectedCase = Config.Exchange;
 
-      List<TypeItem> items1 = new List<TypeItem>();
-      items1.Add(new TypeItem(-1));
-      items1.Add(new TypeItem(0));
-      items1.Add(new TypeItem(1));
-      actType.Cases = items1;
+      List<TypeItem> typeItems = new List<TypeItem>();
+      typeItems.Add(new TypeItem(-1));
+      typeItems.Add(new TypeItem(0));
+      typeItems.Add(new TypeItem(1));
+      actType.Cases = typeItems;
       // ContractType runs from -1 to 1, so adding 1 gives the index into the three cases.
-      actType.SelectedCase = items1[Config.ContractType + 1];
+      actType.SelectedCase = typeItems[Config.ContractType + 1];
 
       actGroupBy.Cases = Enum<GroupByType>.GetValues();
       actGroupBy.SelectedCase = Config.GroupBy;
