@@ -119,12 +119,12 @@ namespace TORLAFEN.API.UI
           {
             TreeNode node = groupNode.Nodes.Add(Config.Format(bc));
             node.Tag = bc;
-            bool b2 = this.PrefContracts[bc.Symbol] != null;
-            SetNodeChecked(node, b2, false);
+            bool isPreferred = this.PrefContracts[bc.Symbol] != null;
+            SetNodeChecked(node, isPreferred, false);
             // This is a reference comparison, so it matches only the same BaseContract instance.
             if (node.Tag == oldSelected)
               newSelect = node;
-            total += b2 ? 1 : 0;
+            total += isPreferred ? 1 : 0;
             ++n;
           }
           CheckGroupNode(groupNode, total, n);
