@@ -51,11 +51,11 @@ namespace TORLAFEN.Strategy
         public void ReloadOrders()
         {
             var newItems = new Dictionary<Order, IEnumerable<OrderItem>>();
-            foreach (var o1 in _items)
+            foreach (var entry in _items)
             {
-                var o2 = TORLAFENClient.Global.Orders[o1.Key.ID];
-                if (o2 != null)
-                    newItems.Add(o2, o1.Value);
+                var currentOrder = TORLAFENClient.Global.Orders[entry.Key.ID];
+                if (currentOrder != null)
+                    newItems.Add(currentOrder, entry.Value);
             }
             _items = newItems;
         }
