@@ -55,11 +55,11 @@ namespace TORLAFEN.Chart {
                         // For an element named with an "ES" prefix, that prefix is removed and
                         // every occurrence of the old name in the element's XML is renamed before
                         // the type lookup is retried.
-                        var name2 = name.Substring(2);
-                        var xml2 = reader.ReadOuterXml();
-                        xml2 = xml2.Replace(name, name2);
-                        nodeReader = XmlReader.Create(new System.IO.StringReader(xml2));
-                        name = name2;
+                        var unprefixedName = name.Substring(2);
+                        var elementXml = reader.ReadOuterXml();
+                        elementXml = elementXml.Replace(name, unprefixedName);
+                        nodeReader = XmlReader.Create(new System.IO.StringReader(elementXml));
+                        name = unprefixedName;
                         type = TimeSeriesFactory.Factory.FindType(name);
                     }
                     if (type != null){
