@@ -508,19 +508,19 @@ namespace TORLAFEN.API.UI.Panels
                             // Works on a clone because CheckAndCutRange may null out the call or
                             // put side. Doing that on the builder's own item would lose those
                             // contracts for later refills.
-                            ChainItem item1 = item.Clone();
-                            if (CheckAndCutRange(item1))
+                            ChainItem clone = item.Clone();
+                            if (CheckAndCutRange(clone))
                             {
                                 // A null entry in the list marks the start of each new group.
-                                if (prev == null || item1.GroupName != prev.GroupName)
+                                if (prev == null || clone.GroupName != prev.GroupName)
                                     lvChain.List.Add(null);
 
-                                lvChain.List.Add(item1);
+                                lvChain.List.Add(clone);
                                 // Carries the selection over to the rebuilt row with the same
                                 // strike.
-                                if (selected != null && item1.Strike == selected.Strike)
-                                    lvChain.SelectedObject = item1;
-                                prev = item1;
+                                if (selected != null && clone.Strike == selected.Strike)
+                                    lvChain.SelectedObject = clone;
+                                prev = clone;
                             }
                         }
                     }
