@@ -69,12 +69,12 @@ namespace TORLAFEN {
         {
             lock (SyncRoot)
             {
-                TValue res;
-                if (Direct.TryGetValue(key, out res))
-                    return new KeyValuePair<TKey, TValue>(key, res);
-                TKey res2;
-                if (Back.TryGetValue(value, out res2))
-                    return new KeyValuePair<TKey, TValue>(res2, value);
+                TValue existingValue;
+                if (Direct.TryGetValue(key, out existingValue))
+                    return new KeyValuePair<TKey, TValue>(key, existingValue);
+                TKey existingKey;
+                if (Back.TryGetValue(value, out existingKey))
+                    return new KeyValuePair<TKey, TValue>(existingKey, value);
                 this[key] = value;
                 return new KeyValuePair<TKey, TValue>();
             }
