@@ -132,12 +132,12 @@ namespace TORLAFEN.UI
 				if ( !string.IsNullOrEmpty( SourceName ) )
 					subject += string.Format( " ({0})", SourceName );
 
-				bool rv1 = SmtpSend( settings, subject, message, emails, attachments );
+				bool emailSent = SmtpSend( settings, subject, message, emails, attachments );
 				// SMS recipients get the subject as the body and no attachments.
-				bool rv2 = SmtpSend( settings, subject, subject, sms, null );
+				bool smsSent = SmtpSend( settings, subject, subject, sms, null );
 
 				// True when either batch was handed to SMTP, not when it was delivered.
-				return rv1 || rv2;
+				return emailSent || smsSent;
 			}
 		}
 
