@@ -172,19 +172,19 @@ namespace TORLAFEN.API.UI
 
         static int GetSymbolLookupPriority(BaseContract bc, string searchText)
         {
-            string s1 = bc.Symbol.ToUpper();
-            if (s1 == searchText)
+            string symbol = bc.Symbol.ToUpper();
+            if (symbol == searchText)
                 return 0;
-            if (s1.StartsWith(searchText))
+            if (symbol.StartsWith(searchText))
                 return 1;
 
-            string s2 = bc.Name.ToUpper();
-            if (s2.StartsWith(searchText))
+            string name = bc.Name.ToUpper();
+            if (name.StartsWith(searchText))
                 return 2;
 
-            if (s1.Contains(searchText))
+            if (symbol.Contains(searchText))
                 return 3;
-            if (s2.Contains(searchText))
+            if (name.Contains(searchText))
                 return 3;
 
             // Contracts matching neither symbol nor name sort after every partial match.
