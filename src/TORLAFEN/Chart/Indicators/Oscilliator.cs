@@ -174,19 +174,19 @@ namespace TORLAFEN.Chart.Indicators
 			// The loop stops before end, so index end gets no output value.
 			for(int i=start;i<end;i++)
 			{
-				double d1=fast[i,SeriesOrder.Direct];
-				double d2=slow[i,SeriesOrder.Direct];
-				double d3=d1-d2;
+				double fastValue=fast[i,SeriesOrder.Direct];
+				double slowValue=slow[i,SeriesOrder.Direct];
+				double delta=fastValue-slowValue;
 				// Percent mode scales by the slow average, e.g. fast 105 and slow 100 gives 5
 				// percent; a zero slow value yields 0 instead of dividing by zero.
 				if(Percentage)
 				{
-					if(d2!=0)
-						d3=100*d3/(d2);
+					if(slowValue!=0)
+						delta=100*delta/(slowValue);
 					else
-						d3=0;
+						delta=0;
 				}
-				arg.RArray[i,0]=d3;
+				arg.RArray[i,0]=delta;
 			}	
         }
     }
