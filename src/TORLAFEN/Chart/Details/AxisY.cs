@@ -299,10 +299,10 @@ namespace TORLAFEN.Chart.Details
         {
             if (Inside(value) && Visible && Color != Color.Transparent && Color != Color.Empty)
             {
-                string s1 = ValuesVisible ? Format(value, precise) : string.Empty;
-                string s2 = PnLVisible ? Area.Chart.GetAxisPnL(this, value) : string.Empty;
+                string valueText = ValuesVisible ? Format(value, precise) : string.Empty;
+                string pnlText = PnLVisible ? Area.Chart.GetAxisPnL(this, value) : string.Empty;
 
-                SizeF size = Graphics.MeasureString(string.IsNullOrEmpty(s1) ? s2 : s1, Font);
+                SizeF size = Graphics.MeasureString(string.IsNullOrEmpty(valueText) ? pnlText : valueText, Font);
                 float height = size.Height;
                 using (Brush brush = new SolidBrush(Color))
                 {
@@ -334,17 +334,17 @@ namespace TORLAFEN.Chart.Details
 
                     using (SolidBrush brush2 = new SolidBrush(textColor))
                     {
-                        if (!string.IsNullOrEmpty(s1))
-                            LabelY.DrawLabel(Graphics, s1, this, brush2, value, AxisType, pt);
+                        if (!string.IsNullOrEmpty(valueText))
+                            LabelY.DrawLabel(Graphics, valueText, this, brush2, value, AxisType, pt);
 
-                        if (!string.IsNullOrEmpty(s2))
+                        if (!string.IsNullOrEmpty(pnlText))
                         {
                             Details.AxisType axisType = AxisType;
                             if (ValuesVisible)
                             {
                                 axisType = AxisType == Details.AxisType.Left ? Details.AxisType.Right : Details.AxisType.Left;
                             }
-                            LabelY.DrawLabel(Graphics, s2, this, brush2, value, axisType, pt);
+                            LabelY.DrawLabel(Graphics, pnlText, this, brush2, value, axisType, pt);
                         }
                     }
                 }
@@ -822,17 +822,17 @@ namespace TORLAFEN.Chart.Details
                         double currentY = Minimum;
                         for (int i = 0; i < iterations; i++)
                         {
-                            string s1 = ValuesVisible ? Format(currentY, false) : string.Empty;
-                            string s2 = PnLVisible ? Area.Chart.GetAxisPnL(this, currentY) : string.Empty;
-                            string s = s1;
-                            if (!string.IsNullOrEmpty(s2))
+                            string valueText = ValuesVisible ? Format(currentY, false) : string.Empty;
+                            string pnlText = PnLVisible ? Area.Chart.GetAxisPnL(this, currentY) : string.Empty;
+                            string s = valueText;
+                            if (!string.IsNullOrEmpty(pnlText))
                             {
                                 if (!string.IsNullOrEmpty(s))
                                     s += " ";
-                                s += s2;
+                                s += pnlText;
                             }
 
-                            LabelY l = new LabelY(this, currentY, s1, s2);
+                            LabelY l = new LabelY(this, currentY, valueText, pnlText);
                             Labels.Add(l);
 
                             if (maxString.Length < s.Length)
