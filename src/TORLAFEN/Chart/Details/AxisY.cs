@@ -464,21 +464,22 @@ namespace TORLAFEN.Chart.Details
             if (ML3 < ML2 || ML2 < 0) return;
 
             double _min, _max;
-            double l1 = 0, l2 = 0;
+            double previousMin = 0, previousMax = 0;
             // Sentinels are far outside the 1e9 cut applied to series values below, so any
             // accepted value replaces them; a _min still above 1e9 later means nothing was found.
             _min = 1e10;
             _max = -1e10;
-            // A negative limit_from means a full rescan from the sentinels; otherwise l1/l2 hold
-            // the previous real range so an unchanged result can skip the relabel further down.
+            // A negative limit_from means a full rescan from the sentinels; otherwise previousMin and
+            // previousMax hold the previous real range so an unchanged result can skip the relabel
+            // further down.
             if (limit_from < 0)
             {
-                l1 = 1e10; l2 = -1e10;
+                previousMin = 1e10; previousMax = -1e10;
             }
             else
             {
-                l1 = RealMin;
-                l2 = RealMax;
+                previousMin = RealMin;
+                previousMax = RealMax;
             }
 
             // When true, each series and drawing only widens the axis it is bound to; when false,
@@ -653,7 +654,7 @@ namespace TORLAFEN.Chart.Details
             // Relabel only on a full rescan or when the padded range moved past the EqualDouble
             // tolerance from the previous pass.
             if (_min < 1e9 && _min != _max)
-                if (limit_from < 0 || !TORLAFEN.UI.Tools.EqualDouble(_min, l1) || !TORLAFEN.UI.Tools.EqualDouble(_max, l2))
+                if (limit_from < 0 || !TORLAFEN.UI.Tools.EqualDouble(_min, previousMin) || !TORLAFEN.UI.Tools.EqualDouble(_max, previousMax))
                 {
 
                     Area.Chart.GetCustomMinMax(Area, any ? AxisType : PairedAxis.AxisType, ref _min, ref _max);
