@@ -623,9 +623,9 @@ namespace TORLAFEN.Chart {
             {
                 ds.Visible = Visible;
 
-                ChartStyle tps = this.Lines[ds.Name];
-                if (tps != null)
-                    ds.Style = tps;
+                ChartStyle lineStyle = this.Lines[ds.Name];
+                if (lineStyle != null)
+                    ds.Style = lineStyle;
                 else
                     Lines.Add(new TORLAFEN.Chart.Details.SubseriesDef(ds));
                 m_Series.Add(ds);
