@@ -20,7 +20,7 @@ using Order = TORLAFEN.API.Order;
 namespace TORLAFEN.Tests
 {
     /// <summary>
-    /// The jobs of part 005's hub, account and alert panels, through their own lists, views and
+    /// The jobs of the hub, account and alert panels, through their own lists, views and
     /// managers against the trading server's stand-in.
     /// </summary>
     public class HubPanelsTests
@@ -1100,7 +1100,7 @@ namespace TORLAFEN.Tests
                     form.Controls.Add(panel);
                     form.Show();
                     Assert.True(PumpUntil(() => panel.ShowStatus), "the calculator was not shown");
-                    // The compare view starts hidden, as it was: the window keeps its width.
+                    // The compare view starts hidden: the window keeps its width.
                     Assert.Equal(1400, form.Width);
                 }
             }
