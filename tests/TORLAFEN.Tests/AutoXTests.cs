@@ -99,6 +99,28 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void ADraftWithAFractionalTrailingStopIsStillServed()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                RemoteHost.Instance.Enabled = true;
+                Assert.True(RemoteHost.Instance.Enabled, "the IPC channel did not start");
+                var trader = (TORLAFEN.API.Remoting.Functions)Activator.GetObject(typeof(TORLAFEN.API.Remoting.Functions), "ipc://TORLAFENTraderChannel/AutoX");
+
+                // A trailing stop a quarter point behind, then the draft's times: the draft is read back from its handle.
+                Task<string> calls = Task.Run(() => trader.SetDraftTime(trader.SetDraftTrailingStop(trader.CreateDraft("Buy", 1, "Market", 0, 0, "", "ts"), 4500, 0.25), DateTime.Today.AddHours(8), default(DateTime)));
+                Assert.True(WaitWithEvents(() => calls.IsCompleted), "the calls did not finish");
+                Assert.EndsWith("\tTrailingStop,4500,0.25", calls.Result);
+            }
+            finally
+            {
+                RemoteHost.Instance.Enabled = false;
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AnExtendedMapLineWhoseOrderTypeMappingWasDeletedIsSaved()
         {
             TORLAFENClient client = TestServer.LogOn();

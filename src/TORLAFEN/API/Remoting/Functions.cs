@@ -281,7 +281,7 @@ namespace TORLAFEN.API.Remoting
 					if (extDataParts[0] == "Iceberg" && extDataParts.Length == 2)
 						result.SetIcebergData (int.Parse (extDataParts[1]));
 					else if (extDataParts[0] == "TrailingStop" && extDataParts.Length == 3)
-						result.SetTSData (double.Parse (extDataParts[1]), int.Parse (extDataParts[2]));
+						result.SetTSData (double.Parse (extDataParts[1]), double.Parse (extDataParts[2]));
 					else if (extDataParts[0] == "VBS" && extDataParts.Length == 2)
 						result.SetVBSData (int.Parse (extDataParts[1]));
 					else
