@@ -25,6 +25,24 @@ namespace TORLAFEN.Tests
             Assert.Equal(Enumerable.Range(0, 100), seen.Where(i => i >= 0));
         }
 
+        [Fact]
+        public void AFileWithoutAHeaderLineFailsTheFormatCheck()
+        {
+            var reader = new TORLAFEN.CSV.Reader<List<string>>(new[] { new TORLAFEN.CSV.ImportResolver<List<string>>("Symbol", (row, value) => row.Add(value)) });
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllText(file, "Symbol,Qty\r\nES,1\r\n");
+                Assert.True(reader.VerifyFileFormat(file));
+                System.IO.File.WriteAllText(file, "");
+                Assert.False(reader.VerifyFileFormat(file));
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
         /// <summary>
         /// A flags value no member names, as a Turbo Order row's missing parts (Side and Quantity) in its
         /// Status, is spelled out by its set flags only, without the zero member (None), in an English UI.

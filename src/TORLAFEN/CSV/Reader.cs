@@ -111,11 +111,9 @@ namespace TORLAFEN.CSV
             //Just read headers
             using (TextReader reader = new StreamReader(filename))
             {
-                // An empty file gives a null line here, which throws outside the try instead of
-                // returning false.
-                var headers = CSVHelpers.CSVSplit(reader.ReadLine());
                 try
                 {
+                    var headers = CSVHelpers.CSVSplit(reader.ReadLine());
                     VerifyHeaders(headers);
                     return true;
                 }
