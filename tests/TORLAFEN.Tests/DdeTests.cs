@@ -208,6 +208,31 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheTextAClientPokesIsTheItemsValueAsSent()
+        {
+            TORLAFENClient client = LogOn(out DDE.Manager dde);
+            try
+            {
+                // One sheet links the cell; once it has the value, another pokes text into it.
+                bool poked = false;
+                List<string> lines = Spreadsheet(l =>
+                {
+                    if (l.Count == 1 && !poked)
+                    {
+                        poked = true;
+                        Spreadsheet(p => false, "edemo", "news", "poke", "NEWSTYPE", "AB");
+                    }
+                    return l.Count >= 2;
+                }, "edemo", "news", "advise", "NEWSTYPE", "1");
+                Assert.Equal(new[] { "1", "AB" }, lines.Take(2));
+            }
+            finally
+            {
+                LogOff(client, dde);
+            }
+        }
+
+        [Fact]
         public void TheIBStylePositionCellsFindThePositionsAgainWhenTheAccountIsPickedAgain()
         {
             TORLAFENClient client = LogOn(out DDE.Manager dde);

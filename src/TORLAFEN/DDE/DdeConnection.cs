@@ -98,9 +98,9 @@ namespace TORLAFEN.DDE
             if (Received != null)
             {
                 StringBuilder sb = new StringBuilder();
-                // Each byte is appended as its decimal number, not as a character. Bytes 65 and 66
-                // give "6566".
-                foreach (byte b in data) sb.Append(b);
+                // Each byte is appended as its character, as the answers narrow each character to
+                // its byte; the text's ending zero is left out. Bytes 65, 66 and 0 give "AB".
+                foreach (byte b in data) if (b != 0) sb.Append((char)b);
 
                 val.Data = sb.ToString();
                 Received(this, val);
