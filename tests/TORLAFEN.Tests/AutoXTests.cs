@@ -112,6 +112,19 @@ namespace TORLAFEN.Tests
                 Task<string> calls = Task.Run(() => trader.SetDraftTime(trader.SetDraftTrailingStop(trader.CreateDraft("Buy", 1, "Market", 0, 0, "", "ts"), 4500, 0.25), DateTime.Today.AddHours(8), default(DateTime)));
                 Assert.True(WaitWithEvents(() => calls.IsCompleted), "the calls did not finish");
                 Assert.EndsWith("\tTrailingStop,4500,0.25", calls.Result);
+
+                // The same on a system whose numbers have a decimal comma, on the thread that serves the calls.
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    var local = new TORLAFEN.API.Remoting.Functions();
+                    Assert.EndsWith("\tTrailingStop,4500,0.25", local.SetDraftTime(local.SetDraftTrailingStop(local.CreateDraft("Buy", 1, "Market", 0, 0, "", "ts"), 4500, 0.25), DateTime.Today.AddHours(8), default(DateTime)));
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
             }
             finally
             {

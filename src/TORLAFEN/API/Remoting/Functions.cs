@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 using System.ComponentModel;
 
@@ -171,7 +172,7 @@ namespace TORLAFEN.API.Remoting
 			if (!Connected) return string.Empty;
 			try
 			{
-				return setExtData (Draft, string.Format ("TrailingStop,{0},{1}", Reference, Delta));
+				return setExtData (Draft, string.Format (CultureInfo.InvariantCulture, "TrailingStop,{0},{1}", Reference, Delta));
 			}
 			catch
 			{
@@ -281,7 +282,7 @@ namespace TORLAFEN.API.Remoting
 					if (extDataParts[0] == "Iceberg" && extDataParts.Length == 2)
 						result.SetIcebergData (int.Parse (extDataParts[1]));
 					else if (extDataParts[0] == "TrailingStop" && extDataParts.Length == 3)
-						result.SetTSData (double.Parse (extDataParts[1]), double.Parse (extDataParts[2]));
+						result.SetTSData (double.Parse (extDataParts[1], CultureInfo.InvariantCulture), double.Parse (extDataParts[2], CultureInfo.InvariantCulture));
 					else if (extDataParts[0] == "VBS" && extDataParts.Length == 2)
 						result.SetVBSData (int.Parse (extDataParts[1]));
 					else
