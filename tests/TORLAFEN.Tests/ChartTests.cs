@@ -164,6 +164,14 @@ namespace TORLAFEN.Tests
             }
         }
 
+        [Fact]
+        public void AQuoteJustBeforeABarBoundaryGoesToTheNextBar()
+        {
+            // 5-minute bars from a 16:00 close: a quote at 10:04:59.995 is the first of the 10:05 bar.
+            Assert.Equal(new DateTime(2025, 12, 2, 10, 5, 0),
+                GeneralContractInfo.AlignTime(new DateTime(2025, 12, 2, 10, 4, 59, 995), 5, new DateTime(2025, 12, 1, 16, 0, 0)));
+        }
+
         // The chart's data hub joins the client that is logged on when it is first asked.
         [MethodImpl(MethodImplOptions.NoInlining)]
         static GeneralContractInfo ContractInfoOf(Contract contract)

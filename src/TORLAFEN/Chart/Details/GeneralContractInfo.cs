@@ -136,10 +136,14 @@ namespace TORLAFEN.Chart.Details
             if (Minutes == 0)
                 return dt; // For ticks ;o) Forget about rounding
 
-            dt = dt.AddMinutes(-(dt - dtPreviousCloseTime).TotalMinutes % Minutes);
-
             // Some data feeds deliver bars at seconds of 59 and less. E.g., alignment of such quote for 5-min Bar:
             // Original -> Edited: 10:04:59.995 -> 10:05:00.000 (last quote of Bar ending at 10:04:59.999 is the first in the new Bar)
+            if (dt.Millisecond > 500) dt = dt.AddSeconds(1);
+
+            dt = dt.AddMinutes(-(dt - dtPreviousCloseTime).TotalMinutes % Minutes);
+
+            // The step back is rounded to whole milliseconds, which can leave dt a fraction of a
+            // millisecond before the bar's start.
             if (dt.Millisecond > 500) dt = dt.AddSeconds(1);
 
             return new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, 0);
