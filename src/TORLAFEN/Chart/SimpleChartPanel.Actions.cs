@@ -337,9 +337,9 @@ namespace TORLAFEN.Chart {
         private void AddIndicator(TimeSeriesAttribute attribute, AreaProfile SelectedArea, TimeSeriesBase SelectedTimeSeries) {
             string name = attribute.Name;
             Indicator indicator = TimeSeriesFactory.Factory.Create(attribute) as Indicator;
-            indicator.Profile = this.Profile;
             if (indicator != null)
             {
+                indicator.Profile = this.Profile;
                 TimeSeriesBase target = null;
                 string inputValue = string.Empty;
                 if (SelectedTimeSeries != null)
