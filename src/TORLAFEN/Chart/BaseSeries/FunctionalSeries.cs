@@ -408,14 +408,15 @@ namespace TORLAFEN.Chart.BaseSeries
             get
             {
                 Index = ToDirectIndex(Index, SeriesOrder);
-                // Indices before FirstIndex are clamped to the first element, so reads repeat it
-                // and writes overwrite it.
+                // Indices before FirstIndex are clamped to the first element, so reads repeat it;
+                // writes there are dropped, as those bars hold no data.
                 return UnderlyingData[Math.Max(0, Index - FirstIndex)];
             }
             set
             {
                 Index = ToDirectIndex(Index, SeriesOrder);
-                UnderlyingData[Math.Max(0, Index - FirstIndex)] = value;
+                if (Index >= FirstIndex)
+                    UnderlyingData[Index - FirstIndex] = value;
             }
         }
 
