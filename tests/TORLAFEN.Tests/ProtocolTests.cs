@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using TORLAFEN.CommLib;
+using TORLAFEN.Data;
 using TORLAFEN.Protocol;
 using Xunit;
 
@@ -49,6 +52,18 @@ namespace TORLAFEN.Tests
 
                 Assert.Throws<System.IO.IOException>(() => new PacketSocket(serverSock).Read());
             }
+        }
+
+        [Fact]
+        public void StrategyClientKeysComeBackWithUserAndSession()
+        {
+            var data = new ServerStrategyData { StrategyClients = new List<StrategyClientKey> { new StrategyClientKey { StrategyID = 3, UserID = 7, SessionCode = "S-1", Tag50 = "T50" } } };
+
+            var key = Serializer.Deserialize<ServerStrategyData>(Serializer.Serialize(data)).StrategyClients.Single();
+
+            Assert.Equal(7, key.UserID);
+            Assert.Equal("S-1", key.SessionCode);
+            Assert.Equal("T50", key.Tag50);
         }
     }
 }

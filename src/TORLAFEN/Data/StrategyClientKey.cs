@@ -2,15 +2,12 @@ using ProtoSharp.Core;
 
 namespace TORLAFEN.Data
 {
-	/// <summary>
-	/// UserID and SessionCode both carry tag 11, so on the wire the two cannot be told apart.
-	/// </summary>
 	public class StrategyClientKey : ServerStrategyChild
 	{
 		[Tag(11)]
 		public int UserID;
 
-		[Tag(11)]
+		[Tag(14)]
 		public string SessionCode;
 
 		[Tag(12)]
