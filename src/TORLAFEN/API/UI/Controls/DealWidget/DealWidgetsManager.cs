@@ -48,21 +48,19 @@ namespace TORLAFEN.API.UI.Controls.DealWidget
         private static void RefreshWidgetContract(DealWidget widget)
         {
             // Each pending contract lookup raises the counter. The done action fires only when the
-            // last resolved lookup brings it back to zero.
+            // last lookup to answer, found or not, brings it back to zero.
             System.Threading.Interlocked.Increment(ref _updateCounter);
             Hub.Instance.ResolveContract(widget.Symbol, null, contract =>
             {
                 if (contract!=null)
                 {
                     widget.Contract = contract;
-                    // A lookup that returns a null contract never decrements, so the done action
-                    // for that batch will not fire.
-                    if (System.Threading.Interlocked.Decrement(ref _updateCounter)== 0 && _WidgetsRegisteredAction!=null)
-                    {
-                        _WidgetsRegisteredAction(Instance);
-                        _WidgetsRegisteredAction = null;
-                    }                    
                 }
+                if (System.Threading.Interlocked.Decrement(ref _updateCounter)== 0 && _WidgetsRegisteredAction!=null)
+                {
+                    _WidgetsRegisteredAction(Instance);
+                    _WidgetsRegisteredAction = null;
+                }                    
             });
         }
 
