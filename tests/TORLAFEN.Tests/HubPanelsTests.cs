@@ -734,6 +734,58 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheRollDialogsContractChoiceOffersTheExpiriesThatArriveAfterItOpens()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            // Only the held option is known; its other expiries come when the New contract choice asks for them.
+            client.SymbolLookup("ACMEX5P95");
+            Assert.True(TestServer.WaitFor(() => client.Contracts["ACMEX5P95"] != null), "no option");
+            Contract held = client.Contracts["ACMEX5P95"];
+            int heldBefore = NetOf(client, "EQ1", held.Symbol);
+            try
+            {
+                Restore(client, "EQ1", held.Symbol, 0);
+                var view = new AvgPositionListView();
+                view.List.Load(MultiAssetAccountOrBlock.Get(client.Accounts["EQ1"]));
+                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "EQ1", held.Symbol, OrderSide.Buy, 1), false));
+                Assert.True(PumpUntil(() => Net(view.List, held) == 1), "no row for the option");
+                var offered = new System.Collections.Generic.List<string>();
+                int ticks = 0;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (sender, args) =>
+                {
+                    foreach (Form open in Application.OpenForms)
+                        if (open.GetType().Name == "RollContractsDialog")
+                        {
+                            var rows = (PositionRollListView)open.GetType().GetField("lvPositions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(open);
+                            var choice = (ComboBox)open.GetType().GetField("cmbContract", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(open);
+                            // The user clicks the row's New contract cell; the choice is looked at until the expiries have had time to come.
+                            if (ticks++ == 0)
+                                rows.ShowEditor(rows.Items[0], rows.Items[0].SubItems[4]);
+                            offered = choice.Items.Cast<Contract>().Select(c => c.Symbol).ToList();
+                            if (offered.Contains("ACMEZ5P95") || ticks > 50)
+                            {
+                                timer.Stop();
+                                open.DialogResult = DialogResult.Cancel;
+                            }
+                            break;
+                        }
+                };
+                using (timer)
+                {
+                    timer.Start();
+                    Hub.Instance.Roll(new System.Collections.Generic.List<IPositionWrapper> { Row(view.List, held) });
+                }
+                Assert.Contains("ACMEZ5P95", offered);
+            }
+            finally
+            {
+                Restore(client, "EQ1", held.Symbol, heldBefore);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AReportChosenFromTheMenuOpensWithThePageServedForItsAccount()
         {
             Assert.NotNull(TestWebServer.Url);

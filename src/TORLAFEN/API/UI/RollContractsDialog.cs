@@ -21,6 +21,7 @@ namespace TORLAFEN.API.UI
         {
             InitializeComponent();
             StoreParameters = false;
+            TORLAFENClient.Global.OnContractsChanged += new OnContractsChangedEvent(this.Global_OnContractsChanged);
         }
 
         protected void Global_OnContractsChanged(BaseContract bc)
