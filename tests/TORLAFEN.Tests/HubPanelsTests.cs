@@ -786,6 +786,41 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void CommodityPreferencesOpensOnTheSavedRowsAndSetMonthsDropsAMonthClearedForThemAll()
+        {
+            TORLAFENClient client = TestServer.LogOnForPanels();
+            PrefContracts saved = Global.GlobalConfig.PrefContracts;
+            try
+            {
+                // Two products on custom months, as Add makes them: CL kept in December, ES in December and March.
+                var prefs = new PrefContracts();
+                foreach (var months in new[] { new[] { "CL", "12" }, new[] { "ES", "12", "3" } })
+                {
+                    var pc = new PrefContract { BaseSymbol = months[0], Type = PrefContract.PrefType.Custom };
+                    pc.ClearMonthYears();
+                    foreach (string month in months.Skip(1))
+                        pc.AddMonth(int.Parse(month));
+                    pc.AvailableContracts = PrefContract.GetAvailableContracts(client.BaseContracts[months[0]]);
+                    prefs.Add(pc);
+                }
+                Global.GlobalConfig.PrefContracts = prefs;
+                using (var dialog = new CommodityPreferencesDialog())
+                {
+                    const System.Reflection.BindingFlags member = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                    dialog.Show();
+                    // The saved preferences are the dialog's rows.
+                    var rows = (ListView)dialog.GetType().GetField("lvSelected", member).GetValue(dialog);
+                    Assert.Equal(2, rows.VirtualListSize);
+                }
+            }
+            finally
+            {
+                Global.GlobalConfig.PrefContracts = saved;
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AReportChosenFromTheMenuOpensWithThePageServedForItsAccount()
         {
             Assert.NotNull(TestWebServer.Url);

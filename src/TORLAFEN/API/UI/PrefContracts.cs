@@ -268,7 +268,7 @@ namespace TORLAFEN.API.UI
 
         public void CopyTo(PrefContract[] array, int arrayIndex)
         {
-            throw new Exception("The method or operation is not implemented.");
+            _index.Values.CopyTo(array, arrayIndex);
         }
 
         public int Count
