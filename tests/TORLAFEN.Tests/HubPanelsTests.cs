@@ -811,6 +811,16 @@ namespace TORLAFEN.Tests
                     // The saved preferences are the dialog's rows.
                     var rows = (ListView)dialog.GetType().GetField("lvSelected", member).GetValue(dialog);
                     Assert.Equal(2, rows.VirtualListSize);
+                    // Select All, March cleared, Set Months.
+                    dialog.GetType().GetMethod("miSelectAll_Click", member).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                    Application.DoEvents();
+                    var monthBoxes = (Panel)dialog.GetType().GetField("pnlMonths", member).GetValue(dialog);
+                    monthBoxes.Controls.OfType<CheckBox>().Single(box => (string)box.Tag == "3").Checked = false;
+                    dialog.GetType().GetMethod("btnSet_Click", member).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+
+                    var edited = (PrefContracts)dialog.GetType().GetField("PrefContracts", member).GetValue(dialog);
+                    Assert.Equal(new[] { 12 }, edited["CL"].Months);
+                    Assert.Equal(new[] { 12 }, edited["ES"].Months);
                 }
             }
             finally

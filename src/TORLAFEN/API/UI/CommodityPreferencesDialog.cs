@@ -1920,11 +1920,11 @@ namespace TORLAFEN.API.UI
             }
           }
         }
-        // Passing false keeps the radio choice the user just applied while the checkboxes are
-        // rebuilt from the stored months and years.
-        SetEditors(false);
         lvSelected.List.Changed(pc);
       }
+      // Passing false keeps the radio choice the user just applied while the checkboxes are
+      // rebuilt from the stored months and years, once every selected row has read them.
+      SetEditors(false);
     }
 
     private void btnSet1_Click(object sender, System.EventArgs e)
