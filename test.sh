@@ -6,6 +6,9 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
   apt-get update && apt-get install -y mono-complete xvfb xauth gcc
 fi
 export MONO_IOMAP=all
+# On some machines Mono's default (hybrid) thread suspend hangs the DDE tests' advise loops in a
+# collection, with the DDEML stand-in's socket threads in the process; the preemptive suspend does not.
+export MONO_THREADS_SUSPEND=preemptive
 # The DDEML stand-in's spreadsheet client (the build makes its native library, which the dll map names).
 mkdir -p stubs/DDEML/bin
 gcc -O2 -o stubs/DDEML/bin/ddeclient stubs/DDEML/ddeclient.c stubs/DDEML/ddeml.c -lpthread -ldl
