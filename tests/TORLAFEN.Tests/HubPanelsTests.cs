@@ -355,6 +355,45 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void ATaskWhoseOrderCannotBeSentSaysSo()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            OrderSendingEvent failing = (draft, e) => { throw new InvalidOperationException("the broker is down"); };
+            var shown = new System.Text.StringBuilder();
+            System.Windows.Forms.Timer closer = null;
+            try
+            {
+                DateTime due = DateTime.Now.AddSeconds(2);
+                var task = new Task
+                {
+                    AccountName = "DEMO2",
+                    Symbol = "CLZ5",
+                    IsAbsolutePos = true,
+                    OrderSide = OrderSide.Sell,
+                    Qty = 1,
+                    OrderType = OrderType.Market,
+                    IsConfirm = false,
+                    Schedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due }
+                };
+                bool fired = false;
+                task.TaskFired += t => fired = true;
+                Hub.Instance.OrderSending += failing;
+                closer = CloseMessages(shown);
+                task.StartTimer();
+
+                Assert.True(PumpUntil(() => fired), "the task did not run");
+                Assert.True(PumpUntil(() => shown.ToString().Contains("the broker is down")), "the failed send is not shown");
+            }
+            finally
+            {
+                if (closer != null)
+                    closer.Dispose();
+                Hub.Instance.OrderSending -= failing;
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void ReportDefinitionsFillTheReportsMenu()
         {
             TORLAFENClient client = TestServer.LogOn();

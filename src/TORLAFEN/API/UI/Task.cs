@@ -1,5 +1,6 @@
 using TORLAFEN.API;
 using TORLAFEN.Data;
+using TORLAFEN.UI;
 using System;
 using System.Threading;
 using System.Windows.Forms;
@@ -287,7 +288,7 @@ namespace TORLAFEN.API.UI
             if (now >= _nextFireTime)
             {
                 try { TakePosition(); }
-                catch { }
+                catch (Exception ex) { MessageDialog.AlertModelessLocalized(OwnerStyle.Default, "Scheduled order {0} was not sent: {1}", OrderString, ex.Message); }
 
                 if (TaskFired != null) { TaskFired(this); }
             }
