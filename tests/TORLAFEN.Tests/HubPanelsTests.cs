@@ -361,8 +361,10 @@ namespace TORLAFEN.Tests
             OrderSendingEvent failing = (draft, e) => { throw new InvalidOperationException("the broker is down"); };
             var shown = new System.Text.StringBuilder();
             System.Windows.Forms.Timer closer = null;
+            bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
             try
             {
+                Global.GlobalConfig.Alerts.ConfirmationOrder = true;
                 DateTime due = DateTime.Now.AddSeconds(2);
                 var task = new Task
                 {
@@ -383,9 +385,12 @@ namespace TORLAFEN.Tests
 
                 Assert.True(PumpUntil(() => fired), "the task did not run");
                 Assert.True(PumpUntil(() => shown.ToString().Contains("the broker is down")), "the failed send is not shown");
+                // The task's own choice (no confirmation) held for its send alone.
+                Assert.True(Global.GlobalConfig.Alerts.ConfirmationOrder, "the order confirmation setting is left off");
             }
             finally
             {
+                Global.GlobalConfig.Alerts.ConfirmationOrder = confirm;
                 if (closer != null)
                     closer.Dispose();
                 Hub.Instance.OrderSending -= failing;

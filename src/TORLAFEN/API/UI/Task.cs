@@ -308,9 +308,14 @@ namespace TORLAFEN.API.UI
             bool align = Global.GlobalConfig.Alerts.ConfirmationOrder;
             Global.GlobalConfig.Alerts.ConfirmationOrder = IsConfirm;
 
-            m_underlyingOrder = Hub.Instance.SendOrder(draft, IsConfirm);
-
-            Global.GlobalConfig.Alerts.ConfirmationOrder = align;
+            try
+            {
+                m_underlyingOrder = Hub.Instance.SendOrder(draft, IsConfirm);
+            }
+            finally
+            {
+                Global.GlobalConfig.Alerts.ConfirmationOrder = align;
+            }
         }
 
         private OrderDraft GetOrderDraft()
