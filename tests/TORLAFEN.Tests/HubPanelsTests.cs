@@ -399,6 +399,25 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void ResolvingAContractWithNoSymbolToSearchAnswersNull()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                // Neither a symbol nor a base symbol to search: the handler still gets its answer, no contract.
+                bool answered = false;
+                Contract resolved = client.Contracts["ESZ5"];
+                Hub.Instance.ResolveContract("", null, c => { answered = true; resolved = c; });
+                Assert.True(PumpUntil(() => answered), "the handler got no answer");
+                Assert.Null(resolved);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void ReportDefinitionsFillTheReportsMenu()
         {
             TORLAFENClient client = TestServer.LogOn();

@@ -961,7 +961,7 @@ namespace TORLAFEN.API.UI
 			if (string.IsNullOrEmpty(task.BaseSymbol))
 			{
 				var c = task.Handler;
-				Singleton<InvokeControl>.Instance.BeginInvoke(c, null);
+				Singleton<InvokeControl>.Instance.BeginInvoke(c, new object[] { null });
 				return Maybe<API.SymbolLookupCriteria>.None;
 			}
 			// Marks the task so an empty reply to this base lookup ends the chain instead of
