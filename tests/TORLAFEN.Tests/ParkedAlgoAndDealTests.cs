@@ -186,6 +186,12 @@ namespace TORLAFEN.Tests
                     Assert.Equal(4, algoOrder.AlgoParams["Slices"].IntValue);
                     Assert.Equal(OrderType.Limit, order.Type);
                     Assert.Equal(2, order.Quantity);
+
+                    // Loaded to be modified, as the panel does with a picked working order: its Slices, which the
+                    // server lets no modify change, cannot be edited.
+                    editor.SetModifyingOrder(order);
+                    parameters = Member<System.Windows.Forms.PropertyGrid>(editor, "osmParams").SelectedObject;
+                    Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(parameters)["Slices"].IsReadOnly, "Slices can be edited in a modify");
                     client.CancelOrder(order);
                 }
             }

@@ -855,8 +855,8 @@ namespace TORLAFEN.API.UI.Controls
 				if (data.AlgoName != algo.AlgoName)
 					throw new Exception(String.Format("Incorrect algorithm of OSM order: \"{0}\"", data.AlgoName));
 
-				m_Modifying = true;
 				SetAlgo(algo, data);
+				m_Modifying = true;
 			}
 
 			static internal object CreatePropertyValue(DataDomain dataDomain, IAlgoParam algoParam)
