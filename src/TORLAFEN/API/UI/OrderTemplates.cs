@@ -118,7 +118,9 @@ namespace TORLAFEN.API.UI
         {
             OSOOrderTemplate ot = GetTemplate(name);
             if (ot != null)
-                return new NewOrderDraft[] { ot.CreateDraft1(), ot.CreateDraft2() };
+                return ot.OrderString3 != null
+                    ? new NewOrderDraft[] { ot.CreateDraft1(), ot.CreateDraft2(), ot.CreateDraft3() }
+                    : new NewOrderDraft[] { ot.CreateDraft1(), ot.CreateDraft2() };
             return null;
         }
         public OSOOrderTemplate GetTemplate(string Name)
