@@ -520,6 +520,24 @@ namespace TORLAFEN.Tests
             Assert.Equal(new object[] { TORLAFEN.Data.OrderSide.Sell, 2, TORLAFEN.Data.OrderType.Limit, 4990.0 }, new object[] { shown.Side, shown.Quantity, shown.Type, shown.Price });
         }
 
+        [Fact]
+        public void AnOSOTemplateSavedWithAThirdOrderReadsBackAllThree()
+        {
+            TORLAFENClient client = TORLAFENClient.Global;
+            // The first order and the two it sends, told apart by their quantities.
+            NewOrderDraft[] drafts = new[] { 1, 2, 3 }.Select(quantity =>
+            {
+                var draft = client.CreateDraft();
+                draft.Contract = client.Contracts["ESZ5"];
+                draft.Side = TORLAFEN.Data.OrderSide.Buy;
+                draft.Quantity = quantity;
+                return draft;
+            }).ToArray();
+            var templates = new OSOOrderTemplates();
+            templates.SetTemplate("Entry and two exits", drafts[0], drafts[1], drafts[2], true);
+            Assert.Equal(new[] { 1, 2, 3 }, templates.GetOrders("Entry and two exits").Select(d => d.Quantity));
+        }
+
         static IEnumerable<Control> Controls(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));

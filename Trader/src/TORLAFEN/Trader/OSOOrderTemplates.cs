@@ -43,15 +43,17 @@ namespace TORLAFEN.Trader
         public List<OSOOrderTemplate> List = new List<OSOOrderTemplate>();
 
         /// <summary>
-        /// Only the first two drafts are returned; the third string and Linked are left to callers
-        /// using the template directly.
+        /// The third draft is returned only when one was saved; Linked is left to callers using
+        /// the template directly.
         /// </summary>
         public NewOrderDraft[] GetOrders(string name)
         {
             OSOOrderTemplate template = GetTemplate(name);
             if (template != null)
             {
-                return new NewOrderDraft[] { template.CreateDraft1(), template.CreateDraft2() };
+                return template.OrderString3 != null
+                    ? new NewOrderDraft[] { template.CreateDraft1(), template.CreateDraft2(), template.CreateDraft3() }
+                    : new NewOrderDraft[] { template.CreateDraft1(), template.CreateDraft2() };
             }
             return null;
         }
