@@ -42,6 +42,7 @@ namespace TORLAFEN.UI
 				try
 				{
 					string filename=dl.Filename;
+					new TORLAFEN.API.UI.VerifySignature().Verify(filename);
 					// use shellexecute since MSI's/EXE's might be double-clicked
 					Process p=Process.Start(new ProcessStartInfo{UseShellExecute=true,FileName=filename});
 					if(terminate)
