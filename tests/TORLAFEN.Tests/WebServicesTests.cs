@@ -61,7 +61,7 @@ namespace TORLAFEN.Tests
         static CreateUpdateDialog NewCreateUpdateDialog()
         {
             var launchThread = new LaunchThread();
-            return new CreateUpdateDialog(launchThread, new GetLocalization(), new InstallMainUpdate(new StartProcess()),
+            return new CreateUpdateDialog(launchThread, new GetLocalization(), new InstallMainUpdate(new VerifySignature(), new StartProcess()),
                 new RunParallel(launchThread),
                 new RunPluginUpdateJob(s_downloadUpdate, new InstallPluginUpdate(new VerifySignature(), new RunProcessSynchronous()), new RemovePlugin(), new GetLocalization()),
                 s_downloadUpdate);
@@ -103,7 +103,7 @@ namespace TORLAFEN.Tests
             Assert.NotNull(TestWebServer.Url);
             var createRollbackDialog = new CreateRollbackDialog(new CreateUpdateManager(), new FixedVersion("3.5.2.0"),
                 new GetPluginsForRollback(new CreateVersion(s_convertVersion)), new ShowRollbackPluginsAlert(),
-                s_createUpdateJob, s_downloadUpdate, new InstallMainUpdate(new StartProcess()), new LaunchThread());
+                s_createUpdateJob, s_downloadUpdate, new InstallMainUpdate(new VerifySignature(), new StartProcess()), new LaunchThread());
 
             using (RollBackDialog dialog = createRollbackDialog.Create())
             {

@@ -25,8 +25,12 @@ namespace TORLAFEN.Trader
             // register StartProcess
             container.Register<IStartProcess>(new StartProcess());
 
+            // register VerifySignature
+            container.Register<IVerifySignature>(new VerifySignature());
+
             // register InstallMainUpdate
             container.Register<IInstallMainUpdate>(new InstallMainUpdate(
+                container.Get<IVerifySignature>(),
                 container.Get<IStartProcess>()));
 
             // register GetCurrentVersion
@@ -45,9 +49,6 @@ namespace TORLAFEN.Trader
             // register CreateUpdateJob
             container.Register<ICreateUpdateJob>(new CreateUpdateJob(
                 container.Get<IConvertVersion>()));
-
-            // register VerifySignature
-            container.Register<IVerifySignature>(new VerifySignature());
 
             // register GetWebClientUpdateFilePath
             container.Register<IGetWebClientUpdateFilePath>(new GetWebClientUpdateFilePath());

@@ -5,9 +5,11 @@ namespace TORLAFEN.API.UI
     public class InstallMainUpdate : IInstallMainUpdate
     {
         public readonly IStartProcess _startProcess;
+        private readonly IVerifySignature _verifySignature;
 
-        public InstallMainUpdate(IStartProcess startProcess)
+        public InstallMainUpdate(IVerifySignature verifySignature, IStartProcess startProcess)
         {
+            _verifySignature = verifySignature;
             _startProcess = startProcess;
         }
 
@@ -18,6 +20,7 @@ namespace TORLAFEN.API.UI
 
         public void Install(string filePath, string arg)
         {
+            _verifySignature.Verify(filePath);
             _startProcess.Start(GetProcessStartInfo(filePath, arg));
         }
 

@@ -90,7 +90,7 @@ namespace TORLAFEN.API.UI
             var getLocalization = new GetLocalization();
             var runPluginUpdateJob = new RunPluginUpdateJob(downloadUpdate,
                 new InstallPluginUpdate(new VerifySignature(), new RunProcessSynchronous()), new RemovePlugin(), getLocalization);
-            var createUpdateDialog = new CreateUpdateDialog(launchThread, getLocalization, new InstallMainUpdate(new StartProcess()),
+            var createUpdateDialog = new CreateUpdateDialog(launchThread, getLocalization, new InstallMainUpdate(new VerifySignature(), new StartProcess()),
                 new RunParallel(launchThread), runPluginUpdateJob, downloadUpdate);
             var checkUpdates = new CheckUpdates(new GetCurrentVersion(), new CreateUpdateManager(), createUpdateJob,
                 createUpdateDialog, new GetPluginUpdateJobs(convertVersion, createUpdateJob));
