@@ -94,8 +94,7 @@ namespace WebServices
 					context.Response.ContentType = "application/vnd.ms-excel";
 					break;
 			}
-			// No space after the semicolon: the button takes the part that starts with filename=.
-			context.Response.AddHeader("Content-Disposition", "attachment;filename=\"" + name + "." + format.ToLowerInvariant() + "\"");
+			context.Response.AddHeader("Content-Disposition", "attachment; filename=\"" + name + "." + format.ToLowerInvariant() + "\"");
 			context.Response.ContentLength64 = bytes.Length;
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		}

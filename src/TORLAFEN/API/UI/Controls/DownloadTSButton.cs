@@ -127,9 +127,9 @@ namespace TORLAFEN.API.UI.Controls
                 {
                     foreach (string s in ResponseHeaders.GetValues("Content-Disposition")[0].Split(';'))
                     {
-                        if (s.StartsWith("filename=\""))
+                        if (s.TrimStart().StartsWith("filename=\""))
                         {
-                            FileName = s.Substring(10).Trim('\"');
+                            FileName = s.TrimStart().Substring(10).Trim('\"');
                             FileName = Path.GetFileNameWithoutExtension(FileName) + FileNameHidePart + Path.GetExtension(FileName);
                             FileName = Path.Combine(DownloadFolder, FileName);
                             ToolTipText = FileName;
