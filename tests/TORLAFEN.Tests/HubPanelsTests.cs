@@ -936,6 +936,18 @@ namespace TORLAFEN.Tests
                 Assert.Contains("Account: " + client.Accounts["DEMO1"].ID, report);
                 Assert.Contains(",ESZ5,-2,5006.50,4.00,650.00", report);
                 Assert.Contains(",CLZ5,2,75.55,4.00,-300.00", report);
+
+                // A web server that answers with an error status (the stand-in's listener, to a host name it
+                // doesn't serve): the button shows the error.
+                string url = Global.LoginSettings.WebServerUrl;
+                Global.LoginSettings.WebServerUrl = url.Replace("127.0.0.1", "localhost");
+                foreach (Control button in dialog.Controls[dialog.Controls.Count - 2].Controls)
+                    if (button.Text == "CSV")
+                        ((Button)button).PerformClick();
+                Global.LoginSettings.WebServerUrl = url;
+                var failed = (TORLAFEN.API.UI.Controls.DownloadTSButton)((StatusStrip)dialog.Controls[dialog.Controls.Count - 1]).Items[1];
+                Assert.True(PumpUntil(() => !failed.Text.StartsWith("(")), "the failed download did not end: " + failed.Text);
+                Assert.Equal("Error", failed.Text);
             }
             finally
             {

@@ -152,7 +152,7 @@ namespace TORLAFEN.API.UI.Controls
 
         private void client_UploadValuesCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            if (!HasResponse)
+            if (!HasResponse || e.Error != null)
             {
                 SetError();
                 ToolTipText = StandartError;
@@ -176,7 +176,7 @@ namespace TORLAFEN.API.UI.Controls
                 it.Click += it_ClickSaveAs;
                 DropDownItems.Add(it);
             }
-            else if (HasResponse)
+            else if (HasResponse && e.Error == null)
             {
                 ErrorFromBuffer(e.Result);
             }
