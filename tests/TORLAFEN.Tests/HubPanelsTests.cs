@@ -948,6 +948,16 @@ namespace TORLAFEN.Tests
                 var failed = (TORLAFEN.API.UI.Controls.DownloadTSButton)((StatusStrip)dialog.Controls[dialog.Controls.Count - 1]).Items[1];
                 Assert.True(PumpUntil(() => !failed.Text.StartsWith("(")), "the failed download did not end: " + failed.Text);
                 Assert.Equal("Error", failed.Text);
+
+                // Cancel while the next download runs: no file is written.
+                System.IO.File.Delete(file);
+                foreach (Control button in dialog.Controls[dialog.Controls.Count - 2].Controls)
+                    if (button.Text == "CSV")
+                        ((Button)button).PerformClick();
+                var cancelled = (TORLAFEN.API.UI.Controls.DownloadTSButton)((StatusStrip)dialog.Controls[dialog.Controls.Count - 1]).Items[2];
+                cancelled.DropDownItems[0].PerformClick();
+                Assert.True(PumpUntil(() => !cancelled.Text.StartsWith("(")), "the cancelled download did not end: " + cancelled.Text);
+                Assert.False(System.IO.File.Exists(cancelled.FileName), "the cancelled download wrote " + cancelled.FileName);
             }
             finally
             {

@@ -152,7 +152,7 @@ namespace TORLAFEN.API.UI.Controls
 
         private void client_UploadValuesCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            if (!HasResponse || e.Error != null)
+            if (!HasResponse || e.Error != null || e.Cancelled)
             {
                 SetError();
                 ToolTipText = StandartError;
@@ -176,7 +176,7 @@ namespace TORLAFEN.API.UI.Controls
                 it.Click += it_ClickSaveAs;
                 DropDownItems.Add(it);
             }
-            else if (HasResponse && e.Error == null)
+            else if (HasResponse && e.Error == null && !e.Cancelled)
             {
                 ErrorFromBuffer(e.Result);
             }
@@ -188,6 +188,7 @@ namespace TORLAFEN.API.UI.Controls
 
         void it_Click(object sender, EventArgs e)
         {
+            client.CancelAsync();
             client.Dispose();
             if (OnCancel != null)
             {
