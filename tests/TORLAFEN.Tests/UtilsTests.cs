@@ -61,5 +61,29 @@ namespace TORLAFEN.Tests
                 Thread.CurrentThread.CurrentUICulture = culture;
             }
         }
+
+        /// <summary>
+        /// A UI language that a resource manager has no texts of its own for shows the manager's invariant
+        /// texts.
+        /// </summary>
+        [Fact]
+        public void ALanguageWithoutItsOwnTextsShowsTheInvariantOnes()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "invariant-texts");
+            System.IO.Directory.CreateDirectory(folder);
+            using (var writer = new System.Resources.ResourceWriter(System.IO.Path.Combine(folder, "Test.Strings.resources")))
+                writer.AddResource("[Invariant text test]", "The invariant text");
+            var culture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("fr-FR");
+            try
+            {
+                TORLAFEN.UI.Resources.AddResourceManager(System.Resources.ResourceManager.CreateFileBasedResourceManager("Test.Strings", folder, null), null);
+                Assert.Equal("The invariant text", TORLAFEN.UI.Resources.Localize("Invariant text test"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = culture;
+            }
+        }
     }
 }

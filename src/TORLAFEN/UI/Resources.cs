@@ -206,7 +206,7 @@ namespace TORLAFEN.UI
 				bool useInvariantCulture = CultureManager.IsDefaultCulture( rsListCulture );
 				foreach ( var rm in rmlist )
 				{
-					var rs = rm.GetResourceSet( useInvariantCulture ? CultureInfo.InvariantCulture : rsListCulture, true, false );
+					var rs = rm.GetResourceSet( useInvariantCulture ? CultureInfo.InvariantCulture : rsListCulture, true, true );
 					if ( rs != null )
 						rslist.Add( rs );
 				}
