@@ -326,17 +326,7 @@ namespace TORLAFEN.Tests
             try
             {
                 DateTime due = DateTime.Now.AddSeconds(3);
-                var task = new Task
-                {
-                    AccountName = "DEMO2",
-                    Symbol = "CLZ5",
-                    IsAbsolutePos = true,
-                    OrderSide = OrderSide.Sell,
-                    Qty = 1,
-                    OrderType = OrderType.Market,
-                    IsConfirm = false,
-                    Schedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due }
-                };
+                Task task = SellingTask(due, 1);
                 bool fired = false;
                 task.TaskFired += t => fired = true;
                 int ordersBefore = client.Orders.Count;
@@ -354,29 +344,35 @@ namespace TORLAFEN.Tests
             }
         }
 
+        /// <summary>A task that sells qty CLZ5 on DEMO2 once, at due, with no confirmation.</summary>
+        static Task SellingTask(DateTime due, int qty)
+        {
+            return new Task
+            {
+                AccountName = "DEMO2",
+                Symbol = "CLZ5",
+                IsAbsolutePos = true,
+                OrderSide = OrderSide.Sell,
+                Qty = qty,
+                OrderType = OrderType.Market,
+                IsConfirm = false,
+                Schedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due }
+            };
+        }
+
         [Fact]
         public void ATaskWhoseOrderCannotBeSentSaysSo()
         {
             TORLAFENClient client = TestServer.LogOn();
-            OrderSendingEvent failing = (draft, e) => { throw new InvalidOperationException("the broker is down"); };
+            // Only the task's own order (of a quantity no other test sends) fails: other tests send at the same time.
+            OrderSendingEvent failing = (draft, e) => { if (draft.Quantity == 7) throw new InvalidOperationException("the broker is down"); };
             var shown = new System.Text.StringBuilder();
             System.Windows.Forms.Timer closer = null;
             bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
             try
             {
                 Global.GlobalConfig.Alerts.ConfirmationOrder = true;
-                DateTime due = DateTime.Now.AddSeconds(2);
-                var task = new Task
-                {
-                    AccountName = "DEMO2",
-                    Symbol = "CLZ5",
-                    IsAbsolutePos = true,
-                    OrderSide = OrderSide.Sell,
-                    Qty = 1,
-                    OrderType = OrderType.Market,
-                    IsConfirm = false,
-                    Schedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due }
-                };
+                Task task = SellingTask(DateTime.Now.AddSeconds(2), 7);
                 bool fired = false;
                 task.TaskFired += t => fired = true;
                 Hub.Instance.OrderSending += failing;
