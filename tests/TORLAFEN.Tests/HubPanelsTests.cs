@@ -326,17 +326,7 @@ namespace TORLAFEN.Tests
             try
             {
                 DateTime due = DateTime.Now.AddSeconds(3);
-                var task = new Task
-                {
-                    AccountName = "DEMO2",
-                    Symbol = "CLZ5",
-                    IsAbsolutePos = true,
-                    OrderSide = OrderSide.Sell,
-                    Qty = 1,
-                    OrderType = OrderType.Market,
-                    IsConfirm = false,
-                    Schedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due }
-                };
+                Task task = SellingTask(due, 1);
                 bool fired = false;
                 task.TaskFired += t => fired = true;
                 int ordersBefore = client.Orders.Count;
@@ -350,6 +340,75 @@ namespace TORLAFEN.Tests
             finally
             {
                 Restore(client, "DEMO2", "CLZ5", held);
+                client.Disconnect();
+            }
+        }
+
+        /// <summary>A task that sells qty CLZ5 on DEMO2 once, at due, with no confirmation.</summary>
+        static Task SellingTask(DateTime due, int qty)
+        {
+            return new Task
+            {
+                AccountName = "DEMO2",
+                Symbol = "CLZ5",
+                IsAbsolutePos = true,
+                OrderSide = OrderSide.Sell,
+                Qty = qty,
+                OrderType = OrderType.Market,
+                IsConfirm = false,
+                Schedule = new Schedule { IsOnceRunSchedule = true, OnceDate = due.Date, StartTime = due }
+            };
+        }
+
+        [Fact]
+        public void ATaskWhoseOrderCannotBeSentSaysSo()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            // Only the task's own order (of a quantity no other test sends) fails: other tests send at the same time.
+            OrderSendingEvent failing = (draft, e) => { if (draft.Quantity == 7) throw new InvalidOperationException("the broker is down"); };
+            var shown = new System.Text.StringBuilder();
+            System.Windows.Forms.Timer closer = null;
+            bool confirm = Global.GlobalConfig.Alerts.ConfirmationOrder;
+            try
+            {
+                Global.GlobalConfig.Alerts.ConfirmationOrder = true;
+                Task task = SellingTask(DateTime.Now.AddSeconds(2), 7);
+                bool fired = false;
+                task.TaskFired += t => fired = true;
+                Hub.Instance.OrderSending += failing;
+                closer = CloseMessages(shown);
+                task.StartTimer();
+
+                Assert.True(PumpUntil(() => fired), "the task did not run");
+                Assert.True(PumpUntil(() => shown.ToString().Contains("the broker is down")), "the failed send is not shown");
+                // The task's own choice (no confirmation) held for its send alone.
+                Assert.True(Global.GlobalConfig.Alerts.ConfirmationOrder, "the order confirmation setting is left off");
+            }
+            finally
+            {
+                Global.GlobalConfig.Alerts.ConfirmationOrder = confirm;
+                if (closer != null)
+                    closer.Dispose();
+                Hub.Instance.OrderSending -= failing;
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ResolvingAContractWithNoSymbolToSearchAnswersNull()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            try
+            {
+                // Neither a symbol nor a base symbol to search: the handler still gets its answer, no contract.
+                bool answered = false;
+                Contract resolved = client.Contracts["ESZ5"];
+                Hub.Instance.ResolveContract("", null, c => { answered = true; resolved = c; });
+                Assert.True(PumpUntil(() => answered), "the handler got no answer");
+                Assert.Null(resolved);
+            }
+            finally
+            {
                 client.Disconnect();
             }
         }
@@ -734,6 +793,103 @@ namespace TORLAFEN.Tests
         }
 
         [Fact]
+        public void TheRollDialogsContractChoiceOffersTheExpiriesThatArriveAfterItOpens()
+        {
+            TORLAFENClient client = TestServer.LogOn();
+            // Only the held option is known; its other expiries come when the New contract choice asks for them.
+            client.SymbolLookup("ACMEX5P95");
+            Assert.True(TestServer.WaitFor(() => client.Contracts["ACMEX5P95"] != null), "no option");
+            Contract held = client.Contracts["ACMEX5P95"];
+            int heldBefore = NetOf(client, "EQ1", held.Symbol);
+            try
+            {
+                Restore(client, "EQ1", held.Symbol, 0);
+                var view = new AvgPositionListView();
+                view.List.Load(MultiAssetAccountOrBlock.Get(client.Accounts["EQ1"]));
+                Assert.NotNull(Hub.Instance.SendOrder(MarketDraft(client, "EQ1", held.Symbol, OrderSide.Buy, 1), false));
+                Assert.True(PumpUntil(() => Net(view.List, held) == 1), "no row for the option");
+                var offered = new System.Collections.Generic.List<string>();
+                int ticks = 0;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (sender, args) =>
+                {
+                    foreach (Form open in Application.OpenForms)
+                        if (open.GetType().Name == "RollContractsDialog")
+                        {
+                            var rows = (PositionRollListView)open.GetType().GetField("lvPositions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(open);
+                            var choice = (ComboBox)open.GetType().GetField("cmbContract", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(open);
+                            // The user clicks the row's New contract cell; the choice is looked at until the expiries have had time to come.
+                            if (ticks++ == 0)
+                                rows.ShowEditor(rows.Items[0], rows.Items[0].SubItems[4]);
+                            offered = choice.Items.Cast<Contract>().Select(c => c.Symbol).ToList();
+                            if (offered.Contains("ACMEZ5P95") || ticks > 50)
+                            {
+                                timer.Stop();
+                                open.DialogResult = DialogResult.Cancel;
+                            }
+                            break;
+                        }
+                };
+                using (timer)
+                {
+                    timer.Start();
+                    Hub.Instance.Roll(new System.Collections.Generic.List<IPositionWrapper> { Row(view.List, held) });
+                }
+                Assert.Contains("ACMEZ5P95", offered);
+            }
+            finally
+            {
+                Restore(client, "EQ1", held.Symbol, heldBefore);
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void CommodityPreferencesOpensOnTheSavedRowsAndSetMonthsDropsAMonthClearedForThemAll()
+        {
+            TORLAFENClient client = TestServer.LogOnForPanels();
+            PrefContracts saved = Global.GlobalConfig.PrefContracts;
+            try
+            {
+                // Two products on custom months, as Add makes them: CL kept in December, ES in December and March.
+                var prefs = new PrefContracts();
+                foreach (var months in new[] { new[] { "CL", "12" }, new[] { "ES", "12", "3" } })
+                {
+                    var pc = new PrefContract { BaseSymbol = months[0], Type = PrefContract.PrefType.Custom };
+                    pc.ClearMonthYears();
+                    foreach (string month in months.Skip(1))
+                        pc.AddMonth(int.Parse(month));
+                    pc.AvailableContracts = PrefContract.GetAvailableContracts(client.BaseContracts[months[0]]);
+                    prefs.Add(pc);
+                }
+                Global.GlobalConfig.PrefContracts = prefs;
+                using (var dialog = new CommodityPreferencesDialog())
+                {
+                    const System.Reflection.BindingFlags member = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                    dialog.Show();
+                    // The saved preferences are the dialog's rows.
+                    var rows = (ListView)dialog.GetType().GetField("lvSelected", member).GetValue(dialog);
+                    Assert.Equal(2, rows.VirtualListSize);
+                    // Select All, March cleared, Set Months.
+                    dialog.GetType().GetMethod("miSelectAll_Click", member).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                    Application.DoEvents();
+                    var monthBoxes = (Panel)dialog.GetType().GetField("pnlMonths", member).GetValue(dialog);
+                    monthBoxes.Controls.OfType<CheckBox>().Single(box => (string)box.Tag == "3").Checked = false;
+                    dialog.GetType().GetMethod("btnSet_Click", member).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+
+                    var edited = (PrefContracts)dialog.GetType().GetField("PrefContracts", member).GetValue(dialog);
+                    Assert.Equal(new[] { 12 }, edited["CL"].Months);
+                    Assert.Equal(new[] { 12 }, edited["ES"].Months);
+                }
+            }
+            finally
+            {
+                Global.GlobalConfig.PrefContracts = saved;
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AReportChosenFromTheMenuOpensWithThePageServedForItsAccount()
         {
             Assert.NotNull(TestWebServer.Url);
@@ -776,6 +932,28 @@ namespace TORLAFEN.Tests
                 Assert.Contains("Account: " + client.Accounts["DEMO1"].ID, report);
                 Assert.Contains(",ESZ5,-2,5006.50,4.00,650.00", report);
                 Assert.Contains(",CLZ5,2,75.55,4.00,-300.00", report);
+
+                // A web server that answers with an error status (the stand-in's listener, to a host name it
+                // doesn't serve): the button shows the error.
+                string url = Global.LoginSettings.WebServerUrl;
+                Global.LoginSettings.WebServerUrl = url.Replace("127.0.0.1", "localhost");
+                foreach (Control button in dialog.Controls[dialog.Controls.Count - 2].Controls)
+                    if (button.Text == "CSV")
+                        ((Button)button).PerformClick();
+                Global.LoginSettings.WebServerUrl = url;
+                var failed = (TORLAFEN.API.UI.Controls.DownloadTSButton)((StatusStrip)dialog.Controls[dialog.Controls.Count - 1]).Items[1];
+                Assert.True(PumpUntil(() => !failed.Text.StartsWith("(")), "the failed download did not end: " + failed.Text);
+                Assert.Equal("Error", failed.Text);
+
+                // Cancel while the next download runs: no file is written.
+                System.IO.File.Delete(file);
+                foreach (Control button in dialog.Controls[dialog.Controls.Count - 2].Controls)
+                    if (button.Text == "CSV")
+                        ((Button)button).PerformClick();
+                var cancelled = (TORLAFEN.API.UI.Controls.DownloadTSButton)((StatusStrip)dialog.Controls[dialog.Controls.Count - 1]).Items[2];
+                cancelled.DropDownItems[0].PerformClick();
+                Assert.True(PumpUntil(() => !cancelled.Text.StartsWith("(")), "the cancelled download did not end: " + cancelled.Text);
+                Assert.False(System.IO.File.Exists(cancelled.FileName), "the cancelled download wrote " + cancelled.FileName);
             }
             finally
             {

@@ -127,9 +127,9 @@ namespace TORLAFEN.API.UI.Controls
                 {
                     foreach (string s in ResponseHeaders.GetValues("Content-Disposition")[0].Split(';'))
                     {
-                        if (s.StartsWith("filename=\""))
+                        if (s.TrimStart().StartsWith("filename=\""))
                         {
-                            FileName = s.Substring(10).Trim('\"');
+                            FileName = s.TrimStart().Substring(10).Trim('\"');
                             FileName = Path.GetFileNameWithoutExtension(FileName) + FileNameHidePart + Path.GetExtension(FileName);
                             FileName = Path.Combine(DownloadFolder, FileName);
                             ToolTipText = FileName;
@@ -152,7 +152,7 @@ namespace TORLAFEN.API.UI.Controls
 
         private void client_UploadValuesCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            if (!HasResponse)
+            if (!HasResponse || e.Error != null || e.Cancelled)
             {
                 SetError();
                 ToolTipText = StandartError;
@@ -176,7 +176,7 @@ namespace TORLAFEN.API.UI.Controls
                 it.Click += it_ClickSaveAs;
                 DropDownItems.Add(it);
             }
-            else if (HasResponse)
+            else if (HasResponse && e.Error == null && !e.Cancelled)
             {
                 ErrorFromBuffer(e.Result);
             }
@@ -188,6 +188,7 @@ namespace TORLAFEN.API.UI.Controls
 
         void it_Click(object sender, EventArgs e)
         {
+            client.CancelAsync();
             client.Dispose();
             if (OnCancel != null)
             {
