@@ -1,10 +1,12 @@
 using System;
+using System.Drawing;
 using System.IO;
 using TORLAFEN.Chart;
 using TORLAFEN.Chart.Alerts;
 using TORLAFEN.Chart.Details;
 using TORLAFEN.Chart.DrawingTools;
 using TORLAFEN.UI.Storage;
+using System.Windows.Forms;
 using Xunit;
 
 namespace TORLAFEN.Tests
@@ -72,6 +74,33 @@ namespace TORLAFEN.Tests
 			series.HistoryChanged(new BarList { new Bar(start.AddDays(3), 100.5, 100) }, DataChangedMode.AddTrail, ref processed);
 			profile.Alerts.Check(profile, delegate { });
 			Assert.Equal(1, alert.Iterations);
+		}
+
+		[Fact]
+		public void ARayFromOffTheAreaIsDrawnAcrossItWhereItPoints()
+		{
+			using (var form = new Form { Size = new Size(800, 600) })
+			{
+				var panel = new SimpleChartPanel { Dock = DockStyle.Fill };
+				panel.Profile = ChartProfile.Default();
+				form.Controls.Add(panel);
+				form.Show();
+				var area = panel.chart.Areas[0];
+				Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return area.PhisicalHeight > 50; }), "the chart is not laid out");
+				var ray = new Line { Owner = area };
+				float width = panel.chart.WorkingArea.Width;
+				foreach (var pointsLeft in new[] { false, true })
+					using (var bitmap = new Bitmap((int)width, (int)area.PhisicalHeight))
+					using (var g = Graphics.FromImage(bitmap))
+					{
+						// As a horizontal ray is drawn: from its start, one pixel towards where it points.
+						float start = pointsLeft ? 2 * width : -width;
+						ray.Draw(g, Pens.Red, new PointF(start, 20), new PointF(start + (pointsLeft ? -1 : 1), 20), LineMode.Ray);
+						Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(1, 20).ToArgb());
+						Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel((int)width - 2, 20).ToArgb());
+					}
+				form.Controls.Remove(panel);
+			}
 		}
 	}
 }

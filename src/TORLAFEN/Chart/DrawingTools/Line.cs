@@ -185,14 +185,14 @@ namespace TORLAFEN.Chart.DrawingTools
 						double f = k * (bounds.Top - left.Y) + left.X;
 						valid = (bounds.Left <= f && f <= bounds.Right &&
 							(LineMode == LineMode.Infinite ||
-							(left.X <= f && LineMode == LineMode.Ray) ||
+							((left.X <= f) == (left.X <= right.X) && LineMode == LineMode.Ray) ||
 							(left.X <= f && f <= right.X && LineMode == LineMode.Finite)));
 						if (!valid)
 						{
 							f = k * (bounds.Bottom - left.Y) + left.X;
 							valid = (bounds.Left <= f && f <= bounds.Right &&
 								(LineMode == LineMode.Infinite ||
-								(left.X <= f && LineMode == LineMode.Ray) ||
+								((left.X <= f) == (left.X <= right.X) && LineMode == LineMode.Ray) ||
 								(left.X <= f && f <= right.X && LineMode == LineMode.Finite)));
 							if (!valid)
 							{
@@ -215,10 +215,10 @@ namespace TORLAFEN.Chart.DrawingTools
 				else
 					if (bounds.Top <= left.Y && left.Y <= bounds.Bottom)
 				{
-					// A horizontal line off both ends is visible only if it spans the left edge or
-					// is infinite.
+					// A horizontal line off both ends is visible only if it spans the left edge, is a
+					// ray pointing at the area, or is infinite.
 					valid = (LineMode == LineMode.Infinite ||
-							(left.X < bounds.Left && LineMode == LineMode.Ray) ||
+							((left.X < bounds.Left) == (left.X < right.X) && LineMode == LineMode.Ray) ||
 							(left.X <= bounds.Left && bounds.Left <= right.X &&
 								LineMode == LineMode.Finite));
 				}
@@ -228,10 +228,10 @@ namespace TORLAFEN.Chart.DrawingTools
 			{
 				if (LineMode != LineMode.Finite)
 				{
-					// Extension length at least covers the whole area plus any negative offset, so
-					// the extended end always leaves the screen.
-					float d = Math.Max(Owner.Chart.WorkingArea.Width - Math.Min(0, Math.Min(left.X, right.X)),
-										Owner.PhisicalHeight - Math.Min(0, Math.Min(left.Y, right.Y)));
+					// Extension length at least covers the whole area plus any offset of the ends past
+					// either side, so the extended end always leaves the screen.
+					float d = Math.Max(Math.Max(Owner.Chart.WorkingArea.Width, Math.Max(left.X, right.X)) - Math.Min(0, Math.Min(left.X, right.X)),
+										Math.Max(Owner.PhisicalHeight, Math.Max(left.Y, right.Y)) - Math.Min(0, Math.Min(left.Y, right.Y)));
 
 					float dx = right.X - left.X;
 					float dy = right.Y - left.Y;
