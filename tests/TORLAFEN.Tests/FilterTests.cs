@@ -12,6 +12,7 @@ namespace TORLAFEN.Tests
 			public double Price { get; set; }
 			public double Qty { get; set; }
 			public int Lots { get; set; }
+			public long Volume { get; set; }
 			public string Name { get; set; }
 			public DateTime Time { get; set; }
 			public Item Parent { get; set; }
@@ -62,6 +63,12 @@ namespace TORLAFEN.Tests
 			Assert.True(filter.Test(new Item { Name = "Standard", Parent = new Item { Price = 15 } }));
 			Assert.False(filter.Test(new Item { Name = "Standard", Parent = new Item { Price = 5 } }));
 			Assert.False(filter.Test(new Item { Name = "Brand", Parent = new Item { Price = 15 } }));
+
+			// A long column compares as a number, not as text ("10" sorts before "9").
+			view.AddColumns(TORLAFEN.UI.View.ExtView<Item>.NewColumn<long>("Volume", x => x.Volume));
+			var volume = new TORLAFEN.UI.View.FilterDescription<Item>("Volume > 9", view, null, null).CreateFilter();
+			Assert.True(volume.Test(new Item { Volume = 10 }));
+			Assert.False(volume.Test(new Item { Volume = 8 }));
 		}
 
 		[Fact]

@@ -123,6 +123,9 @@ namespace TORLAFEN.UI.View {
                    typeof(TValue) == typeof(short) ||
                    typeof(TValue) == typeof(uint) ||
                    typeof(TValue) == typeof(ushort) ||
+                   typeof(TValue) == typeof(long) ||
+                   typeof(TValue) == typeof(ulong) ||
+                   typeof(TValue) == typeof(byte) ||
                    typeof(TValue) == typeof(double) ||
                    typeof(TValue) == typeof(float) ||
                    typeof(TValue) == typeof(decimal)) {
