@@ -77,7 +77,7 @@ namespace TORLAFEN.Tests
 		}
 
 		[Fact]
-		public void ARayFromOffTheAreaIsDrawnAcrossItWhereItPoints()
+		public void ARayIsDrawnWhereItPointsWithItsLabelAtItsStart()
 		{
 			using (var form = new Form { Size = new Size(800, 600) })
 			{
@@ -99,6 +99,42 @@ namespace TORLAFEN.Tests
 						Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(1, 20).ToArgb());
 						Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel((int)width - 2, 20).ToArgb());
 					}
+
+				// A labelled ray with both corners on one bar, the second five bars further on (as one placed right
+				// of the last bar keeps them): the ray and its label start at the first corner and run right.
+				var series = panel.Profile.MasterSeries;
+				series.ContractInfo = new MadeContract();
+				var bars = new BarList();
+				for (int i = 0; i < 40; i++)
+					bars.Add(new Bar(new DateTime(2024, 3, 1).AddMinutes(i), 100 + i % 3, 100));
+				bool processed = false;
+				series.HistoryChanged(bars, DataChangedMode.Insert, ref processed);
+				Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return series.MainSeries.Count == 40; }), "no bars in the chart");
+				var level = new HorizontalLine { LineMode = LineMode.Ray, TextMode = LineTextMode.CustomText, Text = "LEVEL", Color = Color.Red, Owner = area };
+				level.Corner1.X = level.Corner2.X = ((StockPoint)series.MainSeries[10]).Timestamp;
+				level.Corner2.Offset = 5;
+				level.Value = 101;
+				panel.chart.InvalidateAll();
+				Assert.True(TestServer.WaitFor(() => { Application.DoEvents(); return !float.IsNaN(level.Corner1.Physical.Y); }), "the price axis is not set");
+				using (var bitmap = new Bitmap((int)width, (int)area.PhisicalHeight))
+				using (var g = Graphics.FromImage(bitmap))
+				{
+					typeof(HorizontalLine).GetMethod("Draw", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(Graphics) }, null).Invoke(level, new object[] { g });
+					// The label sits above the line: count its red pixels left and right of the ray's start.
+					int start = (int)level.Corner1.Physical.X, above = (int)level.Corner1.Physical.Y - 1;
+					int labelLeft = 0, labelRight = 0;
+					for (int x = 0; x < bitmap.Width; x++)
+						for (int y = 0; y < above; y++)
+						{
+							var c = bitmap.GetPixel(x, y);
+							if (c.A > 0 && c.R > 150 && c.G < 100)
+							{
+								if (x < start) labelLeft++; else labelRight++;
+							}
+						}
+					Assert.Equal(0, labelLeft);
+					Assert.True(labelRight > 0, "no label");
+				}
 				form.Controls.Remove(panel);
 			}
 		}

@@ -146,7 +146,7 @@ namespace TORLAFEN.Chart.DrawingTools
 					{
 						// A ray pointing left leaves its label span from the left edge up to just
 						// before the start point.
-						if(Corner1.X < Corner2.X)
+						if(Corner1.IndexX < Corner2.IndexX)
 							ptStart = pt1.X + 2;
 						else
 						{
