@@ -69,6 +69,11 @@ namespace TORLAFEN.Tests
 			var volume = new TORLAFEN.UI.View.FilterDescription<Item>("Volume > 9", view, null, null).CreateFilter();
 			Assert.True(volume.Test(new Item { Volume = 10 }));
 			Assert.False(volume.Test(new Item { Volume = 8 }));
+
+			// ">=" is an operation of its own, not ">" with "= 10" to compare with.
+			var notLess = new TORLAFEN.UI.View.FilterDescription<Item>("Price >= 10", parent, null, null).CreateFilter();
+			Assert.True(notLess.Test(new Item { Price = 10 }));
+			Assert.False(notLess.Test(new Item { Price = 5 }));
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using BRIRETO.Filtering.Conditions;
 using BRIRETO.Filtering;
@@ -56,9 +57,10 @@ namespace TORLAFEN.UI.View {
             string condExpr = rest.ToLower();
 
             foreach (BRIRETO.Filtering.Conditions.Operation op in cond.Operations) {
-              // Operations are tried in their listed order and the first prefix wins, so an
-              // operation whose text is a prefix of another must come after it.
-              if (condExpr.StartsWith(op.Text.ToLower())) {
+              // Operations are tried in their listed order and the first prefix wins, unless a
+              // longer operation text is a prefix too (">=" is not read as ">").
+              if (condExpr.StartsWith(op.Text.ToLower()) &&
+                  !cond.Operations.Any(longer => longer.Text.Length > op.Text.Length && condExpr.StartsWith(longer.Text.ToLower()))) {
                 Add(col.FullTitle, op.Name, 
                   rest.Substring(op.Text.Length).Trim());
                 ok = true;
