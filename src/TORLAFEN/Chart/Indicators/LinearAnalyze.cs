@@ -95,9 +95,11 @@ namespace TORLAFEN.Chart.Indicators {
 				sumyt += iIdx * data[i];
 				iIdx ++;
 			}
-			m_fA0 = sumY / m_nWindowSize;
-			// Slope is Σ(t·y)/Σt², the least-squares slope for centered t.
-			m_fA1 = sumyt / m_nSumTT;
+			// t averages -0.5 over an even window and 0 over an odd one; the least-squares slope
+			// and the value at t = 0 take that mean into account.
+			double tMean = (m_nWindowSize % 2 == 0) ? -0.5 : 0;
+			m_fA1 = (sumyt - tMean * sumY) / (m_nSumTT - m_nWindowSize * tMean * tMean);
+			m_fA0 = sumY / m_nWindowSize - m_fA1 * tMean;
 		}
 		protected double  m_fA0;
 		protected double  m_fA1;
